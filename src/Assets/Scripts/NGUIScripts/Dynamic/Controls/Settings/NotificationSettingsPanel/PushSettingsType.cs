@@ -1,0 +1,14 @@
+namespace Assets.Scripts.NGUIScripts.Dynamic.Controls.Settings.NotificationSettingsPanel
+{
+    public enum PushSettingsType
+    {
+        CityEvents,
+        Boosts,
+        Mail,
+        Military,
+        Competitions,
+        AllianceNews,
+        AllianceHelp,
+        DevelopersNews
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class BackgroundControl : DynamicControl
+{
+	private readonly int _paddings;
+
+	public override Transform ContentTransform
+	{
+		get
+		{
+			return (!Instance) ? null : Instance.transform.Find("content");
+		}
+	}
+
+	public BackgroundControl()
+		: this(0)
+	{
+	}
+
+	public BackgroundControl(int padding, string prefabName = null)
+		: base(string.IsNullOrEmpty(prefabName) ? "BackgroundControl" : prefabName)
+	{
+		_paddings = padding;
+		IsFlexibleWidth = (IsFlexibleHeight = true);
+		RequireContextBinding = false;
+	}
+
+	protected override void RectChanged()
+	{
+		base.RectChanged();
+		UIWidget component = ContentTransform.GetComponent<UIWidget>();
+		component.width = (int)UIWidget.width - 2 * _paddings;
+	}
+}

@@ -1,0 +1,9 @@
+using Braredex.Vikings.Server.API.Dictionary;
+
+public class BarrackRemoveDialog : DynamicDialog
+{
+    public BarrackRemoveDialog() :
+        base("EmptyDialogWithShading")
+    {
+    }
+}

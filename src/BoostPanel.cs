@@ -1,0 +1,17 @@
+using Braredex.Vikings.Server.API.Dictionary;
+using Utility;
+
+public class BoostPanel : CaptionPanel 
+{
+    public BoostPanel() : base()
+    {
+    }
+
+    protected override void CreateControls() 
+    {
+		base.CreateControls();
+		Caption = Language.Common.Boosts;
+
+        AddChild( IoCSetup.Resolve<BoostPanelContent>() );
+	}
+}

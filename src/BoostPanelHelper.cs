@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BoostPanelHelper : MonoBehaviour
+{
+    public void OpenBoostPanel()
+    {
+        PanelManager.OpenBoostPanel();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Com.Google.Android.Gms.Games.Stats
+{
+  public interface Stats_LoadPlayerStatsResult : Com.Google.Android.Gms.Common.Api.Result
+  {
+    PlayerStats getPlayerStats();
+  }
+}

@@ -1,0 +1,27 @@
+/*
+ * Parses a JSON array of competition bonuses into a list, in their original order. Bonuses missing
+ * from the dictionary are still added.
+ */
+using System.Collections.Generic;
+using SimpleJson;
+using Server;
+using UserPoints = System.Collections.Generic.SortedList<int, int>;
+
+public class CompetitionBonusesData : Data.BaseData
+{
+    public readonly List<CompetitionBonusData> List = new List<CompetitionBonusData>();
+
+    public CompetitionBonusesData(JSONNode data) : base(data)
+    {
+        JSONArray arr = data.AsArray;
+        // A node that is not an array gives an empty list.
+        if (arr == null) return;
+
+        for (int i = 0; i < arr.Count; i++)
+        {
+            JSONNode item = arr[i];
+            var obj = new CompetitionBonusData(item);
+            List.Add(obj);
+        }
+    }
+}

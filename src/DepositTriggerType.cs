@@ -1,0 +1,22 @@
+public enum DepositTriggerType
+{
+    Undefined,
+    ClickBankButton,
+    ChangeTownName,
+    RenameHero,
+    MarchCancel,
+    MoveCity,
+    BuyUnits,
+    BuildingImprove,
+    DestroyBuilding,
+    BuyItem,
+    BuyAndUseItem,
+    ResearchImprove,
+    CraftItemImprove,
+    CreateClan,
+    RecoverUnits,
+    AutoPreferedOffer,
+    ClickOffer,
+    ChangeUserName,
+    ChangeUserAvatar
+}

@@ -1,0 +1,16 @@
+using SimpleJson;
+
+namespace DictionaryInfo
+{
+	public class HeroSet
+	{
+		public HeroSet(JSONNode data)
+		{
+			SetId = data["setId"].AsInt;
+			RequeredPoints = data["requeredPoints"].AsInt;
+		}
+
+		public int SetId { get; private set; }
+		public float RequeredPoints { get; private set; }
+	}
+}

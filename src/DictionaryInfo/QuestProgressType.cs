@@ -1,0 +1,10 @@
+namespace DictionaryInfo
+{
+    public enum QuestProgressType
+    {
+        Undefined,
+        Get,
+        Open,
+        Start
+    }
+}

@@ -1,0 +1,10 @@
+namespace DictionaryInfo
+{
+    public enum RequirementType
+    {
+        Undefined,
+        Building,
+        Research,
+        HeroSkill
+    }
+}

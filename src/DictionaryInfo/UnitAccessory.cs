@@ -1,0 +1,8 @@
+namespace DictionaryInfo
+{
+    public enum UnitAccessory
+    {
+        Undefined,
+        User
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace EZData
+{
+    public interface IBinding
+    {
+        void OnContextChange();
+
+        IList<string> ReferencedPaths { get; }
+    }
+}

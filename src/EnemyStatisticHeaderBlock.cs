@@ -1,0 +1,7 @@
+using EZData;
+
+public class EnemyStatisticHeaderBlock : DynamicControl
+{
+    public EnemyStatisticHeaderBlock() : base("EnemyPlayerPanel/BackgroundHeader")
+    {}
+}

@@ -1,0 +1,5 @@
+public enum GUIObjectType{
+    None = 0,
+    Flag = 1,
+    FlagSimple =2
+}

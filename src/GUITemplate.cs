@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GUITemplate : MonoBehaviour
+{
+	public string Template;
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using Assets.Scripts.NGUIScripts.Dynamic;
+
+public enum HorizontalAnchor
+{
+    Left,
+    Center,
+    Right
+}

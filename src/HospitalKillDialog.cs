@@ -1,0 +1,10 @@
+internal class HospitalKillDialog : DynamicDialog
+{
+    #region Constructors
+
+    public HospitalKillDialog()
+        : base("EmptyDialogWithShading")
+    {
+    }
+    #endregion Constructors
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Интерфейс советчика
+/// </summary>
+public interface IAdvisor
+{
+    void Start();
+    void UpdateAdvisor();
+    void Stop();
+}

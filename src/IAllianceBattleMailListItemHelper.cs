@@ -1,0 +1,6 @@
+using System;
+
+public interface IAllianceBattleMailListItemHelper
+{
+    string FormatDateTime(DateTime date);
+}

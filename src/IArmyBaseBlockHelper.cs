@@ -1,0 +1,4 @@
+public interface IArmyBaseBlockHelper
+{
+    Point GetPreferableSize(ArmyBaseBlock block);
+}

@@ -1,0 +1,7 @@
+public interface IBaseItemHelper
+{
+    /// <summary>
+    /// Обработка изменения размера
+    /// </summary>
+    void RectChange(DynamicControl control);
+}

@@ -1,0 +1,4 @@
+public interface IBoostItemHelper
+{
+    string GetItemCount(int itemCount);
+}

@@ -1,0 +1,5 @@
+public interface IBoostPanelContentHelper
+{
+    void AddTopBorder(DynamicControl layout);
+    void AddBottomBorder(DynamicControl layout);
+}

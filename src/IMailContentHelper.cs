@@ -1,0 +1,4 @@
+public interface IMailContentHelper
+{
+    void AddTopBorder(DynamicControl layout);
+}

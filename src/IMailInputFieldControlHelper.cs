@@ -1,0 +1,5 @@
+public interface IMailInputFieldControlHelper
+{
+    int BackgroundBaseHeight();
+    int InputFieldBaseHeight();
+}

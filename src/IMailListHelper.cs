@@ -1,0 +1,5 @@
+public interface IMailListHelper
+{
+    void AddTopBorder(DynamicControl layout);
+    void AddScrollBorder(DynamicControl layout);
+}

@@ -1,0 +1,4 @@
+public interface IMailPanelHelper
+{
+    TabControl AddTabControl(DynamicControl layout);
+}

@@ -1,0 +1,5 @@
+public interface IPushNotificationSettingsPanelHelper
+{
+    DynamicControl AddBackground(DynamicControl layout);
+    void AddSeparator(DynamicControl layout);
+}

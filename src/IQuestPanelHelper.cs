@@ -1,0 +1,10 @@
+public interface IQuestPanelHelper
+{
+    void AddTopBorder(DynamicControl layout);
+
+    void AddBottomBorder(DynamicControl layout);
+
+    void AddDescription(DynamicControl layout);
+
+    void AddSpacing(DynamicControl layout);
+}

@@ -1,0 +1,4 @@
+public interface IRequireBack
+{
+    bool Back();
+}

@@ -1,0 +1,4 @@
+public interface IRequirementItemContentHelper
+{
+    void AddUpSpacing(DynamicControl bg);
+}

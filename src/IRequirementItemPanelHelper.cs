@@ -1,0 +1,4 @@
+public interface IRequirementItemPanelHelper
+{
+    void AddTopBorder(DynamicControl bg);
+}

@@ -1,0 +1,4 @@
+public interface ITutorialScreen
+{
+    void Show();
+}

@@ -1,0 +1,4 @@
+public interface IWorldLocationDescriptionBlockHelper
+{
+    string GetCoordFormat(bool isLink = true);
+}

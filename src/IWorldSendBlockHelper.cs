@@ -1,0 +1,4 @@
+public interface IWorldSendBlockHelper
+{
+    string GetCountText(int lastCount, int maxCount);
+}

@@ -1,0 +1,7 @@
+public enum KeyboardType
+{
+    Text,
+    Numbers,
+    TextPassword,
+    NumbersPassword
+}

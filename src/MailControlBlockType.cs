@@ -1,0 +1,6 @@
+public enum MailControlBlockType
+{
+    Undefined,
+    Mail,
+    Contact
+}

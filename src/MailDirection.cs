@@ -1,0 +1,6 @@
+public enum MailDirection
+{
+    Undefined,
+    Out,
+    In
+}

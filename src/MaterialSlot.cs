@@ -1,0 +1,7 @@
+public enum MaterialSlot
+{
+    One,
+    Two,
+    There,
+    Four
+}

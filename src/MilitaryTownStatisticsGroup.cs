@@ -1,0 +1,6 @@
+public class MilitaryTownStatisticsGroup : DetailTownStatisticsGroup
+{
+	public MilitaryTownStatisticsGroup (): base ("Military/MilitaryTownStatisticsGroup")
+	{
+	}
+}

@@ -1,0 +1,6 @@
+public enum NguiBindingDirection
+{
+    TwoWay,
+    ModelToViewOnly,
+    ViewToModelOnly
+}

@@ -1,0 +1,5 @@
+public enum NguiBindingInitialValue
+{
+    TakeFromModel,
+    TakeFromView
+}

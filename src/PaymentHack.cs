@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PaymentHack : MonoBehaviour {
+    void Awake() {
+        Destroy(this);
+    }
+}

@@ -1,0 +1,6 @@
+public class PowerTownStatisticsGroup : DetailTownStatisticsGroup
+{
+	public PowerTownStatisticsGroup (): base ("Power/PowerTownStatisticsGroup")
+	{
+	}
+}

@@ -1,0 +1,24 @@
+public class PowerTownStatisticsItem : DetailTownStatisticValue
+{
+	private readonly EZData.Property<string> _privateSpriteNameProperty = new EZData.Property<string>();
+	
+	public PowerTownStatisticsItem (int index, string caption, string value, string spriteName, string detail = null) : base (index, caption, value, detail, "Power/PowerTownStatisticsItem")
+	{
+		SpriteName = spriteName;
+	}
+	
+	public EZData.Property<string> SpriteNameProperty {
+		get {
+			return _privateSpriteNameProperty;
+		}
+	}
+	
+	public string SpriteName {
+		get {
+			return SpriteNameProperty.GetValue ();
+		}
+		set {
+			SpriteNameProperty.SetValue (value);
+		}
+	}	
+}

@@ -1,0 +1,9 @@
+public enum PriceType
+{
+    Undefined,
+    Item,
+    Money,
+    Resource,
+    Material,
+    MaterialSimple
+}

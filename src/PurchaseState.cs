@@ -1,0 +1,10 @@
+/// <summary>
+/// Состояние покупки
+/// </summary>
+public enum PurchaseState
+{
+    Undefined,
+    Success,
+    Fail,
+    Cancel
+}

@@ -1,0 +1,8 @@
+using Braredex.Vikings.Server.API.Tutorial;
+
+public enum QuestStatus
+{
+    Active,
+    Completed,
+    Closed
+}

@@ -1,0 +1,6 @@
+public enum ResearchBonusType
+{
+    Xp = 0,
+    Power = 1,
+    Value = 2
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ResearchContentContainer : MonoBehaviour
+{
+    public UITexture Icon;
+    public UILabel Title;
+    public UILabel LevelCaption;
+    public AnimatedProgressBar Progress;
+    public GameObject TimerContainer;
+    public UILabel TimerValue;
+    public GameObject ClickEffect;
+}

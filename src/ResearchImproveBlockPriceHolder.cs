@@ -1,0 +1,6 @@
+public class ResearchImproveBlockPriceHolder : BuildingImproveBlockPriceHolder
+{
+    public ResearchImproveBlockPriceHolder()
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using Assets.Scripts.NGUIScripts;
+
+public class ResearchInProgressCloseButton : DynamicControl
+{
+    public ResearchInProgressCloseButton()
+        : base("BuildingsStorePanel/CloseButton")
+    {
+    }
+
+    public void OnCloseClick()
+    {
+        PanelManager.Back();
+    }
+}

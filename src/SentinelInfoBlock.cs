@@ -1,0 +1,10 @@
+public class SentinelInfoBlock : BaseBlock
+{
+    public SentinelInfoBlock() : base("BuildingsPanel/Sentinel/InfoTab/SentinelInfoBlock")
+    { }
+
+    public void Click()
+    {
+        PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<SentinelBuildingInfoPanel>());
+    }
+}

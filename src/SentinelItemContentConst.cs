@@ -1,0 +1,13 @@
+using Data;
+using Veltelix;
+using Language;
+using Plarium.Vikings.Server.API;
+using Plarium.Vikings.Server.API.Dictionary;
+using UnityEngine;
+using LocationData = Data.LocationData;
+
+public class SentinelItemContentConst
+{
+    public const int ControlWidth = 742;
+    public const int ControlHeight = 188;
+}

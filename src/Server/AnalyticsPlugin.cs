@@ -1,0 +1,13 @@
+using Braredex.Vikings.Server.API.Tracking;
+
+namespace Server
+{
+	public class AnalyticsPlugin
+	{
+		public AnalyticsPlugin()
+		{
+			
+		}
+		
+	}
+}

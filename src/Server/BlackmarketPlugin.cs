@@ -1,0 +1,11 @@
+using Braredex.Vikings.Server.API.Dictionary;
+
+namespace Server
+{
+	public class BlackMarketPlugin
+	{
+		public BlackMarketPlugin(ServerController server)
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace Server
+{
+    public class RunePlugin
+    {
+        public RunePlugin(ServerController server)
+        { }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Server
+{
+    public class TempleEventPlugin
+    {
+        public TempleEventPlugin(ServerController server)
+        { }
+    }
+}

@@ -1,0 +1,6 @@
+public class StatisticTabsContainer : TabsContainer
+{
+    public StatisticTabsContainer() : base("BuildingsPanel/Castle/StatisticTabsContainer")
+    {
+    }
+}

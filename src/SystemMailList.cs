@@ -1,0 +1,44 @@
+using Data = Braredex.Vikings.Dao.Data;
+using Server = Braredex.Vikings.Server.API;
+
+public class SystemMailList : MailList
+{
+    protected override Server.MailGroup MailGroup
+    {
+        get { return Server.MailGroup.System; }
+    }
+
+    protected override int MailCount
+    {
+        get { return CoreBase.Game.User.SystemCount; }
+    }
+
+    protected override MailListItem CreateItem(Data.MailData data)
+    {
+        Data.ReportMailData reportMailData = data as Data.ReportMailData;
+        return new SystemMailListItem(reportMailData);
+    }
+
+    protected override void CreateControls()
+    {
+        base.CreateControls();
+
+        CoreBase.Server.Mail.MailAdd += MailAddHandler;
+    }
+
+    public override void Clean()
+    {
+        base.Clean();
+
+        CoreBase.Server.Mail.MailAdd -= MailAddHandler;
+    }
+
+    /*
+     * Event Handlers
+     */
+
+    private void MailAddHandler(Data.MailReportEventData data)
+    {
+        SortAndAddItems(data.List);
+    }
+}

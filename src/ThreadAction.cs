@@ -1,0 +1,2 @@
+public delegate object ThreadAction();
+public delegate void ThreadDone(object p);

@@ -1,0 +1,6 @@
+public class TownStartisticGroupBlock : DynamicControl
+{
+    public TownStartisticGroupBlock(): base("BuildingsPanel/Castle/TownStartisticGroupBlock")
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+[ExecuteInEditMode]
+[AddComponentMenu("NGUI/UI/NGUI Label")]
+public class UILabel : UILabelBase
+{
+}

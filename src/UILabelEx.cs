@@ -1,0 +1,5 @@
+using UnityEngine;
+
+[AddComponentMenu("NGUI/UI/NGUI LabelEx")]
+[ExecuteInEditMode]
+public class UILabelEx : UILabelBase { }

@@ -1,0 +1,6 @@
+public enum UnloadType
+{
+    Normal,
+    NormalSkipUnload,
+    Immediately
+}

@@ -1,0 +1,6 @@
+public enum UserFraction
+{
+    Undefined,
+    Skynet,
+    Resistance
+}

@@ -1,0 +1,5 @@
+public enum UserInfoDialogType
+{
+    Contact,
+    Blacklist
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class VBottomBorderSpacingControl : VBorderSpacingControl
+{
+    public VBottomBorderSpacingControl(int height = 12) : base(height) { }
+}

@@ -1,0 +1,19 @@
+namespace Veltelix
+{
+    public class BoostPanelContentHelper : IBoostPanelContentHelper
+    {
+        public BoostPanelContentHelper()
+        {
+        }
+
+        public void AddTopBorder(DynamicControl layout)
+        {
+            layout.AddChild(new VBorderSpacingControl(12));
+        }
+
+        public void AddBottomBorder(DynamicControl layout)
+        {
+            layout.AddChild(new VBorderSpacingControl(10));
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using EZData;
+using Braredex.Common.Helpers;
+
+namespace Veltelix
+{
+    public class CastleStatisticsContent : global::CastleStatisticsContent
+    {
+        public CastleStatisticsContent(TabControl parentTabControl) : base(parentTabControl)
+        {
+		}
+		
+		protected override void TopSpacing()
+        {
+            Content.AddChild(new VBorderSpacingControl(16));
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using Plarium.Vikings.Server.API.Dictionary.Data;
+
+namespace Veltelix
+{
+    public class ChangeSkinContent : global::ChangeSkinContent
+    {
+        private string _lastHeroPath;
+        protected override void SetHeroImage(string path)
+        {
+            if (!string.IsNullOrEmpty(_lastHeroPath) && _lastHeroPath == path)
+            {
+                return;
+            }
+
+            _lastHeroPath = path;
+            SetImage(HeroModelProperty, null, false);
+            SetImage(HeroModelProperty,path);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Veltelix
+{
+    public class CityRelocationConditionsDialogConst
+    {
+        public const int Width  =   603;
+
+        public CityRelocationConditionsDialogConst() { }
+    }
+}

@@ -1,0 +1,15 @@
+using Braredex.Vikings.Server.API;
+
+namespace Veltelix
+{
+    internal class DetailMilitaryHeroStatistics : global::DetailMilitaryHeroStatistics
+    {
+        public DetailMilitaryHeroStatistics()
+        {
+        }
+
+        protected override void CreateAmountOpenSkills(DetailStatistics.StatisticGroupType groupType)
+        {
+        }
+    }
+}

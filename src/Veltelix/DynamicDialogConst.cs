@@ -1,0 +1,9 @@
+namespace Veltelix
+{
+    public class DynamicDialogConst
+    {
+        public const int Width      =   565;
+
+        public DynamicDialogConst() { }
+    }
+}

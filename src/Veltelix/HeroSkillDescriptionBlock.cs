@@ -1,0 +1,19 @@
+using System;
+using Language;
+using UnityEngine;
+
+namespace Veltelix
+{
+    public class HeroSkillDescriptionBlock : global::HeroSkillDescriptionBlock
+    {
+        public HeroSkillDescriptionBlock(string prefab = null) : base(prefab)
+        {
+
+        }
+
+        protected override string GetAdditionalInfoString(int currentLevel, int maxLevel)
+        {
+            return String.Format(PalaceWarrior_AnySkill_Screen.Level3Of10, currentLevel, maxLevel); //16 левела из 30
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using Plarium.Vikings.Server.API.Dictionary;
+using Plarium.Vikings.Server.API.Dictionary.Data.DictionaryInfo;
+using UnityEngine;
+using Item = Plarium.Vikings.Server.API.Dictionary.Data.DictionaryInfo.Item;
+
+namespace Veltelix
+{
+    // ReSharper disable once InconsistentNaming
+    public class HeroXpItemsPanel : global::HeroXpItemsPanel
+    {
+        protected override void FillList()
+        {
+            if(_itemList == null)
+                _itemList = GetXpItems();        
+            Data.HeroData hero = CoreBase.Game.User.CurrentCity.Hero;
+            Dictionary<int, HeroLevel> heroLevels = CoreBase.Game.Dictionary.HeroLevels;
+            int maxModeEnergy = heroLevels.ContainsKey(hero.Level + 1) ? heroLevels[hero.Level + 1].Xp : heroLevels[heroLevels.Count].Xp;
+            maxModeEnergy -= (int)Math.Ceiling(hero.Xp);
+            Item xpItem = DataHelper.FindSuitableItem(_itemList, maxModeEnergy);
+
+            if (_suitableItem == xpItem)
+                return;
+            _suitableItem = xpItem;
+
+            _scroll.CleanChilds();
+
+            var sortedList = new List<Item>(_itemList);
+            sortedList.Sort((item0, item1) => item1.Value.CompareTo(item0.Value));
+            foreach (Item item in sortedList)
+            {
+                ResourceItem xpItem2 = new ResourceItem("GameItem");                
+                xpItem2.SetItem(item);
+                xpItem2.UseClick += ItemOnUseClick;
+                _scroll.AddChild(new SpacingControl(0, 3));
+                _scroll.AddChild(xpItem2);
+                xpItem2.LoadImage();
+            }
+
+            _scroll.Update();
+        }
+    }
+}

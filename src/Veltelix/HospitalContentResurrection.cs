@@ -1,0 +1,30 @@
+using EZData;
+
+namespace Veltelix
+{
+    public class HospitalContentResurrection : global::HospitalContentResurrection
+    {
+        public HospitalContentResurrection() : base("BuildingsPanel/Hospital/HospitalBackgroundBlock")
+        {
+        }
+
+        protected override void AddTopBorder()
+        {
+            AddChild(new VBorderSpacingControl(14));
+        }
+
+        protected override void AddSeparator()
+        {
+            AddChild(new SpacingControl(0, 7));
+        }
+
+        protected override void AddBottomBorder()
+        {
+            AddChild(new SpacingControl(0, 14));
+        }
+
+        protected override void AddScrollSeparator(DynamicControl layout)
+        {
+        }
+    }
+}

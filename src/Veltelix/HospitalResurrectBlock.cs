@@ -1,0 +1,13 @@
+using Plarium.Vikings.Server.API;
+using UnityEngine;
+
+namespace Veltelix
+{
+    public class HospitalResurrectBlock : global::HospitalResurrectBlock
+    {
+        protected new void CreateControls()
+        {
+            base.CreateControls();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Veltelix
+{
+    public class MailContentHelper : IMailContentHelper
+    {
+        public void AddTopBorder(DynamicControl layout)
+        {
+        }
+    }
+}

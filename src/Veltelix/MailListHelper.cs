@@ -1,0 +1,15 @@
+namespace Veltelix
+{
+    public class MailListHelper : IMailListHelper
+    {
+        public void AddTopBorder(DynamicControl layout)
+        {
+            layout.AddChild(new SpacingControl(0, 14));
+        }
+
+        public void AddScrollBorder(DynamicControl layout)
+        {
+            layout.AddChild(new SpacingControl(0, 12));
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Veltelix
+{
+    public class NoBlockConst
+    {
+        public const string Prefab = "Mail/Common/NoBlock";
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using Assets.Scripts.Veltelix.Mail;
+using Assets.Scripts.Veltelix.Resources;
+using Helpers;
+using Language;
+using Plarium.Vikings.Server.API.Dictionary;
+using Plarium.Vikings.Server.API.Dictionary.Data;
+using Resources;
+using UnityEngine;
+using Font = Plarium.Vikings.Server.API.Dictionary.Data.Font;
+using UIWidget = global::UIWidget;
+
+namespace Veltelix
+{
+    public static class ReportMailListItemConst
+    {
+        public const string ColorGreen = "[81c422]";
+        public const string ColorRed = "[ff1c04]";
+
+        public static string FormatDateTime(DateTime date)
+        {
+            return string.Format("[ff1301]{0:HH}:{0:mm}[-] [FFBD30]{0:dd}/{0:MM}/{0:yyyy}[-]", date.ToLocalTime());
+        }
+    }
+}

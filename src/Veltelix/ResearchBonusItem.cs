@@ -1,0 +1,22 @@
+using Braredex.Vikings.Server.API.User;
+
+namespace Veltelix
+{
+    public class ResearchBonusItem : global::ResearchBonusItem
+    {
+        protected ResearchBonusItem(global::DictionaryInfo.Research research, int level, ResearchBonusType bonusType)
+            : base(research, level, bonusType)
+        {
+        }
+
+        protected override string GetPlusSign()
+        {
+            return "+";
+        }
+
+        protected override string GetPlusColor()
+        {
+            return _helper.DefaultColor;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace Veltelix
+{
+    /// <summary>    
+    /// Элемент списка исследований
+    /// </summary>
+    public class ResearchContentContainer : global::ResearchContentContainer
+    {
+        public UILabel Level;
+        public GameObject IsLearnedSmall;
+        public GameObject IsLearnedBig;
+        public GameObject NotLearned;
+        public GameObject CanBeResearched;
+    }
+}

@@ -1,0 +1,14 @@
+namespace Veltelix
+{
+    public class ResearchDescriptionBlock : global::ResearchDescriptionBlock
+    {
+        public ResearchDescriptionBlock(bool isResearch) : base(isResearch)
+        {
+        }
+        
+        protected override string GetAdditionalInfoString(int currentLevel, int maxLevel)
+        {
+            return string.Format(Language.Researches_Dialog.SkillLevel, currentLevel, maxLevel);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Braredex.Vikings.Server.API.Dictionary;
+
+namespace Veltelix
+{
+    public class ResearchTreeContent : global::ResearchTreeContent
+    {
+        public ResearchTreeContent(ResearchClass researchClass)
+            : base(researchClass, "EmptyControlWithBackground")
+        {
+        }
+        
+        protected override void TopSpacing()
+        {
+        }
+    }
+
+}

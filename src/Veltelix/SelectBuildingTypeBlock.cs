@@ -1,0 +1,19 @@
+namespace Veltelix
+{
+    public class SelectBuildingTypeBlock : global::SelectBuildingTypeBlock
+    {
+        public SelectBuildingTypeBlock(PanelData data) : base(data, "Common/EmptyPopUpControlWithBackground")
+        {
+        }
+
+        protected override void BeforeSpacing()
+        {
+            AddChild(new VBorderSpacingControl(30));
+        }
+
+        protected override void AfterSpacing()
+        {
+            AddChild(new VBorderSpacingControl(30));
+        }        
+    }
+}

@@ -1,0 +1,11 @@
+using Data;
+
+namespace Veltelix
+{
+    public class SentinelItem : global::SentinelItem
+    {
+        public SentinelItem(LocationData locationData) : base(locationData)
+        {
+        }        
+    }
+}

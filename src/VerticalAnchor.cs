@@ -1,0 +1,11 @@
+using UnityEngine;
+using Assets.Scripts.NGUIScripts.Dynamic;
+
+public enum VerticalAnchor
+{
+    Top,
+    GameTop,
+    Center,
+    GameBottom,
+    Bottom
+}

@@ -1,0 +1,6 @@
+public enum VipStatusType
+{
+    Undefind,
+    InActive,
+    Active
+}

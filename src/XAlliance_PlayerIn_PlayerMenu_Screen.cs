@@ -1,0 +1,42 @@
+public class XAlliance_PlayerIn_PlayerMenu_Screen
+{
+	public string SendPresent
+	{
+		get
+		{
+			return (string)Language.listId["id2122"];
+		}
+	}
+
+	public string Win_Name
+	{
+		get
+		{
+			return (string)Language.listId["id2117"];
+		}
+	}
+
+	public string SendResources
+	{
+		get
+		{
+			return (string)Language.listId["id2121"];
+		}
+	}
+
+	public string SendReinforcements
+	{
+		get
+		{
+			return (string)Language.listId["id2120"];
+		}
+	}
+
+	public string SendMessage
+	{
+		get
+		{
+			return (string)Language.listId["id2119"];
+		}
+	}
+}

@@ -1,0 +1,34 @@
+	
+	
+	public class XGettingLevel_Dialog
+	{
+
+		public XGettingLevel_Dialog()
+		{
+		}
+
+		public string LevelN
+		{
+			get { return (string) Language.listId["id1686"]; }
+		}
+
+		public string NewLevel
+		{
+			get { return (string) Language.listId["id2858"]; }
+		}
+
+		public string PointsOfSkills
+		{
+			get { return (string) Language.listId["id2859"]; }
+		}
+
+		public string YourHeroGot
+		{
+			get { return (string) Language.listId["id2857"]; }
+		}
+
+		public string Reward
+		{
+			get { return (string) Language.listId["id1687"]; }
+		}
+	}
