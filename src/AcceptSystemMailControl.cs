@@ -8,7 +8,6 @@
  * buttons so the request is sent only once.
  */
 using EZData;
-using Plarium.Vikings.Data.Module;
 using SimpleJson;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Data;
-using Plarium.Vikings.Server.API;
+using Braredex.Vikings.Server.API;
 
 
 public class AllianceChatTab : BaseChatTab

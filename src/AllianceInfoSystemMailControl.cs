@@ -9,7 +9,6 @@
  */
 using System.Collections.Generic;
 using EZData;
-using Plarium.Vikings.Data.Module;
 using UnityEngine;
 
 public class AllianceInfoSystemMailControl : SystemCommonBlock

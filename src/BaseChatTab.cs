@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Data;
-using Plarium.Vikings.Server.API;
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API;
+using Braredex.Vikings.Server.API.Dictionary;
 
 public abstract class BaseChatTab : DynamicControl
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Plarium.Vikings.Server.API;
+using Braredex.Vikings.Server.API;
 
 public class ChatPlayerDialog : DynamicDialog
 {

@@ -1,8 +1,8 @@
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 using System.Collections.Generic;
 
-using Plarium.Vikings.Server.API;
+using Braredex.Vikings.Server.API;
 
 public class CityBoostShopPanel : CaptionPanel
 {

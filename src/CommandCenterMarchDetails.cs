@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Data;
-using Plarium.Vikings.Server.API;
+using Braredex.Vikings.Server.API;
 
 public abstract class CommandCenterMarchDetails : MarchControl
 {

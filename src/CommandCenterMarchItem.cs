@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using Data;
 using EZData;
-using Plarium.Vikings.Server.API;
+using Braredex.Vikings.Server.API;
 using UnityEngine;
-using Event = Plarium.Vikings.Server.API.Event;
+using Event = Braredex.Vikings.Server.API.Event;
 
 public abstract class CommandCenterMarchItem : MarchInfoBase
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Data;
-using Plarium.Vikings.Server.API;
+using Braredex.Vikings.Server.API;
 using UnityEngine;
 
 public abstract class CommandCenterMarchesContent : MarchControl, ITabProgressContent

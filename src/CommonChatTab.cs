@@ -4,7 +4,7 @@ public class CommonChatTab : BaseChatTab
 {
 	protected SpacingControl _spacingControl;
 
-	public CommonChatTab() : base(Plarium.Vikings.Server.API.ChatRoomType.Common)
+	public CommonChatTab() : base(Braredex.Vikings.Server.API.ChatRoomType.Common)
 	{
 
 	}

@@ -5,7 +5,6 @@
  * and nothing is subscribed.
  */
 using EZData;
-using Plarium.Vikings.Data.Module;
 using UnityEngine;
 
 public class CompetitionAwardsListShortControl : DynamicControl

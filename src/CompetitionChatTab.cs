@@ -1,7 +1,7 @@
 using Data;
 
-using Plarium.Vikings.Server.API;
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API;
+using Braredex.Vikings.Server.API.Dictionary;
 
 public class CompetitionChatTab : BaseChatTab
 {

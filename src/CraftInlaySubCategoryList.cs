@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Plarium.Vikings.Server.API.Dictionary;
-using DictionaryInfo = Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary;
+using DictionaryInfo = Braredex.Vikings.Server.API.Dictionary;
 
 public class CraftInlaySubCategoryList : DynamicControl
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Data;
-using DictionaryInfo = Plarium.Vikings.Server.API.Dictionary;
+using DictionaryInfo = Braredex.Vikings.Server.API.Dictionary;
 
 public class CraftItemsBlock : BaseBlock
 {

@@ -1,4 +1,4 @@
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary;
 
 public class CraftItemsCategory : DynamicControl
 {

@@ -1,7 +1,7 @@
 using Data;
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
-using DictionaryInfo = Plarium.Vikings.Server.API.Dictionary;
+using DictionaryInfo = Braredex.Vikings.Server.API.Dictionary;
 
 public class CraftItemsCategoryProgress : ProgressBlock
 {

@@ -1,9 +1,9 @@
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CharacterType = Plarium.Vikings.Server.API.Dictionary.CharacterType;
-using DictionaryInfo = Plarium.Vikings.Server.API.Dictionary;
+using CharacterType = Braredex.Vikings.Server.API.Dictionary.CharacterType;
+using DictionaryInfo = Braredex.Vikings.Server.API.Dictionary;
 
 public class CraftPercentageBlock : DynamicControl
 {

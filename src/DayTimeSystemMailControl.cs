@@ -4,7 +4,7 @@
  * subtype not listed falls back to the generic mail icon.
  */
 using EZData;
-using Plarium.Vikings.Server.API;
+using Braredex.Vikings.Server.API;
 
 public class DayTimeSystemMailControl : SystemCommonBlock
 {

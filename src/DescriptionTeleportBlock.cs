@@ -30,7 +30,7 @@ public class DescriptionTeleportBlock : BaseBlock
         // used.
         foreach (var curItm in CoreBase.Game.Dictionary.Items)
         {
-            if (curItm.Value.Type == Plarium.Vikings.Server.API.Dictionary.ItemType.NewbieTeleport)
+            if (curItm.Value.Type == Braredex.Vikings.Server.API.Dictionary.ItemType.NewbieTeleport)
             {
                 itm = curItm.Value;
             }

@@ -124,7 +124,7 @@ public class DignityListContent : DynamicControl
         }
     }
 
-    private void ItemSelectHandler( Plarium.Vikings.Server.API.Dictionary.DignityId dignityId )
+    private void ItemSelectHandler( Braredex.Vikings.Server.API.Dictionary.DignityId dignityId )
     {
         PanelManager.OpenDignityAlert( Data.Get<UserData>( "selectedUser" ), dignityId,
                 () =>
@@ -134,16 +134,16 @@ public class DignityListContent : DynamicControl
                     {
                         if ( dignity.Value.Id == dignityId )
                         {
-                            var negativeBoostTypeIds = new System.Collections.Generic.List<Plarium.Vikings.Server.API.Dictionary.BoostType>
+                            var negativeBoostTypeIds = new System.Collections.Generic.List<Braredex.Vikings.Server.API.Dictionary.BoostType>
                             {
-                                Plarium.Vikings.Server.API.Dictionary.BoostType.TargetGrainIncome,
-                                Plarium.Vikings.Server.API.Dictionary.BoostType.TargetGrainProtection,
-                                Plarium.Vikings.Server.API.Dictionary.BoostType.TargetWoodIncome,
-                                Plarium.Vikings.Server.API.Dictionary.BoostType.TargetWoodProtection,
-                                Plarium.Vikings.Server.API.Dictionary.BoostType.TargetIronIncome,
-                                Plarium.Vikings.Server.API.Dictionary.BoostType.TargetIronProtection,
-                                Plarium.Vikings.Server.API.Dictionary.BoostType.TargetStoneIncome,
-                                Plarium.Vikings.Server.API.Dictionary.BoostType.TargetStoneProtection
+                                Braredex.Vikings.Server.API.Dictionary.BoostType.TargetGrainIncome,
+                                Braredex.Vikings.Server.API.Dictionary.BoostType.TargetGrainProtection,
+                                Braredex.Vikings.Server.API.Dictionary.BoostType.TargetWoodIncome,
+                                Braredex.Vikings.Server.API.Dictionary.BoostType.TargetWoodProtection,
+                                Braredex.Vikings.Server.API.Dictionary.BoostType.TargetIronIncome,
+                                Braredex.Vikings.Server.API.Dictionary.BoostType.TargetIronProtection,
+                                Braredex.Vikings.Server.API.Dictionary.BoostType.TargetStoneIncome,
+                                Braredex.Vikings.Server.API.Dictionary.BoostType.TargetStoneProtection
                             };
 
                             foreach ( var boost in dignity.Value.Boosts )
@@ -166,7 +166,7 @@ public class DignityListItem : DynamicControl
     private bool _avatarLoaded;
     private DictionaryInfo.Dignity _dignity;
     protected DignityInfoData _dignityData;
-    public ParameterHandler<Plarium.Vikings.Server.API.Dictionary.DignityId> OnSelect;
+    public ParameterHandler<Braredex.Vikings.Server.API.Dictionary.DignityId> OnSelect;
 
     [Property(PathPrefix="Card/LoadingPanel/Sprite/", PathSuffix = ":visibility Visible,Hidden"   )]
     private readonly EZData.Property<bool> _privateUserVisibleProperty = new EZData.Property<bool>();
@@ -584,16 +584,16 @@ public class DignityListItem : DynamicControl
     
     private string FormatBoostValue( VipLevelBoostData boost )
     {
-        var negativeBoostTypeIds = new System.Collections.Generic.List<Plarium.Vikings.Server.API.Dictionary.BoostType>
+        var negativeBoostTypeIds = new System.Collections.Generic.List<Braredex.Vikings.Server.API.Dictionary.BoostType>
         {
-            Plarium.Vikings.Server.API.Dictionary.BoostType.TargetGrainIncome,
-            Plarium.Vikings.Server.API.Dictionary.BoostType.TargetGrainProtection,
-            Plarium.Vikings.Server.API.Dictionary.BoostType.TargetWoodIncome,
-            Plarium.Vikings.Server.API.Dictionary.BoostType.TargetWoodProtection,
-            Plarium.Vikings.Server.API.Dictionary.BoostType.TargetIronIncome,
-            Plarium.Vikings.Server.API.Dictionary.BoostType.TargetIronProtection,
-            Plarium.Vikings.Server.API.Dictionary.BoostType.TargetStoneIncome,
-            Plarium.Vikings.Server.API.Dictionary.BoostType.TargetStoneProtection
+            Braredex.Vikings.Server.API.Dictionary.BoostType.TargetGrainIncome,
+            Braredex.Vikings.Server.API.Dictionary.BoostType.TargetGrainProtection,
+            Braredex.Vikings.Server.API.Dictionary.BoostType.TargetWoodIncome,
+            Braredex.Vikings.Server.API.Dictionary.BoostType.TargetWoodProtection,
+            Braredex.Vikings.Server.API.Dictionary.BoostType.TargetIronIncome,
+            Braredex.Vikings.Server.API.Dictionary.BoostType.TargetIronProtection,
+            Braredex.Vikings.Server.API.Dictionary.BoostType.TargetStoneIncome,
+            Braredex.Vikings.Server.API.Dictionary.BoostType.TargetStoneProtection
         };
         
         string sign = (negativeBoostTypeIds.Contains( boost.BoostType ) ? NegativeeSign : PositiveSign );

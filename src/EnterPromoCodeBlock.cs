@@ -1,6 +1,6 @@
 using System;
 using EZData;
-using Plarium.Vikings.Server.API;
+using Braredex.Vikings.Server.API;
 using UnityEngine;
 
 [Dynamic("Promocode/EnterPromocodeBlock")]

@@ -6,7 +6,7 @@ using BundleCaching;
 using Data;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 using SimpleJson;
 
@@ -645,30 +645,30 @@ public class Game : MonoBehaviour
 
 	private void ErrorHandler(int error)
 	{
-		if (Enum.IsDefined(typeof(Plarium.Vikings.Server.API.CommonError), error))
+		if (Enum.IsDefined(typeof(Braredex.Vikings.Server.API.CommonError), error))
 		{
-			GameError(((Plarium.Vikings.Server.API.CommonError)error).ToString());
+			GameError(((Braredex.Vikings.Server.API.CommonError)error).ToString());
 		}
-		else if (Enum.IsDefined(typeof(Plarium.Vikings.Server.API.CityError), error))
+		else if (Enum.IsDefined(typeof(Braredex.Vikings.Server.API.CityError), error))
 		{
-			GameError(((Plarium.Vikings.Server.API.CityError)error).ToString());
+			GameError(((Braredex.Vikings.Server.API.CityError)error).ToString());
 		}
-		else if (Enum.IsDefined(typeof(Plarium.Vikings.Server.API.UserError), error))
+		else if (Enum.IsDefined(typeof(Braredex.Vikings.Server.API.UserError), error))
 		{
 			if (error == 102)
 			{
 				string text = Language.Message.YouAreNotPermittedAccessGame;
 
-				GameError(((Plarium.Vikings.Server.API.UserError)error).ToString(), null, text);
+				GameError(((Braredex.Vikings.Server.API.UserError)error).ToString(), null, text);
 			}
 			else
 			{
-				GameError(((Plarium.Vikings.Server.API.UserError)error).ToString());
+				GameError(((Braredex.Vikings.Server.API.UserError)error).ToString());
 			}
 		}
-		else if (Enum.IsDefined(typeof(Plarium.Vikings.Server.API.UserWarning), error))
+		else if (Enum.IsDefined(typeof(Braredex.Vikings.Server.API.UserWarning), error))
 		{
-			CoreBase.LogWarning(string.Format("Server warning({0}): {1}", error, ((Plarium.Vikings.Server.API.UserWarning)error).ToString()));
+			CoreBase.LogWarning(string.Format("Server warning({0}): {1}", error, ((Braredex.Vikings.Server.API.UserWarning)error).ToString()));
 
 			if (error == 1073) //hide unit dead
 			{

@@ -7,9 +7,9 @@
  */
 using Data;
 using Veltelix;
-using Plarium.Vikings.Server.API;
+using Braredex.Vikings.Server.API;
 using UnityEngine;
-using Dictionary = Plarium.Vikings.Server.API.Dictionary;
+using Dictionary = Braredex.Vikings.Server.API.Dictionary;
 
 public abstract class ImproveBlock : BaseBlock
 {

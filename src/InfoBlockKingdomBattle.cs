@@ -6,8 +6,7 @@
  * is computed.
  */
 using EZData;
-using Plarium.Metroplex.Module;
-using Plarium.Vikings.Server.API;
+using Braredex.Vikings.Server.API;
 
 public class InfoBlockKingdomBattle : SystemCommonBlock
 {

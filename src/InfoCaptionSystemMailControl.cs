@@ -6,8 +6,8 @@
  */
 using System.Collections.Generic;
 using EZData;
-using Plarium.Vikings.Server.API;
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API;
+using Braredex.Vikings.Server.API.Dictionary;
 
 public class InfoCaptionSystemMailControl : InfoSystemMailControl
 {

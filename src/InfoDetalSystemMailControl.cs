@@ -5,7 +5,7 @@
  * height plus a fixed 220.
  */
 using EZData;
-using Plarium.Vikings.Server.API;
+using Braredex.Vikings.Server.API;
 using SimpleJson;
 using UnityEngine;
 

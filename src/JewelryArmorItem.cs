@@ -1,6 +1,6 @@
 using System.Linq;
 using Data;
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 
 public class JewelryArmorItem : DynamicControl

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Data;
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary;
 
 public class JewelryItemsPanelContent : BackgroundControl
 {

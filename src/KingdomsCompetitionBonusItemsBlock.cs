@@ -1,5 +1,5 @@
 using EZData;
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 
 public class KingdomsCompetitionBonusItemsBlock : DynamicControl

@@ -456,12 +456,12 @@ public class LocationEditBookmarkBlock : DialogControl
 
 		foreach (KeyValuePair<int, DictionaryInfo.Item> data in CoreBase.Game.Dictionary.Items)
 		{
-			if (data.Value.ItemGroup != Plarium.Vikings.Server.API.Dictionary.ItemGroup.Special)
+			if (data.Value.ItemGroup != Braredex.Vikings.Server.API.Dictionary.ItemGroup.Special)
 			{
 				continue;
 			}
 
-			if (data.Value.Type != Plarium.Vikings.Server.API.Dictionary.ItemType.BookmarkLimitDialogCommand)
+			if (data.Value.Type != Braredex.Vikings.Server.API.Dictionary.ItemType.BookmarkLimitDialogCommand)
 			{
 				continue;
 			}

@@ -4,7 +4,7 @@ using System.Globalization;
 using Data;
 using EZData;
 using UnityEngine;
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary;
 
 public class MonsterLocation : SentinelLocation
 {

@@ -13,9 +13,9 @@ using Data;
 using Ext.JsonRpc;
 using Veltelix;
 using Veltelix.Components.Timers;
-using Plarium.Vikings.Server.API;
+using Braredex.Vikings.Server.API;
 using UnityEngine;
-using Dictionary = Plarium.Vikings.Server.API.Dictionary;
+using Dictionary = Braredex.Vikings.Server.API.Dictionary;
 
 public abstract class ProgressBlock : BaseBlock
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using EZData;
-using Plarium.Vikings;
+using Braredex.Vikings;
 using UnityEngine;
 
 [Dynamic("Promocode/PromoReward")]
@@ -89,7 +89,7 @@ public class PromocodeRewardContent : DynamicControl
 		{
 			Data.PresentData item = CoreBase.Game.User.PromoAwardPresents[i];
 
-			if (item.Type != Plarium.Vikings.Server.API.Dictionary.PresentType.Money)
+			if (item.Type != Braredex.Vikings.Server.API.Dictionary.PresentType.Money)
 			{
 				BankBonusItem bonusItem = (BankBonusItem) horizontalLayout.AddChild(new BankBonusItem(item, false));
 				bonusItem.UpdateImage();

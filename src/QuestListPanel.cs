@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary;
 
 public class QuestListPanel : CaptionPanel
 {

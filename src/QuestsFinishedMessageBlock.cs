@@ -1,5 +1,5 @@
 using EZData;
-using Plarium.Vikings.Server.API;
+using Braredex.Vikings.Server.API;
 
 [Dynamic("Common/TextMessageBlock")]
 public class QuestsFinishedMessageBlock : DynamicControl

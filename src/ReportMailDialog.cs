@@ -118,43 +118,43 @@ public class ReportMailDialog : MailDialog
 	{
 		switch (Mail.Type)
 		{
-		case Plarium.Vikings.Server.API.MailType.Battle:
+		case Braredex.Vikings.Server.API.MailType.Battle:
 		{
-			bool num = Mail.Battle.ResultType == Plarium.Vikings.Server.API.BattleResultType.Victory;
+			bool num = Mail.Battle.ResultType == Braredex.Vikings.Server.API.BattleResultType.Victory;
 			switch (Mail.Battle.Type)
 			{
-			case Plarium.Vikings.Server.API.BattleMailType.Attack:
+			case Braredex.Vikings.Server.API.BattleMailType.Attack:
 				PanelCaption = (num ? Language.Mail_Dialog.SuccessfulAttack : Language.Mail_Dialog.UnsuccessfulAttack);
 				break;
-			case Plarium.Vikings.Server.API.BattleMailType.Defence:
-			case Plarium.Vikings.Server.API.BattleMailType.DefenceWithoutResult:
+			case Braredex.Vikings.Server.API.BattleMailType.Defence:
+			case Braredex.Vikings.Server.API.BattleMailType.DefenceWithoutResult:
 				PanelCaption = (num ? Language.Mail_Dialog.SuccessfulDefense : Language.Mail_Dialog.UnsuccessfulDefense);
 				break;
-			case Plarium.Vikings.Server.API.BattleMailType.Spy:
+			case Braredex.Vikings.Server.API.BattleMailType.Spy:
 				PanelCaption = (num ? Language.Mail_Dialog.SuccessfulEspionage : Language.Mail_Dialog.UnsuccessfulEspionage);
 				break;
-			case Plarium.Vikings.Server.API.BattleMailType.SpyOnMe:
+			case Braredex.Vikings.Server.API.BattleMailType.SpyOnMe:
 				PanelCaption = (num ? Language.Mail_Dialog.YouExposedEspionage : Language.Mail_Dialog.EnemySuccessfullyConductedEspionage);
 				break;
-			case Plarium.Vikings.Server.API.BattleMailType.Collect:
+			case Braredex.Vikings.Server.API.BattleMailType.Collect:
 				PanelCaption = Language.Mail_Dialog.SuccessfulCollectionOfResources;
 				break;
-			case Plarium.Vikings.Server.API.BattleMailType.Adjutant:
+			case Braredex.Vikings.Server.API.BattleMailType.Adjutant:
 				PanelCaption = (num ? Language.Mail_Dialog.SuccessfulOnslaught : Language.Mail_Dialog.UnsuccessfulOnslaught);
 				break;
 			}
 			break;
 		}
-		case Plarium.Vikings.Server.API.MailType.Reinforce:
-			PanelCaption = ((Mail.Reinforce.Direction == Plarium.Vikings.Server.API.ReinforceDirection.Arrive) ? Language.Mail_Dialog.ArrivedReinforcements : Language.Mail_Dialog.YouHaveBeenLeftByReinforcements);
+		case Braredex.Vikings.Server.API.MailType.Reinforce:
+			PanelCaption = ((Mail.Reinforce.Direction == Braredex.Vikings.Server.API.ReinforceDirection.Arrive) ? Language.Mail_Dialog.ArrivedReinforcements : Language.Mail_Dialog.YouHaveBeenLeftByReinforcements);
 			break;
-		case Plarium.Vikings.Server.API.MailType.BattleGold:
+		case Braredex.Vikings.Server.API.MailType.BattleGold:
 			PanelCaption = ((DataHelper.IsGoldLocation(Mail.User.Location.Type) && Mail.Loot.Gold == 0 && Mail.Loot.MarchCompleted) ? Language.Mail_Dialog.UnsuccessfulGoldHarvest : Language.Mail_Dialog.SuccessfulCollectionOfResources);
 			break;
-		case Plarium.Vikings.Server.API.MailType.Resources:
+		case Braredex.Vikings.Server.API.MailType.Resources:
 			PanelCaption = Language.Mail_Dialog.ResourcesReceived;
 			break;
-		case Plarium.Vikings.Server.API.MailType.MonsterBattle:
+		case Braredex.Vikings.Server.API.MailType.MonsterBattle:
 		{
 			double num2 = System.Math.Ceiling(Mail.Monster.Damage / (double)Mail.Monster.DictionaryInfo.MaxHealth * 100.0);
 			if (num2 > 100.0)
@@ -169,15 +169,15 @@ public class ReportMailDialog : MailDialog
 			PanelCaption = ((!(Mail.Monster.MonsterHealth - Mail.Monster.Damage <= 0.0)) ? Language.ReportsMoreDetailed_Dialogs.Success : Language.InvadersReport_Dialog.InvadersDestroyed);
 			break;
 		}
-		case Plarium.Vikings.Server.API.MailType.MonsterSpy:
-		case Plarium.Vikings.Server.API.MailType.BorderBreachedSpy:
-		case Plarium.Vikings.Server.API.MailType.BorderBreachedWar:
+		case Braredex.Vikings.Server.API.MailType.MonsterSpy:
+		case Braredex.Vikings.Server.API.MailType.BorderBreachedSpy:
+		case Braredex.Vikings.Server.API.MailType.BorderBreachedWar:
 			PanelCaption = Language.ReportsMoreDetailed_Dialogs.ActionNotCompleted;
 			break;
-		case Plarium.Vikings.Server.API.MailType.BorderBreachedAssault:
+		case Braredex.Vikings.Server.API.MailType.BorderBreachedAssault:
 			PanelCaption = Language.ReportsMoreDetailed_Dialogs.ActionNotCompleted;
 			break;
-		case Plarium.Vikings.Server.API.MailType.MonsterBattleWithoutResult:
+		case Braredex.Vikings.Server.API.MailType.MonsterBattleWithoutResult:
 			PanelCaption = Language.ReportsMoreDetailed_Dialogs.ActionNotCompleted;
 			break;
 		}
@@ -211,7 +211,7 @@ public class ReportMailDialog : MailDialog
 		if (!_nexIsEnabled)
 		{
 			CoreBase.Server.Mail.MailAdd += MailAddHandler;
-			CoreBase.Server.Mail.RequestDialogs(Plarium.Vikings.Server.API.MailGroup.Battle, MailCount - _currentStartIndex - 1, 1);
+			CoreBase.Server.Mail.RequestDialogs(Braredex.Vikings.Server.API.MailGroup.Battle, MailCount - _currentStartIndex - 1, 1);
 			_currentStartIndex++;
 			Data.Set("currentStartIndex", _currentStartIndex);
 		}

@@ -1,7 +1,7 @@
 using Data;
 public class ReportMailList : MailList
 {
-	protected override Plarium.Vikings.Server.API.MailGroup MailGroup => Plarium.Vikings.Server.API.MailGroup.Battle;
+	protected override Braredex.Vikings.Server.API.MailGroup MailGroup => Braredex.Vikings.Server.API.MailGroup.Battle;
 
 	protected override int MailCount => CoreBase.Game.User.BattleCount;
 

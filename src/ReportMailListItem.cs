@@ -1,8 +1,8 @@
 using Data;
 using EZData;
 using Veltelix;
-using Plarium.Vikings.Server.API;
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API;
+using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 
 public class ReportMailListItem : MailListItem
@@ -68,42 +68,42 @@ public class ReportMailListItem : MailListItem
 	{
 		switch (ReportMail.Type)
 		{
-		case Plarium.Vikings.Server.API.MailType.Battle:
+		case Braredex.Vikings.Server.API.MailType.Battle:
 		{
 			Data.BattleMailData battle = ReportMail.Battle;
 			if (battle == null)
 			{
 				return;
 			}
-			Victory = battle.ResultType == Plarium.Vikings.Server.API.BattleResultType.Victory;
+			Victory = battle.ResultType == Braredex.Vikings.Server.API.BattleResultType.Victory;
 			switch (battle.Type)
 			{
-			case Plarium.Vikings.Server.API.BattleMailType.Attack:
+			case Braredex.Vikings.Server.API.BattleMailType.Attack:
 				Nickname = (Victory ? ("[81c422]" + Language.Mail_Dialog.SuccessfulAttack + "[-]") : ("[ff1c04]" + Language.Mail_Dialog.UnsuccessfulAttack + "[-]"));
 				break;
-			case Plarium.Vikings.Server.API.BattleMailType.Defence:
+			case Braredex.Vikings.Server.API.BattleMailType.Defence:
 				Nickname = (Victory ? ("[81c422]" + Language.Mail_Dialog.SuccessfulDefense + "[-]") : ("[ff1c04]" + Language.Mail_Dialog.UnsuccessfulDefense + "[-]"));
 				break;
-			case Plarium.Vikings.Server.API.BattleMailType.Spy:
+			case Braredex.Vikings.Server.API.BattleMailType.Spy:
 				Nickname = (Victory ? ("[81c422]" + Language.Mail_Dialog.SuccessfulEspionage + "[-]") : ("[ff1c04]" + Language.Mail_Dialog.UnsuccessfulEspionage + "[-]"));
 				break;
-			case Plarium.Vikings.Server.API.BattleMailType.SpyOnMe:
+			case Braredex.Vikings.Server.API.BattleMailType.SpyOnMe:
 				Nickname = (Victory ? ("[81c422]" + Language.Mail_Dialog.YouExposedEspionage + "[-]") : ("[ff1c04]" + Language.Mail_Dialog.EnemySuccessfullyConductedEspionage + "[-]"));
 				break;
-			case Plarium.Vikings.Server.API.BattleMailType.Adjutant:
+			case Braredex.Vikings.Server.API.BattleMailType.Adjutant:
 				Nickname = (Victory ? ("[81c422]" + Language.Mail_Dialog.SuccessfulOnslaught + "[-]") : ("[ff1c04]" + Language.Mail_Dialog.UnsuccessfulOnslaught + "[-]"));
 				break;
-			case Plarium.Vikings.Server.API.BattleMailType.DefenceWithoutResult:
+			case Braredex.Vikings.Server.API.BattleMailType.DefenceWithoutResult:
 				Nickname = (Victory ? ("[81c422]" + Language.Mail_Dialog.SuccessfulDefense + "[-]") : ("[ff1c04]" + Language.Mail_Dialog.UnsuccessfulDefense + "[-]"));
 				break;
 			}
 			break;
 		}
-		case Plarium.Vikings.Server.API.MailType.Reinforce:
-			Victory = ReportMail.Reinforce.Direction == Plarium.Vikings.Server.API.ReinforceDirection.Arrive;
-			Nickname = ((ReportMail.Reinforce.Direction == Plarium.Vikings.Server.API.ReinforceDirection.Arrive) ? ("[81c422]" + Language.Mail_Dialog.ArrivedReinforcements + "[-]") : ("[ff1c04]" + Language.Mail_Dialog.YouHaveBeenLeftByReinforcements + "[-]"));
+		case Braredex.Vikings.Server.API.MailType.Reinforce:
+			Victory = ReportMail.Reinforce.Direction == Braredex.Vikings.Server.API.ReinforceDirection.Arrive;
+			Nickname = ((ReportMail.Reinforce.Direction == Braredex.Vikings.Server.API.ReinforceDirection.Arrive) ? ("[81c422]" + Language.Mail_Dialog.ArrivedReinforcements + "[-]") : ("[ff1c04]" + Language.Mail_Dialog.YouHaveBeenLeftByReinforcements + "[-]"));
 			break;
-		case Plarium.Vikings.Server.API.MailType.BattleGold:
+		case Braredex.Vikings.Server.API.MailType.BattleGold:
 			if (DataHelper.IsGoldLocation(ReportMail.User.Location.Type) && ReportMail.Loot.Gold == 0 && ReportMail.Loot.MarchCompleted)
 			{
 				Victory = false;
@@ -115,11 +115,11 @@ public class ReportMailListItem : MailListItem
 				Nickname = "[81c422]" + Language.Mail_Dialog.SuccessfulCollectionOfResources + "[-]";
 			}
 			break;
-		case Plarium.Vikings.Server.API.MailType.Resources:
+		case Braredex.Vikings.Server.API.MailType.Resources:
 			Victory = true;
 			Nickname = "[81c422]" + Language.Mail_Dialog.ResourcesReceived + "[-]";
 			break;
-		case Plarium.Vikings.Server.API.MailType.MonsterBattle:
+		case Braredex.Vikings.Server.API.MailType.MonsterBattle:
 		{
 			double num = System.Math.Ceiling(ReportMail.Monster.Damage / (double)ReportMail.Monster.DictionaryInfo.MaxHealth * 100.0);
 			if (num > 100.0)
@@ -143,14 +143,14 @@ public class ReportMailListItem : MailListItem
 			}
 			break;
 		}
-		case Plarium.Vikings.Server.API.MailType.MonsterSpy:
-		case Plarium.Vikings.Server.API.MailType.BorderBreachedSpy:
-		case Plarium.Vikings.Server.API.MailType.BorderBreachedWar:
-		case Plarium.Vikings.Server.API.MailType.BorderBreachedAssault:
+		case Braredex.Vikings.Server.API.MailType.MonsterSpy:
+		case Braredex.Vikings.Server.API.MailType.BorderBreachedSpy:
+		case Braredex.Vikings.Server.API.MailType.BorderBreachedWar:
+		case Braredex.Vikings.Server.API.MailType.BorderBreachedAssault:
 			Victory = false;
 			Nickname = "[ff1c04]" + Language.ReportsMoreDetailed_Dialogs.ActionNotCompleted + "[-]";
 			break;
-		case Plarium.Vikings.Server.API.MailType.MonsterBattleWithoutResult:
+		case Braredex.Vikings.Server.API.MailType.MonsterBattleWithoutResult:
 			Victory = false;
 			Nickname = "[ff1c04]" + Language.Mail_Dialog.UnsuccessfulAttack + "[-]";
 			break;
@@ -160,37 +160,37 @@ public class ReportMailListItem : MailListItem
 			break;
 		}
 		_user = GetUser();
-		if (_user == null && Mail.Type != Plarium.Vikings.Server.API.MailType.Resources)
+		if (_user == null && Mail.Type != Braredex.Vikings.Server.API.MailType.Resources)
 		{
 			return;
 		}
 		switch (Mail.Type)
 		{
-		case Plarium.Vikings.Server.API.MailType.Battle:
+		case Braredex.Vikings.Server.API.MailType.Battle:
 			switch (ReportMail.Battle.Type)
 			{
-			case Plarium.Vikings.Server.API.BattleMailType.Attack:
-				ReportIcon = ((ReportMail.Battle.ResultType == Plarium.Vikings.Server.API.BattleResultType.Victory) ? 0 : 1);
+			case Braredex.Vikings.Server.API.BattleMailType.Attack:
+				ReportIcon = ((ReportMail.Battle.ResultType == Braredex.Vikings.Server.API.BattleResultType.Victory) ? 0 : 1);
 				break;
-			case Plarium.Vikings.Server.API.BattleMailType.Defence:
-				ReportIcon = ((ReportMail.Battle.ResultType == Plarium.Vikings.Server.API.BattleResultType.Victory) ? 4 : 5);
+			case Braredex.Vikings.Server.API.BattleMailType.Defence:
+				ReportIcon = ((ReportMail.Battle.ResultType == Braredex.Vikings.Server.API.BattleResultType.Victory) ? 4 : 5);
 				break;
-			case Plarium.Vikings.Server.API.BattleMailType.Spy:
-				ReportIcon = ((ReportMail.Battle.ResultType == Plarium.Vikings.Server.API.BattleResultType.Victory) ? 6 : 7);
+			case Braredex.Vikings.Server.API.BattleMailType.Spy:
+				ReportIcon = ((ReportMail.Battle.ResultType == Braredex.Vikings.Server.API.BattleResultType.Victory) ? 6 : 7);
 				break;
-			case Plarium.Vikings.Server.API.BattleMailType.SpyOnMe:
-				ReportIcon = ((ReportMail.Battle.ResultType == Plarium.Vikings.Server.API.BattleResultType.Victory) ? 2 : 3);
+			case Braredex.Vikings.Server.API.BattleMailType.SpyOnMe:
+				ReportIcon = ((ReportMail.Battle.ResultType == Braredex.Vikings.Server.API.BattleResultType.Victory) ? 2 : 3);
 				break;
-			case Plarium.Vikings.Server.API.BattleMailType.Adjutant:
-				ReportIcon = ((ReportMail.Battle.ResultType == Plarium.Vikings.Server.API.BattleResultType.Victory) ? 0 : 1);
+			case Braredex.Vikings.Server.API.BattleMailType.Adjutant:
+				ReportIcon = ((ReportMail.Battle.ResultType == Braredex.Vikings.Server.API.BattleResultType.Victory) ? 0 : 1);
 				break;
-			case Plarium.Vikings.Server.API.BattleMailType.DefenceWithoutResult:
-				ReportIcon = ((ReportMail.Battle.ResultType == Plarium.Vikings.Server.API.BattleResultType.Victory) ? 4 : 5);
+			case Braredex.Vikings.Server.API.BattleMailType.DefenceWithoutResult:
+				ReportIcon = ((ReportMail.Battle.ResultType == Braredex.Vikings.Server.API.BattleResultType.Victory) ? 4 : 5);
 				break;
 			}
 			LastMessage = string.Format("[dca563]" + Language.CommandCenter_MarchMoreDetailed_Screen.Target, "[fff5bb]" + GetLocationName(_user));
 			break;
-		case Plarium.Vikings.Server.API.MailType.Reinforce:
+		case Braredex.Vikings.Server.API.MailType.Reinforce:
 			LastMessage = "[dca563]" + Language.Information_AboutOtherPlayers_Dialog.Tab_Player + "[-] [fff5bb]";
 			if (ReportMail.Reinforce != null)
 			{
@@ -199,14 +199,14 @@ public class ReportMailListItem : MailListItem
 					LastMessage = LastMessage + "[" + _user.Alliance.Tag + "]";
 				}
 				LastMessage = LastMessage + DataHelper.GetUserName(_user) + "[-]";
-				ReportIcon = ((ReportMail.Reinforce.Direction == Plarium.Vikings.Server.API.ReinforceDirection.Arrive) ? 8 : 9);
+				ReportIcon = ((ReportMail.Reinforce.Direction == Braredex.Vikings.Server.API.ReinforceDirection.Arrive) ? 8 : 9);
 			}
 			break;
-		case Plarium.Vikings.Server.API.MailType.BattleGold:
+		case Braredex.Vikings.Server.API.MailType.BattleGold:
 			LastMessage = string.Format("[dca563]" + Language.CommandCenter_MarchMoreDetailed_Screen.Target, "[fff5bb]" + GetLocationName(_user));
 			ReportIcon = 10;
 			break;
-		case Plarium.Vikings.Server.API.MailType.Resources:
+		case Braredex.Vikings.Server.API.MailType.Resources:
 			LastMessage = "[dca563]" + Language.Information_AboutOtherPlayers_Dialog.Tab_Player + "[-] [fff5bb]";
 			if (ReportMail.Resources.Sender.Alliance != null && ReportMail.Resources.Sender.Alliance.Id > 0)
 			{
@@ -215,29 +215,29 @@ public class ReportMailListItem : MailListItem
 			LastMessage = LastMessage + DataHelper.GetUserName(ReportMail.Resources.Sender) + "[-]";
 			SetResourcesSupportIcon();
 			break;
-		case Plarium.Vikings.Server.API.MailType.MonsterBattle:
+		case Braredex.Vikings.Server.API.MailType.MonsterBattle:
 		{
 			string arg = (!ReportMail.Monster.DictionaryInfo.Names.ContainsKey(LanguageInitializer.currentLang)) ? string.Empty : ReportMail.Monster.DictionaryInfo.Names[LanguageInitializer.currentLang];
 			LastMessage = string.Format("[dca563]" + Language.ReportsMoreDetailed_Dialogs.TargetInvaders + " {0}", "[fff5bb]" + arg);
 			break;
 		}
-		case Plarium.Vikings.Server.API.MailType.BorderBreachedSpy:
+		case Braredex.Vikings.Server.API.MailType.BorderBreachedSpy:
 			LastMessage = string.Format("[dca563]" + Language.CommandCenter_MarchMoreDetailed_Screen.Target + "[-]", "[fff5bb]" + GetLocationName(_user));
 			ReportIcon = 1;
 			break;
-		case Plarium.Vikings.Server.API.MailType.MonsterSpy:
+		case Braredex.Vikings.Server.API.MailType.MonsterSpy:
 			LastMessage = string.Format("[dca563]" + Language.CommandCenter_MarchMoreDetailed_Screen.Target + "[-]", "[fff5bb]" + GetLocationName(_user));
 			ReportIcon = 7;
 			break;
-		case Plarium.Vikings.Server.API.MailType.BorderBreachedWar:
+		case Braredex.Vikings.Server.API.MailType.BorderBreachedWar:
 			LastMessage = string.Format("[dca563]" + Language.CommandCenter_MarchMoreDetailed_Screen.Target + "[-]", "[fff5bb]" + GetLocationName(_user));
 			ReportIcon = 9;
 			break;
-		case Plarium.Vikings.Server.API.MailType.BorderBreachedAssault:
+		case Braredex.Vikings.Server.API.MailType.BorderBreachedAssault:
 			LastMessage = string.Format("[dca563]" + Language.CommandCenter_MarchMoreDetailed_Screen.Target + "[-]", "[fff5bb]" + GetLocationName(_user));
 			ReportIcon = 1;
 			break;
-		case Plarium.Vikings.Server.API.MailType.MonsterBattleWithoutResult:
+		case Braredex.Vikings.Server.API.MailType.MonsterBattleWithoutResult:
 			LastMessage = ((_user == null || !_user.Location.IsMonsterLair) ? string.Format("[dca563]" + Language.ReportsMoreDetailed_Dialogs.ActionNotCompleted, "[-]") : string.Format("[dca563]" + Language.CommandCenter_MarchMoreDetailed_Screen.Target + "[-]", Language.InvadersReport_Dialog.InvaderLair));
 			ReportIcon = 1;
 			break;
@@ -249,7 +249,7 @@ public class ReportMailListItem : MailListItem
 		Unread = Mail.Unread;
 		if (Mail.IsAlliance)
 		{
-			ReportIcon = ((ReportMail.Battle.ResultType == Plarium.Vikings.Server.API.BattleResultType.Victory) ? 0 : 1);
+			ReportIcon = ((ReportMail.Battle.ResultType == Braredex.Vikings.Server.API.BattleResultType.Victory) ? 0 : 1);
 		}
 	}
 

@@ -38,12 +38,12 @@ public class RequirementItemPanel : CaptionPanel
 
     protected virtual void RebuildItems()
     {
-        var type = Data.Get<Plarium.Vikings.Server.API.Dictionary.ItemType>("itemType");
-        if (type == Plarium.Vikings.Server.API.Dictionary.ItemType.None)
+        var type = Data.Get<Braredex.Vikings.Server.API.Dictionary.ItemType>("itemType");
+        if (type == Braredex.Vikings.Server.API.Dictionary.ItemType.None)
             return;
 
-        var group = Data.Get<Plarium.Vikings.Server.API.Dictionary.ItemGroup>("itemGroup");
-        if (group == Plarium.Vikings.Server.API.Dictionary.ItemGroup.None)
+        var group = Data.Get<Braredex.Vikings.Server.API.Dictionary.ItemGroup>("itemGroup");
+        if (group == Braredex.Vikings.Server.API.Dictionary.ItemGroup.None)
             return;
 
         Content.RebuildItems(group);

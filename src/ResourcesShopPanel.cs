@@ -3,9 +3,9 @@ using System.Linq;
 using DictionaryInfo;
 using EZData;
 using Data;
-using Plarium.Vikings.Server.API;
-using Plarium.Vikings.Server.API.Dictionary;
-using Plarium.Vikings.Server.API.Dictionary.Units;
+using Braredex.Vikings.Server.API;
+using Braredex.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary.Units;
 using UnityEngine;
 
 public abstract class ResourcesShopPanel : CaptionPanel

@@ -1,7 +1,7 @@
 using DictionaryInfo;
 using EZData;
 using Data;
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary;
 
 public abstract class SentinelBuildingInfoPanel : CaptionPanel
 {

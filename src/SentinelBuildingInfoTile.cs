@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using EZData;
 using Data;
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary;
 
 public class SentinelBuildingInfoTile : DynamicControl
 {

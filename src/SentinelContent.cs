@@ -54,8 +54,8 @@ public abstract class SentinelContent : DynamicControl
 		AddChild(new VBorderSpacingControl(11));
 
 		_filter = new SentinelSearchFilterController(_info);
-		var locationType = Data.Get<Plarium.Vikings.Server.API.Dictionary.LocationType>("locationType");
-		if (locationType != Plarium.Vikings.Server.API.Dictionary.LocationType.None)
+		var locationType = Data.Get<Braredex.Vikings.Server.API.Dictionary.LocationType>("locationType");
+		if (locationType != Braredex.Vikings.Server.API.Dictionary.LocationType.None)
 			_filter.SelectFilterByLocationType(locationType);
 		_scroll.ItemVisibleChanged += ItemVisibleChangedHandler;
 		_filter.OnFilterChanged += FilterOnOnFilterChanged;
@@ -68,7 +68,7 @@ public abstract class SentinelContent : DynamicControl
 
 	private void CompetitionDeleted(int v)
 	{
-		if (_filter.ActiveLocations.Locations[0] == Plarium.Vikings.Server.API.Dictionary.LocationType.Monsters)
+		if (_filter.ActiveLocations.Locations[0] == Braredex.Vikings.Server.API.Dictionary.LocationType.Monsters)
 		{
 			OnUpdateItemData();
 		}
@@ -100,7 +100,7 @@ public abstract class SentinelContent : DynamicControl
 			);
 		for (int i = 0; i < locations.Count; i++)
 		{
-			if (locations[i].Type != Plarium.Vikings.Server.API.Dictionary.LocationType.Monsters
+			if (locations[i].Type != Braredex.Vikings.Server.API.Dictionary.LocationType.Monsters
 				|| DataHelper.IsMonsterIsEnabledInCompetition(locations[i]))
 				_scroll.AddChild(new SentinelItemContent(locations[i]));
 		}

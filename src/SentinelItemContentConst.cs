@@ -1,8 +1,8 @@
 using Data;
 using Veltelix;
 using Language;
-using Plarium.Vikings.Server.API;
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API;
+using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 using LocationData = Data.LocationData;
 

@@ -31,7 +31,7 @@ public class SentinelSearchFilterController
 		}
 	}
 
-	public void SelectFilterByLocationType(Plarium.Vikings.Server.API.Dictionary.LocationType locationType, int locationLevel = 0)
+	public void SelectFilterByLocationType(Braredex.Vikings.Server.API.Dictionary.LocationType locationType, int locationLevel = 0)
 	{
 		foreach (KeyValuePair<LocationTypesModel, LocationsLevelsGroupsModel> item in Filters)
 		{
@@ -127,21 +127,21 @@ public class SentinelSearchFilterController
 		castleLevels.Add(new LocationLevelsModel(19, 21, string.Format(Language.WatchTower_Dialog.From4To6Levels, 19, 21), castleLocationLevels, castleLevels.Count));
 		castleLevels.Add(new LocationLevelsModel(22, 26, string.Format(Language.WatchTower_Dialog.From4To6Levels, 22, 26), castleLocationLevels, castleLevels.Count));
 
-		AddFilter(new LocationTypesModel(Language.Stronghold_Dialog.City, new List<Plarium.Vikings.Server.API.Dictionary.LocationType> { Plarium.Vikings.Server.API.Dictionary.LocationType.City }, 0), castleLocationLevels);
-		AddFilter(new LocationTypesModel(Language.Locations.Name[7].Value, new List<Plarium.Vikings.Server.API.Dictionary.LocationType> { Plarium.Vikings.Server.API.Dictionary.LocationType.Wells }, 1), locationLevels);
-		AddFilter(new LocationTypesModel(Language.Locations.Name[9].Value, new List<Plarium.Vikings.Server.API.Dictionary.LocationType> { Plarium.Vikings.Server.API.Dictionary.LocationType.Hill }, 2), locationLevels);
-		AddFilter(new LocationTypesModel(Language.Locations.Name[19].Value, new List<Plarium.Vikings.Server.API.Dictionary.LocationType> { Plarium.Vikings.Server.API.Dictionary.LocationType.Beach }, 3), locationLevels);
-		AddFilter(new LocationTypesModel(Language.Locations.Name[6].Value, new List<Plarium.Vikings.Server.API.Dictionary.LocationType> { Plarium.Vikings.Server.API.Dictionary.LocationType.Port }, 4), locationLevels);
-		AddFilter(new LocationTypesModel(Language.Locations.Name[8].Value, new List<Plarium.Vikings.Server.API.Dictionary.LocationType> { Plarium.Vikings.Server.API.Dictionary.LocationType.BrokenShip }, 5), locationLevels);
-		AddFilter(new LocationTypesModel(Language.Locations.Name[5].Value, new List<Plarium.Vikings.Server.API.Dictionary.LocationType> { Plarium.Vikings.Server.API.Dictionary.LocationType.Tower }, 6), locationLevels);
-		AddFilter(new LocationTypesModel(Language.Locations.Name[4].Value, new List<Plarium.Vikings.Server.API.Dictionary.LocationType> { Plarium.Vikings.Server.API.Dictionary.LocationType.Cave }, 7), locationLevels);
-		AddFilter(new LocationTypesModel(Language.Locations.Name[11].Value, new List<Plarium.Vikings.Server.API.Dictionary.LocationType> { Plarium.Vikings.Server.API.Dictionary.LocationType.Monsters }, 8), locationLevels);
-		AddFilter(new LocationTypesModel(Language.Locations.Name[14].Value, new List<Plarium.Vikings.Server.API.Dictionary.LocationType> { Plarium.Vikings.Server.API.Dictionary.LocationType.ReliquaryNephelai
-									   , Plarium.Vikings.Server.API.Dictionary.LocationType.TombsOfDeath
-									   , Plarium.Vikings.Server.API.Dictionary.LocationType.CaveKtulhu
-									   , Plarium.Vikings.Server.API.Dictionary.LocationType.ChamberOfRebirth
-									   , Plarium.Vikings.Server.API.Dictionary.LocationType.DungeonGeka
-									   , Plarium.Vikings.Server.API.Dictionary.LocationType.CaveOfLight
+		AddFilter(new LocationTypesModel(Language.Stronghold_Dialog.City, new List<Braredex.Vikings.Server.API.Dictionary.LocationType> { Braredex.Vikings.Server.API.Dictionary.LocationType.City }, 0), castleLocationLevels);
+		AddFilter(new LocationTypesModel(Language.Locations.Name[7].Value, new List<Braredex.Vikings.Server.API.Dictionary.LocationType> { Braredex.Vikings.Server.API.Dictionary.LocationType.Wells }, 1), locationLevels);
+		AddFilter(new LocationTypesModel(Language.Locations.Name[9].Value, new List<Braredex.Vikings.Server.API.Dictionary.LocationType> { Braredex.Vikings.Server.API.Dictionary.LocationType.Hill }, 2), locationLevels);
+		AddFilter(new LocationTypesModel(Language.Locations.Name[19].Value, new List<Braredex.Vikings.Server.API.Dictionary.LocationType> { Braredex.Vikings.Server.API.Dictionary.LocationType.Beach }, 3), locationLevels);
+		AddFilter(new LocationTypesModel(Language.Locations.Name[6].Value, new List<Braredex.Vikings.Server.API.Dictionary.LocationType> { Braredex.Vikings.Server.API.Dictionary.LocationType.Port }, 4), locationLevels);
+		AddFilter(new LocationTypesModel(Language.Locations.Name[8].Value, new List<Braredex.Vikings.Server.API.Dictionary.LocationType> { Braredex.Vikings.Server.API.Dictionary.LocationType.BrokenShip }, 5), locationLevels);
+		AddFilter(new LocationTypesModel(Language.Locations.Name[5].Value, new List<Braredex.Vikings.Server.API.Dictionary.LocationType> { Braredex.Vikings.Server.API.Dictionary.LocationType.Tower }, 6), locationLevels);
+		AddFilter(new LocationTypesModel(Language.Locations.Name[4].Value, new List<Braredex.Vikings.Server.API.Dictionary.LocationType> { Braredex.Vikings.Server.API.Dictionary.LocationType.Cave }, 7), locationLevels);
+		AddFilter(new LocationTypesModel(Language.Locations.Name[11].Value, new List<Braredex.Vikings.Server.API.Dictionary.LocationType> { Braredex.Vikings.Server.API.Dictionary.LocationType.Monsters }, 8), locationLevels);
+		AddFilter(new LocationTypesModel(Language.Locations.Name[14].Value, new List<Braredex.Vikings.Server.API.Dictionary.LocationType> { Braredex.Vikings.Server.API.Dictionary.LocationType.ReliquaryNephelai
+									   , Braredex.Vikings.Server.API.Dictionary.LocationType.TombsOfDeath
+									   , Braredex.Vikings.Server.API.Dictionary.LocationType.CaveKtulhu
+									   , Braredex.Vikings.Server.API.Dictionary.LocationType.ChamberOfRebirth
+									   , Braredex.Vikings.Server.API.Dictionary.LocationType.DungeonGeka
+									   , Braredex.Vikings.Server.API.Dictionary.LocationType.CaveOfLight
 								   }, 9), locationLevels);
 	}
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Plarium.Vikings.Server.API;
+using Braredex.Vikings.Server.API;
 
 public abstract class UserInfoDialog : CompactDialog
 {

@@ -141,32 +141,32 @@ public class WorldMonsterDenLocationMaterialsBlock : DialogControl
 	{
 		switch (present.Type)
 		{
-			case Plarium.Vikings.Server.API.Dictionary.PresentType.Experience:
+			case Braredex.Vikings.Server.API.Dictionary.PresentType.Experience:
 				return Language.Common.Experience;
-			case Plarium.Vikings.Server.API.Dictionary.PresentType.Gold:
+			case Braredex.Vikings.Server.API.Dictionary.PresentType.Gold:
 				return Language.Common.Gold;
-			case Plarium.Vikings.Server.API.Dictionary.PresentType.Item:
+			case Braredex.Vikings.Server.API.Dictionary.PresentType.Item:
 				return Language.Items.Name[present.ItemId];
-			case Plarium.Vikings.Server.API.Dictionary.PresentType.Resource:
+			case Braredex.Vikings.Server.API.Dictionary.PresentType.Resource:
 				switch (present.Resource)
 				{
-					case Plarium.Vikings.Server.API.Dictionary.ResourceType.Silver:
+					case Braredex.Vikings.Server.API.Dictionary.ResourceType.Silver:
 						return Language.Common.Silver;
-					case Plarium.Vikings.Server.API.Dictionary.ResourceType.Wood:
+					case Braredex.Vikings.Server.API.Dictionary.ResourceType.Wood:
 						return Language.Common.Wood;
-					case Plarium.Vikings.Server.API.Dictionary.ResourceType.Stone:
+					case Braredex.Vikings.Server.API.Dictionary.ResourceType.Stone:
 						return Language.Common.Stone;
-					case Plarium.Vikings.Server.API.Dictionary.ResourceType.Ore:
+					case Braredex.Vikings.Server.API.Dictionary.ResourceType.Ore:
 						return Language.Common.Metal;
-					case Plarium.Vikings.Server.API.Dictionary.ResourceType.Food:
+					case Braredex.Vikings.Server.API.Dictionary.ResourceType.Food:
 						return Language.Common.Food;
 				}
 				return string.Empty;
-			case Plarium.Vikings.Server.API.Dictionary.PresentType.Unit:
+			case Braredex.Vikings.Server.API.Dictionary.PresentType.Unit:
 				// Uses the localized unit name when one exists, and otherwise the name from the
 				// game dictionary.
 				return Language.Units.Name.ContainsKey(present.UnitId.ToString()) ? Language.Units.Name[present.UnitId].ToString() : CoreBase.Game.Dictionary.Units[present.UnitId].Name.ToString();
-			case Plarium.Vikings.Server.API.Dictionary.PresentType.Material:
+			case Braredex.Vikings.Server.API.Dictionary.PresentType.Material:
 				switch (present.MaterialClassType)
 				{
 					case MaterialClassType.Legendary:
@@ -185,13 +185,13 @@ public class WorldMonsterDenLocationMaterialsBlock : DialogControl
 						return Language.Materials.Name[present.MaterialId] + "[-] [7d7d7d](" + Language.Forge_Dialog.Material_Types[(int)present.MaterialClassType] + ")";
 				}
 				return string.Empty;
-			case Plarium.Vikings.Server.API.Dictionary.PresentType.VIP:
+			case Braredex.Vikings.Server.API.Dictionary.PresentType.VIP:
 				return Language.Bank_Dialog.VipPoints;
-			case Plarium.Vikings.Server.API.Dictionary.PresentType.LoyaltyPoints:
+			case Braredex.Vikings.Server.API.Dictionary.PresentType.LoyaltyPoints:
 				return Language.Common.PointsOfLoyalty;
-			case Plarium.Vikings.Server.API.Dictionary.PresentType.CampPoints:
+			case Braredex.Vikings.Server.API.Dictionary.PresentType.CampPoints:
 				return Language.Common.PointsOfValour;
-			case Plarium.Vikings.Server.API.Dictionary.PresentType.JewelryShard:
+			case Braredex.Vikings.Server.API.Dictionary.PresentType.JewelryShard:
 				switch (present.MaterialClassType)
 				{
 					case MaterialClassType.Legendary:

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Data;
-using Plarium.Vikings.Server.API;
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API;
+using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 
 public class WorldSendUnitsPanel : CaptionPanel
@@ -412,7 +412,7 @@ public class WorldSendUnitsPanel : CaptionPanel
         }
     }
 
-    private void AdjustSelectedUnitsToMaxMarchCapacity(Plarium.Vikings.Server.API.Dictionary.UnitId ignoreId)
+    private void AdjustSelectedUnitsToMaxMarchCapacity(Braredex.Vikings.Server.API.Dictionary.UnitId ignoreId)
     {
         if (AdjustSelectedUnitsInProgress)
         {

@@ -1,8 +1,8 @@
 using Assets.Core.Scripts.Helpers;
 using Data;
 using Facebook.Unity;
-using Plarium.Vikings.Server.API.Dictionary;
-using Plarium.Vikings.Server.API.Dictionary.Data;
+using Braredex.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary.Data;
 using UnityEngine;
 
 namespace Veltelix

@@ -1,4 +1,4 @@
-using Plarium.Vikings.Server.API.Dictionary.Data;
+using Braredex.Vikings.Server.API.Dictionary.Data;
 
 namespace Veltelix
 {

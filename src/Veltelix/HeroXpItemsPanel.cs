@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Plarium.Vikings.Server.API.Dictionary;
-using Plarium.Vikings.Server.API.Dictionary.Data.DictionaryInfo;
+using Braredex.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary.Data.DictionaryInfo;
 using UnityEngine;
-using Item = Plarium.Vikings.Server.API.Dictionary.Data.DictionaryInfo.Item;
+using Item = Braredex.Vikings.Server.API.Dictionary.Data.DictionaryInfo.Item;
 
 namespace Veltelix
 {

@@ -1,4 +1,4 @@
-using Plarium.Vikings.Server.API;
+using Braredex.Vikings.Server.API;
 using UnityEngine;
 
 namespace Veltelix

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Plarium.Vikings.Server.API.Dictionary;
-using Plarium.Vikings.Server.API.Dictionary.Data.DictionaryInfo;
+using Braredex.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary.Data.DictionaryInfo;
 
 namespace Veltelix
 {

@@ -1,5 +1,5 @@
 using Assets.Core.Scripts.Helpers;
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary;
 
 namespace Veltelix
 {

@@ -1,10 +1,10 @@
-using Plarium.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary;
 
 namespace Veltelix
 {
     public class QuestDescriptionBlock : DescriptionBlock
     {
-        private Plarium.Vikings.Server.API.Dictionary.Data.DictionaryInfo.QuestBase _quest;
+        private Braredex.Vikings.Server.API.Dictionary.Data.DictionaryInfo.QuestBase _quest;
 
         public QuestDescriptionBlock() : base("Quest/DescriptionBlock")
         {

@@ -3,11 +3,11 @@ using Assets.Scripts.Veltelix.Mail;
 using Assets.Scripts.Veltelix.Resources;
 using Helpers;
 using Language;
-using Plarium.Vikings.Server.API.Dictionary;
-using Plarium.Vikings.Server.API.Dictionary.Data;
+using Braredex.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary.Data;
 using Resources;
 using UnityEngine;
-using Font = Plarium.Vikings.Server.API.Dictionary.Data.Font;
+using Font = Braredex.Vikings.Server.API.Dictionary.Data.Font;
 using UIWidget = global::UIWidget;
 
 namespace Veltelix

@@ -115,20 +115,20 @@ namespace Gui.Rating
 		private void FillList()
 		{
 			if( string.IsNullOrEmpty( _filter ) )
-				CoreBase.Server.Ratings.GetRatings( Plarium.Vikings.Server.API.RatingType.Alliance, Plarium.Vikings.Server.API.RatingPeriodType.Week, _index, 20 );
+				CoreBase.Server.Ratings.GetRatings( Braredex.Vikings.Server.API.RatingType.Alliance, Braredex.Vikings.Server.API.RatingPeriodType.Week, _index, 20 );
 			else
 				CoreBase.Server.Ratings.GetFilteredRatings( _filter, _index, 20 );
 		}
 
 		private void RatingsHandler( Data.RatingsEventData data )
 		{
-			if( data.Type != Plarium.Vikings.Server.API.RatingType.Alliance || data.Period != Plarium.Vikings.Server.API.RatingPeriodType.Week )
+			if( data.Type != Braredex.Vikings.Server.API.RatingType.Alliance || data.Period != Braredex.Vikings.Server.API.RatingPeriodType.Week )
 				return;
 
 			LockUpdate( true );
 			int position = _list.ScrollAbsolutePosition;
 
-			if( data.Total == 0 && data.Type == Plarium.Vikings.Server.API.RatingType.Alliance && !string.IsNullOrEmpty( _filter ) )
+			if( data.Total == 0 && data.Type == Braredex.Vikings.Server.API.RatingType.Alliance && !string.IsNullOrEmpty( _filter ) )
 			{
 				var noResultText = string.Format( Language.Ranking_Dialog.ForRequestNNoClansFound, ( "[ffffff]\"" + _filter + "\"[-]" ) );
 				_noResultText.Text = string.Format( "[dca563]{0}[-]", noResultText );

@@ -158,7 +158,7 @@ namespace Gui.Rating
 			}
 		}
 
-		public void SetUserRating( Data.UserRatingsData data, Plarium.Vikings.Server.API.RatingType ratingType )
+		public void SetUserRating( Data.UserRatingsData data, Braredex.Vikings.Server.API.RatingType ratingType )
 		{
 			_type = RatingType.My;
 			int i;
@@ -178,16 +178,16 @@ namespace Gui.Rating
 				: LanguageHelper.GetRatingType( ratingType );
 			switch( ratingType )
 			{
-				case Plarium.Vikings.Server.API.RatingType.Power:
+				case Braredex.Vikings.Server.API.RatingType.Power:
 					BonusIcon = "icon_02_power";
 					break;
-				case Plarium.Vikings.Server.API.RatingType.Attack:
+				case Braredex.Vikings.Server.API.RatingType.Attack:
 					BonusIcon = "icon_67_uspeshnaja_atack";
 					break;
-				case Plarium.Vikings.Server.API.RatingType.Defence:
+				case Braredex.Vikings.Server.API.RatingType.Defence:
 					BonusIcon = "icon_12_defence_city_bonus";
 					break;
-				case Plarium.Vikings.Server.API.RatingType.Resource:
+				case Braredex.Vikings.Server.API.RatingType.Resource:
 					BonusIcon = "icon_63_nagrableno";
 					break;
 			}
@@ -195,7 +195,7 @@ namespace Gui.Rating
 			NicknamePosition = new UnityEngine.Vector3( 0.0f, 0.0f, 0.0f );
 			Information = string.Empty;
 			if( unavailable )
-				Rating = ( ratingType == Plarium.Vikings.Server.API.RatingType.Power ) ? "-" : string.Empty;
+				Rating = ( ratingType == Braredex.Vikings.Server.API.RatingType.Power ) ? "-" : string.Empty;
 			else
 				Rating = Helper.FormatNumberWithSeparator( ( double )( long )data.Rating, 0, ",", false );
 

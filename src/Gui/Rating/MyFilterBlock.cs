@@ -2,7 +2,7 @@ namespace Gui.Rating
 {
 	public class MyFilterBlock : DynamicControl
 	{
-		public event ParameterHandler<Plarium.Vikings.Server.API.RatingPeriodType> Changed;
+		public event ParameterHandler<Braredex.Vikings.Server.API.RatingPeriodType> Changed;
 
 		public MyFilterBlock() : base( "Ratings/My/FilterBlock" ) { }
 
@@ -31,7 +31,7 @@ namespace Gui.Rating
 			PanelManager.ShowRatingPeriodDialog( _period, SetFilter );
 		}
 
-		public void SetFilter( Plarium.Vikings.Server.API.RatingPeriodType period )
+		public void SetFilter( Braredex.Vikings.Server.API.RatingPeriodType period )
 		{
 			_period = period;
 			PeriodText = LanguageHelper.GetRatingPeriod( _period );
@@ -39,6 +39,6 @@ namespace Gui.Rating
 				Changed( period );
 		}
 
-		private Plarium.Vikings.Server.API.RatingPeriodType _period;
+		private Braredex.Vikings.Server.API.RatingPeriodType _period;
 	}
 }

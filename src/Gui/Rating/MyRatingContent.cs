@@ -80,10 +80,10 @@ namespace Gui.Rating
 			_list.AddChild( _resourceItem = IoCSetup.Resolve<LeaderboardRatingListItem>() );
 
 			CoreBase.Server.Ratings.UserRatings += UserRatingsHandler;
-			_filter.SetFilter( Plarium.Vikings.Server.API.RatingPeriodType.Week );
+			_filter.SetFilter( Braredex.Vikings.Server.API.RatingPeriodType.Week );
 		}
 
-		private void FilterChangedHandler( Plarium.Vikings.Server.API.RatingPeriodType period )
+		private void FilterChangedHandler( Braredex.Vikings.Server.API.RatingPeriodType period )
 		{
 			if( _period == period )
 				return;
@@ -94,17 +94,17 @@ namespace Gui.Rating
 
 		private void UserRatingsHandler( Data.UserRatingsEventData data )
 		{
-			if( data.Period == Plarium.Vikings.Server.API.RatingPeriodType.Week )
-				_powerItem.SetUserRating( data.GetRating( Plarium.Vikings.Server.API.RatingType.Power ), Plarium.Vikings.Server.API.RatingType.Power );
+			if( data.Period == Braredex.Vikings.Server.API.RatingPeriodType.Week )
+				_powerItem.SetUserRating( data.GetRating( Braredex.Vikings.Server.API.RatingType.Power ), Braredex.Vikings.Server.API.RatingType.Power );
 
-			_attackItem.SetUserRating( data.GetRating( Plarium.Vikings.Server.API.RatingType.Attack ), Plarium.Vikings.Server.API.RatingType.Attack );
-			_defenceItem.SetUserRating( data.GetRating( Plarium.Vikings.Server.API.RatingType.Defence ), Plarium.Vikings.Server.API.RatingType.Defence );
-			_resourceItem.SetUserRating( data.GetRating( Plarium.Vikings.Server.API.RatingType.Resource ), Plarium.Vikings.Server.API.RatingType.Resource );
+			_attackItem.SetUserRating( data.GetRating( Braredex.Vikings.Server.API.RatingType.Attack ), Braredex.Vikings.Server.API.RatingType.Attack );
+			_defenceItem.SetUserRating( data.GetRating( Braredex.Vikings.Server.API.RatingType.Defence ), Braredex.Vikings.Server.API.RatingType.Defence );
+			_resourceItem.SetUserRating( data.GetRating( Braredex.Vikings.Server.API.RatingType.Resource ), Braredex.Vikings.Server.API.RatingType.Resource );
 		}
 
 		private ListBox _list;
 		private MyFilterBlock _filter;
-		private Plarium.Vikings.Server.API.RatingPeriodType _period;
+		private Braredex.Vikings.Server.API.RatingPeriodType _period;
 		private LeaderboardRatingListItem _powerItem;
 		private LeaderboardRatingListItem _attackItem;
 		private LeaderboardRatingListItem _defenceItem;

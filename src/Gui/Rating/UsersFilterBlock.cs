@@ -2,7 +2,7 @@ namespace Gui.Rating
 {
 	public class UsersFilterBlock : DynamicControl
 	{
-		public Parameter2Handler<Plarium.Vikings.Server.API.RatingType, Plarium.Vikings.Server.API.RatingPeriodType> Changed;
+		public Parameter2Handler<Braredex.Vikings.Server.API.RatingType, Braredex.Vikings.Server.API.RatingPeriodType> Changed;
 
 		public UsersFilterBlock() : base( "Ratings/Users/FilterBlock" )
 		{
@@ -70,22 +70,22 @@ namespace Gui.Rating
 
 		public void TypeClick()
 		{
-			PanelManager.ShowRatingTypeDialog( _type, ( Plarium.Vikings.Server.API.RatingType type ) => { SetFilter( type, _period ); } );
+			PanelManager.ShowRatingTypeDialog( _type, ( Braredex.Vikings.Server.API.RatingType type ) => { SetFilter( type, _period ); } );
 		}
 
 		public void PeriodClick()
 		{
-			PanelManager.ShowRatingPeriodDialog( _period, ( Plarium.Vikings.Server.API.RatingPeriodType period ) => { SetFilter( _type, period ); } );
+			PanelManager.ShowRatingPeriodDialog( _period, ( Braredex.Vikings.Server.API.RatingPeriodType period ) => { SetFilter( _type, period ); } );
 		}
 
-		public void SetFilter( Plarium.Vikings.Server.API.RatingType type, Plarium.Vikings.Server.API.RatingPeriodType period )
+		public void SetFilter( Braredex.Vikings.Server.API.RatingType type, Braredex.Vikings.Server.API.RatingPeriodType period )
 		{
 			_type = type;
 			_period = period;
-			if( _type == Plarium.Vikings.Server.API.RatingType.Power )
-				_period = Plarium.Vikings.Server.API.RatingPeriodType.Week;
+			if( _type == Braredex.Vikings.Server.API.RatingType.Power )
+				_period = Braredex.Vikings.Server.API.RatingPeriodType.Week;
 
-			IsPeriodEnabled = ( _type != Plarium.Vikings.Server.API.RatingType.Power );
+			IsPeriodEnabled = ( _type != Braredex.Vikings.Server.API.RatingType.Power );
 			TypeText = LanguageHelper.GetRatingType( _type );
 			PeriodText = LanguageHelper.GetRatingPeriod( _period );
 			FireChanged();
@@ -97,7 +97,7 @@ namespace Gui.Rating
 				Changed( _type, _period );
 		}
 
-		private Plarium.Vikings.Server.API.RatingType _type;
-		private Plarium.Vikings.Server.API.RatingPeriodType _period;
+		private Braredex.Vikings.Server.API.RatingType _type;
+		private Braredex.Vikings.Server.API.RatingPeriodType _period;
 	}
 }

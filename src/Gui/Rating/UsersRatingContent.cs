@@ -38,7 +38,7 @@ namespace Gui.Rating
 
 			AddBottomBorder();
 
-			filter.SetFilter( Plarium.Vikings.Server.API.RatingType.Power, Plarium.Vikings.Server.API.RatingPeriodType.Week );
+			filter.SetFilter( Braredex.Vikings.Server.API.RatingType.Power, Braredex.Vikings.Server.API.RatingPeriodType.Week );
 			CoreBase.Server.Ratings.Ratings += RatingsHandler;
 		}
 
@@ -70,7 +70,7 @@ namespace Gui.Rating
 			item.SetContentVisible( visible );
 		}
 
-		private void FilterChangedHandler( Plarium.Vikings.Server.API.RatingType type, Plarium.Vikings.Server.API.RatingPeriodType period )
+		private void FilterChangedHandler( Braredex.Vikings.Server.API.RatingType type, Braredex.Vikings.Server.API.RatingPeriodType period )
 		{
 			if( _type == type && _period == period )
 				return;
@@ -121,8 +121,8 @@ namespace Gui.Rating
 
 		private ListBox _list;
 		private LoadMoreControl _loadMore;
-		private Plarium.Vikings.Server.API.RatingType _type;
-		private Plarium.Vikings.Server.API.RatingPeriodType _period;
+		private Braredex.Vikings.Server.API.RatingType _type;
+		private Braredex.Vikings.Server.API.RatingPeriodType _period;
 		private int _index;
 	}
 }

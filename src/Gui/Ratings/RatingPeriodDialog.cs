@@ -22,11 +22,11 @@ namespace Gui.Ratings
 			var background = AddChild( new AlertBackgroundControl() );
 			AddTopSpacing( background );
 
-			var active = Data.Get<Plarium.Vikings.Server.API.RatingPeriodType>( "active" );
-			var items = System.Enum.GetValues( typeof( Plarium.Vikings.Server.API.RatingPeriodType ) );
+			var active = Data.Get<Braredex.Vikings.Server.API.RatingPeriodType>( "active" );
+			var items = System.Enum.GetValues( typeof( Braredex.Vikings.Server.API.RatingPeriodType ) );
 			for( int i = 1; i < items.Length; i++ )
 			{
-				var item = ( Plarium.Vikings.Server.API.RatingPeriodType )items.GetValue( i );
+				var item = ( Braredex.Vikings.Server.API.RatingPeriodType )items.GetValue( i );
 				var control = IoCSetup.Resolve<DialogRadioButton>( LanguageHelper.GetRatingPeriod( item ), item, item == active, "Common/DialogRadioButtonGold" );
 				control.Clicked += ItemClickedHandler;
 				AddCompactControl( background.AddChild( control ) );
@@ -37,8 +37,8 @@ namespace Gui.Ratings
 
 		private void ItemClickedHandler( object value )
 		{
-			var type = ( Plarium.Vikings.Server.API.RatingPeriodType )value;
-			var action = Data.Get<System.Action<Plarium.Vikings.Server.API.RatingPeriodType>>( "action" );
+			var type = ( Braredex.Vikings.Server.API.RatingPeriodType )value;
+			var action = Data.Get<System.Action<Braredex.Vikings.Server.API.RatingPeriodType>>( "action" );
 			if( action != null )
 				action( type );
 			else

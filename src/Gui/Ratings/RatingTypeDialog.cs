@@ -22,12 +22,12 @@ namespace Gui.Ratings
 			var background = AddChild( new AlertBackgroundControl() );
 			AddTopSpacing( background );
 
-			var active = Data.Get<Plarium.Vikings.Server.API.RatingType>( "active" );
-			var items = System.Enum.GetValues( typeof( Plarium.Vikings.Server.API.RatingType ) );
+			var active = Data.Get<Braredex.Vikings.Server.API.RatingType>( "active" );
+			var items = System.Enum.GetValues( typeof( Braredex.Vikings.Server.API.RatingType ) );
 			for( int i = 1; i < items.Length; i++ )
 			{
-				var item = ( Plarium.Vikings.Server.API.RatingType )items.GetValue( i );
-				if( item == Plarium.Vikings.Server.API.RatingType.Alliance )
+				var item = ( Braredex.Vikings.Server.API.RatingType )items.GetValue( i );
+				if( item == Braredex.Vikings.Server.API.RatingType.Alliance )
 					continue;
 
 				var control = IoCSetup.Resolve<DialogRadioButton>( LanguageHelper.GetRatingType( item ), item, item == active, "Common/DialogRadioButtonGold" );
@@ -40,8 +40,8 @@ namespace Gui.Ratings
 
 		private void ItemClickedHandler( object value )
 		{
-			var type = ( Plarium.Vikings.Server.API.RatingType )value;
-			var action = Data.Get<System.Action<Plarium.Vikings.Server.API.RatingType>>( "action" );
+			var type = ( Braredex.Vikings.Server.API.RatingType )value;
+			var action = Data.Get<System.Action<Braredex.Vikings.Server.API.RatingType>>( "action" );
 			if( action != null )
 				action( type );
 			else

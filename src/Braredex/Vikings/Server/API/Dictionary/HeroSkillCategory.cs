@@ -1,0 +1,8 @@
+namespace Braredex.Vikings.Server.API.Dictionary
+{
+    public enum HeroSkillCategory
+    {
+        Monster = 0,
+        HscMonster = 1
+    }
+}

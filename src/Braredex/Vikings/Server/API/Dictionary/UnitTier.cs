@@ -1,0 +1,9 @@
+namespace Braredex.Vikings.Server.API.Dictionary
+{
+    public enum UnitTier
+    {
+        None = 0,
+        Unknow = None,
+        Tier0 = 1
+    }
+}

@@ -1,0 +1,43 @@
+namespace Braredex.Vikings.Server.API
+{
+    public enum MailType
+    {
+        Battle = 0,
+        BATTLE = Battle,
+        System = 1,
+        AttackFail = 2,
+        SpyFail = 3,
+        Reinforce = 4,
+        REINFORCE = Reinforce,
+        ReinforceFail = 5,
+        AssaultFail = 6,
+        Loot = 7,
+        LOOT = Loot,
+        Resources = 8,
+        Monster = 9,
+        MonsterFail = 10,
+        ATTACK_FAILED = 11,
+        ARMY_MOVE_FAILED = 12,
+        SPY = 13,
+        RESOURCES_COME = 14,
+        INVADERS = 15,
+        INVADERS_ASSAULT = 16,
+        INVADERS_LOOTING = 17,
+        LootResources = 18,
+        HeroMonsterAttack = 19,
+        HeroMonsterAttackFail = 20,
+        BattleGold = 21,
+        MonsterBattle = 22,
+        MonsterSpy = 23,
+        BorderBreachedSpy = 24,
+        BorderBreachedWar = 25,
+        BorderBreachedAssault = 26,
+        MonsterBattleWithoutResult = 27,
+        Recall = 28,
+        MonsterDefeat = 29,
+        MonsterLoss = 30,
+        WarehouseResult = 31,
+        MonsterVictory = 32,
+        Alert = 33
+    }
+}

@@ -1,0 +1,8 @@
+namespace Braredex.Vikings.Server.API
+{
+    public enum RatingPeriodType
+    {
+        None = 0,
+        Week = 1
+    }
+}

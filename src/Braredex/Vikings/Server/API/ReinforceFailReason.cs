@@ -1,0 +1,6 @@
+namespace Braredex.Vikings.Server.API
+{
+    public enum ReinforceFailReason
+    {
+    }
+}

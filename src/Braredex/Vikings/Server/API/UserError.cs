@@ -1,0 +1,7 @@
+namespace Braredex.Vikings.Server.API
+{
+    public enum UserError
+    {
+        NotPermittedAccessGame = 102
+    }
+}

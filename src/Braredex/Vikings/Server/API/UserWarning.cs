@@ -1,0 +1,7 @@
+namespace Braredex.Vikings.Server.API
+{
+    public enum UserWarning
+    {
+        ProtectionsSelfCity = 1000
+    }
+}
