@@ -1,6 +1,6 @@
 using CoreBase;
 using EZData;
-using GUI;
+using Braredex.Vikings.Server.API;
 
     public class AllianceStatusChangeDialogContent : AllianceChangeInfoControl
     {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Data;
-using Braredex.Vikings.Server.API.Message;
 using System;
 using com.adjust.sdk;
 using SimpleJson;

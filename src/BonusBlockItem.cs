@@ -7,7 +7,6 @@
  * The IsScrollBar flag is read during formatting, so it must be set before formatting to get the
  * right color.
  */
-using AeLa.EasyLibrary.EasyHUD;
 using System.Text;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using EZData;
 using UnityEngine;
 using Data;
-using Braredex.Common.Core;
 
 public abstract class CastleStatisticsContent : BuildingContentControl
 {

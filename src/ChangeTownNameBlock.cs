@@ -10,8 +10,6 @@
 using System;
 using EZData;
 using Braredex.Vikings.Server.API.Dictionary;
-using BraredexServer.Common.Libs.SocialStats.API;
-using BraredexServer.Common.Libs.Utils.Localization;
 
 public class ChangeTownNameBlock : DynamicControl
 {

@@ -3,7 +3,6 @@
  * caption and the block are both registered through AddCompactControl, the block as a child of the
  * background.
  */
-using BraredexServer.Common.Libs.Utils.Localization;
 
 internal class ChangeTownNamePanel : CompactDialog
 {

@@ -9,7 +9,6 @@
  */
 using Data;
 using EZData;
-using Braredex.Vikings.GameObjects;
 using UnityEngine;
 
 public class ChatPlayerInformationBlock : DynamicControl

@@ -1,6 +1,5 @@
 using Data;
 using Server;
-using Braredex.Crossplatform.UITools;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Data;
-using Braredex.Vikings.Server.API.CityCommands;
 using UnityEngine;
 
 public class CombinationContent : VerticalDynamicContent

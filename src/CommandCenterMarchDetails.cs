@@ -26,7 +26,7 @@ public abstract class CommandCenterMarchDetails : MarchControl
 
 		PrepareControls();
 
-	    if (!DataHelper.CanShowMarchValue(MarchBase, MarchDataType.Army))
+	    if (!DataHelper.CanShowMarchValue(MarchBase, MarchValueType.Army))
 	    {
             // need to show watchtower on level 21
 	        var watchtower = DataHelper.GetBuildingByType(DictionaryInfo.BuildingType.Watchtower, currentMarch.CityId);

@@ -3,7 +3,6 @@ using Data;
 using EZData;
 using Braredex.Vikings.Server.API;
 using UnityEngine;
-using Event = Braredex.Vikings.Server.API.Event;
 
 public abstract class CommandCenterMarchItem : MarchInfoBase
 {

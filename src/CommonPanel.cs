@@ -6,8 +6,6 @@ using Assets.Scripts.Static.Scripts.Data.CountryIndicators;
 using Assets.Scripts.Static.Scripts.Managers;
 using Data;
 using EZData;
-using Braredex.Data;
-using Braredex.Threading;
 using UnityEngine;
 
 using Font = Assets.Scripts.Static.Scripts.UIView.GUIView.Font;

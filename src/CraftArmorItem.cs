@@ -3,7 +3,6 @@ using Assets.Scripts.NGUIScripts.Dynamic.Controls.Common.Hint.Craft;
 using Data;
 using Game;
 using Ninject;
-using Braredex.Vikings.Client.UI.Dynamic;
 using Braredex.Vikings.Server.API.Dictionary;
 
 public class CraftArmorItem : DynamicControl

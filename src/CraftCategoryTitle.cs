@@ -1,5 +1,4 @@
 using Ninject;
-using Braredex.Vikings.Client.UI.Dynamic;
 
 public class CraftCategoryTitle : DynamicControl
 {

@@ -1,7 +1,6 @@
 using Assets.Scripts.NGUIScripts.Dynamic.Controls.Common;
 using Data;
 using Game;
-using Braredex.Vikings.Client.UI.Dynamic;
 using Braredex.Vikings.Server.API.Dictionary;
 
 public class CraftInlaySubCategory : DynamicControl

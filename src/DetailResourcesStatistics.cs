@@ -7,7 +7,6 @@ using CharacterType = Braredex.Vikings.Server.API.Dictionary.CharacterType;
 using ResourceType = Braredex.Vikings.Server.API.Dictionary.ResourceType;
 using ResearchType = Braredex.Vikings.Server.API.Dictionary.ResearchType;
 using HeroSkillsType = Braredex.Vikings.Server.API.Dictionary.HeroSkillsType;
-using DictionaryInfo = Braredex.Vikings.Server.API.Dictionary;
 
 public abstract class DetailResourcesStatistics : DetailStatistics
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using Data = Braredex.Vikings.RallyWars.Core.DataStorage.Data;
-using DictionaryInfo = Braredex.Vikings.RallyWars.Core.DataStorage.Dictionary;
 
 internal class EnemyPlayerHeroControl : DynamicControl
 {

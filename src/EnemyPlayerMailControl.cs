@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Data = Braredex.Vikings.RallyWars.Core.DataStorage.Data;
-using Communication = Braredex.Vikings.RallyWars.Communication;
 
 public class EnemyPlayerMailControl : DynamicControl
 {

@@ -1,4 +1,3 @@
-using Data = Braredex.Vikings.RallyWars.Core.DataStorage.Data;
 
 public class EnemyPlayerPanel : CaptionPanel
 {

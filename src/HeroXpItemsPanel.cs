@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Braredex.Vikings.Data;
+using Data;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
-using Language = Braredex.Vikings.API.Language;
 
 public class HeroXpItemsPanel : CaptionPanel
 {

@@ -1,7 +1,5 @@
 using DictionaryInfo;
 using Braredex.Vikings.Server.API;
-using Braredex.Vikings.Server.API.BillingProtocol;
-using Braredex.Vikings.Server.API.ConnectionProtocol;
 
 /// <summary>
 /// Интерфейс биллинга

@@ -2,16 +2,10 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using EZData;
-using Ixdaren.DodgyDrones;
-using Ixdaren.DodgyDrones.Client;
-using Ixdaren.DodgyDrones.Data;
-using Ixdaren.DodgyDrones.Data.Vikings;
-using Ixdaren.DodgyDrones.Tools;
 using Math = System.Math;
 using ClientDictionary = Braredex.Vikings.Server.API.Dictionary;
-using SocialService = Braredex.Vikings.Server.API.SocialService;
+using SocialService = Braredex.Vikings.Server.API.BindingService;
 using SystemMailType = Braredex.Vikings.Server.API.SystemMailType;
-using Helper = Ixdaren.DodgyDrones.Helper;
 
 public class InfoSystemMailControl : SystemCommonBlock
 {

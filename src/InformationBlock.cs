@@ -6,7 +6,6 @@ using Data;
 using EZData;
 using Game;
 using Ninject;
-using Braredex.Vikings.Client.UI.Dynamic;
 using Braredex.Vikings.Server.API.Dictionary;
 using SmartLocalization;
 using UnityEngine;

@@ -1,4 +1,5 @@
 using Data;
+using Braredex.Vikings.Server.API;
 using EZData;
 using Veltelix.Framework;
 using System;

@@ -1,4 +1,5 @@
 using Data;
+using Braredex.Vikings.Server.API;
 using EZData;
 
 public class MarchCancelReturnBlock : MarchControl

@@ -9,7 +9,6 @@
  */
 using System;
 using EZData;
-using Braredex.Common.Logs;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
@@ -47,7 +46,7 @@ public abstract class MarchInfoBase : MarchControl
 
         // When the target user is hidden, the right question mark is shown and the method returns
         // before any right image is set, so no avatar or target icon leaks through.
-        RightUnknownVisible = !DataHelper.CanShowMarchValue(march, ReportColumnTypes.User);
+        RightUnknownVisible = !DataHelper.CanShowMarchValue(march, MarchValueType.User);
         // Only the MarchData subclass carries a Monster, so monster lair previews are set only
         // when this cast succeeds.
         var msh = march as Data.MarchData;
@@ -561,7 +560,7 @@ public abstract class MarchInfoBase : MarchControl
         // Stops writing to bindings while the panel is being torn down.
         if (IsPanelCleaning) return;
 
-        if (DataHelper.CanShowMarchValue(MarchBase, ReportColumnTypes.RemainTime))
+        if (DataHelper.CanShowMarchValue(MarchBase, MarchValueType.RemainTime))
         {
             ProgressString = Helper.SecondsToString(MarchBase.RemainingTime, " ");
             // The fill is one minus the remaining share of the total time. For example, with 30 of
@@ -737,7 +736,7 @@ public abstract class MarchInfoBase : MarchControl
         if (!IsMyMarch)
         {
             //Other casued attack
-            if (!DataHelper.CanShowMarchValue(MarchBase, ReportColumnTypes.User))
+            if (!DataHelper.CanShowMarchValue(MarchBase, MarchValueType.User))
             {
                 return GetDescriptionText(Language.CommandCenter_MarchMoreDetailed_Screen.YouBeenAttacked);
             }
@@ -777,7 +776,7 @@ public abstract class MarchInfoBase : MarchControl
         if (!IsMyMarch)
         {
             //Other casued attack
-            if (!DataHelper.CanShowMarchValue(MarchBase, ReportColumnTypes.User))
+            if (!DataHelper.CanShowMarchValue(MarchBase, MarchValueType.User))
             {
                 return GetDescriptionText(Language.CommandCenter_MarchMoreDetailed_Screen.YouBeenAttacked);
             }

@@ -1,5 +1,4 @@
 using Assets.Scripts.NGUIScripts.Dynamic.Controls.Common;
-using Braredex.Vikings.Client.UI.Dynamic;
 using Ninject;
 
 public class MaterialTileContent : DynamicControl

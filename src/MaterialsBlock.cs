@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Game;
 using Ninject;
-using Braredex.Vikings.Client.UI.Dynamic;
 using Braredex.Vikings.Server.API.Dictionary;
 
 public class MaterialsBlock : VerticalDynamicContent

@@ -4,8 +4,6 @@ using Data;
 using JetBrains.Annotations;
 using UnityEngine;
 using EZData;
-using Language = Braredex.Vikings.Server.API.Dictionary.Language;
-using Resources = Braredex.Vikings.Server.API.Dictionary.Resources;
 
 public class MoreBookmarksContent : DynamicControl
 {
@@ -87,7 +85,7 @@ public class MoreBookmarksContent : DynamicControl
     {
         if(CoreBase.Game.User.Money < item.RealMoney)
         {
-            BillingStatistics.SetTriggerType(Braredex.Vikings.Server.API.Dictionary.DepositTriggerType.RenameHero, item.Id.ToString());
+            BillingStatistics.SetTriggerType(DepositTriggerType.RenameHero, item.Id.ToString());
             PanelManager.OpenAlertDialog(
                 Language.Message.Attention, 
                 Language.Message.ImpossibleToPerformActionNotEnoughGoldGoToBankToBuyGold, 

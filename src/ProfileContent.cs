@@ -1,6 +1,5 @@
 using UnityEngine;
 using Data;
-using Braredex.Common.Core;
 using Braredex.Vikings.Server.API;
 using Quest = Data.Quest;
 

@@ -1,7 +1,6 @@
 using EZData;
 using UnityEngine;
 using Data;
-using Braredex.Common.Core;
 using Braredex.Vikings.Server.API;
 
 public class ProfileInfoBlock : DynamicControl

@@ -7,8 +7,6 @@
  * TimeLeft text.
  */
 using System;
-using AeLa.EasyLibrary.EasyHUD;
-using AeLa.EasyLibrary.EasyUI;
 using Data;
 using Ext.JsonRpc;
 using Veltelix;

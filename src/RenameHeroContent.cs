@@ -1,10 +1,8 @@
 using System;
 using EZData;
-using Braredex.Vikings.Data;
 using Server;
 using Server.Global;
 using UnityEngine;
-using Language = Braredex.Vikings.API.Language;
 
 public class RenameHeroContent : DynamicControl
 {

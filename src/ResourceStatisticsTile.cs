@@ -5,7 +5,6 @@
  * calling UpdateInfo.
  */
 using Braredex.Vikings.Server.API.Dictionary;
-using BraredexServer.Common.Libs.Utils.Localization;
 
 public class ResourceStatisticsTile : StatisticsTile
 {

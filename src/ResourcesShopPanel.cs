@@ -5,7 +5,6 @@ using EZData;
 using Data;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
-using Braredex.Vikings.Server.API.Dictionary.Units;
 using UnityEngine;
 
 public abstract class ResourcesShopPanel : CaptionPanel

@@ -1,5 +1,4 @@
 using Data;
-using Braredex.Crossplatform.UITools;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using System;

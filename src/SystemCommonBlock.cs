@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ixdaren.DodgyDrones.Data;
 
 public class SystemCommonBlock : DynamicControl
 {

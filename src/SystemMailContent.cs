@@ -1,6 +1,3 @@
-using Ixdaren.DodgyDrones;
-using Ixdaren.DodgyDrones.Data;
-using Ixdaren.DodgyDrones.Tools;
 using UnityEngine;
 using EZData;
 using ClientDictionary = Braredex.Vikings.Server.API.Dictionary;

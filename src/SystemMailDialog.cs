@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
-using Data = Braredex.Vikings.Dao.Data;
 using Server = Braredex.Vikings.Server.API;
-using Braredex.Vikings.Dao.ObjectsConfig;
 using Dictionary = Braredex.Vikings.Server.API.Dictionary;
 
 public class SystemMailDialog : MailDialog

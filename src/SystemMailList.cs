@@ -1,4 +1,3 @@
-using Data = Braredex.Vikings.Dao.Data;
 using Server = Braredex.Vikings.Server.API;
 
 public class SystemMailList : MailList

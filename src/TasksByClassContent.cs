@@ -419,7 +419,7 @@ public abstract class TasksByClassContent : DynamicControl, ITabProgressContent
         _messageBlock.UpdateView(Helper.SecondsToString(taskTime));
     }
 
-    private void AllianceAddedHandler(Braredex.Vikings.Server.API.Data.AllianceData v)
+    private void AllianceAddedHandler(Data.AllianceData v)
     {
         CoreBase.Game.TaskManager.TasksTimeChanged -= TasksTimeChanged;
 

@@ -27,7 +27,7 @@ public abstract class TownStatisticsContent : BuildingContentControl
 
     public override bool Back()
     {
-        PanelCaption = Language.BuildingInfo.Building + ": " + Language.Buildings.Name[(int) Braredex.Vikings.Server.API.Dictionary.BuildingType.TownHall];
+        PanelCaption = Language.BuildingInfo.Building + ": " + Language.Buildings.Name[(int) DictionaryInfo.BuildingType.Castle];
 
         if (_detailStatistics == null)
             return false;

@@ -1,8 +1,5 @@
 using UnityEngine;
 using EZData;
-using Ixdaren.DodgyDrones;
-using Ixdaren.DodgyDrones.Client;
-using Ixdaren.DodgyDrones.Tools;
 
 public class UserInfoSystemMailControl : SystemCommonBlock 
 {

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using EZData;
-using Ixdaren.DodgyDrones;
-using Ixdaren.DodgyDrones.Data;
-using Ixdaren.DodgyDrones.Tools;
 using UnityEngine;
 using ClientDictionary = Braredex.Vikings.Server.API.Dictionary;
 using SystemMailType = Braredex.Vikings.Server.API.SystemMailType;

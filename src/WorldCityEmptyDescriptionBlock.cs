@@ -1,11 +1,8 @@
 using Common;
 using Data;
 using EZUnity;
-using Braredex.Common.ScreenSystem;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
-using Braredex.Vikings.Server.API.Exception;
-using Braredex.Vikings.Server.API.ServerObject;
 using EZData;
 
 using UnityEngine;

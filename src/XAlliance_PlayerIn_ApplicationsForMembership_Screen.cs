@@ -6,8 +6,6 @@ using UnityEngine;
 using Engine;
 using Engine.Utility;
 using Engine.Helpers;
-using Engine.Source.Services.Matchmaking;
-using Engine.Source.Services.Matchmaking.Browse;
 using SimpleJson;
 
 public class XAlliance_PlayerIn_ApplicationsForMembership_Screen

@@ -1,5 +1,4 @@
 using EZData;
-using Braredex.Common.Helpers;
 
 namespace Veltelix
 {

@@ -2,7 +2,6 @@ using Assets.Core.Scripts.Helpers;
 using Data;
 using Facebook.Unity;
 using Braredex.Vikings.Server.API.Dictionary;
-using Braredex.Vikings.Server.API.Dictionary.Data;
 using UnityEngine;
 
 namespace Veltelix

@@ -1,4 +1,3 @@
-using Braredex.Vikings.Server.API.Dictionary.Data;
 
 namespace Veltelix
 {

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Braredex.Vikings.Server.API.Dictionary;
-using Braredex.Vikings.Server.API.Dictionary.Data.DictionaryInfo;
+using DictionaryInfo;
 using UnityEngine;
-using Item = Braredex.Vikings.Server.API.Dictionary.Data.DictionaryInfo.Item;
+using Item = DictionaryInfo.Item;
 
 namespace Veltelix
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Braredex.Vikings.Server.API.Dictionary;
-using Braredex.Vikings.Server.API.Dictionary.Data.DictionaryInfo;
+using DictionaryInfo;
 
 namespace Veltelix
 {

@@ -4,7 +4,7 @@ namespace Veltelix
 {
     public class QuestDescriptionBlock : DescriptionBlock
     {
-        private Braredex.Vikings.Server.API.Dictionary.Data.DictionaryInfo.QuestBase _quest;
+        private DictionaryInfo.QuestBase _quest;
 
         public QuestDescriptionBlock() : base("Quest/DescriptionBlock")
         {

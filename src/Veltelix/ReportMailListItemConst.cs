@@ -4,10 +4,8 @@ using Assets.Scripts.Veltelix.Resources;
 using Helpers;
 using Language;
 using Braredex.Vikings.Server.API.Dictionary;
-using Braredex.Vikings.Server.API.Dictionary.Data;
 using Resources;
 using UnityEngine;
-using Font = Braredex.Vikings.Server.API.Dictionary.Data.Font;
 using UIWidget = global::UIWidget;
 
 namespace Veltelix

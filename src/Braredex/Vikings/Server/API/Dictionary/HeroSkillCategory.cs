@@ -2,7 +2,7 @@ namespace Braredex.Vikings.Server.API.Dictionary
 {
     public enum HeroSkillCategory
     {
-        Monster = 0,
-        HscMonster = 1
+        HscMonster = 0,
+        Monster = HscMonster
     }
 }

@@ -2,15 +2,15 @@ namespace Braredex.Vikings.Server.API.Dictionary
 {
     public enum ItemAccessTypes
     {
-        OnlyConsumeable = 0,
+        Premium = 0,
+        OnlyConsumeable = Premium,
+        OnlyOwnedProducts = Premium,
+        Sc = Premium,
         Context = 1,
         AccountObject = 2,
-        OnlyOwnedProducts = 3,
-        DenyUse = 4,
-        Unlockable = 5,
-        Invisible = 6,
-        Premium = 7,
-        Sc = 8,
-        Hidden = 9
+        DenyUse = 3,
+        Unlockable = 4,
+        Invisible = 5,
+        Hidden = Invisible
     }
 }

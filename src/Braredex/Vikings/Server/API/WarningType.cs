@@ -1,0 +1,7 @@
+namespace Braredex.Vikings.Server.API
+{
+    public enum WarningType
+    {
+        NobodyYourAlliances = 0
+    }
+}
