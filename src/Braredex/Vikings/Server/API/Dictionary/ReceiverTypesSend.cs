@@ -1,7 +1,0 @@
-namespace Braredex.Vikings.Server.API.Dictionary
-{
-    public enum ReceiverTypesSend
-    {
-        LOGIN = 0
-    }
-}
