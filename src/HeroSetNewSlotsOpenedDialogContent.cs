@@ -4,7 +4,6 @@ using Language;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.iOS;
 
 public class HeroSetNewSlotsOpenedDialogContent : DynamicControl
 {

@@ -5,7 +5,6 @@ using Braredex.Vikings.Server.API.Tracking;
 using SimpleJson;
 using UnityEngine;
 using Ngui.Popups;
-using UnityEngine.Rendering;
 
 namespace Server
 {

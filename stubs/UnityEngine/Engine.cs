@@ -1,0 +1,537 @@
+// Stands in for the Unity engine: the engine's inside, which the host drives through Host.RunFrame.
+// It keeps the objects, calls the scripts' messages by name as the engine does (private ones too),
+// runs coroutines and Invoke, destroys at the end of the frame, copies trees for Instantiate and
+// loads scenes through the builders the host registered.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class Engine
+    {
+        static readonly List<GameObject> _objects = new List<GameObject>();
+        static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
+        static readonly List<Coroutine> _coroutines = new List<Coroutine>();
+        static readonly List<Invocation> _invokes = new List<Invocation>();
+        static readonly List<KeyValuePair<Object, float>> _destroys = new List<KeyValuePair<Object, float>>();
+        static readonly List<SceneLoad> _loads = new List<SceneLoad>();
+        static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
+        internal static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
+        internal static bool QuitRequested;
+        internal static bool Quitted;
+
+        class Invocation
+        {
+            public MonoBehaviour Owner;
+            public string Method;
+            public float At;
+            public float Repeat;
+        }
+
+        class SceneLoad
+        {
+            public string Name;
+            public bool Additive;
+            public AsyncOperation Operation;
+        }
+
+        internal static void Register(GameObject go) { _objects.Add(go); }
+
+        internal static IEnumerable<GameObject> SceneGameObjects()
+        {
+            foreach (GameObject go in _objects.ToArray())
+                if (!go._destroyed && !go.IsAsset) yield return go;
+        }
+
+        internal static IEnumerable<Object> SceneObjects(Type type, bool activeOnly)
+        {
+            foreach (GameObject go in SceneGameObjects())
+            {
+                if (activeOnly && !go.activeInHierarchy) continue;
+                if (type.IsInstanceOfType(go)) yield return go;
+                foreach (Component c in go._components.ToArray())
+                    if (!c._destroyed && type.IsInstanceOfType(c)) yield return c;
+            }
+        }
+
+        internal static IEnumerable<T> InTree<T>(GameObject go, bool includeInactive, bool firstOnly)
+        {
+            if (!includeInactive && !go.activeInHierarchy && !go.IsAsset) yield break;
+            foreach (Component c in go._components.ToArray())
+                if (!c._destroyed && c is T t) yield return t;
+            foreach (Transform child in go.transform._children.ToArray())
+                foreach (T t in InTree<T>(child._gameObject, includeInactive, firstOnly))
+                    yield return t;
+        }
+
+        // ---- messages ----
+
+        static MethodInfo Find(Type type, string name, int args)
+        {
+            string key = type.FullName + ":" + name + ":" + args;
+            MethodInfo m;
+            if (_methods.TryGetValue(key, out m)) return m;
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
+                foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (mi.Name == name && mi.GetParameters().Length <= args && !mi.ContainsGenericParameters
+                        && (m == null || mi.GetParameters().Length > m.GetParameters().Length))
+                        m = mi;
+            _methods[key] = m;
+            return m;
+        }
+
+        // Calls a script's method by name; a method that returns IEnumerator is started as a coroutine
+        // unless the caller wants the enumerator back.
+        internal static object Call(MonoBehaviour b, string name, object[] args, bool returnEnumerator = false)
+        {
+            MethodInfo m = Find(b.GetType(), name, args.Length);
+            if (m == null) return null;
+            object[] pass = new object[m.GetParameters().Length];
+            Array.Copy(args, pass, pass.Length);
+            object r;
+            try
+            {
+                r = m.Invoke(b, pass);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e);
+                return null;
+            }
+            if (!returnEnumerator && r is IEnumerator routine) StartCoroutine(b, routine, null);
+            return r;
+        }
+
+        static void Call(MonoBehaviour b, string name) { Call(b, name, new object[0]); }
+
+        internal static bool SendMessage(GameObject go, string name, object value)
+        {
+            bool found = false;
+            foreach (Component c in go._components.ToArray())
+            {
+                var b = c as MonoBehaviour;
+                if (b == null || Find(b.GetType(), name, value == null ? 0 : 1) == null) continue;
+                found = true;
+                Call(b, name, value == null ? new object[0] : new[] { value });
+            }
+            return found;
+        }
+
+        // ---- life ----
+
+        internal static void Refresh(GameObject go)
+        {
+            if (go == null) return;
+            foreach (Component c in go._components.ToArray()) Refresh(c);
+            foreach (Transform child in go.transform._children.ToArray()) Refresh(child._gameObject);
+        }
+
+        internal static void Refresh(Component c)
+        {
+            var b = c as MonoBehaviour;
+            if (b == null || b._destroyed) return;
+            bool active = b._gameObject.activeInHierarchy;
+            if (active && !b._awoken)
+            {
+                b._awoken = true;
+                _behaviours.Add(b);
+                Call(b, "Awake");
+                if (b._destroyed) return;
+                active = b._gameObject.activeInHierarchy;
+            }
+            bool enable = active && b.enabled;
+            if (enable && !b._onEnabled)
+            {
+                b._onEnabled = true;
+                Call(b, "OnEnable");
+            }
+            else if (!enable && b._onEnabled)
+            {
+                b._onEnabled = false;
+                Call(b, "OnDisable");
+            }
+            if (!active) StopCoroutines(b, co => true);
+        }
+
+        internal static void ScheduleDestroy(Object obj, float t)
+        {
+            _destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+        }
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (obj._destroyed) return;
+            var go = obj as GameObject;
+            if (go != null)
+            {
+                foreach (Transform child in go.transform._children.ToArray()) DestroyNow(child._gameObject);
+                foreach (Component c in go._components.ToArray())
+                    if (!(c is Transform)) DestroyNow(c);
+                go._destroyed = true;
+                go.transform._destroyed = true;
+                go.transform._parent?._children.Remove(go.transform);
+                _objects.Remove(go);
+                return;
+            }
+            if (obj is Transform) return;
+            var b = obj as MonoBehaviour;
+            if (b != null)
+            {
+                if (b._onEnabled)
+                {
+                    b._onEnabled = false;
+                    Call(b, "OnDisable");
+                }
+                if (b._awoken) Call(b, "OnDestroy");
+                StopCoroutines(b, co => true);
+                CancelInvokes(b, null);
+                _behaviours.Remove(b);
+            }
+            obj._destroyed = true;
+            (obj as Component)?._gameObject?._components.Remove((Component)obj);
+        }
+
+        // ---- Instantiate ----
+
+        internal static Object Clone(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+        {
+            if (!Object.IsAlive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
+            if (source == null)
+            {
+                Object copy = original.CloneAsset();
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
+            var map = new Dictionary<Object, Object>();
+            GameObject root = CopyNode(source, map);
+            foreach (KeyValuePair<Object, Object> pair in new List<KeyValuePair<Object, Object>>(map))
+                if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
+            root.name = source.name + "(Clone)";
+            if (parent != null) root.transform.SetParent(parent, false);
+            if (placed)
+            {
+                root.transform.position = position;
+                root.transform.rotation = rotation;
+            }
+            root._asset = false;
+            Refresh(root);
+            return map[original];
+        }
+
+        static GameObject CopyNode(GameObject source, Dictionary<Object, Object> map)
+        {
+            var go = new GameObject(source.name, true)
+            {
+                tag = source.tag,
+                layer = source.layer,
+                _activeSelf = source._activeSelf,
+                _placeholder = source._placeholder
+            };
+            map[source] = go;
+            map[source.transform] = go.transform;
+            go.transform.localPosition = source.transform.localPosition;
+            go.transform.localRotation = source.transform.localRotation;
+            go.transform.localScale = source.transform.localScale;
+            foreach (Component c in source._components)
+            {
+                if (c is Transform || c._destroyed) continue;
+                var copy = (Component)Activator.CreateInstance(c.GetType(), true);
+                copy._gameObject = go;
+                if (c is Behaviour cb) ((Behaviour)copy).SetEnabledQuietly(cb.enabled);
+                go._components.Add(copy);
+                map[c] = copy;
+            }
+            foreach (Transform child in source.transform._children)
+            {
+                if (child._destroyed) continue;
+                GameObject cg = CopyNode(child._gameObject, map);
+                cg.transform._parent = go.transform;
+                go.transform._children.Add(cg.transform);
+                cg._asset = false;
+            }
+            return go;
+        }
+
+        // The engine copies what it would save: public fields and [SerializeField] ones of scripts
+        // (all fields of the engine's own parts), with references into the copied tree pointed at the copies.
+        static void CopyFields(Object source, Object target, Dictionary<Object, Object> map)
+        {
+            for (Type t = source.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            {
+                bool engine = t.Assembly == typeof(Object).Assembly;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly && !engine) continue;
+                    if (!engine && (!Saved(f) || typeof(Delegate).IsAssignableFrom(f.FieldType))) continue;
+                    object value;
+                    if (CopyValue(f.GetValue(source), f.FieldType, map, 0, out value)) f.SetValue(target, value);
+                }
+            }
+        }
+
+        static bool Saved(FieldInfo f)
+        {
+            return !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+        }
+
+        static bool CopyValue(object value, Type type, Dictionary<Object, Object> map, int depth, out object result)
+        {
+            result = value;
+            if (value == null || value is string || type.IsPrimitive || type.IsEnum) return true;
+            var o = value as Object;
+            if (o != null)
+            {
+                Object mapped;
+                if (map.TryGetValue(o, out mapped)) result = mapped;
+                return true;
+            }
+            if (depth > 7) return false;
+            var array = value as Array;
+            if (array != null && array.Rank == 1)
+            {
+                Array copy = Array.CreateInstance(type.GetElementType(), array.Length);
+                for (int i = 0; i < array.Length; i++)
+                {
+                    object item;
+                    if (CopyValue(array.GetValue(i), type.GetElementType(), map, depth + 1, out item)) copy.SetValue(item, i);
+                }
+                result = copy;
+                return true;
+            }
+            Type vt = value.GetType();
+            if (vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                Type et = vt.GetGenericArguments()[0];
+                var list = (IList)Activator.CreateInstance(vt);
+                foreach (object x in (IList)value)
+                {
+                    object item;
+                    list.Add(CopyValue(x, et, map, depth + 1, out item) ? item : null);
+                }
+                result = list;
+                return true;
+            }
+            if (vt.IsValueType) return true;
+            if (!vt.IsSerializable || vt.Assembly == typeof(object).Assembly) return false;
+            object target = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt);
+            foreach (FieldInfo f in vt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                object fv;
+                if (CopyValue(f.GetValue(value), f.FieldType, map, depth + 1, out fv)) f.SetValue(target, fv);
+            }
+            result = target;
+            return true;
+        }
+
+        // ---- coroutines ----
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        {
+            if (routine == null) throw new NullReferenceException("routine is null");
+            if (owner._destroyed || !owner._gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                return null;
+            }
+            var c = new Coroutine { _owner = owner, _root = routine, _method = method };
+            c._stack.Push(routine);
+            _coroutines.Add(c);
+            Step(c, false);
+            return c;
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> which)
+        {
+            foreach (Coroutine c in _coroutines.ToArray())
+                if (c._owner == (object)owner && which(c)) Finish(c);
+        }
+
+        static void Finish(Coroutine c)
+        {
+            c._done = true;
+            c._stack.Clear();
+            _coroutines.Remove(c);
+        }
+
+        static void Step(Coroutine c, bool atEnd)
+        {
+            while (!c._done)
+            {
+                if (c._stack.Count == 0)
+                {
+                    Finish(c);
+                    return;
+                }
+                IEnumerator e = c._stack.Peek();
+                bool moved;
+                try
+                {
+                    moved = e.MoveNext();
+                }
+                catch (Exception ex)
+                {
+                    Debug.LogException(ex);
+                    Finish(c);
+                    return;
+                }
+                if (c._done) return;
+                if (!moved)
+                {
+                    c._stack.Pop();
+                    continue;
+                }
+                object y = e.Current;
+                if (y is IEnumerator nested)
+                {
+                    c._stack.Push(nested);
+                    continue;
+                }
+                c._wait = y;
+                c._yieldFrame = Time.frameCount;
+                c._yieldAtEnd = atEnd;
+                if (y is WaitForSeconds w) c._resumeAt = Time.time + w._seconds;
+                return;
+            }
+        }
+
+        static bool Ready(Coroutine c, bool atEnd)
+        {
+            object w = c._wait;
+            if (w is WaitForEndOfFrame)
+                return atEnd && (c._yieldFrame < Time.frameCount || !c._yieldAtEnd);
+            if (atEnd || c._yieldFrame >= Time.frameCount) return false;
+            if (w is WaitForSeconds) return Time.time >= c._resumeAt;
+            if (w is Coroutine other) return other._done;
+            if (w is WWW www) return www.isDone;
+            if (w is AsyncOperation op) return op.isDone;
+            return true;
+        }
+
+        static void RunCoroutines(bool atEnd)
+        {
+            foreach (Coroutine c in _coroutines.ToArray())
+            {
+                if (c._done) continue;
+                if (c._owner._destroyed || !c._owner._gameObject.activeInHierarchy)
+                {
+                    Finish(c);
+                    continue;
+                }
+                if (Ready(c, atEnd)) Step(c, atEnd);
+            }
+        }
+
+        // ---- Invoke ----
+
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        {
+            _invokes.Add(new Invocation { Owner = owner, Method = method, At = Time.time + time, Repeat = repeat });
+        }
+
+        internal static void CancelInvokes(MonoBehaviour owner, string method)
+        {
+            _invokes.RemoveAll(i => i.Owner == (object)owner && (method == null || i.Method == method));
+        }
+
+        internal static bool IsInvoking(MonoBehaviour owner, string method)
+        {
+            return _invokes.Exists(i => i.Owner == (object)owner && (method == null || i.Method == method));
+        }
+
+        static void RunInvokes()
+        {
+            foreach (Invocation i in _invokes.ToArray())
+            {
+                if (!_invokes.Contains(i) || Time.time < i.At) continue;
+                if (i.Owner._destroyed)
+                {
+                    _invokes.Remove(i);
+                    continue;
+                }
+                if (i.Repeat > 0f) i.At += i.Repeat;
+                else _invokes.Remove(i);
+                Call(i.Owner, i.Method, new object[0]);
+            }
+        }
+
+        // ---- scenes ----
+
+        internal static AsyncOperation LoadScene(string name, bool additive)
+        {
+            var op = new AsyncOperation();
+            _loads.Add(new SceneLoad { Name = name, Additive = additive, Operation = op });
+            return op;
+        }
+
+        static void RunLoads()
+        {
+            while (_loads.Count > 0)
+            {
+                SceneLoad load = _loads[0];
+                _loads.RemoveAt(0);
+                Action build;
+                if (!Scenes.TryGetValue(load.Name, out build))
+                {
+                    Debug.LogError("Scene '" + load.Name + "' couldn't be loaded: the host registered no builder for it.");
+                    continue;
+                }
+                if (!load.Additive)
+                    foreach (GameObject go in SceneGameObjects())
+                        if (go.transform._parent == null && !go._keepOnLoad) DestroyNow(go);
+                Application.loadedLevelName = load.Name;
+                build();
+                load.Operation._isDone = true;
+            }
+        }
+
+        // ---- the frame ----
+
+        internal static void Frame(float deltaTime)
+        {
+            Time.Advance(deltaTime);
+            RunLoads();
+            for (int pass = 0; pass < 8; pass++)
+            {
+                bool any = false;
+                foreach (MonoBehaviour b in _behaviours.ToArray())
+                {
+                    if (b._destroyed || !b._onEnabled || b._started) continue;
+                    b._started = true;
+                    any = true;
+                    Call(b, "Start");
+                }
+                if (!any) break;
+            }
+            foreach (MonoBehaviour b in _behaviours.ToArray())
+                if (!b._destroyed && b._onEnabled && b._started) Call(b, "Update");
+            RunInvokes();
+            RunCoroutines(false);
+            foreach (MonoBehaviour b in _behaviours.ToArray())
+                if (!b._destroyed && b._onEnabled && b._started) Call(b, "LateUpdate");
+            RunCoroutines(true);
+            foreach (KeyValuePair<Object, float> d in _destroys.ToArray())
+            {
+                if (d.Value > Time.time) continue;
+                _destroys.Remove(d);
+                DestroyNow(d.Key);
+            }
+            if (QuitRequested && !Quitted) Quit();
+        }
+
+        internal static void Broadcast(string message, object[] args)
+        {
+            foreach (MonoBehaviour b in _behaviours.ToArray())
+                if (!b._destroyed && b._onEnabled) Call(b, message, args);
+        }
+
+        internal static void Quit()
+        {
+            Quitted = true;
+            Broadcast("OnApplicationQuit", new object[0]);
+            PlayerPrefs.Save();
+        }
+    }
+}

@@ -1,0 +1,171 @@
+// Stands in for the Unity engine: GameObject, a named node that holds components, one of them its Transform.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> _components = new List<Component>();
+        internal bool _activeSelf = true;
+        internal bool _asset;       // a loaded prefab: not in the scene, its scripts don't run
+        internal bool _placeholder; // a prefab that isn't there: Find and GetComponent add what is asked
+        internal bool _keepOnLoad;
+        readonly Transform _transform;
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name) : this(name, false) { }
+
+        public GameObject(string name, params Type[] components) : this(name, false)
+        {
+            foreach (Type t in components) AddComponent(t);
+        }
+
+        internal GameObject(string name, bool asset)
+        {
+            this.name = name;
+            _asset = asset;
+            _transform = new Transform();
+            _transform._gameObject = this;
+            _components.Add(_transform);
+            Engine.Register(this);
+        }
+
+        public Transform transform { get { return _transform; } }
+        public GameObject gameObject { get { return this; } }
+        public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
+
+        public bool activeSelf { get { return _activeSelf; } }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                for (Transform t = _transform; t != null; t = t._parent)
+                    if (!t._gameObject._activeSelf) return false;
+                return !IsAsset;
+            }
+        }
+
+        internal bool IsAsset { get { return _transform.root._gameObject._asset; } }
+        internal bool IsPlaceholder { get { return _placeholder; } }
+
+        public void SetActive(bool value)
+        {
+            if (_activeSelf == value) return;
+            _activeSelf = value;
+            Engine.Refresh(this);
+        }
+
+        public bool CompareTag(string tag) { return this.tag == tag; }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+        public Component AddComponent(Type componentType)
+        {
+            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                    if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
+            var c = (Component)Activator.CreateInstance(componentType, true);
+            c._gameObject = this;
+            _components.Add(c);
+            Engine.Refresh(c);
+            return c;
+        }
+
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in _components)
+                if (!c._destroyed && type.IsInstanceOfType(c)) return c;
+            if (_placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !_destroyed)
+                return AddComponent(type);
+            return null;
+        }
+
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in _components)
+                if (!c._destroyed && c.GetType().Name == type) return c;
+            return null;
+        }
+
+        public T[] GetComponents<T>()
+        {
+            var list = new List<T>();
+            foreach (Component c in _components)
+                if (!c._destroyed && c is T t) list.Add(t);
+            return list.ToArray();
+        }
+
+        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            foreach (T t in Engine.InTree<T>(this, includeInactive, true)) return t;
+            if (_placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
+                return (T)(object)AddComponent(typeof(T));
+            return default(T);
+        }
+
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return new List<T>(Engine.InTree<T>(this, includeInactive, false)).ToArray();
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = _transform; t != null; t = t._parent)
+            {
+                if (!t._gameObject.activeInHierarchy) continue;
+                foreach (Component c in t._gameObject._components)
+                    if (!c._destroyed && c is T found) return found;
+            }
+            return default(T);
+        }
+
+        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+
+        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            if (!Engine.SendMessage(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+
+        public static GameObject Find(string name)
+        {
+            foreach (GameObject go in Engine.SceneGameObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                string full = go._transform.Path, path = name.TrimStart('/');
+                bool match = name.IndexOf('/') < 0 ? go.name == name
+                    : name.StartsWith("/") ? full == path : full == path || full.EndsWith("/" + path, StringComparison.Ordinal);
+                if (match)
+                    return go;
+            }
+            return null;
+        }
+
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            foreach (GameObject go in Engine.SceneGameObjects())
+                if (go.activeInHierarchy && go.tag == tag) return go;
+            return null;
+        }
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            var list = new List<GameObject>();
+            foreach (GameObject go in Engine.SceneGameObjects())
+                if (go.activeInHierarchy && go.tag == tag) list.Add(go);
+            return list.ToArray();
+        }
+    }
+}

@@ -1,0 +1,100 @@
+// Stands in for the Unity engine: Object, the base of everything the engine holds.
+// A destroyed object compares equal to null, as in the engine.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int _nextId;
+        int _id = ++_nextId;
+        internal bool _destroyed;
+        string _name;
+
+        public virtual string name { get { return _name; } set { _name = value; } }
+
+        public int GetInstanceID() { return _id; }
+
+        internal virtual Object CloneAsset()
+        {
+            var copy = (Object)MemberwiseClone();
+            copy._id = ++_nextId;
+            return copy;
+        }
+
+        internal static bool IsAlive(Object o) { return !ReferenceEquals(o, null) && !o._destroyed; }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool aAlive = IsAlive(a), bAlive = IsAlive(b);
+            if (!aAlive || !bAlive) return !aAlive && !bAlive;
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+
+        public static implicit operator bool(Object o) { return IsAlive(o); }
+
+        public override bool Equals(object other) { return other is Object o ? this == o : other == null && !IsAlive(this); }
+        public override int GetHashCode() { return _id; }
+        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+        // Destroys at the end of the frame (or after t seconds): scripts get OnDisable and OnDestroy.
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
+
+        public static void Destroy(Object obj, float t)
+        {
+            if (!IsAlive(obj)) return;
+            Engine.ScheduleDestroy(obj, t);
+        }
+
+        public static void DestroyImmediate(Object obj)
+        {
+            if (!IsAlive(obj)) return;
+            Engine.DestroyNow(obj);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject._keepOnLoad = true;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+
+        public static Object FindObjectOfType(Type type)
+        {
+            foreach (Object o in Engine.SceneObjects(type, true)) return o;
+            return null;
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var list = new List<T>();
+            foreach (Object o in Engine.SceneObjects(typeof(T), true)) list.Add((T)o);
+            return list.ToArray();
+        }
+
+        public static Object Instantiate(Object original) { return Engine.Clone(original, null, false, default(Vector3), default(Quaternion)); }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            return Engine.Clone(original, null, true, position, rotation);
+        }
+
+        public static Object Instantiate(Object original, Transform parent)
+        {
+            return Engine.Clone(original, parent, false, default(Vector3), default(Quaternion));
+        }
+
+        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return (T)Instantiate((Object)original, position, rotation);
+        }
+    }
+}
