@@ -268,7 +268,7 @@ public class DynamicControl : Context
             RequestUpdate();
     }
 
-    public void SetChildPosition(DynamicControl control, int position)
+    public virtual void SetChildPosition(DynamicControl control, int position)
     {
         if (!_childs.Remove(control))
             return;
@@ -399,7 +399,14 @@ public class DynamicControl : Context
         SubscribeFrame();
 
         LockUpdate(true);
+        // Children added before this control was created are created now, in their places.
+        var pending = _childs.ToArray();
+        _childs.Clear();
+        foreach (var child in pending)
+            child.Parent = null;
         CreateControls();
+        for (int i = 0; i < pending.Length; i++)
+            AddChild(pending[i], i);
         Reset();
         _creating = false;
         _needUpdate = true;
