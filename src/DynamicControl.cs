@@ -516,9 +516,9 @@ public class DynamicControl : Context
     {
     }
 
-    public void LockUpdate(bool locked = true)
+    public void LockUpdate(bool Lock = true)
     {
-        if (locked)
+        if (Lock)
         {
             _lockCount++;
             return;
@@ -846,25 +846,20 @@ public class DynamicControl : Context
 
     #region Images
 
-    /// <summary>Loads a texture by its resource path or url into the property (none for an empty path).</summary>
-    public void SetImage(Property<Texture2D> property, string path, bool keepPrevious = false)
+    /// <summary>
+    /// Loads the texture at a resource path into the property (none for an empty path). The
+    /// resources are at hand here, so an asynchronous load completes at once.
+    /// </summary>
+    public void SetImage(Property<Texture2D> property, string path, bool async = true)
     {
         if (property == null)
             return;
-        if (string.IsNullOrEmpty(path))
-        {
-            if (!keepPrevious)
-                property.SetValue(null);
-            return;
-        }
-        var texture = Resources.Load<Texture2D>(ResourcePath(path));
-        if (texture || !keepPrevious)
-            property.SetValue(texture);
+        property.SetValue(string.IsNullOrEmpty(path) ? null : Resources.Load<Texture2D>(ResourcePath(path)));
     }
 
-    public void SetImageFromResource(Property<Texture2D> property, string path, bool keepPrevious = false, bool unused = false)
+    public void SetImageFromResource(Property<Texture2D> property, string path, bool async = true, bool cache = false)
     {
-        SetImage(property, path, keepPrevious);
+        SetImage(property, path, async);
     }
 
     private static string ResourcePath(string path)

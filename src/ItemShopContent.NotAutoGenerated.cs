@@ -51,7 +51,7 @@ public class ItemShopContent : VerticalDynamicContent
 			PanelManager.Instance.StopCoroutine(_fillShopCoroutine);
 		}
 		_fillShopCoroutine = null;
-		LockUpdate(isLocked: true);
+		LockUpdate(Lock: true);
 		if (_hint != null)
 		{
 			_hint.Clean();
@@ -69,7 +69,7 @@ public class ItemShopContent : VerticalDynamicContent
 		{
 			FillShopItems(group);
 		}
-		LockUpdate(isLocked: false);
+		LockUpdate(Lock: false);
 		_list.RestorePosition(_isInventory.ToString() + _group.ToString());
 	}
 

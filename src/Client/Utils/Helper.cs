@@ -156,7 +156,7 @@ namespace Client.Utils
         }
 
         /// <summary>Groups thousands with separator; with style the value is a percentage.</summary>
-        public static string FormatNumberWithSeparator(double value, int decimals = 0, string separator = ",", bool style = false)
+        public static string FormatNumberWithSeparator(double value, int countAfterZero = 0, string separator = ",", bool style = false)
         {
             var format = new NumberFormatInfo
             {
@@ -164,7 +164,7 @@ namespace Client.Utils
                 NumberDecimalSeparator = separator == "." ? "," : ".",
                 NumberGroupSizes = new[] { 3 }
             };
-            var text = value.ToString("N" + Math.Max(0, decimals), format);
+            var text = value.ToString("N" + Math.Max(0, countAfterZero), format);
             return style ? text + "%" : text;
         }
 
