@@ -9,15 +9,15 @@ public class HeroManager : BaseManager
     {
         
 
-        Server.Hero.HeroChanged += HeroChangedHandler;
-        Server.Hero.HeroFantomChanged += HeroFantomChangedHandler;
-        Server.Hero.HeroLevelChanged += HeroLevelChangedHandler;
-        Server.Hero.HeroArmorChanged += HeroArmorChangedHandler;
-        Server.Hero.HeroSpellPowerChanged += HeroSpellPowerChangedHandler;
+        CoreBase.Server.Hero.HeroChanged += HeroChangedHandler;
+        CoreBase.Server.Hero.HeroFantomChanged += HeroFantomChangedHandler;
+        CoreBase.Server.Hero.HeroLevelChanged += HeroLevelChangedHandler;
+        CoreBase.Server.Hero.HeroArmorChanged += HeroArmorChangedHandler;
+        CoreBase.Server.Hero.HeroSpellPowerChanged += HeroSpellPowerChangedHandler;
 
-        Server.Hero.HeroSetChanged += HeroSetChangedHandler;
-        Server.Hero.HeroSetUpdatePointsChanged += HeroSetUpdatePointsChangedHandler;
-        Server.Hero.HeroSetUpdateSelectedSlotChanged += HeroSetUpdateSelectedSlotChangedHandler;
+        CoreBase.Server.Hero.HeroSetChanged += HeroSetChangedHandler;
+        CoreBase.Server.Hero.HeroSetUpdatePointsChanged += HeroSetUpdatePointsChangedHandler;
+        CoreBase.Server.Hero.HeroSetUpdateSelectedSlotChanged += HeroSetUpdateSelectedSlotChangedHandler;
 
         Game.GameStopped += GameStoppedHandler;
     }

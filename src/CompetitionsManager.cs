@@ -1,0 +1,201 @@
+using System.Collections.Generic;
+using Braredex.Vikings.Server.API.Dictionary;
+using Data;
+
+/// <summary>
+/// Keeps the events and competitions (evn.*) in User.Competitions, the one opened (evn.opn) and its rating
+/// (evn.trn), and answers for the kingdoms battle: the competition marked "kb".
+/// </summary>
+public class CompetitionsManager : BaseManager
+{
+	public event ParameterHandler<List<int>> Added;
+	public event EmptyHandler Changed;
+	public event ParameterHandler<int> Deleted;
+	public event ParameterHandler<CompetitionData> Opened;
+	public event ParameterHandler<CompetitionData> UpdatePoints;
+	public event ParameterHandler<CompetitionData> UpdateStatus;
+	public event ParameterHandler<CompetitionData> UpdatePresents;
+
+	public CompetitionsManager()
+	{
+		Server.CompetitionsPlugin competitions = CoreBase.Server.Competitions;
+		competitions.EventAdd += AddHandler;
+		competitions.EventOpen += OpenHandler;
+		competitions.EventRating += data => User.CompetitionRating = data;
+		competitions.EventDelete += DeleteHandler;
+		competitions.EventUpdatePoints += data => Raise(UpdatePoints, UpdateCompetition(data), false);
+		competitions.EventUpdateStatus += data => Raise(UpdateStatus, UpdateCompetition(data), true);
+		competitions.EventUpdatePresents += data => Raise(UpdatePresents, UpdateCompetition(data), false);
+	}
+
+	#region Kingdoms battle
+
+	public CompetitionData KingdomBattleCompetition
+	{
+		get
+		{
+			if (User == null)
+				return null;
+			foreach (CompetitionData competition in User.Competitions.Values)
+			{
+				if (competition.IsSpecialKingdomCompetition)
+					return competition;
+			}
+			return null;
+		}
+	}
+
+	public int KingdomBattleCompetitionId
+	{
+		get
+		{
+			CompetitionData competition = KingdomBattleCompetition;
+			return competition != null ? competition.TimerId : 0;
+		}
+	}
+
+	public bool KingdomCompetitionIsActive
+	{
+		get { return HasKingdomBattleStatus(CompetitionStatus.Started); }
+	}
+
+	public bool KingdomCompetitionIsPreview
+	{
+		get { return HasKingdomBattleStatus(CompetitionStatus.Ready); }
+	}
+
+	/// <summary>
+	/// Whether the player's own kingdom fights in the kingdoms battle.
+	/// </summary>
+	public bool KingdomCompetitionIsMember
+	{
+		get { return OwnPair != null; }
+	}
+
+	/// <summary>
+	/// The kingdom that the player's own kingdom fights, 0 without a battle.
+	/// </summary>
+	public int EnemyKingdomId
+	{
+		get
+		{
+			CompetitionKingdomsPair pair = OwnPair;
+			if (pair == null)
+				return 0;
+			return pair.KingdomId1 == User.GetUserBaseKingdomId() ? pair.KingdomId2 : pair.KingdomId1;
+		}
+	}
+
+	private CompetitionKingdomsPair OwnPair
+	{
+		get
+		{
+			CompetitionData competition = KingdomBattleCompetition;
+			if (competition == null)
+				return null;
+			int kingdomId = User.GetUserBaseKingdomId();
+			foreach (CompetitionKingdomsPair pair in competition.OwnKingdomsPair)
+			{
+				if (pair.KingdomId1 == kingdomId || pair.KingdomId2 == kingdomId)
+					return pair;
+			}
+			return null;
+		}
+	}
+
+	private bool HasKingdomBattleStatus(CompetitionStatus status)
+	{
+		CompetitionData competition = KingdomBattleCompetition;
+		return competition != null && competition.CompetitionStatus == status;
+	}
+
+	#endregion
+
+	/// <summary>
+	/// The sum of the bonuses of this type that the running competitions give.
+	/// </summary>
+	public int GetCurrentAndEqualBonusesValue(BonusType type)
+	{
+		int value = 0;
+		if (User == null)
+			return value;
+		foreach (CompetitionData competition in User.Competitions.Values)
+		{
+			if (competition.CompetitionStatus != CompetitionStatus.Started || competition.Bonuses == null)
+				continue;
+			foreach (CompetitionBonusData bonus in competition.Bonuses.List)
+			{
+				if (bonus.Id == type)
+					value += bonus.Value;
+			}
+		}
+		return value;
+	}
+
+	public CompetitionMonsterData GetMonsterInformation(int timerId, int monsterId)
+	{
+		CompetitionData competition;
+		if (!User.Competitions.TryGetValue(timerId, out competition))
+			return null;
+		return competition.Monsters.Find(monster => monster.Id == monsterId);
+	}
+
+	#region Handlers
+
+	private void AddHandler(CompetitionEventData data)
+	{
+		var ids = new List<int>();
+		foreach (CompetitionData competition in data.Events)
+		{
+			CompetitionData exist;
+			if (User.Competitions.TryGetValue(competition.TimerId, out exist))
+				exist.Update(competition);
+			else
+				User.Competitions[competition.TimerId] = competition;
+			ids.Add(competition.TimerId);
+		}
+
+		if (Added != null)
+			Added(ids);
+		if (Changed != null)
+			Changed();
+	}
+
+	private void OpenHandler(CompetitionData data)
+	{
+		User.CompetitionOpened = data;
+		if (Opened != null)
+			Opened(data);
+	}
+
+	private void DeleteHandler(CompetitionData data)
+	{
+		User.Competitions.Remove(data.TimerId);
+		if (User.CompetitionOpened != null && User.CompetitionOpened.TimerId == data.TimerId)
+			User.CompetitionOpened = null;
+
+		if (Deleted != null)
+			Deleted(data.TimerId);
+		if (Changed != null)
+			Changed();
+	}
+
+	private CompetitionData UpdateCompetition(CompetitionData data)
+	{
+		CompetitionData exist;
+		if (!User.Competitions.TryGetValue(data.TimerId, out exist))
+			return data;
+		exist.Update(data);
+		return exist;
+	}
+
+	private void Raise(ParameterHandler<CompetitionData> handler, CompetitionData data, bool changed)
+	{
+		if (handler != null)
+			handler(data);
+		if (changed && Changed != null)
+			Changed();
+	}
+
+	#endregion
+}
