@@ -1,0 +1,629 @@
+// Stand-in for the game server: the command table. Each handler reads the command, changes the state
+// and pushes the events the client's plugins parse (src/Server/*Plugin.cs); what it returns is laid
+// into the reply that carries the command's own "e" (null: no reply). A command with no handler gets
+// that plain reply; the state's "errors" {cmd: eid} answer a command with act.err instead, and its
+// "replies" {cmd: [events]} add events. No game rules beyond what the replies need.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace ServerStandIn
+{
+    public partial class GameServer
+    {
+        private Dictionary<string, Func<Session, JsonObject, JsonObject>> _handlers;
+
+        private Dictionary<string, Func<Session, JsonObject, JsonObject>> Handlers
+        {
+            get
+            {
+                return _handlers ?? (_handlers = new Dictionary<string, Func<Session, JsonObject, JsonObject>>
+                {
+                    // J1 start
+                    ["scl.atn"] = BalancerLogin,
+                    ["usr.atn"] = GameLogin,
+                    ["usr.png"] = (s, c) => null,
+                    // J13 mail
+                    ["act.mpi"] = MailList,
+                    ["act.mpl"] = (s, c) => DialogMessages(s, FindMail(Str(c, "mkk")), (int)Num(c, "f"), (int)Num(c, "c", 20)),
+                    ["act.mps"] = (s, c) => DialogMessages(s, FindDialog(Str(c, "sid")), 0, (int)Num(c, "c", 20)),
+                    ["act.mls"] = MailSend,
+                    ["act.obm2"] = MailOpen,
+                    ["act.mlr"] = (s, c) => MailChange(s, c, Keys(c["k"]), false),
+                    ["act.mgr"] = (s, c) => MailChange(s, c, Mails(Str(c, "gid")), false),
+                    ["act.mld"] = (s, c) => MailChange(s, c, Keys(c["mkk"]), true),
+                    ["act.mgd"] = (s, c) => MailChange(s, c, Mails(Str(c, "gid")), true),
+                    // J5 buildings
+                    ["act.bda"] = BuildingAdd,
+                    ["act.bdu"] = BuildingUpgrade,
+                    ["act.bdn"] = (s, c) => QueueCancel(s, c, "blq", "ckk"),
+                    ["act.bds"] = (s, c) => QueueFinish(s, c, "blq", "ckk"),
+                    ["act.bdc"] = (s, c) => QueueFinish(s, c, "blq", "ckk"),
+                    ["act.bdd"] = BuildingDelete,
+                    ["act.dsc"] = (s, c) => QueueCancel(s, c, "drq", "dkk"),
+                    ["act.dss"] = (s, c) => QueueFinish(s, c, "drq", "dkk"),
+                    ["act.dcp"] = (s, c) => QueueFinish(s, c, "drq", "dkk"),
+                    // J14 chat
+                    ["usr.cht"] = ChatMessage,
+                    // J15 contacts and blacklist
+                    ["act.cna"] = (s, c) => PersonAdd(c, "contacts", "cnt"),
+                    ["act.cnd"] = (s, c) => PersonDelete(c, "contacts", "cnt"),
+                    ["act.cnl"] = (s, c) => PersonInfo(s, c, "cnt.nfo"),
+                    ["act.cnu"] = (s, c) => PersonUpdate(c, "contacts", "cnt"),
+                    ["act.bla"] = (s, c) => PersonAdd(c, "blacklist", "blk"),
+                    ["act.bld"] = (s, c) => PersonDelete(c, "blacklist", "blk"),
+                    ["act.bll"] = (s, c) => PersonInfo(s, c, "blk.nfo"),
+                    ["act.blu"] = (s, c) => PersonUpdate(c, "blacklist", "blk"),
+                    // J16 profile
+                    ["act.unm"] = (s, c) => ProfileChange("fn", Str(c, "fn")),
+                    ["act.uph"] = (s, c) => ProfileChange("ph", Str(c, "ph")),
+                    ["act.urm"] = ProfileDelete,
+                    ["act.stt"] = Statistics,
+                    // J24 ratings
+                    ["act.rtn"] = (s, c) => Ratings(s, c, x => Num(x, "rid") == Num(c, "rid")),
+                    ["act.art"] = (s, c) => Ratings(s, c, x => Name(x["usr"]).IndexOf(Str(c, "n") ?? "", StringComparison.OrdinalIgnoreCase) >= 0),
+                    ["act.rus"] = UserRatings,
+                    // J25 tasks and quests
+                    ["act.tsa"] = TaskActivate,
+                    ["act.tsc"] = TaskTake,
+                    ["act.tss"] = TaskSpeedUp,
+                    ["act.qsc"] = QuestClose,
+                    ["act.cqs"] = QuestClose,
+                });
+            }
+        }
+
+        private JsonObject User { get { return Obj(State, "user"); } }
+
+        private JsonArray Cities { get { return List(State, "cities"); } }
+
+        // ---- J1: balancer and game login ----
+
+        private JsonObject BalancerLogin(Session s, JsonObject c)
+        {
+            s.Plugin = 0;
+            var login = Obj(State, "login");
+            long uid = Num(login, "uid", Num(User, "uid", 1));
+            long sid = Num(login, "sid", 1);
+            var sct = new JsonArray();
+            var servers = login["servers"] as JsonArray ?? new JsonArray(sid);
+            foreach (var server in servers)
+            {
+                bool isObject = server is JsonObject;
+                sct.Add(new JsonObject
+                {
+                    ["id"] = isObject ? Num(server, "id") : server.GetValue<long>(),
+                    ["host"] = (isObject ? Str(server, "host") : null) ?? Host,
+                    ["port"] = isObject ? Num(server, "port", Port) : Port,
+                });
+            }
+            return new JsonObject
+            {
+                ["uid"] = uid, ["sid"] = sid, ["tn"] = Str(login, "tn") ?? "token" + uid,
+                ["av"] = Num(login, "av") != 0, ["fb"] = Str(login, "fb") ?? "", ["sct"] = sct,
+            };
+        }
+
+        /// <summary>usr.atn: the session id, server time, profile, money, each city's data, mail
+        /// counters, contacts, blacklist, chat, tasks, the state's extra "events", then gam.stt.</summary>
+        private JsonObject GameLogin(Session s, JsonObject c)
+        {
+            s.Plugin = 1;
+            s.InGame = true;
+            s.Push("usr.sid", new JsonObject { ["sid"] = Guid.NewGuid().ToString("N") });
+            s.Push("srv.tim", new JsonObject { ["t"] = Now() });
+            s.Push("usr.prf", new JsonObject { ["usr"] = Clone(User) });
+            if (State["money"] != null)
+                s.Push("usr.mny", new JsonObject { ["mny"] = Clone(State["money"]) });
+            foreach (var city in Cities.OfType<JsonObject>())
+            {
+                var cid = Num(city, "cid");
+                if (city["rss"] is JsonArray rss)
+                    s.Push("rss.upd", new JsonObject { ["cid"] = cid, ["rss"] = Clone(rss) });
+                foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq" })
+                    if (city[key] is JsonArray list)
+                        s.Push(key + ".add", new JsonObject { ["cid"] = cid, [key] = Timed(list) });
+            }
+            s.Push("mlc.add", new JsonObject { ["mlc"] = MailCounters() });
+            if (State["contacts"] is JsonArray contacts)
+                s.Push("cnt.add", new JsonObject { ["cnt"] = Clone(contacts) });
+            if (State["blacklist"] is JsonArray blacklist)
+                s.Push("blk.add", new JsonObject { ["blk"] = Clone(blacklist) });
+            if (State["chat"] is JsonArray chat)
+                foreach (var message in chat.OfType<JsonObject>())
+                    s.Push("usr.cht", (JsonObject)Clone(message));
+            foreach (var group in List(State, "tasks").OfType<JsonObject>().GroupBy(t => Num(t, "cid")))
+                s.Push("tcc.add", new JsonObject { ["cid"] = group.Key, ["tsc"] = Timed(group) });
+            if (State["questsCompleted"] is JsonArray completed)
+                s.Push("qsc.add", new JsonObject { ["qsc"] = Clone(completed) });
+            if (State["questsClosed"] is JsonArray closed)
+                s.Push("qsd.add", new JsonObject { ["qsd"] = Clone(closed) });
+            if (State["events"] is JsonArray events)
+                foreach (var ev in events.OfType<JsonObject>())
+                    s.Push(Str(ev, "e"), (JsonObject)Clone(ev));
+            s.Push("gam.stt", new JsonObject());
+            return null;
+        }
+
+        /// <summary>Copies of timed entries whose "t" (seconds left) comes from their "end" (unix time).</summary>
+        private static JsonArray Timed(IEnumerable<JsonNode> list)
+        {
+            var result = new JsonArray();
+            foreach (var node in list)
+            {
+                var copy = (JsonObject)Clone(node);
+                if (copy["end"] != null)
+                {
+                    copy["t"] = Math.Max(0, Num(copy, "end") - Now());
+                    copy.Remove("end");
+                }
+                result.Add(copy);
+            }
+            return result;
+        }
+
+        /// <summary>Finishes every queue entry whose time is up (called each second and on each command).</summary>
+        private void CompleteTimers()
+        {
+            long now = Now();
+            foreach (var city in Cities.OfType<JsonObject>())
+                foreach (var key in new[] { "blq", "drq" })
+                    if (city[key] is JsonArray queue)
+                        foreach (var entry in queue.OfType<JsonObject>().Where(q => q["end"] != null && Num(q, "end") <= now).ToList())
+                            Finish(city, key, entry);
+            var status = Obj(State, "taskStatus");
+            foreach (var task in List(State, "tasks").OfType<JsonObject>()
+                         .Where(t => t["end"] != null && Num(t, "end") <= now && Num(t, "sid") != Num(status, "Complete", 3)).ToList())
+            {
+                task["sid"] = Num(status, "Complete", 3);
+                Broadcast("tsc.upd", new JsonObject { ["cid"] = Num(task, "cid"), ["tsc"] = Timed(new[] { task }) });
+            }
+        }
+
+        // ---- J13 mail: a mail with "msgs" is a private dialog, any other a report ----
+
+        private JsonArray MailsList { get { return List(State, "mails"); } }
+
+        private JsonObject FindMail(string key)
+        {
+            return Find(MailsList, "mkk", key);
+        }
+
+        private JsonObject FindDialog(string uid)
+        {
+            return MailsList.OfType<JsonObject>().FirstOrDefault(m => m["msgs"] != null && Str(m["usr"], "uid") == uid);
+        }
+
+        private List<string> Mails(string gid)
+        {
+            return MailsList.OfType<JsonObject>().Where(m => Str(m, "gid") == gid).Select(m => Str(m, "mkk")).ToList();
+        }
+
+        private static List<string> Keys(JsonNode keys)
+        {
+            if (keys is JsonArray array) return array.Select(k => k.GetValueKind() == System.Text.Json.JsonValueKind.String ? k.GetValue<string>() : k.ToJsonString()).ToList();
+            return keys == null ? new List<string>() : new List<string> { keys.ToString() };
+        }
+
+        private JsonArray MailCounters()
+        {
+            var counters = new JsonArray();
+            foreach (var group in MailsList.OfType<JsonObject>().GroupBy(m => Num(m, "gid")))
+                counters.Add(new JsonObject
+                {
+                    ["gid"] = group.Key, ["t"] = group.Count(), ["u"] = group.Count(m => Num(m, "u") != 0)
+                });
+            return counters;
+        }
+
+        /// <summary>A dialog as the list shows it: no messages, their count in "mc", the last in "msg".</summary>
+        private static JsonObject DialogHead(JsonObject dialog)
+        {
+            var head = (JsonObject)Clone(dialog);
+            var msgs = (JsonArray)head["msgs"];
+            head.Remove("msgs");
+            head["mc"] = msgs.Count;
+            var last = msgs.OfType<JsonObject>().OrderBy(m => Num(m, "tm")).LastOrDefault();
+            if (last != null) head["msg"] = Clone(last);
+            return head;
+        }
+
+        private JsonObject MailList(Session s, JsonObject c)
+        {
+            var all = MailsList.OfType<JsonObject>().Where(m => Num(m, "gid") == Num(c, "gid"))
+                .OrderByDescending(m => Num(m, "tm", Num(m, "t"))).ToList();
+            var page = all.Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20)).ToList();
+            var dialogs = page.Where(m => m["msgs"] != null).Select(DialogHead).ToList();
+            var reports = page.Where(m => m["msgs"] == null).ToList();
+            if (dialogs.Count > 0) s.Push("prv.add", new JsonObject { ["prv"] = Arr(dialogs) });
+            if (reports.Count > 0) s.Push("mal.add", new JsonObject { ["mal"] = Arr(reports) });
+            return new JsonObject { ["gid"] = Num(c, "gid"), ["f"] = Num(c, "f"), ["t"] = all.Count };
+        }
+
+        private JsonObject DialogMessages(Session s, JsonObject dialog, int from, int count)
+        {
+            if (dialog == null || !(dialog["msgs"] is JsonArray msgs)) return ErrorReply(s, 1);
+            var page = msgs.OfType<JsonObject>().OrderByDescending(m => Num(m, "tm")).Skip(from).Take(count);
+            s.Push("prv.msg", new JsonObject { ["mkk"] = Str(dialog, "mkk"), ["mc"] = msgs.Count, ["msg"] = Arr(page) });
+            return new JsonObject();
+        }
+
+        private JsonObject MailSend(Session s, JsonObject c)
+        {
+            string uid = Str(c, "uid");
+            var dialog = FindDialog(uid);
+            bool added = dialog == null;
+            if (added)
+            {
+                var anyDialog = MailsList.OfType<JsonObject>().FirstOrDefault(m => m["msgs"] != null);
+                dialog = new JsonObject
+                {
+                    ["mkk"] = NewKey("m"), ["gid"] = Num(anyDialog, "gid", Num(State, "dialogGroup", 1)), ["tid"] = 0,
+                    ["u"] = false, ["usr"] = Player(uid), ["msgs"] = new JsonArray(),
+                };
+                MailsList.Add(dialog);
+            }
+            dialog["tm"] = Now();
+            if (!string.IsNullOrEmpty(Str(c, "t"))) dialog["n"] = Str(c, "t");
+            ((JsonArray)dialog["msgs"]).Add(new JsonObject { ["s"] = Str(c, "m"), ["did"] = 1, ["tm"] = Now() });
+            s.Push(added ? "prv.add" : "prv.upd", new JsonObject { ["prv"] = new JsonArray(DialogHead(dialog)) });
+            s.Push("mlc.upd", new JsonObject { ["mlc"] = MailCounters() });
+            return new JsonObject { ["mkk"] = Str(dialog, "mkk") };
+        }
+
+        private JsonObject MailOpen(Session s, JsonObject c)
+        {
+            var mail = FindMail(Str(c, "mkk"));
+            if (mail == null) return ErrorReply(s, 1);
+            mail["u"] = false;
+            s.Push("mal.opn", new JsonObject { ["mal"] = new JsonArray(Clone(mail)) });
+            s.Push("mlc.upd", new JsonObject { ["mlc"] = MailCounters() });
+            return new JsonObject();
+        }
+
+        /// <summary>Marks mails read, or deletes them (mal.rmv): a deleted mail is gone from the next list.</summary>
+        private JsonObject MailChange(Session s, JsonObject c, List<string> keys, bool delete)
+        {
+            var mails = MailsList.OfType<JsonObject>().Where(m => keys.Contains(Str(m, "mkk"))).ToList();
+            foreach (var mail in mails)
+            {
+                if (delete) MailsList.Remove(mail);
+                else mail["u"] = false;
+            }
+            if (delete && mails.Count > 0)
+                s.Push("mal.rmv", new JsonObject
+                {
+                    ["mal"] = new JsonArray(mails.Select(m => (JsonNode)new JsonObject { ["mkk"] = Str(m, "mkk"), ["gid"] = Num(m, "gid") }).ToArray())
+                });
+            s.Push("mlc.upd", new JsonObject { ["mlc"] = MailCounters() });
+            return new JsonObject { ["gid"] = Num(c, "gid") };
+        }
+
+        // ---- J5 buildings: queues blq (build/upgrade, key ckk) and drq (demolish, key dkk) ----
+
+        private JsonObject City(JsonObject c)
+        {
+            return Cities.OfType<JsonObject>().FirstOrDefault(x => Num(x, "cid") == Num(c, "cid"))
+                   ?? Cities.OfType<JsonObject>().FirstOrDefault();
+        }
+
+        /// <summary>Seconds a building level takes: its dictionary obtain's "time", else the state's "buildTime" (60).</summary>
+        private long BuildTime(long bid, long level)
+        {
+            if (_dictionary == null)
+            {
+                byte[] bytes = ReadData("dictionary.json");
+                _dictionary = bytes == null ? new JsonObject() : JsonNode.Parse(bytes);
+            }
+            var building = (_dictionary["buildings"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(b => Num(b, "id") == bid);
+            var lvl = (building?["levels"] as JsonArray)?.OfType<JsonObject>()
+                .FirstOrDefault(l => Num(l, "levelId", Num(l, "id")) == level);
+            var obtains = (lvl?["obtainsContainer"]?["obtains"] ?? lvl?["obtains"]) as JsonArray;
+            var obtain = obtains?.OfType<JsonObject>().FirstOrDefault(o => o["time"] != null);
+            return obtain != null ? Num(obtain, "time") : Num(State, "buildTime", 60);
+        }
+
+        private JsonObject Enqueue(Session s, JsonObject city, string key, JsonObject entry)
+        {
+            long time = Num(entry, "s");
+            entry["end"] = Now() + time;
+            List(city, key).Add(entry);
+            s.Push(key + ".add", new JsonObject { ["cid"] = Num(city, "cid"), [key] = Timed(new[] { entry }) });
+            if (time <= 0) Finish(city, key, entry);
+            return new JsonObject { ["cid"] = Num(city, "cid") };
+        }
+
+        private JsonObject BuildingAdd(Session s, JsonObject c)
+        {
+            var city = City(c);
+            if (city == null) return ErrorReply(s, 1);
+            long bid = Num(c, "bid");
+            return Enqueue(s, city, "blq", new JsonObject
+            {
+                ["ckk"] = NewKey("q"), ["bkk"] = NewKey("b"), ["bid"] = bid, ["l"] = 1, ["pid"] = Num(c, "pid"),
+                ["s"] = BuildTime(bid, 1),
+            });
+        }
+
+        private JsonObject BuildingUpgrade(Session s, JsonObject c)
+        {
+            var city = City(c);
+            var building = city == null ? null : Find(List(city, "bld"), "bkk", Str(c, "bkk"));
+            if (building == null) return ErrorReply(s, 1);
+            long bid = Num(building, "bid"), level = Num(building, "l") + 1;
+            return Enqueue(s, city, "blq", new JsonObject
+            {
+                ["ckk"] = NewKey("q"), ["bkk"] = Str(building, "bkk"), ["bid"] = bid, ["l"] = level,
+                ["pid"] = Num(building, "pid"), ["s"] = BuildTime(bid, level),
+            });
+        }
+
+        /// <summary>act.bdd: with an item or money ("it"/"m") the building goes at once, else it is queued.</summary>
+        private JsonObject BuildingDelete(Session s, JsonObject c)
+        {
+            var city = City(c);
+            var building = city == null ? null : Find(List(city, "bld"), "bkk", Str(c, "bkk"));
+            if (building == null) return ErrorReply(s, 1);
+            var entry = new JsonObject
+            {
+                ["dkk"] = NewKey("d"), ["bkk"] = Str(building, "bkk"), ["bid"] = Num(building, "bid"),
+                ["l"] = Num(building, "l"), ["pid"] = Num(building, "pid"),
+                ["s"] = Num(c, "it") != 0 || Num(c, "m") != 0 ? 0 : BuildTime(Num(building, "bid"), Num(building, "l")),
+            };
+            return Enqueue(s, city, "drq", entry);
+        }
+
+        private JsonObject QueueCancel(Session s, JsonObject c, string key, string keyField)
+        {
+            var city = City(c);
+            var entry = city == null ? null : Find(List(city, key), keyField, Str(c, keyField));
+            if (entry == null) return ErrorReply(s, 1);
+            List(city, key).Remove(entry);
+            Broadcast(key + ".del", new JsonObject { ["cid"] = Num(city, "cid"), [key] = new JsonArray(Clone(entry)) });
+            return new JsonObject { ["cid"] = Num(city, "cid") };
+        }
+
+        private JsonObject QueueFinish(Session s, JsonObject c, string key, string keyField)
+        {
+            var city = City(c);
+            var entry = city == null ? null : Find(List(city, key), keyField, Str(c, keyField));
+            if (entry == null) return ErrorReply(s, 1);
+            var building = Finish(city, key, entry);
+            return new JsonObject { ["cid"] = Num(city, "cid"), ["bld"] = new JsonArray(Clone(building)) };
+        }
+
+        /// <summary>Ends a queue entry: the building is added, raised to the entry's level, or removed.</summary>
+        private JsonObject Finish(JsonObject city, string key, JsonObject entry)
+        {
+            long cid = Num(city, "cid");
+            List(city, key).Remove(entry);
+            entry.Remove("end");
+            entry["t"] = 0;
+            Broadcast(key + ".del", new JsonObject { ["cid"] = cid, [key] = new JsonArray(Clone(entry)) });
+            var buildings = List(city, "bld");
+            var building = Find(buildings, "bkk", Str(entry, "bkk"));
+            if (key == "drq")
+            {
+                if (building != null) buildings.Remove(building);
+                Broadcast("bld.del", new JsonObject { ["cid"] = cid, ["bld"] = new JsonArray(Clone(building ?? entry)) });
+                return building ?? entry;
+            }
+            bool added = building == null;
+            if (added)
+            {
+                building = new JsonObject { ["bkk"] = Str(entry, "bkk"), ["bid"] = Num(entry, "bid"), ["pid"] = Num(entry, "pid") };
+                buildings.Add(building);
+            }
+            building["l"] = Num(entry, "l");
+            Broadcast(added ? "bld.add" : "bld.upd", new JsonObject { ["cid"] = cid, ["bld"] = new JsonArray(Clone(building)) });
+            return building;
+        }
+
+        // ---- J14 chat: usr.cht is a plain Send; the echo to every session is the row ----
+
+        private JsonObject ChatMessage(Session s, JsonObject c)
+        {
+            string text = Str(c, "m");
+            if (string.IsNullOrWhiteSpace(text)) return null;
+            var user = User;
+            var message = new JsonObject
+            {
+                ["rid"] = Num(c, "rid"), ["id"] = Num(c, "id", Num(c, "rid")), ["uid"] = Num(user, "uid"), ["fn"] = Str(user, "fn") ?? "",
+                ["ph"] = Str(user, "ph") ?? "", ["vl"] = Num(user, "vl"), ["m"] = text, ["t"] = Now(),
+            };
+            var chat = List(State, "chat");
+            chat.Add(message);
+            var room = chat.OfType<JsonObject>().Where(m => Num(m, "rid") == Num(message, "rid")).ToList();
+            foreach (var old in room.Take(Math.Max(0, room.Count - 50))) chat.Remove(old);
+            Broadcast("usr.cht", message);
+            return null;
+        }
+
+        // ---- J15 contacts (cnt) and blacklist (blk): entries {uid, n, d, ph} ----
+
+        private JsonObject Player(string uid)
+        {
+            if (Str(User, "uid") == uid) return (JsonObject)Clone(User);
+            var player = Find(List(State, "players"), "uid", uid);
+            return player != null ? (JsonObject)Clone(player) : new JsonObject { ["uid"] = long.Parse(uid ?? "0"), ["fn"] = "Player " + uid };
+        }
+
+        private static string Name(JsonNode user)
+        {
+            return Str(user, "fn") ?? Str(user, "n") ?? "";
+        }
+
+        private JsonObject PersonAdd(JsonObject c, string list, string key)
+        {
+            var people = List(State, list);
+            var old = Find(people, "uid", Str(c, "uid"));
+            if (old != null) people.Remove(old);
+            var entry = new JsonObject
+            {
+                ["uid"] = Num(c, "uid"), ["n"] = Str(c, "n") ?? Name(Player(Str(c, "uid"))), ["d"] = Str(c, "d") ?? "", ["ph"] = Str(c, "p") ?? "",
+            };
+            people.Add(entry);
+            Broadcast(key + ".add", new JsonObject { [key] = new JsonArray(Clone(entry)) });
+            return new JsonObject();
+        }
+
+        private JsonObject PersonDelete(JsonObject c, string list, string key)
+        {
+            var people = List(State, list);
+            var uids = Keys(c["ckk"] ?? c["uid"]);
+            var removed = people.OfType<JsonObject>().Where(p => uids.Contains(Str(p, "uid"))).ToList();
+            foreach (var person in removed) people.Remove(person);
+            if (removed.Count > 0) Broadcast(key + ".del", new JsonObject { [key] = Arr(removed) });
+            return new JsonObject();
+        }
+
+        private JsonObject PersonUpdate(JsonObject c, string list, string key)
+        {
+            var entry = Find(List(State, list), "uid", Str(c, "uid"));
+            if (entry == null) return new JsonObject();
+            entry["d"] = Str(c, "d") ?? "";
+            Broadcast(key + ".upd", new JsonObject { [key] = new JsonArray(Clone(entry)) });
+            return new JsonObject();
+        }
+
+        private JsonObject PersonInfo(Session s, JsonObject c, string e)
+        {
+            s.Push(e, new JsonObject { ["usr"] = Player(Str(c, "uid")) });
+            return new JsonObject();
+        }
+
+        // ---- J16 profile ----
+
+        private JsonObject ProfileChange(string field, string value)
+        {
+            User[field] = value ?? "";
+            Broadcast("usr.prf", new JsonObject { ["usr"] = Clone(User) });
+            return new JsonObject();
+        }
+
+        /// <summary>act.urm: the profile starts over from the state the server was started with.</summary>
+        private JsonObject ProfileDelete(Session s, JsonObject c)
+        {
+            State = JsonNode.Parse(_initialState).AsObject();
+            return new JsonObject();
+        }
+
+        /// <summary>act.stt {uid} → usr.stt: the state's "statistics" entry for that user, with "usr".</summary>
+        private JsonObject Statistics(Session s, JsonObject c)
+        {
+            string uid = Str(c, "uid");
+            var entry = Find(List(State, "statistics"), "uid", uid);
+            var body = entry != null ? (JsonObject)Clone(entry) : new JsonObject { ["stt"] = new JsonArray() };
+            body["usr"] = Player(uid);
+            s.Push("usr.stt", body);
+            return new JsonObject();
+        }
+
+        // ---- J24 ratings: entries {rid, pid?, r, usr} ranked by "r" ----
+
+        private IEnumerable<JsonObject> Ranked(Func<JsonObject, bool> filter, long period)
+        {
+            return List(State, "ratings").OfType<JsonObject>()
+                .Where(x => filter(x) && (x["pid"] == null || Num(x, "pid") == period))
+                .OrderByDescending(x => Num(x, "r"));
+        }
+
+        private JsonObject Ratings(Session s, JsonObject c, Func<JsonObject, bool> filter)
+        {
+            var all = Ranked(filter, Num(c, "pid")).ToList();
+            int from = (int)Num(c, "f");
+            var page = all.Skip(from).Take((int)Num(c, "c", 20)).Select((x, i) =>
+            {
+                var row = (JsonObject)Clone(x);
+                row["pl"] = (Ranked(y => Num(y, "rid") == Num(x, "rid"), Num(c, "pid")).ToList().IndexOf(x) + 1).ToString();
+                return (JsonNode)row;
+            }).ToArray();
+            s.Push("rtn.rnt", new JsonObject
+            {
+                ["rid"] = Num(c, "rid"), ["pid"] = Num(c, "pid"), ["f"] = from, ["c"] = page.Length, ["t"] = all.Count,
+                ["rtn"] = new JsonArray(page),
+            });
+            return new JsonObject();
+        }
+
+        private JsonObject UserRatings(Session s, JsonObject c)
+        {
+            var rows = new JsonArray();
+            string uid = Str(User, "uid");
+            foreach (var type in List(State, "ratings").OfType<JsonObject>().Select(x => Num(x, "rid")).Distinct())
+            {
+                var ranked = Ranked(x => Num(x, "rid") == type, Num(c, "pid")).ToList();
+                int place = ranked.FindIndex(x => Str(x["usr"], "uid") == uid);
+                if (place >= 0)
+                    rows.Add(new JsonObject { ["rid"] = type, ["r"] = Num(ranked[place], "r"), ["pl"] = (place + 1).ToString() });
+            }
+            s.Push("rtn.usr", new JsonObject { ["pid"] = Num(c, "pid"), ["rtu"] = rows });
+            return new JsonObject();
+        }
+
+        // ---- J25 tasks {tid, cid (class), tt, sid (status), tx, s (seconds)} and quests ----
+
+        private JsonObject Task(JsonObject c)
+        {
+            return Find(List(State, "tasks"), "tid", Str(c, "tid"));
+        }
+
+        private JsonObject TaskPush(JsonObject task, string e)
+        {
+            var body = new JsonObject { ["cid"] = Num(task, "cid"), ["tsc"] = Timed(new[] { task }) };
+            Broadcast(e, body);
+            return body;
+        }
+
+        private JsonObject TaskActivate(Session s, JsonObject c)
+        {
+            var task = Task(c);
+            if (task == null) return ErrorReply(s, 1);
+            task["sid"] = Num(Obj(State, "taskStatus"), "Processing", 2);
+            task["end"] = Now() + Num(task, "s");
+            TaskPush(task, "tsc.upd");
+            return new JsonObject();
+        }
+
+        private JsonObject TaskSpeedUp(Session s, JsonObject c)
+        {
+            var task = Task(c);
+            if (task == null) return ErrorReply(s, 1);
+            task["end"] = Now();
+            task["sid"] = Num(Obj(State, "taskStatus"), "Complete", 3);
+            return TaskPush(task, "tsc.upd");
+        }
+
+        private JsonObject TaskTake(Session s, JsonObject c)
+        {
+            var task = Task(c);
+            if (task == null) return ErrorReply(s, 1);
+            List(State, "tasks").Remove(task);
+            TaskPush(task, "tsc.rmv");
+            return new JsonObject();
+        }
+
+        private JsonObject QuestClose(Session s, JsonObject c)
+        {
+            var quest = new JsonObject { ["qid"] = Num(c, "qid") };
+            var completed = List(State, "questsCompleted");
+            foreach (var done in completed.OfType<JsonObject>().Where(q => Num(q, "qid") == Num(c, "qid")).ToList())
+                completed.Remove(done);
+            List(State, "questsClosed").Add(Clone(quest));
+            s.Push("qsc.del", new JsonObject { ["qsc"] = new JsonArray(Clone(quest)) });
+            s.Push("qsd.add", new JsonObject { ["qsd"] = new JsonArray(Clone(quest)) });
+            return new JsonObject();
+        }
+
+        // ---- errors ----
+
+        /// <summary>act.err for a command whose target is not in the state (eid: the state's "notFoundError", else the given code).</summary>
+        private JsonObject ErrorReply(Session s, int eid)
+        {
+            s.Push("act.err", new JsonObject { ["eid"] = Num(State, "notFoundError", eid) });
+            return null;
+        }
+    }
+}
