@@ -63,6 +63,9 @@ namespace UnityEngine
 
         public Texture2D texture { get { return _texture; } }
         public Rect rect { get { return _rect; } }
+
+        // In world units, at the engine's 100 pixels a unit.
+        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(_rect.width / 100f, _rect.height / 100f, 0.2f)); } }
     }
 
     public sealed class Shader : Object
@@ -90,6 +93,8 @@ namespace UnityEngine
     public class Material : Object
     {
         Dictionary<int, float> _floats = new Dictionary<int, float>();
+        Dictionary<string, Vector4> _vectors = new Dictionary<string, Vector4>();
+        Dictionary<string, Matrix4x4> _matrices = new Dictionary<string, Matrix4x4>();
 
         public Material(Shader shader) { this.shader = shader; }
 
@@ -116,6 +121,16 @@ namespace UnityEngine
             return _floats.TryGetValue(nameID, out v) ? v : 0f;
         }
 
+        public void SetVector(string name, Vector4 vector) { _vectors[name] = vector; }
+
+        public Vector4 GetVector(string name)
+        {
+            Vector4 v;
+            return _vectors.TryGetValue(name, out v) ? v : Vector4.zero;
+        }
+
+        public void SetMatrix(string name, Matrix4x4 matrix) { _matrices[name] = matrix; }
+
         public void CopyPropertiesFromMaterial(Material mat)
         {
             shader = mat.shader;
@@ -125,12 +140,16 @@ namespace UnityEngine
             mainTextureScale = mat.mainTextureScale;
             renderQueue = mat.renderQueue;
             _floats = new Dictionary<int, float>(mat._floats);
+            _vectors = new Dictionary<string, Vector4>(mat._vectors);
+            _matrices = new Dictionary<string, Matrix4x4>(mat._matrices);
         }
 
         internal override Object CloneAsset()
         {
             var copy = (Material)base.CloneAsset();
             copy._floats = new Dictionary<int, float>(_floats);
+            copy._vectors = new Dictionary<string, Vector4>(_vectors);
+            copy._matrices = new Dictionary<string, Matrix4x4>(_matrices);
             return copy;
         }
     }

@@ -23,6 +23,7 @@ namespace UnityEngine
 
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 1f;
+        public float fieldOfView { get; set; } = 60f;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
         float Height { get { return 2f * orthographicSize; } }
@@ -69,6 +70,7 @@ namespace UnityEngine
         public Material sharedMaterial { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
+        public Matrix4x4 worldToLocalMatrix { get { return transform.worldToLocalMatrix; } }
 
         // The renderer's own copy of its shared material, as the engine gives.
         public Material material
@@ -108,6 +110,7 @@ namespace UnityEngine
 
     public sealed class AnimationClip : Object
     {
+        public float length { get; set; }
     }
 
     public sealed class AnimationState
@@ -115,6 +118,8 @@ namespace UnityEngine
         public AnimationClip clip { get; internal set; }
         public bool enabled { get; set; }
         public float time { get; set; }
+        public float weight { get; set; }
+        public float length { get { return clip == null ? 0f : clip.length; } }
         public string name { get; internal set; }
     }
 
