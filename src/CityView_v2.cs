@@ -3,6 +3,7 @@ using System.Text;
 using BundleCaching;
 using DictionaryInfo;
 using UnityEngine;
+using Material = UnityEngine.Material;
 using System.Collections;
 using Data;
 

@@ -41,8 +41,6 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
-        public static string loadedLevelName { get; internal set; } = string.Empty;
-
         public static void OpenURL(string url) { Console.WriteLine("Application.OpenURL: " + url); }
 
         // Quits at the end of the frame: the scripts get OnApplicationQuit and Host.QuitRequested turns true.
@@ -51,10 +49,6 @@ namespace UnityEngine
         public static void RegisterLogCallback(LogCallback handler) { _logCallback = handler; }
 
         public static void LoadLevel(string name) { Engine.LoadScene(name, false); }
-
-        public static AsyncOperation LoadLevelAsync(string name) { return Engine.LoadScene(name, false); }
-
-        public static void LoadLevelAdditive(string name) { Engine.LoadScene(name, true); }
 
         public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Engine.LoadScene(name, true); }
     }

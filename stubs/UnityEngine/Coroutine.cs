@@ -41,7 +41,6 @@ namespace UnityEngine
 
         public bool isDone { get { return _isDone; } }
         public float progress { get { return _isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public class ResourceRequest : AsyncOperation

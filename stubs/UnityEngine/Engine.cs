@@ -274,7 +274,7 @@ namespace UnityEngine
 
         static bool Saved(FieldInfo f)
         {
-            return !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+            return !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
         }
 
         static bool CopyValue(object value, Type type, Dictionary<Object, Object> map, int depth, out object result)
@@ -315,7 +315,7 @@ namespace UnityEngine
                 return true;
             }
             if (vt.IsValueType) return true;
-            if (!vt.IsSerializable || vt.Assembly == typeof(object).Assembly) return false;
+            if (!vt.IsDefined(typeof(SerializableAttribute), false) || vt.Assembly == typeof(object).Assembly) return false;
             object target = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt);
             foreach (FieldInfo f in vt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
@@ -481,7 +481,6 @@ namespace UnityEngine
                 if (!load.Additive)
                     foreach (GameObject go in SceneGameObjects())
                         if (go.transform._parent == null && !go._keepOnLoad) DestroyNow(go);
-                Application.loadedLevelName = load.Name;
                 build();
                 load.Operation._isDone = true;
             }

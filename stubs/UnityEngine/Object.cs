@@ -14,8 +14,6 @@ namespace UnityEngine
 
         public virtual string name { get { return _name; } set { _name = value; } }
 
-        public int GetInstanceID() { return _id; }
-
         internal virtual Object CloneAsset()
         {
             var copy = (Object)MemberwiseClone();
@@ -67,13 +65,6 @@ namespace UnityEngine
         {
             foreach (Object o in Engine.SceneObjects(type, true)) return o;
             return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var list = new List<T>();
-            foreach (Object o in Engine.SceneObjects(typeof(T), true)) list.Add((T)o);
-            return list.ToArray();
         }
 
         public static Object Instantiate(Object original) { return Engine.Clone(original, null, false, default(Vector3), default(Quaternion)); }

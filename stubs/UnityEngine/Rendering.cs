@@ -15,7 +15,7 @@ namespace UnityEngine
                 foreach (Object o in Engine.SceneObjects(typeof(Camera), true))
                 {
                     var c = (Camera)o;
-                    if (c.enabled && c.CompareTag("MainCamera")) return c;
+                    if (c.enabled && c.tag == "MainCamera") return c;
                 }
                 return null;
             }

@@ -8,8 +8,6 @@ namespace UnityEngine
 
         public static float time { get { return _time; } }
         public static float deltaTime { get { return _deltaTime; } }
-        public static float unscaledTime { get { return _unscaledTime; } }
-        public static float unscaledDeltaTime { get { return _unscaledDeltaTime; } }
         public static int frameCount { get { return _frameCount; } }
         public static float timeScale { get; set; } = 1f;
 
