@@ -1,6 +1,5 @@
 // Stands in for the Unity engine: the attributes scripts carry for the editor and the serializer.
-// SerializeField marks a field that Instantiate copies; RequireComponent makes AddComponent add the
-// parts named first; the rest change nothing here.
+// RequireComponent makes AddComponent add the parts it names first; the rest change nothing here.
 using System;
 
 namespace UnityEngine

@@ -20,6 +20,7 @@ namespace UnityEngine
         static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
         internal static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
         internal static bool QuitRequested;
+        static bool _loading;
         internal static bool Quitted;
 
         class Invocation
@@ -131,7 +132,7 @@ namespace UnityEngine
         internal static void Refresh(Component c)
         {
             var b = c as MonoBehaviour;
-            if (b == null || b._destroyed) return;
+            if (b == null || b._destroyed || _loading) return;
             bool active = b._gameObject.activeInHierarchy;
             if (active && !b._awoken)
             {
@@ -255,32 +256,26 @@ namespace UnityEngine
             return go;
         }
 
-        // The engine copies what it would save: public fields and [SerializeField] ones of scripts
-        // (all fields of the engine's own parts), with references into the copied tree pointed at the copies.
+        // Copies each field of a script (and of the engine's own parts), as the engine copies what it
+        // saves: references into the copied tree point at the copies; lists, arrays and the scripts' own
+        // helper classes ([Serializable] or nested in a script) are copied too; a delegate, or a system
+        // collection that isn't a list, keeps what the new part's constructor made.
         static void CopyFields(Object source, Object target, Dictionary<Object, Object> map)
         {
+            var copies = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             for (Type t = source.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-            {
-                bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly && !engine) continue;
-                    if (!engine && (!Saved(f) || typeof(Delegate).IsAssignableFrom(f.FieldType))) continue;
                     object value;
-                    if (CopyValue(f.GetValue(source), f.FieldType, map, 0, out value)) f.SetValue(target, value);
+                    if (CopyValue(f.GetValue(source), map, copies, 0, out value)) f.SetValue(target, value);
                 }
-            }
         }
 
-        static bool Saved(FieldInfo f)
-        {
-            return !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
-        }
-
-        static bool CopyValue(object value, Type type, Dictionary<Object, Object> map, int depth, out object result)
+        static bool CopyValue(object value, Dictionary<Object, Object> map, Dictionary<object, object> copies, int depth, out object result)
         {
             result = value;
-            if (value == null || value is string || type.IsPrimitive || type.IsEnum) return true;
+            if (value == null || value is string || value.GetType().IsValueType) return true;
+            if (value is Delegate) return false;
             var o = value as Object;
             if (o != null)
             {
@@ -288,40 +283,41 @@ namespace UnityEngine
                 if (map.TryGetValue(o, out mapped)) result = mapped;
                 return true;
             }
-            if (depth > 7) return false;
-            var array = value as Array;
-            if (array != null && array.Rank == 1)
+            object done;
+            if (copies.TryGetValue(value, out done))
             {
-                Array copy = Array.CreateInstance(type.GetElementType(), array.Length);
-                for (int i = 0; i < array.Length; i++)
-                {
-                    object item;
-                    if (CopyValue(array.GetValue(i), type.GetElementType(), map, depth + 1, out item)) copy.SetValue(item, i);
-                }
-                result = copy;
+                result = done;
                 return true;
             }
             Type vt = value.GetType();
-            if (vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(List<>))
+            bool list = vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(List<>);
+            bool own = vt.Assembly != typeof(object).Assembly
+                && (vt.IsDefined(typeof(SerializableAttribute), false) || (vt.DeclaringType != null && typeof(Object).IsAssignableFrom(vt.DeclaringType)));
+            if (!(value is Array) && !list && !own) return vt.Assembly != typeof(object).Assembly || !(value is IEnumerable);
+            if (depth > 8) return true;
+            object item;
+            if (value is Array array)
             {
-                Type et = vt.GetGenericArguments()[0];
-                var list = (IList)Activator.CreateInstance(vt);
-                foreach (object x in (IList)value)
-                {
-                    object item;
-                    list.Add(CopyValue(x, et, map, depth + 1, out item) ? item : null);
-                }
-                result = list;
+                Array copy = Array.CreateInstance(vt.GetElementType(), array.Length);
+                copies[value] = copy;
+                for (int i = 0; i < array.Length; i++)
+                    copy.SetValue(CopyValue(array.GetValue(i), map, copies, depth + 1, out item) ? item : array.GetValue(i), i);
+                result = copy;
                 return true;
             }
-            if (vt.IsValueType) return true;
-            if (!vt.IsDefined(typeof(SerializableAttribute), false) || vt.Assembly == typeof(object).Assembly) return false;
-            object target = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt);
-            foreach (FieldInfo f in vt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            if (list)
             {
-                object fv;
-                if (CopyValue(f.GetValue(value), f.FieldType, map, depth + 1, out fv)) f.SetValue(target, fv);
+                var copy = (IList)Activator.CreateInstance(vt);
+                copies[value] = copy;
+                foreach (object x in (IList)value) copy.Add(CopyValue(x, map, copies, depth + 1, out item) ? item : x);
+                result = copy;
+                return true;
             }
+            object target = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt);
+            copies[value] = target;
+            for (Type t = vt; t != null && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    f.SetValue(target, CopyValue(f.GetValue(value), map, copies, depth + 1, out item) ? item : null);
             result = target;
             return true;
         }
@@ -481,7 +477,18 @@ namespace UnityEngine
                 if (!load.Additive)
                     foreach (GameObject go in SceneGameObjects())
                         if (go.transform._parent == null && !go._keepOnLoad) DestroyNow(go);
-                build();
+                // As a scene loads: the objects are all made, then they wake.
+                _loading = true;
+                try
+                {
+                    build();
+                }
+                finally
+                {
+                    _loading = false;
+                }
+                foreach (GameObject go in SceneGameObjects())
+                    if (go.transform._parent == null) Refresh(go);
                 load.Operation._isDone = true;
             }
         }

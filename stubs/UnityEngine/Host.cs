@@ -11,7 +11,10 @@ namespace UnityEngine
         // end-of-frame coroutines, then the destroys that are due.
         public static void RunFrame(float deltaTime) { Engine.Frame(deltaTime); }
 
-        // Registers what builds the objects of a scene that Application.LoadLevel* names.
+        // Registers what builds the objects of a scene that Application.LoadLevel* names. The load runs at
+        // the start of the next frame; as in a scene, the objects made wake (Awake, OnEnable) once the
+        // builder returns, so it can set their fields first. LoadLevel (not additive) first destroys the
+        // objects of the scene before, less those kept by DontDestroyOnLoad.
         public static void RegisterScene(string sceneName, Action build) { Engine.Scenes[sceneName] = build; }
 
         // Folder of Resources.Load (TextAssets are files there); default: "Resources" beside the program.
