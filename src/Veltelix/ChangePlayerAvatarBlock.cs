@@ -1,8 +1,7 @@
 using Assets.Core.Scripts.Helpers;
 using Data;
 using Facebook.Unity;
-using Plarium.Vikings.Server.API.Dictionary;
-using Plarium.Vikings.Server.API.Dictionary.Data;
+using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 
 namespace Veltelix

@@ -1,4 +1,3 @@
-using Plarium.Vikings.Server.API.Dictionary.Data;
 
 namespace Veltelix
 {

@@ -3,11 +3,9 @@ using Assets.Scripts.Veltelix.Mail;
 using Assets.Scripts.Veltelix.Resources;
 using Helpers;
 using Language;
-using Plarium.Vikings.Server.API.Dictionary;
-using Plarium.Vikings.Server.API.Dictionary.Data;
+using Braredex.Vikings.Server.API.Dictionary;
 using Resources;
 using UnityEngine;
-using Font = Plarium.Vikings.Server.API.Dictionary.Data.Font;
 using UIWidget = global::UIWidget;
 
 namespace Veltelix
