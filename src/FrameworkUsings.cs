@@ -1,7 +1,4 @@
 /*
- * The UI framework's namespaces that the controls use without naming them: Point (layout sizes and
- * map cells), Client.Utils.Helper and the Ngui.gui dialogs (CompactDialog...).
+ * Point (layout sizes and map cells) is used by the controls without naming its namespace.
  */
 global using Assets.Scripts.NGUIScripts.Helpers;
-global using Client.Utils;
-global using CompactDialog = Ngui.gui.CompactDialog;

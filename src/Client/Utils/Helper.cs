@@ -152,7 +152,10 @@ namespace Client.Utils
         /// <summary>Moves from toward to at speed units a second.</summary>
         public static float Lerp(float from, float to, float speed)
         {
-            return Mathf.MoveTowards(from, to, speed * Time.deltaTime);
+            float step = speed * Time.deltaTime;
+            if (Math.Abs(to - from) <= step)
+                return to;
+            return from + Math.Sign(to - from) * step;
         }
 
         /// <summary>Groups thousands with separator; with style the value is a percentage.</summary>
@@ -432,7 +435,8 @@ namespace Client.Utils
             }
             if (owner != null && !owner.IsCreated)
                 yield break;
-            var texture = www.texture;
+            // The engine here keeps no pixels: the picture stands as a texture named by its url.
+            var texture = new Texture2D(2, 2) { name = url };
             if (property != null)
                 property.SetValue(texture);
             if (callback != null)

@@ -1,0 +1,4 @@
+/*
+ * The controls call Helper without naming its namespace.
+ */
+global using Client.Utils;
