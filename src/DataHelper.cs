@@ -1,0 +1,335 @@
+/*
+ * Look-ups that the controls share over the game's data: the player's cities, buildings, units,
+ * marches, items, researches and bookmarks (CoreBase.Game.User) and their definitions in the game
+ * dictionary (CoreBase.Game.Dictionary). A city id of 0 means the current city. A look-up that
+ * finds nothing gives null (or 0 for a count).
+ */
+using System.Collections.Generic;
+using Braredex.Vikings.Server.API;
+using Braredex.Vikings.Server.API.Dictionary;
+using Data;
+
+public static class DataHelper
+{
+    public static DictionaryInfo.Dictionary Dictionary
+    {
+        get { return CoreBase.Game.Dictionary; }
+    }
+
+    #region Cities and buildings
+
+    public static CityData GetCity(int cityId)
+    {
+        var user = CoreBase.Game.User;
+        if (user == null)
+            return null;
+        return user.GetCity(cityId != 0 ? cityId : user.CurrentCityId);
+    }
+
+    public static BuildingData GetBuildingData(string key, int cityId = 0)
+    {
+        var city = GetCity(cityId);
+        BuildingData building;
+        return city != null && key != null && city.Buildings.TryGetValue(key, out building) ? building : null;
+    }
+
+    /// <summary>The building with this key in the city's building queue.</summary>
+    public static BuildingData GetQueueBuilding(string key, int cityId)
+    {
+        var city = GetCity(cityId);
+        return city != null ? FindByKey(city.BuildingsQueue.Values, key) : null;
+    }
+
+    /// <summary>The building with this key in the city's demolition queue.</summary>
+    public static BuildingData GetDestroyBuilding(string key, int cityId)
+    {
+        var city = GetCity(cityId);
+        return city != null ? FindByKey(city.DestroyQueue.Values, key) : null;
+    }
+
+    private static BuildingData FindByKey(IEnumerable<BuildingData> buildings, string key)
+    {
+        foreach (var building in buildings)
+        {
+            if (building.Key == key)
+                return building;
+        }
+        return null;
+    }
+
+    public static List<BuildingData> GetBuildingsByType(DictionaryInfo.BuildingType type, int cityId = 0)
+    {
+        var result = new List<BuildingData>();
+        var city = GetCity(cityId);
+        if (city == null)
+            return result;
+        foreach (var building in city.Buildings.Values)
+        {
+            var info = building.Building;
+            if (info != null && info.Type == type)
+                result.Add(building);
+        }
+        return result;
+    }
+
+    /// <summary>The city's building of this type; of several, the one of the highest level.</summary>
+    public static BuildingData GetBuildingByType(DictionaryInfo.BuildingType type, int cityId = 0)
+    {
+        BuildingData best = null;
+        foreach (var building in GetBuildingsByType(type, cityId))
+        {
+            if (best == null || building.Level > best.Level)
+                best = building;
+        }
+        return best;
+    }
+
+    public static BuildingData GetBuildingById(int buildingId, int cityId)
+    {
+        var city = GetCity(cityId);
+        if (city == null)
+            return null;
+        BuildingData best = null;
+        foreach (var building in city.Buildings.Values)
+        {
+            if (building.Id == buildingId && (best == null || building.Level > best.Level))
+                best = building;
+        }
+        return best;
+    }
+
+    public static BuildingData GetBuildingByPlacementId(int placementId, int cityId)
+    {
+        var city = GetCity(cityId);
+        if (city == null)
+            return null;
+        foreach (var building in city.Buildings.Values)
+        {
+            if (building.PlacementId == placementId)
+                return building;
+        }
+        return null;
+    }
+
+    public static bool IsBuilded(BuildingData building)
+    {
+        return building != null && building.Level > 0;
+    }
+
+    #endregion
+
+    #region Resources and units
+
+    public static double GetResourceCountInDouble(ResourceType type, int cityId = 0)
+    {
+        var city = GetCity(cityId);
+        CityResourceData resource;
+        return city != null && city.Resources.TryGetValue(type, out resource) ? resource.Value : 0;
+    }
+
+    public static int GetResourceCount(ResourceType type, int cityId = 0)
+    {
+        return (int)System.Math.Floor(GetResourceCountInDouble(type, cityId));
+    }
+
+    public static UnitData GetUnitById(UnitId id, int cityId = 0)
+    {
+        var city = GetCity(cityId);
+        UnitData unit;
+        return city != null && city.Units.TryGetValue(id, out unit) ? unit : null;
+    }
+
+    public static string GetUnitIcon(DictionaryInfo.Unit unit)
+    {
+        return unit != null ? unit.Icon : null;
+    }
+
+    public static string GetUnitRoundIcon(DictionaryInfo.Unit unit)
+    {
+        return unit != null ? unit.RoundIcon : null;
+    }
+
+    public static string GetUnitSkin(DictionaryInfo.Unit unit)
+    {
+        return unit != null ? unit.Skin : null;
+    }
+
+    /// <summary>The city's recovery in the hospital, if one runs.</summary>
+    public static RecoveryData GetRecoveryQueueData(int cityId)
+    {
+        var user = CoreBase.Game.User;
+        if (user == null || user.RecoveryQueue == null)
+            return null;
+        if (cityId == 0)
+            cityId = user.CurrentCityId;
+        foreach (var recovery in user.RecoveryQueue.Values)
+        {
+            if (recovery.CityId == cityId)
+                return recovery;
+        }
+        return null;
+    }
+
+    #endregion
+
+    #region Marches
+
+    public static int CountMarches(int cityId)
+    {
+        var city = GetCity(cityId);
+        return city != null ? city.March.Count : 0;
+    }
+
+    public static MarchData GetMarchData(int cityId, string key)
+    {
+        var city = GetCity(cityId);
+        MarchData march;
+        return city != null && key != null && city.March.TryGetValue(key, out march) ? march : null;
+    }
+
+    public static ForeignMarchData GetForeignMarchData(int cityId, string key)
+    {
+        var city = GetCity(cityId);
+        ForeignMarchData march;
+        return city != null && key != null && city.ForeignMarch.TryGetValue(key, out march) ? march : null;
+    }
+
+    /// <summary>The city's march in this direction that goes to or comes from the point.</summary>
+    public static MarchData GetMarchByPoint(Point point, int cityId, MarchDirection direction)
+    {
+        var city = GetCity(cityId);
+        if (city == null || point == null)
+            return null;
+        foreach (var march in city.March.Values)
+        {
+            if (march.Direction == direction && (march.EndPoint == point || march.StartPoint == point))
+                return march;
+        }
+        return null;
+    }
+
+    #endregion
+
+    #region Items, researches, bookmarks
+
+    public static DictionaryInfo.Item GetItemInfo(int id)
+    {
+        DictionaryInfo.Item item;
+        return Dictionary != null && Dictionary.Items.TryGetValue(id, out item) ? item : null;
+    }
+
+    /// <summary>The item of this type; of several, the one listed first by sort id.</summary>
+    public static DictionaryInfo.Item GetItemInfo(ItemType type)
+    {
+        if (Dictionary == null)
+            return null;
+        DictionaryInfo.Item best = null;
+        foreach (var item in Dictionary.Items.Values)
+        {
+            if (item.Type == type && (best == null || item.SortId < best.SortId))
+                best = item;
+        }
+        return best;
+    }
+
+    public static ItemData GetUserItem(int id)
+    {
+        var user = CoreBase.Game.User;
+        ItemData item;
+        return user != null && user.Items.TryGetValue(id, out item) ? item : null;
+    }
+
+    public static ItemData GetUserItem(ItemType type)
+    {
+        var info = GetItemInfo(type);
+        return info != null ? GetUserItem(info.Id) : null;
+    }
+
+    public static DictionaryInfo.Research GetResearch(ResearchType type)
+    {
+        DictionaryInfo.Research research;
+        return Dictionary != null && Dictionary.Research.TryGetValue(type, out research) ? research : null;
+    }
+
+    public static int GetUserResearchLevel(ResearchType type)
+    {
+        var user = CoreBase.Game.User;
+        int level;
+        return user != null && user.Research.TryGetValue(type, out level) ? level : 0;
+    }
+
+    /// <summary>What the player's level of the research gives (0 before the first level).</summary>
+    public static float GetUserResearchValue(ResearchType type)
+    {
+        var research = GetResearch(type);
+        DictionaryInfo.ResearchLevel level;
+        return research != null && research.Levels.TryGetValue(GetUserResearchLevel(type), out level) ? level.Value : 0f;
+    }
+
+    public static BookmarkData GetBookmark(Point point)
+    {
+        var user = CoreBase.Game.User;
+        if (user == null || point == null)
+            return null;
+        foreach (var bookmark in user.Bookmarks.Values)
+        {
+            if (bookmark.Point == point)
+                return bookmark;
+        }
+        return null;
+    }
+
+    public static DictionaryInfo.Wonder GetWonderById(int id)
+    {
+        DictionaryInfo.Wonder wonder;
+        return Dictionary != null && Dictionary.Wonders.TryGetValue(id, out wonder) ? wonder : null;
+    }
+
+    public static int GetMaxVipLevel()
+    {
+        int max = 0;
+        if (Dictionary != null)
+        {
+            foreach (var level in Dictionary.VipLevels.Keys)
+                max = System.Math.Max(max, level);
+        }
+        return max;
+    }
+
+    #endregion
+
+    #region Players and texts
+
+    public static string GetUserName(UserData user)
+    {
+        return user != null ? user.Name : string.Empty;
+    }
+
+    /// <summary>The language the player reads the game in, as the server knows it.</summary>
+    public static string GetLanguage()
+    {
+        return LanguageInitializer.currentLang;
+    }
+
+    /// <summary>The color (hex, no '#') of a material or jewel class.</summary>
+    public static string GetMaterialClassTypeColor(MaterialClassType classType)
+    {
+        switch (classType)
+        {
+            case MaterialClassType.Legendary:
+                return "efba00";
+            case MaterialClassType.Epic:
+                return "84268f";
+            case MaterialClassType.Magic:
+                return "1860aa";
+            case MaterialClassType.Unusual:
+                return "46870d";
+            case MaterialClassType.Simple:
+                return "7d7d7d";
+            default:
+                return "ffffff";
+        }
+    }
+
+    #endregion
+}
