@@ -1,4 +1,3 @@
-using CoreBase;
 using System;
 using Data;
 using GUI;

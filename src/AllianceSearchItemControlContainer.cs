@@ -1,4 +1,3 @@
-using CoreBase;
 using GUI;
 using Data;
 

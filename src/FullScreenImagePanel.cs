@@ -1,4 +1,3 @@
-using CoreBase;
 using Braredex.Vikings.Server.API.Dictionary;
 
 public class FullScreenImagePanel : CaptionPanel

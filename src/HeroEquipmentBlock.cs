@@ -8,7 +8,6 @@
  * between the slot inventory and a prompt to go to the forge.
  */
 using System.Collections.Generic;
-using CoreBase;
 using Data;
 using EZData;
 using Braredex.Vikings.Server.API.Dictionary;

@@ -1,4 +1,3 @@
-using CoreBase;
 using Language;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;

@@ -1,7 +1,6 @@
 using EZData;
 using Engine.Common;
 using UnityEngine;
-using CoreBase;
 using Data;
 using Instances;
 using Language;

@@ -13,7 +13,6 @@ using System.Linq;
 using System.Collections.Generic;
 using Data = Game.Data;
 using Language = Game.Language;
-using CoreBase = Core.Base;
 using DataHelper = Utility.DataHelper;
 
 public class LocationEditBookmarkBlock : DialogControl

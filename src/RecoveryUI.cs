@@ -2,7 +2,6 @@ using UnityEngine;
 using Data;
 using Common;
 using Instances;
-using CoreBase;
 using EZData;
 using Language;
 using Engine.Common;

@@ -1,4 +1,3 @@
-using Communication.Profile;
 using GameUI.Sections;
 using Server;
 

@@ -9,7 +9,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Language = Game.Language;
-using CoreBase = Core.Base;
 
 public class WorldMonsterDenLocationMaterialsBlock : DialogControl
 {

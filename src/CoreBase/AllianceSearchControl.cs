@@ -1,5 +1,3 @@
-namespace CoreBase
-    {
         using System;
         using EZData;
         using GUI;
@@ -119,4 +117,3 @@ namespace CoreBase
                 InfoTitle = "[" + "fffaad" + "]" + message + "[-]";
             }
         }
-}

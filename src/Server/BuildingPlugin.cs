@@ -1,4 +1,3 @@
-using CoreBase;
 using Braredex.Vikings.Server.API;
 using Data;
 

@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using Data;
 using Server;
-using Server.Socket;
-using Server.Data;
+using Data;
 using Braredex.Vikings.Server.API.Dictionary;
 using SimpleJson;
 

@@ -17,7 +17,7 @@ namespace Server
             server.AddServerEventListener(USER_STATISTIC, UserStatisticReceived);
         }
 
-        void UserStatisticReceived(Socket.SocketEventData data)
+        void UserStatisticReceived(SocketEventData data)
         {
             if (UserStatisticReceivedEvent != null)
                 UserStatisticReceivedEvent(new UserStatistic(data.Data));

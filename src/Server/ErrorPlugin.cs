@@ -13,7 +13,7 @@ namespace Server
             server.AddServerEventListener(ErrorKey, ErrorHandler);
         }
 
-        private void ErrorHandler(Socket.SocketEventData data)
+        private void ErrorHandler(SocketEventData data)
         {
             if (Error != null)
                 Error(data.GetInt("eid"));

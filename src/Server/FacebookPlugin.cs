@@ -1,7 +1,6 @@
 using System;
 using Data;
 using Server;
-using Server.Socket;
 
 namespace Server
 {

@@ -51,9 +51,9 @@ namespace Server
         public const string GET_PROMO_AWARD = "prm.suc";
 
         public event EmptyHandler GameStarted;
-        public event ParameterHandler<Server.Data.DailyBonusData> DailyBonusUpdated;
+        public event ParameterHandler<Data.DailyBonusData> DailyBonusUpdated;
         public event ParameterHandler<SocketEventData> UserSession;
-        public event ParameterHandler<Server.Data.DailyBonusPresentData> DailyBonusAdded;
+        public event ParameterHandler<Data.DailyBonusPresentData> DailyBonusAdded;
         public event ParameterHandler<SocketEventData> UserSessionsCountRecieved;
         public event ParameterHandler<Point> StudyLocationPointRecieved;
         public event ParameterHandler<int> DailyLoginBonusAdded;
@@ -84,13 +84,13 @@ namespace Server
         void DailyBonusUpdatedHandler(SocketEventData data)
         {
             if (DailyBonusUpdated != null)
-                DailyBonusUpdated(new Server.Data.DailyBonusData(data.Data, data.ReceiveTime));
+                DailyBonusUpdated(new Data.DailyBonusData(data.Data, data.ReceiveTime));
         }
 
         void DailyBonusBonusAddedHandler(SocketEventData data)
         {
             if (DailyBonusAdded != null)
-                DailyBonusAdded(new Server.Data.DailyBonusPresentData(data.Data));
+                DailyBonusAdded(new Data.DailyBonusPresentData(data.Data));
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace Server
             if (array != null)
             {
                 foreach (SimpleJson.JSONNode pr in array)
-                    CoreBase.Game.User.PromoAwardPresents.Add(new Server.Data.PresentData(pr));
+                    CoreBase.Game.User.PromoAwardPresents.Add(new Data.PresentData(pr));
             }
 
             // The event still fires when no presents were parsed, and subscribers get the raw

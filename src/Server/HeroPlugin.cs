@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Braredex.Vikings.Server.API;
-using Server.Data;
+using Data;
 
 namespace Server
 {

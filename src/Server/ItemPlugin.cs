@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using SimpleJson;
 using Braredex.Vikings.Server.API;
-using Server.Data;
+using Data;
 
 
 namespace Server

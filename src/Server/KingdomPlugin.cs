@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using SimpleJson;
-using Server.Data;
+using Data;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 

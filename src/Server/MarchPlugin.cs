@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
-using Server.Data;
+using Data;
 using UnityEngine;
 
 namespace Server

@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Communication.Profile;
-using Communication.Purchase;
-using Communication.Shop;
-using Communication.Social;
 using Facebook;
 using UnityEngine;
 using Random = UnityEngine.Random;

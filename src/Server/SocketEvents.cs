@@ -123,7 +123,7 @@ namespace Server
 					DumbReplacer(data.GetString("fn"), GetItemColor());
 					break;
 				case Vikings.Server.API.PopupMessageType.Alliance_Friendship:
-					DumbReplacer(Server.CoreBase.Game.User.Alliance.Name, GetItemColor());
+					DumbReplacer(CoreBase.Game.User.Alliance.Name, GetItemColor());
 					break;
 				case Vikings.Server.API.PopupMessageType.Alliance_Start_Alliance_Battle:
 					DumbReplacer(data.GetString("an"), GetItemColor());
@@ -199,7 +199,7 @@ namespace Server
 				case Vikings.Server.API.PopupMessageType.ALLIANCE_ENTER_KD:
 					break;
 				case Vikings.Server.API.PopupMessageType.QUEST_VIKINGS_UNLOCK:
-					DumbReplacer(Server.CoreBase.Game.User.Alliance.Name, GetItemColor());
+					DumbReplacer(CoreBase.Game.User.Alliance.Name, GetItemColor());
 					break;
 				case Vikings.Server.API.PopupMessageType.INVADER_CAPTURE:
 					string username = data.GetString("fn");
@@ -263,7 +263,7 @@ namespace Server
 					{
 						CompetitionData competition = null;
 						DateTime lastFinihsTime = DateTime.MinValue;
-						foreach (var item in Server.CoreBase.Game.User.Competitions)
+						foreach (var item in CoreBase.Game.User.Competitions)
 						{
 							if (item.Value.CompetitionStatus == Vikings.Server.API.Dictionary.CompetitionStatus.Started)
 								if (item.Value.CompetitionsType == Vikings.Server.API.Dictionary.CompetitionsType.Treasures || item.Value.CompetitionsType == Vikings.Server.API.Dictionary.CompetitionsType.BusinessTripEvent || item.Value.CompetitionsType == Vikings.Server.API.Dictionary.CompetitionsType.TimeAlmanac)
@@ -353,7 +353,7 @@ namespace Server
 
 					string armorPart = string.Empty;
 					switch (
-						Server.CoreBase.Game.Dictionary.Armors[data.GetInt("ai")].ProtectionType)
+						CoreBase.Game.Dictionary.Armors[data.GetInt("ai")].ProtectionType)
 					{
 						case Vikings.Server.API.Dictionary.ProtectionType.Body:
 							armorPart = Language.ArmorsMoreDetailed_Dialog.Armor
@@ -397,7 +397,7 @@ namespace Server
 				case Vikings.Server.API.PopupMessageType.KINGDOM_BATTLE_STARTED:
 				case Vikings.Server.API.PopupMessageType.KINGDOM_BATTLE_OVER:
 					CompetitionData kingdomBattleComp;
-					Server.CoreBase.Game.User.Competitions.TryGetValue(Server.CoreBase.Game.CompetitionsManager.KingdomBattleCompetitionId, out kingdomBattleComp);
+					CoreBase.Game.User.Competitions.TryGetValue(CoreBase.Game.CompetitionsManager.KingdomBattleCompetitionId, out kingdomBattleComp);
 					if (kingdomBattleComp != null)
 					{
 						NotificationText =

@@ -1,6 +1,6 @@
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
-using Server.Data;
+using Data;
 
 namespace Server
 {

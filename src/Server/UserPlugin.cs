@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Communication.Profile;
-using Communication.Social;
 using Data;
 using GameUI.Sections;
 using UnityEngine;

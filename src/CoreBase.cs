@@ -1,0 +1,95 @@
+/*
+ * The hub: one object in the scene (Core, tagged "Core") holds the game's parts and hands them out
+ * statically: the settings, the Game component, the GUI manager, the log, the server connection
+ * (Socket) and its router (ServerController). Every frame it raises on the main thread what the
+ * connections and the worker jobs queued.
+ */
+using System;
+using UnityEngine;
+
+public class CoreBase : MonoBehaviour
+{
+    public static CoreBase Instance { get; private set; }
+    public static Parameters Params { get; private set; }
+    public static Game Game { get; private set; }
+    public static GuiManager GuiManager { get; private set; }
+    public static SystemLogger SystemLogger { get; private set; }
+    public static GoogleAnalytics GoogleAnalytics { get; private set; }
+    public static Server.Socket Socket { get; private set; }
+    public static Server.ServerController Server { get; private set; }
+
+    /// <summary>Application.persistentDataPath, read once on the main thread for the worker threads.</summary>
+    public static string PersistentDataPath { get; private set; }
+
+    public bool IsPreloading { get; set; }
+
+    protected virtual void Awake()
+    {
+        Instance = this;
+        PersistentDataPath = Application.persistentDataPath;
+        Params = GetComponent<Parameters>();
+        Game = GetComponent<Game>();
+        GuiManager = GetComponent<GuiManager>();
+        SystemLogger = new SystemLogger();
+        GoogleAnalytics = new GoogleAnalytics();
+        Socket = new Server.Socket();
+        Server = new Server.ServerController();
+    }
+
+    protected virtual void Update()
+    {
+        ThreadHelper.Update();
+        Socket.Update();
+    }
+
+    protected virtual void OnDestroy()
+    {
+        Socket.Dispose();
+    }
+
+    /// <summary>(Re)starts the game: the start sequence (preload, Game.InitStage1...StartGame) belongs here.</summary>
+    public void BeginGame()
+    {
+    }
+
+    public static void Log(string format, params object[] args)
+    {
+        Debug.Log(Format(format, args));
+    }
+
+    public static void LogWarning(string format, params object[] args)
+    {
+        Debug.LogWarning(Format(format, args));
+    }
+
+    public static void LogError(string format, params object[] args)
+    {
+        Debug.LogError(Format(format, args));
+    }
+
+    public static void LogVerbose(string format, params object[] args)
+    {
+        if (Params != null && Params.IsDebugVerbose)
+            Debug.Log(Format(format, args));
+    }
+
+    public static void LogVerbose2(string format, params object[] args)
+    {
+        LogVerbose(format, args);
+    }
+
+    public static void GCCollect()
+    {
+        GC.Collect();
+    }
+
+    public static void UnloadUnusedAssets()
+    {
+        Resources.UnloadUnusedAssets();
+    }
+
+    private static string Format(string format, object[] args)
+    {
+        return args == null || args.Length == 0 ? format : string.Format(format, args);
+    }
+}

@@ -1,0 +1,14 @@
+namespace HSServer {
+
+/// <summary>
+/// Тип события соединения (HSEvent.Type)
+/// </summary>
+public enum HSEventType {
+	Connecting,
+	Connected,
+	Disconnected,
+	Error,
+	Message
+}
+
+}
