@@ -38,7 +38,6 @@ public class CoreBase : MonoBehaviour
 
     protected virtual void Update()
     {
-        ThreadHelper.Update();
         Socket.Update();
     }
 
