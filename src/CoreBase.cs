@@ -2,7 +2,7 @@
  * The hub: one object in the scene (Core, tagged "Core") holds the game's parts and hands them out
  * statically: the settings, the Game component, the GUI manager, the log, the server connection
  * (Socket) and its router (ServerController). Every frame it raises on the main thread what the
- * connections and the worker jobs queued.
+ * connections queued.
  */
 using System;
 using UnityEngine;
