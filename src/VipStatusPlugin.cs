@@ -1,4 +1,3 @@
-using GameUI.Sections;
 using Server;
 
 public class VipStatusPlugin : BasePlugin

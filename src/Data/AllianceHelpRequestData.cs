@@ -5,6 +5,7 @@
  */
 using System;
 using Braredex.Vikings.Server.API;
+using Braredex.Vikings.Server.API.Dictionary;
 
 namespace Data
 {
