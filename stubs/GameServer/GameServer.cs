@@ -236,8 +236,17 @@ namespace ServerStandIn
                 }
                 JsonObject reply = AckOnly;
                 Func<Session, JsonObject, JsonObject> handler;
-                if (Handlers.TryGetValue(e, out handler))
-                    reply = handler(session, command);
+                try
+                {
+                    if (Handlers.TryGetValue(e, out handler))
+                        reply = handler(session, command);
+                }
+                catch (Exception ex)
+                {
+                    Write("error in " + e + ": " + ex);
+                    session.Push("act.err", new JsonObject { ["eid"] = 1, ["cmd"] = e }, plugin);
+                    return;
+                }
                 if (State["replies"] is JsonObject canned && canned[e] is JsonArray events)
                     foreach (var ev in events)
                         session.Push(Str(ev, "e"), (JsonObject)Clone(ev), plugin);
@@ -375,7 +384,7 @@ namespace ServerStandIn
             if (v == null) return fallback;
             switch (v.GetValueKind())
             {
-                case System.Text.Json.JsonValueKind.Number: return (long)v.GetValue<double>();
+                case System.Text.Json.JsonValueKind.Number: return (long)double.Parse(v.ToJsonString(), System.Globalization.CultureInfo.InvariantCulture);
                 case System.Text.Json.JsonValueKind.True: return 1;
                 case System.Text.Json.JsonValueKind.String:
                     long n;
