@@ -38,13 +38,23 @@ namespace ServerStandIn
                     // J5 buildings
                     ["act.bda"] = BuildingAdd,
                     ["act.bdu"] = BuildingUpgrade,
-                    ["act.bdn"] = (s, c) => QueueCancel(s, c, "blq", "ckk"),
-                    ["act.bds"] = (s, c) => QueueFinish(s, c, "blq", "ckk"),
-                    ["act.bdc"] = (s, c) => QueueFinish(s, c, "blq", "ckk"),
+                    ["act.bdn"] = (s, c) => QueueCancel(s, c, "blq"),
+                    ["act.bds"] = (s, c) => QueueFinish(s, c, "blq"),
+                    ["act.bdc"] = (s, c) => QueueFinish(s, c, "blq"),
                     ["act.bdd"] = BuildingDelete,
-                    ["act.dsc"] = (s, c) => QueueCancel(s, c, "drq", "dkk"),
-                    ["act.dss"] = (s, c) => QueueFinish(s, c, "drq", "dkk"),
-                    ["act.dcp"] = (s, c) => QueueFinish(s, c, "drq", "dkk"),
+                    ["act.dsc"] = (s, c) => QueueCancel(s, c, "drq"),
+                    ["act.dss"] = (s, c) => QueueFinish(s, c, "drq"),
+                    ["act.dcp"] = (s, c) => QueueFinish(s, c, "drq"),
+                    // J6 research, J7 training
+                    ["act.rsa"] = ResearchLearn,
+                    ["act.rsu"] = ResearchLearn,
+                    ["act.rss"] = (s, c) => QueueFinish(s, c, "rsq"),
+                    ["act.rsm"] = (s, c) => QueueFinish(s, c, "rsq"),
+                    ["act.rsc"] = (s, c) => QueueCancel(s, c, "rsq"),
+                    ["act.uta"] = UnitsTrain,
+                    ["act.uts"] = (s, c) => QueueFinish(s, c, "utq"),
+                    ["act.utd"] = (s, c) => QueueCancel(s, c, "utq"),
+                    ["act.und"] = UnitsRemove,
                     // J14 chat
                     ["usr.cht"] = ChatMessage,
                     // J15 contacts and blacklist
@@ -124,8 +134,11 @@ namespace ServerStandIn
                     s.Push("rss.upd", new JsonObject { ["cid"] = cid, ["rss"] = Clone(rss) });
                 foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq" })
                     if (city[key] is JsonArray list)
-                        s.Push(key + ".add", new JsonObject { ["cid"] = cid, [key] = Timed(list) });
+                        s.Push(key + (key == "unt" ? ".upd" : ".add"), new JsonObject { ["cid"] = cid, [key] = Timed(list) });
             }
+            foreach (var key in new[] { "rsc", "rsq" })
+                if (State[key] is JsonArray list)
+                    s.Push(key + ".add", new JsonObject { [key] = Timed(list) });
             s.Push("mlc.add", new JsonObject { ["mlc"] = MailCounters() });
             if (State["contacts"] is JsonArray contacts)
                 s.Push("cnt.add", new JsonObject { ["cnt"] = Clone(contacts) });
@@ -168,11 +181,11 @@ namespace ServerStandIn
         private void CompleteTimers()
         {
             long now = Now();
-            foreach (var city in Cities.OfType<JsonObject>())
-                foreach (var key in new[] { "blq", "drq" })
-                    if (city[key] is JsonArray queue)
+            foreach (var owner in Cities.OfType<JsonObject>().Append(State))
+                foreach (var key in QueueKeys.Keys)
+                    if (owner[key] is JsonArray queue && (key == "rsq") == (owner == State))
                         foreach (var entry in queue.OfType<JsonObject>().Where(q => q["end"] != null && Num(q, "end") <= now).ToList())
-                            Finish(city, key, entry);
+                            Finish(owner, key, entry);
             var status = Obj(State, "taskStatus");
             foreach (var task in List(State, "tasks").OfType<JsonObject>()
                          .Where(t => t["end"] != null && Num(t, "end") <= now && Num(t, "sid") != Num(status, "Complete", 3)).ToList())
@@ -301,7 +314,13 @@ namespace ServerStandIn
             return new JsonObject { ["gid"] = Num(c, "gid") };
         }
 
-        // ---- J5 buildings: queues blq (build/upgrade, key ckk) and drq (demolish, key dkk) ----
+        // ---- queues: a city's blq (build/upgrade, key ckk), drq (demolish, dkk), utq (training, tkk);
+        //      the user's rsq (research, ekk). An entry's "end" (unix time) ends it. ----
+
+        private static readonly Dictionary<string, string> QueueKeys = new Dictionary<string, string>
+        {
+            ["blq"] = "ckk", ["drq"] = "dkk", ["utq"] = "tkk", ["rsq"] = "ekk",
+        };
 
         private JsonObject City(JsonObject c)
         {
@@ -309,41 +328,111 @@ namespace ServerStandIn
                    ?? Cities.OfType<JsonObject>().FirstOrDefault();
         }
 
-        /// <summary>Seconds a building level takes: its dictionary obtain's "time", else the state's "buildTime" (60).</summary>
-        private long BuildTime(long bid, long level)
+        private JsonObject Owner(JsonObject c, string queue)
+        {
+            return queue == "rsq" ? State : City(c);
+        }
+
+        /// <summary>Seconds an obtain takes: the dictionary's virtual obtain "time" for the entry (and level),
+        /// else the state's "buildTime" (60).</summary>
+        private long ObtainTime(string section, string idField, long id, long level)
         {
             if (_dictionary == null)
             {
                 byte[] bytes = ReadData("dictionary.json");
                 _dictionary = bytes == null ? new JsonObject() : JsonNode.Parse(bytes);
             }
-            var building = (_dictionary["buildings"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(b => Num(b, "id") == bid);
-            var lvl = (building?["levels"] as JsonArray)?.OfType<JsonObject>()
-                .FirstOrDefault(l => Num(l, "levelId", Num(l, "id")) == level);
-            var obtains = (lvl?["obtainsContainer"]?["obtains"] ?? lvl?["obtains"]) as JsonArray;
+            JsonNode holder = (_dictionary[section] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(b => Num(b, idField) == id);
+            if (level > 0)
+                holder = (holder?["levels"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(l => Num(l, "levelId", Num(l, "id")) == level);
+            var obtains = (holder?["obtainsContainer"]?["obtains"] ?? holder?["obtains"]) as JsonArray;
             var obtain = obtains?.OfType<JsonObject>().FirstOrDefault(o => o["time"] != null);
             return obtain != null ? Num(obtain, "time") : Num(State, "buildTime", 60);
         }
 
-        private JsonObject Enqueue(Session s, JsonObject city, string key, JsonObject entry)
+        private JsonObject CityId(JsonObject owner, JsonObject body)
         {
+            if (owner["cid"] != null) body["cid"] = Num(owner, "cid");
+            return body;
+        }
+
+        private JsonObject Enqueue(Session s, JsonObject owner, string queue, JsonObject entry)
+        {
+            if (owner == null) return ErrorReply(s, 1);
             long time = Num(entry, "s");
             entry["end"] = Now() + time;
-            List(city, key).Add(entry);
-            s.Push(key + ".add", new JsonObject { ["cid"] = Num(city, "cid"), [key] = Timed(new[] { entry }) });
-            if (time <= 0) Finish(city, key, entry);
-            return new JsonObject { ["cid"] = Num(city, "cid") };
+            List(owner, queue).Add(entry);
+            s.Push(queue + ".add", CityId(owner, new JsonObject { [queue] = Timed(new[] { entry }) }));
+            if (time <= 0) Finish(owner, queue, entry);
+            return CityId(owner, new JsonObject());
         }
+
+        private JsonObject QueueEntry(JsonObject c, string queue, out JsonObject owner)
+        {
+            owner = Owner(c, queue);
+            return owner == null ? null : Find(List(owner, queue), QueueKeys[queue], Str(c, QueueKeys[queue]));
+        }
+
+        private JsonObject QueueCancel(Session s, JsonObject c, string queue)
+        {
+            JsonObject owner;
+            var entry = QueueEntry(c, queue, out owner);
+            if (entry == null) return ErrorReply(s, 1);
+            List(owner, queue).Remove(entry);
+            Broadcast(queue + ".del", CityId(owner, new JsonObject { [queue] = new JsonArray(Clone(entry)) }));
+            return CityId(owner, new JsonObject());
+        }
+
+        /// <summary>Speed-up or free completion: the entry ends now; the reply carries what it made.</summary>
+        private JsonObject QueueFinish(Session s, JsonObject c, string queue)
+        {
+            JsonObject owner;
+            var entry = QueueEntry(c, queue, out owner);
+            if (entry == null) return ErrorReply(s, 1);
+            var made = Finish(owner, queue, entry);
+            return CityId(owner, new JsonObject { [made.Key] = new JsonArray(Clone(made.Value)) });
+        }
+
+        /// <summary>Ends a queue entry: a building is added, raised or removed; units are added to the
+        /// city's "unt"; a research to the user's "rsc". Returns the list key and the changed entry.</summary>
+        private KeyValuePair<string, JsonObject> Finish(JsonObject owner, string queue, JsonObject entry)
+        {
+            List(owner, queue).Remove(entry);
+            entry.Remove("end");
+            entry["t"] = 0;
+            Broadcast(queue + ".del", CityId(owner, new JsonObject { [queue] = new JsonArray(Clone(entry)) }));
+            string list = queue == "utq" ? "unt" : queue == "rsq" ? "rsc" : "bld";
+            string id = queue == "utq" ? "uid" : queue == "rsq" ? "rid" : "bkk";
+            var items = List(owner, list);
+            var item = Find(items, id, Str(entry, id));
+            if (queue == "drq")
+            {
+                if (item != null) items.Remove(item);
+                Broadcast("bld.del", CityId(owner, new JsonObject { ["bld"] = new JsonArray(Clone(item ?? entry)) }));
+                return new KeyValuePair<string, JsonObject>(list, item ?? entry);
+            }
+            bool added = item == null;
+            if (added)
+            {
+                item = new JsonObject { [id] = Clone(entry[id]) };
+                if (queue == "blq") { item["bid"] = Num(entry, "bid"); item["pid"] = Num(entry, "pid"); }
+                items.Add(item);
+            }
+            if (queue == "utq") item["c"] = Num(item, "c") + Num(entry, "c");
+            else item["l"] = Num(entry, "l");
+            Broadcast(list + (added && queue != "utq" ? ".add" : ".upd"), CityId(owner, new JsonObject { [list] = new JsonArray(Clone(item)) }));
+            return new KeyValuePair<string, JsonObject>(list, item);
+        }
+
+        // ---- J5 buildings ----
 
         private JsonObject BuildingAdd(Session s, JsonObject c)
         {
-            var city = City(c);
-            if (city == null) return ErrorReply(s, 1);
             long bid = Num(c, "bid");
-            return Enqueue(s, city, "blq", new JsonObject
+            return Enqueue(s, City(c), "blq", new JsonObject
             {
                 ["ckk"] = NewKey("q"), ["bkk"] = NewKey("b"), ["bid"] = bid, ["l"] = 1, ["pid"] = Num(c, "pid"),
-                ["s"] = BuildTime(bid, 1),
+                ["s"] = ObtainTime("buildings", "id", bid, 1),
             });
         }
 
@@ -356,7 +445,7 @@ namespace ServerStandIn
             return Enqueue(s, city, "blq", new JsonObject
             {
                 ["ckk"] = NewKey("q"), ["bkk"] = Str(building, "bkk"), ["bid"] = bid, ["l"] = level,
-                ["pid"] = Num(building, "pid"), ["s"] = BuildTime(bid, level),
+                ["pid"] = Num(building, "pid"), ["s"] = ObtainTime("buildings", "id", bid, level),
             });
         }
 
@@ -366,59 +455,44 @@ namespace ServerStandIn
             var city = City(c);
             var building = city == null ? null : Find(List(city, "bld"), "bkk", Str(c, "bkk"));
             if (building == null) return ErrorReply(s, 1);
-            var entry = new JsonObject
+            long bid = Num(building, "bid"), level = Num(building, "l");
+            return Enqueue(s, city, "drq", new JsonObject
             {
-                ["dkk"] = NewKey("d"), ["bkk"] = Str(building, "bkk"), ["bid"] = Num(building, "bid"),
-                ["l"] = Num(building, "l"), ["pid"] = Num(building, "pid"),
-                ["s"] = Num(c, "it") != 0 || Num(c, "m") != 0 ? 0 : BuildTime(Num(building, "bid"), Num(building, "l")),
-            };
-            return Enqueue(s, city, "drq", entry);
+                ["dkk"] = NewKey("d"), ["bkk"] = Str(building, "bkk"), ["bid"] = bid, ["l"] = level, ["pid"] = Num(building, "pid"),
+                ["s"] = Num(c, "it") != 0 || Num(c, "m") != 0 ? 0 : ObtainTime("buildings", "id", bid, level),
+            });
         }
 
-        private JsonObject QueueCancel(Session s, JsonObject c, string key, string keyField)
+        // ---- J6 research (rsc {rid, l}) and J7 training (unt {uid, c}) ----
+
+        private JsonObject ResearchLearn(Session s, JsonObject c)
+        {
+            long rid = Num(c, "rid");
+            long level = Num(Find(List(State, "rsc"), "rid", rid.ToString()), "l") + 1;
+            return Enqueue(s, State, "rsq", new JsonObject
+            {
+                ["ekk"] = NewKey("e"), ["rid"] = rid, ["l"] = level, ["s"] = ObtainTime("researches", "researchType", rid, level),
+            });
+        }
+
+        private JsonObject UnitsTrain(Session s, JsonObject c)
+        {
+            long uid = Num(c, "uid"), count = Math.Max(1, Num(c, "c", 1));
+            return Enqueue(s, City(c), "utq", new JsonObject
+            {
+                ["tkk"] = NewKey("t"), ["uid"] = uid, ["c"] = count, ["s"] = ObtainTime("units", "unitId", uid, 0) * count,
+            });
+        }
+
+        /// <summary>act.und: dismisses units (unt.upd with what is left).</summary>
+        private JsonObject UnitsRemove(Session s, JsonObject c)
         {
             var city = City(c);
-            var entry = city == null ? null : Find(List(city, key), keyField, Str(c, keyField));
-            if (entry == null) return ErrorReply(s, 1);
-            List(city, key).Remove(entry);
-            Broadcast(key + ".del", new JsonObject { ["cid"] = Num(city, "cid"), [key] = new JsonArray(Clone(entry)) });
-            return new JsonObject { ["cid"] = Num(city, "cid") };
-        }
-
-        private JsonObject QueueFinish(Session s, JsonObject c, string key, string keyField)
-        {
-            var city = City(c);
-            var entry = city == null ? null : Find(List(city, key), keyField, Str(c, keyField));
-            if (entry == null) return ErrorReply(s, 1);
-            var building = Finish(city, key, entry);
-            return new JsonObject { ["cid"] = Num(city, "cid"), ["bld"] = new JsonArray(Clone(building)) };
-        }
-
-        /// <summary>Ends a queue entry: the building is added, raised to the entry's level, or removed.</summary>
-        private JsonObject Finish(JsonObject city, string key, JsonObject entry)
-        {
-            long cid = Num(city, "cid");
-            List(city, key).Remove(entry);
-            entry.Remove("end");
-            entry["t"] = 0;
-            Broadcast(key + ".del", new JsonObject { ["cid"] = cid, [key] = new JsonArray(Clone(entry)) });
-            var buildings = List(city, "bld");
-            var building = Find(buildings, "bkk", Str(entry, "bkk"));
-            if (key == "drq")
-            {
-                if (building != null) buildings.Remove(building);
-                Broadcast("bld.del", new JsonObject { ["cid"] = cid, ["bld"] = new JsonArray(Clone(building ?? entry)) });
-                return building ?? entry;
-            }
-            bool added = building == null;
-            if (added)
-            {
-                building = new JsonObject { ["bkk"] = Str(entry, "bkk"), ["bid"] = Num(entry, "bid"), ["pid"] = Num(entry, "pid") };
-                buildings.Add(building);
-            }
-            building["l"] = Num(entry, "l");
-            Broadcast(added ? "bld.add" : "bld.upd", new JsonObject { ["cid"] = cid, ["bld"] = new JsonArray(Clone(building)) });
-            return building;
+            var unit = city == null ? null : Find(List(city, "unt"), "uid", Str(c, "uid"));
+            if (unit == null) return ErrorReply(s, 1);
+            unit["c"] = Math.Max(0, Num(unit, "c") - Num(c, "c"));
+            Broadcast("unt.upd", CityId(city, new JsonObject { ["unt"] = new JsonArray(Clone(unit)) }));
+            return CityId(city, new JsonObject());
         }
 
         // ---- J14 chat: usr.cht is a plain Send; the echo to every session is the row ----
