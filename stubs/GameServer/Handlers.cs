@@ -81,6 +81,23 @@ namespace ServerStandIn
                     ["act.tss"] = TaskSpeedUp,
                     ["act.qsc"] = QuestClose,
                     ["act.cqs"] = QuestClose,
+                    // J9 hero (a city's "her"), J11 items ({iid, c}), J12 bank (purchases are never confirmed)
+                    ["act.hrn"] = (s, c) => HeroChange(s, c, "her.prf", h => h["n"] = Str(c, "n") ?? ""),
+                    ["act.hrs"] = (s, c) => HeroChange(s, c, "her.prf", h => h["tid"] = Num(c, "sid")),
+                    ["act.hru"] = (s, c) => HeroChange(s, c, "her.stt", h => HeroSkillUp(h, Num(c, "sid"))),
+                    ["act.itb"] = ItemBuy,
+                    ["act.itbu"] = ItemBuyAndUse,
+                    ["act.itu"] = ItemUse,
+                    ["act.gpp"] = PurchaseRefused,
+                    ["act.gpp2"] = PurchaseRefused,
+                    ["act.azp"] = PurchaseRefused,
+                    ["act.asp"] = PurchaseRefused,
+                    ["act.asp2"] = PurchaseRefused,
+                    // J28 news and promo codes
+                    ["act.lnw"] = (s, c) => Push(s, "nws.lst", new JsonObject { ["nws"] = Arr(List(State, "news").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }),
+                    ["act.onw"] = NewsOpen,
+                    ["act.anw"] = NewsReadAll,
+                    ["act.prm"] = PromoCode,
                 });
             }
         }
@@ -139,6 +156,12 @@ namespace ServerStandIn
             foreach (var key in new[] { "rsc", "rsq" })
                 if (State[key] is JsonArray list)
                     s.Push(key + ".add", new JsonObject { [key] = Timed(list) });
+            foreach (var city in Cities.OfType<JsonObject>().Where(x => x["her"] != null))
+                s.Push("her.add", new JsonObject { ["cid"] = Num(city, "cid"), ["her"] = Clone(city["her"]) });
+            if (State["items"] is JsonArray items)
+                s.Push("itm.add", new JsonObject { ["itm"] = Clone(items) });
+            if (State["newsStatus"] is JsonObject newsStatus)
+                s.Push("nws.add", (JsonObject)Clone(newsStatus));
             s.Push("mlc.add", new JsonObject { ["mlc"] = MailCounters() });
             if (State["contacts"] is JsonArray contacts)
                 s.Push("cnt.add", new JsonObject { ["cnt"] = Clone(contacts) });
@@ -322,6 +345,20 @@ namespace ServerStandIn
             ["blq"] = "ckk", ["drq"] = "dkk", ["utq"] = "tkk", ["rsq"] = "ekk",
         };
 
+        /// <summary>data/dictionary.json, read once.</summary>
+        private JsonNode Dictionary
+        {
+            get
+            {
+                if (_dictionary == null)
+                {
+                    byte[] bytes = ReadData("dictionary.json");
+                    _dictionary = bytes == null ? new JsonObject() : JsonNode.Parse(bytes);
+                }
+                return _dictionary;
+            }
+        }
+
         private JsonObject City(JsonObject c)
         {
             return Cities.OfType<JsonObject>().FirstOrDefault(x => Num(x, "cid") == Num(c, "cid"))
@@ -337,12 +374,7 @@ namespace ServerStandIn
         /// else the state's "buildTime" (60).</summary>
         private long ObtainTime(string section, string idField, long id, long level)
         {
-            if (_dictionary == null)
-            {
-                byte[] bytes = ReadData("dictionary.json");
-                _dictionary = bytes == null ? new JsonObject() : JsonNode.Parse(bytes);
-            }
-            JsonNode holder = (_dictionary[section] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(b => Num(b, idField) == id);
+            JsonNode holder = (Dictionary[section] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(b => Num(b, idField) == id);
             if (level > 0)
                 holder = (holder?["levels"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(l => Num(l, "levelId", Num(l, "id")) == level);
             var obtains = (holder?["obtainsContainer"]?["obtains"] ?? holder?["obtains"]) as JsonArray;
@@ -689,6 +721,106 @@ namespace ServerStandIn
             s.Push("qsc.del", new JsonObject { ["qsc"] = new JsonArray(Clone(quest)) });
             s.Push("qsd.add", new JsonObject { ["qsd"] = new JsonArray(Clone(quest)) });
             return new JsonObject();
+        }
+
+        // ---- J9 hero, J11 items, J12 bank, J28 news and promo codes ----
+
+        private JsonObject Push(Session s, string e, JsonObject body)
+        {
+            s.Push(e, body);
+            return new JsonObject();
+        }
+
+        private JsonObject HeroChange(Session s, JsonObject c, string e, Action<JsonObject> change)
+        {
+            var city = City(c);
+            if (city == null) return ErrorReply(s, 1);
+            var hero = Obj(city, "her");
+            change(hero);
+            Broadcast(e, new JsonObject { ["cid"] = Num(city, "cid"), ["her"] = Clone(hero) });
+            return new JsonObject { ["cid"] = Num(city, "cid") };
+        }
+
+        private void HeroSkillUp(JsonObject hero, long skill)
+        {
+            var entry = Find(List(hero, "skl"), "sid", skill.ToString());
+            if (entry == null) List(hero, "skl").Add(entry = new JsonObject { ["sid"] = skill, ["l"] = 0 });
+            entry["l"] = Num(entry, "l") + 1;
+        }
+
+        /// <summary>Takes the dictionary price ("money" of the item) times the count from the state's
+        /// "money" (usr.mny); act.err when it is short.</summary>
+        private bool Pay(Session s, long itemId, long count)
+        {
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemId") == itemId);
+            long price = Num(item, "money") * Math.Max(1, count);
+            if (price > Num(State, "money")) return false;
+            State["money"] = Num(State, "money") - price;
+            Broadcast("usr.mny", new JsonObject { ["mny"] = Num(State, "money") });
+            return true;
+        }
+
+        private JsonObject ItemCount(long itemId, long delta)
+        {
+            var items = List(State, "items");
+            var item = Find(items, "iid", itemId.ToString());
+            bool added = item == null;
+            if (added) items.Add(item = new JsonObject { ["iid"] = itemId, ["c"] = 0 });
+            item["c"] = Math.Max(0, Num(item, "c") + delta);
+            bool gone = Num(item, "c") == 0;
+            if (gone) items.Remove(item);
+            Broadcast(gone ? "itm.del" : added ? "itm.add" : "itm.upd", new JsonObject { ["itm"] = new JsonArray(Clone(item)) });
+            return new JsonObject { ["iid"] = itemId };
+        }
+
+        private JsonObject ItemBuy(Session s, JsonObject c)
+        {
+            long count = Math.Max(1, Num(c, "c", 1));
+            if (!Pay(s, Num(c, "iid"), count)) return ErrorReply(s, 1);
+            return ItemCount(Num(c, "iid"), count);
+        }
+
+        private JsonObject ItemBuyAndUse(Session s, JsonObject c)
+        {
+            if (!Pay(s, Num(c, "iid"), Num(c, "c", 1))) return ErrorReply(s, 1);
+            return new JsonObject { ["iid"] = Num(c, "iid") };
+        }
+
+        private JsonObject ItemUse(Session s, JsonObject c)
+        {
+            var item = Find(List(State, "items"), "iid", Str(c, "iid"));
+            if (item == null || Num(item, "c") < Math.Max(1, Num(c, "c", 1))) return ErrorReply(s, 1);
+            return ItemCount(Num(c, "iid"), -Math.Max(1, Num(c, "c", 1)));
+        }
+
+        /// <summary>A purchase is never confirmed here: no store stands behind this stand-in.</summary>
+        private JsonObject PurchaseRefused(Session s, JsonObject c)
+        {
+            return ErrorReply(s, 1);
+        }
+
+        private JsonObject NewsOpen(Session s, JsonObject c)
+        {
+            var news = Find(List(State, "news"), "nid", Str(c, "nid"));
+            if (news == null) return ErrorReply(s, 1);
+            news["r"] = true;
+            return Push(s, "nws.opn", new JsonObject { ["nid"] = Num(c, "nid") });
+        }
+
+        private JsonObject NewsReadAll(Session s, JsonObject c)
+        {
+            foreach (var news in List(State, "news").OfType<JsonObject>()) news["r"] = true;
+            return Push(s, "nws.all", new JsonObject());
+        }
+
+        /// <summary>act.prm {p}: a code of the state's "promoCodes" {code: [presents]} is used once (prm.suc {prs}).</summary>
+        private JsonObject PromoCode(Session s, JsonObject c)
+        {
+            var codes = Obj(State, "promoCodes");
+            string code = Str(c, "p") ?? "";
+            if (!(codes[code] is JsonArray presents)) return ErrorReply(s, 1);
+            codes.Remove(code);
+            return Push(s, "prm.suc", new JsonObject { ["prs"] = presents });
         }
 
         // ---- errors ----
