@@ -76,6 +76,25 @@ namespace ServerStandIn
             Stop();
         }
 
+        /// <summary>Changes the state under the server's lock (e.g. set "errors" between two steps).</summary>
+        public void Change(Action<JsonObject> change)
+        {
+            lock (_lock) change(State);
+        }
+
+        /// <summary>Sends an event of the server's own (a new mail, another player's chat row...) to every signed-in session.</summary>
+        public void Push(string e, JsonObject body)
+        {
+            lock (_lock) Broadcast(e, body);
+        }
+
+        /// <summary>Closes every connection, as a lost network would.</summary>
+        public void DropConnections()
+        {
+            lock (_lock)
+                foreach (var s in _sessions.ToList()) s.Close();
+        }
+
         private static string FindDataDir()
         {
             foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })

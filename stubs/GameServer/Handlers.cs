@@ -93,6 +93,22 @@ namespace ServerStandIn
                     ["act.azp"] = PurchaseRefused,
                     ["act.asp"] = PurchaseRefused,
                     ["act.asp2"] = PurchaseRefused,
+                    // J17, J18 alliances {aid, n, t, g, d, l, sid, mmb: [{uid, fn, rid}]}; the user's own is user.aln.aid
+                    ["act.all"] = (s, c) => AllianceList(s, c, a => true),
+                    ["act.als"] = (s, c) => AllianceList(s, c, a => (Str(a, "n") + " " + Str(a, "t")).IndexOf(Str(c, "m") ?? "", StringComparison.OrdinalIgnoreCase) >= 0),
+                    ["act.ain"] = AllianceInfo,
+                    ["act.acn"] = (s, c) => new JsonObject { ["c"] = !Alliances.OfType<JsonObject>().Any(a => Str(a, "n") == Str(c, "n")) },
+                    ["act.act"] = (s, c) => new JsonObject { ["c"] = !Alliances.OfType<JsonObject>().Any(a => Str(a, "t") == Str(c, "t")) },
+                    ["act.acr"] = AllianceCreate,
+                    ["act.alv"] = (s, c) => AllianceLeave(s, false),
+                    ["act.arm"] = (s, c) => AllianceLeave(s, true),
+                    ["act.ara"] = (s, c) => AllianceChange(s, a => { a["n"] = Str(c, "n"); a["t"] = Str(c, "t"); }),
+                    ["act.ads"] = (s, c) => AllianceChange(s, a => a["d"] = Str(c, "d")),
+                    ["act.agb"] = (s, c) => AllianceChange(s, a => a["g"] = Str(c, "g")),
+                    ["act.acs"] = (s, c) => AllianceChange(s, a => a["sid"] = Num(c, "sid")),
+                    ["act.ars"] = (s, c) => MemberChange(s, c, m => m["rid"] = Num(c, "rid")),
+                    ["act.ald"] = AllianceLeader,
+                    ["act.afa"] = MemberExpel,
                     // J28 news and promo codes
                     ["act.lnw"] = (s, c) => Push(s, "nws.lst", new JsonObject { ["nws"] = Arr(List(State, "news").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }),
                     ["act.onw"] = NewsOpen,
@@ -162,6 +178,11 @@ namespace ServerStandIn
                 s.Push("itm.add", new JsonObject { ["itm"] = Clone(items) });
             if (State["newsStatus"] is JsonObject newsStatus)
                 s.Push("nws.add", (JsonObject)Clone(newsStatus));
+            if (OwnAlliance != null)
+            {
+                s.Push("aln.add", new JsonObject { ["aln"] = AllianceHead(OwnAlliance) });
+                s.Push("mmb.add", new JsonObject { ["mmb"] = Clone(OwnAlliance["mmb"]) });
+            }
             s.Push("mlc.add", new JsonObject { ["mlc"] = MailCounters() });
             if (State["contacts"] is JsonArray contacts)
                 s.Push("cnt.add", new JsonObject { ["cnt"] = Clone(contacts) });
@@ -821,6 +842,116 @@ namespace ServerStandIn
             if (!(codes[code] is JsonArray presents)) return ErrorReply(s, 1);
             codes.Remove(code);
             return Push(s, "prm.suc", new JsonObject { ["prs"] = presents });
+        }
+
+        // ---- J17, J18 alliances ----
+
+        private JsonArray Alliances { get { return List(State, "alliances"); } }
+
+        private JsonObject OwnAlliance
+        {
+            get { return Find(Alliances, "aid", Str(User["aln"], "aid")); }
+        }
+
+        /// <summary>An alliance as lists and info show it: without its members, their count in "mc".</summary>
+        private static JsonObject AllianceHead(JsonObject alliance)
+        {
+            var head = (JsonObject)Clone(alliance);
+            head["mc"] = (alliance["mmb"] as JsonArray)?.Count ?? 0;
+            head.Remove("mmb");
+            return head;
+        }
+
+        private JsonObject AllianceList(Session s, JsonObject c, Func<JsonObject, bool> filter)
+        {
+            var all = Alliances.OfType<JsonObject>().Where(filter).ToList();
+            var page = all.Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20)).Select(AllianceHead);
+            s.Push("aln.lst", new JsonObject { ["f"] = Num(c, "f"), ["t"] = all.Count, ["aln"] = Arr(page) });
+            return new JsonObject();
+        }
+
+        private JsonObject AllianceInfo(Session s, JsonObject c)
+        {
+            var alliance = Find(Alliances, "aid", Str(c, "aid"));
+            if (alliance == null) return ErrorReply(s, 1);
+            s.Push("aln.inf", new JsonObject { ["aln"] = AllianceHead(alliance) });
+            return new JsonObject();
+        }
+
+        private JsonObject AllianceCreate(Session s, JsonObject c)
+        {
+            if (OwnAlliance != null) return ErrorReply(s, 1);
+            var member = Player(Str(User, "uid"));
+            member["rid"] = Num(State, "leaderRole", 1);
+            var alliance = new JsonObject
+            {
+                ["aid"] = Alliances.OfType<JsonObject>().Select(a => Num(a, "aid")).DefaultIfEmpty(0).Max() + 1,
+                ["n"] = Str(c, "n"), ["t"] = Str(c, "t"), ["g"] = Str(c, "g"), ["d"] = Str(c, "d"), ["l"] = Str(c, "l"),
+                ["sid"] = 0, ["mmb"] = new JsonArray(member),
+            };
+            Alliances.Add(alliance);
+            User["aln"] = AllianceHead(alliance);
+            s.Push("aln.add", new JsonObject { ["aln"] = AllianceHead(alliance) });
+            s.Push("mmb.add", new JsonObject { ["mmb"] = Clone(alliance["mmb"]) });
+            return new JsonObject();
+        }
+
+        private JsonObject AllianceLeave(Session s, bool disband)
+        {
+            var alliance = OwnAlliance;
+            if (alliance == null) return ErrorReply(s, 1);
+            if (disband) Alliances.Remove(alliance);
+            else
+            {
+                var own = Find(List(alliance, "mmb"), "uid", Str(User, "uid"));
+                if (own != null) List(alliance, "mmb").Remove(own);
+            }
+            User.Remove("aln");
+            s.Push("aln.rmv", new JsonObject { ["aid"] = Num(alliance, "aid") });
+            return new JsonObject();
+        }
+
+        private JsonObject AllianceChange(Session s, Action<JsonObject> change)
+        {
+            var alliance = OwnAlliance;
+            if (alliance == null) return ErrorReply(s, 1);
+            change(alliance);
+            User["aln"] = AllianceHead(alliance);
+            Broadcast("aln.upd", new JsonObject { ["aln"] = AllianceHead(alliance) });
+            return new JsonObject();
+        }
+
+        private JsonObject MemberChange(Session s, JsonObject c, Action<JsonObject> change)
+        {
+            var member = OwnAlliance == null ? null : Find(List(OwnAlliance, "mmb"), "uid", Str(c, "uid"));
+            if (member == null) return ErrorReply(s, 1);
+            change(member);
+            Broadcast("mmb.upd", new JsonObject { ["mmb"] = new JsonArray(Clone(member)) });
+            return new JsonObject();
+        }
+
+        /// <summary>act.ald: the member becomes leader and the user takes the member's role.</summary>
+        private JsonObject AllianceLeader(Session s, JsonObject c)
+        {
+            var members = OwnAlliance == null ? null : List(OwnAlliance, "mmb");
+            var member = members == null ? null : Find(members, "uid", Str(c, "uid"));
+            var own = members == null ? null : Find(members, "uid", Str(User, "uid"));
+            if (member == null || own == null) return ErrorReply(s, 1);
+            long role = Num(member, "rid");
+            member["rid"] = Num(own, "rid");
+            own["rid"] = role;
+            Broadcast("mmb.upd", new JsonObject { ["mmb"] = new JsonArray(Clone(member), Clone(own)) });
+            return new JsonObject();
+        }
+
+        private JsonObject MemberExpel(Session s, JsonObject c)
+        {
+            var members = OwnAlliance == null ? null : List(OwnAlliance, "mmb");
+            var member = members == null ? null : Find(members, "uid", Str(c, "uid"));
+            if (member == null) return ErrorReply(s, 1);
+            members.Remove(member);
+            Broadcast("mmb.del", new JsonObject { ["usr"] = member });
+            return new JsonObject();
         }
 
         // ---- errors ----
