@@ -76,6 +76,25 @@ namespace ServerStandIn
             Stop();
         }
 
+        /// <summary>Changes the state under the server's lock (e.g. set "errors" between two steps).</summary>
+        public void Change(Action<JsonObject> change)
+        {
+            lock (_lock) change(State);
+        }
+
+        /// <summary>Sends an event of the server's own (a new mail, another player's chat row...) to every signed-in session.</summary>
+        public void Push(string e, JsonObject body)
+        {
+            lock (_lock) Broadcast(e, body);
+        }
+
+        /// <summary>Closes every connection, as a lost network would.</summary>
+        public void DropConnections()
+        {
+            lock (_lock)
+                foreach (var s in _sessions.ToList()) s.Close();
+        }
+
         private static string FindDataDir()
         {
             foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
@@ -236,8 +255,17 @@ namespace ServerStandIn
                 }
                 JsonObject reply = AckOnly;
                 Func<Session, JsonObject, JsonObject> handler;
-                if (Handlers.TryGetValue(e, out handler))
-                    reply = handler(session, command);
+                try
+                {
+                    if (Handlers.TryGetValue(e, out handler))
+                        reply = handler(session, command);
+                }
+                catch (Exception ex)
+                {
+                    Write("error in " + e + ": " + ex);
+                    session.Push("act.err", new JsonObject { ["eid"] = 1, ["cmd"] = e }, plugin);
+                    return;
+                }
                 if (State["replies"] is JsonObject canned && canned[e] is JsonArray events)
                     foreach (var ev in events)
                         session.Push(Str(ev, "e"), (JsonObject)Clone(ev), plugin);
@@ -375,7 +403,7 @@ namespace ServerStandIn
             if (v == null) return fallback;
             switch (v.GetValueKind())
             {
-                case System.Text.Json.JsonValueKind.Number: return (long)v.GetValue<double>();
+                case System.Text.Json.JsonValueKind.Number: return (long)double.Parse(v.ToJsonString(), System.Globalization.CultureInfo.InvariantCulture);
                 case System.Text.Json.JsonValueKind.True: return 1;
                 case System.Text.Json.JsonValueKind.String:
                     long n;
