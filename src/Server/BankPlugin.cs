@@ -3,7 +3,6 @@ using Braredex.Vikings.Server.API.Dictionary;
 using SimpleJson;
 using UnityEngine;
 using Ngui.Popups;
-using UnityEngine.Rendering;
 
 namespace Server
 {

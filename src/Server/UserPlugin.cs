@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using Communication.Profile;
-using Communication.Social;
 using Data;
-using GameUI.Sections;
 using UnityEngine;
 
 namespace Server
