@@ -1,6 +1,7 @@
 using System.Linq;
 using EZData;
 using Braredex.Vikings.Server.API;
+using Dictionary = Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 
 public class AllianceHelpAllContent : DynamicControl

@@ -1,5 +1,6 @@
 using EZData;
 using Braredex.Vikings.Server.API;
+using Dictionary = Braredex.Vikings.Server.API.Dictionary;
 
 public class AllianceHelpListItem : DynamicControl
 {

@@ -344,10 +344,10 @@ public class ChangeTownNameBlock : DynamicControl
     /// Unsubscribes itself on the first event it gets; then, on End only, clears the pending flag
     /// and calls Use to rename with the owned item.
     /// </summary>
-    private void WaitBuyCommandHandler(string message, Server.CommandWaitingType command, int error)
+    private void WaitBuyCommandHandler(string message, CommandWaitingType command, int error)
     {
         Server.BasePlugin.Waiting -= WaitBuyCommandHandler;
-        if (command != Server.CommandWaitingType.End)
+        if (command != CommandWaitingType.End)
         {
             return;
         }
@@ -356,14 +356,14 @@ public class ChangeTownNameBlock : DynamicControl
         Use();
     }
 
-    private void WaitUseCommandHandler(string message, Server.CommandWaitingType command, int error)
+    private void WaitUseCommandHandler(string message, CommandWaitingType command, int error)
     {
 		// Start events are ignored, so the handler stays subscribed and the flag stays set; any
 		// later phase clears the flag and unsubscribes, and only End closes the dialog.
-		if (command == Server.CommandWaitingType.Start) return;
+		if (command == CommandWaitingType.Start) return;
         _waitingForUse = false;
         Server.BasePlugin.Waiting -= WaitUseCommandHandler;
-        if (command != Server.CommandWaitingType.End)
+        if (command != CommandWaitingType.End)
         {
             return;
         }

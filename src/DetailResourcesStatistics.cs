@@ -186,7 +186,7 @@ public abstract class DetailResourcesStatistics : DetailStatistics
         {
             foreach(KeyValuePair<int, double> pair in CoreBase.Game.User.CurrentCity.BoostSkin.Skin.Boosts)
             {
-                if(pair.Key == (int)DictionaryInfo.BoostType.Fortification)
+                if(pair.Key == (int)BoostType.Fortification)
                 {
                     DrawSeparatorLine(groupType, ref topSeparator);
 
@@ -409,7 +409,7 @@ public abstract class DetailResourcesStatistics : DetailStatistics
 
         bool topSeparator = false;
 
-        foreach(KeyValuePair<DictionaryInfo.UnitId, DictionaryInfo.Unit> item in CoreBase.Game.Dictionary.Units)
+        foreach(KeyValuePair<Braredex.Vikings.Server.API.Dictionary.UnitId, DictionaryInfo.Unit> item in CoreBase.Game.Dictionary.Units)
         {
             int count = DataHelper.GetAllUnitsCount(item.Value.Id, CoreBase.Game.User.CurrentCityId);
             if(count == 0) continue;

@@ -1,9 +1,9 @@
 public enum TaskClass
 {
-    Study = 0,
-    Building = 1,
-    Recruit = 2,
+    Regular = 5,
     Alliance = 3,
     Vip = 4,
-    Regular = 5
+    Study = 0,
+    Building = 1,
+    Recruit = 2
 }

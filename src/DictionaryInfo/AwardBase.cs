@@ -10,7 +10,7 @@ namespace DictionaryInfo
         {
             if (data != null)
             {
-                Type = (AwardType)data[data.ContainsKey("presentType") ? "presentType" : "type"].AsInt;
+                Type = (PresentType)data[data.ContainsKey("presentType") ? "presentType" : "type"].AsInt;
 
                 if (!String.IsNullOrEmpty(valueName))
                 {
@@ -19,28 +19,28 @@ namespace DictionaryInfo
             }
         }
 
-        public AwardType Type { get; private set; }
+        public PresentType Type { get; private set; }
         public float Value { get; protected set; }
 
         public static AwardBase Create(JSONNode data)
         {
-            var type = (AwardType)data[data.ContainsKey("presentType") ? "presentType" : "type"].AsInt;
+            var type = (PresentType)data[data.ContainsKey("presentType") ? "presentType" : "type"].AsInt;
 
             switch (type)
             {
-                case AwardType.Item:
+                case PresentType.Item:
                     return new ItemAward(data);
-                case AwardType.Material:
+                case PresentType.Material:
                     return new MaterialAward(data);
-                case AwardType.Money:
+                case PresentType.Money:
                     return new MoneyAward(data);
-                case AwardType.Resource:
+                case PresentType.Resource:
                     return new ResourceAward(data);
-                case AwardType.Unit:
+                case PresentType.Unit:
                     return new UnitAward(data);
-                case AwardType.Xp:
+                case PresentType.Xp:
                     return new XpAward(data);
-                case AwardType.VipPoint:
+                case PresentType.VipPoint:
                     return new VipAward(data);
             }
 

@@ -7,6 +7,7 @@ namespace Braredex.Vikings.Server.API
         Private = Dialog,
         Dialogs = Dialog,
         Battle = 2,
-        Battles = Battle
+        Battles = Battle,
+        System = 3
     }
 }

@@ -40,6 +40,8 @@ namespace Braredex.Vikings.Server.API
         AllianceBattleDefenceOpen = 35,
         AllianceBattleDefenceClose = 36,
         AllianceAttackRelic = 37,
-        AllianceAttackOurRelic = 38
+        AllianceAttackOurRelic = 38,
+        AllianceDefenceOurRelic = 39,
+        AllianceDefenceRelic = 40
     }
 }

@@ -24,6 +24,7 @@ namespace Braredex.Vikings.Server.API.Dictionary
         PeaceTreaty = 17,
         AllFoodProductionHourPercent = 18,
         HouseholdProductionHourPercent = 19,
+        Fortification = 126,
         VegetarianProductionHourPercent = 20,
         WinnerProductionHourPercent = 21,
         AllFoodProductionHourRaw = 22,

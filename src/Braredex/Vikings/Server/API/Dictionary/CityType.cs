@@ -4,6 +4,8 @@ namespace Braredex.Vikings.Server.API.Dictionary
     {
         Capital = 0,
         Main = 1,
-        City = 2
+        TypeCastle = Main,
+        City = 2,
+        Medium = 3
     }
 }

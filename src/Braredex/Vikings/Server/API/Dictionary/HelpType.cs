@@ -2,11 +2,11 @@ namespace Braredex.Vikings.Server.API.Dictionary
 {
     public enum HelpType
     {
-        Construct = 0,
-        Building = Construct,
-        Constructions = Construct,
         Research = 1,
         Researchs = Research,
-        ResearchHelp = Research
+        ResearchHelp = Research,
+        Construct = 0,
+        Building = Construct,
+        Constructions = Construct
     }
 }

@@ -5,6 +5,7 @@ namespace Braredex.Vikings.Server.API.Dictionary
         None = 0,
         IncreasedAlliance = 1,
         IncreasedGerb = 2,
+        CityBoostSkin = 123,
         BankOfferReward = 3,
         HeroSetsSlots = 4,
         KingBattleResturn = 5,

@@ -11,6 +11,7 @@ namespace Braredex.Vikings.Server.API.Dictionary
         Incredible = 6,
         Common = 7,
         Single = 8,
+        Sale = 11,
         Seasonal = 9,
         Simple = 10
     }

@@ -14,6 +14,7 @@ namespace Braredex.Vikings.Server.API.Dictionary
         FreeAttack = 9,
         Open = 10,
         OwnAll = 11,
+        UnderAttack = 18,
         Free = 12,
         Active = 13,
         Behind = 14,
