@@ -1,0 +1,6 @@
+namespace Braredex.Vikings.Server.API.Dictionary
+{
+    public enum DignityState
+    {
+    }
+}
