@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using CharacterType = Braredex.Vikings.Server.API.Dictionary.CharacterType;
-using DictionaryInfo = Braredex.Vikings.Server.API.Dictionary;
 
 public class CraftPercentageBlock : DynamicControl
 {

@@ -212,7 +212,7 @@ public abstract class DetailResourcesStatistics : DetailStatistics
 
             int value = CoreBase.Game.User.Boosts[boostType].Value;
 
-            title = title == string.Empty ? Language.Boosts.BoostsName[(int)Boost.VegetarianProductionHourPercent] : title;
+            title = title == string.Empty ? Language.Boosts.BoostsName[(int)BoostType.VegetarianProductionHourPercent] : title;
 
             CreateItemTile(groupType, title, 
                         "+" + Helper.FormatNumberWithSeparator(value, Helper.GetDecimal(value), style: true), 
@@ -226,7 +226,7 @@ public abstract class DetailResourcesStatistics : DetailStatistics
 
             int value = CoreBase.Game.User.Boosts[boostType].Value;
 
-            title = title == string.Empty ? Language.Boosts.BoostsName[(int)Boost.VegetarianProductionHourPercent] : title;
+            title = title == string.Empty ? Language.Boosts.BoostsName[(int)BoostType.VegetarianProductionHourPercent] : title;
 
             CreateItemTile(groupType, title, 
                         Helper.FormatNumberWithSeparator(value, Helper.GetDecimal(value), style: true), 
@@ -242,7 +242,7 @@ public abstract class DetailResourcesStatistics : DetailStatistics
 
             int value = CoreBase.Game.User.Boosts[boostType].Value;
 
-            title = title == string.Empty ? Language.Boosts.BoostsName[(int)Boost.AllFoodProductionHourRaw] : title;
+            title = title == string.Empty ? Language.Boosts.BoostsName[(int)BoostType.AllFoodProductionHourRaw] : title;
 
             CreateItemTile(groupType, title, 
                         Helper.FormatNumberWithSeparator(value, Helper.GetDecimal(value), style: true), 
@@ -257,7 +257,7 @@ public abstract class DetailResourcesStatistics : DetailStatistics
 
             int value = CoreBase.Game.User.Boosts[boostType].Value;
 
-            title = title == string.Empty ? Language.Boosts.BoostsName[(int)Boost.MeadProductionHourRaw] : title;
+            title = title == string.Empty ? Language.Boosts.BoostsName[(int)BoostType.MeadProductionHourRaw] : title;
 
             CreateItemTile(groupType, title, 
                         "+" + Helper.FormatNumberWithSeparator(value, Helper.GetDecimal(value), style: true) + "[-]", 
@@ -271,7 +271,7 @@ public abstract class DetailResourcesStatistics : DetailStatistics
 
             int value = CoreBase.Game.User.Boosts[boostType].Value;
 
-            title = title == string.Empty ? Language.Boosts.BoostsName[(int)Boost.MeadProductionHourRaw] : title;
+            title = title == string.Empty ? Language.Boosts.BoostsName[(int)BoostType.MeadProductionHourRaw] : title;
 
             CreateItemTile(groupType, title, 
                         Helper.FormatNumberWithSeparator(value, Helper.GetDecimal(value), style: true), 
