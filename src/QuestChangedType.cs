@@ -2,6 +2,7 @@
 public enum QuestChangedType
 {
     CompletedAdded,
+    QuestCompleted = CompletedAdded,
     CompletedDeleted,
     ClosedAdded
 }

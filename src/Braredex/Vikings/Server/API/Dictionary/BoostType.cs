@@ -3,7 +3,6 @@ namespace Braredex.Vikings.Server.API.Dictionary
     public enum BoostType
     {
         None = 0,
-        NONE = None,
         SkinEffects = 1,
         BuildingSkin = 2,
         EliteHero = 3,
@@ -13,6 +12,7 @@ namespace Braredex.Vikings.Server.API.Dictionary
         TravelTime = 7,
         Invalid = 8,
         CityStyle = 9,
+        NONE = CityStyle,
         CitySkin = CityStyle,
         TimeBuildingUpgrade = 10,
         BuildingSpeedUpgrade = 11,

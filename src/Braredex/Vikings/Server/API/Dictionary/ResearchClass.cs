@@ -3,15 +3,15 @@ namespace Braredex.Vikings.Server.API.Dictionary
     public enum ResearchClass
     {
         ResearchEco = 0,
+        Economy = ResearchEco,
         ResearchMil = 1,
+        Forces = ResearchMil,
         ResearchSci = 2,
+        Spy = ResearchSci,
         ResearchTrain = 3,
+        Learning = ResearchTrain,
         ResearchMonster = 4,
-        Nothing = 5,
-        Economy = 6,
-        Forces = 7,
-        Spy = 8,
-        Learning = 9,
-        Hero = 10
+        Hero = ResearchMonster,
+        Nothing = 5
     }
 }
