@@ -109,6 +109,13 @@ namespace ServerStandIn
                     ["act.ars"] = (s, c) => MemberChange(s, c, m => m["rid"] = Num(c, "rid")),
                     ["act.ald"] = AllianceLeader,
                     ["act.afa"] = MemberExpel,
+                    // J21, J22 world: the state's "world" locations {lx, ly, kid, ...} by sector ("sectorSize", 16),
+                    // "kingdoms", bookmarks {bkk, bt, n, m, kid, usr.lcn}
+                    ["act.kns"] = WorldSectors,
+                    ["act.knd"] = (s, c) => Push(s, "wld.knd", new JsonObject { ["knd"] = Clone(List(State, "kingdoms")) }),
+                    ["act.bka"] = BookmarkAdd,
+                    ["act.bku"] = (s, c) => BookmarkChange(s, c, false),
+                    ["act.bkd"] = (s, c) => BookmarkChange(s, c, true),
                     // J28 news and promo codes
                     ["act.lnw"] = (s, c) => Push(s, "nws.lst", new JsonObject { ["nws"] = Arr(List(State, "news").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }),
                     ["act.onw"] = NewsOpen,
@@ -183,6 +190,8 @@ namespace ServerStandIn
                 s.Push("aln.add", new JsonObject { ["aln"] = AllianceHead(OwnAlliance) });
                 s.Push("mmb.add", new JsonObject { ["mmb"] = Clone(OwnAlliance["mmb"]) });
             }
+            if (State["bookmarks"] is JsonArray bookmarks)
+                s.Push("bkm.add", new JsonObject { ["bkm"] = Clone(bookmarks) });
             s.Push("mlc.add", new JsonObject { ["mlc"] = MailCounters() });
             if (State["contacts"] is JsonArray contacts)
                 s.Push("cnt.add", new JsonObject { ["cnt"] = Clone(contacts) });
@@ -952,6 +961,47 @@ namespace ServerStandIn
             members.Remove(member);
             Broadcast("mmb.del", new JsonObject { ["usr"] = member });
             return new JsonObject();
+        }
+
+        // ---- J21, J22 world ----
+
+        private JsonObject WorldSectors(Session s, JsonObject c)
+        {
+            long size = Math.Max(1, Num(State, "sectorSize", 16)), kid = Num(c, "kid");
+            foreach (var sector in (c["sec"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+            {
+                long x = Num(sector, "x"), y = Num(sector, "y");
+                var cells = List(State, "world").OfType<JsonObject>().Where(l => Num(l, "kid", kid) == kid
+                    && Num(l, "lx") / size == x && Num(l, "ly") / size == y);
+                s.Push("wld.upd", new JsonObject { ["sx"] = x, ["sy"] = y, ["kid"] = kid, ["cs"] = Arr(cells) });
+            }
+            return new JsonObject();
+        }
+
+        private JsonObject BookmarkAdd(Session s, JsonObject c)
+        {
+            var bookmarks = List(State, "bookmarks");
+            var bookmark = new JsonObject
+            {
+                ["bkk"] = bookmarks.OfType<JsonObject>().Select(b => Num(b, "bkk")).DefaultIfEmpty(0).Max() + 1,
+                ["bt"] = Num(c, "bt"), ["n"] = Str(c, "n"), ["m"] = Str(c, "m"), ["kid"] = Num(c, "kid"),
+                ["usr"] = new JsonObject { ["lcn"] = new JsonObject { ["lx"] = Num(c, "x"), ["ly"] = Num(c, "y"), ["kid"] = Num(c, "kid") } },
+            };
+            bookmarks.Add(bookmark);
+            return Push(s, "bkm.add", new JsonObject { ["bkm"] = new JsonArray(Clone(bookmark)) });
+        }
+
+        private JsonObject BookmarkChange(Session s, JsonObject c, bool delete)
+        {
+            var bookmark = Find(List(State, "bookmarks"), "bkk", Str(c, "bkk"));
+            if (bookmark == null) return ErrorReply(s, 1);
+            if (delete) List(State, "bookmarks").Remove(bookmark);
+            else
+            {
+                bookmark["bt"] = Num(c, "bt");
+                bookmark["m"] = Str(c, "m");
+            }
+            return Push(s, delete ? "bkm.del" : "bkm.upd", new JsonObject { ["bkm"] = new JsonArray(Clone(bookmark)) });
         }
 
         // ---- errors ----
