@@ -35,6 +35,8 @@ namespace ServerStandIn
         public int Port { get; private set; }
         public string DataDir { get; set; }
         public string HttpRoot { get { return "http://" + Host + ":" + Port + "/"; } }
+        /// <summary>Every http path asked for, in order.</summary>
+        public readonly List<string> Requested = new List<string>();
         /// <summary>Every command received, by its "e", in order.</summary>
         public readonly List<string> Received = new List<string>();
         public event Action<string> Log;
@@ -159,7 +161,11 @@ namespace ServerStandIn
             string[] request = Encoding.ASCII.GetString(head.ToArray()).Split("\r\n")[0].Split(' ');
             string path = request.Length > 1 ? Uri.UnescapeDataString(request[1].Split('?')[0]) : "/";
             byte[] body;
-            lock (_lock) body = GetHttp(path);
+            lock (_lock)
+            {
+                Requested.Add(path);
+                body = GetHttp(path);
+            }
             Write("http GET " + path + (body == null ? " 404" : ""));
             string status = body == null ? "404 Not Found" : "200 OK";
             body = body ?? Encoding.UTF8.GetBytes("not found");
@@ -178,12 +184,21 @@ namespace ServerStandIn
             {
                 string rel = path.Substring(5);
                 if (rel == FilesUrl) return Utf8(FilesList());
-                if (rel == DictionaryUrl) return ReadData("dictionary.json");
-                if (rel == SharedDataUrl) return Utf8("{}");
-                return ReadData(rel);
+                var data = Bundle(rel);
+                if (data != null) return data;
+                bool listed = FilesList().OfType<JsonObject>().Any(f => Str(f, "url") == rel);
+                return listed ? Placeholder : null;
             }
             if (path.StartsWith("/data/")) return ReadData(path.Substring(6));
             return null;
+        }
+
+        private static readonly byte[] Placeholder = Utf8("{}");
+
+        /// <summary>A bundle's bytes from data/ (the dictionary is data/dictionary.json), or null.</summary>
+        private byte[] Bundle(string url)
+        {
+            return ReadData(url == DictionaryUrl ? "dictionary.json" : url);
         }
 
         private byte[] ReadData(string rel)
@@ -221,17 +236,17 @@ namespace ServerStandIn
             return main;
         }
 
-        /// <summary>The files list: the state's "files" array, or shared data and the dictionary.</summary>
+        /// <summary>The files list: the state's "files" array, or shared data and the dictionary. A listed
+        /// url that data/ lacks is served as a blank placeholder bundle.</summary>
         public JsonArray FilesList()
         {
             if (State["files"] is JsonArray files) return (JsonArray)Clone(files);
             var list = new JsonArray();
             foreach (var url in new[] { SharedDataUrl, DictionaryUrl })
             {
-                byte[] body = GetHttp("/cdn/" + url);
                 list.Add(new JsonObject
                 {
-                    ["file"] = url, ["url"] = url, ["size"] = body == null ? 0 : body.Length, ["required"] = true
+                    ["file"] = url, ["url"] = url, ["size"] = (Bundle(url) ?? Placeholder).Length, ["required"] = true
                 });
             }
             return list;
