@@ -116,6 +116,10 @@ namespace ServerStandIn
                     ["act.bka"] = BookmarkAdd,
                     ["act.bku"] = (s, c) => BookmarkChange(s, c, false),
                     ["act.bkd"] = (s, c) => BookmarkChange(s, c, true),
+                    // J23 events: the state's "competitions" {eid, ..., "rtn": rating, "mem": clansmen}
+                    ["act.evo2"] = (s, c) => Competition(s, c, x => Push(s, "evn.opn", new JsonObject { ["evn"] = x })),
+                    ["act.evr2"] = (s, c) => Competition(s, c, x => Push(s, "evn.trn", new JsonObject { ["rtn"] = x["rtn"] ?? new JsonObject { ["eid"] = Num(x, "eid") } })),
+                    ["act.cmm"] = (s, c) => Competition(s, c, x => Push(s, "cmp.mem", new JsonObject { ["eid"] = Num(x, "eid"), ["mem"] = x["mem"] ?? new JsonArray() })),
                     // J28 news and promo codes
                     ["act.lnw"] = (s, c) => Push(s, "nws.lst", new JsonObject { ["nws"] = Arr(List(State, "news").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }),
                     ["act.onw"] = NewsOpen,
@@ -165,11 +169,20 @@ namespace ServerStandIn
             s.Push("usr.sid", new JsonObject { ["sid"] = Guid.NewGuid().ToString("N") });
             s.Push("srv.tim", new JsonObject { ["t"] = Now() });
             s.Push("usr.prf", new JsonObject { ["usr"] = Clone(User) });
+            s.Push("usr.rnd", new JsonObject { ["r"] = Num(State, "registerTime", Now()) });
+            State["sessions"] = Num(State, "sessions") + 1;
+            s.Push("usr.vsc", new JsonObject { ["c"] = Num(State, "sessions") });
             if (State["money"] != null)
                 s.Push("usr.mny", new JsonObject { ["mny"] = Clone(State["money"]) });
             foreach (var city in Cities.OfType<JsonObject>())
             {
                 var cid = Num(city, "cid");
+                if (city["n"] != null)
+                    s.Push("cty.nam", new JsonObject { ["cid"] = cid, ["n"] = Str(city, "n") });
+                if (city["x"] != null)
+                    s.Push("cty.cod", new JsonObject { ["cid"] = cid, ["x"] = Num(city, "x"), ["y"] = Num(city, "y"), ["kid"] = Num(city, "kid") });
+                if (city["ppl"] != null)
+                    s.Push("pop.upd", new JsonObject { ["cid"] = cid, ["ppl"] = Clone(city["ppl"]) });
                 if (city["rss"] is JsonArray rss)
                     s.Push("rss.upd", new JsonObject { ["cid"] = cid, ["rss"] = Clone(rss) });
                 foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq" })
@@ -192,6 +205,14 @@ namespace ServerStandIn
             }
             if (State["bookmarks"] is JsonArray bookmarks)
                 s.Push("bkm.add", new JsonObject { ["bkm"] = Clone(bookmarks) });
+            if (State["competitions"] is JsonArray competitions)
+                s.Push("evn.add", new JsonObject { ["evn"] = Arr(competitions.OfType<JsonObject>().Select(x =>
+                {
+                    var head = (JsonObject)Clone(x);
+                    head.Remove("rtn");
+                    head.Remove("mem");
+                    return head;
+                })) });
             s.Push("mlc.add", new JsonObject { ["mlc"] = MailCounters() });
             if (State["contacts"] is JsonArray contacts)
                 s.Push("cnt.add", new JsonObject { ["cnt"] = Clone(contacts) });
@@ -1002,6 +1023,14 @@ namespace ServerStandIn
                 bookmark["m"] = Str(c, "m");
             }
             return Push(s, delete ? "bkm.del" : "bkm.upd", new JsonObject { ["bkm"] = new JsonArray(Clone(bookmark)) });
+        }
+
+        // ---- J23 events ----
+
+        private JsonObject Competition(Session s, JsonObject c, Func<JsonObject, JsonObject> reply)
+        {
+            var competition = Find(List(State, "competitions"), "eid", Str(c, "eid"));
+            return competition == null ? ErrorReply(s, 1) : reply((JsonObject)Clone(competition));
         }
 
         // ---- errors ----
