@@ -120,6 +120,10 @@ namespace ServerStandIn
                     ["act.evo2"] = (s, c) => Competition(s, c, x => Push(s, "evn.opn", new JsonObject { ["evn"] = x })),
                     ["act.evr2"] = (s, c) => Competition(s, c, x => Push(s, "evn.trn", new JsonObject { ["rtn"] = x["rtn"] ?? new JsonObject { ["eid"] = Num(x, "eid") } })),
                     ["act.cmm"] = (s, c) => Competition(s, c, x => Push(s, "cmp.mem", new JsonObject { ["eid"] = Num(x, "eid"), ["mem"] = x["mem"] ?? new JsonArray() })),
+                    // J19 alliance help: the state's "helpRequests" (others', key "hkk") and "ownHelpRequests"
+                    ["act.hrc"] = (s, c) => HelpAsk(s, new JsonObject { ["cid"] = Num(c, "cid"), ["ckk"] = Str(c, "ckk") }),
+                    ["act.hre"] = (s, c) => HelpAsk(s, new JsonObject { ["ekk"] = Str(c, "ekk") }),
+                    ["act.hrh"] = HelpOthers,
                     // J28 news and promo codes
                     ["act.lnw"] = (s, c) => Push(s, "nws.lst", new JsonObject { ["nws"] = Arr(List(State, "news").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }),
                     ["act.onw"] = NewsOpen,
@@ -213,6 +217,10 @@ namespace ServerStandIn
                     head.Remove("mem");
                     return head;
                 })) });
+            if (State["helpRequests"] is JsonArray help)
+                s.Push("hur.add", new JsonObject { ["hur"] = Clone(help) });
+            if (State["ownHelpRequests"] is JsonArray ownHelp)
+                s.Push("hrq.add", new JsonObject { ["hrq"] = Clone(ownHelp) });
             s.Push("mlc.add", new JsonObject { ["mlc"] = MailCounters() });
             if (State["contacts"] is JsonArray contacts)
                 s.Push("cnt.add", new JsonObject { ["cnt"] = Clone(contacts) });
@@ -1031,6 +1039,26 @@ namespace ServerStandIn
         {
             var competition = Find(List(State, "competitions"), "eid", Str(c, "eid"));
             return competition == null ? ErrorReply(s, 1) : reply((JsonObject)Clone(competition));
+        }
+
+        // ---- J19 alliance help ----
+
+        private JsonObject HelpAsk(Session s, JsonObject request)
+        {
+            if (OwnAlliance == null) return ErrorReply(s, 1);
+            request["hkk"] = NewKey("h");
+            request["uid"] = Num(User, "uid");
+            List(State, "ownHelpRequests").Add(request);
+            return Push(s, "hrq.add", new JsonObject { ["hrq"] = new JsonArray(Clone(request)) });
+        }
+
+        private JsonObject HelpOthers(Session s, JsonObject c)
+        {
+            var keys = Keys(c["k"]);
+            var requests = List(State, "helpRequests");
+            foreach (var done in requests.OfType<JsonObject>().Where(r => keys.Contains(Str(r, "hkk"))).ToList())
+                requests.Remove(done);
+            return Push(s, "hur.del", new JsonObject { ["ids"] = new JsonArray(keys.Select(k => (JsonNode)k).ToArray()) });
         }
 
         // ---- errors ----
