@@ -3,6 +3,21 @@
 // into the reply that carries the command's own "e" (null: no reply). A command with no handler gets
 // that plain reply; the state's "errors" {cmd: eid} answer a command with act.err instead, and its
 // "replies" {cmd: [events]} add events. No game rules beyond what the replies need.
+//
+// The state (sample-state.json), every list in the wire form the client's Data classes read:
+//   login {uid, sid, tn, av, fb, servers: [id | {id, host, port}]}   balancer reply (sct from servers)
+//   main {...}            laid over main.json (maintenance {enabled, time}, update {enabled, url, required})
+//   files [...]           replaces the files list; user {uid, fn, ph, aln...}; money; registerTime
+//   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her}]; rsc, rsq (research)
+//   mails [{mkk, gid, tid, u, tm, usr, msgs?: [{s, did, tm}]}] (with msgs: a private dialog); dialogGroup
+//   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
+//   statistics [{uid, stt...}]; ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
+//   taskStatus {Processing, Complete}; questsCompleted, questsClosed [{qid}]; items [{iid, c}];
+//   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb}];
+//   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], sectorSize, kingdoms;
+//   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
+//   errors {cmd: eid}; replies {cmd: [events]}.
+// Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -118,8 +133,8 @@ namespace ServerStandIn
                     ["act.bkd"] = (s, c) => BookmarkChange(s, c, true),
                     // J23 events: the state's "competitions" {eid, ..., "rtn": rating, "mem": clansmen}
                     ["act.evo2"] = (s, c) => Competition(s, c, x => Push(s, "evn.opn", new JsonObject { ["evn"] = x })),
-                    ["act.evr2"] = (s, c) => Competition(s, c, x => Push(s, "evn.trn", new JsonObject { ["rtn"] = x["rtn"] ?? new JsonObject { ["eid"] = Num(x, "eid") } })),
-                    ["act.cmm"] = (s, c) => Competition(s, c, x => Push(s, "cmp.mem", new JsonObject { ["eid"] = Num(x, "eid"), ["mem"] = x["mem"] ?? new JsonArray() })),
+                    ["act.evr2"] = (s, c) => Competition(s, c, x => Push(s, "evn.trn", new JsonObject { ["rtn"] = Clone(x["rtn"]) ?? new JsonObject { ["eid"] = Num(x, "eid") } })),
+                    ["act.cmm"] = (s, c) => Competition(s, c, x => Push(s, "cmp.mem", new JsonObject { ["eid"] = Num(x, "eid"), ["mem"] = Clone(x["mem"]) ?? new JsonArray() })),
                     // J19 alliance help: the state's "helpRequests" (others', key "hkk") and "ownHelpRequests"
                     ["act.hrc"] = (s, c) => HelpAsk(s, new JsonObject { ["cid"] = Num(c, "cid"), ["ckk"] = Str(c, "ckk") }),
                     ["act.hre"] = (s, c) => HelpAsk(s, new JsonObject { ["ekk"] = Str(c, "ekk") }),
