@@ -285,9 +285,9 @@ namespace ServerStandIn
                             Finish(owner, key, entry);
             var status = Obj(State, "taskStatus");
             foreach (var task in List(State, "tasks").OfType<JsonObject>()
-                         .Where(t => t["end"] != null && Num(t, "end") <= now && Num(t, "sid") != Num(status, "Complete", 3)).ToList())
+                         .Where(t => t["end"] != null && Num(t, "end") <= now && Num(t, "sid") != Num(status, "Complete", 2)).ToList())
             {
-                task["sid"] = Num(status, "Complete", 3);
+                task["sid"] = Num(status, "Complete", 2);
                 Broadcast("tsc.upd", new JsonObject { ["cid"] = Num(task, "cid"), ["tsc"] = Timed(new[] { task }) });
             }
         }
@@ -761,7 +761,7 @@ namespace ServerStandIn
         {
             var task = Task(c);
             if (task == null) return ErrorReply(s, 1);
-            task["sid"] = Num(Obj(State, "taskStatus"), "Processing", 2);
+            task["sid"] = Num(Obj(State, "taskStatus"), "Processing", 1);
             task["end"] = Now() + Num(task, "s");
             TaskPush(task, "tsc.upd");
             return new JsonObject();
@@ -772,7 +772,7 @@ namespace ServerStandIn
             var task = Task(c);
             if (task == null) return ErrorReply(s, 1);
             task["end"] = Now();
-            task["sid"] = Num(Obj(State, "taskStatus"), "Complete", 3);
+            task["sid"] = Num(Obj(State, "taskStatus"), "Complete", 2);
             return TaskPush(task, "tsc.upd");
         }
 
