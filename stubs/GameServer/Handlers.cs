@@ -82,8 +82,8 @@ namespace ServerStandIn
                     ["act.bll"] = (s, c) => PersonInfo(s, c, "blk.nfo"),
                     ["act.blu"] = (s, c) => PersonUpdate(c, "blacklist", "blk"),
                     // J16 profile
-                    ["act.unm"] = (s, c) => ProfileChange("fn", Str(c, "fn")),
-                    ["act.uph"] = (s, c) => ProfileChange("ph", Str(c, "ph")),
+                    ["act.unm"] = (s, c) => ProfileChange("fn", Str(c, "fn"), "fn"),
+                    ["act.uph"] = (s, c) => ProfileChange("ph", Str(c, "ph"), "uph"),
                     ["act.urm"] = ProfileDelete,
                     ["act.stt"] = Statistics,
                     // J24 ratings
@@ -676,11 +676,12 @@ namespace ServerStandIn
 
         // ---- J16 profile ----
 
-        private JsonObject ProfileChange(string field, string value)
+        /// <summary>act.unm / act.uph: the reply carries the new value (under "fn" / "uph").</summary>
+        private JsonObject ProfileChange(string field, string value, string replyField)
         {
             User[field] = value ?? "";
             Broadcast("usr.prf", new JsonObject { ["usr"] = Clone(User) });
-            return new JsonObject();
+            return new JsonObject { [replyField] = value ?? "" };
         }
 
         /// <summary>act.urm: the profile starts over from the state the server was started with.</summary>
