@@ -70,6 +70,10 @@ namespace ServerStandIn
                     ["act.uts"] = (s, c) => QueueFinish(s, c, "utq"),
                     ["act.utd"] = (s, c) => QueueCancel(s, c, "utq"),
                     ["act.und"] = UnitsRemove,
+                    ["act.lzr"] = Heal,
+                    ["act.lzd"] = WoundedRemove,
+                    ["act.lzs"] = (s, c) => QueueFinish(s, c, "lrr"),
+                    ["act.lzn"] = (s, c) => QueueCancel(s, c, "lrr"),
                     // J14 chat
                     ["usr.cht"] = ChatMessage,
                     // J15 contacts and blacklist
@@ -204,9 +208,9 @@ namespace ServerStandIn
                     s.Push("pop.upd", new JsonObject { ["cid"] = cid, ["ppl"] = Clone(city["ppl"]) });
                 if (city["rss"] is JsonArray rss)
                     s.Push("rss.upd", new JsonObject { ["cid"] = cid, ["rss"] = Clone(rss) });
-                foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq" })
+                foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq", "lzr", "lrr" })
                     if (city[key] is JsonArray list)
-                        s.Push(key + (key == "unt" ? ".upd" : ".add"), new JsonObject { ["cid"] = cid, [key] = Timed(list) });
+                        s.Push(key + (key == "unt" ? ".upd" : ".add"), new JsonObject { ["cid"] = cid, [key == "lzr" ? "unt" : key] = Timed(list) });
             }
             foreach (var key in new[] { "rsc", "rsq" })
                 if (State[key] is JsonArray list)
@@ -416,7 +420,7 @@ namespace ServerStandIn
 
         private static readonly Dictionary<string, string> QueueKeys = new Dictionary<string, string>
         {
-            ["blq"] = "ckk", ["drq"] = "dkk", ["utq"] = "tkk", ["rsq"] = "ekk",
+            ["blq"] = "ckk", ["drq"] = "dkk", ["utq"] = "tkk", ["rsq"] = "ekk", ["lrr"] = "lkk",
         };
 
         /// <summary>data/dictionary.json, read once.</summary>
@@ -448,10 +452,15 @@ namespace ServerStandIn
         /// else the state's "buildTime" (60).</summary>
         private long ObtainTime(string section, string idField, long id, long level)
         {
+            return ObtainTimeOf(section, idField, id, "obtainsContainer", level);
+        }
+
+        private long ObtainTimeOf(string section, string idField, long id, string container, long level = 0)
+        {
             JsonNode holder = (Dictionary[section] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(b => Num(b, idField) == id);
             if (level > 0)
                 holder = (holder?["levels"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(l => Num(l, "levelId", Num(l, "id")) == level);
-            var obtains = (holder?["obtainsContainer"]?["obtains"] ?? holder?["obtains"]) as JsonArray;
+            var obtains = (holder?[container]?["obtains"] ?? holder?["obtains"]) as JsonArray;
             var obtain = obtains?.OfType<JsonObject>().FirstOrDefault(o => o["time"] != null);
             return obtain != null ? Num(obtain, "time") : Num(State, "buildTime", 60);
         }
@@ -486,6 +495,9 @@ namespace ServerStandIn
             if (entry == null) return ErrorReply(s, 1);
             List(owner, queue).Remove(entry);
             Broadcast(queue + ".del", CityId(owner, new JsonObject { [queue] = new JsonArray(Clone(entry)) }));
+            if (queue == "lrr")
+                foreach (var unit in List(entry, "unt").OfType<JsonObject>())
+                    UnitCount(owner, "lzr", Num(unit, "uid"), Num(unit, "c"));
             return CityId(owner, new JsonObject());
         }
 
@@ -499,14 +511,20 @@ namespace ServerStandIn
             return CityId(owner, new JsonObject { [made.Key] = new JsonArray(Clone(made.Value)) });
         }
 
-        /// <summary>Ends a queue entry: a building is added, raised or removed; units are added to the
-        /// city's "unt"; a research to the user's "rsc". Returns the list key and the changed entry.</summary>
+        /// <summary>Ends a queue entry: a building is added, raised or removed; units (trained or healed)
+        /// are added to the city's "unt"; a research to the user's "rsc". Returns the list key and the changed entry.</summary>
         private KeyValuePair<string, JsonObject> Finish(JsonObject owner, string queue, JsonObject entry)
         {
             List(owner, queue).Remove(entry);
             entry.Remove("end");
             entry["t"] = 0;
             Broadcast(queue + ".del", CityId(owner, new JsonObject { [queue] = new JsonArray(Clone(entry)) }));
+            if (queue == "lrr")
+            {
+                foreach (var unit in List(entry, "unt").OfType<JsonObject>())
+                    UnitCount(owner, "unt", Num(unit, "uid"), Num(unit, "c"));
+                return new KeyValuePair<string, JsonObject>("lrr", entry);
+            }
             string list = queue == "utq" ? "unt" : queue == "rsq" ? "rsc" : "bld";
             string id = queue == "utq" ? "uid" : queue == "rsq" ? "rid" : "bkk";
             var items = List(owner, list);
@@ -528,6 +546,37 @@ namespace ServerStandIn
             else item["l"] = Num(entry, "l");
             Broadcast(list + (added && queue != "utq" ? ".add" : ".upd"), CityId(owner, new JsonObject { [list] = new JsonArray(Clone(item)) }));
             return new KeyValuePair<string, JsonObject>(list, item);
+        }
+
+        /// <summary>Adds to a city's unit list ("unt" units, "lzr" wounded) and sends its .upd.</summary>
+        private void UnitCount(JsonObject city, string list, long uid, long delta)
+        {
+            var units = List(city, list);
+            var unit = Find(units, "uid", uid.ToString());
+            if (unit == null) units.Add(unit = new JsonObject { ["uid"] = uid, ["c"] = 0 });
+            unit["c"] = Math.Max(0, Num(unit, "c") + delta);
+            Broadcast(list + ".upd", CityId(city, new JsonObject { ["unt"] = new JsonArray(Clone(unit)) }));
+        }
+
+        // ---- J7 hospital: a city's wounded "lzr" [{uid, c}], healing queue "lrr" [{lkk, unt}] ----
+
+        private JsonObject Heal(Session s, JsonObject c)
+        {
+            var units = (c["unt"] as JsonArray)?.OfType<JsonObject>().Where(u => Num(u, "c") > 0).ToList();
+            if (units == null || units.Count == 0) return ErrorReply(s, 1);
+            long time = units.Sum(u => ObtainTimeOf("units", "unitId", Num(u, "uid"), "lazaretCosts") * Num(u, "c"));
+            var city = City(c);
+            if (city == null) return ErrorReply(s, 1);
+            foreach (var unit in units) UnitCount(city, "lzr", Num(unit, "uid"), -Num(unit, "c"));
+            return Enqueue(s, city, "lrr", new JsonObject { ["lkk"] = NewKey("l"), ["unt"] = Arr(units), ["s"] = time });
+        }
+
+        private JsonObject WoundedRemove(Session s, JsonObject c)
+        {
+            var city = City(c);
+            if (city == null || Find(List(city, "lzr"), "uid", Str(c, "uid")) == null) return ErrorReply(s, 1);
+            UnitCount(city, "lzr", Num(c, "uid"), -Num(c, "cnt", Num(c, "c")));
+            return CityId(city, new JsonObject());
         }
 
         // ---- J5 buildings ----
