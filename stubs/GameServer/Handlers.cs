@@ -70,6 +70,10 @@ namespace ServerStandIn
                     ["act.uts"] = (s, c) => QueueFinish(s, c, "utq"),
                     ["act.utd"] = (s, c) => QueueCancel(s, c, "utq"),
                     ["act.und"] = UnitsRemove,
+                    ["act.mra"] = MarchSend,
+                    ["act.mrc"] = (s, c) => QueueCancel(s, c, "mrq"),
+                    ["act.mrr"] = (s, c) => QueueCancel(s, c, "mrq"),
+                    ["act.mrs"] = (s, c) => QueueFinish(s, c, "mrq"),
                     ["act.lzr"] = Heal,
                     ["act.lzd"] = WoundedRemove,
                     ["act.lzs"] = (s, c) => QueueFinish(s, c, "lrr"),
@@ -208,7 +212,7 @@ namespace ServerStandIn
                     s.Push("pop.upd", new JsonObject { ["cid"] = cid, ["ppl"] = Clone(city["ppl"]) });
                 if (city["rss"] is JsonArray rss)
                     s.Push("rss.upd", new JsonObject { ["cid"] = cid, ["rss"] = Clone(rss) });
-                foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq", "lzr", "lrr" })
+                foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq", "lzr", "lrr", "mrq" })
                     if (city[key] is JsonArray list)
                         s.Push(key + (key == "unt" ? ".upd" : ".add"), new JsonObject { ["cid"] = cid, [key == "lzr" ? "unt" : key] = Timed(list) });
             }
@@ -420,7 +424,7 @@ namespace ServerStandIn
 
         private static readonly Dictionary<string, string> QueueKeys = new Dictionary<string, string>
         {
-            ["blq"] = "ckk", ["drq"] = "dkk", ["utq"] = "tkk", ["rsq"] = "ekk", ["lrr"] = "lkk",
+            ["blq"] = "ckk", ["drq"] = "dkk", ["utq"] = "tkk", ["rsq"] = "ekk", ["lrr"] = "lkk", ["mrq"] = "mkk",
         };
 
         /// <summary>data/dictionary.json, read once.</summary>
@@ -495,9 +499,9 @@ namespace ServerStandIn
             if (entry == null) return ErrorReply(s, 1);
             List(owner, queue).Remove(entry);
             Broadcast(queue + ".del", CityId(owner, new JsonObject { [queue] = new JsonArray(Clone(entry)) }));
-            if (queue == "lrr")
+            if (queue == "lrr" || queue == "mrq")
                 foreach (var unit in List(entry, "unt").OfType<JsonObject>())
-                    UnitCount(owner, "lzr", Num(unit, "uid"), Num(unit, "c"));
+                    UnitCount(owner, queue == "lrr" ? "lzr" : "unt", Num(unit, "uid"), Num(unit, "c"));
             return CityId(owner, new JsonObject());
         }
 
@@ -511,19 +515,19 @@ namespace ServerStandIn
             return CityId(owner, new JsonObject { [made.Key] = new JsonArray(Clone(made.Value)) });
         }
 
-        /// <summary>Ends a queue entry: a building is added, raised or removed; units (trained or healed)
-        /// are added to the city's "unt"; a research to the user's "rsc". Returns the list key and the changed entry.</summary>
+        /// <summary>Ends a queue entry: a building is added, raised or removed; units (trained, healed, or
+        /// back from a march: no battles here) are added to the city's "unt"; a research to the user's "rsc". Returns the list key and the changed entry.</summary>
         private KeyValuePair<string, JsonObject> Finish(JsonObject owner, string queue, JsonObject entry)
         {
             List(owner, queue).Remove(entry);
             entry.Remove("end");
             entry["t"] = 0;
             Broadcast(queue + ".del", CityId(owner, new JsonObject { [queue] = new JsonArray(Clone(entry)) }));
-            if (queue == "lrr")
+            if (queue == "lrr" || queue == "mrq")
             {
                 foreach (var unit in List(entry, "unt").OfType<JsonObject>())
                     UnitCount(owner, "unt", Num(unit, "uid"), Num(unit, "c"));
-                return new KeyValuePair<string, JsonObject>("lrr", entry);
+                return new KeyValuePair<string, JsonObject>(queue, entry);
             }
             string list = queue == "utq" ? "unt" : queue == "rsq" ? "rsc" : "bld";
             string id = queue == "utq" ? "uid" : queue == "rsq" ? "rid" : "bkk";
@@ -577,6 +581,22 @@ namespace ServerStandIn
             if (city == null || Find(List(city, "lzr"), "uid", Str(c, "uid")) == null) return ErrorReply(s, 1);
             UnitCount(city, "lzr", Num(c, "uid"), -Num(c, "cnt", Num(c, "c")));
             return CityId(city, new JsonObject());
+        }
+
+        // ---- J21 marches: a city's "mrq" [{mkk, mid, xf, yf, xt, yt, kid, unt, h}], "marchTime" (60) seconds ----
+
+        private JsonObject MarchSend(Session s, JsonObject c)
+        {
+            var city = City(c);
+            var units = (c["unt"] as JsonArray)?.OfType<JsonObject>().Where(u => Num(u, "c") > 0).ToList();
+            if (city == null || units == null || units.Count == 0) return ErrorReply(s, 1);
+            foreach (var unit in units) UnitCount(city, "unt", Num(unit, "uid"), -Num(unit, "c"));
+            return Enqueue(s, city, "mrq", new JsonObject
+            {
+                ["mkk"] = NewKey("r"), ["mid"] = Num(c, "mid"), ["xf"] = Num(city, "x"), ["yf"] = Num(city, "y"),
+                ["xt"] = Num(c, "x"), ["yt"] = Num(c, "y"), ["kid"] = Num(city, "kid"), ["unt"] = Arr(units),
+                ["h"] = Num(c, "h") != 0, ["s"] = Num(State, "marchTime", 60),
+            });
         }
 
         // ---- J5 buildings ----
