@@ -35,10 +35,14 @@ namespace ServerStandIn
         public int Port { get; private set; }
         public string DataDir { get; set; }
         public string HttpRoot { get { return "http://" + Host + ":" + Port + "/"; } }
-        /// <summary>Every http path asked for, in order.</summary>
-        public readonly List<string> Requested = new List<string>();
-        /// <summary>Every command received, by its "e", in order.</summary>
-        public readonly List<string> Received = new List<string>();
+        private readonly List<string> _requested = new List<string>();
+        private readonly List<string> _received = new List<string>();
+
+        /// <summary>Every http path asked for, in order (a copy).</summary>
+        public string[] Requested { get { lock (_lock) return _requested.ToArray(); } }
+
+        /// <summary>Every command received, by its "e", in order (a copy).</summary>
+        public string[] Received { get { lock (_lock) return _received.ToArray(); } }
         public event Action<string> Log;
 
         /// <param name="state">a state file's path or the state's JSON text</param>
@@ -163,7 +167,7 @@ namespace ServerStandIn
             byte[] body;
             lock (_lock)
             {
-                Requested.Add(path);
+                _requested.Add(path);
                 body = GetHttp(path);
             }
             Write("http GET " + path + (body == null ? " 404" : ""));
@@ -260,7 +264,7 @@ namespace ServerStandIn
             if (string.IsNullOrEmpty(e)) return;
             lock (_lock)
             {
-                Received.Add(e);
+                _received.Add(e);
                 if (e != "usr.png") Write("recv " + command.ToJsonString());
                 CompleteTimers();
                 if (State["errors"] is JsonObject errors && errors[e] != null)

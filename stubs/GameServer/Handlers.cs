@@ -152,6 +152,9 @@ namespace ServerStandIn
                     ["act.onw"] = NewsOpen,
                     ["act.anw"] = NewsReadAll,
                     ["act.prm"] = PromoCode,
+                    ["act.lcr"] = DailyBonus,
+                    // J20 sending resources {cid, x, y, rss: [{rid, v}]}
+                    ["act.msa"] = ResourcesSend,
                 });
             }
         }
@@ -223,6 +226,8 @@ namespace ServerStandIn
                 s.Push("her.add", new JsonObject { ["cid"] = Num(city, "cid"), ["her"] = Clone(city["her"]) });
             if (State["items"] is JsonArray items)
                 s.Push("itm.add", new JsonObject { ["itm"] = Clone(items) });
+            if (State["dailyBonus"] is JsonObject dailyBonus)
+                s.Push("lct.add", new JsonObject { ["lct"] = new JsonArray(Clone(dailyBonus)) });
             if (State["newsStatus"] is JsonObject newsStatus)
                 s.Push("nws.add", (JsonObject)Clone(newsStatus));
             if (OwnAlliance != null)
@@ -1144,6 +1149,36 @@ namespace ServerStandIn
             foreach (var done in requests.OfType<JsonObject>().Where(r => keys.Contains(Str(r, "hkk"))).ToList())
                 requests.Remove(done);
             return Push(s, "hur.del", new JsonObject { ["ids"] = new JsonArray(keys.Select(k => (JsonNode)k).ToArray()) });
+        }
+
+        /// <summary>act.lcr: the state's "dailyBonus" {lti, cid, t, prs} is taken (lcp.rew) and the next one
+        /// is due a day later (lct.add).</summary>
+        private JsonObject DailyBonus(Session s, JsonObject c)
+        {
+            if (!(State["dailyBonus"] is JsonObject bonus) || Num(bonus, "t") > 0) return ErrorReply(s, 1);
+            s.Push("lcp.rew", new JsonObject { ["lcp"] = new JsonArray(new JsonObject { ["cid"] = Num(bonus, "cid"), ["prs"] = Clone(bonus["prs"]) }) });
+            bonus["lti"] = Num(bonus, "lti") + 1;
+            bonus["t"] = 86400;
+            s.Push("lct.add", new JsonObject { ["lct"] = new JsonArray(Clone(bonus)) });
+            return new JsonObject();
+        }
+
+        private JsonObject ResourcesSend(Session s, JsonObject c)
+        {
+            var city = City(c);
+            if (city == null) return ErrorReply(s, 1);
+            foreach (var sent in (c["rss"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+            {
+                var resource = Find(List(city, "rss"), "rid", Str(sent, "rid"));
+                if (resource == null || Num(resource, "v") < Num(sent, "v")) return ErrorReply(s, 1);
+            }
+            foreach (var sent in (c["rss"] as JsonArray).OfType<JsonObject>())
+            {
+                var resource = Find(List(city, "rss"), "rid", Str(sent, "rid"));
+                resource["v"] = Num(resource, "v") - Num(sent, "v");
+            }
+            Broadcast("rss.upd", CityId(city, new JsonObject { ["rss"] = Clone(city["rss"]) }));
+            return CityId(city, new JsonObject());
         }
 
         // ---- errors ----
