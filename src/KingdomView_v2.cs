@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Material = UnityEngine.Material;
 using Data;
 using DictionaryInfo;
 using Server;
