@@ -44,12 +44,12 @@ namespace UnityEngine
         public static void OpenURL(string url) { Console.WriteLine("Application.OpenURL: " + url); }
 
         // Quits at the end of the frame: the scripts get OnApplicationQuit and Host.QuitRequested turns true.
-        public static void Quit() { Engine.QuitRequested = true; }
+        public static void Quit() { EngineLoop.QuitRequested = true; }
 
         public static void RegisterLogCallback(LogCallback handler) { _logCallback = handler; }
 
-        public static void LoadLevel(string name) { Engine.LoadScene(name, false); }
+        public static void LoadLevel(string name) { EngineLoop.LoadScene(name, false); }
 
-        public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Engine.LoadScene(name, true); }
+        public static AsyncOperation LoadLevelAdditiveAsync(string name) { return EngineLoop.LoadScene(name, true); }
     }
 }

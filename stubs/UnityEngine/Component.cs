@@ -48,7 +48,7 @@ namespace UnityEngine
             {
                 if (_enabled == value) return;
                 _enabled = value;
-                Engine.Refresh(this);
+                EngineLoop.Refresh(this);
             }
         }
 

@@ -29,7 +29,7 @@ namespace UnityEngine
             _transform = new Transform();
             _transform._gameObject = this;
             _components.Add(_transform);
-            Engine.Register(this);
+            EngineLoop.Register(this);
         }
 
         public Transform transform { get { return _transform; } }
@@ -56,7 +56,7 @@ namespace UnityEngine
         {
             if (_activeSelf == value) return;
             _activeSelf = value;
-            Engine.Refresh(this);
+            EngineLoop.Refresh(this);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -69,7 +69,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(componentType, true);
             c._gameObject = this;
             _components.Add(c);
-            Engine.Refresh(c);
+            EngineLoop.Refresh(c);
             return c;
         }
 
@@ -103,7 +103,7 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            foreach (T t in Engine.InTree<T>(this, includeInactive, true)) return t;
+            foreach (T t in EngineLoop.InTree<T>(this, includeInactive, true)) return t;
             if (_placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
                 return (T)(object)AddComponent(typeof(T));
             return default(T);
@@ -113,7 +113,7 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
-            return new List<T>(Engine.InTree<T>(this, includeInactive, false)).ToArray();
+            return new List<T>(EngineLoop.InTree<T>(this, includeInactive, false)).ToArray();
         }
 
         public T GetComponentInParent<T>()
@@ -133,13 +133,13 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            if (!Engine.SendMessage(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+            if (!EngineLoop.SendMessage(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         public static GameObject Find(string name)
         {
-            foreach (GameObject go in Engine.SceneGameObjects())
+            foreach (GameObject go in EngineLoop.SceneGameObjects())
             {
                 if (!go.activeInHierarchy) continue;
                 string full = go._transform.Path, path = name.TrimStart('/');
@@ -153,7 +153,7 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            foreach (GameObject go in Engine.SceneGameObjects())
+            foreach (GameObject go in EngineLoop.SceneGameObjects())
                 if (go.activeInHierarchy && go.tag == tag) return go;
             return null;
         }

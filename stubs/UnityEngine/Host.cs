@@ -9,13 +9,13 @@ namespace UnityEngine
     {
         // Runs one frame: scene loads asked for, Start, Update, Invoke, coroutines, LateUpdate,
         // end-of-frame coroutines, then the destroys that are due.
-        public static void RunFrame(float deltaTime) { Engine.Frame(deltaTime); }
+        public static void RunFrame(float deltaTime) { EngineLoop.Frame(deltaTime); }
 
         // Registers what builds the objects of a scene that Application.LoadLevel* names. The load runs at
         // the start of the next frame; as in a scene, the objects made wake (Awake, OnEnable) once the
         // builder returns, so it can set their fields first. LoadLevel (not additive) first destroys the
         // objects of the scene before, less those kept by DontDestroyOnLoad.
-        public static void RegisterScene(string sceneName, Action build) { Engine.Scenes[sceneName] = build; }
+        public static void RegisterScene(string sceneName, Action build) { EngineLoop.Scenes[sceneName] = build; }
 
         // Folder of Resources.Load (TextAssets are files there); default: "Resources" beside the program.
         public static string ResourcesFolder { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -33,17 +33,17 @@ namespace UnityEngine
         public static RuntimePlatform Platform { get; set; } = RuntimePlatform.Android;
 
         // True once Application.Quit was called; the quit messages have then been sent at the end of that frame.
-        public static bool QuitRequested { get { return Engine.QuitRequested; } }
+        public static bool QuitRequested { get { return EngineLoop.QuitRequested; } }
 
         // Sends OnApplicationPause / OnApplicationFocus to the scripts, as the device would.
-        public static void Pause(bool paused) { Engine.Broadcast("OnApplicationPause", new object[] { paused }); }
+        public static void Pause(bool paused) { EngineLoop.Broadcast("OnApplicationPause", new object[] { paused }); }
 
-        public static void Focus(bool focused) { Engine.Broadcast("OnApplicationFocus", new object[] { focused }); }
+        public static void Focus(bool focused) { EngineLoop.Broadcast("OnApplicationFocus", new object[] { focused }); }
 
         // Ends the run: OnApplicationQuit to the scripts, PlayerPrefs saved.
         public static void Quit()
         {
-            if (!Engine.Quitted) Engine.Quit();
+            if (!EngineLoop.Quitted) EngineLoop.Quit();
         }
     }
 }

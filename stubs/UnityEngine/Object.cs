@@ -44,13 +44,13 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t)
         {
             if (!IsAlive(obj)) return;
-            Engine.ScheduleDestroy(obj, t);
+            EngineLoop.ScheduleDestroy(obj, t);
         }
 
         public static void DestroyImmediate(Object obj)
         {
             if (!IsAlive(obj)) return;
-            Engine.DestroyNow(obj);
+            EngineLoop.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -63,20 +63,20 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            foreach (Object o in Engine.SceneObjects(type, true)) return o;
+            foreach (Object o in EngineLoop.SceneObjects(type, true)) return o;
             return null;
         }
 
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null, false, default(Vector3), default(Quaternion)); }
+        public static Object Instantiate(Object original) { return EngineLoop.Clone(original, null, false, default(Vector3), default(Quaternion)); }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return Engine.Clone(original, null, true, position, rotation);
+            return EngineLoop.Clone(original, null, true, position, rotation);
         }
 
         public static Object Instantiate(Object original, Transform parent)
         {
-            return Engine.Clone(original, parent, false, default(Vector3), default(Quaternion));
+            return EngineLoop.Clone(original, parent, false, default(Vector3), default(Quaternion));
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }

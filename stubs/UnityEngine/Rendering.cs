@@ -12,7 +12,7 @@ namespace UnityEngine
         {
             get
             {
-                foreach (Object o in Engine.SceneObjects(typeof(Camera), true))
+                foreach (Object o in EngineLoop.SceneObjects(typeof(Camera), true))
                 {
                     var c = (Camera)o;
                     if (c.enabled && c.tag == "MainCamera") return c;

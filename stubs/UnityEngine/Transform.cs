@@ -93,7 +93,7 @@ namespace UnityEngine
                 localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
             hasChanged = true;
-            Engine.Refresh(_gameObject);
+            EngineLoop.Refresh(_gameObject);
         }
 
         static float Div(float a, float b) { return b == 0f ? a : a / b; }
@@ -123,7 +123,7 @@ namespace UnityEngine
                     next = go.transform;
                     next.SetParent(t, false);
                     go._asset = false;
-                    Engine.Refresh(go);
+                    EngineLoop.Refresh(go);
                 }
                 t = next;
             }

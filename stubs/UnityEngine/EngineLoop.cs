@@ -9,7 +9,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    internal static class Engine
+    internal static class EngineLoop
     {
         static readonly List<GameObject> _objects = new List<GameObject>();
         static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
@@ -28,7 +28,6 @@ namespace UnityEngine
             public MonoBehaviour Owner;
             public string Method;
             public float At;
-            public float Repeat;
         }
 
         class SceneLoad
@@ -83,9 +82,8 @@ namespace UnityEngine
             return m;
         }
 
-        // Calls a script's method by name; a method that returns IEnumerator is started as a coroutine
-        // unless the caller wants the enumerator back.
-        internal static object Call(MonoBehaviour b, string name, object[] args, bool returnEnumerator = false)
+        // Calls a script's method by name; a method that returns IEnumerator is started as a coroutine.
+        internal static object Call(MonoBehaviour b, string name, object[] args)
         {
             MethodInfo m = Find(b.GetType(), name, args.Length);
             if (m == null) return null;
@@ -101,7 +99,7 @@ namespace UnityEngine
                 Debug.LogException(e.InnerException ?? e);
                 return null;
             }
-            if (!returnEnumerator && r is IEnumerator routine) StartCoroutine(b, routine, null);
+            if (r is IEnumerator routine) StartCoroutine(b, routine);
             return r;
         }
 
@@ -113,9 +111,9 @@ namespace UnityEngine
             foreach (Component c in go._components.ToArray())
             {
                 var b = c as MonoBehaviour;
-                if (b == null || Find(b.GetType(), name, value == null ? 0 : 1) == null) continue;
+                if (b == null || Find(b.GetType(), name, 1) == null) continue;
                 found = true;
-                Call(b, name, value == null ? new object[0] : new[] { value });
+                Call(b, name, new[] { value });
             }
             return found;
         }
@@ -187,7 +185,7 @@ namespace UnityEngine
                 }
                 if (b._awoken) Call(b, "OnDestroy");
                 StopCoroutines(b, co => true);
-                CancelInvokes(b, null);
+                CancelInvokes(b);
                 _behaviours.Remove(b);
             }
             obj._destroyed = true;
@@ -324,7 +322,7 @@ namespace UnityEngine
 
         // ---- coroutines ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (owner._destroyed || !owner._gameObject.activeInHierarchy)
@@ -332,7 +330,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { _owner = owner, _root = routine, _method = method };
+            var c = new Coroutine { _owner = owner, _root = routine };
             c._stack.Push(routine);
             _coroutines.Add(c);
             Step(c, false);
@@ -422,19 +420,14 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            _invokes.Add(new Invocation { Owner = owner, Method = method, At = Time.time + time, Repeat = repeat });
+            _invokes.Add(new Invocation { Owner = owner, Method = method, At = Time.time + time });
         }
 
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
+        internal static void CancelInvokes(MonoBehaviour owner)
         {
-            _invokes.RemoveAll(i => i.Owner == (object)owner && (method == null || i.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return _invokes.Exists(i => i.Owner == (object)owner && (method == null || i.Method == method));
+            _invokes.RemoveAll(i => i.Owner == (object)owner);
         }
 
         static void RunInvokes()
@@ -442,14 +435,8 @@ namespace UnityEngine
             foreach (Invocation i in _invokes.ToArray())
             {
                 if (!_invokes.Contains(i) || Time.time < i.At) continue;
-                if (i.Owner._destroyed)
-                {
-                    _invokes.Remove(i);
-                    continue;
-                }
-                if (i.Repeat > 0f) i.At += i.Repeat;
-                else _invokes.Remove(i);
-                Call(i.Owner, i.Method, new object[0]);
+                _invokes.Remove(i);
+                if (!i.Owner._destroyed) Call(i.Owner, i.Method, new object[0]);
             }
         }
 
