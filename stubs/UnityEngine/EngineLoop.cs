@@ -56,13 +56,13 @@ namespace UnityEngine
             }
         }
 
-        internal static IEnumerable<T> InTree<T>(GameObject go, bool includeInactive, bool firstOnly)
+        internal static IEnumerable<T> InTree<T>(GameObject go, bool includeInactive)
         {
             if (!includeInactive && !go.activeInHierarchy && !go.IsAsset) yield break;
             foreach (Component c in go._components.ToArray())
                 if (!c._destroyed && c is T t) yield return t;
             foreach (Transform child in go.transform._children.ToArray())
-                foreach (T t in InTree<T>(child._gameObject, includeInactive, firstOnly))
+                foreach (T t in InTree<T>(child._gameObject, includeInactive))
                     yield return t;
         }
 

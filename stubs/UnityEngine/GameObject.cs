@@ -17,11 +17,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, false) { }
 
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -50,7 +45,6 @@ namespace UnityEngine
         }
 
         internal bool IsAsset { get { return _transform.root._gameObject._asset; } }
-        internal bool IsPlaceholder { get { return _placeholder; } }
 
         public void SetActive(bool value)
         {
@@ -84,13 +78,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in _components)
-                if (!c._destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
@@ -103,7 +90,7 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            foreach (T t in EngineLoop.InTree<T>(this, includeInactive, true)) return t;
+            foreach (T t in EngineLoop.InTree<T>(this, includeInactive)) return t;
             if (_placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
                 return (T)(object)AddComponent(typeof(T));
             return default(T);
@@ -113,7 +100,7 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
-            return new List<T>(EngineLoop.InTree<T>(this, includeInactive, false)).ToArray();
+            return new List<T>(EngineLoop.InTree<T>(this, includeInactive)).ToArray();
         }
 
         public T GetComponentInParent<T>()
@@ -126,10 +113,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {

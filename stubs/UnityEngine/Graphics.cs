@@ -13,7 +13,7 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        internal Texture2D(int width, int height) { this.width = width; this.height = height; }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 
@@ -98,7 +98,7 @@ namespace UnityEngine
 
         public Material(Shader shader) { this.shader = shader; }
 
-        public Material(Material source)
+        internal Material(Material source)
         {
             name = source.name;
             CopyPropertiesFromMaterial(source);
