@@ -13,7 +13,7 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
-        internal Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 

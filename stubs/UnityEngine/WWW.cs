@@ -28,12 +28,13 @@ namespace UnityEngine
             Task.Run(() => Fetch(cacheFile));
         }
 
-        public string url { get { return _url; } }
         public bool isDone { get { return _isDone; } }
         public float progress { get { return _isDone ? 1f : 0f; } }
         public string error { get { return _isDone ? _error : null; } }
         public byte[] bytes { get { return _isDone && _error == null ? _bytes : new byte[0]; } }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+
+        // A texture of the downloaded image's size, named by the URL; the pixels are not decoded.
+        public Texture2D texture { get { return Texture2D.FromImage(_url, bytes); } }
 
         public AssetBundle assetBundle
         {
