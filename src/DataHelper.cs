@@ -116,6 +116,47 @@ public static class DataHelper
         return building != null && building.Level > 0;
     }
 
+    /// <summary>The definition of the building type, for one kind of city when given.</summary>
+    public static DictionaryInfo.Building GetBuildingInfo(DictionaryInfo.BuildingType type, CityType? cityType = null)
+    {
+        if (Dictionary == null)
+            return null;
+        foreach (var building in Dictionary.Buildings.Values)
+        {
+            if (building.Type == type && (cityType == null || building.CityType == cityType.Value))
+                return building;
+        }
+        return null;
+    }
+
+    public static string GetBuildingStoreIcon(DictionaryInfo.Building building)
+    {
+        return building != null ? building.StoreIcon : null;
+    }
+
+    public static string GetBuildingLevelSkin(BuildingData building)
+    {
+        var level = building != null ? building.CurrentLevelBuilding : null;
+        return level != null ? level.Skin : null;
+    }
+
+    public static string GetBuildingLevelIcon(BuildingData building)
+    {
+        var level = building != null ? building.CurrentLevelBuilding : null;
+        return level != null ? level.Icon : null;
+    }
+
+    public static string GetLevelSkin(DictionaryInfo.LocationLevel level)
+    {
+        return level != null ? level.Skin : null;
+    }
+
+    public static string GetCityModelBySkinId(int skinId)
+    {
+        DictionaryInfo.CityBoostSkin skin;
+        return Dictionary != null && Dictionary.CitySkins.TryGetValue(skinId, out skin) ? skin.Model : null;
+    }
+
     #endregion
 
     #region Resources and units
@@ -303,6 +344,34 @@ public static class DataHelper
     public static string GetUserName(UserData user)
     {
         return user != null ? user.Name : string.Empty;
+    }
+
+    /// <summary>"[TAG] Name" for a member of an alliance, else the name.</summary>
+    public static string GetUserNameWithAllianceTag(UserData user)
+    {
+        if (user == null)
+            return string.Empty;
+        return user.Alliance != null && !string.IsNullOrEmpty(user.Alliance.Tag)
+            ? "[" + user.Alliance.Tag + "] " + user.Name
+            : user.Name;
+    }
+
+    public static string GetHeroSkinIcon(HeroData hero)
+    {
+        var skin = GetHeroSkin(hero);
+        return skin != null ? skin.Icon : null;
+    }
+
+    public static string GetHeroSkinModel(HeroData hero)
+    {
+        var skin = GetHeroSkin(hero);
+        return skin != null ? skin.Model : null;
+    }
+
+    private static DictionaryInfo.HeroSkin GetHeroSkin(HeroData hero)
+    {
+        DictionaryInfo.HeroSkin skin;
+        return hero != null && Dictionary != null && Dictionary.HeroSkins.TryGetValue(hero.SkinId, out skin) ? skin : null;
     }
 
     /// <summary>The language the player reads the game in, as the server knows it.</summary>
