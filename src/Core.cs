@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using ActionScript;
 using Debug = UnityEngine.Debug;
 
 using SimpleJson;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Braredex.Vikings.Server.API.Dictionary;
 using Braredex.Vikings.Server.API.Tracking;
 using Ngui;
-using Ngui.Popups;
 using Ngui.gui;
 
 namespace Server

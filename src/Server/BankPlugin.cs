@@ -4,7 +4,6 @@ using Braredex.Vikings.Server.API.Dictionary;
 using Braredex.Vikings.Server.API.Tracking;
 using SimpleJson;
 using UnityEngine;
-using Ngui.Popups;
 
 namespace Server
 {
