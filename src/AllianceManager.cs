@@ -56,8 +56,12 @@ public class AllianceManager : BaseManager
 			return;
 		}
 
-		PanelManager.OpenAlertDialog(Language.Message.Attention, Language.Alliance_PlayerIn_Dialog.QuitClan, LeaveAllianceWithoutDialog,
-			null, PanelManager.Back);
+		PanelManager.OpenAlertDialog(Language.Message.Attention, Language.Alliance_PlayerIn_Dialog.QuitClan,
+			() =>
+			{
+				PanelManager.Back();
+				LeaveAllianceWithoutDialog();
+			}, Language.Common.Yes, PanelManager.Back, Language.Common.Noo);
 	}
 
 	public void LeaveAllianceWithoutDialog()

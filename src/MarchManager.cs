@@ -115,7 +115,7 @@ public class MarchManager : BaseManager
 				continue;
 			float value;
 			if (building.CurrentLevelBuilding != null
-			    && building.CurrentLevelBuilding.Bonuses.TryGetValue(BuildingBonusType.MarchesNumber, out value))
+			    && building.CurrentLevelBuilding.Bonuses.TryGetValue(DictionaryInfo.BuildingBonusType.MarchesNumber, out value))
 				max += (int)value;
 		}
 		return max;

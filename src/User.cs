@@ -80,11 +80,14 @@ public class User
 	public AssaultCountData AssaultCount { get; set; }
 	public DignityInfoData AssignedDignity { get; set; }
 
+	/// <summary>
+	/// Whether the player already asked the alliance to help with this queue item; its key names it in every city.
+	/// </summary>
 	public bool ContainsUserHelpRequest(HelpType type, string processKey, int cityId = 0)
 	{
 		foreach (AllianceHelpRequestData request in UserHelpRequests)
 		{
-			if (request.Type == type && request.ProcessKey == processKey && (cityId == 0 || request.CityId == cityId))
+			if (request.Type == type && request.ProcessKey == processKey)
 				return true;
 		}
 		return false;
