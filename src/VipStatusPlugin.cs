@@ -1,5 +1,3 @@
-using Communication.Profile;
-using GameUI.Sections;
 using Server;
 
 public class VipStatusPlugin : BasePlugin
