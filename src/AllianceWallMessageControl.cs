@@ -1,4 +1,4 @@
-using Language;
+using static Language;
 using UnityEngine;
 
 public class AllianceWallMessageControl : ControlWithAvatar

@@ -1,4 +1,4 @@
-using Language;
+using static Language;
 
 public class AllianceWallPanel : CaptionPanel
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Language;
+using static Language;
 
 public class AllianceWallPanelContent : DynamicControl
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
 
 class AssaultDetailsPanel : CaptionPanel {

@@ -1,5 +1,5 @@
 using System;
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using Data;
-using Language;
+using static Language;
 using UnityEngine;
 
 public class AssaultPartyInfoButtonsBlock : DynamicControl {

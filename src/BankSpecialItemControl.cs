@@ -5,7 +5,6 @@ using UnityEngine;
 using Dictionary = Braredex.Vikings.Server.API.Dictionary;
 using Helper = Utils.Helper;
 using Utils;
-using Language = Utility.Language;
 
 public class BankSpecialItemControl : DynamicControl
 {

@@ -2,7 +2,6 @@ using Data;
 using EZData;
 using Utils;
 using Utility;
-using Language = Utility.Language;
 using Menu_Dialog = Utility.Language.Menu_Dialog;
 
 public class BlackListItemControl : ControlWithAvatar

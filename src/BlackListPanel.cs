@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Data;
-using Language = Utility.Language;
 using UI;
 using Utils;
 using Utility;

@@ -5,7 +5,6 @@ using Data;
 using JetBrains.Annotations;
 using UnityEngine;
 using EZData;
-using Language = Braredex.Vikings.Server.API.Dictionary.Language;
 using Braredex.Vikings.Server.API.Dictionary;
 
 public class BoostItem : DynamicControl

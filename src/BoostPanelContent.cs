@@ -4,7 +4,6 @@ using Braredex.Vikings.Server.API.Dictionary;
 using Utility;
 using BoostCategory = Braredex.Vikings.Server.API.Dictionary.BoostCategory;
 using BoostType = Braredex.Vikings.Server.API.Dictionary.BoostType;
-using Language = Utility.Language;
 
 public class BoostPanelContent : VerticalDynamicContent
 {

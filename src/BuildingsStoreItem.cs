@@ -1,4 +1,4 @@
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 

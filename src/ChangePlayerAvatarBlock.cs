@@ -2,7 +2,7 @@ using System;
 using Data;
 using EZData;
 using Facebook.Unity;
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
 using ServerCommandHolder;
 using Uniject;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Facebook.Unity;
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
 using ServerCommandHolder;
 using AssemblyCSharp;

@@ -2,7 +2,7 @@ using Localization;
 using UnityEngine;
 
 using EZData;
-using Language;
+using static Language;
 using ServerCommandHolder;
 
 public class ChangePlayerNameBlockOld : DynamicControl

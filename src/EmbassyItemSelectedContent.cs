@@ -2,7 +2,6 @@ using ConnectionServer;
 using Data;
 using UnityEngine;
 using Utility;
-using Language = Messages.Language;
 
 public class EmbassyItemSelectedContent : DynamicControl
 {

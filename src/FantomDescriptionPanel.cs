@@ -1,4 +1,4 @@
-using Language;
+using static Language;
 
 internal class FantomDescriptionPanel : CompactDialog
 {

@@ -2,7 +2,6 @@ using Data;
 using DictionaryInfo;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
-using Language = Braredex.Vikings.Client.Language;
 
 public class HeroSetActivateDialogContent : DynamicControl
 {

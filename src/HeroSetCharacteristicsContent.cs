@@ -6,7 +6,6 @@ using JetBrains.Annotations;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
-using Language = Braredex.Vikings.Client.Language;
 
 [UsedImplicitly]
 public partial class HeroSetCharacteristicsContent : VerticalDynamicContent

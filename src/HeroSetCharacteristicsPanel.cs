@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using Language = Braredex.Vikings.Client.Language;
 
 [UsedImplicitly]
 public class HeroSetCharacteristicsPanel : CaptionPanel

@@ -1,6 +1,5 @@
 using JetBrains.Annotations;
 using UnityEngine;
-using Language = Braredex.Vikings.Client.Language;
 
 [UsedImplicitly]
 public class HeroSetCharacteristicsTabs : DynamicControl

@@ -5,7 +5,6 @@ using UnityEngine;
 using Data;
 using JetBrains.Annotations;
 using UserCity;
-using Language = Braredex.Vikings.Client.Language;
 
 [UsedImplicitly]
 public class HeroSetContent : DynamicControl

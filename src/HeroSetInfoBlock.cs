@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Data;
 using EZData;
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using Data;
 using EZData;
-using Language;
+using static Language;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using EZData;
 using Braredex.Vikings.Data;
-using Language = Braredex.Vikings.API.Language;
 
 public class HeroSpellPowerBarControl : DynamicControl
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Braredex.Vikings.Server.API.Dictionary;
-using Language = Braredex.Vikings.API.Language;
 
 public class HeroSpellPowerItemsPanel : CaptionPanel
 {

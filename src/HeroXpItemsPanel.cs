@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Braredex.Vikings.Data;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
-using Language = Braredex.Vikings.API.Language;
 
 public class HeroXpItemsPanel : CaptionPanel
 {

@@ -1,5 +1,5 @@
 using CoreBase;
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 

@@ -15,7 +15,6 @@ using DictionaryInfo;
 using EZData;
 using Braredex.Vikings.Server.API.Dictionary;
 using Zenject;
-using Language = V2.Localization.Language;
 using ObjectData = DictionaryInfo.ObjectData;
 
 public abstract class HospitalContentResurrection : DynamicControl

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Data;
 using DictionaryInfo;
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using Data;
 using DictionaryInfo;
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
 
 public class InfoDialog : CompactDialog

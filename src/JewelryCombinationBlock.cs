@@ -4,7 +4,7 @@ using UnityEngine;
 using CoreBase;
 using Data;
 using Instances;
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
 
 public class JewelryCombinationBlock : DynamicControl

@@ -1,5 +1,5 @@
 using DictionaryInfo;
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
 
 public class JewelryInformationIcon : DynamicControl

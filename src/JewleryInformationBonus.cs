@@ -1,5 +1,5 @@
 using Braredex.Vikings.Server.API.Dictionary;
-using Language;
+using static Language;
 
 public class JewleryInformationBonus : DynamicControl
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Data;
 using Braredex.Vikings.Server.API;
 using UnityEngine;
-using Language;
+using static Language;
 using NGUI.Scripts.BuildingInfo.Dialogs.KingdomMap;
 using Object = UnityEngine.Object;
 

@@ -5,7 +5,7 @@ using DictionaryInfo;
 using EZData;
 using UnityEngine;
 using Server;
-using Language;
+using static Language;
 
 public class LeftPanel : Context
 {

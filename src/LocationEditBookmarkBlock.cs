@@ -12,7 +12,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Data = Game.Data;
-using Language = Game.Language;
 using CoreBase = Core.Base;
 using DataHelper = Utility.DataHelper;
 

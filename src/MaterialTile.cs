@@ -6,7 +6,6 @@ using Data;
 using EZData;
 using Ninject;
 using UnityEngine;
-using Language = Game.Language;
 
 public class MaterialTile : DynamicControl
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Data;
-using Language;
+using static Language;
 using Helper = Client.Utils.Helper;
 
 public class RatingListItem : ControlWithAvatar

@@ -4,7 +4,7 @@ using Common;
 using Instances;
 using CoreBase;
 using EZData;
-using Language;
+using static Language;
 using Engine.Common;
 
 internal class HospitalOverProgressBlock : ProgressBlock

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Data;
-using Language;
+using static Language;
 using Helper = Client.Utils.Helper;
 using Utils = Client.Utils;
 

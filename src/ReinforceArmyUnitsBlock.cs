@@ -1,5 +1,5 @@
 using Data;
-using Language;
+using static Language;
 using Helper = Client.Utils.Helper;
 using Utils = Client.Utils;
 

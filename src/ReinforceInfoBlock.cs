@@ -2,7 +2,7 @@ using System;
 using Utils = Client.Utils;
 using Data;
 using Helper = Client.Utils.Helper;
-using Language;
+using static Language;
 using Object = UnityEngine.Object;
 
 public class ReinforceInfoBlock : DynamicControl

@@ -4,7 +4,6 @@ using Braredex.Vikings.Data;
 using Server;
 using Server.Global;
 using UnityEngine;
-using Language = Braredex.Vikings.API.Language;
 
 public class RenameHeroContent : DynamicControl
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Data;
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API;
 using Dictionary = Language.Dictionary;
 

@@ -1,6 +1,6 @@
 using Data;
 using Veltelix;
-using Language;
+using static Language;
 using Plarium.Vikings.Server.API;
 using Plarium.Vikings.Server.API.Dictionary;
 using UnityEngine;

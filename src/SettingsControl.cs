@@ -5,7 +5,6 @@ using EZData;
 using Game;
 using Game.View;
 using IoC;
-using Language = Data.Language;
 using Object = UnityEngine.Object;
 using Point = Assets.Scripts.NGUIScripts.Helpers.Point;
 

@@ -1,7 +1,7 @@
 using System;
 using Data;
 using EZData;
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 

@@ -8,7 +8,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using Language = Game.Language;
 using CoreBase = Core.Base;
 
 public class WorldMonsterDenLocationMaterialsBlock : DialogControl

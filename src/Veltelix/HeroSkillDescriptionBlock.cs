@@ -1,5 +1,5 @@
 using System;
-using Language;
+using static Language;
 using UnityEngine;
 
 namespace Veltelix

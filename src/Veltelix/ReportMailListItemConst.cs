@@ -2,7 +2,7 @@ using System;
 using Assets.Scripts.Veltelix.Mail;
 using Assets.Scripts.Veltelix.Resources;
 using Helpers;
-using Language;
+using static Language;
 using Plarium.Vikings.Server.API.Dictionary;
 using Plarium.Vikings.Server.API.Dictionary.Data;
 using Resources;
