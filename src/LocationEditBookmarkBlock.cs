@@ -12,7 +12,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Data = Game.Data;
-using CoreBase = Core.Base;
 using DataHelper = Utility.DataHelper;
 
 public class LocationEditBookmarkBlock : DialogControl

@@ -8,7 +8,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using CoreBase = Core.Base;
 
 public class WorldMonsterDenLocationMaterialsBlock : DialogControl
 {

@@ -38,13 +38,23 @@ namespace ServerStandIn
                     // J5 buildings
                     ["act.bda"] = BuildingAdd,
                     ["act.bdu"] = BuildingUpgrade,
-                    ["act.bdn"] = (s, c) => QueueCancel(s, c, "blq", "ckk"),
-                    ["act.bds"] = (s, c) => QueueFinish(s, c, "blq", "ckk"),
-                    ["act.bdc"] = (s, c) => QueueFinish(s, c, "blq", "ckk"),
+                    ["act.bdn"] = (s, c) => QueueCancel(s, c, "blq"),
+                    ["act.bds"] = (s, c) => QueueFinish(s, c, "blq"),
+                    ["act.bdc"] = (s, c) => QueueFinish(s, c, "blq"),
                     ["act.bdd"] = BuildingDelete,
-                    ["act.dsc"] = (s, c) => QueueCancel(s, c, "drq", "dkk"),
-                    ["act.dss"] = (s, c) => QueueFinish(s, c, "drq", "dkk"),
-                    ["act.dcp"] = (s, c) => QueueFinish(s, c, "drq", "dkk"),
+                    ["act.dsc"] = (s, c) => QueueCancel(s, c, "drq"),
+                    ["act.dss"] = (s, c) => QueueFinish(s, c, "drq"),
+                    ["act.dcp"] = (s, c) => QueueFinish(s, c, "drq"),
+                    // J6 research, J7 training
+                    ["act.rsa"] = ResearchLearn,
+                    ["act.rsu"] = ResearchLearn,
+                    ["act.rss"] = (s, c) => QueueFinish(s, c, "rsq"),
+                    ["act.rsm"] = (s, c) => QueueFinish(s, c, "rsq"),
+                    ["act.rsc"] = (s, c) => QueueCancel(s, c, "rsq"),
+                    ["act.uta"] = UnitsTrain,
+                    ["act.uts"] = (s, c) => QueueFinish(s, c, "utq"),
+                    ["act.utd"] = (s, c) => QueueCancel(s, c, "utq"),
+                    ["act.und"] = UnitsRemove,
                     // J14 chat
                     ["usr.cht"] = ChatMessage,
                     // J15 contacts and blacklist
@@ -71,6 +81,39 @@ namespace ServerStandIn
                     ["act.tss"] = TaskSpeedUp,
                     ["act.qsc"] = QuestClose,
                     ["act.cqs"] = QuestClose,
+                    // J9 hero (a city's "her"), J11 items ({iid, c}), J12 bank (purchases are never confirmed)
+                    ["act.hrn"] = (s, c) => HeroChange(s, c, "her.prf", h => h["n"] = Str(c, "n") ?? ""),
+                    ["act.hrs"] = (s, c) => HeroChange(s, c, "her.prf", h => h["tid"] = Num(c, "sid")),
+                    ["act.hru"] = (s, c) => HeroChange(s, c, "her.stt", h => HeroSkillUp(h, Num(c, "sid"))),
+                    ["act.itb"] = ItemBuy,
+                    ["act.itbu"] = ItemBuyAndUse,
+                    ["act.itu"] = ItemUse,
+                    ["act.gpp"] = PurchaseRefused,
+                    ["act.gpp2"] = PurchaseRefused,
+                    ["act.azp"] = PurchaseRefused,
+                    ["act.asp"] = PurchaseRefused,
+                    ["act.asp2"] = PurchaseRefused,
+                    // J17, J18 alliances {aid, n, t, g, d, l, sid, mmb: [{uid, fn, rid}]}; the user's own is user.aln.aid
+                    ["act.all"] = (s, c) => AllianceList(s, c, a => true),
+                    ["act.als"] = (s, c) => AllianceList(s, c, a => (Str(a, "n") + " " + Str(a, "t")).IndexOf(Str(c, "m") ?? "", StringComparison.OrdinalIgnoreCase) >= 0),
+                    ["act.ain"] = AllianceInfo,
+                    ["act.acn"] = (s, c) => new JsonObject { ["c"] = !Alliances.OfType<JsonObject>().Any(a => Str(a, "n") == Str(c, "n")) },
+                    ["act.act"] = (s, c) => new JsonObject { ["c"] = !Alliances.OfType<JsonObject>().Any(a => Str(a, "t") == Str(c, "t")) },
+                    ["act.acr"] = AllianceCreate,
+                    ["act.alv"] = (s, c) => AllianceLeave(s, false),
+                    ["act.arm"] = (s, c) => AllianceLeave(s, true),
+                    ["act.ara"] = (s, c) => AllianceChange(s, a => { a["n"] = Str(c, "n"); a["t"] = Str(c, "t"); }),
+                    ["act.ads"] = (s, c) => AllianceChange(s, a => a["d"] = Str(c, "d")),
+                    ["act.agb"] = (s, c) => AllianceChange(s, a => a["g"] = Str(c, "g")),
+                    ["act.acs"] = (s, c) => AllianceChange(s, a => a["sid"] = Num(c, "sid")),
+                    ["act.ars"] = (s, c) => MemberChange(s, c, m => m["rid"] = Num(c, "rid")),
+                    ["act.ald"] = AllianceLeader,
+                    ["act.afa"] = MemberExpel,
+                    // J28 news and promo codes
+                    ["act.lnw"] = (s, c) => Push(s, "nws.lst", new JsonObject { ["nws"] = Arr(List(State, "news").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }),
+                    ["act.onw"] = NewsOpen,
+                    ["act.anw"] = NewsReadAll,
+                    ["act.prm"] = PromoCode,
                 });
             }
         }
@@ -124,7 +167,21 @@ namespace ServerStandIn
                     s.Push("rss.upd", new JsonObject { ["cid"] = cid, ["rss"] = Clone(rss) });
                 foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq" })
                     if (city[key] is JsonArray list)
-                        s.Push(key + ".add", new JsonObject { ["cid"] = cid, [key] = Timed(list) });
+                        s.Push(key + (key == "unt" ? ".upd" : ".add"), new JsonObject { ["cid"] = cid, [key] = Timed(list) });
+            }
+            foreach (var key in new[] { "rsc", "rsq" })
+                if (State[key] is JsonArray list)
+                    s.Push(key + ".add", new JsonObject { [key] = Timed(list) });
+            foreach (var city in Cities.OfType<JsonObject>().Where(x => x["her"] != null))
+                s.Push("her.add", new JsonObject { ["cid"] = Num(city, "cid"), ["her"] = Clone(city["her"]) });
+            if (State["items"] is JsonArray items)
+                s.Push("itm.add", new JsonObject { ["itm"] = Clone(items) });
+            if (State["newsStatus"] is JsonObject newsStatus)
+                s.Push("nws.add", (JsonObject)Clone(newsStatus));
+            if (OwnAlliance != null)
+            {
+                s.Push("aln.add", new JsonObject { ["aln"] = AllianceHead(OwnAlliance) });
+                s.Push("mmb.add", new JsonObject { ["mmb"] = Clone(OwnAlliance["mmb"]) });
             }
             s.Push("mlc.add", new JsonObject { ["mlc"] = MailCounters() });
             if (State["contacts"] is JsonArray contacts)
@@ -168,11 +225,11 @@ namespace ServerStandIn
         private void CompleteTimers()
         {
             long now = Now();
-            foreach (var city in Cities.OfType<JsonObject>())
-                foreach (var key in new[] { "blq", "drq" })
-                    if (city[key] is JsonArray queue)
+            foreach (var owner in Cities.OfType<JsonObject>().Append(State))
+                foreach (var key in QueueKeys.Keys)
+                    if (owner[key] is JsonArray queue && (key == "rsq") == (owner == State))
                         foreach (var entry in queue.OfType<JsonObject>().Where(q => q["end"] != null && Num(q, "end") <= now).ToList())
-                            Finish(city, key, entry);
+                            Finish(owner, key, entry);
             var status = Obj(State, "taskStatus");
             foreach (var task in List(State, "tasks").OfType<JsonObject>()
                          .Where(t => t["end"] != null && Num(t, "end") <= now && Num(t, "sid") != Num(status, "Complete", 3)).ToList())
@@ -301,7 +358,27 @@ namespace ServerStandIn
             return new JsonObject { ["gid"] = Num(c, "gid") };
         }
 
-        // ---- J5 buildings: queues blq (build/upgrade, key ckk) and drq (demolish, key dkk) ----
+        // ---- queues: a city's blq (build/upgrade, key ckk), drq (demolish, dkk), utq (training, tkk);
+        //      the user's rsq (research, ekk). An entry's "end" (unix time) ends it. ----
+
+        private static readonly Dictionary<string, string> QueueKeys = new Dictionary<string, string>
+        {
+            ["blq"] = "ckk", ["drq"] = "dkk", ["utq"] = "tkk", ["rsq"] = "ekk",
+        };
+
+        /// <summary>data/dictionary.json, read once.</summary>
+        private JsonNode Dictionary
+        {
+            get
+            {
+                if (_dictionary == null)
+                {
+                    byte[] bytes = ReadData("dictionary.json");
+                    _dictionary = bytes == null ? new JsonObject() : JsonNode.Parse(bytes);
+                }
+                return _dictionary;
+            }
+        }
 
         private JsonObject City(JsonObject c)
         {
@@ -309,41 +386,106 @@ namespace ServerStandIn
                    ?? Cities.OfType<JsonObject>().FirstOrDefault();
         }
 
-        /// <summary>Seconds a building level takes: its dictionary obtain's "time", else the state's "buildTime" (60).</summary>
-        private long BuildTime(long bid, long level)
+        private JsonObject Owner(JsonObject c, string queue)
         {
-            if (_dictionary == null)
-            {
-                byte[] bytes = ReadData("dictionary.json");
-                _dictionary = bytes == null ? new JsonObject() : JsonNode.Parse(bytes);
-            }
-            var building = (_dictionary["buildings"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(b => Num(b, "id") == bid);
-            var lvl = (building?["levels"] as JsonArray)?.OfType<JsonObject>()
-                .FirstOrDefault(l => Num(l, "levelId", Num(l, "id")) == level);
-            var obtains = (lvl?["obtainsContainer"]?["obtains"] ?? lvl?["obtains"]) as JsonArray;
+            return queue == "rsq" ? State : City(c);
+        }
+
+        /// <summary>Seconds an obtain takes: the dictionary's virtual obtain "time" for the entry (and level),
+        /// else the state's "buildTime" (60).</summary>
+        private long ObtainTime(string section, string idField, long id, long level)
+        {
+            JsonNode holder = (Dictionary[section] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(b => Num(b, idField) == id);
+            if (level > 0)
+                holder = (holder?["levels"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(l => Num(l, "levelId", Num(l, "id")) == level);
+            var obtains = (holder?["obtainsContainer"]?["obtains"] ?? holder?["obtains"]) as JsonArray;
             var obtain = obtains?.OfType<JsonObject>().FirstOrDefault(o => o["time"] != null);
             return obtain != null ? Num(obtain, "time") : Num(State, "buildTime", 60);
         }
 
-        private JsonObject Enqueue(Session s, JsonObject city, string key, JsonObject entry)
+        private JsonObject CityId(JsonObject owner, JsonObject body)
         {
+            if (owner["cid"] != null) body["cid"] = Num(owner, "cid");
+            return body;
+        }
+
+        private JsonObject Enqueue(Session s, JsonObject owner, string queue, JsonObject entry)
+        {
+            if (owner == null) return ErrorReply(s, 1);
             long time = Num(entry, "s");
             entry["end"] = Now() + time;
-            List(city, key).Add(entry);
-            s.Push(key + ".add", new JsonObject { ["cid"] = Num(city, "cid"), [key] = Timed(new[] { entry }) });
-            if (time <= 0) Finish(city, key, entry);
-            return new JsonObject { ["cid"] = Num(city, "cid") };
+            List(owner, queue).Add(entry);
+            s.Push(queue + ".add", CityId(owner, new JsonObject { [queue] = Timed(new[] { entry }) }));
+            if (time <= 0) Finish(owner, queue, entry);
+            return CityId(owner, new JsonObject());
         }
+
+        private JsonObject QueueEntry(JsonObject c, string queue, out JsonObject owner)
+        {
+            owner = Owner(c, queue);
+            return owner == null ? null : Find(List(owner, queue), QueueKeys[queue], Str(c, QueueKeys[queue]));
+        }
+
+        private JsonObject QueueCancel(Session s, JsonObject c, string queue)
+        {
+            JsonObject owner;
+            var entry = QueueEntry(c, queue, out owner);
+            if (entry == null) return ErrorReply(s, 1);
+            List(owner, queue).Remove(entry);
+            Broadcast(queue + ".del", CityId(owner, new JsonObject { [queue] = new JsonArray(Clone(entry)) }));
+            return CityId(owner, new JsonObject());
+        }
+
+        /// <summary>Speed-up or free completion: the entry ends now; the reply carries what it made.</summary>
+        private JsonObject QueueFinish(Session s, JsonObject c, string queue)
+        {
+            JsonObject owner;
+            var entry = QueueEntry(c, queue, out owner);
+            if (entry == null) return ErrorReply(s, 1);
+            var made = Finish(owner, queue, entry);
+            return CityId(owner, new JsonObject { [made.Key] = new JsonArray(Clone(made.Value)) });
+        }
+
+        /// <summary>Ends a queue entry: a building is added, raised or removed; units are added to the
+        /// city's "unt"; a research to the user's "rsc". Returns the list key and the changed entry.</summary>
+        private KeyValuePair<string, JsonObject> Finish(JsonObject owner, string queue, JsonObject entry)
+        {
+            List(owner, queue).Remove(entry);
+            entry.Remove("end");
+            entry["t"] = 0;
+            Broadcast(queue + ".del", CityId(owner, new JsonObject { [queue] = new JsonArray(Clone(entry)) }));
+            string list = queue == "utq" ? "unt" : queue == "rsq" ? "rsc" : "bld";
+            string id = queue == "utq" ? "uid" : queue == "rsq" ? "rid" : "bkk";
+            var items = List(owner, list);
+            var item = Find(items, id, Str(entry, id));
+            if (queue == "drq")
+            {
+                if (item != null) items.Remove(item);
+                Broadcast("bld.del", CityId(owner, new JsonObject { ["bld"] = new JsonArray(Clone(item ?? entry)) }));
+                return new KeyValuePair<string, JsonObject>(list, item ?? entry);
+            }
+            bool added = item == null;
+            if (added)
+            {
+                item = new JsonObject { [id] = Clone(entry[id]) };
+                if (queue == "blq") { item["bid"] = Num(entry, "bid"); item["pid"] = Num(entry, "pid"); }
+                items.Add(item);
+            }
+            if (queue == "utq") item["c"] = Num(item, "c") + Num(entry, "c");
+            else item["l"] = Num(entry, "l");
+            Broadcast(list + (added && queue != "utq" ? ".add" : ".upd"), CityId(owner, new JsonObject { [list] = new JsonArray(Clone(item)) }));
+            return new KeyValuePair<string, JsonObject>(list, item);
+        }
+
+        // ---- J5 buildings ----
 
         private JsonObject BuildingAdd(Session s, JsonObject c)
         {
-            var city = City(c);
-            if (city == null) return ErrorReply(s, 1);
             long bid = Num(c, "bid");
-            return Enqueue(s, city, "blq", new JsonObject
+            return Enqueue(s, City(c), "blq", new JsonObject
             {
                 ["ckk"] = NewKey("q"), ["bkk"] = NewKey("b"), ["bid"] = bid, ["l"] = 1, ["pid"] = Num(c, "pid"),
-                ["s"] = BuildTime(bid, 1),
+                ["s"] = ObtainTime("buildings", "id", bid, 1),
             });
         }
 
@@ -356,7 +498,7 @@ namespace ServerStandIn
             return Enqueue(s, city, "blq", new JsonObject
             {
                 ["ckk"] = NewKey("q"), ["bkk"] = Str(building, "bkk"), ["bid"] = bid, ["l"] = level,
-                ["pid"] = Num(building, "pid"), ["s"] = BuildTime(bid, level),
+                ["pid"] = Num(building, "pid"), ["s"] = ObtainTime("buildings", "id", bid, level),
             });
         }
 
@@ -366,59 +508,44 @@ namespace ServerStandIn
             var city = City(c);
             var building = city == null ? null : Find(List(city, "bld"), "bkk", Str(c, "bkk"));
             if (building == null) return ErrorReply(s, 1);
-            var entry = new JsonObject
+            long bid = Num(building, "bid"), level = Num(building, "l");
+            return Enqueue(s, city, "drq", new JsonObject
             {
-                ["dkk"] = NewKey("d"), ["bkk"] = Str(building, "bkk"), ["bid"] = Num(building, "bid"),
-                ["l"] = Num(building, "l"), ["pid"] = Num(building, "pid"),
-                ["s"] = Num(c, "it") != 0 || Num(c, "m") != 0 ? 0 : BuildTime(Num(building, "bid"), Num(building, "l")),
-            };
-            return Enqueue(s, city, "drq", entry);
+                ["dkk"] = NewKey("d"), ["bkk"] = Str(building, "bkk"), ["bid"] = bid, ["l"] = level, ["pid"] = Num(building, "pid"),
+                ["s"] = Num(c, "it") != 0 || Num(c, "m") != 0 ? 0 : ObtainTime("buildings", "id", bid, level),
+            });
         }
 
-        private JsonObject QueueCancel(Session s, JsonObject c, string key, string keyField)
+        // ---- J6 research (rsc {rid, l}) and J7 training (unt {uid, c}) ----
+
+        private JsonObject ResearchLearn(Session s, JsonObject c)
+        {
+            long rid = Num(c, "rid");
+            long level = Num(Find(List(State, "rsc"), "rid", rid.ToString()), "l") + 1;
+            return Enqueue(s, State, "rsq", new JsonObject
+            {
+                ["ekk"] = NewKey("e"), ["rid"] = rid, ["l"] = level, ["s"] = ObtainTime("researches", "researchType", rid, level),
+            });
+        }
+
+        private JsonObject UnitsTrain(Session s, JsonObject c)
+        {
+            long uid = Num(c, "uid"), count = Math.Max(1, Num(c, "c", 1));
+            return Enqueue(s, City(c), "utq", new JsonObject
+            {
+                ["tkk"] = NewKey("t"), ["uid"] = uid, ["c"] = count, ["s"] = ObtainTime("units", "unitId", uid, 0) * count,
+            });
+        }
+
+        /// <summary>act.und: dismisses units (unt.upd with what is left).</summary>
+        private JsonObject UnitsRemove(Session s, JsonObject c)
         {
             var city = City(c);
-            var entry = city == null ? null : Find(List(city, key), keyField, Str(c, keyField));
-            if (entry == null) return ErrorReply(s, 1);
-            List(city, key).Remove(entry);
-            Broadcast(key + ".del", new JsonObject { ["cid"] = Num(city, "cid"), [key] = new JsonArray(Clone(entry)) });
-            return new JsonObject { ["cid"] = Num(city, "cid") };
-        }
-
-        private JsonObject QueueFinish(Session s, JsonObject c, string key, string keyField)
-        {
-            var city = City(c);
-            var entry = city == null ? null : Find(List(city, key), keyField, Str(c, keyField));
-            if (entry == null) return ErrorReply(s, 1);
-            var building = Finish(city, key, entry);
-            return new JsonObject { ["cid"] = Num(city, "cid"), ["bld"] = new JsonArray(Clone(building)) };
-        }
-
-        /// <summary>Ends a queue entry: the building is added, raised to the entry's level, or removed.</summary>
-        private JsonObject Finish(JsonObject city, string key, JsonObject entry)
-        {
-            long cid = Num(city, "cid");
-            List(city, key).Remove(entry);
-            entry.Remove("end");
-            entry["t"] = 0;
-            Broadcast(key + ".del", new JsonObject { ["cid"] = cid, [key] = new JsonArray(Clone(entry)) });
-            var buildings = List(city, "bld");
-            var building = Find(buildings, "bkk", Str(entry, "bkk"));
-            if (key == "drq")
-            {
-                if (building != null) buildings.Remove(building);
-                Broadcast("bld.del", new JsonObject { ["cid"] = cid, ["bld"] = new JsonArray(Clone(building ?? entry)) });
-                return building ?? entry;
-            }
-            bool added = building == null;
-            if (added)
-            {
-                building = new JsonObject { ["bkk"] = Str(entry, "bkk"), ["bid"] = Num(entry, "bid"), ["pid"] = Num(entry, "pid") };
-                buildings.Add(building);
-            }
-            building["l"] = Num(entry, "l");
-            Broadcast(added ? "bld.add" : "bld.upd", new JsonObject { ["cid"] = cid, ["bld"] = new JsonArray(Clone(building)) });
-            return building;
+            var unit = city == null ? null : Find(List(city, "unt"), "uid", Str(c, "uid"));
+            if (unit == null) return ErrorReply(s, 1);
+            unit["c"] = Math.Max(0, Num(unit, "c") - Num(c, "c"));
+            Broadcast("unt.upd", CityId(city, new JsonObject { ["unt"] = new JsonArray(Clone(unit)) }));
+            return CityId(city, new JsonObject());
         }
 
         // ---- J14 chat: usr.cht is a plain Send; the echo to every session is the row ----
@@ -614,6 +741,216 @@ namespace ServerStandIn
             List(State, "questsClosed").Add(Clone(quest));
             s.Push("qsc.del", new JsonObject { ["qsc"] = new JsonArray(Clone(quest)) });
             s.Push("qsd.add", new JsonObject { ["qsd"] = new JsonArray(Clone(quest)) });
+            return new JsonObject();
+        }
+
+        // ---- J9 hero, J11 items, J12 bank, J28 news and promo codes ----
+
+        private JsonObject Push(Session s, string e, JsonObject body)
+        {
+            s.Push(e, body);
+            return new JsonObject();
+        }
+
+        private JsonObject HeroChange(Session s, JsonObject c, string e, Action<JsonObject> change)
+        {
+            var city = City(c);
+            if (city == null) return ErrorReply(s, 1);
+            var hero = Obj(city, "her");
+            change(hero);
+            Broadcast(e, new JsonObject { ["cid"] = Num(city, "cid"), ["her"] = Clone(hero) });
+            return new JsonObject { ["cid"] = Num(city, "cid") };
+        }
+
+        private void HeroSkillUp(JsonObject hero, long skill)
+        {
+            var entry = Find(List(hero, "skl"), "sid", skill.ToString());
+            if (entry == null) List(hero, "skl").Add(entry = new JsonObject { ["sid"] = skill, ["l"] = 0 });
+            entry["l"] = Num(entry, "l") + 1;
+        }
+
+        /// <summary>Takes the dictionary price ("money" of the item) times the count from the state's
+        /// "money" (usr.mny); act.err when it is short.</summary>
+        private bool Pay(Session s, long itemId, long count)
+        {
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemId") == itemId);
+            long price = Num(item, "money") * Math.Max(1, count);
+            if (price > Num(State, "money")) return false;
+            State["money"] = Num(State, "money") - price;
+            Broadcast("usr.mny", new JsonObject { ["mny"] = Num(State, "money") });
+            return true;
+        }
+
+        private JsonObject ItemCount(long itemId, long delta)
+        {
+            var items = List(State, "items");
+            var item = Find(items, "iid", itemId.ToString());
+            bool added = item == null;
+            if (added) items.Add(item = new JsonObject { ["iid"] = itemId, ["c"] = 0 });
+            item["c"] = Math.Max(0, Num(item, "c") + delta);
+            bool gone = Num(item, "c") == 0;
+            if (gone) items.Remove(item);
+            Broadcast(gone ? "itm.del" : added ? "itm.add" : "itm.upd", new JsonObject { ["itm"] = new JsonArray(Clone(item)) });
+            return new JsonObject { ["iid"] = itemId };
+        }
+
+        private JsonObject ItemBuy(Session s, JsonObject c)
+        {
+            long count = Math.Max(1, Num(c, "c", 1));
+            if (!Pay(s, Num(c, "iid"), count)) return ErrorReply(s, 1);
+            return ItemCount(Num(c, "iid"), count);
+        }
+
+        private JsonObject ItemBuyAndUse(Session s, JsonObject c)
+        {
+            if (!Pay(s, Num(c, "iid"), Num(c, "c", 1))) return ErrorReply(s, 1);
+            return new JsonObject { ["iid"] = Num(c, "iid") };
+        }
+
+        private JsonObject ItemUse(Session s, JsonObject c)
+        {
+            var item = Find(List(State, "items"), "iid", Str(c, "iid"));
+            if (item == null || Num(item, "c") < Math.Max(1, Num(c, "c", 1))) return ErrorReply(s, 1);
+            return ItemCount(Num(c, "iid"), -Math.Max(1, Num(c, "c", 1)));
+        }
+
+        /// <summary>A purchase is never confirmed here: no store stands behind this stand-in.</summary>
+        private JsonObject PurchaseRefused(Session s, JsonObject c)
+        {
+            return ErrorReply(s, 1);
+        }
+
+        private JsonObject NewsOpen(Session s, JsonObject c)
+        {
+            var news = Find(List(State, "news"), "nid", Str(c, "nid"));
+            if (news == null) return ErrorReply(s, 1);
+            news["r"] = true;
+            return Push(s, "nws.opn", new JsonObject { ["nid"] = Num(c, "nid") });
+        }
+
+        private JsonObject NewsReadAll(Session s, JsonObject c)
+        {
+            foreach (var news in List(State, "news").OfType<JsonObject>()) news["r"] = true;
+            return Push(s, "nws.all", new JsonObject());
+        }
+
+        /// <summary>act.prm {p}: a code of the state's "promoCodes" {code: [presents]} is used once (prm.suc {prs}).</summary>
+        private JsonObject PromoCode(Session s, JsonObject c)
+        {
+            var codes = Obj(State, "promoCodes");
+            string code = Str(c, "p") ?? "";
+            if (!(codes[code] is JsonArray presents)) return ErrorReply(s, 1);
+            codes.Remove(code);
+            return Push(s, "prm.suc", new JsonObject { ["prs"] = presents });
+        }
+
+        // ---- J17, J18 alliances ----
+
+        private JsonArray Alliances { get { return List(State, "alliances"); } }
+
+        private JsonObject OwnAlliance
+        {
+            get { return Find(Alliances, "aid", Str(User["aln"], "aid")); }
+        }
+
+        /// <summary>An alliance as lists and info show it: without its members, their count in "mc".</summary>
+        private static JsonObject AllianceHead(JsonObject alliance)
+        {
+            var head = (JsonObject)Clone(alliance);
+            head["mc"] = (alliance["mmb"] as JsonArray)?.Count ?? 0;
+            head.Remove("mmb");
+            return head;
+        }
+
+        private JsonObject AllianceList(Session s, JsonObject c, Func<JsonObject, bool> filter)
+        {
+            var all = Alliances.OfType<JsonObject>().Where(filter).ToList();
+            var page = all.Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20)).Select(AllianceHead);
+            s.Push("aln.lst", new JsonObject { ["f"] = Num(c, "f"), ["t"] = all.Count, ["aln"] = Arr(page) });
+            return new JsonObject();
+        }
+
+        private JsonObject AllianceInfo(Session s, JsonObject c)
+        {
+            var alliance = Find(Alliances, "aid", Str(c, "aid"));
+            if (alliance == null) return ErrorReply(s, 1);
+            s.Push("aln.inf", new JsonObject { ["aln"] = AllianceHead(alliance) });
+            return new JsonObject();
+        }
+
+        private JsonObject AllianceCreate(Session s, JsonObject c)
+        {
+            if (OwnAlliance != null) return ErrorReply(s, 1);
+            var member = Player(Str(User, "uid"));
+            member["rid"] = Num(State, "leaderRole", 1);
+            var alliance = new JsonObject
+            {
+                ["aid"] = Alliances.OfType<JsonObject>().Select(a => Num(a, "aid")).DefaultIfEmpty(0).Max() + 1,
+                ["n"] = Str(c, "n"), ["t"] = Str(c, "t"), ["g"] = Str(c, "g"), ["d"] = Str(c, "d"), ["l"] = Str(c, "l"),
+                ["sid"] = 0, ["mmb"] = new JsonArray(member),
+            };
+            Alliances.Add(alliance);
+            User["aln"] = AllianceHead(alliance);
+            s.Push("aln.add", new JsonObject { ["aln"] = AllianceHead(alliance) });
+            s.Push("mmb.add", new JsonObject { ["mmb"] = Clone(alliance["mmb"]) });
+            return new JsonObject();
+        }
+
+        private JsonObject AllianceLeave(Session s, bool disband)
+        {
+            var alliance = OwnAlliance;
+            if (alliance == null) return ErrorReply(s, 1);
+            if (disband) Alliances.Remove(alliance);
+            else
+            {
+                var own = Find(List(alliance, "mmb"), "uid", Str(User, "uid"));
+                if (own != null) List(alliance, "mmb").Remove(own);
+            }
+            User.Remove("aln");
+            s.Push("aln.rmv", new JsonObject { ["aid"] = Num(alliance, "aid") });
+            return new JsonObject();
+        }
+
+        private JsonObject AllianceChange(Session s, Action<JsonObject> change)
+        {
+            var alliance = OwnAlliance;
+            if (alliance == null) return ErrorReply(s, 1);
+            change(alliance);
+            User["aln"] = AllianceHead(alliance);
+            Broadcast("aln.upd", new JsonObject { ["aln"] = AllianceHead(alliance) });
+            return new JsonObject();
+        }
+
+        private JsonObject MemberChange(Session s, JsonObject c, Action<JsonObject> change)
+        {
+            var member = OwnAlliance == null ? null : Find(List(OwnAlliance, "mmb"), "uid", Str(c, "uid"));
+            if (member == null) return ErrorReply(s, 1);
+            change(member);
+            Broadcast("mmb.upd", new JsonObject { ["mmb"] = new JsonArray(Clone(member)) });
+            return new JsonObject();
+        }
+
+        /// <summary>act.ald: the member becomes leader and the user takes the member's role.</summary>
+        private JsonObject AllianceLeader(Session s, JsonObject c)
+        {
+            var members = OwnAlliance == null ? null : List(OwnAlliance, "mmb");
+            var member = members == null ? null : Find(members, "uid", Str(c, "uid"));
+            var own = members == null ? null : Find(members, "uid", Str(User, "uid"));
+            if (member == null || own == null) return ErrorReply(s, 1);
+            long role = Num(member, "rid");
+            member["rid"] = Num(own, "rid");
+            own["rid"] = role;
+            Broadcast("mmb.upd", new JsonObject { ["mmb"] = new JsonArray(Clone(member), Clone(own)) });
+            return new JsonObject();
+        }
+
+        private JsonObject MemberExpel(Session s, JsonObject c)
+        {
+            var members = OwnAlliance == null ? null : List(OwnAlliance, "mmb");
+            var member = members == null ? null : Find(members, "uid", Str(c, "uid"));
+            if (member == null) return ErrorReply(s, 1);
+            members.Remove(member);
+            Broadcast("mmb.del", new JsonObject { ["usr"] = member });
             return new JsonObject();
         }
 
