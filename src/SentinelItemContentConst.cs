@@ -1,6 +1,6 @@
 using Data;
 using Veltelix;
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;

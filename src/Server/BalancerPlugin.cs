@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Braredex.Vikings.Server.API.Dictionary;
 using Ngui;
-using Ngui.Popups;
 using Ngui.gui;
 
 namespace Server
