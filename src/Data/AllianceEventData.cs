@@ -1,5 +1,5 @@
 /*
- * A page of the alliance list (aln.lst): {aln:[{alliance}], c: number of alliances in the game}.
+ * A page of the alliance list (aln.lst): {f: first index, aln:[{alliance}], t: number of alliances in the game}.
  */
 using System.Collections.Generic;
 using Server;
@@ -15,7 +15,7 @@ namespace Data
 
         public AllianceEventData(SocketEventData data)
         {
-            AlliancesCountInGame = data.GetInt("c");
+            AlliancesCountInGame = data.GetInt("t");
 
             JSONArray array = data.GetArray("aln");
             if (array == null)

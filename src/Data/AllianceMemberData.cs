@@ -1,5 +1,5 @@
 /*
- * A member of an alliance: {usr:{user}, rid: role, onl: online}.
+ * A member of an alliance: the user's own fields (uid, fn, ...) with rid: role and onl: online.
  */
 using Braredex.Vikings.Server.API;
 
@@ -12,9 +12,11 @@ namespace Data
         {
         }
 
+        private UserData _user;
+
         public UserData User
         {
-            get { return GetCached<UserData>("usr"); }
+            get { return _user ?? (_user = new UserData(_data)); }
         }
 
         public AllianceMemberRoleType Role
