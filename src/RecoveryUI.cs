@@ -3,7 +3,7 @@ using Data;
 using Common;
 using Instances;
 using EZData;
-using Language;
+using static Language;
 using Engine.Common;
 
 internal class HospitalOverProgressBlock : ProgressBlock

@@ -109,6 +109,17 @@ namespace ServerStandIn
                     ["act.ars"] = (s, c) => MemberChange(s, c, m => m["rid"] = Num(c, "rid")),
                     ["act.ald"] = AllianceLeader,
                     ["act.afa"] = MemberExpel,
+                    // J21, J22 world: the state's "world" locations {lx, ly, kid, ...} by sector ("sectorSize", 16),
+                    // "kingdoms", bookmarks {bkk, bt, n, m, kid, usr.lcn}
+                    ["act.kns"] = WorldSectors,
+                    ["act.knd"] = (s, c) => Push(s, "wld.knd", new JsonObject { ["knd"] = Clone(List(State, "kingdoms")) }),
+                    ["act.bka"] = BookmarkAdd,
+                    ["act.bku"] = (s, c) => BookmarkChange(s, c, false),
+                    ["act.bkd"] = (s, c) => BookmarkChange(s, c, true),
+                    // J23 events: the state's "competitions" {eid, ..., "rtn": rating, "mem": clansmen}
+                    ["act.evo2"] = (s, c) => Competition(s, c, x => Push(s, "evn.opn", new JsonObject { ["evn"] = x })),
+                    ["act.evr2"] = (s, c) => Competition(s, c, x => Push(s, "evn.trn", new JsonObject { ["rtn"] = x["rtn"] ?? new JsonObject { ["eid"] = Num(x, "eid") } })),
+                    ["act.cmm"] = (s, c) => Competition(s, c, x => Push(s, "cmp.mem", new JsonObject { ["eid"] = Num(x, "eid"), ["mem"] = x["mem"] ?? new JsonArray() })),
                     // J28 news and promo codes
                     ["act.lnw"] = (s, c) => Push(s, "nws.lst", new JsonObject { ["nws"] = Arr(List(State, "news").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }),
                     ["act.onw"] = NewsOpen,
@@ -158,11 +169,20 @@ namespace ServerStandIn
             s.Push("usr.sid", new JsonObject { ["sid"] = Guid.NewGuid().ToString("N") });
             s.Push("srv.tim", new JsonObject { ["t"] = Now() });
             s.Push("usr.prf", new JsonObject { ["usr"] = Clone(User) });
+            s.Push("usr.rnd", new JsonObject { ["r"] = Num(State, "registerTime", Now()) });
+            State["sessions"] = Num(State, "sessions") + 1;
+            s.Push("usr.vsc", new JsonObject { ["c"] = Num(State, "sessions") });
             if (State["money"] != null)
                 s.Push("usr.mny", new JsonObject { ["mny"] = Clone(State["money"]) });
             foreach (var city in Cities.OfType<JsonObject>())
             {
                 var cid = Num(city, "cid");
+                if (city["n"] != null)
+                    s.Push("cty.nam", new JsonObject { ["cid"] = cid, ["n"] = Str(city, "n") });
+                if (city["x"] != null)
+                    s.Push("cty.cod", new JsonObject { ["cid"] = cid, ["x"] = Num(city, "x"), ["y"] = Num(city, "y"), ["kid"] = Num(city, "kid") });
+                if (city["ppl"] != null)
+                    s.Push("pop.upd", new JsonObject { ["cid"] = cid, ["ppl"] = Clone(city["ppl"]) });
                 if (city["rss"] is JsonArray rss)
                     s.Push("rss.upd", new JsonObject { ["cid"] = cid, ["rss"] = Clone(rss) });
                 foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq" })
@@ -183,6 +203,16 @@ namespace ServerStandIn
                 s.Push("aln.add", new JsonObject { ["aln"] = AllianceHead(OwnAlliance) });
                 s.Push("mmb.add", new JsonObject { ["mmb"] = Clone(OwnAlliance["mmb"]) });
             }
+            if (State["bookmarks"] is JsonArray bookmarks)
+                s.Push("bkm.add", new JsonObject { ["bkm"] = Clone(bookmarks) });
+            if (State["competitions"] is JsonArray competitions)
+                s.Push("evn.add", new JsonObject { ["evn"] = Arr(competitions.OfType<JsonObject>().Select(x =>
+                {
+                    var head = (JsonObject)Clone(x);
+                    head.Remove("rtn");
+                    head.Remove("mem");
+                    return head;
+                })) });
             s.Push("mlc.add", new JsonObject { ["mlc"] = MailCounters() });
             if (State["contacts"] is JsonArray contacts)
                 s.Push("cnt.add", new JsonObject { ["cnt"] = Clone(contacts) });
@@ -952,6 +982,55 @@ namespace ServerStandIn
             members.Remove(member);
             Broadcast("mmb.del", new JsonObject { ["usr"] = member });
             return new JsonObject();
+        }
+
+        // ---- J21, J22 world ----
+
+        private JsonObject WorldSectors(Session s, JsonObject c)
+        {
+            long size = Math.Max(1, Num(State, "sectorSize", 16)), kid = Num(c, "kid");
+            foreach (var sector in (c["sec"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+            {
+                long x = Num(sector, "x"), y = Num(sector, "y");
+                var cells = List(State, "world").OfType<JsonObject>().Where(l => Num(l, "kid", kid) == kid
+                    && Num(l, "lx") / size == x && Num(l, "ly") / size == y);
+                s.Push("wld.upd", new JsonObject { ["sx"] = x, ["sy"] = y, ["kid"] = kid, ["cs"] = Arr(cells) });
+            }
+            return new JsonObject();
+        }
+
+        private JsonObject BookmarkAdd(Session s, JsonObject c)
+        {
+            var bookmarks = List(State, "bookmarks");
+            var bookmark = new JsonObject
+            {
+                ["bkk"] = bookmarks.OfType<JsonObject>().Select(b => Num(b, "bkk")).DefaultIfEmpty(0).Max() + 1,
+                ["bt"] = Num(c, "bt"), ["n"] = Str(c, "n"), ["m"] = Str(c, "m"), ["kid"] = Num(c, "kid"),
+                ["usr"] = new JsonObject { ["lcn"] = new JsonObject { ["lx"] = Num(c, "x"), ["ly"] = Num(c, "y"), ["kid"] = Num(c, "kid") } },
+            };
+            bookmarks.Add(bookmark);
+            return Push(s, "bkm.add", new JsonObject { ["bkm"] = new JsonArray(Clone(bookmark)) });
+        }
+
+        private JsonObject BookmarkChange(Session s, JsonObject c, bool delete)
+        {
+            var bookmark = Find(List(State, "bookmarks"), "bkk", Str(c, "bkk"));
+            if (bookmark == null) return ErrorReply(s, 1);
+            if (delete) List(State, "bookmarks").Remove(bookmark);
+            else
+            {
+                bookmark["bt"] = Num(c, "bt");
+                bookmark["m"] = Str(c, "m");
+            }
+            return Push(s, delete ? "bkm.del" : "bkm.upd", new JsonObject { ["bkm"] = new JsonArray(Clone(bookmark)) });
+        }
+
+        // ---- J23 events ----
+
+        private JsonObject Competition(Session s, JsonObject c, Func<JsonObject, JsonObject> reply)
+        {
+            var competition = Find(List(State, "competitions"), "eid", Str(c, "eid"));
+            return competition == null ? ErrorReply(s, 1) : reply((JsonObject)Clone(competition));
         }
 
         // ---- errors ----
