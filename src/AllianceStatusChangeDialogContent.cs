@@ -1,6 +1,5 @@
-using CoreBase;
 using EZData;
-using GUI;
+using Braredex.Vikings.Server.API;
 
     public class AllianceStatusChangeDialogContent : AllianceChangeInfoControl
     {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Data;
-using Plarium.Vikings.Server.API;
+using Braredex.Vikings.Server.API;
 
 public abstract class CommandCenterMarchDetails : MarchControl
 {
@@ -26,7 +26,7 @@ public abstract class CommandCenterMarchDetails : MarchControl
 
 		PrepareControls();
 
-	    if (!DataHelper.CanShowMarchValue(MarchBase, MarchDataType.Army))
+	    if (!DataHelper.CanShowMarchValue(MarchBase, MarchValueType.Army))
 	    {
             // need to show watchtower on level 21
 	        var watchtower = DataHelper.GetBuildingByType(DictionaryInfo.BuildingType.Watchtower, currentMarch.CityId);

@@ -1,5 +1,4 @@
-using CoreBase;
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 

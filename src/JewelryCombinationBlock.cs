@@ -1,10 +1,9 @@
 using EZData;
 using Engine.Common;
 using UnityEngine;
-using CoreBase;
 using Data;
 using Instances;
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
 
 public class JewelryCombinationBlock : DynamicControl

@@ -12,8 +12,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Data = Game.Data;
-using Language = Game.Language;
-using CoreBase = Core.Base;
 using DataHelper = Utility.DataHelper;
 
 public class LocationEditBookmarkBlock : DialogControl
@@ -456,12 +454,12 @@ public class LocationEditBookmarkBlock : DialogControl
 
 		foreach (KeyValuePair<int, DictionaryInfo.Item> data in CoreBase.Game.Dictionary.Items)
 		{
-			if (data.Value.ItemGroup != Plarium.Vikings.Server.API.Dictionary.ItemGroup.Special)
+			if (data.Value.ItemGroup != Braredex.Vikings.Server.API.Dictionary.ItemGroup.Special)
 			{
 				continue;
 			}
 
-			if (data.Value.Type != Plarium.Vikings.Server.API.Dictionary.ItemType.BookmarkLimitDialogCommand)
+			if (data.Value.Type != Braredex.Vikings.Server.API.Dictionary.ItemType.BookmarkLimitDialogCommand)
 			{
 				continue;
 			}

@@ -7,15 +7,13 @@
  * TimeLeft text.
  */
 using System;
-using AeLa.EasyLibrary.EasyHUD;
-using AeLa.EasyLibrary.EasyUI;
 using Data;
 using Ext.JsonRpc;
 using Veltelix;
 using Veltelix.Components.Timers;
-using Plarium.Vikings.Server.API;
+using Braredex.Vikings.Server.API;
 using UnityEngine;
-using Dictionary = Plarium.Vikings.Server.API.Dictionary;
+using Dictionary = Braredex.Vikings.Server.API.Dictionary;
 
 public abstract class ProgressBlock : BaseBlock
 {

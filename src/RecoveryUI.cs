@@ -2,9 +2,8 @@ using UnityEngine;
 using Data;
 using Common;
 using Instances;
-using CoreBase;
 using EZData;
-using Language;
+using static Language;
 using Engine.Common;
 
 internal class HospitalOverProgressBlock : ProgressBlock

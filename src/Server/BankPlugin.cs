@@ -1,10 +1,7 @@
 using System;
-using Braredex.Vikings.Server.API.Data;
 using Braredex.Vikings.Server.API.Dictionary;
-using Braredex.Vikings.Server.API.Tracking;
 using SimpleJson;
 using UnityEngine;
-using Ngui.Popups;
 
 namespace Server
 {

@@ -2,12 +2,10 @@ using System;
 using Assets.Scripts.Veltelix.Mail;
 using Assets.Scripts.Veltelix.Resources;
 using Helpers;
-using Language;
-using Plarium.Vikings.Server.API.Dictionary;
-using Plarium.Vikings.Server.API.Dictionary.Data;
+using static Language;
+using Braredex.Vikings.Server.API.Dictionary;
 using Resources;
 using UnityEngine;
-using Font = Plarium.Vikings.Server.API.Dictionary.Data.Font;
 using UIWidget = global::UIWidget;
 
 namespace Veltelix

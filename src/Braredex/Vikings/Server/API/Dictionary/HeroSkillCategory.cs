@@ -1,0 +1,8 @@
+namespace Braredex.Vikings.Server.API.Dictionary
+{
+    public enum HeroSkillCategory
+    {
+        HscMonster = 0,
+        Monster = HscMonster
+    }
+}

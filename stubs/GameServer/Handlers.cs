@@ -1,0 +1,1193 @@
+// Stand-in for the game server: the command table. Each handler reads the command, changes the state
+// and pushes the events the client's plugins parse (src/Server/*Plugin.cs); what it returns is laid
+// into the reply that carries the command's own "e" (null: no reply). A command with no handler gets
+// that plain reply; the state's "errors" {cmd: eid} answer a command with act.err instead, and its
+// "replies" {cmd: [events]} add events. No game rules beyond what the replies need.
+//
+// The state (sample-state.json), every list in the wire form the client's Data classes read:
+//   login {uid, sid, tn, av, fb, servers: [id | {id, host, port}]}   balancer reply (sct from servers)
+//   main {...}            laid over main.json (maintenance {enabled, time}, update {enabled, url, required})
+//   files [...]           replaces the files list; user {uid, fn, ph, aln...}; money; registerTime
+//   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her}]; rsc, rsq (research)
+//   mails [{mkk, gid, tid, u, tm, usr, msgs?: [{s, did, tm}]}] (with msgs: a private dialog); dialogGroup
+//   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
+//   statistics [{uid, stt...}]; ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
+//   taskStatus {Processing, Complete}; questsCompleted, questsClosed [{qid}]; items [{iid, c}];
+//   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb}];
+//   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], sectorSize, kingdoms;
+//   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
+//   errors {cmd: eid}; replies {cmd: [events]}.
+// Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace ServerStandIn
+{
+    public partial class GameServer
+    {
+        private Dictionary<string, Func<Session, JsonObject, JsonObject>> _handlers;
+
+        private Dictionary<string, Func<Session, JsonObject, JsonObject>> Handlers
+        {
+            get
+            {
+                return _handlers ?? (_handlers = new Dictionary<string, Func<Session, JsonObject, JsonObject>>
+                {
+                    // J1 start
+                    ["scl.atn"] = BalancerLogin,
+                    ["usr.atn"] = GameLogin,
+                    ["usr.png"] = (s, c) => null,
+                    // J13 mail
+                    ["act.mpi"] = MailList,
+                    ["act.mpl"] = (s, c) => DialogMessages(s, FindMail(Str(c, "mkk")), (int)Num(c, "f"), (int)Num(c, "c", 20)),
+                    ["act.mps"] = (s, c) => DialogMessages(s, FindDialog(Str(c, "sid")), 0, (int)Num(c, "c", 20)),
+                    ["act.mls"] = MailSend,
+                    ["act.obm2"] = MailOpen,
+                    ["act.mlr"] = (s, c) => MailChange(s, c, Keys(c["k"]), false),
+                    ["act.mgr"] = (s, c) => MailChange(s, c, Mails(Str(c, "gid")), false),
+                    ["act.mld"] = (s, c) => MailChange(s, c, Keys(c["mkk"]), true),
+                    ["act.mgd"] = (s, c) => MailChange(s, c, Mails(Str(c, "gid")), true),
+                    // J5 buildings
+                    ["act.bda"] = BuildingAdd,
+                    ["act.bdu"] = BuildingUpgrade,
+                    ["act.bdn"] = (s, c) => QueueCancel(s, c, "blq"),
+                    ["act.bds"] = (s, c) => QueueFinish(s, c, "blq"),
+                    ["act.bdc"] = (s, c) => QueueFinish(s, c, "blq"),
+                    ["act.bdd"] = BuildingDelete,
+                    ["act.dsc"] = (s, c) => QueueCancel(s, c, "drq"),
+                    ["act.dss"] = (s, c) => QueueFinish(s, c, "drq"),
+                    ["act.dcp"] = (s, c) => QueueFinish(s, c, "drq"),
+                    // J6 research, J7 training
+                    ["act.rsa"] = ResearchLearn,
+                    ["act.rsu"] = ResearchLearn,
+                    ["act.rss"] = (s, c) => QueueFinish(s, c, "rsq"),
+                    ["act.rsm"] = (s, c) => QueueFinish(s, c, "rsq"),
+                    ["act.rsc"] = (s, c) => QueueCancel(s, c, "rsq"),
+                    ["act.uta"] = UnitsTrain,
+                    ["act.uts"] = (s, c) => QueueFinish(s, c, "utq"),
+                    ["act.utd"] = (s, c) => QueueCancel(s, c, "utq"),
+                    ["act.und"] = UnitsRemove,
+                    ["act.mra"] = MarchSend,
+                    ["act.mrc"] = (s, c) => QueueCancel(s, c, "mrq"),
+                    ["act.mrr"] = (s, c) => QueueCancel(s, c, "mrq"),
+                    ["act.mrs"] = (s, c) => QueueFinish(s, c, "mrq"),
+                    ["act.lzr"] = Heal,
+                    ["act.lzd"] = WoundedRemove,
+                    ["act.lzs"] = (s, c) => QueueFinish(s, c, "lrr"),
+                    ["act.lzn"] = (s, c) => QueueCancel(s, c, "lrr"),
+                    // J14 chat
+                    ["usr.cht"] = ChatMessage,
+                    // J15 contacts and blacklist
+                    ["act.cna"] = (s, c) => PersonAdd(c, "contacts", "cnt"),
+                    ["act.cnd"] = (s, c) => PersonDelete(c, "contacts", "cnt"),
+                    ["act.cnl"] = (s, c) => PersonInfo(s, c, "cnt.nfo"),
+                    ["act.cnu"] = (s, c) => PersonUpdate(c, "contacts", "cnt"),
+                    ["act.bla"] = (s, c) => PersonAdd(c, "blacklist", "blk"),
+                    ["act.bld"] = (s, c) => PersonDelete(c, "blacklist", "blk"),
+                    ["act.bll"] = (s, c) => PersonInfo(s, c, "blk.nfo"),
+                    ["act.blu"] = (s, c) => PersonUpdate(c, "blacklist", "blk"),
+                    // J16 profile
+                    ["act.unm"] = (s, c) => ProfileChange("fn", Str(c, "fn"), "fn"),
+                    ["act.uph"] = (s, c) => ProfileChange("ph", Str(c, "ph"), "uph"),
+                    ["act.urm"] = ProfileDelete,
+                    ["act.stt"] = Statistics,
+                    // J24 ratings
+                    ["act.rtn"] = (s, c) => Ratings(s, c, x => Num(x, "rid") == Num(c, "rid")),
+                    ["act.art"] = (s, c) => Ratings(s, c, x => Name(x["usr"]).IndexOf(Str(c, "n") ?? "", StringComparison.OrdinalIgnoreCase) >= 0),
+                    ["act.rus"] = UserRatings,
+                    // J25 tasks and quests
+                    ["act.tsa"] = TaskActivate,
+                    ["act.tsc"] = TaskTake,
+                    ["act.tss"] = TaskSpeedUp,
+                    ["act.qsc"] = QuestClose,
+                    ["act.cqs"] = QuestClose,
+                    // J9 hero (a city's "her"), J11 items ({iid, c}), J12 bank (purchases are never confirmed)
+                    ["act.hrn"] = (s, c) => HeroChange(s, c, "her.prf", h => h["n"] = Str(c, "n") ?? ""),
+                    ["act.hrs"] = (s, c) => HeroChange(s, c, "her.prf", h => h["tid"] = Num(c, "sid")),
+                    ["act.hru"] = (s, c) => HeroChange(s, c, "her.stt", h => HeroSkillUp(h, Num(c, "sid"))),
+                    ["act.itb"] = ItemBuy,
+                    ["act.itbu"] = ItemBuyAndUse,
+                    ["act.itu"] = ItemUse,
+                    ["act.gpp"] = PurchaseRefused,
+                    ["act.gpp2"] = PurchaseRefused,
+                    ["act.azp"] = PurchaseRefused,
+                    ["act.asp"] = PurchaseRefused,
+                    ["act.asp2"] = PurchaseRefused,
+                    // J17, J18 alliances {aid, n, t, g, d, l, sid, mmb: [{uid, fn, rid}]}; the user's own is user.aln.aid
+                    ["act.all"] = (s, c) => AllianceList(s, c, a => true),
+                    ["act.als"] = (s, c) => AllianceList(s, c, a => (Str(a, "n") + " " + Str(a, "t")).IndexOf(Str(c, "m") ?? "", StringComparison.OrdinalIgnoreCase) >= 0),
+                    ["act.ain"] = AllianceInfo,
+                    ["act.acn"] = (s, c) => new JsonObject { ["c"] = !Alliances.OfType<JsonObject>().Any(a => Str(a, "n") == Str(c, "n")) },
+                    ["act.act"] = (s, c) => new JsonObject { ["c"] = !Alliances.OfType<JsonObject>().Any(a => Str(a, "t") == Str(c, "t")) },
+                    ["act.acr"] = AllianceCreate,
+                    ["act.alv"] = (s, c) => AllianceLeave(s, false),
+                    ["act.arm"] = (s, c) => AllianceLeave(s, true),
+                    ["act.ara"] = (s, c) => AllianceChange(s, a => { a["n"] = Str(c, "n"); a["t"] = Str(c, "t"); }),
+                    ["act.ads"] = (s, c) => AllianceChange(s, a => a["d"] = Str(c, "d")),
+                    ["act.agb"] = (s, c) => AllianceChange(s, a => a["g"] = Str(c, "g")),
+                    ["act.acs"] = (s, c) => AllianceChange(s, a => a["sid"] = Num(c, "sid")),
+                    ["act.ars"] = (s, c) => MemberChange(s, c, m => m["rid"] = Num(c, "rid")),
+                    ["act.ald"] = AllianceLeader,
+                    ["act.afa"] = MemberExpel,
+                    // J21, J22 world: the state's "world" locations {lx, ly, kid, ...} by sector ("sectorSize", 16),
+                    // "kingdoms", bookmarks {bkk, bt, n, m, kid, usr.lcn}
+                    ["act.kns"] = WorldSectors,
+                    ["act.knd"] = (s, c) => Push(s, "wld.knd", new JsonObject { ["knd"] = Clone(List(State, "kingdoms")) }),
+                    ["act.bka"] = BookmarkAdd,
+                    ["act.bku"] = (s, c) => BookmarkChange(s, c, false),
+                    ["act.bkd"] = (s, c) => BookmarkChange(s, c, true),
+                    // J23 events: the state's "competitions" {eid, ..., "rtn": rating, "mem": clansmen}
+                    ["act.evo2"] = (s, c) => Competition(s, c, x => Push(s, "evn.opn", new JsonObject { ["evn"] = x })),
+                    ["act.evr2"] = (s, c) => Competition(s, c, x => Push(s, "evn.trn", new JsonObject { ["rtn"] = Clone(x["rtn"]) ?? new JsonObject { ["eid"] = Num(x, "eid") } })),
+                    ["act.cmm"] = (s, c) => Competition(s, c, x => Push(s, "cmp.mem", new JsonObject { ["eid"] = Num(x, "eid"), ["mem"] = Clone(x["mem"]) ?? new JsonArray() })),
+                    // J19 alliance help: the state's "helpRequests" (others', key "hkk") and "ownHelpRequests"
+                    ["act.hrc"] = (s, c) => HelpAsk(s, new JsonObject { ["cid"] = Num(c, "cid"), ["ckk"] = Str(c, "ckk") }),
+                    ["act.hre"] = (s, c) => HelpAsk(s, new JsonObject { ["ekk"] = Str(c, "ekk") }),
+                    ["act.hrh"] = HelpOthers,
+                    // J28 news and promo codes
+                    ["act.lnw"] = (s, c) => Push(s, "nws.lst", new JsonObject { ["nws"] = Arr(List(State, "news").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }),
+                    ["act.onw"] = NewsOpen,
+                    ["act.anw"] = NewsReadAll,
+                    ["act.prm"] = PromoCode,
+                    ["act.lcr"] = DailyBonus,
+                    // J20 sending resources {cid, x, y, rss: [{rid, v}]}
+                    ["act.msa"] = ResourcesSend,
+                });
+            }
+        }
+
+        private JsonObject User { get { return Obj(State, "user"); } }
+
+        private JsonArray Cities { get { return List(State, "cities"); } }
+
+        // ---- J1: balancer and game login ----
+
+        private JsonObject BalancerLogin(Session s, JsonObject c)
+        {
+            s.Plugin = 0;
+            var login = Obj(State, "login");
+            long uid = Num(login, "uid", Num(User, "uid", 1));
+            long sid = Num(login, "sid", 1);
+            var sct = new JsonArray();
+            var servers = login["servers"] as JsonArray ?? new JsonArray(sid);
+            foreach (var server in servers)
+            {
+                bool isObject = server is JsonObject;
+                sct.Add(new JsonObject
+                {
+                    ["id"] = isObject ? Num(server, "id") : server.GetValue<long>(),
+                    ["host"] = (isObject ? Str(server, "host") : null) ?? Host,
+                    ["port"] = isObject ? Num(server, "port", Port) : Port,
+                });
+            }
+            return new JsonObject
+            {
+                ["uid"] = uid, ["sid"] = sid, ["tn"] = Str(login, "tn") ?? "token" + uid,
+                ["av"] = Num(login, "av") != 0, ["fb"] = Str(login, "fb") ?? "", ["sct"] = sct,
+            };
+        }
+
+        /// <summary>usr.atn: the session id, server time, profile, money, each city's data, mail
+        /// counters, contacts, blacklist, chat, tasks, the state's extra "events", then gam.stt.</summary>
+        private JsonObject GameLogin(Session s, JsonObject c)
+        {
+            s.Plugin = 1;
+            s.InGame = true;
+            s.Push("usr.sid", new JsonObject { ["sid"] = Guid.NewGuid().ToString("N") });
+            s.Push("srv.tim", new JsonObject { ["t"] = Now() });
+            s.Push("usr.prf", new JsonObject { ["usr"] = Clone(User) });
+            s.Push("usr.rnd", new JsonObject { ["r"] = Num(State, "registerTime", Now()) });
+            State["sessions"] = Num(State, "sessions") + 1;
+            s.Push("usr.vsc", new JsonObject { ["c"] = Num(State, "sessions") });
+            if (State["money"] != null)
+                s.Push("usr.mny", new JsonObject { ["mny"] = Clone(State["money"]) });
+            foreach (var city in Cities.OfType<JsonObject>())
+            {
+                var cid = Num(city, "cid");
+                if (city["n"] != null)
+                    s.Push("cty.nam", new JsonObject { ["cid"] = cid, ["n"] = Str(city, "n") });
+                if (city["x"] != null)
+                    s.Push("cty.cod", new JsonObject { ["cid"] = cid, ["x"] = Num(city, "x"), ["y"] = Num(city, "y"), ["kid"] = Num(city, "kid") });
+                if (city["ppl"] != null)
+                    s.Push("pop.upd", new JsonObject { ["cid"] = cid, ["ppl"] = Clone(city["ppl"]) });
+                if (city["rss"] is JsonArray rss)
+                    s.Push("rss.upd", new JsonObject { ["cid"] = cid, ["rss"] = Clone(rss) });
+                foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq", "lzr", "lrr", "mrq" })
+                    if (city[key] is JsonArray list)
+                        s.Push(key + (key == "unt" ? ".upd" : ".add"), new JsonObject { ["cid"] = cid, [key == "lzr" ? "unt" : key] = Timed(list) });
+            }
+            foreach (var key in new[] { "rsc", "rsq" })
+                if (State[key] is JsonArray list)
+                    s.Push(key + ".add", new JsonObject { [key] = Timed(list) });
+            foreach (var city in Cities.OfType<JsonObject>().Where(x => x["her"] != null))
+                s.Push("her.add", new JsonObject { ["cid"] = Num(city, "cid"), ["her"] = Clone(city["her"]) });
+            if (State["items"] is JsonArray items)
+                s.Push("itm.add", new JsonObject { ["itm"] = Clone(items) });
+            if (State["dailyBonus"] is JsonObject dailyBonus)
+                s.Push("lct.add", new JsonObject { ["lct"] = new JsonArray(Clone(dailyBonus)) });
+            if (State["newsStatus"] is JsonObject newsStatus)
+                s.Push("nws.add", (JsonObject)Clone(newsStatus));
+            if (OwnAlliance != null)
+            {
+                s.Push("aln.add", new JsonObject { ["aln"] = AllianceHead(OwnAlliance) });
+                s.Push("mmb.add", new JsonObject { ["mmb"] = Clone(OwnAlliance["mmb"]) });
+            }
+            if (State["bookmarks"] is JsonArray bookmarks)
+                s.Push("bkm.add", new JsonObject { ["bkm"] = Clone(bookmarks) });
+            if (State["competitions"] is JsonArray competitions)
+                s.Push("evn.add", new JsonObject { ["evn"] = Arr(competitions.OfType<JsonObject>().Select(x =>
+                {
+                    var head = (JsonObject)Clone(x);
+                    head.Remove("rtn");
+                    head.Remove("mem");
+                    return head;
+                })) });
+            if (State["helpRequests"] is JsonArray help)
+                s.Push("hur.add", new JsonObject { ["hur"] = Clone(help) });
+            if (State["ownHelpRequests"] is JsonArray ownHelp)
+                s.Push("hrq.add", new JsonObject { ["hrq"] = Clone(ownHelp) });
+            s.Push("mlc.add", new JsonObject { ["mlc"] = MailCounters() });
+            if (State["contacts"] is JsonArray contacts)
+                s.Push("cnt.add", new JsonObject { ["cnt"] = Clone(contacts) });
+            if (State["blacklist"] is JsonArray blacklist)
+                s.Push("blk.add", new JsonObject { ["blk"] = Clone(blacklist) });
+            if (State["chat"] is JsonArray chat)
+                foreach (var message in chat.OfType<JsonObject>())
+                    s.Push("usr.cht", (JsonObject)Clone(message));
+            foreach (var group in List(State, "tasks").OfType<JsonObject>().GroupBy(t => Num(t, "cid")))
+                s.Push("tcc.add", new JsonObject { ["cid"] = group.Key, ["tsc"] = Timed(group) });
+            if (State["questsCompleted"] is JsonArray completed)
+                s.Push("qsc.add", new JsonObject { ["qsc"] = Clone(completed) });
+            if (State["questsClosed"] is JsonArray closed)
+                s.Push("qsd.add", new JsonObject { ["qsd"] = Clone(closed) });
+            if (State["events"] is JsonArray events)
+                foreach (var ev in events.OfType<JsonObject>())
+                    s.Push(Str(ev, "e"), (JsonObject)Clone(ev));
+            s.Push("gam.stt", new JsonObject());
+            return null;
+        }
+
+        /// <summary>Copies of timed entries whose "t" (seconds left) comes from their "end" (unix time).</summary>
+        private static JsonArray Timed(IEnumerable<JsonNode> list)
+        {
+            var result = new JsonArray();
+            foreach (var node in list)
+            {
+                var copy = (JsonObject)Clone(node);
+                if (copy["end"] != null)
+                {
+                    copy["t"] = Math.Max(0, Num(copy, "end") - Now());
+                    copy.Remove("end");
+                }
+                result.Add(copy);
+            }
+            return result;
+        }
+
+        /// <summary>Finishes every queue entry whose time is up (called each second and on each command).</summary>
+        private void CompleteTimers()
+        {
+            long now = Now();
+            foreach (var owner in Cities.OfType<JsonObject>().Append(State))
+                foreach (var key in QueueKeys.Keys)
+                    if (owner[key] is JsonArray queue && (key == "rsq") == (owner == State))
+                        foreach (var entry in queue.OfType<JsonObject>().Where(q => q["end"] != null && Num(q, "end") <= now).ToList())
+                            Finish(owner, key, entry);
+            var status = Obj(State, "taskStatus");
+            foreach (var task in List(State, "tasks").OfType<JsonObject>()
+                         .Where(t => t["end"] != null && Num(t, "end") <= now && Num(t, "sid") != Num(status, "Complete", 2)).ToList())
+            {
+                task["sid"] = Num(status, "Complete", 2);
+                Broadcast("tsc.upd", new JsonObject { ["cid"] = Num(task, "cid"), ["tsc"] = Timed(new[] { task }) });
+            }
+        }
+
+        // ---- J13 mail: a mail with "msgs" is a private dialog, any other a report ----
+
+        private JsonArray MailsList { get { return List(State, "mails"); } }
+
+        private JsonObject FindMail(string key)
+        {
+            return Find(MailsList, "mkk", key);
+        }
+
+        private JsonObject FindDialog(string uid)
+        {
+            return MailsList.OfType<JsonObject>().FirstOrDefault(m => m["msgs"] != null && Str(m["usr"], "uid") == uid);
+        }
+
+        private List<string> Mails(string gid)
+        {
+            return MailsList.OfType<JsonObject>().Where(m => Str(m, "gid") == gid).Select(m => Str(m, "mkk")).ToList();
+        }
+
+        private static List<string> Keys(JsonNode keys)
+        {
+            if (keys is JsonArray array) return array.Select(k => k.GetValueKind() == System.Text.Json.JsonValueKind.String ? k.GetValue<string>() : k.ToJsonString()).ToList();
+            return keys == null ? new List<string>() : new List<string> { keys.ToString() };
+        }
+
+        private JsonArray MailCounters()
+        {
+            var counters = new JsonArray();
+            foreach (var group in MailsList.OfType<JsonObject>().GroupBy(m => Num(m, "gid")))
+                counters.Add(new JsonObject
+                {
+                    ["gid"] = group.Key, ["t"] = group.Count(), ["u"] = group.Count(m => Num(m, "u") != 0)
+                });
+            return counters;
+        }
+
+        /// <summary>A dialog as the list shows it: no messages, their count in "mc", the last in "msg".</summary>
+        private static JsonObject DialogHead(JsonObject dialog)
+        {
+            var head = (JsonObject)Clone(dialog);
+            var msgs = (JsonArray)head["msgs"];
+            head.Remove("msgs");
+            head["mc"] = msgs.Count;
+            var last = msgs.OfType<JsonObject>().OrderBy(m => Num(m, "tm")).LastOrDefault();
+            if (last != null) head["msg"] = Clone(last);
+            return head;
+        }
+
+        private JsonObject MailList(Session s, JsonObject c)
+        {
+            var all = MailsList.OfType<JsonObject>().Where(m => Num(m, "gid") == Num(c, "gid"))
+                .OrderByDescending(m => Num(m, "tm", Num(m, "t"))).ToList();
+            var page = all.Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20)).ToList();
+            var dialogs = page.Where(m => m["msgs"] != null).Select(DialogHead).ToList();
+            var reports = page.Where(m => m["msgs"] == null).ToList();
+            if (dialogs.Count > 0) s.Push("prv.add", new JsonObject { ["prv"] = Arr(dialogs) });
+            if (reports.Count > 0) s.Push("mal.add", new JsonObject { ["mal"] = Arr(reports) });
+            return new JsonObject { ["gid"] = Num(c, "gid"), ["f"] = Num(c, "f"), ["t"] = all.Count };
+        }
+
+        private JsonObject DialogMessages(Session s, JsonObject dialog, int from, int count)
+        {
+            if (dialog == null || !(dialog["msgs"] is JsonArray msgs)) return ErrorReply(s, 1);
+            var page = msgs.OfType<JsonObject>().OrderByDescending(m => Num(m, "tm")).Skip(from).Take(count);
+            s.Push("prv.msg", new JsonObject { ["mkk"] = Str(dialog, "mkk"), ["mc"] = msgs.Count, ["msg"] = Arr(page) });
+            return new JsonObject();
+        }
+
+        private JsonObject MailSend(Session s, JsonObject c)
+        {
+            string uid = Str(c, "uid");
+            var dialog = FindDialog(uid);
+            bool added = dialog == null;
+            if (added)
+            {
+                var anyDialog = MailsList.OfType<JsonObject>().FirstOrDefault(m => m["msgs"] != null);
+                dialog = new JsonObject
+                {
+                    ["mkk"] = NewKey("m"), ["gid"] = Num(anyDialog, "gid", Num(State, "dialogGroup", 1)), ["tid"] = 0,
+                    ["u"] = false, ["usr"] = Player(uid), ["msgs"] = new JsonArray(),
+                };
+                MailsList.Add(dialog);
+            }
+            dialog["tm"] = Now();
+            if (!string.IsNullOrEmpty(Str(c, "t"))) dialog["n"] = Str(c, "t");
+            ((JsonArray)dialog["msgs"]).Add(new JsonObject { ["s"] = Str(c, "m"), ["did"] = 1, ["tm"] = Now() });
+            s.Push(added ? "prv.add" : "prv.upd", new JsonObject { ["prv"] = new JsonArray(DialogHead(dialog)) });
+            s.Push("mlc.upd", new JsonObject { ["mlc"] = MailCounters() });
+            return new JsonObject { ["mkk"] = Str(dialog, "mkk") };
+        }
+
+        private JsonObject MailOpen(Session s, JsonObject c)
+        {
+            var mail = FindMail(Str(c, "mkk"));
+            if (mail == null) return ErrorReply(s, 1);
+            mail["u"] = false;
+            s.Push("mal.opn", new JsonObject { ["mal"] = new JsonArray(Clone(mail)) });
+            s.Push("mlc.upd", new JsonObject { ["mlc"] = MailCounters() });
+            return new JsonObject();
+        }
+
+        /// <summary>Marks mails read, or deletes them (mal.rmv): a deleted mail is gone from the next list.</summary>
+        private JsonObject MailChange(Session s, JsonObject c, List<string> keys, bool delete)
+        {
+            var mails = MailsList.OfType<JsonObject>().Where(m => keys.Contains(Str(m, "mkk"))).ToList();
+            foreach (var mail in mails)
+            {
+                if (delete) MailsList.Remove(mail);
+                else mail["u"] = false;
+            }
+            if (delete && mails.Count > 0)
+                s.Push("mal.rmv", new JsonObject
+                {
+                    ["mal"] = new JsonArray(mails.Select(m => (JsonNode)new JsonObject { ["mkk"] = Str(m, "mkk"), ["gid"] = Num(m, "gid") }).ToArray())
+                });
+            s.Push("mlc.upd", new JsonObject { ["mlc"] = MailCounters() });
+            return new JsonObject { ["gid"] = Num(c, "gid") };
+        }
+
+        // ---- queues: a city's blq (build/upgrade, key ckk), drq (demolish, dkk), utq (training, tkk);
+        //      the user's rsq (research, ekk). An entry's "end" (unix time) ends it. ----
+
+        private static readonly Dictionary<string, string> QueueKeys = new Dictionary<string, string>
+        {
+            ["blq"] = "ckk", ["drq"] = "dkk", ["utq"] = "tkk", ["rsq"] = "ekk", ["lrr"] = "lkk", ["mrq"] = "mkk",
+        };
+
+        /// <summary>data/dictionary.json, read once.</summary>
+        private JsonNode Dictionary
+        {
+            get
+            {
+                if (_dictionary == null)
+                {
+                    byte[] bytes = ReadData("dictionary.json");
+                    _dictionary = bytes == null ? new JsonObject() : JsonNode.Parse(bytes);
+                }
+                return _dictionary;
+            }
+        }
+
+        private JsonObject City(JsonObject c)
+        {
+            return Cities.OfType<JsonObject>().FirstOrDefault(x => Num(x, "cid") == Num(c, "cid"))
+                   ?? Cities.OfType<JsonObject>().FirstOrDefault();
+        }
+
+        private JsonObject Owner(JsonObject c, string queue)
+        {
+            return queue == "rsq" ? State : City(c);
+        }
+
+        /// <summary>Seconds an obtain takes: the dictionary's virtual obtain "time" for the entry (and level),
+        /// else the state's "buildTime" (60).</summary>
+        private long ObtainTime(string section, string idField, long id, long level)
+        {
+            return ObtainTimeOf(section, idField, id, "obtainsContainer", level);
+        }
+
+        private long ObtainTimeOf(string section, string idField, long id, string container, long level = 0)
+        {
+            JsonNode holder = (Dictionary[section] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(b => Num(b, idField) == id);
+            if (level > 0)
+                holder = (holder?["levels"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(l => Num(l, "levelId", Num(l, "id")) == level);
+            var obtains = (holder?[container]?["obtains"] ?? holder?["obtains"]) as JsonArray;
+            var obtain = obtains?.OfType<JsonObject>().FirstOrDefault(o => o["time"] != null);
+            return obtain != null ? Num(obtain, "time") : Num(State, "buildTime", 60);
+        }
+
+        private JsonObject CityId(JsonObject owner, JsonObject body)
+        {
+            if (owner["cid"] != null) body["cid"] = Num(owner, "cid");
+            return body;
+        }
+
+        private JsonObject Enqueue(Session s, JsonObject owner, string queue, JsonObject entry)
+        {
+            if (owner == null) return ErrorReply(s, 1);
+            long time = Num(entry, "s");
+            entry["end"] = Now() + time;
+            List(owner, queue).Add(entry);
+            s.Push(queue + ".add", CityId(owner, new JsonObject { [queue] = Timed(new[] { entry }) }));
+            if (time <= 0) Finish(owner, queue, entry);
+            return CityId(owner, new JsonObject());
+        }
+
+        private JsonObject QueueEntry(JsonObject c, string queue, out JsonObject owner)
+        {
+            owner = Owner(c, queue);
+            return owner == null ? null : Find(List(owner, queue), QueueKeys[queue], Str(c, QueueKeys[queue]));
+        }
+
+        private JsonObject QueueCancel(Session s, JsonObject c, string queue)
+        {
+            JsonObject owner;
+            var entry = QueueEntry(c, queue, out owner);
+            if (entry == null) return ErrorReply(s, 1);
+            List(owner, queue).Remove(entry);
+            Broadcast(queue + ".del", CityId(owner, new JsonObject { [queue] = new JsonArray(Clone(entry)) }));
+            if (queue == "lrr" || queue == "mrq")
+                foreach (var unit in List(entry, "unt").OfType<JsonObject>())
+                    UnitCount(owner, queue == "lrr" ? "lzr" : "unt", Num(unit, "uid"), Num(unit, "c"));
+            return CityId(owner, new JsonObject());
+        }
+
+        /// <summary>Speed-up or free completion: the entry ends now; the reply carries what it made.</summary>
+        private JsonObject QueueFinish(Session s, JsonObject c, string queue)
+        {
+            JsonObject owner;
+            var entry = QueueEntry(c, queue, out owner);
+            if (entry == null) return ErrorReply(s, 1);
+            var made = Finish(owner, queue, entry);
+            return CityId(owner, new JsonObject { [made.Key] = new JsonArray(Clone(made.Value)) });
+        }
+
+        /// <summary>Ends a queue entry: a building is added, raised or removed; units (trained, healed, or
+        /// back from a march: no battles here) are added to the city's "unt"; a research to the user's "rsc". Returns the list key and the changed entry.</summary>
+        private KeyValuePair<string, JsonObject> Finish(JsonObject owner, string queue, JsonObject entry)
+        {
+            List(owner, queue).Remove(entry);
+            entry.Remove("end");
+            entry["t"] = 0;
+            Broadcast(queue + ".del", CityId(owner, new JsonObject { [queue] = new JsonArray(Clone(entry)) }));
+            if (queue == "lrr" || queue == "mrq")
+            {
+                foreach (var unit in List(entry, "unt").OfType<JsonObject>())
+                    UnitCount(owner, "unt", Num(unit, "uid"), Num(unit, "c"));
+                return new KeyValuePair<string, JsonObject>(queue, entry);
+            }
+            string list = queue == "utq" ? "unt" : queue == "rsq" ? "rsc" : "bld";
+            string id = queue == "utq" ? "uid" : queue == "rsq" ? "rid" : "bkk";
+            var items = List(owner, list);
+            var item = Find(items, id, Str(entry, id));
+            if (queue == "drq")
+            {
+                if (item != null) items.Remove(item);
+                Broadcast("bld.del", CityId(owner, new JsonObject { ["bld"] = new JsonArray(Clone(item ?? entry)) }));
+                return new KeyValuePair<string, JsonObject>(list, item ?? entry);
+            }
+            bool added = item == null;
+            if (added)
+            {
+                item = new JsonObject { [id] = Clone(entry[id]) };
+                if (queue == "blq") { item["bid"] = Num(entry, "bid"); item["pid"] = Num(entry, "pid"); }
+                items.Add(item);
+            }
+            if (queue == "utq") item["c"] = Num(item, "c") + Num(entry, "c");
+            else item["l"] = Num(entry, "l");
+            Broadcast(list + (added && queue != "utq" ? ".add" : ".upd"), CityId(owner, new JsonObject { [list] = new JsonArray(Clone(item)) }));
+            return new KeyValuePair<string, JsonObject>(list, item);
+        }
+
+        /// <summary>Adds to a city's unit list ("unt" units, "lzr" wounded) and sends its .upd.</summary>
+        private void UnitCount(JsonObject city, string list, long uid, long delta)
+        {
+            var units = List(city, list);
+            var unit = Find(units, "uid", uid.ToString());
+            if (unit == null) units.Add(unit = new JsonObject { ["uid"] = uid, ["c"] = 0 });
+            unit["c"] = Math.Max(0, Num(unit, "c") + delta);
+            Broadcast(list + ".upd", CityId(city, new JsonObject { ["unt"] = new JsonArray(Clone(unit)) }));
+        }
+
+        // ---- J7 hospital: a city's wounded "lzr" [{uid, c}], healing queue "lrr" [{lkk, unt}] ----
+
+        private JsonObject Heal(Session s, JsonObject c)
+        {
+            var units = (c["unt"] as JsonArray)?.OfType<JsonObject>().Where(u => Num(u, "c") > 0).ToList();
+            if (units == null || units.Count == 0) return ErrorReply(s, 1);
+            long time = units.Sum(u => ObtainTimeOf("units", "unitId", Num(u, "uid"), "lazaretCosts") * Num(u, "c"));
+            var city = City(c);
+            if (city == null) return ErrorReply(s, 1);
+            foreach (var unit in units) UnitCount(city, "lzr", Num(unit, "uid"), -Num(unit, "c"));
+            return Enqueue(s, city, "lrr", new JsonObject { ["lkk"] = NewKey("l"), ["unt"] = Arr(units), ["s"] = time });
+        }
+
+        private JsonObject WoundedRemove(Session s, JsonObject c)
+        {
+            var city = City(c);
+            if (city == null || Find(List(city, "lzr"), "uid", Str(c, "uid")) == null) return ErrorReply(s, 1);
+            UnitCount(city, "lzr", Num(c, "uid"), -Num(c, "cnt", Num(c, "c")));
+            return CityId(city, new JsonObject());
+        }
+
+        // ---- J21 marches: a city's "mrq" [{mkk, mid, xf, yf, xt, yt, kid, unt, h}], "marchTime" (60) seconds ----
+
+        private JsonObject MarchSend(Session s, JsonObject c)
+        {
+            var city = City(c);
+            var units = (c["unt"] as JsonArray)?.OfType<JsonObject>().Where(u => Num(u, "c") > 0).ToList();
+            if (city == null || units == null || units.Count == 0) return ErrorReply(s, 1);
+            foreach (var unit in units) UnitCount(city, "unt", Num(unit, "uid"), -Num(unit, "c"));
+            return Enqueue(s, city, "mrq", new JsonObject
+            {
+                ["mkk"] = NewKey("r"), ["mid"] = Num(c, "mid"), ["xf"] = Num(city, "x"), ["yf"] = Num(city, "y"),
+                ["xt"] = Num(c, "x"), ["yt"] = Num(c, "y"), ["kid"] = Num(city, "kid"), ["unt"] = Arr(units),
+                ["h"] = Num(c, "h") != 0, ["s"] = Num(State, "marchTime", 60),
+            });
+        }
+
+        // ---- J5 buildings ----
+
+        private JsonObject BuildingAdd(Session s, JsonObject c)
+        {
+            long bid = Num(c, "bid");
+            return Enqueue(s, City(c), "blq", new JsonObject
+            {
+                ["ckk"] = NewKey("q"), ["bkk"] = NewKey("b"), ["bid"] = bid, ["l"] = 1, ["pid"] = Num(c, "pid"),
+                ["s"] = ObtainTime("buildings", "id", bid, 1),
+            });
+        }
+
+        private JsonObject BuildingUpgrade(Session s, JsonObject c)
+        {
+            var city = City(c);
+            var building = city == null ? null : Find(List(city, "bld"), "bkk", Str(c, "bkk"));
+            if (building == null) return ErrorReply(s, 1);
+            long bid = Num(building, "bid"), level = Num(building, "l") + 1;
+            return Enqueue(s, city, "blq", new JsonObject
+            {
+                ["ckk"] = NewKey("q"), ["bkk"] = Str(building, "bkk"), ["bid"] = bid, ["l"] = level,
+                ["pid"] = Num(building, "pid"), ["s"] = ObtainTime("buildings", "id", bid, level),
+            });
+        }
+
+        /// <summary>act.bdd: with an item or money ("it"/"m") the building goes at once, else it is queued.</summary>
+        private JsonObject BuildingDelete(Session s, JsonObject c)
+        {
+            var city = City(c);
+            var building = city == null ? null : Find(List(city, "bld"), "bkk", Str(c, "bkk"));
+            if (building == null) return ErrorReply(s, 1);
+            long bid = Num(building, "bid"), level = Num(building, "l");
+            return Enqueue(s, city, "drq", new JsonObject
+            {
+                ["dkk"] = NewKey("d"), ["bkk"] = Str(building, "bkk"), ["bid"] = bid, ["l"] = level, ["pid"] = Num(building, "pid"),
+                ["s"] = Num(c, "it") != 0 || Num(c, "m") != 0 ? 0 : ObtainTime("buildings", "id", bid, level),
+            });
+        }
+
+        // ---- J6 research (rsc {rid, l}) and J7 training (unt {uid, c}) ----
+
+        private JsonObject ResearchLearn(Session s, JsonObject c)
+        {
+            long rid = Num(c, "rid");
+            long level = Num(Find(List(State, "rsc"), "rid", rid.ToString()), "l") + 1;
+            return Enqueue(s, State, "rsq", new JsonObject
+            {
+                ["ekk"] = NewKey("e"), ["rid"] = rid, ["l"] = level, ["s"] = ObtainTime("researches", "researchType", rid, level),
+            });
+        }
+
+        private JsonObject UnitsTrain(Session s, JsonObject c)
+        {
+            long uid = Num(c, "uid"), count = Math.Max(1, Num(c, "c", 1));
+            return Enqueue(s, City(c), "utq", new JsonObject
+            {
+                ["tkk"] = NewKey("t"), ["uid"] = uid, ["c"] = count, ["s"] = ObtainTime("units", "unitId", uid, 0) * count,
+            });
+        }
+
+        /// <summary>act.und: dismisses units (unt.upd with what is left).</summary>
+        private JsonObject UnitsRemove(Session s, JsonObject c)
+        {
+            var city = City(c);
+            var unit = city == null ? null : Find(List(city, "unt"), "uid", Str(c, "uid"));
+            if (unit == null) return ErrorReply(s, 1);
+            unit["c"] = Math.Max(0, Num(unit, "c") - Num(c, "c"));
+            Broadcast("unt.upd", CityId(city, new JsonObject { ["unt"] = new JsonArray(Clone(unit)) }));
+            return CityId(city, new JsonObject());
+        }
+
+        // ---- J14 chat: usr.cht is a plain Send; the echo to every session is the row ----
+
+        private JsonObject ChatMessage(Session s, JsonObject c)
+        {
+            string text = Str(c, "m");
+            if (string.IsNullOrWhiteSpace(text)) return null;
+            var user = User;
+            var message = new JsonObject
+            {
+                ["rid"] = Num(c, "rid"), ["id"] = Num(c, "id", Num(c, "rid")), ["uid"] = Num(user, "uid"), ["fn"] = Str(user, "fn") ?? "",
+                ["ph"] = Str(user, "ph") ?? "", ["vl"] = Num(user, "vl"), ["m"] = text, ["t"] = Now(),
+            };
+            var chat = List(State, "chat");
+            chat.Add(message);
+            var room = chat.OfType<JsonObject>().Where(m => Num(m, "rid") == Num(message, "rid")).ToList();
+            foreach (var old in room.Take(Math.Max(0, room.Count - 50))) chat.Remove(old);
+            Broadcast("usr.cht", message);
+            return null;
+        }
+
+        // ---- J15 contacts (cnt) and blacklist (blk): entries {uid, n, d, ph} ----
+
+        private JsonObject Player(string uid)
+        {
+            if (Str(User, "uid") == uid) return (JsonObject)Clone(User);
+            var player = Find(List(State, "players"), "uid", uid);
+            return player != null ? (JsonObject)Clone(player) : new JsonObject { ["uid"] = long.Parse(uid ?? "0"), ["fn"] = "Player " + uid };
+        }
+
+        private static string Name(JsonNode user)
+        {
+            return Str(user, "fn") ?? Str(user, "n") ?? "";
+        }
+
+        private JsonObject PersonAdd(JsonObject c, string list, string key)
+        {
+            var people = List(State, list);
+            var old = Find(people, "uid", Str(c, "uid"));
+            if (old != null) people.Remove(old);
+            var entry = new JsonObject
+            {
+                ["uid"] = Num(c, "uid"), ["n"] = Str(c, "n") ?? Name(Player(Str(c, "uid"))), ["d"] = Str(c, "d") ?? "", ["ph"] = Str(c, "p") ?? "",
+            };
+            people.Add(entry);
+            Broadcast(key + ".add", new JsonObject { [key] = new JsonArray(Clone(entry)) });
+            return new JsonObject();
+        }
+
+        private JsonObject PersonDelete(JsonObject c, string list, string key)
+        {
+            var people = List(State, list);
+            var uids = Keys(c["ckk"] ?? c["uid"]);
+            var removed = people.OfType<JsonObject>().Where(p => uids.Contains(Str(p, "uid"))).ToList();
+            foreach (var person in removed) people.Remove(person);
+            if (removed.Count > 0) Broadcast(key + ".del", new JsonObject { [key] = Arr(removed) });
+            return new JsonObject();
+        }
+
+        private JsonObject PersonUpdate(JsonObject c, string list, string key)
+        {
+            var entry = Find(List(State, list), "uid", Str(c, "uid"));
+            if (entry == null) return new JsonObject();
+            entry["d"] = Str(c, "d") ?? "";
+            Broadcast(key + ".upd", new JsonObject { [key] = new JsonArray(Clone(entry)) });
+            return new JsonObject();
+        }
+
+        private JsonObject PersonInfo(Session s, JsonObject c, string e)
+        {
+            s.Push(e, new JsonObject { ["usr"] = Player(Str(c, "uid")) });
+            return new JsonObject();
+        }
+
+        // ---- J16 profile ----
+
+        /// <summary>act.unm / act.uph: the reply carries the new value (under "fn" / "uph").</summary>
+        private JsonObject ProfileChange(string field, string value, string replyField)
+        {
+            User[field] = value ?? "";
+            Broadcast("usr.prf", new JsonObject { ["usr"] = Clone(User) });
+            return new JsonObject { [replyField] = value ?? "" };
+        }
+
+        /// <summary>act.urm: the profile starts over from the state the server was started with.</summary>
+        private JsonObject ProfileDelete(Session s, JsonObject c)
+        {
+            State = JsonNode.Parse(_initialState).AsObject();
+            return new JsonObject();
+        }
+
+        /// <summary>act.stt {uid} → usr.stt: the state's "statistics" entry for that user, with "usr".</summary>
+        private JsonObject Statistics(Session s, JsonObject c)
+        {
+            string uid = Str(c, "uid");
+            var entry = Find(List(State, "statistics"), "uid", uid);
+            var body = entry != null ? (JsonObject)Clone(entry) : new JsonObject { ["stt"] = new JsonArray() };
+            body["usr"] = Player(uid);
+            s.Push("usr.stt", body);
+            return new JsonObject();
+        }
+
+        // ---- J24 ratings: entries {rid, pid?, r, usr} ranked by "r" ----
+
+        private IEnumerable<JsonObject> Ranked(Func<JsonObject, bool> filter, long period)
+        {
+            return List(State, "ratings").OfType<JsonObject>()
+                .Where(x => filter(x) && (x["pid"] == null || Num(x, "pid") == period))
+                .OrderByDescending(x => Num(x, "r"));
+        }
+
+        private JsonObject Ratings(Session s, JsonObject c, Func<JsonObject, bool> filter)
+        {
+            var all = Ranked(filter, Num(c, "pid")).ToList();
+            int from = (int)Num(c, "f");
+            var page = all.Skip(from).Take((int)Num(c, "c", 20)).Select((x, i) =>
+            {
+                var row = (JsonObject)Clone(x);
+                row["pl"] = (Ranked(y => Num(y, "rid") == Num(x, "rid"), Num(c, "pid")).ToList().IndexOf(x) + 1).ToString();
+                return (JsonNode)row;
+            }).ToArray();
+            s.Push("rtn.rnt", new JsonObject
+            {
+                ["rid"] = Num(c, "rid"), ["pid"] = Num(c, "pid"), ["f"] = from, ["c"] = page.Length, ["t"] = all.Count,
+                ["rtn"] = new JsonArray(page),
+            });
+            return new JsonObject();
+        }
+
+        private JsonObject UserRatings(Session s, JsonObject c)
+        {
+            var rows = new JsonArray();
+            string uid = Str(User, "uid");
+            foreach (var type in List(State, "ratings").OfType<JsonObject>().Select(x => Num(x, "rid")).Distinct())
+            {
+                var ranked = Ranked(x => Num(x, "rid") == type, Num(c, "pid")).ToList();
+                int place = ranked.FindIndex(x => Str(x["usr"], "uid") == uid);
+                if (place >= 0)
+                    rows.Add(new JsonObject { ["rid"] = type, ["r"] = Num(ranked[place], "r"), ["pl"] = (place + 1).ToString() });
+            }
+            s.Push("rtn.usr", new JsonObject { ["pid"] = Num(c, "pid"), ["rtu"] = rows });
+            return new JsonObject();
+        }
+
+        // ---- J25 tasks {tid, cid (class), tt, sid (status), tx, s (seconds)} and quests ----
+
+        private JsonObject Task(JsonObject c)
+        {
+            return Find(List(State, "tasks"), "tid", Str(c, "tid"));
+        }
+
+        private JsonObject TaskPush(JsonObject task, string e)
+        {
+            var body = new JsonObject { ["cid"] = Num(task, "cid"), ["tsc"] = Timed(new[] { task }) };
+            Broadcast(e, body);
+            return body;
+        }
+
+        private JsonObject TaskActivate(Session s, JsonObject c)
+        {
+            var task = Task(c);
+            if (task == null) return ErrorReply(s, 1);
+            task["sid"] = Num(Obj(State, "taskStatus"), "Processing", 1);
+            task["end"] = Now() + Num(task, "s");
+            TaskPush(task, "tsc.upd");
+            return new JsonObject();
+        }
+
+        private JsonObject TaskSpeedUp(Session s, JsonObject c)
+        {
+            var task = Task(c);
+            if (task == null) return ErrorReply(s, 1);
+            task["end"] = Now();
+            task["sid"] = Num(Obj(State, "taskStatus"), "Complete", 2);
+            return TaskPush(task, "tsc.upd");
+        }
+
+        private JsonObject TaskTake(Session s, JsonObject c)
+        {
+            var task = Task(c);
+            if (task == null) return ErrorReply(s, 1);
+            List(State, "tasks").Remove(task);
+            TaskPush(task, "tsc.rmv");
+            return new JsonObject();
+        }
+
+        private JsonObject QuestClose(Session s, JsonObject c)
+        {
+            var quest = new JsonObject { ["qid"] = Num(c, "qid") };
+            var completed = List(State, "questsCompleted");
+            foreach (var done in completed.OfType<JsonObject>().Where(q => Num(q, "qid") == Num(c, "qid")).ToList())
+                completed.Remove(done);
+            List(State, "questsClosed").Add(Clone(quest));
+            s.Push("qsc.del", new JsonObject { ["qsc"] = new JsonArray(Clone(quest)) });
+            s.Push("qsd.add", new JsonObject { ["qsd"] = new JsonArray(Clone(quest)) });
+            return new JsonObject();
+        }
+
+        // ---- J9 hero, J11 items, J12 bank, J28 news and promo codes ----
+
+        private JsonObject Push(Session s, string e, JsonObject body)
+        {
+            s.Push(e, body);
+            return new JsonObject();
+        }
+
+        private JsonObject HeroChange(Session s, JsonObject c, string e, Action<JsonObject> change)
+        {
+            var city = City(c);
+            if (city == null) return ErrorReply(s, 1);
+            var hero = Obj(city, "her");
+            change(hero);
+            Broadcast(e, new JsonObject { ["cid"] = Num(city, "cid"), ["her"] = Clone(hero) });
+            return new JsonObject { ["cid"] = Num(city, "cid") };
+        }
+
+        private void HeroSkillUp(JsonObject hero, long skill)
+        {
+            var entry = Find(List(hero, "skl"), "sid", skill.ToString());
+            if (entry == null) List(hero, "skl").Add(entry = new JsonObject { ["sid"] = skill, ["l"] = 0 });
+            entry["l"] = Num(entry, "l") + 1;
+        }
+
+        /// <summary>Takes the dictionary price ("money" of the item) times the count from the state's
+        /// "money" (usr.mny); act.err when it is short.</summary>
+        private bool Pay(Session s, long itemId, long count)
+        {
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemId") == itemId);
+            long price = Num(item, "money") * Math.Max(1, count);
+            if (price > Num(State, "money")) return false;
+            State["money"] = Num(State, "money") - price;
+            Broadcast("usr.mny", new JsonObject { ["mny"] = Num(State, "money") });
+            return true;
+        }
+
+        private JsonObject ItemCount(long itemId, long delta)
+        {
+            var items = List(State, "items");
+            var item = Find(items, "iid", itemId.ToString());
+            bool added = item == null;
+            if (added) items.Add(item = new JsonObject { ["iid"] = itemId, ["c"] = 0 });
+            item["c"] = Math.Max(0, Num(item, "c") + delta);
+            bool gone = Num(item, "c") == 0;
+            if (gone) items.Remove(item);
+            Broadcast(gone ? "itm.del" : added ? "itm.add" : "itm.upd", new JsonObject { ["itm"] = new JsonArray(Clone(item)) });
+            return new JsonObject { ["iid"] = itemId };
+        }
+
+        private JsonObject ItemBuy(Session s, JsonObject c)
+        {
+            long count = Math.Max(1, Num(c, "c", 1));
+            if (!Pay(s, Num(c, "iid"), count)) return ErrorReply(s, 1);
+            return ItemCount(Num(c, "iid"), count);
+        }
+
+        private JsonObject ItemBuyAndUse(Session s, JsonObject c)
+        {
+            if (!Pay(s, Num(c, "iid"), Num(c, "c", 1))) return ErrorReply(s, 1);
+            return new JsonObject { ["iid"] = Num(c, "iid") };
+        }
+
+        private JsonObject ItemUse(Session s, JsonObject c)
+        {
+            var item = Find(List(State, "items"), "iid", Str(c, "iid"));
+            if (item == null || Num(item, "c") < Math.Max(1, Num(c, "c", 1))) return ErrorReply(s, 1);
+            return ItemCount(Num(c, "iid"), -Math.Max(1, Num(c, "c", 1)));
+        }
+
+        /// <summary>A purchase is never confirmed here: no store stands behind this stand-in.</summary>
+        private JsonObject PurchaseRefused(Session s, JsonObject c)
+        {
+            return ErrorReply(s, 1);
+        }
+
+        private JsonObject NewsOpen(Session s, JsonObject c)
+        {
+            var news = Find(List(State, "news"), "nid", Str(c, "nid"));
+            if (news == null) return ErrorReply(s, 1);
+            news["r"] = true;
+            return Push(s, "nws.opn", new JsonObject { ["nid"] = Num(c, "nid") });
+        }
+
+        private JsonObject NewsReadAll(Session s, JsonObject c)
+        {
+            foreach (var news in List(State, "news").OfType<JsonObject>()) news["r"] = true;
+            return Push(s, "nws.all", new JsonObject());
+        }
+
+        /// <summary>act.prm {p}: a code of the state's "promoCodes" {code: [presents]} is used once (prm.suc {prs}).</summary>
+        private JsonObject PromoCode(Session s, JsonObject c)
+        {
+            var codes = Obj(State, "promoCodes");
+            string code = Str(c, "p") ?? "";
+            if (!(codes[code] is JsonArray presents)) return ErrorReply(s, 1);
+            codes.Remove(code);
+            return Push(s, "prm.suc", new JsonObject { ["prs"] = presents });
+        }
+
+        // ---- J17, J18 alliances ----
+
+        private JsonArray Alliances { get { return List(State, "alliances"); } }
+
+        private JsonObject OwnAlliance
+        {
+            get { return Find(Alliances, "aid", Str(User["aln"], "aid")); }
+        }
+
+        /// <summary>An alliance as lists and info show it: without its members, their count in "mc".</summary>
+        private static JsonObject AllianceHead(JsonObject alliance)
+        {
+            var head = (JsonObject)Clone(alliance);
+            head["mc"] = (alliance["mmb"] as JsonArray)?.Count ?? 0;
+            head.Remove("mmb");
+            return head;
+        }
+
+        private JsonObject AllianceList(Session s, JsonObject c, Func<JsonObject, bool> filter)
+        {
+            var all = Alliances.OfType<JsonObject>().Where(filter).ToList();
+            var page = all.Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20)).Select(AllianceHead);
+            s.Push("aln.lst", new JsonObject { ["f"] = Num(c, "f"), ["t"] = all.Count, ["aln"] = Arr(page) });
+            return new JsonObject();
+        }
+
+        private JsonObject AllianceInfo(Session s, JsonObject c)
+        {
+            var alliance = Find(Alliances, "aid", Str(c, "aid"));
+            if (alliance == null) return ErrorReply(s, 1);
+            s.Push("aln.inf", new JsonObject { ["aln"] = AllianceHead(alliance) });
+            return new JsonObject();
+        }
+
+        private JsonObject AllianceCreate(Session s, JsonObject c)
+        {
+            if (OwnAlliance != null) return ErrorReply(s, 1);
+            var member = Player(Str(User, "uid"));
+            member["rid"] = Num(State, "leaderRole", 1);
+            var alliance = new JsonObject
+            {
+                ["aid"] = Alliances.OfType<JsonObject>().Select(a => Num(a, "aid")).DefaultIfEmpty(0).Max() + 1,
+                ["n"] = Str(c, "n"), ["t"] = Str(c, "t"), ["g"] = Str(c, "g"), ["d"] = Str(c, "d"), ["l"] = Str(c, "l"),
+                ["sid"] = 0, ["mmb"] = new JsonArray(member),
+            };
+            Alliances.Add(alliance);
+            User["aln"] = AllianceHead(alliance);
+            s.Push("aln.add", new JsonObject { ["aln"] = AllianceHead(alliance) });
+            s.Push("mmb.add", new JsonObject { ["mmb"] = Clone(alliance["mmb"]) });
+            return new JsonObject();
+        }
+
+        private JsonObject AllianceLeave(Session s, bool disband)
+        {
+            var alliance = OwnAlliance;
+            if (alliance == null) return ErrorReply(s, 1);
+            if (disband) Alliances.Remove(alliance);
+            else
+            {
+                var own = Find(List(alliance, "mmb"), "uid", Str(User, "uid"));
+                if (own != null) List(alliance, "mmb").Remove(own);
+            }
+            User.Remove("aln");
+            s.Push("aln.rmv", new JsonObject { ["aid"] = Num(alliance, "aid") });
+            return new JsonObject();
+        }
+
+        private JsonObject AllianceChange(Session s, Action<JsonObject> change)
+        {
+            var alliance = OwnAlliance;
+            if (alliance == null) return ErrorReply(s, 1);
+            change(alliance);
+            User["aln"] = AllianceHead(alliance);
+            Broadcast("aln.upd", new JsonObject { ["aln"] = AllianceHead(alliance) });
+            return new JsonObject();
+        }
+
+        private JsonObject MemberChange(Session s, JsonObject c, Action<JsonObject> change)
+        {
+            var member = OwnAlliance == null ? null : Find(List(OwnAlliance, "mmb"), "uid", Str(c, "uid"));
+            if (member == null) return ErrorReply(s, 1);
+            change(member);
+            Broadcast("mmb.upd", new JsonObject { ["mmb"] = new JsonArray(Clone(member)) });
+            return new JsonObject();
+        }
+
+        /// <summary>act.ald: the member becomes leader and the user takes the member's role.</summary>
+        private JsonObject AllianceLeader(Session s, JsonObject c)
+        {
+            var members = OwnAlliance == null ? null : List(OwnAlliance, "mmb");
+            var member = members == null ? null : Find(members, "uid", Str(c, "uid"));
+            var own = members == null ? null : Find(members, "uid", Str(User, "uid"));
+            if (member == null || own == null) return ErrorReply(s, 1);
+            long role = Num(member, "rid");
+            member["rid"] = Num(own, "rid");
+            own["rid"] = role;
+            Broadcast("mmb.upd", new JsonObject { ["mmb"] = new JsonArray(Clone(member), Clone(own)) });
+            return new JsonObject();
+        }
+
+        private JsonObject MemberExpel(Session s, JsonObject c)
+        {
+            var members = OwnAlliance == null ? null : List(OwnAlliance, "mmb");
+            var member = members == null ? null : Find(members, "uid", Str(c, "uid"));
+            if (member == null) return ErrorReply(s, 1);
+            members.Remove(member);
+            Broadcast("mmb.del", new JsonObject { ["usr"] = member });
+            return new JsonObject();
+        }
+
+        // ---- J21, J22 world ----
+
+        private JsonObject WorldSectors(Session s, JsonObject c)
+        {
+            long size = Math.Max(1, Num(State, "sectorSize", 16)), kid = Num(c, "kid");
+            foreach (var sector in (c["sec"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+            {
+                long x = Num(sector, "x"), y = Num(sector, "y");
+                var cells = List(State, "world").OfType<JsonObject>().Where(l => Num(l, "kid", kid) == kid
+                    && Num(l, "lx") / size == x && Num(l, "ly") / size == y);
+                s.Push("wld.upd", new JsonObject { ["sx"] = x, ["sy"] = y, ["kid"] = kid, ["cs"] = Arr(cells) });
+            }
+            return new JsonObject();
+        }
+
+        private JsonObject BookmarkAdd(Session s, JsonObject c)
+        {
+            var bookmarks = List(State, "bookmarks");
+            var bookmark = new JsonObject
+            {
+                ["bkk"] = bookmarks.OfType<JsonObject>().Select(b => Num(b, "bkk")).DefaultIfEmpty(0).Max() + 1,
+                ["bt"] = Num(c, "bt"), ["n"] = Str(c, "n"), ["m"] = Str(c, "m"), ["kid"] = Num(c, "kid"),
+                ["usr"] = new JsonObject { ["lcn"] = new JsonObject { ["lx"] = Num(c, "x"), ["ly"] = Num(c, "y"), ["kid"] = Num(c, "kid") } },
+            };
+            bookmarks.Add(bookmark);
+            return Push(s, "bkm.add", new JsonObject { ["bkm"] = new JsonArray(Clone(bookmark)) });
+        }
+
+        private JsonObject BookmarkChange(Session s, JsonObject c, bool delete)
+        {
+            var bookmark = Find(List(State, "bookmarks"), "bkk", Str(c, "bkk"));
+            if (bookmark == null) return ErrorReply(s, 1);
+            if (delete) List(State, "bookmarks").Remove(bookmark);
+            else
+            {
+                bookmark["bt"] = Num(c, "bt");
+                bookmark["m"] = Str(c, "m");
+            }
+            return Push(s, delete ? "bkm.del" : "bkm.upd", new JsonObject { ["bkm"] = new JsonArray(Clone(bookmark)) });
+        }
+
+        // ---- J23 events ----
+
+        private JsonObject Competition(Session s, JsonObject c, Func<JsonObject, JsonObject> reply)
+        {
+            var competition = Find(List(State, "competitions"), "eid", Str(c, "eid"));
+            return competition == null ? ErrorReply(s, 1) : reply((JsonObject)Clone(competition));
+        }
+
+        // ---- J19 alliance help ----
+
+        private JsonObject HelpAsk(Session s, JsonObject request)
+        {
+            if (OwnAlliance == null) return ErrorReply(s, 1);
+            request["hkk"] = NewKey("h");
+            request["uid"] = Num(User, "uid");
+            List(State, "ownHelpRequests").Add(request);
+            return Push(s, "hrq.add", new JsonObject { ["hrq"] = new JsonArray(Clone(request)) });
+        }
+
+        private JsonObject HelpOthers(Session s, JsonObject c)
+        {
+            var keys = Keys(c["k"]);
+            var requests = List(State, "helpRequests");
+            foreach (var done in requests.OfType<JsonObject>().Where(r => keys.Contains(Str(r, "hkk"))).ToList())
+                requests.Remove(done);
+            return Push(s, "hur.del", new JsonObject { ["ids"] = new JsonArray(keys.Select(k => (JsonNode)k).ToArray()) });
+        }
+
+        /// <summary>act.lcr: the state's "dailyBonus" {lti, cid, t, prs} is taken (lcp.rew) and the next one
+        /// is due a day later (lct.add).</summary>
+        private JsonObject DailyBonus(Session s, JsonObject c)
+        {
+            if (!(State["dailyBonus"] is JsonObject bonus) || Num(bonus, "t") > 0) return ErrorReply(s, 1);
+            s.Push("lcp.rew", new JsonObject { ["lcp"] = new JsonArray(new JsonObject { ["cid"] = Num(bonus, "cid"), ["prs"] = Clone(bonus["prs"]) }) });
+            bonus["lti"] = Num(bonus, "lti") + 1;
+            bonus["t"] = 86400;
+            s.Push("lct.add", new JsonObject { ["lct"] = new JsonArray(Clone(bonus)) });
+            return new JsonObject();
+        }
+
+        private JsonObject ResourcesSend(Session s, JsonObject c)
+        {
+            var city = City(c);
+            if (city == null) return ErrorReply(s, 1);
+            foreach (var sent in (c["rss"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+            {
+                var resource = Find(List(city, "rss"), "rid", Str(sent, "rid"));
+                if (resource == null || Num(resource, "v") < Num(sent, "v")) return ErrorReply(s, 1);
+            }
+            foreach (var sent in (c["rss"] as JsonArray).OfType<JsonObject>())
+            {
+                var resource = Find(List(city, "rss"), "rid", Str(sent, "rid"));
+                resource["v"] = Num(resource, "v") - Num(sent, "v");
+            }
+            Broadcast("rss.upd", CityId(city, new JsonObject { ["rss"] = Clone(city["rss"]) }));
+            return CityId(city, new JsonObject());
+        }
+
+        // ---- errors ----
+
+        /// <summary>act.err for a command whose target is not in the state (eid: the state's "notFoundError", else the given code).</summary>
+        private JsonObject ErrorReply(Session s, int eid)
+        {
+            s.Push("act.err", new JsonObject { ["eid"] = Num(State, "notFoundError", eid) });
+            return null;
+        }
+    }
+}
