@@ -12,7 +12,7 @@ namespace EZData
     ///</summary>
     public class VariableContext<T> : VariableContext
     {
-        public VariableContext(T value)
+        public VariableContext(T value = default(T))
         {
             _value = value;
         }

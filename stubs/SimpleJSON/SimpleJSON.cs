@@ -667,14 +667,15 @@ namespace SimpleJson
                 Attach(new JSONClass()).Add(key, item);
         }
 
+        // A missing node reads as an empty array or object, so a loop over it runs no times.
         public override JSONArray AsArray
         {
-            get { return null; }
+            get { return new JSONArray(); }
         }
 
         public override JSONClass AsObject
         {
-            get { return null; }
+            get { return new JSONClass(); }
         }
 
         public override string Value
