@@ -1,8 +1,6 @@
 #region
 
 using System.Collections.Generic;
-using Assets.Scripts.Extensions;
-using EMK.LightJson;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
@@ -167,7 +165,7 @@ public class Advisor : IAdvisor
         boundingScroll = null;
         scrollBounds = Vector2.zero;
 
-        _cachedDepth = Ngui.gui.InputBlockerPanel.ArrowSpriteGameObject.GetComponentInChildren<UIWidget>().depth;
+        _cachedDepth = NguiGui.InputBlockerPanel.ArrowSpriteGameObject.GetComponentInChildren<UIWidget>().depth;
         TargetView = null;
         TargetWidget = null;
         ArrowDirection = new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);

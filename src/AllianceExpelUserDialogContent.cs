@@ -1,7 +1,6 @@
 using System;
 using EZData;
 using Data;
-using Client.Controls;
 using UnityEngine;
 using Braredex.Vikings.Server.API;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using EZData;
-using Server.Common.Alliance;
-using Utils;
 
 internal class AllianceLanguageSelectContent : DynamicControl
 {

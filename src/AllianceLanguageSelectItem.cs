@@ -1,6 +1,4 @@
 using EZData;
-using Server.Common.Alliance;
-using Utils;
 
 public class AllianceLanguageSelectItem : DynamicControl
 {

@@ -1,8 +1,6 @@
 using Data;
 using EZData;
 using Braredex.Vikings.Server.API;
-using Source;
-using Source.GlobalMessageManager;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using EZData;
 using Data;
-using SimpleTools.Logging;
 using Braredex.Vikings.Server.API;
 
 public class AlliancePlayerMenuButton : DynamicControl

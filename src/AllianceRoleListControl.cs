@@ -1,6 +1,5 @@
 using EZData;
 using Braredex.Vikings.Server.API;
-using GUI;
 
 public class AllianceRoleListControl : DynamicControl
     {

@@ -1,6 +1,5 @@
 using System;
 using Data;
-using GUI;
 using UnityEngine;
 using Braredex.Vikings.Server.API;
 

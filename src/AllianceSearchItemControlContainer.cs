@@ -1,4 +1,3 @@
-using GUI;
 using Data;
 
     public class AllianceSearchItemControlContainer : FixedSizeDynamicContent

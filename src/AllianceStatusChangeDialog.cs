@@ -1,4 +1,3 @@
-using GUI;
 
     public class AllianceStatusChangeDialog : DynamicDialog
     {

@@ -1,5 +1,4 @@
 using System;
-using GUI;
 using Data;
 using Braredex.Vikings.Server.API;
 

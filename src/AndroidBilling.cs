@@ -1,4 +1,3 @@
-using Prime31;
 using System;
 using System.Collections.Generic; 
 using System.Security.Cryptography;

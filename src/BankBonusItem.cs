@@ -1,6 +1,5 @@
 using Data;
 using EZData;
-using Game;
 using Braredex.Vikings.Server.API.Dictionary;
 using System.Text;
 using UnityEngine;

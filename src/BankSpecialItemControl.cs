@@ -4,7 +4,6 @@ using EZData;
 using UnityEngine;
 using Dictionary = Braredex.Vikings.Server.API.Dictionary;
 using Helper = Utils.Helper;
-using Utils;
 
 public class BankSpecialItemControl : DynamicControl
 {

@@ -1,6 +1,4 @@
 using EZData;
-using Utils;
-using Utility;
 using Braredex.Vikings.Server.API.Dictionary;
 
 public class BlackListBottomControl : DynamicControl

@@ -1,7 +1,5 @@
 using Data;
 using EZData;
-using Utils;
-using Utility;
 using Menu_Dialog = Utility.Language.Menu_Dialog;
 
 public class BlackListItemControl : ControlWithAvatar

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Data;
-using UI;
-using Utils;
-using Utility;
 
 public class BlackListPanel : CaptionPanel
 {

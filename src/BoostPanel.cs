@@ -1,5 +1,4 @@
 using Braredex.Vikings.Server.API.Dictionary;
-using Utility;
 
 public class BoostPanel : CaptionPanel 
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Braredex.Vikings.Server.API.Dictionary;
-using Utility;
 using BoostCategory = Braredex.Vikings.Server.API.Dictionary.BoostCategory;
 using BoostType = Braredex.Vikings.Server.API.Dictionary.BoostType;
 

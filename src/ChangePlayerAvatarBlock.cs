@@ -4,16 +4,7 @@ using EZData;
 using Facebook.Unity;
 using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
-using ServerCommandHolder;
-using Uniject;
 using UnityEngine;
-using Advertisements;
-using AssemblyCSharp;
-using BillingStatisticsManager;
-using ItemOutOfMoney;
-using ItemOutOfMoney.Behavior;
-using ItemOutOfMoney.Type;
-using ItemOutOfMoney.Utilities;
 
 internal abstract class ChangePlayerAvatarBlock : DynamicControl
 {

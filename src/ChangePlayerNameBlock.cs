@@ -3,15 +3,9 @@ using System.Collections.Generic;
 using Facebook.Unity;
 using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
-using ServerCommandHolder;
-using AssemblyCSharp;
 using Data;
 using EZData;
-using BillingStatisticsManager;
-using ItemOutOfMoney.OfType;
-using ItemOutOfMoney.Dialog;
 using UnityEngine;
-using ItemOutOfMoney.Behavior;
 
 internal class ChangePlayerNameBlock : DynamicControl
 {

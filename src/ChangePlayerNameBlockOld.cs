@@ -1,9 +1,7 @@
-using Localization;
 using UnityEngine;
 
 using EZData;
 using static Language;
-using ServerCommandHolder;
 
 public class ChangePlayerNameBlockOld : DynamicControl
 {

@@ -7,12 +7,10 @@
  * through the virtual methods.
  */
 using System;
-using Core;
 using NGUI;
 using Braredex.Vikings.Server.API.Dictionary;
-using ResourceManager;
 using UnityEngine;
-using Ngui.gui;
+using NguiGui;
 using Data;
 
 public class ChestPresentItem : DynamicControl

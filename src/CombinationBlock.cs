@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using EZData;
-using Assets.Scripts.Game.Bundles;
 
 public class CombinationBlock : DynamicControl
 {

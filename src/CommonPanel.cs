@@ -2,14 +2,11 @@
 
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Static.Scripts.Data.CountryIndicators;
-using Assets.Scripts.Static.Scripts.Managers;
 using Data;
 using EZData;
 using UnityEngine;
 
 using Font = Assets.Scripts.Static.Scripts.UIView.GUIView.Font;
-using GUIView;
 
 #endregion
 
@@ -510,7 +507,7 @@ public class CommonPanel : Control
     public void UpdateRightTopButtons()
     {
         Vector3 position = this.RightButtonsPosition;
-        position.y = Ngui.gui.BankPanelHelper.ButtonVisible ? 0 : 130;
+        position.y = NguiGui.BankPanelHelper.ButtonVisible ? 0 : 130;
 
         if (this.IsFullscreen)
         {
@@ -523,7 +520,7 @@ public class CommonPanel : Control
     public void UpdateRightBottomButtons()
     {
         Vector3 topPosition = this.RightTopLineButtonsPosition;
-        topPosition.x = Ngui.gui.AllianceHelpButton.Visible ? -62 : 59;
+        topPosition.x = NguiGui.AllianceHelpButton.Visible ? -62 : 59;
         topPosition.y = 200f;
         this.RightTopLineButtonsPosition = topPosition;
 

@@ -1,4 +1,3 @@
-using Client.Data.Competitions;
 using Data;
 using Braredex.Vikings.Server.API;
 

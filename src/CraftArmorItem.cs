@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Assets.Scripts.NGUIScripts.Dynamic.Controls.Common.Hint.Craft;
 using Data;
-using Game;
 using Ninject;
 using Braredex.Vikings.Server.API.Dictionary;
 

@@ -1,7 +1,4 @@
-using Assets.Scripts.NGUIScripts.Dynamic.Controls.Common;
-using Assets.Scripts.NGUIScripts.Dynamic.Sound;
 using EZData;
-using HtmlLayout;
 using UnityEngine;
 
 public class CraftArmorItemMaterial : DynamicControl

@@ -1,6 +1,4 @@
-using Assets.Scripts.NGUIScripts.Dynamic.Controls.Common;
 using Data;
-using Game;
 using Braredex.Vikings.Server.API.Dictionary;
 
 public class CraftInlaySubCategory : DynamicControl

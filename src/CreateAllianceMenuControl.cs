@@ -7,7 +7,6 @@
  * check, an accepted tag leads to CreateAlliance, and either rejection shows a warning. Emblem
  * changes come from RandomCrest or the GerbSelected event, and both end in GerbSelectedHandler.
  */
-using Assets.Scripts.UIScripts.Alliance;
 using EZData;
 using Braredex.Vikings.Server.API;
 using System;

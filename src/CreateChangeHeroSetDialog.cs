@@ -1,4 +1,3 @@
-using Messages;
 
 public class CreateChangeHeroSetDialog : CompactDialog
 {

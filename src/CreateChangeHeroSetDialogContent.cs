@@ -1,7 +1,5 @@
-using Messages;
 using UnityEngine;
 using EZData;
-using Utility;
 
 public class CreateChangeHeroSetDialogContent : DynamicControl
 {

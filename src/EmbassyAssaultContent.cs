@@ -1,7 +1,5 @@
 using Data;
 using EZData;
-using Messages;
-using Utility;
 
 public class EmbassyAssaultContent : BuildingContentControl
 {

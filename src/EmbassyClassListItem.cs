@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using Data;
-using DataHelpers;
 using EZData;
-using Messages;
 using UnityEngine;
-using Utility;
 
 public class EmbassyClassListItem : DynamicControl
 {

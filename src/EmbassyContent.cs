@@ -1,10 +1,6 @@
-using ConnectionServer;
 using Data;
-using DataHelpers;
-using Messages;
 using UnityEngine;
 using EZData;
-using Utility;
 
 public class EmbassyContent : BuildingContentControl
 {

@@ -1,7 +1,5 @@
-using ConnectionServer;
 using Data;
 using UnityEngine;
-using Utility;
 
 public class EmbassyItemSelectedContent : DynamicControl
 {

@@ -1,6 +1,5 @@
 using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
-using ServerCommandHolder;
 using EZData;
 using Data;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using Data;
 using EZData;
 using UnityEngine;
-using ZipFx;
 
 public class GoToBuildingBlock : DynamicControl
 {

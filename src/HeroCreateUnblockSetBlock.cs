@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Data;
-using DataHelpers;
-using Messages;
 using EZData;
 
 public class HeroCreateUnblockSetBlock : DynamicControl

@@ -4,7 +4,6 @@ using Braredex.Vikings.Server.API;
 using UnityEngine;
 using Data;
 using JetBrains.Annotations;
-using UserCity;
 
 [UsedImplicitly]
 public class HeroSetContent : DynamicControl

@@ -1,5 +1,4 @@
 using Assets.Scripts.NGUIScripts;
-using Assets.Scripts.NGUIScripts.Dynamic.Data;
 using EZData;
 using Braredex.Vikings.Server.API.Dictionary;
 

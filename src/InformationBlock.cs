@@ -1,13 +1,8 @@
 using System.Collections.Generic;
-using Assets.Scripts.NGUIScripts.Dynamic.Controls.Common;
-using Assets.Scripts.NGUIScripts.Dynamic.Controls.Common.Hint.Craft;
-using Assets.Scripts.NGUIScripts.Dynamic.Sound;
 using Data;
 using EZData;
-using Game;
 using Ninject;
 using Braredex.Vikings.Server.API.Dictionary;
-using SmartLocalization;
 using UnityEngine;
 
 public class InformationBlock : DynamicControl

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Antlr.Runtime.Tree;
 using EZData;
-using MANASpace;
 using UnityEngine;
 
 public class InputBlockerPanel : PanelControl
@@ -400,7 +399,7 @@ public class InputBlockerPanel : PanelControl
                 if (!Ngui.gui.InputBlockerPanel.NextButtonGameObject.activeSelf)
                 {
                     Ngui.gui.InputBlockerPanel.NextButtonGameObject.SetActive(true);
-                    var animation = Ngui.gui.InputBlockerPanel.NextButtonGameObject.GetComponent<TweenAlpha>();
+                    var animation = NguiGui.InputBlockerPanel.NextButtonGameObject.GetComponent<TweenAlpha>();
                     if (animation != null)
                         animation.tweenFactor = 1;
                 }

@@ -1,8 +1,6 @@
 using EZData;
-using Engine.Common;
 using UnityEngine;
 using Data;
-using Instances;
 using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
 

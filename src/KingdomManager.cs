@@ -5,7 +5,6 @@ using Data;
 using Braredex.Vikings.Server.API;
 using UnityEngine;
 using static Language;
-using NGUI.Scripts.BuildingInfo.Dialogs.KingdomMap;
 using Object = UnityEngine.Object;
 
 public class KingdomManager : BaseManager

@@ -5,7 +5,6 @@ using Facebook.Unity;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
-using Plugin;
 using Server;
 
 public class LetGetAcquaintedContent : DynamicControl 

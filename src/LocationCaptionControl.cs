@@ -2,7 +2,6 @@ using System;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
-using Battle;
 
 public class LocationCaptionControl : DialogCaptionControl
 {

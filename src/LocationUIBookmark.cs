@@ -1,4 +1,3 @@
-using Core.Utils;
 using UnityEngine;
 
 public class LocationUIBookmark : MonoBehaviour

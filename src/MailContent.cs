@@ -1,5 +1,4 @@
 using EZData;
-using NetworkCommon;
 using Braredex.Vikings.Server.API;
 using UnityEngine;
 

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.NGUIScripts.Dynamic.Controls.Common;
-using Assets.Scripts.NGUIScripts.Dynamic.Sound;
 using Data;
 using EZData;
 using Ninject;

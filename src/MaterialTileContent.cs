@@ -1,4 +1,3 @@
-using Assets.Scripts.NGUIScripts.Dynamic.Controls.Common;
 using Ninject;
 
 public class MaterialTileContent : DynamicControl

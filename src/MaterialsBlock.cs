@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Game;
 using Ninject;
 using Braredex.Vikings.Server.API.Dictionary;
 

@@ -1,8 +1,5 @@
 using System;
 using Data;
-using Game;
-using GUIHelper;
-using Ngui.Helpers;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 

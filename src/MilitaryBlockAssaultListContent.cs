@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using UI;
 using Data;
 
 public class MilitaryBlockAssaultListContent : DynamicControl, ITabProgressContent

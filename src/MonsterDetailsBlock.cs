@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Core.Tasks;
 using Data;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;

@@ -8,9 +8,7 @@
  */
 using System;
 using Data;
-using Ext.JsonRpc;
 using Veltelix;
-using Veltelix.Components.Timers;
 using Braredex.Vikings.Server.API;
 using UnityEngine;
 using Dictionary = Braredex.Vikings.Server.API.Dictionary;

@@ -1,10 +1,7 @@
 using UnityEngine;
 using Data;
-using Common;
-using Instances;
 using EZData;
 using static Language;
-using Engine.Common;
 
 internal class HospitalOverProgressBlock : ProgressBlock
 {

@@ -1,5 +1,4 @@
 using EZData;
-using Utility;
 
 public class ReinforcementUnitsContent : DynamicControl
 {

@@ -1,7 +1,6 @@
 using System;
 using EZData;
 using Server;
-using Server.Global;
 using UnityEngine;
 
 public class RenameHeroContent : DynamicControl

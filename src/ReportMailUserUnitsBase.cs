@@ -8,10 +8,7 @@
  * before the base CreateControls runs.
  */
 using System.Collections.Generic;
-using Core.DynamicControls;
-using Core.Packer;
 using Data;
-using DateTimeExtensions;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;

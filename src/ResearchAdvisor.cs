@@ -93,7 +93,7 @@ public class ResearchAdvisor : Advisor
         // Reparents the arrow sprite under the arrow object at its origin, then gives its widgets
         // consecutive depths from _cachedDepth. For example, three widgets with _cachedDepth 40
         // get depths 40, 41 and 42, keeping their order.
-        Ngui.gui.InputBlockerPanel.ArrowSpriteGameObject.transform.parent = Ngui.gui.InputBlockerPanel.Arrow.transform;
+        Ngui.gui.InputBlockerPanel.ArrowSpriteGameObject.transform.parent = NguiGui.InputBlockerPanel.Arrow.transform;
         Ngui.gui.InputBlockerPanel.ArrowSpriteGameObject.transform.localPosition = Vector3.zero;
         int arrowSpriteDepth = _cachedDepth;
         foreach (UIWidget arrowWidget in Ngui.gui.InputBlockerPanel.ArrowSpriteGameObject.GetComponentsInChildren<UIWidget>())

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts;
 using Assets.Scripts.NGUIScripts;
-using Assets.Scripts.NGUIScripts.Dynamic.Data;
-using Assets.Scripts.NGUIScripts.Dynamic.Data.Buildings;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 using Research = DictionaryInfo.Research;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Data;
 using DictionaryInfo;
 using EZData;
-using MapObject;
 using UnityEngine;
 using Braredex.Vikings.Server.API.Dictionary;
 using Research = DictionaryInfo.Research;

@@ -1,6 +1,4 @@
 using Assets.Scripts.NGUIScripts;
-using Assets.Scripts.NGUIScripts.Dynamic.Controls.Buildings;
-using Assets.Scripts.NGUIScripts.Dynamic.Data.Buildings;
 using EZData;
 using Braredex.Vikings.Server.API.Dictionary;
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.NGUIScripts;
-using Assets.Scripts.NGUIScripts.Dynamic.Data;
-using Assets.Scripts.NGUIScripts.Dynamic.Data.Buildings;
 using UnityEngine;
 using Braredex.Vikings.Server.API.Dictionary;
 

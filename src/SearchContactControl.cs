@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
-using Utility;
 using Data;
 using EZData;
-using Utils;
-using Utility.Extension;
 
 public class SearchContactControl : DynamicControl
 {

@@ -1,10 +1,6 @@
 using System;
 using Assets.Scripts.NGUIScripts.Dynamic.Controls;
-using Assets.Scripts.NGUIScripts.IoC;
 using EZData;
-using Game;
-using Game.View;
-using IoC;
 using Object = UnityEngine.Object;
 using Point = Assets.Scripts.NGUIScripts.Helpers.Point;
 

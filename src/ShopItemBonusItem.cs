@@ -1,4 +1,3 @@
-using Assets.scripts.Base.UI;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 

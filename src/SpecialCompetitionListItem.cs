@@ -1,4 +1,3 @@
-using Assets.Scripts.UI;
 using EZData;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;

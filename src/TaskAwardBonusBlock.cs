@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using EZData;
 using Data;
 using DictionaryInfo;
-using R2API;
 using UnityEngine;
 using Braredex.Vikings.Server.API.Dictionary;
 

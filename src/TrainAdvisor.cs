@@ -90,7 +90,7 @@ public class TrainAdvisor : Advisor
             return;
         }
 
-        Ngui.gui.InputBlockerPanel.ArrowSpriteGameObject.transform.parent = Ngui.gui.InputBlockerPanel.Arrow.transform;
+        Ngui.gui.InputBlockerPanel.ArrowSpriteGameObject.transform.parent = NguiGui.InputBlockerPanel.Arrow.transform;
         Ngui.gui.InputBlockerPanel.ArrowSpriteGameObject.transform.localPosition = Vector3.zero;
         // Consecutive depths from _cachedDepth: with _cachedDepth 10 and two arrow widgets, they
         // get 10 and 11.

@@ -77,7 +77,7 @@ public static class TutorialHelper
 	{
 		TutorialScreenManager.Show(TutorialScreenManager.ShadedTutorialScreen);
 		PanelManager.CloseAll();
-		UIWidget widget = Ngui.gui.LeftPanel.QuestButtonGameObject.GetComponent<UIWidget>();
+		UIWidget widget = NguiGui.LeftPanel.QuestButtonGameObject.GetComponent<UIWidget>();
 		Vector4 pos = GetViewportPosFromWidget(widget);
 		TutorialScreenManager.SpotRoundBorderScreen.UpdatePosition(pos);
 		TutorialScreenManager.SpotRoundBorderScreen.UpdateTargetGameObject(widget.gameObject);
@@ -779,7 +779,7 @@ public static class TutorialHelper
 	{
 		Ngui.gui.InputBlockerPanel.TargetObject = null;
 
-		var progressWidget = Ngui.gui.ProgressWidget;
+		var progressWidget = NguiGui.ProgressWidget;
 		UIWidget freeBoostButton = null;
 		foreach (var item in progressWidget.Items.Items)
 		{
@@ -808,7 +808,7 @@ public static class TutorialHelper
 	public static void FocusOnResearchFreeBoostInProgressWidget(ResearchType type)
 	{
 		TutorialScreenManager.Show(TutorialScreenManager.ShadedTutorialScreen);
-		var progressWidget = Ngui.gui.ProgressWidget;
+		var progressWidget = NguiGui.ProgressWidget;
 		UIWidget freeBoostButton = null;
 		foreach (var item in progressWidget.Items.Items)
 		{
@@ -837,7 +837,7 @@ public static class TutorialHelper
 	public static void FocusOnUnitTrainFreeBoostInProgressWidget(UnitType type)
 	{
 		Ngui.gui.InputBlockerPanel.TargetObject = null;
-		var progressWidget = Ngui.gui.ProgressWidget;
+		var progressWidget = NguiGui.ProgressWidget;
 		UIWidget freeBoostButton = null;
 		foreach (var item in progressWidget.Items.Items)
 		{
@@ -866,7 +866,7 @@ public static class TutorialHelper
 	public static void FocusOnMarchBoostInProgressWidget()
 	{
 		TutorialScreenManager.Show(TutorialScreenManager.ShadedTutorialScreen);
-		var progressWidget = Ngui.gui.ProgressWidget;
+		var progressWidget = NguiGui.ProgressWidget;
 		UIWidget freeBoostButton = null;
 		foreach (var item in progressWidget.Items.Items)
 		{

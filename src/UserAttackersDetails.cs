@@ -1,9 +1,5 @@
 using System.Collections.Generic;
-using Assets.Core.Scripts.Controls.Items;
 using Data;
-using Assets.Scripts.Helper;
-using Assets.Core.Scripts.Controls.Blocks.Mail;
-using Assets.Core.Scripts.Controls.Chats.Buttons;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;

@@ -4,7 +4,6 @@ using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 using System.Collections.Generic;
-using Assets.scripts.Base.UI;
 
 public class VipItem : BaseItem
 {

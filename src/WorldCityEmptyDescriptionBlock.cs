@@ -1,6 +1,4 @@
-using Common;
 using Data;
-using EZUnity;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using EZData;

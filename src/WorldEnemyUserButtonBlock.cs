@@ -4,7 +4,6 @@ using Data;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using Server;
-using Settings;
 using UnityEngine;
 using EZData;
 

@@ -1,7 +1,6 @@
 using System;
 using EZData;
 using Braredex.Vikings.Server.API.Dictionary;
-using Resources;
 
 using UnityEngine;
 

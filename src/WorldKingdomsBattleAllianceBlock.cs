@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using EZData;
 using UnityEngine;
-using Resources;
 
 using Dictionary = Braredex.Vikings.Server.API.Dictionary;
 

@@ -3,9 +3,6 @@
  * a fixed key in Language.listId on every read and casts the result to string.
  */
 using UnityEngine;
-using Engine;
-using Engine.Utility;
-using Engine.Helpers;
 using SimpleJson;
 
 public class XAlliance_PlayerIn_ApplicationsForMembership_Screen

@@ -7,9 +7,6 @@
  * array is visible to every later reader of this instance.
  */
 using UnityEngine;
-using Engine;
-using Engine.Utility;
-using Engine.Helpers;
 using SimpleJson;
 
 public class XLocations_Dialog

@@ -6,9 +6,6 @@
  * combines them or fixes their order.
  */
 using UnityEngine;
-using Engine;
-using Engine.Utility;
-using Engine.Helpers;
 using SimpleJson;
 
 public class XMaintenanceAndForcedUpdate_Dialog

@@ -6,9 +6,6 @@
  * that moment.
  */
 using UnityEngine;
-using Engine;
-using Engine.Utility;
-using Engine.Helpers;
 using SimpleJson;
 
 /// <summary>

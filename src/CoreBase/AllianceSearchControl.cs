@@ -1,7 +1,5 @@
         using System;
         using EZData;
-        using GUI;
-        using Unity_Utilities;
         using UnityEngine;
 
         public class AllianceSearchControl : DynamicControl

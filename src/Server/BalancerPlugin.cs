@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Braredex.Vikings.Server.API.Dictionary;
-using Ngui;
-using Ngui.gui;
+using NguiGui;
 
 namespace Server
 {

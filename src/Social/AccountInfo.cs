@@ -1,9 +1,6 @@
 using System;
 using Data.Social;
-using Data.Social.Data;
 using EZData;
-using Game;
-using CoreBase.Utils;
 using Braredex.Vikings.Server.API;
 using UnityEngine;
 
@@ -52,7 +49,7 @@ namespace Social
 
         #region Constructors
 
-        public AccountInfo(string caption, UserData data, Social social = null)
+        public AccountInfo(string caption, UserData data, Data.SocialNetwork social = null)
             : base("Social/AccountInfo")
         {
             Caption = caption;
@@ -201,7 +198,7 @@ namespace Social
             return highlight ? TEXT_COLOR_HIGHLIGHT : TEXT_COLOR_NORMAL;
         }
 
-        private string GetSocialIcon(Social social)
+        private string GetSocialIcon(Data.SocialNetwork social)
         {
             switch (social.Service)
             {

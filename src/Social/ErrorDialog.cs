@@ -1,5 +1,4 @@
 using Assets.Scripts.NGUIScripts.Helpers;
-using BarUI;
 
 namespace Social
 {

@@ -1,5 +1,4 @@
 using Data.Social;
-using Game;
 
 namespace Social
 {

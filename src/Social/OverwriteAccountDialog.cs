@@ -23,7 +23,7 @@ namespace Social
             var background = AddBackground();
             AddUpSpacing(background);
 
-            Data.Social social = Data.Get<Data.Social>("social");
+            Data.SocialNetwork social = Data.Get<Data.SocialNetwork>("social");
             string socialName = social != null ? social.Name : "(NULL)";
             string coloredSocialName = string.Format(@"[{1}]{0}[-]", socialName, GetSocialNameColor());
 

@@ -25,7 +25,7 @@ namespace Social
 
             AddSpacingAfterFirstText(background);
 
-            Data.Social social = Data.Get<Data.Social>("social");
+            Data.SocialNetwork social = Data.Get<Data.SocialNetwork>("social");
             Data.Social.UserData user = Data.Get<Data.Social.UserData>("user");
             var socialUserData = user != null ? new AccountInfo.UserData(user, social.AvatarUrl) : default(AccountInfo.UserData);
             AddCompactControl(background.AddChild(IoCSetup.Resolve<AccountInfo>(string.Format(Language.GameAccountConnection_Dialog.GameAccountFound_Info, social.Name), socialUserData, social)));

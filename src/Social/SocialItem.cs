@@ -7,7 +7,7 @@ namespace Social
     {
         public event ParameterHandler<SocialItem> Clicked;
 
-        public SocialItem(Data.Social social)
+        public SocialItem(Data.SocialNetwork social)
             : base("Social/SocialItem")
         {
             Social = social;
@@ -64,6 +64,6 @@ namespace Social
                 Clicked(this);
         }
 
-        public Data.Social Social { get; private set; }
+        public Data.SocialNetwork Social { get; private set; }
     }
 }

@@ -13,20 +13,20 @@ namespace Social
 	{
 		public event EmptyHandler StateChanged;
 
-		private Data.Social _pendingSocial;
+		private Data.SocialNetwork _pendingSocial;
 		private Action<bool> _pendingCallback;
 		private bool _pendingRestore;
 
 		public SocialManager()
 		{
-			Facebook = new Data.Social(BindingService.FaceBook, "Facebook", "Social/facebook");
-			PlayGames = new Data.Social(BindingService.PlayGames, "Google Play Games", "Social/playgames");
+			Facebook = new Data.SocialNetwork(BindingService.FaceBook, "Facebook", "Social/facebook");
+			PlayGames = new Data.SocialNetwork(BindingService.PlayGames, "Google Play Games", "Social/playgames");
 			CoreBase.Server.Social.StateEvent += StateHandler;
 			CoreBase.Server.Social.UserEvent += UserHandler;
 		}
 
-		public Data.Social Facebook { get; private set; }
-		public Data.Social PlayGames { get; private set; }
+		public Data.SocialNetwork Facebook { get; private set; }
+		public Data.SocialNetwork PlayGames { get; private set; }
 
 		public bool IsFacebookLinked
 		{
@@ -38,22 +38,17 @@ namespace Social
 			return service == PlayGames.Service ? PlayGames.Name : Facebook.Name;
 		}
 
-		public string GetSocialName(SocialService service)
-		{
-			return GetSocialName((BindingService)(int)service);
-		}
-
-		public void Link(Data.Social social, Action<bool> callback)
+		public void Link(Data.SocialNetwork social, Action<bool> callback)
 		{
 			Start(social, callback, false);
 		}
 
-		public void Restore(Data.Social social, Action<bool> callback)
+		public void Restore(Data.SocialNetwork social, Action<bool> callback)
 		{
 			Start(social, callback, true);
 		}
 
-		public void Unlink(Data.Social social, Action<bool> callback)
+		public void Unlink(Data.SocialNetwork social, Action<bool> callback)
 		{
 			CoreBase.Server.Social.Unlink(social.Service);
 			if (callback != null)
@@ -63,7 +58,7 @@ namespace Social
 		/// <summary>
 		/// The service's sign-in comes first; its account then goes to the server.
 		/// </summary>
-		private void Start(Data.Social social, Action<bool> callback, bool restore)
+		private void Start(Data.SocialNetwork social, Action<bool> callback, bool restore)
 		{
 			_pendingSocial = social;
 			_pendingCallback = callback;
@@ -140,7 +135,7 @@ namespace Social
 			if (_pendingSocial == null)
 				return;
 
-			Data.Social social = _pendingSocial;
+			Data.SocialNetwork social = _pendingSocial;
 			var panelData = new PanelData();
 			panelData.Set("social", social);
 			panelData.Set("user", user);

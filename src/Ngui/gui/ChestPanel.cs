@@ -2,9 +2,8 @@
  * Places a ChestBlock in a shaded empty dialog; cleanup runs the base cleanup first and then
  * Common.CloseChest.
  */
-using Common;
 
-namespace Ngui.gui
+namespace NguiGui
 {
 	public class ChestPanel : DynamicDialog
 	{

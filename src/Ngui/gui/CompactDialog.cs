@@ -8,7 +8,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Ngui.gui
+namespace NguiGui
 {
     public class CompactDialog : DynamicDialog
     {

@@ -1,4 +1,4 @@
 /*
  * The dialogs extend CompactDialog without naming its namespace.
  */
-global using CompactDialog = Ngui.gui.CompactDialog;
+global using CompactDialog = NguiGui.CompactDialog;

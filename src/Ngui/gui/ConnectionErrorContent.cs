@@ -9,7 +9,7 @@
 using NGUI;
 using UnityEngine;
 
-namespace Ngui.gui
+namespace NguiGui
 {
 	public class ConnectionErrorContent : DynamicControl
 	{

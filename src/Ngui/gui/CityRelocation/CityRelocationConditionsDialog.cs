@@ -3,9 +3,8 @@
  * the panel data's caption entry. Subclasses can pick another size through the protected
  * constructor and other content by overriding AddContent.
  */
-using Assets.Scripts.Panels.Dialogs.CityRelocation.Controls;
 
-namespace Ngui.gui.CityRelocation
+namespace NguiGui.CityRelocation
 {
     public class CityRelocationConditionsDialog : DynamicDialog
     {

@@ -3,11 +3,9 @@
  * yesClicked action from the panel data is attached to the content's YesClicked event. Closing
  * through the caption calls the content's NoClick and detaches both handlers.
  */
-using Assets.Scripts.Panels.Dialogs.CityRelocation.Controls;
-using Common;
 using DictionaryInfo;
 
-namespace Ngui.gui.CityRelocation
+namespace NguiGui.CityRelocation
 {
     public class HasAlreadyActivatedCitySkinDialog : CompactDialog
     {

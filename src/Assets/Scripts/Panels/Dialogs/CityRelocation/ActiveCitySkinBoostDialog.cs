@@ -4,9 +4,7 @@
  * Every piece is registered with AddCompactControl, so the dialog height is their sum. Update is
  * scheduled one frame after the controls are created.
  */
-using Assets.Scripts.Panels.Dialogs.CityRelocation.Controls;
-using Common;
-using Ngui.gui;
+using NguiGui;
 
 namespace Assets.Scripts.Panels.Dialogs.CityRelocation
 {

@@ -9,7 +9,6 @@ namespace Assets.Scripts.Prefabs.UI.MailSystem.Related.OldReport.MailSystem.Repo
     using System.Collections.Generic;
     using Assets.Core.Scripts.Helpers.ReportBonuses;
     using Assets.Core.Scripts.Helpers.ReportBonuses.ReportBonusItems;
-    using Assets.Core.Scripts.Helpers.ReportBonuses.ReportBonusItems.Keys;
     using EZData;
     using UnityEngine;
 

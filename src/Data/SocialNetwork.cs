@@ -5,9 +5,9 @@ namespace Data
 	/// <summary>
 	/// A sign-in service the game account can be linked to, and whether it is.
 	/// </summary>
-	public class Social
+	public class SocialNetwork
 	{
-		public Social(BindingService service, string name, string imagePath)
+		public SocialNetwork(BindingService service, string name, string imagePath)
 		{
 			Service = service;
 			Name = name;
