@@ -1,17 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Facebook.Unity;
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
-using ServerCommandHolder;
-using AssemblyCSharp;
 using Data;
 using EZData;
-using BillingStatisticsManager;
-using ItemOutOfMoney.OfType;
-using ItemOutOfMoney.Dialog;
 using UnityEngine;
-using ItemOutOfMoney.Behavior;
 
 internal class ChangePlayerNameBlock : DynamicControl
 {

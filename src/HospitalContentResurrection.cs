@@ -14,8 +14,6 @@ using Data;
 using DictionaryInfo;
 using EZData;
 using Braredex.Vikings.Server.API.Dictionary;
-using Zenject;
-using Language = V2.Localization.Language;
 using ObjectData = DictionaryInfo.ObjectData;
 
 public abstract class HospitalContentResurrection : DynamicControl

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.NGUIScripts.Dynamic.Controls.Common;
-using Assets.Scripts.NGUIScripts.Dynamic.Sound;
 using Data;
 using EZData;
 using Ninject;
 using UnityEngine;
-using Language = Game.Language;
 
 public class MaterialTile : DynamicControl
 {

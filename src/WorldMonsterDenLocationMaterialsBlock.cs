@@ -8,7 +8,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using Language = Game.Language;
 
 public class WorldMonsterDenLocationMaterialsBlock : DialogControl
 {
