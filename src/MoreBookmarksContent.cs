@@ -4,6 +4,7 @@ using Data;
 using JetBrains.Annotations;
 using UnityEngine;
 using EZData;
+using Resources = Braredex.Vikings.Server.API.Dictionary.Resources;
 
 public class MoreBookmarksContent : DynamicControl
 {
