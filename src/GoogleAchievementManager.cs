@@ -130,14 +130,14 @@ public class GoogleAchievementManager
 
     public static void TryToSignIn(Action<bool> callback, bool showError = true)
     {       
-        if (Social.localUser.authenticated)
+        if (PlayGamesPlatform.Instance.localUser.authenticated)
         {
             callback(true);
             PlayerPrefs.SetString("GoogleSignIn", "ok");
         }
         else
         {
-            Social.localUser.Authenticate(success =>
+            PlayGamesPlatform.Instance.localUser.Authenticate(success =>
                 {
                     if (!success)
                     {
@@ -159,14 +159,14 @@ public class GoogleAchievementManager
 
     public static void SignOut()
     {
-        if (Social.localUser.authenticated)
+        if (PlayGamesPlatform.Instance.localUser.authenticated)
             GooglePlayGames.PlayGamesPlatform.Instance.SignOut();    
  
     }
 
     public static void SetAchivement(String achievement, int steps)
     {
-        if (Social.localUser.authenticated)
+        if (PlayGamesPlatform.Instance.localUser.authenticated)
         {
             Helper.StopWait(achievement);
             Helper.Wait(10.0f, ()=> UpdateAchievement(achievement, steps), achievement);
@@ -219,6 +219,6 @@ public class GoogleAchievementManager
 
     public static void ShowAchievementsPanel()
     {
-        Social.ShowAchievementsUI();
+        PlayGamesPlatform.Instance.ShowAchievementsUI();
     }
 }

@@ -3,11 +3,6 @@
  * a fixed key in Language.listId on every read and casts the result to string.
  */
 using UnityEngine;
-using Engine;
-using Engine.Utility;
-using Engine.Helpers;
-using Engine.Source.Services.Matchmaking;
-using Engine.Source.Services.Matchmaking.Browse;
 using SimpleJson;
 
 public class XAlliance_PlayerIn_ApplicationsForMembership_Screen

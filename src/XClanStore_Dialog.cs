@@ -1,6 +1,4 @@
 using System;
-using Braredex.UnityGame;
-using Braredex.UnityGame.UI;
 using SimpleJson;
 
 public class XClanStore_Dialog

@@ -1,4 +1,3 @@
-using ExtensionMethods;
 
 public class XCommandCenter_MarchMoreDetailed_Screen
 {

@@ -7,11 +7,6 @@
  * array is visible to every later reader of this instance.
  */
 using UnityEngine;
-using Engine;
-using Engine.Utility;
-using Engine.Helpers;
-using Engine.Source.Services.Matchmaking;
-using Engine.Source.Services.Matchmaking.Browse;
 using SimpleJson;
 
 public class XLocations_Dialog

@@ -6,11 +6,6 @@
  * combines them or fixes their order.
  */
 using UnityEngine;
-using Engine;
-using Engine.Utility;
-using Engine.Helpers;
-using Engine.Source.Services.Matchmaking;
-using Engine.Source.Services.Matchmaking.Browse;
 using SimpleJson;
 
 public class XMaintenanceAndForcedUpdate_Dialog

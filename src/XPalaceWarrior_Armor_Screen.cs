@@ -1,4 +1,3 @@
-using ExtensionMethods;
 using System;
 
 public class XPalaceWarrior_Armor_Screen

@@ -6,11 +6,6 @@
  * that moment.
  */
 using UnityEngine;
-using Engine;
-using Engine.Utility;
-using Engine.Helpers;
-using Engine.Source.Services.Matchmaking;
-using Engine.Source.Services.Matchmaking.Browse;
 using SimpleJson;
 
 /// <summary>

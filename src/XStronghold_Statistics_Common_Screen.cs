@@ -1,5 +1,3 @@
-using Braredex.UnityGame;
-using Braredex.UnityGame.UI;
 using SimpleJson;
 
 public class XStronghold_Statistics_Common_Screen

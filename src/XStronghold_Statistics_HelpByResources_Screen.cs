@@ -1,4 +1,3 @@
-using ExtensionMethods;
 
 public class XStronghold_Statistics_HelpByResources_Screen
 {

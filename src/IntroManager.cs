@@ -1,0 +1,13 @@
+/// <summary>
+/// The city's start for the player: its panels (top, left and bottom) shown, or hidden while
+/// something plays over the city.
+/// </summary>
+public static class IntroManager
+{
+    public static void ShowGui(bool show)
+    {
+        Ngui.gui.UpPanel.Visible = show;
+        Ngui.gui.LeftPanel.Visible = show;
+        Ngui.gui.BottomPanel.Visible = show;
+    }
+}
