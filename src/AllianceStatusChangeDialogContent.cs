@@ -1,5 +1,5 @@
 using EZData;
-using GUI;
+using Braredex.Vikings.Server.API;
 
     public class AllianceStatusChangeDialogContent : AllianceChangeInfoControl
     {

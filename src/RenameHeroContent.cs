@@ -1,6 +1,5 @@
 using System;
 using EZData;
-using Braredex.Vikings.Data;
 using Server;
 using Server.Global;
 using UnityEngine;
