@@ -1,5 +1,5 @@
 using EZData;
-using Data;
+using Braredex.Vikings.Data;
 
 public class HeroSpellPowerBarControl : DynamicControl
 {

@@ -2,7 +2,6 @@ using System;
 using Braredex.Vikings.Server.API.Dictionary;
 using SimpleJson;
 using UnityEngine;
-using Ngui.Popups;
 
 namespace Server
 {
