@@ -1,8 +1,6 @@
 #region
 
 using System.Collections.Generic;
-using Assets.Scripts.Extensions;
-using EMK.LightJson;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;

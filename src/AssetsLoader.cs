@@ -21,12 +21,22 @@ public class AssetsLoader<T> where T : class
     private readonly Dictionary<string, Entry> _entries = new Dictionary<string, Entry>();
     private readonly List<string> _toUnload = new List<string>();
 
+    /// <summary>
+    /// Hands the asset to the waiter once its bundle is loaded (null if it fails). A preload only
+    /// brings the bundle into the cache and hands on null. Loads start at once, whatever their
+    /// priority.
+    /// </summary>
     public void Load(LoadWaiter<T> waiter, string path, bool preload = false, int priority = 0)
     {
-        Load<T>(waiter, path);
+        Request(waiter, path, preload || waiter.Preload);
     }
 
     public void Load<TAsset>(LoadWaiter<TAsset> waiter, string path) where TAsset : class
+    {
+        Request(waiter, path, waiter.Preload);
+    }
+
+    private void Request<TAsset>(LoadWaiter<TAsset> waiter, string path, bool preload) where TAsset : class
     {
         Entry entry = GetEntry(path);
         if (entry == null)
@@ -34,21 +44,21 @@ public class AssetsLoader<T> where T : class
             waiter.Complete(null);
             return;
         }
-        if (!waiter.Preload)
+        if (!preload)
         {
             entry.Uses++;
             _toUnload.Remove(path);
         }
         if (entry.IsLoaded)
         {
-            waiter.Complete(entry.Asset as TAsset);
+            waiter.Complete(preload ? null : entry.Asset as TAsset);
             return;
         }
         entry.Bundle.Load(bundle =>
         {
             Loaded(entry, bundle);
-            waiter.Complete(entry.Asset as TAsset);
-        }, waiter.Preload);
+            waiter.Complete(preload ? null : entry.Asset as TAsset);
+        }, preload);
     }
 
     /// <summary>

@@ -1095,7 +1095,7 @@ public class BundlesPreloader : MonoBehaviour
         DateTime startTime = DateTime.Now;
 
         var bundle = BundleCaching.BundleCache.Instance.Get(url);
-        bundle.Load(null, loadAsync:true);
+        bundle.Load(null, preload:true);
 
 
         int loadingProgress = 0;
