@@ -1,10 +1,12 @@
 // Stand-in for the game server, not a game server: one loopback port (127.0.0.1) that answers
 // the balancer login, the game session (HSServer framing: 06, 00, plugin, plugin, big-endian int32
-// length, UTF-8 JSON payload) and plain http GETs for main.json, the files list and the bundles.
+// length, UTF-8 JSON payload) and plain http GETs for main.json, the files list and the bundles
+// (zip archives of named files, as the engine stand-in's AssetBundle reads them).
 // Replies are built from a state (JSON) and actions change it; see Handlers.cs for the commands.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -180,29 +182,47 @@ namespace ServerStandIn
             stream.Flush();
         }
 
-        /// <summary>The body served at an http path, or null (404).</summary>
+        /// <summary>The body served at an http path, or null (404). A bundle (.unity3d) is a zip archive of
+        /// named asset files, the engine stand-in's form: the files list is files.json in files.unity3d,
+        /// the dictionary dictionary.json in its bundle.</summary>
         public byte[] GetHttp(string path)
         {
             if (path.EndsWith("/main.json")) return Utf8(MainJson());
             if (path.StartsWith("/cdn/"))
             {
                 string rel = path.Substring(5);
-                if (rel == FilesUrl) return Utf8(FilesList());
+                if (rel == FilesUrl) return Zip("files.json", Utf8(FilesList()));
                 var data = Bundle(rel);
                 if (data != null) return data;
                 bool listed = FilesList().OfType<JsonObject>().Any(f => Str(f, "url") == rel);
-                return listed ? Placeholder : null;
+                return listed ? Zip(null, null) : null;
             }
             if (path.StartsWith("/data/")) return ReadData(path.Substring(6));
             return null;
         }
 
-        private static readonly byte[] Placeholder = Utf8("{}");
-
-        /// <summary>A bundle's bytes from data/ (the dictionary is data/dictionary.json), or null.</summary>
+        /// <summary>A bundle from data/: the file at its url, or the dictionary's bundle; else null.</summary>
         private byte[] Bundle(string url)
         {
-            return ReadData(url == DictionaryUrl ? "dictionary.json" : url);
+            if (url == DictionaryUrl)
+            {
+                byte[] dictionary = ReadData("dictionary.json");
+                return dictionary == null ? null : Zip("dictionary.json", dictionary);
+            }
+            return ReadData(url);
+        }
+
+        /// <summary>A zip archive holding one named file, or none (a blank placeholder bundle).</summary>
+        private static byte[] Zip(string name, byte[] content)
+        {
+            var ms = new MemoryStream();
+            using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+            {
+                if (name != null)
+                    using (var entry = zip.CreateEntry(name).Open())
+                        entry.Write(content, 0, content.Length);
+            }
+            return ms.ToArray();
         }
 
         private byte[] ReadData(string rel)
@@ -250,7 +270,7 @@ namespace ServerStandIn
             {
                 list.Add(new JsonObject
                 {
-                    ["file"] = url, ["url"] = url, ["size"] = (Bundle(url) ?? Placeholder).Length, ["required"] = true
+                    ["file"] = url, ["url"] = url, ["size"] = (Bundle(url) ?? Zip(null, null)).Length, ["required"] = true
                 });
             }
             return list;
