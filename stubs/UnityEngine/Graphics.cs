@@ -174,7 +174,8 @@ namespace UnityEngine
         public Vector2 uvTopRight { get; set; }
     }
 
-    // A font with no glyphs: nothing is drawn, so no character is ever in its texture.
+    // A plain font: every character is a box half as wide as the size is high, so that text can be
+    // measured and laid out; nothing is drawn.
     public sealed class Font : Object
     {
         public static event Action<Font> textureRebuilt;
@@ -183,8 +184,17 @@ namespace UnityEngine
 
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
         {
-            info = default(CharacterInfo);
-            return false;
+            if (size <= 0) size = 16;
+            int advance = (size + 1) / 2;
+            info = new CharacterInfo
+            {
+                advance = advance,
+                minX = 0,
+                maxX = advance,
+                minY = -size / 5,
+                maxY = size - size / 5
+            };
+            return true;
         }
 
         public void RequestCharactersInTexture(string characters) { }
