@@ -17,7 +17,7 @@ namespace UnityEngine
         static readonly List<Invocation> _invokes = new List<Invocation>();
         static readonly List<KeyValuePair<Object, float>> _destroys = new List<KeyValuePair<Object, float>>();
         static readonly List<SceneLoad> _loads = new List<SceneLoad>();
-        static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> _methods = new Dictionary<(Type, string, int), MethodInfo>();
         internal static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
         internal static bool QuitRequested;
         static bool _loading;
@@ -70,7 +70,7 @@ namespace UnityEngine
 
         static MethodInfo Find(Type type, string name, int args)
         {
-            string key = type.FullName + ":" + name + ":" + args;
+            var key = (type, name, args);
             MethodInfo m;
             if (_methods.TryGetValue(key, out m)) return m;
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
@@ -83,10 +83,10 @@ namespace UnityEngine
         }
 
         // Calls a script's method by name; a method that returns IEnumerator is started as a coroutine.
-        internal static object Call(MonoBehaviour b, string name, object[] args)
+        internal static void Call(MonoBehaviour b, string name, object[] args)
         {
             MethodInfo m = Find(b.GetType(), name, args.Length);
-            if (m == null) return null;
+            if (m == null) return;
             object[] pass = new object[m.GetParameters().Length];
             Array.Copy(args, pass, pass.Length);
             object r;
@@ -97,10 +97,14 @@ namespace UnityEngine
             catch (TargetInvocationException e)
             {
                 Debug.LogException(e.InnerException ?? e);
-                return null;
+                return;
+            }
+            catch (ArgumentException e)
+            {
+                Debug.LogException(e);
+                return;
             }
             if (r is IEnumerator routine) StartCoroutine(b, routine);
-            return r;
         }
 
         static void Call(MonoBehaviour b, string name) { Call(b, name, new object[0]); }
