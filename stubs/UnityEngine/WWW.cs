@@ -16,6 +16,7 @@ namespace UnityEngine
         readonly CancellationTokenSource _cancel = new CancellationTokenSource();
         readonly string _url;
         volatile bool _isDone;
+        volatile float _progress;
         byte[] _bytes;
         string _error;
         AssetBundle _assetBundle;
@@ -29,7 +30,7 @@ namespace UnityEngine
         }
 
         public bool isDone { get { return _isDone; } }
-        public float progress { get { return _isDone ? 1f : 0f; } }
+        public float progress { get { return _isDone ? 1f : _progress; } }
         public string error { get { return _isDone ? _error : null; } }
         public byte[] bytes { get { return _isDone && _error == null ? _bytes : new byte[0]; } }
 
@@ -67,14 +68,26 @@ namespace UnityEngine
                 }
                 else if ((uri.Scheme == "http" || uri.Scheme == "https") && IsLoopback(uri))
                 {
-                    using (HttpResponseMessage response = await _http.GetAsync(uri, _cancel.Token))
+                    using (HttpResponseMessage response = await _http.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead, _cancel.Token))
                     {
                         if (!response.IsSuccessStatusCode)
                         {
                             _error = (int)response.StatusCode + " " + response.ReasonPhrase;
                             return;
                         }
-                        _bytes = await response.Content.ReadAsByteArrayAsync();
+                        long length = response.Content.Headers.ContentLength ?? -1;
+                        using (Stream body = await response.Content.ReadAsStreamAsync(_cancel.Token))
+                        using (var data = new MemoryStream())
+                        {
+                            var buffer = new byte[65536];
+                            int read;
+                            while ((read = await body.ReadAsync(buffer, 0, buffer.Length, _cancel.Token)) > 0)
+                            {
+                                data.Write(buffer, 0, read);
+                                if (length > 0) _progress = (float)data.Length / length;
+                            }
+                            _bytes = data.ToArray();
+                        }
                     }
                 }
                 else
