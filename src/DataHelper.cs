@@ -326,6 +326,30 @@ public static class DataHelper
         return Dictionary != null && Dictionary.Wonders.TryGetValue(id, out wonder) ? wonder : null;
     }
 
+    /// <summary>The value of the player's boost of this type (0 without one).</summary>
+    public static float GetBoostBonus(BoostType type)
+    {
+        var user = CoreBase.Game.User;
+        BoostData boost;
+        return user != null && user.Boosts.TryGetValue(type, out boost) ? boost.Value : 0f;
+    }
+
+    /// <summary>Of the items, the smallest whose value covers what is needed; when none does, the largest.</summary>
+    public static DictionaryInfo.Item FindSuitableItem(List<DictionaryInfo.Item> items, double needed)
+    {
+        DictionaryInfo.Item covering = null, largest = null;
+        if (items == null)
+            return null;
+        foreach (var item in items)
+        {
+            if (item.Value >= needed && (covering == null || item.Value < covering.Value))
+                covering = item;
+            if (largest == null || item.Value > largest.Value)
+                largest = item;
+        }
+        return covering ?? largest;
+    }
+
     public static int GetMaxVipLevel()
     {
         int max = 0;
