@@ -174,6 +174,8 @@ public class DynamicControl : Context
             if (_visible == value)
                 return;
             _visible = value;
+            if (!IsCreated)
+                return;
             ApplyActive();
             VisibleChanged();
             if (Parent != null)
@@ -367,7 +369,9 @@ public class DynamicControl : Context
         UIWidget = Instance.GetComponent<UIWidget>();
         if (!UIWidget)
             UIWidget = Instance.AddComponent<UIWidget>();
-        _preferableSizeController = Instance.GetComponent<PreferableSizeController>();
+        // Only a prefab that has one sizes itself by a controller (a blank placeholder would add one).
+        var controllers = Instance.GetComponents<PreferableSizeController>();
+        _preferableSizeController = controllers.Length > 0 ? controllers[0] : null;
 
         _nativeWidgets.Clear();
         foreach (var widget in Instance.GetComponentsInChildren<UIWidget>(true))
