@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Braredex.Vikings.Server.API.Dictionary;
-using Braredex.Vikings.Server.API.Tracking;
 using Ngui;
 using Ngui.gui;
 

@@ -1,7 +1,5 @@
 using System;
-using Braredex.Vikings.Server.API.Data;
 using Braredex.Vikings.Server.API.Dictionary;
-using Braredex.Vikings.Server.API.Tracking;
 using SimpleJson;
 using UnityEngine;
 

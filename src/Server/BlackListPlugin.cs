@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Braredex.Vikings.Server.API.Data;
 using Braredex.Vikings.Server.API.Dictionary;
 using SimpleJson;
 using UnityEngine;
