@@ -3,7 +3,6 @@ using Data.Social;
 using Data.Social.Data;
 using EZData;
 using Game;
-using CoreBase.Utils;
 using Braredex.Vikings.Server.API;
 using UnityEngine;
 
