@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using EZData;
 using Server.Common.Alliance;
-using Utils;
+using Client.Utils;
 
 internal class AllianceLanguageSelectContent : DynamicControl
 {

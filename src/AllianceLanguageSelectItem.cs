@@ -1,6 +1,6 @@
 using EZData;
 using Server.Common.Alliance;
-using Utils;
+using Client.Utils;
 
 public class AllianceLanguageSelectItem : DynamicControl
 {

@@ -3,8 +3,8 @@ using Data;
 using EZData;
 using UnityEngine;
 using Dictionary = Braredex.Vikings.Server.API.Dictionary;
-using Helper = Utils.Helper;
-using Utils;
+using Helper = Client.Utils.Helper;
+using Client.Utils;
 
 public class BankSpecialItemControl : DynamicControl
 {

@@ -1,5 +1,5 @@
 using EZData;
-using Utils;
+using Client.Utils;
 using Utility;
 using Braredex.Vikings.Server.API.Dictionary;
 

@@ -1,6 +1,6 @@
 using Data;
 using EZData;
-using Utils;
+using Client.Utils;
 using Utility;
 using Menu_Dialog = Utility.Language.Menu_Dialog;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Data;
 using UI;
-using Utils;
+using Client.Utils;
 using Utility;
 
 public class BlackListPanel : CaptionPanel

@@ -27,7 +27,7 @@ public class HintControl
     {
         private readonly Transform _root;
 
-        public HintView(Transform root) : base("Common/HintControl")
+        public HintView(Transform root, string prefabName) : base(prefabName)
         {
             _root = root;
             RequireContextBinding = true;
@@ -75,6 +75,12 @@ public class HintControl
 
     public HintControl(GameObject parent, HintPosition position) : this(parent, 50)
     {
+    }
+
+    /// <summary>The prefab of the tooltip.</summary>
+    protected virtual string ViewPrefabName
+    {
+        get { return "Common/HintControl"; }
     }
 
     public List<HintTarget> Targets
@@ -145,7 +151,7 @@ public class HintControl
 
         if (_view == null || !_view.IsCreated)
         {
-            _view = new HintView(_parent.transform);
+            _view = new HintView(_parent.transform, ViewPrefabName);
             _view.Show();
         }
         _view.Text = data != null ? data.Get<string>("text") : null;

@@ -1,4 +1,4 @@
-using Core.Utils;
+using Client.Utils;
 using UnityEngine;
 
 public class LocationUIBookmark : MonoBehaviour

@@ -3,7 +3,7 @@ using System.Globalization;
 using Utility;
 using Data;
 using EZData;
-using Utils;
+using Client.Utils;
 using Utility.Extension;
 
 public class SearchContactControl : DynamicControl
