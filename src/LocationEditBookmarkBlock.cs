@@ -12,7 +12,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Data = Game.Data;
-using DataHelper = Utility.DataHelper;
+using DataHelper = global::DataHelper;
 
 public class LocationEditBookmarkBlock : DialogControl
 {
