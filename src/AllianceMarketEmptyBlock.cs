@@ -1,5 +1,4 @@
 using Data;
-using Helpers;
 
 public class AllianceMarketEmptyBlock : MessageBlock
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Data;
-using DataHelpers;
 using EZData;
 using Messages;
 using UnityEngine;

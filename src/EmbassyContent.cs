@@ -1,6 +1,5 @@
 using ConnectionServer;
 using Data;
-using DataHelpers;
 using Messages;
 using UnityEngine;
 using EZData;

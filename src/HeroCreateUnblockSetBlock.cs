@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Data;
-using DataHelpers;
 using Messages;
 using EZData;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Data;
 using EZData;
-using Helpers;
 using Braredex.Vikings.Server.API.Dictionary;
 
 internal class MyHelpRequestItem : DynamicControl

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.NGUIScripts.Dynamic.Controls.Settings.NotificationSettingsPanel;
 using Assets.Scripts.NGUIScripts.Dynamic.Controls.Settings.NotificationSettingsPanel.Helpers;
 using Assets.Scripts.NGUIScripts.IoC;
-using IoC;
 
 public class PushNotificationSettingsPanel : CaptionPanel
 {

@@ -8,7 +8,6 @@
  */
 using System.Collections.Generic;
 using Data;
-using NguiIoc;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;

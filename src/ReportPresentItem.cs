@@ -9,7 +9,6 @@
  */
 using System;
 using Data;
-using NguiIoc;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 

@@ -4,7 +4,6 @@ using Assets.Scripts.NGUIScripts.IoC;
 using EZData;
 using Game;
 using Game.View;
-using IoC;
 using Object = UnityEngine.Object;
 using Point = Assets.Scripts.NGUIScripts.Helpers.Point;
 

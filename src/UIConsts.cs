@@ -1,4 +1,3 @@
-using IoC;
 
 public class UIConsts
 {

@@ -1,5 +1,4 @@
 using Data;
-using IoC;
 
 public class WorldWonderPanel : CaptionPanel
 {

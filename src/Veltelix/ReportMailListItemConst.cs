@@ -1,7 +1,6 @@
 using System;
 using Assets.Scripts.Veltelix.Mail;
 using Assets.Scripts.Veltelix.Resources;
-using Helpers;
 using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
 using Resources;
