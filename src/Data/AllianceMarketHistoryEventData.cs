@@ -9,7 +9,7 @@ namespace Data
 {
     public class AllianceMarketHistoryEventData
     {
-        public readonly List<AllianceMarketHistoryData> List = new List<AllianceMarketHistoryData>();
+        public readonly List<AllianceMarketHistoryData> Alliances = new List<AllianceMarketHistoryData>();
 
         public AllianceMarketHistoryEventData(SocketEventData data)
         {
@@ -18,7 +18,7 @@ namespace Data
                 return;
 
             foreach (JSONNode node in array)
-                List.Add(new AllianceMarketHistoryData(node));
+                Alliances.Add(new AllianceMarketHistoryData(node));
         }
     }
 }
