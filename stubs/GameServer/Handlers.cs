@@ -3,6 +3,21 @@
 // into the reply that carries the command's own "e" (null: no reply). A command with no handler gets
 // that plain reply; the state's "errors" {cmd: eid} answer a command with act.err instead, and its
 // "replies" {cmd: [events]} add events. No game rules beyond what the replies need.
+//
+// The state (sample-state.json), every list in the wire form the client's Data classes read:
+//   login {uid, sid, tn, av, fb, servers: [id | {id, host, port}]}   balancer reply (sct from servers)
+//   main {...}            laid over main.json (maintenance {enabled, time}, update {enabled, url, required})
+//   files [...]           replaces the files list; user {uid, fn, ph, aln...}; money; registerTime
+//   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her}]; rsc, rsq (research)
+//   mails [{mkk, gid, tid, u, tm, usr, msgs?: [{s, did, tm}]}] (with msgs: a private dialog); dialogGroup
+//   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
+//   statistics [{uid, stt...}]; ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
+//   taskStatus {Processing, Complete}; questsCompleted, questsClosed [{qid}]; items [{iid, c}];
+//   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb}];
+//   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], sectorSize, kingdoms;
+//   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
+//   errors {cmd: eid}; replies {cmd: [events]}.
+// Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,6 +70,14 @@ namespace ServerStandIn
                     ["act.uts"] = (s, c) => QueueFinish(s, c, "utq"),
                     ["act.utd"] = (s, c) => QueueCancel(s, c, "utq"),
                     ["act.und"] = UnitsRemove,
+                    ["act.mra"] = MarchSend,
+                    ["act.mrc"] = (s, c) => QueueCancel(s, c, "mrq"),
+                    ["act.mrr"] = (s, c) => QueueCancel(s, c, "mrq"),
+                    ["act.mrs"] = (s, c) => QueueFinish(s, c, "mrq"),
+                    ["act.lzr"] = Heal,
+                    ["act.lzd"] = WoundedRemove,
+                    ["act.lzs"] = (s, c) => QueueFinish(s, c, "lrr"),
+                    ["act.lzn"] = (s, c) => QueueCancel(s, c, "lrr"),
                     // J14 chat
                     ["usr.cht"] = ChatMessage,
                     // J15 contacts and blacklist
@@ -67,8 +90,8 @@ namespace ServerStandIn
                     ["act.bll"] = (s, c) => PersonInfo(s, c, "blk.nfo"),
                     ["act.blu"] = (s, c) => PersonUpdate(c, "blacklist", "blk"),
                     // J16 profile
-                    ["act.unm"] = (s, c) => ProfileChange("fn", Str(c, "fn")),
-                    ["act.uph"] = (s, c) => ProfileChange("ph", Str(c, "ph")),
+                    ["act.unm"] = (s, c) => ProfileChange("fn", Str(c, "fn"), "fn"),
+                    ["act.uph"] = (s, c) => ProfileChange("ph", Str(c, "ph"), "uph"),
                     ["act.urm"] = ProfileDelete,
                     ["act.stt"] = Statistics,
                     // J24 ratings
@@ -118,13 +141,20 @@ namespace ServerStandIn
                     ["act.bkd"] = (s, c) => BookmarkChange(s, c, true),
                     // J23 events: the state's "competitions" {eid, ..., "rtn": rating, "mem": clansmen}
                     ["act.evo2"] = (s, c) => Competition(s, c, x => Push(s, "evn.opn", new JsonObject { ["evn"] = x })),
-                    ["act.evr2"] = (s, c) => Competition(s, c, x => Push(s, "evn.trn", new JsonObject { ["rtn"] = x["rtn"] ?? new JsonObject { ["eid"] = Num(x, "eid") } })),
-                    ["act.cmm"] = (s, c) => Competition(s, c, x => Push(s, "cmp.mem", new JsonObject { ["eid"] = Num(x, "eid"), ["mem"] = x["mem"] ?? new JsonArray() })),
+                    ["act.evr2"] = (s, c) => Competition(s, c, x => Push(s, "evn.trn", new JsonObject { ["rtn"] = Clone(x["rtn"]) ?? new JsonObject { ["eid"] = Num(x, "eid") } })),
+                    ["act.cmm"] = (s, c) => Competition(s, c, x => Push(s, "cmp.mem", new JsonObject { ["eid"] = Num(x, "eid"), ["mem"] = Clone(x["mem"]) ?? new JsonArray() })),
+                    // J19 alliance help: the state's "helpRequests" (others', key "hkk") and "ownHelpRequests"
+                    ["act.hrc"] = (s, c) => HelpAsk(s, new JsonObject { ["cid"] = Num(c, "cid"), ["ckk"] = Str(c, "ckk") }),
+                    ["act.hre"] = (s, c) => HelpAsk(s, new JsonObject { ["ekk"] = Str(c, "ekk") }),
+                    ["act.hrh"] = HelpOthers,
                     // J28 news and promo codes
                     ["act.lnw"] = (s, c) => Push(s, "nws.lst", new JsonObject { ["nws"] = Arr(List(State, "news").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }),
                     ["act.onw"] = NewsOpen,
                     ["act.anw"] = NewsReadAll,
                     ["act.prm"] = PromoCode,
+                    ["act.lcr"] = DailyBonus,
+                    // J20 sending resources {cid, x, y, rss: [{rid, v}]}
+                    ["act.msa"] = ResourcesSend,
                 });
             }
         }
@@ -185,9 +215,9 @@ namespace ServerStandIn
                     s.Push("pop.upd", new JsonObject { ["cid"] = cid, ["ppl"] = Clone(city["ppl"]) });
                 if (city["rss"] is JsonArray rss)
                     s.Push("rss.upd", new JsonObject { ["cid"] = cid, ["rss"] = Clone(rss) });
-                foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq" })
+                foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq", "lzr", "lrr", "mrq" })
                     if (city[key] is JsonArray list)
-                        s.Push(key + (key == "unt" ? ".upd" : ".add"), new JsonObject { ["cid"] = cid, [key] = Timed(list) });
+                        s.Push(key + (key == "unt" ? ".upd" : ".add"), new JsonObject { ["cid"] = cid, [key == "lzr" ? "unt" : key] = Timed(list) });
             }
             foreach (var key in new[] { "rsc", "rsq" })
                 if (State[key] is JsonArray list)
@@ -196,6 +226,8 @@ namespace ServerStandIn
                 s.Push("her.add", new JsonObject { ["cid"] = Num(city, "cid"), ["her"] = Clone(city["her"]) });
             if (State["items"] is JsonArray items)
                 s.Push("itm.add", new JsonObject { ["itm"] = Clone(items) });
+            if (State["dailyBonus"] is JsonObject dailyBonus)
+                s.Push("lct.add", new JsonObject { ["lct"] = new JsonArray(Clone(dailyBonus)) });
             if (State["newsStatus"] is JsonObject newsStatus)
                 s.Push("nws.add", (JsonObject)Clone(newsStatus));
             if (OwnAlliance != null)
@@ -213,6 +245,10 @@ namespace ServerStandIn
                     head.Remove("mem");
                     return head;
                 })) });
+            if (State["helpRequests"] is JsonArray help)
+                s.Push("hur.add", new JsonObject { ["hur"] = Clone(help) });
+            if (State["ownHelpRequests"] is JsonArray ownHelp)
+                s.Push("hrq.add", new JsonObject { ["hrq"] = Clone(ownHelp) });
             s.Push("mlc.add", new JsonObject { ["mlc"] = MailCounters() });
             if (State["contacts"] is JsonArray contacts)
                 s.Push("cnt.add", new JsonObject { ["cnt"] = Clone(contacts) });
@@ -262,9 +298,9 @@ namespace ServerStandIn
                             Finish(owner, key, entry);
             var status = Obj(State, "taskStatus");
             foreach (var task in List(State, "tasks").OfType<JsonObject>()
-                         .Where(t => t["end"] != null && Num(t, "end") <= now && Num(t, "sid") != Num(status, "Complete", 3)).ToList())
+                         .Where(t => t["end"] != null && Num(t, "end") <= now && Num(t, "sid") != Num(status, "Complete", 2)).ToList())
             {
-                task["sid"] = Num(status, "Complete", 3);
+                task["sid"] = Num(status, "Complete", 2);
                 Broadcast("tsc.upd", new JsonObject { ["cid"] = Num(task, "cid"), ["tsc"] = Timed(new[] { task }) });
             }
         }
@@ -393,7 +429,7 @@ namespace ServerStandIn
 
         private static readonly Dictionary<string, string> QueueKeys = new Dictionary<string, string>
         {
-            ["blq"] = "ckk", ["drq"] = "dkk", ["utq"] = "tkk", ["rsq"] = "ekk",
+            ["blq"] = "ckk", ["drq"] = "dkk", ["utq"] = "tkk", ["rsq"] = "ekk", ["lrr"] = "lkk", ["mrq"] = "mkk",
         };
 
         /// <summary>data/dictionary.json, read once.</summary>
@@ -425,10 +461,15 @@ namespace ServerStandIn
         /// else the state's "buildTime" (60).</summary>
         private long ObtainTime(string section, string idField, long id, long level)
         {
+            return ObtainTimeOf(section, idField, id, "obtainsContainer", level);
+        }
+
+        private long ObtainTimeOf(string section, string idField, long id, string container, long level = 0)
+        {
             JsonNode holder = (Dictionary[section] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(b => Num(b, idField) == id);
             if (level > 0)
                 holder = (holder?["levels"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(l => Num(l, "levelId", Num(l, "id")) == level);
-            var obtains = (holder?["obtainsContainer"]?["obtains"] ?? holder?["obtains"]) as JsonArray;
+            var obtains = (holder?[container]?["obtains"] ?? holder?["obtains"]) as JsonArray;
             var obtain = obtains?.OfType<JsonObject>().FirstOrDefault(o => o["time"] != null);
             return obtain != null ? Num(obtain, "time") : Num(State, "buildTime", 60);
         }
@@ -463,6 +504,9 @@ namespace ServerStandIn
             if (entry == null) return ErrorReply(s, 1);
             List(owner, queue).Remove(entry);
             Broadcast(queue + ".del", CityId(owner, new JsonObject { [queue] = new JsonArray(Clone(entry)) }));
+            if (queue == "lrr" || queue == "mrq")
+                foreach (var unit in List(entry, "unt").OfType<JsonObject>())
+                    UnitCount(owner, queue == "lrr" ? "lzr" : "unt", Num(unit, "uid"), Num(unit, "c"));
             return CityId(owner, new JsonObject());
         }
 
@@ -476,14 +520,20 @@ namespace ServerStandIn
             return CityId(owner, new JsonObject { [made.Key] = new JsonArray(Clone(made.Value)) });
         }
 
-        /// <summary>Ends a queue entry: a building is added, raised or removed; units are added to the
-        /// city's "unt"; a research to the user's "rsc". Returns the list key and the changed entry.</summary>
+        /// <summary>Ends a queue entry: a building is added, raised or removed; units (trained, healed, or
+        /// back from a march: no battles here) are added to the city's "unt"; a research to the user's "rsc". Returns the list key and the changed entry.</summary>
         private KeyValuePair<string, JsonObject> Finish(JsonObject owner, string queue, JsonObject entry)
         {
             List(owner, queue).Remove(entry);
             entry.Remove("end");
             entry["t"] = 0;
             Broadcast(queue + ".del", CityId(owner, new JsonObject { [queue] = new JsonArray(Clone(entry)) }));
+            if (queue == "lrr" || queue == "mrq")
+            {
+                foreach (var unit in List(entry, "unt").OfType<JsonObject>())
+                    UnitCount(owner, "unt", Num(unit, "uid"), Num(unit, "c"));
+                return new KeyValuePair<string, JsonObject>(queue, entry);
+            }
             string list = queue == "utq" ? "unt" : queue == "rsq" ? "rsc" : "bld";
             string id = queue == "utq" ? "uid" : queue == "rsq" ? "rid" : "bkk";
             var items = List(owner, list);
@@ -505,6 +555,53 @@ namespace ServerStandIn
             else item["l"] = Num(entry, "l");
             Broadcast(list + (added && queue != "utq" ? ".add" : ".upd"), CityId(owner, new JsonObject { [list] = new JsonArray(Clone(item)) }));
             return new KeyValuePair<string, JsonObject>(list, item);
+        }
+
+        /// <summary>Adds to a city's unit list ("unt" units, "lzr" wounded) and sends its .upd.</summary>
+        private void UnitCount(JsonObject city, string list, long uid, long delta)
+        {
+            var units = List(city, list);
+            var unit = Find(units, "uid", uid.ToString());
+            if (unit == null) units.Add(unit = new JsonObject { ["uid"] = uid, ["c"] = 0 });
+            unit["c"] = Math.Max(0, Num(unit, "c") + delta);
+            Broadcast(list + ".upd", CityId(city, new JsonObject { ["unt"] = new JsonArray(Clone(unit)) }));
+        }
+
+        // ---- J7 hospital: a city's wounded "lzr" [{uid, c}], healing queue "lrr" [{lkk, unt}] ----
+
+        private JsonObject Heal(Session s, JsonObject c)
+        {
+            var units = (c["unt"] as JsonArray)?.OfType<JsonObject>().Where(u => Num(u, "c") > 0).ToList();
+            if (units == null || units.Count == 0) return ErrorReply(s, 1);
+            long time = units.Sum(u => ObtainTimeOf("units", "unitId", Num(u, "uid"), "lazaretCosts") * Num(u, "c"));
+            var city = City(c);
+            if (city == null) return ErrorReply(s, 1);
+            foreach (var unit in units) UnitCount(city, "lzr", Num(unit, "uid"), -Num(unit, "c"));
+            return Enqueue(s, city, "lrr", new JsonObject { ["lkk"] = NewKey("l"), ["unt"] = Arr(units), ["s"] = time });
+        }
+
+        private JsonObject WoundedRemove(Session s, JsonObject c)
+        {
+            var city = City(c);
+            if (city == null || Find(List(city, "lzr"), "uid", Str(c, "uid")) == null) return ErrorReply(s, 1);
+            UnitCount(city, "lzr", Num(c, "uid"), -Num(c, "cnt", Num(c, "c")));
+            return CityId(city, new JsonObject());
+        }
+
+        // ---- J21 marches: a city's "mrq" [{mkk, mid, xf, yf, xt, yt, kid, unt, h}], "marchTime" (60) seconds ----
+
+        private JsonObject MarchSend(Session s, JsonObject c)
+        {
+            var city = City(c);
+            var units = (c["unt"] as JsonArray)?.OfType<JsonObject>().Where(u => Num(u, "c") > 0).ToList();
+            if (city == null || units == null || units.Count == 0) return ErrorReply(s, 1);
+            foreach (var unit in units) UnitCount(city, "unt", Num(unit, "uid"), -Num(unit, "c"));
+            return Enqueue(s, city, "mrq", new JsonObject
+            {
+                ["mkk"] = NewKey("r"), ["mid"] = Num(c, "mid"), ["xf"] = Num(city, "x"), ["yf"] = Num(city, "y"),
+                ["xt"] = Num(c, "x"), ["yt"] = Num(c, "y"), ["kid"] = Num(city, "kid"), ["unt"] = Arr(units),
+                ["h"] = Num(c, "h") != 0, ["s"] = Num(State, "marchTime", 60),
+            });
         }
 
         // ---- J5 buildings ----
@@ -653,11 +750,12 @@ namespace ServerStandIn
 
         // ---- J16 profile ----
 
-        private JsonObject ProfileChange(string field, string value)
+        /// <summary>act.unm / act.uph: the reply carries the new value (under "fn" / "uph").</summary>
+        private JsonObject ProfileChange(string field, string value, string replyField)
         {
             User[field] = value ?? "";
             Broadcast("usr.prf", new JsonObject { ["usr"] = Clone(User) });
-            return new JsonObject();
+            return new JsonObject { [replyField] = value ?? "" };
         }
 
         /// <summary>act.urm: the profile starts over from the state the server was started with.</summary>
@@ -738,7 +836,7 @@ namespace ServerStandIn
         {
             var task = Task(c);
             if (task == null) return ErrorReply(s, 1);
-            task["sid"] = Num(Obj(State, "taskStatus"), "Processing", 2);
+            task["sid"] = Num(Obj(State, "taskStatus"), "Processing", 1);
             task["end"] = Now() + Num(task, "s");
             TaskPush(task, "tsc.upd");
             return new JsonObject();
@@ -749,7 +847,7 @@ namespace ServerStandIn
             var task = Task(c);
             if (task == null) return ErrorReply(s, 1);
             task["end"] = Now();
-            task["sid"] = Num(Obj(State, "taskStatus"), "Complete", 3);
+            task["sid"] = Num(Obj(State, "taskStatus"), "Complete", 2);
             return TaskPush(task, "tsc.upd");
         }
 
@@ -1031,6 +1129,56 @@ namespace ServerStandIn
         {
             var competition = Find(List(State, "competitions"), "eid", Str(c, "eid"));
             return competition == null ? ErrorReply(s, 1) : reply((JsonObject)Clone(competition));
+        }
+
+        // ---- J19 alliance help ----
+
+        private JsonObject HelpAsk(Session s, JsonObject request)
+        {
+            if (OwnAlliance == null) return ErrorReply(s, 1);
+            request["hkk"] = NewKey("h");
+            request["uid"] = Num(User, "uid");
+            List(State, "ownHelpRequests").Add(request);
+            return Push(s, "hrq.add", new JsonObject { ["hrq"] = new JsonArray(Clone(request)) });
+        }
+
+        private JsonObject HelpOthers(Session s, JsonObject c)
+        {
+            var keys = Keys(c["k"]);
+            var requests = List(State, "helpRequests");
+            foreach (var done in requests.OfType<JsonObject>().Where(r => keys.Contains(Str(r, "hkk"))).ToList())
+                requests.Remove(done);
+            return Push(s, "hur.del", new JsonObject { ["ids"] = new JsonArray(keys.Select(k => (JsonNode)k).ToArray()) });
+        }
+
+        /// <summary>act.lcr: the state's "dailyBonus" {lti, cid, t, prs} is taken (lcp.rew) and the next one
+        /// is due a day later (lct.add).</summary>
+        private JsonObject DailyBonus(Session s, JsonObject c)
+        {
+            if (!(State["dailyBonus"] is JsonObject bonus) || Num(bonus, "t") > 0) return ErrorReply(s, 1);
+            s.Push("lcp.rew", new JsonObject { ["lcp"] = new JsonArray(new JsonObject { ["cid"] = Num(bonus, "cid"), ["prs"] = Clone(bonus["prs"]) }) });
+            bonus["lti"] = Num(bonus, "lti") + 1;
+            bonus["t"] = 86400;
+            s.Push("lct.add", new JsonObject { ["lct"] = new JsonArray(Clone(bonus)) });
+            return new JsonObject();
+        }
+
+        private JsonObject ResourcesSend(Session s, JsonObject c)
+        {
+            var city = City(c);
+            if (city == null) return ErrorReply(s, 1);
+            foreach (var sent in (c["rss"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+            {
+                var resource = Find(List(city, "rss"), "rid", Str(sent, "rid"));
+                if (resource == null || Num(resource, "v") < Num(sent, "v")) return ErrorReply(s, 1);
+            }
+            foreach (var sent in (c["rss"] as JsonArray).OfType<JsonObject>())
+            {
+                var resource = Find(List(city, "rss"), "rid", Str(sent, "rid"));
+                resource["v"] = Num(resource, "v") - Num(sent, "v");
+            }
+            Broadcast("rss.upd", CityId(city, new JsonObject { ["rss"] = Clone(city["rss"]) }));
+            return CityId(city, new JsonObject());
         }
 
         // ---- errors ----
