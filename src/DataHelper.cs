@@ -350,6 +350,32 @@ public static class DataHelper
         return covering ?? largest;
     }
 
+    /// <summary>The player's tasks that are done and wait for their reward.</summary>
+    public static int GetCompletedTasksCount()
+    {
+        return CountTasks(TaskStatus.Complete);
+    }
+
+    /// <summary>The player's tasks that can be started.</summary>
+    public static int GetAvailableTasksCount()
+    {
+        return CountTasks(TaskStatus.Active);
+    }
+
+    private static int CountTasks(TaskStatus status)
+    {
+        var user = CoreBase.Game.User;
+        int count = 0;
+        if (user == null)
+            return 0;
+        foreach (var task in user.Tasks.Values)
+        {
+            if (task.Status == status)
+                count++;
+        }
+        return count;
+    }
+
     public static int GetMaxVipLevel()
     {
         int max = 0;
