@@ -389,6 +389,41 @@ public static class DataHelper
 
     #endregion
 
+    #region Map locations
+
+    public static WorldLocationData GetLocationData(Point point)
+    {
+        var user = CoreBase.Game.User;
+        WorldLocationData location;
+        return user != null && point != null && user.WorldLocations.TryGetValue(point, out location) ? location : null;
+    }
+
+    /// <summary>A player holds the location.</summary>
+    public static bool IsAnyPlayerOwnLocation(WorldLocationData location)
+    {
+        return location != null && location.Data != null && location.Data.User != null;
+    }
+
+    /// <summary>The location's holder is in the player's alliance.</summary>
+    public static bool IsAllianceMember(WorldLocationData location)
+    {
+        var alliance = CoreBase.Game.User != null ? CoreBase.Game.User.Alliance : null;
+        if (alliance == null || !IsAnyPlayerOwnLocation(location))
+            return false;
+        var holderAlliance = location.Data.User.Alliance;
+        return holderAlliance != null && holderAlliance.Id == alliance.Id;
+    }
+
+    /// <summary>Another player, not of the player's alliance, holds the location.</summary>
+    public static bool IsEnemyPlayerOwnLocation(WorldLocationData location)
+    {
+        return IsAnyPlayerOwnLocation(location)
+            && location.Data.User.Id != CoreBase.Game.User.Id
+            && !IsAllianceMember(location);
+    }
+
+    #endregion
+
     #region Players and texts
 
     public static string GetUserName(UserData user)
