@@ -5,7 +5,7 @@ namespace Data
 	/// <summary>
 	/// A sign-in service the game account can be linked to, and whether it is.
 	/// </summary>
-	public class Social
+	public partial class Social
 	{
 		public Social(BindingService service, string name, string imagePath)
 		{

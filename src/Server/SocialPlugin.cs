@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Braredex.Vikings.Server.API;
-using Data.Social;
+using static Data.Social;
 
 namespace Server
 {

@@ -1,6 +1,5 @@
 using System;
-using Data.Social;
-using Data.Social.Data;
+using static Data.Social;
 using EZData;
 using Game;
 using Braredex.Vikings.Server.API;

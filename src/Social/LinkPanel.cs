@@ -1,4 +1,4 @@
-using Data.Social;
+using static Data.Social;
 using Game;
 
 namespace Social

@@ -1,4 +1,4 @@
-namespace Data.Social
+namespace Data { public partial class Social
 {
     public class SocialRestoreData : BaseData
     {
@@ -9,4 +9,5 @@ namespace Data.Social
             get { return GetCachedInt("bid"); }
         }
     }
+}
 }

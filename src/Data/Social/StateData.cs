@@ -1,4 +1,4 @@
-namespace Data.Social
+namespace Data { public partial class Social
 {
     public class StateData : BaseData
     {
@@ -19,4 +19,5 @@ namespace Data.Social
             get { return GetCachedBool("gp"); }
         }
     }
+}
 }

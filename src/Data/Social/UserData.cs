@@ -1,4 +1,4 @@
-namespace Data.Social
+namespace Data { public partial class Social
 {
     public class UserData : BaseData
     {
@@ -44,4 +44,5 @@ namespace Data.Social
             get { return GetCachedString("lid"); }
         }
     }
+}
 }
