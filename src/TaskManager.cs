@@ -163,5 +163,7 @@ public class TaskManager : BaseManager
 
 		if (TasksRemoveAll != null)
 			TasksRemoveAll();
+		if (Refresh != null)
+			Refresh();
 	}
 }
