@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Braredex.Vikings.Data;
+using Data;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 

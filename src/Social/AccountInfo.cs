@@ -1,9 +1,7 @@
 using System;
-using Data.Social;
-using Data.Social.Data;
+using static Data.Social;
 using EZData;
 using Game;
-using CoreBase.Utils;
 using Braredex.Vikings.Server.API;
 using UnityEngine;
 

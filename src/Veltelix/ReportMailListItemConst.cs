@@ -1,13 +1,10 @@
 using System;
 using Assets.Scripts.Veltelix.Mail;
 using Assets.Scripts.Veltelix.Resources;
-using Helpers;
 using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
-using Braredex.Vikings.Server.API.Dictionary.Data;
 using Resources;
 using UnityEngine;
-using Font = Braredex.Vikings.Server.API.Dictionary.Data.Font;
 using UIWidget = global::UIWidget;
 
 namespace Veltelix
