@@ -247,7 +247,11 @@ public class DynamicControl : Context
         if (IsCreated)
         {
             if (control.IsCreated)
+            {
+                // A control taken back from the pool was parked switched off.
                 control.AttachTo(ContentTransform);
+                control.ApplyActive();
+            }
             else
                 control.CreateInternal(null);
             RequestUpdate();
