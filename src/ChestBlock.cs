@@ -10,11 +10,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Data;
-using Ngui;
 using NGUI;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
-using Ngui.gui;
 
 public class ChestBlock : DynamicControl
 {

@@ -12,7 +12,6 @@ using NGUI;
 using Braredex.Vikings.Server.API.Dictionary;
 using ResourceManager;
 using UnityEngine;
-using Ngui.gui;
 using Data;
 
 public class ChestPresentItem : DynamicControl

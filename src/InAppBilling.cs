@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Security.Cryptography;
 using System.Text;
-using Ngui;
 using UnityEngine;
 
 public class InAppBilling : MonoBehaviour

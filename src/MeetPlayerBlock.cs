@@ -1,7 +1,6 @@
 using Data;
 using Game;
 using GUIHelper;
-using Ngui.Helpers;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 

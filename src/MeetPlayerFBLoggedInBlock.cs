@@ -2,7 +2,6 @@ using System;
 using Data;
 using Game;
 using GUIHelper;
-using Ngui.Helpers;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 

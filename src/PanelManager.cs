@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Core.Scripts.Helpers;
 using Assets.Core.Scripts.Helpers.ReportBonuses;
+using Assets.Scripts.Prefabs.UI.MailSystem.Related.OldReport.MailSystem.ReportMail.ReportDetails;
 using Data;
 using DictionaryInfo;
 using Braredex.Vikings.Server.API;

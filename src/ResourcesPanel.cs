@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Data;
-using Ngui.Advisor;
 using Braredex.Vikings.Server.API.Dictionary;
 using EZData;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Braredex.Vikings.Server.API.Dictionary;
-using Ngui;
-using Ngui.gui;
 
 namespace Server
 {

@@ -4,8 +4,6 @@
  */
 using Common;
 
-namespace Ngui.gui
-{
 	public class ChestPanel : DynamicDialog
 	{
 		public ChestPanel() : this("EmptyDialogWithShading") {}
@@ -24,4 +22,3 @@ namespace Ngui.gui
 			Common.CloseChest();
 		}
 	}
-}

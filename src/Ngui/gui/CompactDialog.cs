@@ -8,8 +8,6 @@
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Ngui.gui
-{
     public class CompactDialog : DynamicDialog
     {
         protected Point _compactSize = new Point(570, 0);
@@ -71,4 +69,3 @@ namespace Ngui.gui
             _compactList.Clear();
         }
     }
-}

@@ -9,8 +9,6 @@
 using NGUI;
 using UnityEngine;
 
-namespace Ngui.gui
-{
 	public class ConnectionErrorContent : DynamicControl
 	{
 		private readonly EZData.Property<string> _privateSupportCaptionProperty = new EZData.Property<string>();
@@ -148,4 +146,3 @@ namespace Ngui.gui
 			}
 		}
 	}
-}

@@ -5,8 +5,6 @@
  */
 using Assets.Scripts.Panels.Dialogs.CityRelocation.Controls;
 
-namespace Ngui.gui.CityRelocation
-{
     public class CityRelocationConditionsDialog : DynamicDialog
     {
         public CityRelocationConditionsDialog() : this(559, 490) {}
@@ -30,4 +28,3 @@ namespace Ngui.gui.CityRelocation
             this.AddChild(IoCSetup.Resolve<CityRelocationContent>());
         }
     }
-}

@@ -7,8 +7,6 @@ using Assets.Scripts.Panels.Dialogs.CityRelocation.Controls;
 using Common;
 using DictionaryInfo;
 
-namespace Ngui.gui.CityRelocation
-{
     public class HasAlreadyActivatedCitySkinDialog : CompactDialog
     {
         private System.Action _yesClicked;
@@ -57,4 +55,3 @@ namespace Ngui.gui.CityRelocation
             }
         }
     }
-}

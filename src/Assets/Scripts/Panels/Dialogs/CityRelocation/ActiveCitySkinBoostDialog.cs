@@ -6,7 +6,6 @@
  */
 using Assets.Scripts.Panels.Dialogs.CityRelocation.Controls;
 using Common;
-using Ngui.gui;
 
 namespace Assets.Scripts.Panels.Dialogs.CityRelocation
 {
