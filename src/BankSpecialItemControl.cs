@@ -3,8 +3,7 @@ using Data;
 using EZData;
 using UnityEngine;
 using Dictionary = Braredex.Vikings.Server.API.Dictionary;
-using Helper = Client.Utils.Helper;
-using Client.Utils;
+using Helper = Utils.Helper;
 
 public class BankSpecialItemControl : DynamicControl
 {

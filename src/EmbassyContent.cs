@@ -1,9 +1,6 @@
-using ConnectionServer;
 using Data;
-using Messages;
 using UnityEngine;
 using EZData;
-using Utility;
 
 public class EmbassyContent : BuildingContentControl
 {

@@ -1,6 +1,4 @@
 using Data;
-using Game;
-using GUIHelper;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 

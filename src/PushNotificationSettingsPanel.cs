@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.NGUIScripts.Dynamic.Controls.Settings.NotificationSettingsPanel;
-using Assets.Scripts.NGUIScripts.Dynamic.Controls.Settings.NotificationSettingsPanel.Helpers;
-using Assets.Scripts.NGUIScripts.IoC;
 
 public class PushNotificationSettingsPanel : CaptionPanel
 {

@@ -1,5 +1,4 @@
-using static Data.Social;
-using Game;
+using Data.Social;
 
 namespace Social
 {

@@ -98,7 +98,7 @@ namespace UnityEngine
 
         public Material(Shader shader) { this.shader = shader; }
 
-        public Material(Material source)
+        internal Material(Material source)
         {
             name = source.name;
             CopyPropertiesFromMaterial(source);
