@@ -3,7 +3,7 @@ using Data;
 using EZData;
 using UnityEngine;
 using Dictionary = Braredex.Vikings.Server.API.Dictionary;
-using Helper = Utils.Helper;
+using Helper = Client.Utils.Helper;
 
 public class BankSpecialItemControl : DynamicControl
 {
