@@ -1,6 +1,9 @@
 using EZData;
+<<<<<<< HEAD
 using Server.Common.Alliance;
 using Client.Utils;
+=======
+>>>>>>> engine
 
 public class AllianceLanguageSelectItem : DynamicControl
 {

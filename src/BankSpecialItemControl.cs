@@ -3,8 +3,12 @@ using Data;
 using EZData;
 using UnityEngine;
 using Dictionary = Braredex.Vikings.Server.API.Dictionary;
+<<<<<<< HEAD
 using Helper = Client.Utils.Helper;
 using Client.Utils;
+=======
+using Helper = Utils.Helper;
+>>>>>>> engine
 
 public class BankSpecialItemControl : DynamicControl
 {

@@ -1,6 +1,9 @@
 using EZData;
+<<<<<<< HEAD
 using Client.Utils;
 using Utility;
+=======
+>>>>>>> engine
 using Braredex.Vikings.Server.API.Dictionary;
 
 public class BlackListBottomControl : DynamicControl

@@ -1,7 +1,10 @@
 using Data;
 using EZData;
+<<<<<<< HEAD
 using Client.Utils;
 using Utility;
+=======
+>>>>>>> engine
 using Menu_Dialog = Utility.Language.Menu_Dialog;
 
 public class BlackListItemControl : ControlWithAvatar

@@ -7,11 +7,13 @@
  * through the virtual methods.
  */
 using System;
-using Core;
 using NGUI;
 using Braredex.Vikings.Server.API.Dictionary;
-using ResourceManager;
 using UnityEngine;
+<<<<<<< HEAD
+=======
+using NguiGui;
+>>>>>>> engine
 using Data;
 
 public class ChestPresentItem : DynamicControl

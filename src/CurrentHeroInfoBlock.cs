@@ -1,5 +1,8 @@
 using Data;
+<<<<<<< HEAD
 using Messages;
+=======
+>>>>>>> engine
 using UnityEngine;
 using EZData;
 

@@ -1,9 +1,10 @@
-using ConnectionServer;
 using Data;
+<<<<<<< HEAD
 using Messages;
+=======
+>>>>>>> engine
 using UnityEngine;
 using EZData;
-using Utility;
 
 public class EmbassyContent : BuildingContentControl
 {

@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using Data;
+<<<<<<< HEAD
 using Messages;
+=======
+>>>>>>> engine
 using EZData;
 
 public class HeroCreateUnblockSetBlock : DynamicControl

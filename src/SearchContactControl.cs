@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using System.Globalization;
-using Utility;
 using Data;
 using EZData;
+<<<<<<< HEAD
 using Client.Utils;
 using Utility.Extension;
+=======
+>>>>>>> engine
 
 public class SearchContactControl : DynamicControl
 {

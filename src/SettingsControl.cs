@@ -1,9 +1,11 @@
 using System;
 using Assets.Scripts.NGUIScripts.Dynamic.Controls;
-using Assets.Scripts.NGUIScripts.IoC;
 using EZData;
+<<<<<<< HEAD
 using Game;
 using Game.View;
+=======
+>>>>>>> engine
 using Object = UnityEngine.Object;
 using Point = Assets.Scripts.NGUIScripts.Helpers.Point;
 

@@ -1,5 +1,9 @@
+<<<<<<< HEAD
 using static Data.Social;
 using Game;
+=======
+using Data.Social;
+>>>>>>> engine
 
 namespace Social
 {

@@ -1,9 +1,11 @@
 using System;
+<<<<<<< HEAD
 using Assets.Scripts.Veltelix.Mail;
 using Assets.Scripts.Veltelix.Resources;
+=======
+>>>>>>> engine
 using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
-using Resources;
 using UnityEngine;
 using UIWidget = global::UIWidget;
 

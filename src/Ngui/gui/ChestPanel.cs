@@ -2,8 +2,12 @@
  * Places a ChestBlock in a shaded empty dialog; cleanup runs the base cleanup first and then
  * Common.CloseChest.
  */
-using Common;
 
+<<<<<<< HEAD
+=======
+namespace NguiGui
+{
+>>>>>>> engine
 	public class ChestPanel : DynamicDialog
 	{
 		public ChestPanel() : this("EmptyDialogWithShading") {}

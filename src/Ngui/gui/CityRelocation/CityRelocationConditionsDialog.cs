@@ -3,8 +3,12 @@
  * the panel data's caption entry. Subclasses can pick another size through the protected
  * constructor and other content by overriding AddContent.
  */
-using Assets.Scripts.Panels.Dialogs.CityRelocation.Controls;
 
+<<<<<<< HEAD
+=======
+namespace NguiGui.CityRelocation
+{
+>>>>>>> engine
     public class CityRelocationConditionsDialog : DynamicDialog
     {
         public CityRelocationConditionsDialog() : this(559, 490) {}

@@ -4,8 +4,12 @@
  * Every piece is registered with AddCompactControl, so the dialog height is their sum. Update is
  * scheduled one frame after the controls are created.
  */
+<<<<<<< HEAD
 using Assets.Scripts.Panels.Dialogs.CityRelocation.Controls;
 using Common;
+=======
+using NguiGui;
+>>>>>>> engine
 
 namespace Assets.Scripts.Panels.Dialogs.CityRelocation
 {
