@@ -1,9 +1,4 @@
 using System;
-<<<<<<< HEAD
-using Assets.Scripts.Veltelix.Mail;
-using Assets.Scripts.Veltelix.Resources;
-=======
->>>>>>> engine
 using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
