@@ -41,6 +41,12 @@ public class CoreBase : MonoBehaviour
         Socket.Update();
     }
 
+    /// <summary>Closes the connections: their threads would outlive the game.</summary>
+    protected virtual void OnApplicationQuit()
+    {
+        Socket.Dispose();
+    }
+
     protected virtual void OnDestroy()
     {
         Socket.Dispose();
