@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Braredex.Vikings.Server.API;
+using Dictionary = Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 
 public class CityData
