@@ -127,14 +127,17 @@ public class TaskManager : BaseManager
 					RemoveTimer(exist);
 				User.Tasks.Remove(task.Id);
 			}
-			else if (exist != null)
-			{
-				exist.Update(task);
-			}
 			else
 			{
-				User.Tasks[task.Id] = task;
-				AddTimer(task);
+				if (exist != null)
+					exist.Update(task);
+				else
+					User.Tasks[task.Id] = exist = task;
+
+				// Only a task under way runs out; its end asks the server for the changes.
+				RemoveTimer(exist);
+				if (exist.Status == TaskStatus.Processing)
+					AddTimer(exist);
 			}
 		}
 
