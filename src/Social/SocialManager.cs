@@ -69,23 +69,30 @@ namespace Social
 			_pendingCallback = callback;
 			_pendingRestore = restore;
 
-			if (social != Facebook || string.IsNullOrEmpty(CoreBase.Params.FacebookToken))
+			if (social == PlayGames)
 			{
-				if (social == Facebook)
-				{
-					FacebookManager facebook = CoreBase.Game.FacebookManager;
-					facebook.FbLoggedIn += FacebookLoggedInHandler;
-					facebook.FbNotLoggedIn += FacebookNotLoggedInHandler;
-					facebook.Login();
-				}
-				else
-				{
-					Finish(false);
-				}
+				GoogleAchievementManager.TryToSignIn(PlayGamesSignInHandler);
+				return;
+			}
+
+			if (string.IsNullOrEmpty(CoreBase.Params.FacebookToken))
+			{
+				FacebookManager facebook = CoreBase.Game.FacebookManager;
+				facebook.FbLoggedIn += FacebookLoggedInHandler;
+				facebook.FbNotLoggedIn += FacebookNotLoggedInHandler;
+				facebook.Login();
 				return;
 			}
 
 			SendAccount();
+		}
+
+		private void PlayGamesSignInHandler(bool success)
+		{
+			if (success)
+				SendAccount();
+			else
+				Finish(false);
 		}
 
 		private void FacebookLoggedInHandler()
@@ -106,13 +113,17 @@ namespace Social
 			CoreBase.Game.FacebookManager.FbNotLoggedIn -= FacebookNotLoggedInHandler;
 		}
 
+		/// <summary>
+		/// Facebook's account goes with its id and token; Play Games' is the one signed in on the device.
+		/// </summary>
 		private void SendAccount()
 		{
-			var data = new Dictionary<string, string>
+			var data = new Dictionary<string, string>();
+			if (_pendingSocial == Facebook)
 			{
-				{ "fid", CoreBase.Params.FacebookUID },
-				{ "fat", CoreBase.Params.FacebookToken }
-			};
+				data["fid"] = CoreBase.Params.FacebookUID;
+				data["fat"] = CoreBase.Params.FacebookToken;
+			}
 
 			if (_pendingRestore)
 				CoreBase.Server.Social.Restore(_pendingSocial.Service, data);
