@@ -350,6 +350,32 @@ public static class DataHelper
         return covering ?? largest;
     }
 
+    /// <summary>The player's tasks that are done and wait for their reward.</summary>
+    public static int GetCompletedTasksCount()
+    {
+        return CountTasks(TaskStatus.Complete);
+    }
+
+    /// <summary>The player's tasks that can be started.</summary>
+    public static int GetAvailableTasksCount()
+    {
+        return CountTasks(TaskStatus.Active);
+    }
+
+    private static int CountTasks(TaskStatus status)
+    {
+        var user = CoreBase.Game.User;
+        int count = 0;
+        if (user == null)
+            return 0;
+        foreach (var task in user.Tasks.Values)
+        {
+            if (task.Status == status)
+                count++;
+        }
+        return count;
+    }
+
     public static int GetMaxVipLevel()
     {
         int max = 0;
@@ -359,6 +385,41 @@ public static class DataHelper
                 max = System.Math.Max(max, level);
         }
         return max;
+    }
+
+    #endregion
+
+    #region Map locations
+
+    public static WorldLocationData GetLocationData(Point point)
+    {
+        var user = CoreBase.Game.User;
+        WorldLocationData location;
+        return user != null && point != null && user.WorldLocations.TryGetValue(point, out location) ? location : null;
+    }
+
+    /// <summary>A player holds the location.</summary>
+    public static bool IsAnyPlayerOwnLocation(WorldLocationData location)
+    {
+        return location != null && location.Data != null && location.Data.User != null;
+    }
+
+    /// <summary>The location's holder is in the player's alliance.</summary>
+    public static bool IsAllianceMember(WorldLocationData location)
+    {
+        var alliance = CoreBase.Game.User != null ? CoreBase.Game.User.Alliance : null;
+        if (alliance == null || !IsAnyPlayerOwnLocation(location))
+            return false;
+        var holderAlliance = location.Data.User.Alliance;
+        return holderAlliance != null && holderAlliance.Id == alliance.Id;
+    }
+
+    /// <summary>Another player, not of the player's alliance, holds the location.</summary>
+    public static bool IsEnemyPlayerOwnLocation(WorldLocationData location)
+    {
+        return IsAnyPlayerOwnLocation(location)
+            && location.Data.User.Id != CoreBase.Game.User.Id
+            && !IsAllianceMember(location);
     }
 
     #endregion
