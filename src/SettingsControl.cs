@@ -270,7 +270,7 @@ public class SettingsControl : DynamicControl
     {
         SoundManager.Instance.PlaySoundByName("click_base");
 
-        PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<LanguageListDialog>());
+        PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<Dialogs.LanguageListDialog>());
     }
 
     [DCMethod]

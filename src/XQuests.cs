@@ -18,6 +18,18 @@ public class XQuests
         }
     }
 
+    private JSONArray _Screen_QuestsName;
+    public JSONArray Screen_QuestsName
+    {
+        get
+        {
+            if (_Screen_QuestsName != null) return _Screen_QuestsName;
+
+            _Screen_QuestsName = Texts(25000, 1000);
+            return _Screen_QuestsName;
+        }
+    }
+
     private JSONArray _Quests_Description;
     public JSONArray Quests_Description
     {

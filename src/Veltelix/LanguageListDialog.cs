@@ -1,6 +1,6 @@
 namespace Veltelix
 {
-    public class LanguageListDialog : global::LanguageListDialog
+    public class LanguageListDialog : Dialogs.LanguageListDialog
     {
         public LanguageListDialog() : base() { }
 
