@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using BundleCaching;
@@ -16,6 +17,9 @@ public class AssetsLoader<T> where T : class
         public T Asset;
         public bool IsLoaded;
         public int Uses;
+        // What to call, and whether it was a preload, when the bundle's load under way is over
+        // (Bundle.Load takes no second callback meanwhile).
+        public List<KeyValuePair<Action, bool>> Pending;
     }
 
     private readonly Dictionary<string, Entry> _entries = new Dictionary<string, Entry>();
@@ -54,11 +58,7 @@ public class AssetsLoader<T> where T : class
             waiter.Complete(preload ? null : entry.Asset as TAsset);
             return;
         }
-        entry.Bundle.Load(bundle =>
-        {
-            Loaded(entry, bundle);
-            waiter.Complete(preload ? null : entry.Asset as TAsset);
-        }, preload);
+        StartLoad(entry, () => waiter.Complete(preload ? null : entry.Asset as TAsset), preload);
     }
 
     /// <summary>
@@ -75,7 +75,7 @@ public class AssetsLoader<T> where T : class
                 continue;
             }
             allLoaded = false;
-            entry.Bundle.Load(bundle => Loaded(entry, bundle));
+            StartLoad(entry, null, false);
         }
         return allLoaded;
     }
@@ -163,6 +163,34 @@ public class AssetsLoader<T> where T : class
         entry = new Entry { Bundle = bundle };
         _entries[path] = entry;
         return entry;
+    }
+
+    private static void StartLoad(Entry entry, Action loaded, bool preload)
+    {
+        if (entry.Pending != null)
+        {
+            entry.Pending.Add(new KeyValuePair<Action, bool>(loaded, preload));
+            return;
+        }
+        entry.Pending = new List<KeyValuePair<Action, bool>> { new KeyValuePair<Action, bool>(loaded, preload) };
+        entry.Bundle.Load(bundle =>
+        {
+            Loaded(entry, bundle);
+            List<KeyValuePair<Action, bool>> pending = entry.Pending;
+            entry.Pending = null;
+            foreach (KeyValuePair<Action, bool> request in pending)
+            {
+                // A load asked for while only a preload was under way starts once that is over.
+                if (!request.Value && !entry.IsLoaded)
+                {
+                    StartLoad(entry, request.Key, false);
+                }
+                else if (request.Key != null)
+                {
+                    request.Key();
+                }
+            }
+        }, preload);
     }
 
     private static void Loaded(Entry entry, Bundle bundle)

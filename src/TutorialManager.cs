@@ -80,12 +80,14 @@ public class TutorialManager : MonoBehaviour
         {
             return;
         }
+        // The previous advisor's Stop calls back with null: by then no advisor is active.
         IAdvisor previous = _activeAdvisor;
-        _activeAdvisor = advisor;
+        _activeAdvisor = null;
         if (previous != null)
         {
             previous.Stop();
         }
+        _activeAdvisor = advisor;
         if (advisor != null)
         {
             advisor.Start();
