@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
 using EZData;
+<<<<<<< HEAD
+using Server.Common.Alliance;
+using Client.Utils;
+=======
+>>>>>>> engine
 
 internal class AllianceLanguageSelectContent : DynamicControl
 {

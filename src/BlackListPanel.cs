@@ -2,6 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Data;
+<<<<<<< HEAD
+using UI;
+using Client.Utils;
+using Utility;
+=======
+>>>>>>> engine
 
 public class BlackListPanel : CaptionPanel
 {

@@ -13,7 +13,10 @@ using Data;
 using NGUI;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
+<<<<<<< HEAD
+=======
 using NguiGui;
+>>>>>>> engine
 
 public class ChestBlock : DynamicControl
 {

@@ -10,7 +10,10 @@ using System;
 using NGUI;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
+<<<<<<< HEAD
+=======
 using NguiGui;
+>>>>>>> engine
 using Data;
 
 public class ChestPresentItem : DynamicControl

@@ -1,3 +1,7 @@
+<<<<<<< HEAD
+using Client.Utils;
+=======
+>>>>>>> engine
 using UnityEngine;
 
 public class LocationUIBookmark : MonoBehaviour

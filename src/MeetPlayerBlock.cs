@@ -1,4 +1,9 @@
 using Data;
+<<<<<<< HEAD
+using Game;
+using GUIHelper;
+=======
+>>>>>>> engine
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 

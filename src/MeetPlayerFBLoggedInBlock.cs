@@ -1,5 +1,10 @@
 using System;
 using Data;
+<<<<<<< HEAD
+using Game;
+using GUIHelper;
+=======
+>>>>>>> engine
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 

@@ -1,5 +1,10 @@
 using System.Collections.Generic;
 using Assets.Scripts.NGUIScripts.Dynamic.Controls.Settings.NotificationSettingsPanel;
+<<<<<<< HEAD
+using Assets.Scripts.NGUIScripts.Dynamic.Controls.Settings.NotificationSettingsPanel.Helpers;
+using Assets.Scripts.NGUIScripts.IoC;
+=======
+>>>>>>> engine
 
 public class PushNotificationSettingsPanel : CaptionPanel
 {

@@ -2,6 +2,11 @@ using System.Collections.Generic;
 using System.Globalization;
 using Data;
 using EZData;
+<<<<<<< HEAD
+using Client.Utils;
+using Utility.Extension;
+=======
+>>>>>>> engine
 
 public class SearchContactControl : DynamicControl
 {

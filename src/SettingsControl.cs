@@ -1,6 +1,11 @@
 using System;
 using Assets.Scripts.NGUIScripts.Dynamic.Controls;
 using EZData;
+<<<<<<< HEAD
+using Game;
+using Game.View;
+=======
+>>>>>>> engine
 using Object = UnityEngine.Object;
 using Point = Assets.Scripts.NGUIScripts.Helpers.Point;
 
@@ -266,7 +271,7 @@ public class SettingsControl : DynamicControl
     {
         SoundManager.Instance.PlaySoundByName("click_base");
 
-        PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<LanguageListDialog>());
+        PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<Dialogs.LanguageListDialog>());
     }
 
     [DCMethod]

@@ -5,7 +5,11 @@ namespace Data
 	/// <summary>
 	/// A sign-in service the game account can be linked to, and whether it is.
 	/// </summary>
+<<<<<<< HEAD:src/Data/Social.cs
+	public partial class Social
+=======
 	public class SocialNetwork
+>>>>>>> engine:src/Data/SocialNetwork.cs
 	{
 		public SocialNetwork(BindingService service, string name, string imagePath)
 		{

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Braredex.Vikings.Server.API.Dictionary;
+<<<<<<< HEAD
+=======
 using NguiGui;
+>>>>>>> engine
 
 namespace Server
 {

@@ -1,6 +1,12 @@
 using System;
+<<<<<<< HEAD
+using static Data.Social;
+using EZData;
+using Game;
+=======
 using Data.Social;
 using EZData;
+>>>>>>> engine
 using Braredex.Vikings.Server.API;
 using UnityEngine;
 

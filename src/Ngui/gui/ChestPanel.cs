@@ -3,8 +3,11 @@
  * Common.CloseChest.
  */
 
+<<<<<<< HEAD
+=======
 namespace NguiGui
 {
+>>>>>>> engine
 	public class ChestPanel : DynamicDialog
 	{
 		public ChestPanel() : this("EmptyDialogWithShading") {}
@@ -23,4 +26,3 @@ namespace NguiGui
 			Common.CloseChest();
 		}
 	}
-}

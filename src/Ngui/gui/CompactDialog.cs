@@ -8,8 +8,11 @@
 using System.Collections.Generic;
 using System.Linq;
 
+<<<<<<< HEAD
+=======
 namespace NguiGui
 {
+>>>>>>> engine
     public class CompactDialog : DynamicDialog
     {
         protected Point _compactSize = new Point(570, 0);
@@ -71,4 +74,3 @@ namespace NguiGui
             _compactList.Clear();
         }
     }
-}

@@ -9,8 +9,11 @@
 using NGUI;
 using UnityEngine;
 
+<<<<<<< HEAD
+=======
 namespace NguiGui
 {
+>>>>>>> engine
 	public class ConnectionErrorContent : DynamicControl
 	{
 		private readonly EZData.Property<string> _privateSupportCaptionProperty = new EZData.Property<string>();
@@ -148,4 +151,3 @@ namespace NguiGui
 			}
 		}
 	}
-}

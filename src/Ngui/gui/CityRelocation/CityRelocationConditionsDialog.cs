@@ -4,8 +4,11 @@
  * constructor and other content by overriding AddContent.
  */
 
+<<<<<<< HEAD
+=======
 namespace NguiGui.CityRelocation
 {
+>>>>>>> engine
     public class CityRelocationConditionsDialog : DynamicDialog
     {
         public CityRelocationConditionsDialog() : this(559, 490) {}
@@ -29,4 +32,3 @@ namespace NguiGui.CityRelocation
             this.AddChild(IoCSetup.Resolve<CityRelocationContent>());
         }
     }
-}

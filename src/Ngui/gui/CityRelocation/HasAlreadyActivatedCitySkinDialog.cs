@@ -5,8 +5,11 @@
  */
 using DictionaryInfo;
 
+<<<<<<< HEAD
+=======
 namespace NguiGui.CityRelocation
 {
+>>>>>>> engine
     public class HasAlreadyActivatedCitySkinDialog : CompactDialog
     {
         private System.Action _yesClicked;
@@ -55,4 +58,3 @@ namespace NguiGui.CityRelocation
             }
         }
     }
-}
