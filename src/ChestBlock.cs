@@ -13,7 +13,6 @@ using Data;
 using NGUI;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
-using NguiGui;
 
 public class ChestBlock : DynamicControl
 {

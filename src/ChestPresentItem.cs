@@ -10,7 +10,6 @@ using System;
 using NGUI;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
-using NguiGui;
 using Data;
 
 public class ChestPresentItem : DynamicControl

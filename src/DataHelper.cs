@@ -326,6 +326,56 @@ public static class DataHelper
         return Dictionary != null && Dictionary.Wonders.TryGetValue(id, out wonder) ? wonder : null;
     }
 
+    /// <summary>The value of the player's boost of this type (0 without one).</summary>
+    public static float GetBoostBonus(BoostType type)
+    {
+        var user = CoreBase.Game.User;
+        BoostData boost;
+        return user != null && user.Boosts.TryGetValue(type, out boost) ? boost.Value : 0f;
+    }
+
+    /// <summary>Of the items, the smallest whose value covers what is needed; when none does, the largest.</summary>
+    public static DictionaryInfo.Item FindSuitableItem(List<DictionaryInfo.Item> items, double needed)
+    {
+        DictionaryInfo.Item covering = null, largest = null;
+        if (items == null)
+            return null;
+        foreach (var item in items)
+        {
+            if (item.Value >= needed && (covering == null || item.Value < covering.Value))
+                covering = item;
+            if (largest == null || item.Value > largest.Value)
+                largest = item;
+        }
+        return covering ?? largest;
+    }
+
+    /// <summary>The player's tasks that are done and wait for their reward.</summary>
+    public static int GetCompletedTasksCount()
+    {
+        return CountTasks(TaskStatus.Complete);
+    }
+
+    /// <summary>The player's tasks that can be started.</summary>
+    public static int GetAvailableTasksCount()
+    {
+        return CountTasks(TaskStatus.Active);
+    }
+
+    private static int CountTasks(TaskStatus status)
+    {
+        var user = CoreBase.Game.User;
+        int count = 0;
+        if (user == null)
+            return 0;
+        foreach (var task in user.Tasks.Values)
+        {
+            if (task.Status == status)
+                count++;
+        }
+        return count;
+    }
+
     public static int GetMaxVipLevel()
     {
         int max = 0;
@@ -335,6 +385,41 @@ public static class DataHelper
                 max = System.Math.Max(max, level);
         }
         return max;
+    }
+
+    #endregion
+
+    #region Map locations
+
+    public static WorldLocationData GetLocationData(Point point)
+    {
+        var user = CoreBase.Game.User;
+        WorldLocationData location;
+        return user != null && point != null && user.WorldLocations.TryGetValue(point, out location) ? location : null;
+    }
+
+    /// <summary>A player holds the location.</summary>
+    public static bool IsAnyPlayerOwnLocation(WorldLocationData location)
+    {
+        return location != null && location.Data != null && location.Data.User != null;
+    }
+
+    /// <summary>The location's holder is in the player's alliance.</summary>
+    public static bool IsAllianceMember(WorldLocationData location)
+    {
+        var alliance = CoreBase.Game.User != null ? CoreBase.Game.User.Alliance : null;
+        if (alliance == null || !IsAnyPlayerOwnLocation(location))
+            return false;
+        var holderAlliance = location.Data.User.Alliance;
+        return holderAlliance != null && holderAlliance.Id == alliance.Id;
+    }
+
+    /// <summary>Another player, not of the player's alliance, holds the location.</summary>
+    public static bool IsEnemyPlayerOwnLocation(WorldLocationData location)
+    {
+        return IsAnyPlayerOwnLocation(location)
+            && location.Data.User.Id != CoreBase.Game.User.Id
+            && !IsAllianceMember(location);
     }
 
     #endregion

@@ -399,7 +399,7 @@ public class InputBlockerPanel : PanelControl
                 if (!Ngui.gui.InputBlockerPanel.NextButtonGameObject.activeSelf)
                 {
                     Ngui.gui.InputBlockerPanel.NextButtonGameObject.SetActive(true);
-                    var animation = NguiGui.InputBlockerPanel.NextButtonGameObject.GetComponent<TweenAlpha>();
+                    var animation = Ngui.gui.InputBlockerPanel.NextButtonGameObject.GetComponent<TweenAlpha>();
                     if (animation != null)
                         animation.tweenFactor = 1;
                 }

@@ -2,9 +2,8 @@
  * Places a ChestBlock in a shaded empty dialog; cleanup runs the base cleanup first and then
  * Common.CloseChest.
  */
+using Common;
 
-namespace NguiGui
-{
 	public class ChestPanel : DynamicDialog
 	{
 		public ChestPanel() : this("EmptyDialogWithShading") {}
@@ -23,4 +22,3 @@ namespace NguiGui
 			Common.CloseChest();
 		}
 	}
-}

@@ -3,10 +3,10 @@
  * yesClicked action from the panel data is attached to the content's YesClicked event. Closing
  * through the caption calls the content's NoClick and detaches both handlers.
  */
+using Assets.Scripts.Panels.Dialogs.CityRelocation.Controls;
+using Common;
 using DictionaryInfo;
 
-namespace NguiGui.CityRelocation
-{
     public class HasAlreadyActivatedCitySkinDialog : CompactDialog
     {
         private System.Action _yesClicked;
@@ -55,4 +55,3 @@ namespace NguiGui.CityRelocation
             }
         }
     }
-}
