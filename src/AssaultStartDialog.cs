@@ -6,7 +6,7 @@ public class AssaultStartDialog : global::DynamicDialog {
     public const string ASSAULT_DATA_KEY = "assaultData";
 	private global::AssaultData _assaultData;
 
-	protected AssaultStartDialog(string prefab, global::Point p)
+	protected AssaultStartDialog(string prefab, Point p)
 		: base(prefab, p)
 	{
 	}

@@ -2,7 +2,6 @@
  * Places a ChestBlock in a shaded empty dialog; cleanup runs the base cleanup first and then
  * Common.CloseChest.
  */
-using Common;
 
 	public class ChestPanel : DynamicDialog
 	{

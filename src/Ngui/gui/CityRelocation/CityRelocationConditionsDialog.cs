@@ -3,7 +3,6 @@
  * the panel data's caption entry. Subclasses can pick another size through the protected
  * constructor and other content by overriding AddContent.
  */
-using Assets.Scripts.Panels.Dialogs.CityRelocation.Controls;
 
     public class CityRelocationConditionsDialog : DynamicDialog
     {

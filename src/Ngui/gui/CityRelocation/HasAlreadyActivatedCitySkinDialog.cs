@@ -3,8 +3,6 @@
  * yesClicked action from the panel data is attached to the content's YesClicked event. Closing
  * through the caption calls the content's NoClick and detaches both handlers.
  */
-using Assets.Scripts.Panels.Dialogs.CityRelocation.Controls;
-using Common;
 using DictionaryInfo;
 
     public class HasAlreadyActivatedCitySkinDialog : CompactDialog
