@@ -33,7 +33,7 @@ public class WidgetControl : Control
         MoveTo(GetHidePosition());
     }
 
-    private void MoveTo(Vector3 position)
+    protected virtual void MoveTo(Vector3 position)
     {
         var obj = GetGameObject();
         if (obj)
