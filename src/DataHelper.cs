@@ -157,6 +157,44 @@ public static class DataHelper
         return Dictionary != null && Dictionary.CitySkins.TryGetValue(skinId, out skin) ? skin.Model : null;
     }
 
+    /// <summary>A timed record of the queue by its key (its queue key, whatever the queue is keyed by).</summary>
+    private static T FindQueued<T>(Dictionary<string, T> queue, string key) where T : TimerData
+    {
+        if (queue == null || key == null)
+            return null;
+        T item;
+        if (queue.TryGetValue(key, out item))
+            return item;
+        foreach (var queued in queue.Values)
+        {
+            if (queued.TimerKey == key)
+                return queued;
+        }
+        return null;
+    }
+
+    public static BuildingData GetBuildingQueueData(string queueKey, int cityId)
+    {
+        var city = GetCity(cityId);
+        return city != null ? FindQueued(city.BuildingsQueue, queueKey) : null;
+    }
+
+    public static BuildingData GetBuildingDestroyData(string queueKey, int cityId)
+    {
+        var city = GetCity(cityId);
+        if (city == null)
+            return null;
+        var building = FindQueued(city.DestroyQueue, queueKey);
+        if (building != null)
+            return building;
+        foreach (var queued in city.DestroyQueue.Values)
+        {
+            if (queued.DestroyKey == queueKey)
+                return queued;
+        }
+        return null;
+    }
+
     #endregion
 
     #region Resources and units
@@ -193,6 +231,69 @@ public static class DataHelper
     public static string GetUnitSkin(DictionaryInfo.Unit unit)
     {
         return unit != null ? unit.Skin : null;
+    }
+
+    public static UnitData GetUnitQueueData(int cityId, string queueKey)
+    {
+        var city = GetCity(cityId);
+        return city != null ? FindQueued(city.UnitsQueue, queueKey) : null;
+    }
+
+    /// <summary>The city's training of this unit, if one runs.</summary>
+    public static UnitData GetUnitQueueData(int cityId, UnitId unitId)
+    {
+        var city = GetCity(cityId);
+        if (city == null)
+            return null;
+        foreach (var unit in city.UnitsQueue.Values)
+        {
+            if (unit.Id == unitId)
+                return unit;
+        }
+        return null;
+    }
+
+    public static int GetUnitsInCityCount(int cityId)
+    {
+        var city = GetCity(cityId);
+        int count = 0;
+        if (city != null)
+        {
+            foreach (var unit in city.Units.Values)
+                count += unit.Count;
+        }
+        return count;
+    }
+
+    public static int GetUnitsInCityCountByUnitClass(UnitClass unitClass, int cityId)
+    {
+        var city = GetCity(cityId);
+        int count = 0;
+        if (city == null || Dictionary == null)
+            return 0;
+        foreach (var unit in city.Units.Values)
+        {
+            DictionaryInfo.Unit info;
+            if (Dictionary.Units.TryGetValue(unit.Id, out info) && info.Class == unitClass)
+                count += unit.Count;
+        }
+        return count;
+    }
+
+    /// <summary>The city's resurrection in the hospital, if one runs.</summary>
+    public static RecoveryData GetResurrectionQueueData(int cityId)
+    {
+        var user = CoreBase.Game.User;
+        if (user == null)
+            return null;
+        if (cityId == 0)
+            cityId = user.CurrentCityId;
+        foreach (var resurrection in user.ResurrectionQueue.Values)
+        {
+            if (resurrection.CityId == cityId)
+                return resurrection;
+        }
+        return null;
     }
 
     /// <summary>The city's recovery in the hospital, if one runs.</summary>
@@ -305,6 +406,33 @@ public static class DataHelper
         var research = GetResearch(type);
         DictionaryInfo.ResearchLevel level;
         return research != null && research.Levels.TryGetValue(GetUserResearchLevel(type), out level) ? level.Value : 0f;
+    }
+
+    public static ResearchData GetResearchQueueData(string queueKey)
+    {
+        var user = CoreBase.Game.User;
+        return user != null ? FindQueued(user.ResearchQueue, queueKey) : null;
+    }
+
+    /// <summary>The researches of one class in the dictionary.</summary>
+    public static List<DictionaryInfo.Research> GetResearchByClass(ResearchClass researchClass)
+    {
+        var result = new List<DictionaryInfo.Research>();
+        if (Dictionary == null)
+            return result;
+        foreach (var research in Dictionary.Research.Values)
+        {
+            if (research.Class == researchClass)
+                result.Add(research);
+        }
+        return result;
+    }
+
+    public static TaskData GetTaskData(string key)
+    {
+        var user = CoreBase.Game.User;
+        TaskData task;
+        return user != null && key != null && user.Tasks.TryGetValue(key, out task) ? task : null;
     }
 
     public static BookmarkData GetBookmark(Point point)
