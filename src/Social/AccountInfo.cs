@@ -1,7 +1,6 @@
 using System;
-using static Data.Social;
+using Data.Social;
 using EZData;
-using Game;
 using Braredex.Vikings.Server.API;
 using UnityEngine;
 
@@ -50,7 +49,7 @@ namespace Social
 
         #region Constructors
 
-        public AccountInfo(string caption, UserData data, Social social = null)
+        public AccountInfo(string caption, UserData data, Data.SocialNetwork social = null)
             : base("Social/AccountInfo")
         {
             Caption = caption;
@@ -199,7 +198,7 @@ namespace Social
             return highlight ? TEXT_COLOR_HIGHLIGHT : TEXT_COLOR_NORMAL;
         }
 
-        private string GetSocialIcon(Social social)
+        private string GetSocialIcon(Data.SocialNetwork social)
         {
             switch (social.Service)
             {
