@@ -165,7 +165,7 @@ public class Advisor : IAdvisor
         boundingScroll = null;
         scrollBounds = Vector2.zero;
 
-        _cachedDepth = NguiGui.InputBlockerPanel.ArrowSpriteGameObject.GetComponentInChildren<UIWidget>().depth;
+        _cachedDepth = Ngui.gui.InputBlockerPanel.ArrowSpriteGameObject.GetComponentInChildren<UIWidget>().depth;
         TargetView = null;
         TargetWidget = null;
         ArrowDirection = new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);

@@ -3,9 +3,8 @@
  * the panel data's caption entry. Subclasses can pick another size through the protected
  * constructor and other content by overriding AddContent.
  */
+using Assets.Scripts.Panels.Dialogs.CityRelocation.Controls;
 
-namespace NguiGui.CityRelocation
-{
     public class CityRelocationConditionsDialog : DynamicDialog
     {
         public CityRelocationConditionsDialog() : this(559, 490) {}
@@ -29,4 +28,3 @@ namespace NguiGui.CityRelocation
             this.AddChild(IoCSetup.Resolve<CityRelocationContent>());
         }
     }
-}

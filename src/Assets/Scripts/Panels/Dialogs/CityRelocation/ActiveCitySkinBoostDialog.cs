@@ -4,7 +4,6 @@
  * Every piece is registered with AddCompactControl, so the dialog height is their sum. Update is
  * scheduled one frame after the controls are created.
  */
-using NguiGui;
 
 namespace Assets.Scripts.Panels.Dialogs.CityRelocation
 {
