@@ -265,7 +265,7 @@ public class LeftPanel : Context
 	private void QuestManagerOnChanged(QuestEventData questEventData, QuestChangedType type)
 	{
 		this.UpdateQuestIcon();
-		if (type != QuestChangedType.QuestCompleted)
+		if (type != QuestChangedType.CompletedAdded)
 			return;
 		this.InvokeQuestPopup();
 	}
