@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Braredex.Vikings.Server.API;
-using static Data.Social;
+using Data.Social;
 
 namespace Server
 {

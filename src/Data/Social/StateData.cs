@@ -1,4 +1,4 @@
-namespace Data { public partial class Social
+namespace Data.Social
 {
     public class StateData : BaseData
     {
@@ -19,5 +19,4 @@ namespace Data { public partial class Social
             get { return GetCachedBool("gp"); }
         }
     }
-}
 }

@@ -1,4 +1,4 @@
-namespace Data { public partial class Social
+namespace Data.Social
 {
     public class UserData : BaseData
     {
@@ -44,5 +44,4 @@ namespace Data { public partial class Social
             get { return GetCachedString("lid"); }
         }
     }
-}
 }
