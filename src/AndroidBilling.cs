@@ -1,3 +1,4 @@
+using Prime31;
 using System;
 using System.Collections.Generic; 
 using System.Security.Cryptography;
