@@ -266,7 +266,7 @@ public class SettingsControl : DynamicControl
     {
         SoundManager.Instance.PlaySoundByName("click_base");
 
-        PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<Dialogs.LanguageListDialog>());
+        PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<LanguageListDialog>());
     }
 
     [DCMethod]
