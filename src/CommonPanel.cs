@@ -507,7 +507,7 @@ public class CommonPanel : Control
     public void UpdateRightTopButtons()
     {
         Vector3 position = this.RightButtonsPosition;
-        position.y = NguiGui.BankPanelHelper.ButtonVisible ? 0 : 130;
+        position.y = Ngui.gui.BankPanelHelper.ButtonVisible ? 0 : 130;
 
         if (this.IsFullscreen)
         {
@@ -520,7 +520,7 @@ public class CommonPanel : Control
     public void UpdateRightBottomButtons()
     {
         Vector3 topPosition = this.RightTopLineButtonsPosition;
-        topPosition.x = NguiGui.AllianceHelpButton.Visible ? -62 : 59;
+        topPosition.x = Ngui.gui.AllianceHelpButton.Visible ? -62 : 59;
         topPosition.y = 200f;
         this.RightTopLineButtonsPosition = topPosition;
 

@@ -3,8 +3,6 @@
  * Common.CloseChest.
  */
 
-namespace NguiGui
-{
 	public class ChestPanel : DynamicDialog
 	{
 		public ChestPanel() : this("EmptyDialogWithShading") {}
@@ -23,4 +21,3 @@ namespace NguiGui
 			Common.CloseChest();
 		}
 	}
-}

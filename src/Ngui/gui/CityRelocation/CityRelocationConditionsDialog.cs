@@ -4,8 +4,6 @@
  * constructor and other content by overriding AddContent.
  */
 
-namespace NguiGui.CityRelocation
-{
     public class CityRelocationConditionsDialog : DynamicDialog
     {
         public CityRelocationConditionsDialog() : this(559, 490) {}
@@ -29,4 +27,3 @@ namespace NguiGui.CityRelocation
             this.AddChild(IoCSetup.Resolve<CityRelocationContent>());
         }
     }
-}

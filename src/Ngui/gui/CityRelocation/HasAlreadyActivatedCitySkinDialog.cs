@@ -5,8 +5,6 @@
  */
 using DictionaryInfo;
 
-namespace NguiGui.CityRelocation
-{
     public class HasAlreadyActivatedCitySkinDialog : CompactDialog
     {
         private System.Action _yesClicked;
@@ -55,4 +53,3 @@ namespace NguiGui.CityRelocation
             }
         }
     }
-}
