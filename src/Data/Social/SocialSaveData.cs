@@ -1,4 +1,4 @@
-namespace Data { public partial class Social
+namespace Data.Social
 {
     public class SocialSaveData : BaseData
     {
@@ -9,5 +9,4 @@ namespace Data { public partial class Social
             get { return GetCachedInt("bid"); }
         }
     }
-}
 }
