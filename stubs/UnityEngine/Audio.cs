@@ -1,4 +1,5 @@
-// Stands in for the Unity engine: audio. Nothing is played: a clip is a named holder, loaded at once.
+// Stands in for the Unity engine: audio. Nothing is played: a clip is a named holder, loaded at once
+// and of no length.
 namespace UnityEngine
 {
     public enum AudioDataLoadState
@@ -12,6 +13,7 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public AudioDataLoadState loadState { get { return AudioDataLoadState.Loaded; } }
+        public float length { get { return 0f; } }
     }
 
     public sealed class AudioListener : Behaviour
