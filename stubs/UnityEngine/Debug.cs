@@ -5,7 +5,8 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
+        // A player as shipped: not a development build.
+        public static bool isDebugBuild { get { return false; } }
 
         public static void Log(object message) { Write(LogType.Log, message == null ? "Null" : message.ToString(), null); }
         public static void Log(object message, Object context) { Log(message); }
