@@ -3,9 +3,7 @@ using Data;
 using EZData;
 using UnityEngine;
 using Dictionary = Braredex.Vikings.Server.API.Dictionary;
-using Helper = Utils.Helper;
-using Utils;
-using Language = Utility.Language;
+using Helper = Client.Utils.Helper;
 
 public class BankSpecialItemControl : DynamicControl
 {

@@ -1,8 +1,5 @@
 using Data;
 using EZData;
-using Utils;
-using Utility;
-using Language = Utility.Language;
 using Menu_Dialog = Utility.Language.Menu_Dialog;
 
 public class BlackListItemControl : ControlWithAvatar

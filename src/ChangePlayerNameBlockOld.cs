@@ -1,9 +1,7 @@
-using Localization;
 using UnityEngine;
 
 using EZData;
-using Language;
-using ServerCommandHolder;
+using static Language;
 
 public class ChangePlayerNameBlockOld : DynamicControl
 {

@@ -116,6 +116,85 @@ public static class DataHelper
         return building != null && building.Level > 0;
     }
 
+    /// <summary>The definition of the building type, for one kind of city when given.</summary>
+    public static DictionaryInfo.Building GetBuildingInfo(DictionaryInfo.BuildingType type, CityType? cityType = null)
+    {
+        if (Dictionary == null)
+            return null;
+        foreach (var building in Dictionary.Buildings.Values)
+        {
+            if (building.Type == type && (cityType == null || building.CityType == cityType.Value))
+                return building;
+        }
+        return null;
+    }
+
+    public static string GetBuildingStoreIcon(DictionaryInfo.Building building)
+    {
+        return building != null ? building.StoreIcon : null;
+    }
+
+    public static string GetBuildingLevelSkin(BuildingData building)
+    {
+        var level = building != null ? building.CurrentLevelBuilding : null;
+        return level != null ? level.Skin : null;
+    }
+
+    public static string GetBuildingLevelIcon(BuildingData building)
+    {
+        var level = building != null ? building.CurrentLevelBuilding : null;
+        return level != null ? level.Icon : null;
+    }
+
+    public static string GetLevelSkin(DictionaryInfo.LocationLevel level)
+    {
+        return level != null ? level.Skin : null;
+    }
+
+    public static string GetCityModelBySkinId(int skinId)
+    {
+        DictionaryInfo.CityBoostSkin skin;
+        return Dictionary != null && Dictionary.CitySkins.TryGetValue(skinId, out skin) ? skin.Model : null;
+    }
+
+    /// <summary>A timed record of the queue by its key (its queue key, whatever the queue is keyed by).</summary>
+    private static T FindQueued<T>(Dictionary<string, T> queue, string key) where T : TimerData
+    {
+        if (queue == null || key == null)
+            return null;
+        T item;
+        if (queue.TryGetValue(key, out item))
+            return item;
+        foreach (var queued in queue.Values)
+        {
+            if (queued.TimerKey == key)
+                return queued;
+        }
+        return null;
+    }
+
+    public static BuildingData GetBuildingQueueData(string queueKey, int cityId)
+    {
+        var city = GetCity(cityId);
+        return city != null ? FindQueued(city.BuildingsQueue, queueKey) : null;
+    }
+
+    public static BuildingData GetBuildingDestroyData(string queueKey, int cityId)
+    {
+        var city = GetCity(cityId);
+        if (city == null)
+            return null;
+        var building = FindQueued(city.DestroyQueue, queueKey);
+        if (building != null)
+            return building;
+        foreach (var queued in city.DestroyQueue.Values)
+        {
+            if (queued.DestroyKey == queueKey)
+                return queued;
+        }
+        return null;
+    }
+
     #endregion
 
     #region Resources and units
@@ -152,6 +231,69 @@ public static class DataHelper
     public static string GetUnitSkin(DictionaryInfo.Unit unit)
     {
         return unit != null ? unit.Skin : null;
+    }
+
+    public static UnitData GetUnitQueueData(int cityId, string queueKey)
+    {
+        var city = GetCity(cityId);
+        return city != null ? FindQueued(city.UnitsQueue, queueKey) : null;
+    }
+
+    /// <summary>The city's training of this unit, if one runs.</summary>
+    public static UnitData GetUnitQueueData(int cityId, UnitId unitId)
+    {
+        var city = GetCity(cityId);
+        if (city == null)
+            return null;
+        foreach (var unit in city.UnitsQueue.Values)
+        {
+            if (unit.Id == unitId)
+                return unit;
+        }
+        return null;
+    }
+
+    public static int GetUnitsInCityCount(int cityId)
+    {
+        var city = GetCity(cityId);
+        int count = 0;
+        if (city != null)
+        {
+            foreach (var unit in city.Units.Values)
+                count += unit.Count;
+        }
+        return count;
+    }
+
+    public static int GetUnitsInCityCountByUnitClass(UnitClass unitClass, int cityId)
+    {
+        var city = GetCity(cityId);
+        int count = 0;
+        if (city == null || Dictionary == null)
+            return 0;
+        foreach (var unit in city.Units.Values)
+        {
+            DictionaryInfo.Unit info;
+            if (Dictionary.Units.TryGetValue(unit.Id, out info) && info.Class == unitClass)
+                count += unit.Count;
+        }
+        return count;
+    }
+
+    /// <summary>The city's resurrection in the hospital, if one runs.</summary>
+    public static RecoveryData GetResurrectionQueueData(int cityId)
+    {
+        var user = CoreBase.Game.User;
+        if (user == null)
+            return null;
+        if (cityId == 0)
+            cityId = user.CurrentCityId;
+        foreach (var resurrection in user.ResurrectionQueue.Values)
+        {
+            if (resurrection.CityId == cityId)
+                return resurrection;
+        }
+        return null;
     }
 
     /// <summary>The city's recovery in the hospital, if one runs.</summary>
@@ -266,6 +408,33 @@ public static class DataHelper
         return research != null && research.Levels.TryGetValue(GetUserResearchLevel(type), out level) ? level.Value : 0f;
     }
 
+    public static ResearchData GetResearchQueueData(string queueKey)
+    {
+        var user = CoreBase.Game.User;
+        return user != null ? FindQueued(user.ResearchQueue, queueKey) : null;
+    }
+
+    /// <summary>The researches of one class in the dictionary.</summary>
+    public static List<DictionaryInfo.Research> GetResearchByClass(ResearchClass researchClass)
+    {
+        var result = new List<DictionaryInfo.Research>();
+        if (Dictionary == null)
+            return result;
+        foreach (var research in Dictionary.Research.Values)
+        {
+            if (research.Class == researchClass)
+                result.Add(research);
+        }
+        return result;
+    }
+
+    public static TaskData GetTaskData(string key)
+    {
+        var user = CoreBase.Game.User;
+        TaskData task;
+        return user != null && key != null && user.Tasks.TryGetValue(key, out task) ? task : null;
+    }
+
     public static BookmarkData GetBookmark(Point point)
     {
         var user = CoreBase.Game.User;
@@ -285,6 +454,56 @@ public static class DataHelper
         return Dictionary != null && Dictionary.Wonders.TryGetValue(id, out wonder) ? wonder : null;
     }
 
+    /// <summary>The value of the player's boost of this type (0 without one).</summary>
+    public static float GetBoostBonus(BoostType type)
+    {
+        var user = CoreBase.Game.User;
+        BoostData boost;
+        return user != null && user.Boosts.TryGetValue(type, out boost) ? boost.Value : 0f;
+    }
+
+    /// <summary>Of the items, the smallest whose value covers what is needed; when none does, the largest.</summary>
+    public static DictionaryInfo.Item FindSuitableItem(List<DictionaryInfo.Item> items, double needed)
+    {
+        DictionaryInfo.Item covering = null, largest = null;
+        if (items == null)
+            return null;
+        foreach (var item in items)
+        {
+            if (item.Value >= needed && (covering == null || item.Value < covering.Value))
+                covering = item;
+            if (largest == null || item.Value > largest.Value)
+                largest = item;
+        }
+        return covering ?? largest;
+    }
+
+    /// <summary>The player's tasks that are done and wait for their reward.</summary>
+    public static int GetCompletedTasksCount()
+    {
+        return CountTasks(TaskStatus.Complete);
+    }
+
+    /// <summary>The player's tasks that can be started.</summary>
+    public static int GetAvailableTasksCount()
+    {
+        return CountTasks(TaskStatus.Active);
+    }
+
+    private static int CountTasks(TaskStatus status)
+    {
+        var user = CoreBase.Game.User;
+        int count = 0;
+        if (user == null)
+            return 0;
+        foreach (var task in user.Tasks.Values)
+        {
+            if (task.Status == status)
+                count++;
+        }
+        return count;
+    }
+
     public static int GetMaxVipLevel()
     {
         int max = 0;
@@ -298,11 +517,74 @@ public static class DataHelper
 
     #endregion
 
+    #region Map locations
+
+    public static WorldLocationData GetLocationData(Point point)
+    {
+        var user = CoreBase.Game.User;
+        WorldLocationData location;
+        return user != null && point != null && user.WorldLocations.TryGetValue(point, out location) ? location : null;
+    }
+
+    /// <summary>A player holds the location.</summary>
+    public static bool IsAnyPlayerOwnLocation(WorldLocationData location)
+    {
+        return location != null && location.Data != null && location.Data.User != null;
+    }
+
+    /// <summary>The location's holder is in the player's alliance.</summary>
+    public static bool IsAllianceMember(WorldLocationData location)
+    {
+        var alliance = CoreBase.Game.User != null ? CoreBase.Game.User.Alliance : null;
+        if (alliance == null || !IsAnyPlayerOwnLocation(location))
+            return false;
+        var holderAlliance = location.Data.User.Alliance;
+        return holderAlliance != null && holderAlliance.Id == alliance.Id;
+    }
+
+    /// <summary>Another player, not of the player's alliance, holds the location.</summary>
+    public static bool IsEnemyPlayerOwnLocation(WorldLocationData location)
+    {
+        return IsAnyPlayerOwnLocation(location)
+            && location.Data.User.Id != CoreBase.Game.User.Id
+            && !IsAllianceMember(location);
+    }
+
+    #endregion
+
     #region Players and texts
 
     public static string GetUserName(UserData user)
     {
         return user != null ? user.Name : string.Empty;
+    }
+
+    /// <summary>"[TAG] Name" for a member of an alliance, else the name.</summary>
+    public static string GetUserNameWithAllianceTag(UserData user)
+    {
+        if (user == null)
+            return string.Empty;
+        return user.Alliance != null && !string.IsNullOrEmpty(user.Alliance.Tag)
+            ? "[" + user.Alliance.Tag + "] " + user.Name
+            : user.Name;
+    }
+
+    public static string GetHeroSkinIcon(HeroData hero)
+    {
+        var skin = GetHeroSkin(hero);
+        return skin != null ? skin.Icon : null;
+    }
+
+    public static string GetHeroSkinModel(HeroData hero)
+    {
+        var skin = GetHeroSkin(hero);
+        return skin != null ? skin.Model : null;
+    }
+
+    private static DictionaryInfo.HeroSkin GetHeroSkin(HeroData hero)
+    {
+        DictionaryInfo.HeroSkin skin;
+        return hero != null && Dictionary != null && Dictionary.HeroSkins.TryGetValue(hero.SkinId, out skin) ? skin : null;
     }
 
     /// <summary>The language the player reads the game in, as the server knows it.</summary>

@@ -1,8 +1,5 @@
-using ConnectionServer;
 using Data;
 using UnityEngine;
-using Utility;
-using Language = Messages.Language;
 
 public class EmbassyItemSelectedContent : DynamicControl
 {

@@ -1,9 +1,7 @@
 using EZData;
-using Engine.Common;
 using UnityEngine;
 using Data;
-using Instances;
-using Language;
+using static Language;
 using Braredex.Vikings.Server.API.Dictionary;
 
 public class JewelryCombinationBlock : DynamicControl

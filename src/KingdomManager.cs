@@ -4,8 +4,7 @@ using System.Collections.Generic;
 using Data;
 using Braredex.Vikings.Server.API;
 using UnityEngine;
-using Language;
-using NGUI.Scripts.BuildingInfo.Dialogs.KingdomMap;
+using static Language;
 using Object = UnityEngine.Object;
 
 public class KingdomManager : BaseManager

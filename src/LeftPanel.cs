@@ -5,7 +5,7 @@ using DictionaryInfo;
 using EZData;
 using UnityEngine;
 using Server;
-using Language;
+using static Language;
 
 public class LeftPanel : Context
 {
@@ -265,7 +265,7 @@ public class LeftPanel : Context
 	private void QuestManagerOnChanged(QuestEventData questEventData, QuestChangedType type)
 	{
 		this.UpdateQuestIcon();
-		if (type != QuestChangedType.QuestCompleted)
+		if (type != QuestChangedType.CompletedAdded)
 			return;
 		this.InvokeQuestPopup();
 	}

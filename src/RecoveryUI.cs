@@ -1,10 +1,7 @@
 using UnityEngine;
 using Data;
-using Common;
-using Instances;
 using EZData;
-using Language;
-using Engine.Common;
+using static Language;
 
 internal class HospitalOverProgressBlock : ProgressBlock
 {

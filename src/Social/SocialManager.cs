@@ -13,20 +13,20 @@ namespace Social
 	{
 		public event EmptyHandler StateChanged;
 
-		private Data.Social _pendingSocial;
+		private Data.SocialNetwork _pendingSocial;
 		private Action<bool> _pendingCallback;
 		private bool _pendingRestore;
 
 		public SocialManager()
 		{
-			Facebook = new Data.Social(BindingService.FaceBook, "Facebook", "Social/facebook");
-			PlayGames = new Data.Social(BindingService.PlayGames, "Google Play Games", "Social/playgames");
+			Facebook = new Data.SocialNetwork(BindingService.FaceBook, "Facebook", "Social/facebook");
+			PlayGames = new Data.SocialNetwork(BindingService.PlayGames, "Google Play Games", "Social/playgames");
 			CoreBase.Server.Social.StateEvent += StateHandler;
 			CoreBase.Server.Social.UserEvent += UserHandler;
 		}
 
-		public Data.Social Facebook { get; private set; }
-		public Data.Social PlayGames { get; private set; }
+		public Data.SocialNetwork Facebook { get; private set; }
+		public Data.SocialNetwork PlayGames { get; private set; }
 
 		public bool IsFacebookLinked
 		{
@@ -38,22 +38,17 @@ namespace Social
 			return service == PlayGames.Service ? PlayGames.Name : Facebook.Name;
 		}
 
-		public string GetSocialName(SocialService service)
-		{
-			return GetSocialName((BindingService)(int)service);
-		}
-
-		public void Link(Data.Social social, Action<bool> callback)
+		public void Link(Data.SocialNetwork social, Action<bool> callback)
 		{
 			Start(social, callback, false);
 		}
 
-		public void Restore(Data.Social social, Action<bool> callback)
+		public void Restore(Data.SocialNetwork social, Action<bool> callback)
 		{
 			Start(social, callback, true);
 		}
 
-		public void Unlink(Data.Social social, Action<bool> callback)
+		public void Unlink(Data.SocialNetwork social, Action<bool> callback)
 		{
 			CoreBase.Server.Social.Unlink(social.Service);
 			if (callback != null)
@@ -63,29 +58,36 @@ namespace Social
 		/// <summary>
 		/// The service's sign-in comes first; its account then goes to the server.
 		/// </summary>
-		private void Start(Data.Social social, Action<bool> callback, bool restore)
+		private void Start(Data.SocialNetwork social, Action<bool> callback, bool restore)
 		{
 			_pendingSocial = social;
 			_pendingCallback = callback;
 			_pendingRestore = restore;
 
-			if (social != Facebook || string.IsNullOrEmpty(CoreBase.Params.FacebookToken))
+			if (social == PlayGames)
 			{
-				if (social == Facebook)
-				{
-					FacebookManager facebook = CoreBase.Game.FacebookManager;
-					facebook.FbLoggedIn += FacebookLoggedInHandler;
-					facebook.FbNotLoggedIn += FacebookNotLoggedInHandler;
-					facebook.Login();
-				}
-				else
-				{
-					Finish(false);
-				}
+				GoogleAchievementManager.TryToSignIn(PlayGamesSignInHandler);
+				return;
+			}
+
+			if (string.IsNullOrEmpty(CoreBase.Params.FacebookToken))
+			{
+				FacebookManager facebook = CoreBase.Game.FacebookManager;
+				facebook.FbLoggedIn += FacebookLoggedInHandler;
+				facebook.FbNotLoggedIn += FacebookNotLoggedInHandler;
+				facebook.Login();
 				return;
 			}
 
 			SendAccount();
+		}
+
+		private void PlayGamesSignInHandler(bool success)
+		{
+			if (success)
+				SendAccount();
+			else
+				Finish(false);
 		}
 
 		private void FacebookLoggedInHandler()
@@ -106,13 +108,17 @@ namespace Social
 			CoreBase.Game.FacebookManager.FbNotLoggedIn -= FacebookNotLoggedInHandler;
 		}
 
+		/// <summary>
+		/// Facebook's account goes with its id and token; Play Games' is the one signed in on the device.
+		/// </summary>
 		private void SendAccount()
 		{
-			var data = new Dictionary<string, string>
+			var data = new Dictionary<string, string>();
+			if (_pendingSocial == Facebook)
 			{
-				{ "fid", CoreBase.Params.FacebookUID },
-				{ "fat", CoreBase.Params.FacebookToken }
-			};
+				data["fid"] = CoreBase.Params.FacebookUID;
+				data["fat"] = CoreBase.Params.FacebookToken;
+			}
 
 			if (_pendingRestore)
 				CoreBase.Server.Social.Restore(_pendingSocial.Service, data);
@@ -140,7 +146,7 @@ namespace Social
 			if (_pendingSocial == null)
 				return;
 
-			Data.Social social = _pendingSocial;
+			Data.SocialNetwork social = _pendingSocial;
 			var panelData = new PanelData();
 			panelData.Set("social", social);
 			panelData.Set("user", user);

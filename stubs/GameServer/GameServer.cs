@@ -1,10 +1,12 @@
 // Stand-in for the game server, not a game server: one loopback port (127.0.0.1) that answers
 // the balancer login, the game session (HSServer framing: 06, 00, plugin, plugin, big-endian int32
-// length, UTF-8 JSON payload) and plain http GETs for main.json, the files list and the bundles.
+// length, UTF-8 JSON payload) and plain http GETs for main.json, the files list and the bundles
+// (zip archives of named files, as the engine stand-in's AssetBundle reads them).
 // Replies are built from a state (JSON) and actions change it; see Handlers.cs for the commands.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -35,8 +37,14 @@ namespace ServerStandIn
         public int Port { get; private set; }
         public string DataDir { get; set; }
         public string HttpRoot { get { return "http://" + Host + ":" + Port + "/"; } }
-        /// <summary>Every command received, by its "e", in order.</summary>
-        public readonly List<string> Received = new List<string>();
+        private readonly List<string> _requested = new List<string>();
+        private readonly List<string> _received = new List<string>();
+
+        /// <summary>Every http path asked for, in order (a copy).</summary>
+        public string[] Requested { get { lock (_lock) return _requested.ToArray(); } }
+
+        /// <summary>Every command received, by its "e", in order (a copy).</summary>
+        public string[] Received { get { lock (_lock) return _received.ToArray(); } }
         public event Action<string> Log;
 
         /// <param name="state">a state file's path or the state's JSON text</param>
@@ -159,7 +167,11 @@ namespace ServerStandIn
             string[] request = Encoding.ASCII.GetString(head.ToArray()).Split("\r\n")[0].Split(' ');
             string path = request.Length > 1 ? Uri.UnescapeDataString(request[1].Split('?')[0]) : "/";
             byte[] body;
-            lock (_lock) body = GetHttp(path);
+            lock (_lock)
+            {
+                _requested.Add(path);
+                body = GetHttp(path);
+            }
             Write("http GET " + path + (body == null ? " 404" : ""));
             string status = body == null ? "404 Not Found" : "200 OK";
             body = body ?? Encoding.UTF8.GetBytes("not found");
@@ -170,20 +182,47 @@ namespace ServerStandIn
             stream.Flush();
         }
 
-        /// <summary>The body served at an http path, or null (404).</summary>
+        /// <summary>The body served at an http path, or null (404). A bundle (.unity3d) is a zip archive of
+        /// named asset files, the engine stand-in's form: the files list is files.json in files.unity3d,
+        /// the dictionary dictionary.json in its bundle.</summary>
         public byte[] GetHttp(string path)
         {
             if (path.EndsWith("/main.json")) return Utf8(MainJson());
             if (path.StartsWith("/cdn/"))
             {
                 string rel = path.Substring(5);
-                if (rel == FilesUrl) return Utf8(FilesList());
-                if (rel == DictionaryUrl) return ReadData("dictionary.json");
-                if (rel == SharedDataUrl) return Utf8("{}");
-                return ReadData(rel);
+                if (rel == FilesUrl) return Zip("files.json", Utf8(FilesList()));
+                var data = Bundle(rel);
+                if (data != null) return data;
+                bool listed = FilesList().OfType<JsonObject>().Any(f => Str(f, "url") == rel);
+                return listed ? Zip(null, null) : null;
             }
             if (path.StartsWith("/data/")) return ReadData(path.Substring(6));
             return null;
+        }
+
+        /// <summary>A bundle from data/: the file at its url, or the dictionary's bundle; else null.</summary>
+        private byte[] Bundle(string url)
+        {
+            if (url == DictionaryUrl)
+            {
+                byte[] dictionary = ReadData("dictionary.json");
+                return dictionary == null ? null : Zip("dictionary.json", dictionary);
+            }
+            return ReadData(url);
+        }
+
+        /// <summary>A zip archive holding one named file, or none (a blank placeholder bundle).</summary>
+        private static byte[] Zip(string name, byte[] content)
+        {
+            var ms = new MemoryStream();
+            using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+            {
+                if (name != null)
+                    using (var entry = zip.CreateEntry(name).Open())
+                        entry.Write(content, 0, content.Length);
+            }
+            return ms.ToArray();
         }
 
         private byte[] ReadData(string rel)
@@ -221,17 +260,17 @@ namespace ServerStandIn
             return main;
         }
 
-        /// <summary>The files list: the state's "files" array, or shared data and the dictionary.</summary>
+        /// <summary>The files list: the state's "files" array, or shared data and the dictionary. A listed
+        /// url that data/ lacks is served as a blank placeholder bundle.</summary>
         public JsonArray FilesList()
         {
             if (State["files"] is JsonArray files) return (JsonArray)Clone(files);
             var list = new JsonArray();
             foreach (var url in new[] { SharedDataUrl, DictionaryUrl })
             {
-                byte[] body = GetHttp("/cdn/" + url);
                 list.Add(new JsonObject
                 {
-                    ["file"] = url, ["url"] = url, ["size"] = body == null ? 0 : body.Length, ["required"] = true
+                    ["file"] = url, ["url"] = url, ["size"] = (Bundle(url) ?? Zip(null, null)).Length, ["required"] = true
                 });
             }
             return list;
@@ -245,7 +284,7 @@ namespace ServerStandIn
             if (string.IsNullOrEmpty(e)) return;
             lock (_lock)
             {
-                Received.Add(e);
+                _received.Add(e);
                 if (e != "usr.png") Write("recv " + command.ToJsonString());
                 CompleteTimers();
                 if (State["errors"] is JsonObject errors && errors[e] != null)

@@ -17,11 +17,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, false) { }
 
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -29,7 +24,7 @@ namespace UnityEngine
             _transform = new Transform();
             _transform._gameObject = this;
             _components.Add(_transform);
-            Engine.Register(this);
+            EngineLoop.Register(this);
         }
 
         public Transform transform { get { return _transform; } }
@@ -50,13 +45,12 @@ namespace UnityEngine
         }
 
         internal bool IsAsset { get { return _transform.root._gameObject._asset; } }
-        internal bool IsPlaceholder { get { return _placeholder; } }
 
         public void SetActive(bool value)
         {
             if (_activeSelf == value) return;
             _activeSelf = value;
-            Engine.Refresh(this);
+            EngineLoop.Refresh(this);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -69,7 +63,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(componentType, true);
             c._gameObject = this;
             _components.Add(c);
-            Engine.Refresh(c);
+            EngineLoop.Refresh(c);
             return c;
         }
 
@@ -81,13 +75,6 @@ namespace UnityEngine
                 if (!c._destroyed && type.IsInstanceOfType(c)) return c;
             if (_placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !_destroyed)
                 return AddComponent(type);
-            return null;
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in _components)
-                if (!c._destroyed && c.GetType().Name == type) return c;
             return null;
         }
 
@@ -103,7 +90,7 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            foreach (T t in Engine.InTree<T>(this, includeInactive, true)) return t;
+            foreach (T t in EngineLoop.InTree<T>(this, includeInactive)) return t;
             if (_placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
                 return (T)(object)AddComponent(typeof(T));
             return default(T);
@@ -113,7 +100,7 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
-            return new List<T>(Engine.InTree<T>(this, includeInactive, false)).ToArray();
+            return new List<T>(EngineLoop.InTree<T>(this, includeInactive)).ToArray();
         }
 
         public T GetComponentInParent<T>()
@@ -127,19 +114,15 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            if (!Engine.SendMessage(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+            if (!EngineLoop.SendMessage(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         public static GameObject Find(string name)
         {
-            foreach (GameObject go in Engine.SceneGameObjects())
+            foreach (GameObject go in EngineLoop.SceneGameObjects())
             {
                 if (!go.activeInHierarchy) continue;
                 string full = go._transform.Path, path = name.TrimStart('/');
@@ -153,7 +136,7 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            foreach (GameObject go in Engine.SceneGameObjects())
+            foreach (GameObject go in EngineLoop.SceneGameObjects())
                 if (go.activeInHierarchy && go.tag == tag) return go;
             return null;
         }

@@ -2,10 +2,7 @@
  * Places a ChestBlock in a shaded empty dialog; cleanup runs the base cleanup first and then
  * Common.CloseChest.
  */
-using Common;
 
-namespace Ngui.gui
-{
 	public class ChestPanel : DynamicDialog
 	{
 		public ChestPanel() : this("EmptyDialogWithShading") {}
@@ -24,4 +21,3 @@ namespace Ngui.gui
 			Common.CloseChest();
 		}
 	}
-}

@@ -3,10 +3,7 @@
  * the panel data's caption entry. Subclasses can pick another size through the protected
  * constructor and other content by overriding AddContent.
  */
-using Assets.Scripts.Panels.Dialogs.CityRelocation.Controls;
 
-namespace Ngui.gui.CityRelocation
-{
     public class CityRelocationConditionsDialog : DynamicDialog
     {
         public CityRelocationConditionsDialog() : this(559, 490) {}
@@ -30,4 +27,3 @@ namespace Ngui.gui.CityRelocation
             this.AddChild(IoCSetup.Resolve<CityRelocationContent>());
         }
     }
-}

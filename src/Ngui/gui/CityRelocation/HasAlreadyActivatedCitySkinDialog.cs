@@ -3,12 +3,8 @@
  * yesClicked action from the panel data is attached to the content's YesClicked event. Closing
  * through the caption calls the content's NoClick and detaches both handlers.
  */
-using Assets.Scripts.Panels.Dialogs.CityRelocation.Controls;
-using Common;
 using DictionaryInfo;
 
-namespace Ngui.gui.CityRelocation
-{
     public class HasAlreadyActivatedCitySkinDialog : CompactDialog
     {
         private System.Action _yesClicked;
@@ -57,4 +53,3 @@ namespace Ngui.gui.CityRelocation
             }
         }
     }
-}
