@@ -1,5 +1,5 @@
 using EZData;
-using Braredex.Vikings.Data;
+using Data;
 
 public class HeroSpellPowerBarControl : DynamicControl
 {

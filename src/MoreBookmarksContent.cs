@@ -4,7 +4,6 @@ using Data;
 using JetBrains.Annotations;
 using UnityEngine;
 using EZData;
-using Resources = Braredex.Vikings.Server.API.Dictionary.Resources;
 
 public class MoreBookmarksContent : DynamicControl
 {
