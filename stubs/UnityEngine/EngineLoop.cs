@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         static readonly List<Invocation> _invokes = new List<Invocation>();
-        static readonly List<KeyValuePair<Object, float>> _destroys = new List<KeyValuePair<Object, float>>();
+        static readonly List<Object> _destroys = new List<Object>();
         static readonly List<SceneLoad> _loads = new List<SceneLoad>();
         static readonly Dictionary<(Type, string, int), MethodInfo> _methods = new Dictionary<(Type, string, int), MethodInfo>();
         internal static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
@@ -158,10 +158,7 @@ namespace UnityEngine
             if (!active) StopCoroutines(b, co => true);
         }
 
-        internal static void ScheduleDestroy(Object obj, float t)
-        {
-            _destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
-        }
+        internal static void ScheduleDestroy(Object obj) { _destroys.Add(obj); }
 
         internal static void DestroyNow(Object obj)
         {
@@ -198,7 +195,7 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        internal static Object Clone(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+        internal static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation)
         {
             if (!Object.IsAlive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -213,7 +210,6 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, Object> pair in new List<KeyValuePair<Object, Object>>(map))
                 if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
             root.name = source.name + "(Clone)";
-            if (parent != null) root.transform.SetParent(parent, false);
             if (placed)
             {
                 root.transform.position = position;
@@ -509,11 +505,11 @@ namespace UnityEngine
             foreach (MonoBehaviour b in _behaviours.ToArray())
                 if (!b._destroyed && b._onEnabled && b._started) Call(b, "LateUpdate");
             RunCoroutines(true);
-            foreach (KeyValuePair<Object, float> d in _destroys.ToArray())
+            while (_destroys.Count > 0)
             {
-                if (d.Value > Time.time) continue;
-                _destroys.Remove(d);
-                DestroyNow(d.Key);
+                Object d = _destroys[0];
+                _destroys.RemoveAt(0);
+                DestroyNow(d);
             }
             if (QuitRequested && !Quitted) Quit();
         }

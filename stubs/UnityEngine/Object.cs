@@ -8,7 +8,7 @@ namespace UnityEngine
     public class Object
     {
         static int _nextId;
-        int _id = ++_nextId;
+        int _id = System.Threading.Interlocked.Increment(ref _nextId);
         internal bool _destroyed;
         string _name;
 
@@ -17,7 +17,7 @@ namespace UnityEngine
         internal virtual Object CloneAsset()
         {
             var copy = (Object)MemberwiseClone();
-            copy._id = ++_nextId;
+            copy._id = System.Threading.Interlocked.Increment(ref _nextId);
             return copy;
         }
 
@@ -38,13 +38,10 @@ namespace UnityEngine
         public override int GetHashCode() { return _id; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        // Destroys at the end of the frame (or after t seconds): scripts get OnDisable and OnDestroy.
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-
-        public static void Destroy(Object obj, float t)
+        // Destroys at the end of the frame: scripts get OnDisable and OnDestroy.
+        public static void Destroy(Object obj)
         {
-            if (!IsAlive(obj)) return;
-            EngineLoop.ScheduleDestroy(obj, t);
+            if (IsAlive(obj)) EngineLoop.ScheduleDestroy(obj);
         }
 
         public static void DestroyImmediate(Object obj)
@@ -59,33 +56,19 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject._keepOnLoad = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-
-        public static Object FindObjectOfType(Type type)
+        public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (Object o in EngineLoop.SceneObjects(type, true)) return o;
+            foreach (Object o in EngineLoop.SceneObjects(typeof(T), true)) return (T)o;
             return null;
         }
 
-        public static Object Instantiate(Object original) { return EngineLoop.Clone(original, null, false, default(Vector3), default(Quaternion)); }
+        public static Object Instantiate(Object original) { return EngineLoop.Clone(original, false, default(Vector3), default(Quaternion)); }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return EngineLoop.Clone(original, null, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return EngineLoop.Clone(original, parent, false, default(Vector3), default(Quaternion));
+            return EngineLoop.Clone(original, true, position, rotation);
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation);
-        }
     }
 }
