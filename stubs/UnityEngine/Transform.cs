@@ -1,11 +1,10 @@
 // Stands in for the Unity engine: Transform, the place of a GameObject in the tree (parent, children, local
 // position, rotation and scale) with real matrix arithmetic.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal readonly List<Transform> _children = new List<Transform>();
@@ -59,7 +58,7 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root
+        internal Transform root
         {
             get
             {
@@ -75,7 +74,7 @@ namespace UnityEngine
 
         public void SetParent(Transform parent) { SetParent(parent, true); }
 
-        public void SetParent(Transform parent, bool worldPositionStays)
+        internal void SetParent(Transform parent, bool worldPositionStays)
         {
             if (parent == _parent) return;
             for (Transform t = parent; t != null; t = t._parent)
@@ -133,7 +132,5 @@ namespace UnityEngine
         public Transform FindChild(string name) { return Find(name); }
 
         internal string Path { get { return _parent == null ? name : _parent.Path + "/" + name; } }
-
-        public IEnumerator GetEnumerator() { return new List<Transform>(_children).GetEnumerator(); }
     }
 }
