@@ -56,13 +56,9 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        readonly Texture2D _texture;
         readonly Rect _rect;
 
-        internal Sprite(Texture2D texture, Rect rect) { _texture = texture; _rect = rect; }
-
-        public Texture2D texture { get { return _texture; } }
-        public Rect rect { get { return _rect; } }
+        internal Sprite(Rect rect) { _rect = rect; }
 
         // In world units, at the engine's 100 pixels a unit.
         public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(_rect.width / 100f, _rect.height / 100f, 0.2f)); } }

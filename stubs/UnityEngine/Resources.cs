@@ -92,7 +92,7 @@ namespace UnityEngine
             if (wanted == typeof(Sprite))
             {
                 Texture2D texture = Texture2D.FromImage(name, bytes());
-                return new Sprite(texture, new Rect(0f, 0f, texture.width, texture.height)) { name = name };
+                return new Sprite(new Rect(0f, 0f, texture.width, texture.height)) { name = name };
             }
             return Blank(name, wanted);
         }
@@ -102,7 +102,7 @@ namespace UnityEngine
         {
             if (type == typeof(GameObject)) return new GameObject(name, true) { _placeholder = true };
             if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(2, 2) { name = name };
-            if (type == typeof(Sprite)) return new Sprite(new Texture2D(2, 2) { name = name }, new Rect(0f, 0f, 2f, 2f)) { name = name };
+            if (type == typeof(Sprite)) return new Sprite(new Rect(0f, 0f, 2f, 2f)) { name = name };
             if (type == typeof(Material)) return new Material((Shader)null) { name = name };
             if (type == typeof(AudioClip)) return new AudioClip { name = name };
             if (type == typeof(Font)) return new Font { name = name };
