@@ -121,7 +121,7 @@ namespace Server
 
             const string sig = "tpk";
             const string receipt = "tpk";
-            string method;
+            string method = PURCHASE;
 
             #if UNITY_ANDROID
             method = PURCHASE;
