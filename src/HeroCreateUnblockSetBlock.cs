@@ -145,7 +145,7 @@ public class HeroCreateUnblockSetBlock : DynamicControl
             float freePoints = _heroSet.RequeredPoints - heroData.SetsPoints;
             if (freePoints < 0)
                 freePoints = 0;
-            Description = string.Format(Language.SetHero.InsufficientMemoryPoints, Utility.Helper.FormatNumberWithSeparator(freePoints, 0, ",", false));
+            Description = string.Format(Language.SetHero.InsufficientMemoryPoints, Client.Utils.Helper.FormatNumberWithSeparator(freePoints, 0, ",", false));
             UnblockIsActive = true;
         }
     }
