@@ -16,6 +16,48 @@ public static class DataHelper
         get { return CoreBase.Game.Dictionary; }
     }
 
+    /// <summary>Units as commands send them ("unt"): [{uid, c}].</summary>
+    public static SimpleJson.JSONArray CreateUnitsJson(Dictionary<UnitId, int> units)
+    {
+        var array = new SimpleJson.JSONArray();
+        foreach (KeyValuePair<UnitId, int> unit in units)
+        {
+            var node = new SimpleJson.JSONClass();
+            node["uid"] = (int)unit.Key;
+            node["c"] = unit.Value;
+            array.Add(node);
+        }
+        return array;
+    }
+
+    /// <summary>The bonus of each of the hero's skills of one type, by skill id (the current city's hero when none is given).</summary>
+    public static Dictionary<int, float> GetHeroSkillsBonusListByType(HeroSkillsType type, HeroData hero = null)
+    {
+        var list = new Dictionary<int, float>();
+        if (hero == null && CoreBase.Game.User != null && CoreBase.Game.User.CurrentCity != null)
+            hero = CoreBase.Game.User.CurrentCity.Hero;
+        if (hero == null)
+            return list;
+
+        foreach (KeyValuePair<int, int> skill in hero.Skills)
+        {
+            DictionaryInfo.HeroSkill info;
+            DictionaryInfo.HeroLevel level;
+            if (Dictionary.HeroSkills.TryGetValue(skill.Key, out info) && info.Type == type && info.Levels.TryGetValue(skill.Value, out level))
+                list[skill.Key] = level.Value;
+        }
+        return list;
+    }
+
+    /// <summary>The sum of the bonuses of the hero's skills of one type.</summary>
+    public static float GetHeroBonusValue(HeroSkillsType type, HeroData hero = null)
+    {
+        float sum = 0;
+        foreach (float value in GetHeroSkillsBonusListByType(type, hero).Values)
+            sum += value;
+        return sum;
+    }
+
     #region Cities and buildings
 
     public static CityData GetCity(int cityId)

@@ -51,7 +51,7 @@ namespace Server
             }
             
             if(CoreBase.Params.IsDebug)
-                LoadScreenPanel.DebugText = "5. Authenticating on login server";
+                Ngui.gui.LoadScreenPanel.DebugText = "5. Authenticating on login server";
 
             var json = new SimpleJson.JSONClass();
             json["e"] = BalancerLoginSuccess;
