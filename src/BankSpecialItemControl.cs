@@ -4,7 +4,6 @@ using EZData;
 using UnityEngine;
 using Dictionary = Braredex.Vikings.Server.API.Dictionary;
 using Helper = Client.Utils.Helper;
-using Client.Utils;
 
 public class BankSpecialItemControl : DynamicControl
 {

@@ -7,10 +7,8 @@
  * through the virtual methods.
  */
 using System;
-using Core;
 using NGUI;
 using Braredex.Vikings.Server.API.Dictionary;
-using ResourceManager;
 using UnityEngine;
 using Data;
 

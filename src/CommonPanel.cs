@@ -2,14 +2,11 @@
 
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Static.Scripts.Data.CountryIndicators;
-using Assets.Scripts.Static.Scripts.Managers;
 using Data;
 using EZData;
 using UnityEngine;
 
 using Font = Assets.Scripts.Static.Scripts.UIView.GUIView.Font;
-using GUIView;
 
 #endregion
 

@@ -1,5 +1,4 @@
 using Data;
-using Messages;
 using UnityEngine;
 using EZData;
 

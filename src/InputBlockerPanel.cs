@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Antlr.Runtime.Tree;
 using EZData;
-using MANASpace;
 using UnityEngine;
 
 public class InputBlockerPanel : PanelControl

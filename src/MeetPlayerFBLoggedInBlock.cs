@@ -1,7 +1,5 @@
 using System;
 using Data;
-using Game;
-using GUIHelper;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 

@@ -4,8 +4,6 @@
  * Every piece is registered with AddCompactControl, so the dialog height is their sum. Update is
  * scheduled one frame after the controls are created.
  */
-using Assets.Scripts.Panels.Dialogs.CityRelocation.Controls;
-using Common;
 
 namespace Assets.Scripts.Panels.Dialogs.CityRelocation
 {
