@@ -8,7 +8,7 @@ namespace UnityEngine
     public static class Host
     {
         // Runs one frame: scene loads asked for, Start, Update, Invoke, coroutines, LateUpdate,
-        // end-of-frame coroutines, then the destroys that are due.
+        // end-of-frame coroutines, then the destroys asked for in the frame.
         public static void RunFrame(float deltaTime) { EngineLoop.Frame(deltaTime); }
 
         // Registers what builds the objects of a scene that Application.LoadLevel* names. The load runs at
@@ -20,8 +20,8 @@ namespace UnityEngine
         // Folder of Resources.Load (TextAssets are files there); default: "Resources" beside the program.
         public static string ResourcesFolder { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        // Folder of Application.persistentDataPath (PlayerPrefs are kept there); default: "PersistentData"
-        // in the current folder.
+        // Folder of Application.persistentDataPath (PlayerPrefs are kept there, temporaryCachePath is its
+        // Cache folder); default: "PersistentData" in the current folder.
         public static string PersistentDataPath
         {
             get { return _persistentDataPath; }
@@ -30,6 +30,7 @@ namespace UnityEngine
 
         static string _persistentDataPath = Path.Combine(Environment.CurrentDirectory, "PersistentData");
 
+        // What Application.platform answers; default Android, as the game ships.
         public static RuntimePlatform Platform { get; set; } = RuntimePlatform.Android;
 
         // True once Application.Quit was called; the quit messages have then been sent at the end of that frame.

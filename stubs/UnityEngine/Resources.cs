@@ -15,7 +15,7 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
-        public static Object Load(string path, Type type)
+        internal static Object Load(string path, Type type)
         {
             string key = path + "|" + type.FullName;
             Object asset;
