@@ -1,6 +1,5 @@
 // Stands in for the Unity engine: Application. Paths are folders of this run, the platform is what the
 // host set, OpenURL is only logged, and LoadLevel* hands the scene's name to the host's builder.
-using System;
 using System.IO;
 
 namespace UnityEngine
@@ -41,7 +40,7 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
-        public static void OpenURL(string url) { Console.WriteLine("Application.OpenURL: " + url); }
+        public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
         // Quits at the end of the frame: the scripts get OnApplicationQuit and Host.QuitRequested turns true.
         public static void Quit() { EngineLoop.QuitRequested = true; }

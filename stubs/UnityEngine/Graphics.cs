@@ -174,7 +174,8 @@ namespace UnityEngine
     // measured and laid out; nothing is drawn.
     public sealed class Font : Object
     {
-        public static event Action<Font> textureRebuilt;
+        // No font texture is ever rebuilt here.
+        public static event Action<Font> textureRebuilt { add { } remove { } }
 
         public Material material { get; set; }
 
