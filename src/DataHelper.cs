@@ -1,8 +1,9 @@
 /*
  * Look-ups that the controls share over the game's data: the player's cities, buildings, units,
  * marches, items, researches and bookmarks (CoreBase.Game.User) and their definitions in the game
- * dictionary (CoreBase.Game.Dictionary). A city id of 0 means the current city. A look-up that
- * finds nothing gives null (or 0 for a count).
+ * dictionary (CoreBase.Game.Dictionary), and the game rules over them: what an upgrade costs and
+ * lacks, the bonuses of buildings, hero, armor and boosts, march times and limits. A city id of 0
+ * means the current city. A look-up that finds nothing gives null (or 0 for a count).
  */
 using System.Collections.Generic;
 using Braredex.Vikings.Server.API;
@@ -1182,8 +1183,12 @@ public static class DataHelper
     /// <summary>The armor that the current city's hero wears and that gives the characteristic, with what each gives.</summary>
     public static IEnumerable<KeyValuePair<DictionaryInfo.Armor, float>> GetArmorsWithBonus(CharacterType type)
     {
+        return GetArmorsWithBonus(CurrentHero(), type);
+    }
+
+    private static List<KeyValuePair<DictionaryInfo.Armor, float>> GetArmorsWithBonus(HeroData hero, CharacterType type)
+    {
         var result = new List<KeyValuePair<DictionaryInfo.Armor, float>>();
-        var hero = CurrentHero();
         if (hero == null || hero.Armors == null || Dictionary == null)
             return result;
         foreach (var armor in hero.Armors.List)
@@ -1206,8 +1211,13 @@ public static class DataHelper
     /// <summary>What the armor of the current city's hero gives of the characteristic.</summary>
     public static float GetArmorBonus(CharacterType type)
     {
+        return GetArmorBonus(CurrentHero(), type);
+    }
+
+    private static float GetArmorBonus(HeroData hero, CharacterType type)
+    {
         float sum = 0f;
-        foreach (var armor in GetArmorsWithBonus(type))
+        foreach (var armor in GetArmorsWithBonus(hero, type))
             sum += armor.Value;
         return sum;
     }
@@ -1713,11 +1723,7 @@ public static class DataHelper
             + GetBoostBonus(BoostType.MarchSpeed) + GetBoostBonus(BoostType.MarchSpeedUp) - GetBoostBonus(BoostType.MarchCanBeCalled)
             + GetCitySkinBoost(BoostType.CitySkinMarchSpeed) + GetVipBoostBonus(BoostType.VipSkillMarchSpeed);
         if (hero != null)
-        {
-            percent += GetHeroBonusValue(HeroSkillsType.MarchSpeedup, hero);
-            if (hero == city.Hero)
-                percent += GetArmorBonus(CharacterType.MarchSpeedUp);
-        }
+            percent += GetHeroBonusValue(HeroSkillsType.MarchSpeedup, hero) + GetArmorBonus(hero, CharacterType.MarchSpeedUp);
         if (IsMonsterLocation(locationType))
             percent += GetUserResearchValue(ResearchType.MarchToBarbariansCanNotBeRecall);
         if (isScout)
