@@ -1,3 +1,4 @@
+using Dialogs;
 using System.Collections.Generic;
 using System.Linq;
 using Data;

@@ -1,3 +1,4 @@
+using Dialogs;
 public class JewelSlotAlertDialog : DynamicDialog
 {
     #region Instance Fields

@@ -1,3 +1,4 @@
+using Dialogs;
 using EZData;
 using UnityEngine;
 using Data;

@@ -1,3 +1,4 @@
+using Dialogs;
 using Data;
 using DictionaryInfo;
 using Braredex.Vikings.Server.API.Dictionary;

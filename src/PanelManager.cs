@@ -5,6 +5,7 @@ using Assets.Core.Scripts.Helpers.ReportBonuses;
 using Assets.Scripts.Prefabs.UI.MailSystem.Related.OldReport.MailSystem.ReportMail.ReportDetails;
 using Data;
 using DictionaryInfo;
+using Dialogs;
 using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;

@@ -1,3 +1,4 @@
+using Dialogs;
 using System;
 using Assets.Scripts.NGUIScripts.Dynamic.Controls;
 using EZData;

@@ -1,3 +1,4 @@
+using Dialogs;
 /*
  * Keeps the game's top bar in step with player, hero and view state by writing into Property
  * objects that the layout binds to. Init subscribes to the game's managers, the view switcher and
