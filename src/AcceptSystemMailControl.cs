@@ -189,7 +189,7 @@ public class AcceptSystemMailControl : SystemCommonBlock
     {
         // The handler normally removes itself when the reply arrives. This covers cleanup that
         // happens before any reply, so a cleaned block is not called back.
-        base.CoreBase.Server.Alliance.RequestsInfo -= RequestsRecieved;
+        CoreBase.Server.Alliance.RequestsInfo -= RequestsRecieved;
         base.Clean();
     }
 
@@ -202,8 +202,8 @@ public class AcceptSystemMailControl : SystemCommonBlock
         InviteCaption = " [dca563]" + string.Format(Language.MailMoreDetailed_Dialogs.YouAreInvitedToJoinClan, "\n[ffe49c][" + base.Alliance.Tag + "] " + base.Alliance.Name + "[-]") + "[-] ";
         // The handler is subscribed before the request is sent, so the reply cannot arrive
         // unheard.
-        base.CoreBase.Server.Alliance.RequestsInfo += RequestsRecieved;
-        base.CoreBase.Server.Alliance.GetUserRequests();
+        CoreBase.Server.Alliance.RequestsInfo += RequestsRecieved;
+        CoreBase.Server.Alliance.GetUserRequests();
         AcceptedCaption = Language.MailMoreDetailed_Dialogs.YouAreAlreadyInThisClan;
         AcceptedCaptionVisible = false;
         // Both buttons stay disabled until UpdateControls reads "AllianceNotExists".
@@ -237,7 +237,7 @@ public class AcceptSystemMailControl : SystemCommonBlock
         {
             // This is the only path that confirms the request, and it runs only after both checks
             // above pass.
-            base.CoreBase.Server.Alliance.ConfirmRequestToUser(base.System.RequestKey);
+            CoreBase.Server.Alliance.ConfirmRequestToUser(base.System.RequestKey);
             // Both buttons are locked in one assignment so a second click cannot send the request
             // again. The handled caption then shows.
             AcceptEnabled = (DeclineEnabled = false);
@@ -249,7 +249,7 @@ public class AcceptSystemMailControl : SystemCommonBlock
     public void DeclineClick()
     {
         // Unlike AcceptClick, declining has no preconditions.
-        base.CoreBase.Server.Alliance.DeclineRequestToUser(base.System.RequestKey);
+        CoreBase.Server.Alliance.DeclineRequestToUser(base.System.RequestKey);
         AcceptEnabled = (DeclineEnabled = false);
         AcceptedCaptionVisible = true;
         if (!string.IsNullOrEmpty(DeclineClickSound))
@@ -267,7 +267,7 @@ public class AcceptSystemMailControl : SystemCommonBlock
     {
         // The handler removes itself before doing any work, so it reacts only to the first
         // RequestsInfo reply after CreateControls.
-        base.CoreBase.Server.Alliance.RequestsInfo -= RequestsRecieved;
+        CoreBase.Server.Alliance.RequestsInfo -= RequestsRecieved;
         if (base.Data != null)
         {
             // Example: if the list holds keys 5 and 9 and this mail's RequestKey is 7, the value

@@ -1,3 +1,4 @@
+using ReportBonusItems = Assets.Core.Scripts.Helpers.ReportBonuses.ReportBonusItems;
 using Assets.Core.Scripts.Helpers.ReportBonuses;
 
 public interface IReportBonusValueFormater

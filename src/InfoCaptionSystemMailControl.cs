@@ -48,7 +48,7 @@ public class InfoCaptionSystemMailControl : InfoSystemMailControl
                     int num = 0;
                     // Boosts are read from the dictionary entry for the mail's DignityId. The
                     // counter num puts a newline only between entries, never before the first one.
-                    foreach (KeyValuePair<BoostType, VipLevelBoostData> boost in base.CoreBase.Game.Dictionary.Dignities[base.Mail.System.DignityId].Boosts)
+                    foreach (KeyValuePair<BoostType, VipLevelBoostData> boost in CoreBase.Game.Dictionary.Dignities[base.Mail.System.DignityId].Boosts)
                     {
                         if (num != 0)
                         {

@@ -129,12 +129,12 @@ public class InfoSystemMailControl : SystemCommonBlock
 			Info = " [dca563]" + 
 				string.Format(Language.Types_Of_System_Messages.Message[20], 
 				              "[ffe49c]" + Mail.System.CompetitionMessage.GetCaption() + "[-]", 
-				              "[ffe49c]" + Ixdaren.DodgyDrones.Helper.FormatNumberWithSeparator(Math.Round(Mail.System.CompetitionMessage.Points), 0, ",", false) + "[-]") + "[-] ";
+				              "[ffe49c]" + Helper.FormatNumberWithSeparator(Math.Round(Mail.System.CompetitionMessage.Points), 0, ",", false) + "[-]") + "[-] ";
 			break;
 		case SystemMailType.UserCompetitionWonPlace:
 			Info = " [dca563]" + 
 				string.Format(Language.Types_Of_System_Messages.Message[18], 
-				              "[ffe49c]" + Ixdaren.DodgyDrones.Helper.FormatNumberWithSeparator(Math.Round(Mail.System.CompetitionMessage.Points), 0, ",", false) + "[-]", 
+				              "[ffe49c]" + Helper.FormatNumberWithSeparator(Math.Round(Mail.System.CompetitionMessage.Points), 0, ",", false) + "[-]", 
 				              "[ffe49c]" + Mail.System.CompetitionMessage.Place + "[-]", 
 				              "[ffe49c]" + Mail.System.CompetitionMessage.GetCaption() + "[-]") + "[-] ";
 			break;
@@ -142,19 +142,19 @@ public class InfoSystemMailControl : SystemCommonBlock
 			Info = " [dca563]" + 
 				string.Format(Language.Types_Of_System_Messages.Message[21], 
 				              "[ffe49c]" + Mail.System.CompetitionMessage.GetCaption() + "[-]", 
-				              "[ffe49c]" + Ixdaren.DodgyDrones.Helper.FormatNumberWithSeparator(Math.Round(Mail.System.CompetitionMessage.Points), 0, ",", false) + "[-]") + "[-] ";
+				              "[ffe49c]" + Helper.FormatNumberWithSeparator(Math.Round(Mail.System.CompetitionMessage.Points), 0, ",", false) + "[-]") + "[-] ";
 			break;
 		case SystemMailType.AllianceCompetitionWonPlace:
 			Info = " [dca563]" + 
 				string.Format(Language.Types_Of_System_Messages.Message[19],
-				              "[ffe49c]" + Ixdaren.DodgyDrones.Helper.FormatNumberWithSeparator(Math.Round(Mail.System.CompetitionMessage.Points), 0, ",", false) + "[-]",
+				              "[ffe49c]" + Helper.FormatNumberWithSeparator(Math.Round(Mail.System.CompetitionMessage.Points), 0, ",", false) + "[-]",
 				              "[ffe49c]" + Mail.System.CompetitionMessage.Place + "[-]",                              
 				              "[ffe49c]" + Mail.System.CompetitionMessage.GetCaption() + "[-]") + "[-] ";
 			break;
 		case SystemMailType.AlliancePresidentCompetitionWonPlaceAlliance:
 			Info = " [dca563]" + 
 				string.Format(Language.Types_Of_System_Messages.Message[30],
-				              "[ffe49c]" + Ixdaren.DodgyDrones.Helper.FormatNumberWithSeparator(Math.Round(Mail.System.CompetitionMessage.Points), 0, ",", false) + "[-]",
+				              "[ffe49c]" + Helper.FormatNumberWithSeparator(Math.Round(Mail.System.CompetitionMessage.Points), 0, ",", false) + "[-]",
 				              "[ffe49c]" + Mail.System.CompetitionMessage.Place + "[-]",
 				              "[ffe49c]" + Mail.System.CompetitionMessage.GetCaption() + "[-]") + "[-] ";
 			break;
@@ -162,12 +162,12 @@ public class InfoSystemMailControl : SystemCommonBlock
 			Info = " [dca563]" + 
 				string.Format(Language.Types_Of_System_Messages.Message[21], 
 				              "[ffe49c]" + Mail.System.CompetitionMessage.GetCaption() + "[-]", 
-				              "[ffe49c]" + Ixdaren.DodgyDrones.Helper.FormatNumberWithSeparator(Math.Round(Mail.System.CompetitionMessage.Points), 0, ",", false) + "[-]") + "[-] ";
+				              "[ffe49c]" + Helper.FormatNumberWithSeparator(Math.Round(Mail.System.CompetitionMessage.Points), 0, ",", false) + "[-]") + "[-] ";
 			break;
 		case SystemMailType.AlliancePresidentCompetitionWonPlaceAllianceAll:
 			Info = " [dca563]" + 
 				string.Format(Language.Types_Of_System_Messages.Message[32], 
-				              "[ffe49c]" + Ixdaren.DodgyDrones.Helper.FormatNumberWithSeparator(Math.Round(Mail.System.CompetitionMessage.Points), 0, ",", false) + "[-]", 
+				              "[ffe49c]" + Helper.FormatNumberWithSeparator(Math.Round(Mail.System.CompetitionMessage.Points), 0, ",", false) + "[-]", 
 				              "[ffe49c]" + Mail.System.CompetitionMessage.Place + "[-]", 
 				              "[ffe49c]" + Mail.System.CompetitionMessage.GetCaption() + "[-]") + "[-] ";
 			break;

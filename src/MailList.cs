@@ -133,7 +133,7 @@ public class MailList : DynamicControl {
         _scroll.ItemVisibleChanged += ItemVisibleChangedHandler;
         _helper.AddScrollBorder(this);
         _mailControl = AddChild<MailControlBlock>();
-        _mailControl.Type = MailControlType.Dialogs;
+        _mailControl.Type = (int)MailControlBlockType.Mail;
         _mailControl.MarkRead += MarkReadHandler;
         _mailControl.Remove += RemoveHandler;
         _mailControl.Uncheck += UncheckHandler;

@@ -224,7 +224,7 @@ public class ReportMailAlliance : ReportMailUser
 
 		// Forms are looked up inside the chosen colour's own Forms map, so the same form index can
 		// give a different asset for each colour.
-		CrestColor color = CoreBase.Game.Dictionary.AllianceCrestsColors [iColor];
+		CrestColor color = (CrestColor)CoreBase.Game.Dictionary.AllianceCrestsColors [iColor];
 
 		int iForm = Convert.ToInt32(indexForm) + 1;
 		if (!color.Forms.ContainsKey(iForm))

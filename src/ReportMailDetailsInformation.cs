@@ -6,6 +6,7 @@ using BattleResultType = Braredex.Vikings.Server.API.BattleResultType;
 using MessageType = Braredex.Vikings.Server.API.MessageType;
 using ReportBonus = Assets.Core.Scripts.Helpers.ReportBonuses.ReportBonus;
 using ReportBonusType = Assets.Core.Scripts.Helpers.ReportBonuses.ReportBonusType;
+using ReportMailBonus = Assets.Scripts.Prefabs.UI.MailSystem.Related.OldReport.MailSystem.ReportMail.ReportBonuses.ReportMailBonus;
 
 public class ReportMailDetailsInformation : DynamicControl {
     private const int StepCoefficient = 5;
@@ -118,7 +119,7 @@ public class ReportMailDetailsInformation : DynamicControl {
         ) {
             _isLeftVisible = false;
         }
-        var userLeftBlock = _isLeftVisible ? layout.AddChild(new UserDetailsBlock(isVictory, headerLeft: true)) : layout.AddChild(CreateEmptyBlock());
+        var userLeftBlock = _isLeftVisible ? layout.AddChild(new UserDetailsBlock(isVictory, left: true)) : layout.AddChild(CreateEmptyBlock());
         _isRightVisible = true;
         if ((!_mail.IsAttackerMine && battle.Attacker.User.Location.Type == LocationType.AttackerBase) ||
             (_mail.IsAttackerMine && battle.Defender.User.Location.Type == LocationType.AttackerBase) ||
@@ -126,7 +127,7 @@ public class ReportMailDetailsInformation : DynamicControl {
         ) {
             _isRightVisible = false;
         }
-        var userRightBlock = _isRightVisible ? layout.AddChild(new UserDetailsBlock(!isVictory, headerLeft: false)) : layout.AddChild(CreateEmptyBlock());
+        var userRightBlock = _isRightVisible ? layout.AddChild(new UserDetailsBlock(!isVictory, left: false)) : layout.AddChild(CreateEmptyBlock());
         AddUpSpacing(userLeftBlock, userRightBlock);
 
         if (_mail.IsAlliance) {
@@ -474,8 +475,8 @@ public class ReportMailDetailsInformation : DynamicControl {
 
         var spy = ((attackTypeFilter & Assets.Core.Scripts.Helpers.ReportBonuses.ReportBonusFilterType.Spy) == Assets.Core.Scripts.Helpers.ReportBonuses.ReportBonusFilterType.Spy);
         var attackerFilter = (isAttackerMine ?
-            Assets.Core.Scripts.Helpers.ReportBonuses.ReportBonusFilterType.Mine :
-            Assets.Core.Scripts.Helpers.ReportBonuses.ReportBonusFilterType.Enemy
+            Assets.Core.Scripts.Helpers.ReportBonuses.ReportBonusFilterType.Attacker :
+            Assets.Core.Scripts.Helpers.ReportBonuses.ReportBonusFilterType.Defender
         );
 
         var reportBonuses = new Dictionary<ReportBonusType, ReportBonus>();
@@ -491,7 +492,7 @@ public class ReportMailDetailsInformation : DynamicControl {
             AppendPartyReportBonuses(
                 reportBonuses,
                 enemy,
-                (attackTypeFilter | (isAttackerMine ? Assets.Core.Scripts.Helpers.ReportBonuses.ReportBonusFilterType.Enemy : Assets.Core.Scripts.Helpers.ReportBonuses.ReportBonusFilterType.Mine)),
+                (attackTypeFilter | (isAttackerMine ? Assets.Core.Scripts.Helpers.ReportBonuses.ReportBonusFilterType.Defender : Assets.Core.Scripts.Helpers.ReportBonuses.ReportBonusFilterType.Attacker)),
                 ReportBonus.Side.Enemy
             );
         }

@@ -83,7 +83,7 @@ public class ReportMailNavigationBlock : DynamicControl
 	{
 		if (this.PrevClicked != null)
 		{
-			SoundManager.Instance.PlaySoundByName("click_base", isVoice: false);
+			SoundManager.Instance.PlaySoundByName("click_base");
 			this.PrevClicked();
 		}
 	}
@@ -92,7 +92,7 @@ public class ReportMailNavigationBlock : DynamicControl
 	{
 		if (this.NextClicked != null)
 		{
-			SoundManager.Instance.PlaySoundByName("click_base", isVoice: false);
+			SoundManager.Instance.PlaySoundByName("click_base");
 			this.NextClicked();
 		}
 	}
@@ -101,7 +101,7 @@ public class ReportMailNavigationBlock : DynamicControl
 	{
 		if (this.RemoveClicked != null)
 		{
-			SoundManager.Instance.PlaySoundByName("click_base", isVoice: false);
+			SoundManager.Instance.PlaySoundByName("click_base");
 			this.RemoveClicked();
 		}
 	}

@@ -8,6 +8,7 @@ public class StatisticDetails : DynamicControl
 
     protected Scroll _scroll;
     private Data.UserStatistic _userStatistic;
+    private static Game Game { get { return CoreBase.Game; } }
     protected System.Collections.Generic.List<DetailTownStatisticsGroup> Groups = new System.Collections.Generic.List<DetailTownStatisticsGroup>();
 
     public StatisticDetails() : base(null)
@@ -68,7 +69,7 @@ public class StatisticDetails : DynamicControl
     }
 
     protected virtual DetailTownStatisticValue CreateValue(DetailTownStatisticsGroup parent, string caption,
-        double value, Statistics.ValueInfo valueInfo, string detail = null)
+        double value, Statistics.ValueInfo valueInfo = null, string detail = null)
     {
         var tile = IoCSetup.Resolve<DetailTownStatisticValue>(parent.ColorCounter++, caption, FormatValue(value, valueInfo), detail);
         parent.AddChild(tile);
@@ -103,8 +104,9 @@ public class StatisticDetails : DynamicControl
         return tile;
     }
 
-    protected virtual string FormatValue(double value, Statistics.ValueInfo valuiInfo)
+    protected virtual string FormatValue(double value, Statistics.ValueInfo valuiInfo = null)
     {
+        valuiInfo = valuiInfo ?? Statistics.ValueInfo.SimplePositive;
         if (UnityEngine.Mathf.Approximately((float) value, 0) || !(value < 0) ^ !valuiInfo.IsPositive)
             return valuiInfo.ToString(value);
 

@@ -1,7 +1,10 @@
 using UnityEngine;
+using Data;
 
 public class SystemCommonBlock : DynamicControl
 {
+	protected static Game Game { get { return CoreBase.Game; } }
+
 	protected SystemCommonBlock(string prefabName = null)
 		:base("Mail/System/Block/" + prefabName)
 	{

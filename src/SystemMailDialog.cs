@@ -1,7 +1,8 @@
 using System;
 using UnityEngine;
-using Server = Braredex.Vikings.Server.API;
+using ServerApi = Braredex.Vikings.Server.API;
 using Dictionary = Braredex.Vikings.Server.API.Dictionary;
+using Assets.Scripts.Prefabs.UI.MailSystem.Related.OldReport.MailSystem.ReportMail.ReportDetails;
 
 public class SystemMailDialog : MailDialog
 {
@@ -31,7 +32,7 @@ public class SystemMailDialog : MailDialog
 
         if (Mail.Unread)
         {
-            CoreBase.Server.Mail.MarkRead(Server.MailGroup.System, Mail.Key);
+            CoreBase.Server.Mail.MarkRead(ServerApi.MailGroup.System, Mail.Key);
         }
 
         AddBlocks();
@@ -119,14 +120,14 @@ public class SystemMailDialog : MailDialog
 
         Data.ReportMailData mailData = Mail;
 
-        CoreBase.Log(((int) mailData.System.SubType).ToString() + " = " + (int) Server.SystemMailType.ClanIsTaken);
-        CoreBase.Log(mailData.System.SubType + " = " + Server.SystemMailType.ClanIsTaken);
+        CoreBase.Log(((int) mailData.System.SubType).ToString() + " = " + (int) ServerApi.SystemMailType.ClanIsTaken);
+        CoreBase.Log(mailData.System.SubType + " = " + ServerApi.SystemMailType.ClanIsTaken);
 
         int titleId = 0;
         UnityEngine.Debug.Log(" -- Mail.System.SubType=" + Mail.System.SubType);
         switch (Mail.System.SubType)
         {
-            case Server.SystemMailType.ClanIsTaken:
+            case ServerApi.SystemMailType.ClanIsTaken:
 
                 PanelCaption = (string) Language.Types_Of_System_Messages.Title[(int) Mail.System.SubType];
 
@@ -134,7 +135,7 @@ public class SystemMailDialog : MailDialog
                 _scroll.AddChild(IoCSetup.Resolve<AllianceInfoSystemMailControl>());
 
                 break;
-            case Server.SystemMailType.ClanJoinRejected:
+            case ServerApi.SystemMailType.ClanJoinRejected:
 
                 PanelCaption = Language.MailMoreDetailed_Dialogs.WinName_RequestDenied;
 
@@ -142,7 +143,7 @@ public class SystemMailDialog : MailDialog
                 _scroll.AddChild(IoCSetup.Resolve<AllianceInfoSystemMailControl>());
 
                 break;
-            case Server.SystemMailType.ClanJoin:
+            case ServerApi.SystemMailType.ClanJoin:
 
                 PanelCaption = (string) Language.Types_Of_System_Messages.Title[(int) Mail.System.SubType];
 
@@ -150,7 +151,7 @@ public class SystemMailDialog : MailDialog
                 _scroll.AddChild(IoCSetup.Resolve<AllianceInfoSystemMailControl>());
 
                 break;
-            case Server.SystemMailType.ClanKick:
+            case ServerApi.SystemMailType.ClanKick:
                 PanelCaption = Language.MailMoreDetailed_Dialogs.WinName_YouLeftClan;
 
                 _scroll.AddChild(IoCSetup.Resolve<InfoSystemMailControl>("InfoBlock2"));
@@ -158,11 +159,11 @@ public class SystemMailDialog : MailDialog
 
                 break;
 
-            case Server.SystemMailType.ClanInvitation:
+            case ServerApi.SystemMailType.ClanInvitation:
 
                 break;
 
-            case Server.SystemMailType.ClanInvitationAccepted:
+            case ServerApi.SystemMailType.ClanInvitationAccepted:
 
                 PanelCaption = (string) Language.Types_Of_System_Messages.Title[(int) Mail.System.SubType];
 
@@ -170,7 +171,7 @@ public class SystemMailDialog : MailDialog
                 _scroll.AddChild(IoCSetup.Resolve<AllianceInfoSystemMailControl>());
 
                 break;
-            case Server.SystemMailType.ClanInvitationRejected:
+            case ServerApi.SystemMailType.ClanInvitationRejected:
 
                 PanelCaption = (string) Language.Types_Of_System_Messages.Title[(int) Mail.System.SubType];
 
@@ -179,7 +180,7 @@ public class SystemMailDialog : MailDialog
 
                 break;
 
-            case Server.SystemMailType.ClanLose:
+            case ServerApi.SystemMailType.ClanLose:
 
                 PanelCaption = (string) Language.Types_Of_System_Messages.Title[(int) Mail.System.SubType];
 
@@ -187,7 +188,7 @@ public class SystemMailDialog : MailDialog
                 _scroll.AddChild(new UserInfoSystemMailControl(false));
 
                 break;
-            case Server.SystemMailType.ClanLoseAccepted:
+            case ServerApi.SystemMailType.ClanLoseAccepted:
 
                 PanelCaption = (string) Language.Types_Of_System_Messages.Title[(int) Mail.System.SubType];
 
@@ -195,7 +196,7 @@ public class SystemMailDialog : MailDialog
 
                 break;
 
-            case Server.SystemMailType.ClanMemberJoined:
+            case ServerApi.SystemMailType.ClanMemberJoined:
 
                 PanelCaption = Language.MailMoreDetailed_Dialogs.WinName_PlayerJoinedClan;
 
@@ -203,16 +204,16 @@ public class SystemMailDialog : MailDialog
                 _scroll.AddChild(new UserInfoSystemMailControl(false));
                 break;
 
-            case Server.SystemMailType.ClanMemberLeft:
+            case ServerApi.SystemMailType.ClanMemberLeft:
 
                 PanelCaption = Language.MailMoreDetailed_Dialogs.WinName_PlayerLeftClan;
 
                 _scroll.AddChild(IoCSetup.Resolve<InfoSystemMailControl>("InfoBlock2"));
                 _scroll.AddChild(new UserInfoSystemMailControl(false));
                 break;
-            case Server.SystemMailType.ClanRole:
+            case ServerApi.SystemMailType.ClanRole:
 
-                PanelCaption = (string) Language.Types_Of_System_Messages.Title[(int) Server.SystemMailType.ClanRole];
+                PanelCaption = (string) Language.Types_Of_System_Messages.Title[(int) ServerApi.SystemMailType.ClanRole];
 
                 if (!String.IsNullOrEmpty(Mail.System.MessageText))
                 {
@@ -226,7 +227,7 @@ public class SystemMailDialog : MailDialog
                 _scroll.AddChild(new UserInfoSystemMailControl(false));
                 break;
 
-            case Server.SystemMailType.ClanInvitationBeenRejected:
+            case ServerApi.SystemMailType.ClanInvitationBeenRejected:
 
                 PanelCaption = Language.MailMoreDetailed_Dialogs.WinName_InvitationBeenDenied;
 
@@ -234,7 +235,7 @@ public class SystemMailDialog : MailDialog
                 _scroll.AddChild(new UserInfoSystemMailControl(false));
 
                 break;
-            case Server.SystemMailType.ReportClanChat:
+            case ServerApi.SystemMailType.ReportClanChat:
 
                 PanelCaption = Language.MailMoreDetailed_Dialogs.WinName_NewPostOnClanWall;
                 _scroll.AddChild(IoCSetup.Resolve<InfoViewSystemMailControl>());
@@ -242,13 +243,13 @@ public class SystemMailDialog : MailDialog
 
                 break;
 
-            case Server.SystemMailType.ClanCreate:
+            case ServerApi.SystemMailType.ClanCreate:
 
                 _scroll.AddChild(IoCSetup.Resolve<InfoCaptionSystemMailControl>(null));
 
                 break;
 
-            case Server.SystemMailType.ClanInvitationRejectedAccepted:
+            case ServerApi.SystemMailType.ClanInvitationRejectedAccepted:
 
                 PanelCaption = (string) Language.Types_Of_System_Messages.Title[5];
 
@@ -263,7 +264,7 @@ public class SystemMailDialog : MailDialog
 
                 _scroll.AddChild(IoCSetup.Resolve<AllianceInfoSystemMailControl>());
                 break;
-            case Server.SystemMailType.ClanLeave:
+            case ServerApi.SystemMailType.ClanLeave:
 
                 PanelCaption = (string) Language.Types_Of_System_Messages.Title[7];
 
@@ -278,8 +279,8 @@ public class SystemMailDialog : MailDialog
                 _scroll.AddChild(IoCSetup.Resolve<AllianceInfoSystemMailControl>());
                 break;
 
-            case Server.SystemMailType.CompetitionPointsDistributionReward:
-                titleId = (int) Server.SystemMailType.CompetitionPointsDistributionReward;
+            case ServerApi.SystemMailType.CompetitionPointsDistributionReward:
+                titleId = (int) ServerApi.SystemMailType.CompetitionPointsDistributionReward;
 
 
                 if (Language.Types_Of_System_Messages.Title[titleId] != null)
@@ -309,8 +310,8 @@ public class SystemMailDialog : MailDialog
                 }
 
                 break;
-            case Server.SystemMailType.CompetitionInvitation:
-                titleId = (int) Server.SystemMailType.CompetitionInvitation;
+            case ServerApi.SystemMailType.CompetitionInvitation:
+                titleId = (int) ServerApi.SystemMailType.CompetitionInvitation;
                 if (Language.Types_Of_System_Messages.Title[titleId] != null)
                 {
                     PanelCaption = (string) Language.Types_Of_System_Messages.Title[titleId];
@@ -344,8 +345,8 @@ public class SystemMailDialog : MailDialog
                 }
 
                 break;
-            case Server.SystemMailType.NextDayCompetitionInvitation:
-                titleId = (int) Server.SystemMailType.NextDayCompetitionInvitation;
+            case ServerApi.SystemMailType.NextDayCompetitionInvitation:
+                titleId = (int) ServerApi.SystemMailType.NextDayCompetitionInvitation;
                 if (Language.Types_Of_System_Messages.Title[titleId] != null)
                 {
                     PanelCaption = (string) Language.Types_Of_System_Messages.Title[titleId];
@@ -378,8 +379,8 @@ public class SystemMailDialog : MailDialog
 
                 break;
 
-            case Server.SystemMailType.CompetitionCancel:
-                titleId = (int) Server.SystemMailType.CompetitionCancel;
+            case ServerApi.SystemMailType.CompetitionCancel:
+                titleId = (int) ServerApi.SystemMailType.CompetitionCancel;
                 if (Language.Types_Of_System_Messages.Title[titleId] != null)
                 {
                     PanelCaption = (string) Language.Types_Of_System_Messages.Title[titleId];
@@ -408,8 +409,8 @@ public class SystemMailDialog : MailDialog
                 }
 
                 break;
-            case Server.SystemMailType.KingdomBattleInvitation:
-                titleId = (int) Server.SystemMailType.KingdomBattleInvitation;
+            case ServerApi.SystemMailType.KingdomBattleInvitation:
+                titleId = (int) ServerApi.SystemMailType.KingdomBattleInvitation;
                 if (Language.Types_Of_System_Messages.Title[titleId] != null)
                 {
                     PanelCaption = (string) Language.Types_Of_System_Messages.Title[titleId];
@@ -439,27 +440,27 @@ public class SystemMailDialog : MailDialog
                 }
 
                 break;
-            case Server.SystemMailType.WonderToAcademyStarted:
+            case ServerApi.SystemMailType.WonderToAcademyStarted:
 
                 PanelCaption = (string)Language.Types_Of_System_Messages.Title[(int)Mail.System.SubType];
 
                 _scroll.AddChild(IoCSetup.Resolve<WonderInfoSystemMailControl>());
 
                 break;
-            case Server.SystemMailType.WonderToMintStarted:
+            case ServerApi.SystemMailType.WonderToMintStarted:
 
                 PanelCaption = (string)Language.Types_Of_System_Messages.Title[(int)Mail.System.SubType];
 
                 _scroll.AddChild(IoCSetup.Resolve<WonderInfoSystemMailControl>());
                 
                 break;
-            case Server.SystemMailType.WonderToShipStarted:
+            case ServerApi.SystemMailType.WonderToShipStarted:
 
                 PanelCaption = (string)Language.Types_Of_System_Messages.Title[(int)Mail.System.SubType];
 
                 _scroll.AddChild(IoCSetup.Resolve<WonderInfoSystemMailControl>());
                 break;
-            case Server.SystemMailType.WonderSilverLevy:
+            case ServerApi.SystemMailType.WonderSilverLevy:
                 PanelCaption = (string)Language.Types_Of_System_Messages.Title[(int)Mail.System.SubType];
 
                 _scroll.AddChild(IoCSetup.Resolve<WonderInfoSystemMailControl>());
@@ -470,13 +471,13 @@ public class SystemMailDialog : MailDialog
                 wonderSilverLevyLayout.AddChild(IoCSetup.Resolve<CompetitionAwardsListItemControl>(new object[] { Mail.System.SilverBonus, Dictionary.PresentType.Resource, Dictionary.ResourceType.Silver, false, true }));
 
                 break;
-            case Server.SystemMailType.WonderStolen:
+            case ServerApi.SystemMailType.WonderStolen:
                 PanelCaption = (string)Language.Types_Of_System_Messages.Title[(int)Mail.System.SubType];
 
                 _scroll.AddChild(IoCSetup.Resolve<WonderInfoSystemMailControl>());
                 _scroll.AddChild(IoCSetup.Resolve<InfoCaptionSystemMailControl>(GetDignityPrefabName()));
                 break;
-            case Server.SystemMailType.WonderConquered:
+            case ServerApi.SystemMailType.WonderConquered:
                 PanelCaption = (string)Language.Types_Of_System_Messages.Title[(int)Mail.System.SubType];
 
                 _scroll.AddChild(IoCSetup.Resolve<WonderInfoSystemMailControl>());
@@ -491,20 +492,20 @@ public class SystemMailDialog : MailDialog
                 wonderReward.AddChild(IoCSetup.Resolve<CompetitionAwardsListItemControl>(new object[] { Mail.System.SilverBonus, Dictionary.PresentType.Resource, Dictionary.ResourceType.Silver, true, true }));
 
                 break;
-            case Server.SystemMailType.ShadowingArmyDestroyed:
+            case ServerApi.SystemMailType.ShadowingArmyDestroyed:
                 PanelCaption = (string)Language.Types_Of_System_Messages.Title[(int)Mail.System.SubType];
 
                 _scroll.AddChild(IoCSetup.Resolve<InfoSystemMailControl>("InfoBlock2"));
 
                 break;
-            case Server.SystemMailType.ShadowingArmySelfDestruct:
+            case ServerApi.SystemMailType.ShadowingArmySelfDestruct:
                 PanelCaption = (string)Language.Types_Of_System_Messages.Title[(int)Mail.System.SubType];
 
                 _scroll.AddChild(IoCSetup.Resolve<InfoSystemMailControl>("InfoBlock2"));
 
                 break;
-            case Server.SystemMailType.KingdomBattleEnd:
-                titleId = (int) Server.SystemMailType.KingdomBattleEnd;
+            case ServerApi.SystemMailType.KingdomBattleEnd:
+                titleId = (int) ServerApi.SystemMailType.KingdomBattleEnd;
                 if (Language.Types_Of_System_Messages.Title[titleId] != null)
                 {
                     PanelCaption = (string) Language.Types_Of_System_Messages.Title[titleId];
@@ -516,8 +517,8 @@ public class SystemMailDialog : MailDialog
                 _scroll.AddChild(new InfoBlockKingdomBattle());
                 break;
 
-            case Server.SystemMailType.KingdomBattlePointsDistributed:
-                titleId = (int) Server.SystemMailType.KingdomBattlePointsDistributed;
+            case ServerApi.SystemMailType.KingdomBattlePointsDistributed:
+                titleId = (int) ServerApi.SystemMailType.KingdomBattlePointsDistributed;
                 if (Language.Types_Of_System_Messages.Title[titleId] != null)
                 {
                     PanelCaption = (string) Language.Types_Of_System_Messages.Title[titleId];
@@ -595,7 +596,7 @@ public class SystemMailDialog : MailDialog
         if (!_nexIsEnabled)
         {
             CoreBase.Server.Mail.MailAdd += MailAddHandler;
-            CoreBase.Server.Mail.RequestDialogs(Server.MailGroup.System, MailCount - _currentStartIndex - 1, 1);
+            CoreBase.Server.Mail.RequestDialogs(ServerApi.MailGroup.System, MailCount - _currentStartIndex - 1, 1);
 
             _currentStartIndex++;
             Data.Set("currentStartIndex", _currentStartIndex);

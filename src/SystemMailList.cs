@@ -1,10 +1,10 @@
-using Server = Braredex.Vikings.Server.API;
+using ServerApi = Braredex.Vikings.Server.API;
 
 public class SystemMailList : MailList
 {
-    protected override Server.MailGroup MailGroup
+    protected override ServerApi.MailGroup MailGroup
     {
-        get { return Server.MailGroup.System; }
+        get { return ServerApi.MailGroup.System; }
     }
 
     protected override int MailCount

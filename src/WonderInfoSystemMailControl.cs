@@ -1,3 +1,4 @@
+using Data;
 using System.Collections.Generic;
 using EZData;
 using UnityEngine;
