@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using EZData;
 using UnityEngine;
 using Data;
+using Assets.Core.Scripts.NGUIScripts.Dynamic.Controls.BuildingPanel.Castle.Statistics;
 
 public abstract class CastleStatisticsContent : BuildingContentControl
 {

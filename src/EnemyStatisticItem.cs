@@ -16,7 +16,7 @@ public class EnemyStatisticItem : DynamicControl
         switch (type)
         {
             case StatisticType.statTotalDefeatesCount:
-                CountText = Helper.SecondsToString(value + Time.realtimeSinceStartup, " ");
+                CountText = Helper.SecondsToString((float)value + Time.realtimeSinceStartup, " ");
                 break;
             default:
                 CountText = Helper.FormatNumberWithSeparator(Math.Round(value), 0, ",");

@@ -1,6 +1,5 @@
 using Braredex.Vikings.Server.API.Dictionary;
 using Assets.Core.Scripts.NGUIScripts.Dynamic.Controls.BuildingPanel.Castle.Statistics;
-using DictionaryInfo=Data.DataManager.GameDictionary.DictionaryInfo;
 
 public class UnitsMilitaryDetailStatistics : StatisticDetails
 {
