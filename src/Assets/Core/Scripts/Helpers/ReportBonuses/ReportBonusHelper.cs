@@ -132,17 +132,17 @@ namespace Assets.Core.Scripts.Helpers.ReportBonuses
 
             foreach (var pair in BonusTypes)
             {
-                MailBonuses[pair.Key] = Info(pair.Value, ReportBonusItemType.Bonus, (int)pair.Key, Language.NewStrongholdStatistics.Bonus, Attack);
+                MailBonuses[pair.Key] = Info(pair.Value, ReportBonusItemType.Bonus, (int)pair.Key, Attack);
             }
 
             foreach (var pair in MonsterBonusTypes)
             {
-                MonsterMailBonuses[pair.Key] = Info(pair.Value, ReportBonusItemType.Bonus, (int)pair.Key, Language.NewStrongholdStatistics.Bonus, Attack);
+                MonsterMailBonuses[pair.Key] = Info(pair.Value, ReportBonusItemType.Bonus, (int)pair.Key, Attack);
             }
 
             foreach (var pair in BoostTypes)
             {
-                BoostBonuses[pair.Key] = Info(pair.Value, ReportBonusItemType.Vip, (int)pair.Key, Language.Boosts.BoostsName[(int)pair.Key], Attack);
+                BoostBonuses[pair.Key] = Info(pair.Value, ReportBonusItemType.Vip, (int)pair.Key, Attack);
             }
 
             foreach (var skill in CoreBase.Game.Dictionary.HeroSkills.Values)
@@ -150,18 +150,18 @@ namespace Assets.Core.Scripts.Helpers.ReportBonuses
                 ReportBonusType type;
                 if (HeroSkillTypes.TryGetValue(skill.Type, out type))
                 {
-                    HeroSkillBonuses[skill.Id] = Info(type, ReportBonusItemType.HeroSkill, skill.Id, Language.Hero_Skills.Name[skill.Id], Attack);
+                    HeroSkillBonuses[skill.Id] = Info(type, ReportBonusItemType.HeroSkill, skill.Id, Attack);
                 }
 
                 if (HeroMonsterSkillTypes.TryGetValue(skill.Type, out type) || HeroSkillTypes.TryGetValue(skill.Type, out type))
                 {
-                    HeroMonsterBonuses[skill.Id] = Info(type, ReportBonusItemType.HeroSkill, skill.Id, Language.Hero_Skills.Name[skill.Id], Attack);
+                    HeroMonsterBonuses[skill.Id] = Info(type, ReportBonusItemType.HeroSkill, skill.Id, Attack);
                 }
             }
 
             foreach (var pair in ArmorTypes)
             {
-                ArmorBonuses[pair.Key] = Info(pair.Value, ReportBonusItemType.Armor, (int)pair.Key, Language.PalaceWarrior_Armor_Screen.Bonuses, Attack);
+                ArmorBonuses[pair.Key] = Info(pair.Value, ReportBonusItemType.Armor, (int)pair.Key, Attack);
             }
 
             foreach (var building in CoreBase.Game.Dictionary.Buildings.Values)
@@ -169,7 +169,7 @@ namespace Assets.Core.Scripts.Helpers.ReportBonuses
                 if (building.Type == DictionaryInfo.BuildingType.Wall && !BuildingBonuses.ContainsKey(building.Type))
                 {
                     BuildingBonuses[building.Type] = Info(ReportBonusType.DefenceAll, ReportBonusItemType.Building, building.Id,
-                        Language.Buildings.Name[building.Id], ReportBonusFilterType.AnyBattleDefender);
+                        ReportBonusFilterType.AnyBattleDefender);
                 }
             }
         }
@@ -287,10 +287,21 @@ namespace Assets.Core.Scripts.Helpers.ReportBonuses
             }
         }
 
-        private static ReportBonusItemInfo Info(ReportBonusType type, ReportBonusItemType itemType, int id, string name,
-            ReportBonusFilterType filter)
+        public static string GetItemName(ReportBonusItemType type, int id)
         {
-            return new ReportBonusItemInfo(type, new ReportBonusItemKey(itemType, id, name), filter);
+            switch (type)
+            {
+                case ReportBonusItemType.Vip: return Language.Boosts.BoostsName[id];
+                case ReportBonusItemType.HeroSkill: return Language.Hero_Skills.Name[id];
+                case ReportBonusItemType.Armor: return Language.Forge_Dialog.BonusesOfMaterialsForCraft[id];
+                case ReportBonusItemType.Building: return Language.Buildings.Name[id];
+                default: return Language.NewStrongholdStatistics.Bonus;
+            }
+        }
+
+        private static ReportBonusItemInfo Info(ReportBonusType type, ReportBonusItemType itemType, int id, ReportBonusFilterType filter)
+        {
+            return new ReportBonusItemInfo(type, new ReportBonusItemKey(itemType, id), filter);
         }
 
         private static ReportBonusItemInfo Get<T>(Dictionary<T, ReportBonusItemInfo> table, T key)

@@ -7,13 +7,17 @@ namespace Assets.Core.Scripts.Helpers.ReportBonuses.ReportBonusItems
     {
         public readonly ReportBonusItemType Type;
         public readonly int Id;
-        public readonly string Name;
 
-        public ReportBonusItemKey(ReportBonusItemType type, int id, string name)
+        public ReportBonusItemKey(ReportBonusItemType type, int id)
         {
             Type = type;
             Id = id;
-            Name = name;
+        }
+
+        /// <summary>The source's name, read from the texts when shown (they load after the tables).</summary>
+        public string Name
+        {
+            get { return ReportBonusHelper.GetItemName(Type, Id); }
         }
 
         public int CompareTo(ReportBonusItemKey other)
