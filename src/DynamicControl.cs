@@ -62,6 +62,14 @@ public class DynamicControl : Context
         get { return ControlsPath + PrefabName; }
     }
 
+    /// <summary>
+    /// The game, as the controls name it.
+    /// </summary>
+    protected static Game Game
+    {
+        get { return CoreBase.Game; }
+    }
+
     public GameObject Instance { get; private set; }
 
     public DynamicControl Parent { get; private set; }
