@@ -171,6 +171,11 @@ namespace Client.Utils
             return style ? text + "%" : text;
         }
 
+        public static string FormatNumberWithSeparator(double value, string separator)
+        {
+            return FormatNumberWithSeparator(value, 0, separator);
+        }
+
         public static string FormatAwardValueWithSeparator(double value)
         {
             return FormatNumberWithSeparator(value, GetDecimal((float)value));
