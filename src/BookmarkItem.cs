@@ -140,7 +140,7 @@ public class BookmarkItem : DynamicControl
     public void EditBtnClick()
     {
         if(_data.User == null || _data.User.Location == null) return;
-        var tempData = new WorldLocationData(_data.User.Location.Point, _data.User.Location);
+        var tempData = new WorldLocationData(_data.User.Location.Point, _data.User.Location, 0f);
         PanelManager.ShowWorldLocationEditBookmarkDialog(tempData, true);
     }
 

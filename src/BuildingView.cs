@@ -344,7 +344,7 @@ public class BuildingView : InteractiveMapObject
                 }
 
                 AnimationHelper helper = anim.gameObject.AddComponent<AnimationHelper>();
-                helper.Init(anim, anim.gameObject.GetComponentsInChildren<Renderer>(true));
+                helper.Init(anim, anim.gameObject.GetComponentsInChildren<Renderer>(true), 15);
             }
         }
     }

@@ -21,7 +21,7 @@ public abstract class CommandCenterMarchDetails : MarchControl
 		base.CreateControls();
         IsFlexibleHeight = IsFlexibleWidth = true;
 
-        var currentMarch = IsMyMarch ? DataHelper.GetMarchData(Data.CityId, MarchBase.TimerKey) : DataHelper.GetForeignMarchData(Data.CityId, MarchBase.TimerKey);
+        var currentMarch = IsMyMarch ? (MarchBaseData)DataHelper.GetMarchData(Data.CityId, MarchBase.TimerKey) : DataHelper.GetForeignMarchData(Data.CityId, MarchBase.TimerKey);
         if (ReferenceEquals(currentMarch, null)) { PanelManager.Back(); return; }
 
 		PrepareControls();

@@ -1000,7 +1000,7 @@ public class KingdomLocation : MonoBehaviour
         else
         {
             this.isTimer = false;
-            this._locTimerPool.PushAndNull(ref _timerUI);
+            _locTimerPool.PushAndNull(ref _timerUI);
         }
 
         if (usr != null)

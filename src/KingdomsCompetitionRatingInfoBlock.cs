@@ -1,4 +1,5 @@
 using System;
+using Data;
 using UnityEngine;
 
 public class KingdomsCompetitionRatingInfoBlock : DynamicControl
@@ -255,10 +256,10 @@ public class KingdomsCompetitionRatingInfoBlock : DynamicControl
 		}
 		CompetitionKingdomsPair ownPoint = _competitionData.OwnKingdomsPair[_myId];
 		CompetitionKingdomsPair otherPoint = _competitionData.OwnKingdomsPair[1 - _myId];
-		SetImage(KingdomIcon1Property, CoreBase.Game.KingdomManager.KingdomsById[ownPoint.KingdomId1].WonderType.GetById().WonderMapIcon, async: false);
+		SetImage(KingdomIcon1Property, DataHelper.GetWonderById(CoreBase.Game.KingdomManager.KingdomsById[ownPoint.KingdomId1].WonderType).WonderMapIcon, async: false);
 		if (CoreBase.Game.KingdomManager.KingdomsById.ContainsKey(otherPoint.KingdomId2))
 		{
-			SetImage(KingdomIcon2Property, CoreBase.Game.KingdomManager.KingdomsById[otherPoint.KingdomId2].WonderType.GetById().WonderMapIcon, async: false);
+			SetImage(KingdomIcon2Property, DataHelper.GetWonderById(CoreBase.Game.KingdomManager.KingdomsById[otherPoint.KingdomId2].WonderType).WonderMapIcon, async: false);
 		}
 		KingdomPoints1 = Helper.FormatNumberWithSeparator(Math.Round(ownPoint.KingdomPoints1), 0);
 		KingdomPoints2 = Helper.FormatNumberWithSeparator(Math.Round(otherPoint.KingdomPoints2), 0);

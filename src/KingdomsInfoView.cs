@@ -213,7 +213,7 @@ public class KingdomsInfoView : InteractiveMapObject
             CoreBase.LogWarning("Error - can't find color key " + colorKey + " in crests collections!");
             return;
         }
-        var color = CoreBase.Game.Dictionary.AllianceCrestsColors[colorKey];
+        var color = (CrestColor)CoreBase.Game.Dictionary.AllianceCrestsColors[colorKey];
 
         // FORM---------
         int formKey = Convert.ToInt32(formId) + 1;

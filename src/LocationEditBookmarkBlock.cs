@@ -11,8 +11,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Data = Game.Data;
-using DataHelper = global::DataHelper;
 
 public class LocationEditBookmarkBlock : DialogControl
 {

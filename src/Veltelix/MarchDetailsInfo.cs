@@ -17,10 +17,10 @@ namespace Veltelix
 		
 		protected override void CreateButtons()
         {
-            _cancelButton = AddChild(new CommonButton("Common/GreyBigButton", Language.Common.Cancel, isIptimizeSize: true)) as CommonButton;
+            _cancelButton = AddChild(new CommonButton("Common/GreyBigButton", Language.Common.Cancel)) as CommonButton;
             _cancelButton.Clicked += CancelClick;
             _buttonSpacing = AddChild(new SpacingControl(67, 1));
-            _speedupButton = AddChild(new CommonButton("Common/RedBigButton", Language.Common.SpeedUp, isIptimizeSize: true)) as CommonButton;
+            _speedupButton = AddChild(new CommonButton("Common/RedBigButton", Language.Common.SpeedUp)) as CommonButton;
             _speedupButton.Clicked += SpeedupClick;
         }
 
