@@ -138,7 +138,7 @@ public abstract class BaseChatTab : DynamicControl
 
 	void MarkClickHandler()
 	{
-		PanelManager.OpenBookmarksPanel(open: true);
+		PanelManager.OpenBookmarksPanel(forMail: true);
 		CoreBase.Game.MailManager.BookmarkSelected += this.BookmarkSelectedHandler;
 		PanelManager.Instance.PanelClosed += this.BookmarkCloseHandler;
 	}

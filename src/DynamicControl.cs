@@ -268,6 +268,14 @@ public class DynamicControl : Context
         return control;
     }
 
+    /// <summary>
+    /// Adds the control before another child (at the end when that one is not there).
+    /// </summary>
+    public DynamicControl AddChild(DynamicControl control, DynamicControl before)
+    {
+        return AddChild(control, before != null && before.Parent != null ? before.Parent._childs.IndexOf(before) : -1);
+    }
+
     public T AddChild<T>() where T : DynamicControl
     {
         return AddChild(IoCSetup.Resolve<T>()) as T;

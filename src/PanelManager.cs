@@ -1371,7 +1371,7 @@ public class PanelManager : MonoBehaviour
         Instance.OpenPanel(IoCSetup.ResolveType<CompetitionInfoPanel>(), data);
     }
 
-    public static void OpenBookmarksPanel(bool forMail, bool backOnClose = false)
+    public static void OpenBookmarksPanel(bool forMail = false, bool backOnClose = false)
     {
         var data = new PanelData();
         data.Set("forMail", forMail);

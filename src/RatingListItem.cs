@@ -1,7 +1,6 @@
 using UnityEngine;
 using Data;
 using static Language;
-using Helper = Client.Utils.Helper;
 
 public class RatingListItem : ControlWithAvatar
 {

@@ -17,6 +17,15 @@ namespace EZData
     {
         private T _value;
 
+        public Property()
+        {
+        }
+
+        public Property(T value)
+        {
+            _value = value;
+        }
+
         public T GetValue()
         {
             return _value;

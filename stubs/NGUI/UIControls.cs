@@ -197,9 +197,13 @@ public class UIForwardEvents : MonoBehaviour
         Forward("OnSelect", selected);
     }
 
+    // Drags reach the target only while this is set.
+    public bool onDrag = true;
+
     protected void OnDrag(Vector2 delta)
     {
-        Forward("OnDrag", delta);
+        if (onDrag)
+            Forward("OnDrag", delta);
     }
 
     protected void OnDrop(GameObject go)

@@ -33,6 +33,13 @@ public abstract class UITweener : MonoBehaviour
     private float mFactor;
     private float mDirection = 1f;
 
+    // Where the tween stands, 0 at the start and 1 at the end; setting it applies it at once.
+    public float tweenFactor
+    {
+        get { return mFactor; }
+        set { mFactor = Mathf.Clamp01(value); Sample(mFactor); }
+    }
+
     // Back to the start: the factor goes to the given value and is applied at once.
     public void Reset(float factor = 0f)
     {
