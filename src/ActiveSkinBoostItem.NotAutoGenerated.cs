@@ -1,3 +1,4 @@
+using Assets.Scripts.Panels.Dialogs.CityRelocation;
 using System.Collections.Generic;
 using Data;
 using Braredex.Vikings.Server.API.Dictionary;

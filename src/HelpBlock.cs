@@ -24,6 +24,7 @@ public class HelpBlock : DynamicControl
     public HelpBlock() : base(null)
     {
         IsFlexibleWidth = true;
+        _layoutType = LayoutType.Vertical;
     }
 
     public static void SetNewHelpURL(SimpleJson.JSONNode urls)
