@@ -9,10 +9,10 @@ public class DialogCaptionControl : DialogControl
 
     private readonly Property<bool> _privateCloseButtonVisibleProperty = new Property<bool>();
 
-    public DialogCaptionControl(string text = null, string prefab = null, int preferableWidth = 570)
+    public DialogCaptionControl(string text = null, string prefab = null, int width = 570)
         : base(!string.IsNullOrEmpty(prefab) ? prefab : "DialogCaption2")
     {
-        _preferableWidth = preferableWidth;
+        _preferableWidth = width;
 
         if (!string.IsNullOrEmpty(text))
             Text = text;

@@ -2,5 +2,5 @@ using UnityEngine;
 
 public class VBottomBorderSpacingControl : VBorderSpacingControl
 {
-    public VBottomBorderSpacingControl(int height = 12) : base(height) { }
+    public VBottomBorderSpacingControl(int padding = 12) : base(padding) { }
 }
