@@ -1,11 +1,19 @@
 /*
- * The back of a mail conversation: stretches both ways and takes its children (the message list)
- * into its "content" widget.
+ * The background of a mail's message list or writing area: it stretches both ways and lays its
+ * children out from the top inside its "content" child.
  */
-public class MailBackgroundControl : BackgroundControl
+using UnityEngine;
+
+public class MailBackgroundControl : DynamicControl
 {
-    public MailBackgroundControl()
-        : base(0, "Mail/Common/MailBackgroundControl")
+    public MailBackgroundControl() : base("MailPanel/MailBackground")
     {
+        IsFlexibleWidth = IsFlexibleHeight = true;
+        _layoutType = LayoutType.Vertical;
+    }
+
+    public override Transform ContentTransform
+    {
+        get { return Instance ? Instance.transform.Find("content") : null; }
     }
 }
