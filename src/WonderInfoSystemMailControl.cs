@@ -202,7 +202,7 @@ public class WonderInfoSystemMailControl : InfoSystemMailControl
 	protected virtual string GetWonderIcon()
 	{
 		
-		ClientDictionary.KingdomWonderType kingdomType = Game.KingdomManager.KingdomsById[System.KingdomId].WonderType;
+		int kingdomType = Game.KingdomManager.KingdomsById[System.KingdomId].WonderType;
 		var wonder = Game.Dictionary.Wonders[kingdomType];
 		
 		var iconWonderEmailSmall = wonder.EmailIconSmall;
