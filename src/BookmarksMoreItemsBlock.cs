@@ -88,7 +88,7 @@ public class BookmarksMoreItemsBlock : DynamicControl
         }
         else
         {
-            PanelManager.OpenRequirementItemShop(bookmarksItem);
+            PanelManager.OpenRequirementItemShop(bookmarksItem, 1);
         }
     }
 

@@ -132,7 +132,7 @@ public class BuildingIsInProcessContent : DynamicControl
         get { return TimeSecondsProperty.GetValue(); }
         set
         { 
-            TimeText = Helper.SecondsToString(value, " ");
+            TimeText = Helper.SecondsToString((float)value, " ");
             TimeSecondsProperty.SetValue(value);
         }
     }

@@ -126,7 +126,7 @@ public class DeleteBuildingDisassembleBlock : DynamicControl
         }
 
         Data.BuildingData buildingData = Data.Get<Data.BuildingData>("buildingData");
-        CoreBase.Server.Building.Delete(buildingData.CityId, buildingData.Key);
+        CoreBase.Server.Building.Delete(buildingData.CityId, buildingData.Key, false, false);
         PanelManager.Back();
     }
 

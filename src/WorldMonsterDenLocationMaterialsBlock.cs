@@ -135,7 +135,7 @@ public class WorldMonsterDenLocationMaterialsBlock : DialogControl
 	/// followed by the class in parentheses, colored per MaterialClassType. An unlisted resource or
 	/// class gives an empty string, and an unlisted reward type falls back to the enum name.
 	/// </summary>
-	private string GetPresentDescription(Game.Data.PresentData present)
+	private string GetPresentDescription(Data.PresentData present)
 	{
 		switch (present.Type)
 		{
@@ -163,7 +163,7 @@ public class WorldMonsterDenLocationMaterialsBlock : DialogControl
 			case Braredex.Vikings.Server.API.Dictionary.PresentType.Unit:
 				// Uses the localized unit name when one exists, and otherwise the name from the
 				// game dictionary.
-				return Language.Units.Name.ContainsKey(present.UnitId.ToString()) ? Language.Units.Name[present.UnitId].ToString() : CoreBase.Game.Dictionary.Units[present.UnitId].Name.ToString();
+				return Language.Units.Name.ContainsKey(present.UnitId.ToString()) ? Language.Units.Name[(int)present.UnitId].ToString() : CoreBase.Game.Dictionary.Units[present.UnitId].Name.ToString();
 			case Braredex.Vikings.Server.API.Dictionary.PresentType.Material:
 				switch (present.MaterialClassType)
 				{

@@ -80,7 +80,7 @@ public class WorldWonderLocationDialog : CompactDialog
 
     private void AllianceChangedHandler(UpdateTypes type)
     {
-        if (type != UpdateTypes.Data && _canReset)
+        if (type != UpdateTypes.Update && _canReset)
         {
             return;
         }
