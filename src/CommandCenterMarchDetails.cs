@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using Data;
 using Braredex.Vikings.Server.API;
+using Assets.Scripts.Prefabs.UI.MailSystem.Related.OldReport.MailSystem.ReportMail.ReportArmyDetails;
+using Assets.Scripts.Prefabs.UI.MailSystem.Related.OldReport.MailSystem.ReportMail.ReportDetails;
 
 public abstract class CommandCenterMarchDetails : MarchControl
 {

@@ -135,7 +135,7 @@ public abstract class ProgressBlock : BaseBlock
         // TimeSeconds unchanged.
         set
         {
-            TimeLeft = Helper.SecondsToString(value, " ");
+            TimeLeft = Helper.SecondsToString((float)value, " ");
             TimeSecondsProperty.SetValue(value);
         }
     }

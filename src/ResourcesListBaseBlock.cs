@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Data;
 using static Language;
 using Braredex.Vikings.Server.API;
-using Dictionary = Language.Dictionary;
 
 public abstract class ResourcesListBaseBlock : DynamicControl
 {
