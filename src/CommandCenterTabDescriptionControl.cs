@@ -1,29 +1,26 @@
+/*
+ * The explanation at the top of a Command Center tab.
+ */
 using EZData;
 
-/// <summary>The line of text that tells what a Command Center tab shows, above the tab's list.</summary>
 public class CommandCenterTabDescriptionControl : DynamicControl
 {
-    private readonly Property<string> _privateDescriptionProperty = new Property<string>();
+    private readonly Property<string> _privateTextProperty = new Property<string>();
 
-    public CommandCenterTabDescriptionControl(string description)
-        : this(description, "BuildingsPanel/CommandCenter/TabDescription")
-    {
-    }
-
-    protected CommandCenterTabDescriptionControl(string description, string prefabName)
+    public CommandCenterTabDescriptionControl(string text, string prefabName = "CommandCenter/TabDescriptionControl")
         : base(prefabName)
     {
-        Description = description;
+        Text = text;
     }
 
-    public Property<string> DescriptionProperty
+    public Property<string> TextProperty
     {
-        get { return _privateDescriptionProperty; }
+        get { return _privateTextProperty; }
     }
 
-    public string Description
+    public string Text
     {
-        get { return DescriptionProperty.GetValue(); }
-        set { DescriptionProperty.SetValue(value); }
+        get { return TextProperty.GetValue(); }
+        set { TextProperty.SetValue(value); }
     }
 }

@@ -1,16 +1,16 @@
+/*
+ * The explanation at the top of a Command Center tab with a counter below it: its caption and the
+ * number (UnitsCount).
+ */
 using EZData;
 
-/// <summary>
-/// The tab description with a counter line under it: the counter's caption and the number (already
-/// formatted by the caller, e.g. the units in march).
-/// </summary>
 public class CommandCenterTabDescriptionWithCounterControl : CommandCenterTabDescriptionControl
 {
     private readonly Property<string> _privateCounterTextProperty = new Property<string>();
     private readonly Property<string> _privateUnitsCountProperty = new Property<string>();
 
-    public CommandCenterTabDescriptionWithCounterControl(string description, string counterText)
-        : base(description, "BuildingsPanel/CommandCenter/TabDescriptionWithCounter")
+    public CommandCenterTabDescriptionWithCounterControl(string text, string counterText)
+        : base(text, "CommandCenter/TabDescriptionWithCounterControl")
     {
         CounterText = counterText;
     }
