@@ -134,7 +134,7 @@ public abstract class MainMenuBlock : DynamicControl
                 PanelManager.ShowSettings();
                 break;
             case MainMenuElements.BOOKMARKS:
-                PanelManager.OpenBookmarksPanel();
+                PanelManager.OpenBookmarksPanel(false);
                 break;
             case MainMenuElements.BLACKLIST:
                 PanelManager.OpenBlackList();

@@ -673,7 +673,7 @@ public abstract class UpPanel : OutdoorMapControl
     public void ShowBookmarksPanel()
     {
         PlayerClickSound();
-        PanelManager.OpenBookmarksPanel();
+        PanelManager.OpenBookmarksPanel(false);
     }
 
     public void ShowNavigatorPanel()
