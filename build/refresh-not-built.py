@@ -1,17 +1,22 @@
 #!/usr/bin/env python3
-"""Rewrites NotBuilt.props: starting from every src/ file, builds Game.csproj and leaves out each
-src/ file that reports a compile error, until the rest builds. Errors outside src/ stop it."""
+"""Rewrites NotBuilt.props: starting from every src/ file but the repeats (the group labelled Repeats,
+kept as it is: another copy of each is built), builds Game.csproj and leaves out each src/ file that
+reports a compile error, until the rest builds. Errors outside src/ stop it."""
 import os, re, subprocess, sys
 
 top = os.path.dirname(os.path.dirname(os.path.abspath(__file__)))
 os.chdir(top)
 ERR = re.compile(r'^(.*?)\((\d+),\d+\): error (CS\d+): (.*?) \[')
+old = open('NotBuilt.props').read() if os.path.exists('NotBuilt.props') else ''
+m = re.search(r'  <ItemGroup Label="Repeats">.*?</ItemGroup>\n', old, re.S)
+repeats = m.group(0) if m else ''
 out = set()
 
 def write():
     rows = ''.join('    <Compile Remove="%s" />\n' % p for p in sorted(out))
     with open('NotBuilt.props', 'w') as f:
-        f.write('<Project>\n  <!-- The src/ files not yet built: each still lacks something that it uses. -->\n'
+        f.write('<Project>\n' + repeats +
+                '  <!-- The src/ files not yet built: each still lacks something that it uses. -->\n'
                 '  <ItemGroup>\n%s  </ItemGroup>\n</Project>\n' % rows)
 
 while True:
@@ -36,4 +41,4 @@ while True:
     out |= bad
     print('left out %d more (%d in all)' % (len(bad), len(out)), flush=True)
 total = sum(1 for d, _, fs in os.walk('src') for f in fs if f.endswith('.cs'))
-print('built %d of %d src/ files' % (total - len(out), total))
+print('built %d of %d src/ files' % (total - len(out) - repeats.count('<Compile'), total))

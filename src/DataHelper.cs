@@ -1433,7 +1433,7 @@ public static class DataHelper
     }
 
     /// <summary>A location that holds gold to gather.</summary>
-    public static bool IsGoldLocation(LocationType type)
+    public static bool IsGoldLocation(this LocationType type)
     {
         switch (type)
         {

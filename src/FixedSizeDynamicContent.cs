@@ -4,7 +4,7 @@
  */
 public class FixedSizeDynamicContent : DynamicControl
 {
-    public Point Size { get; private set; }
+    public Point Size { get; set; }
 
     public FixedSizeDynamicContent(string prefabName, Point size) : base(prefabName)
     {

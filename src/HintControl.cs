@@ -132,6 +132,14 @@ public class HintControl
         }
     }
 
+    /// <summary>Unhooks the target registered with that id.</summary>
+    public void UnregisterTarget(int id)
+    {
+        var hint = _targets.Find(h => h.Id == id);
+        if (hint != null)
+            UnregisterTarget(hint.Target);
+    }
+
     /// <summary>Hooks the targets again (after their objects were rebuilt).</summary>
     public void UpdateEvents()
     {

@@ -94,7 +94,7 @@ namespace UnityEngine
 
         public Material(Shader shader) { this.shader = shader; }
 
-        internal Material(Material source)
+        public Material(Material source)
         {
             name = source.name;
             CopyPropertiesFromMaterial(source);

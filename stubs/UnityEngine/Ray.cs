@@ -25,6 +25,12 @@ namespace UnityEngine
             _distance = -Vector3.Dot(_normal, inPoint);
         }
 
+        public Plane(Vector3 inNormal, float d)
+        {
+            _normal = inNormal.normalized;
+            _distance = d;
+        }
+
         public Vector3 normal { get { return _normal; } }
         public float distance { get { return _distance; } }
 
