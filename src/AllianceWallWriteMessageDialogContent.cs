@@ -1,5 +1,6 @@
 using EZData;
 using static Language;
+using Helper = Client.Utils.Helper;
 
 public class AllianceWallWriteMessageDialogContent : DynamicControl
 {

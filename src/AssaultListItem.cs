@@ -1,5 +1,6 @@
 using System;
 using static Language;
+using Helper = Client.Utils.Helper;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 

@@ -13,7 +13,7 @@ public class BuildingIsInProcessDialog : DynamicDialog
     protected override void CreateControls()
     {
         base.CreateControls();
-        _caption = new DialogCaptionControl(preferableWidth: 570);
+        _caption = new DialogCaptionControl(width: 570);
         _caption.Text = Language.Message.Attention;
         _caption.CloseButtonVisible = true;
         _caption.CloseClicked += CaptionCloseClickedHandler;

@@ -3,6 +3,7 @@ using Data;
 using EZData;
 using Facebook.Unity;
 using static Language;
+using Helper = Client.Utils.Helper;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 

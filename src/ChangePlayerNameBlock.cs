@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Facebook.Unity;
 using static Language;
+using Helper = Client.Utils.Helper;
 using Braredex.Vikings.Server.API.Dictionary;
 using Data;
 using EZData;

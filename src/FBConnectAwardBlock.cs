@@ -1,4 +1,5 @@
 using static Language;
+using Helper = Client.Utils.Helper;
 using Braredex.Vikings.Server.API.Dictionary;
 using EZData;
 using Data;

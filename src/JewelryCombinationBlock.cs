@@ -3,6 +3,7 @@ using EZData;
 using UnityEngine;
 using Data;
 using static Language;
+using Helper = Client.Utils.Helper;
 using Braredex.Vikings.Server.API.Dictionary;
 
 public class JewelryCombinationBlock : DynamicControl

@@ -6,6 +6,7 @@ using EZData;
 using UnityEngine;
 using Server;
 using static Language;
+using Helper = Client.Utils.Helper;
 
 public class LeftPanel : Context
 {

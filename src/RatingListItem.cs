@@ -1,6 +1,7 @@
 using UnityEngine;
 using Data;
 using static Language;
+using Helper = Client.Utils.Helper;
 
 public class RatingListItem : ControlWithAvatar
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using Data;
 using EZData;
 using static Language;
+using Helper = Client.Utils.Helper;
 
 internal class HospitalOverProgressBlock : ProgressBlock
 {

@@ -2,6 +2,7 @@ using System;
 using Data;
 using EZData;
 using static Language;
+using Helper = Client.Utils.Helper;
 using Braredex.Vikings.Server.API.Dictionary;
 using UnityEngine;
 

@@ -3,4 +3,3 @@
  */
 global using Client.Utils;
 
-global using Helper = Client.Utils.Helper;
