@@ -1,3 +1,4 @@
+using Assets.Scripts.NGUIScripts.Dynamic.Controls.Common.Hint.Craft;
 using System;
 using System.Collections.Generic;
 using System.Linq;

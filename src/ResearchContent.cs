@@ -1,3 +1,4 @@
+using Data;
 using System.Collections.Generic;
 using Assets.Scripts;
 using Assets.Scripts.NGUIScripts;

@@ -1,3 +1,4 @@
+using Data;
 using Assets.Scripts.NGUIScripts;
 using EZData;
 using Braredex.Vikings.Server.API.Dictionary;
