@@ -189,7 +189,7 @@ public class PanelManager : MonoBehaviour
         return _panels.Count;
     }
     
-    public void OpenPanel(System.Type panelType, PanelData data = null, float openDelay = -1)
+    public void OpenPanel(System.Type panelType, PanelData data = null, float panelActionTime = -1)
     {
         KingdomView_v2.ToggleOffMarchTracking();
         CoreBase.LogVerbose("PanelManager.OpenPanel: type={0}, isOpening={1}", panelType, IsPanelOpening);
@@ -224,7 +224,7 @@ public class PanelManager : MonoBehaviour
 
         panel.Create(data);
 
-        if(openDelay < 0)
+        if(panelActionTime < 0)
         {
             Helper.WaitFrame(DefaultControlShowFrameDelay, () =>
             {
@@ -233,7 +233,7 @@ public class PanelManager : MonoBehaviour
         }
         else
         {
-            Helper.Wait(openDelay, () =>
+            Helper.Wait(panelActionTime, () =>
             {
                 OpenPanelCallback(panel);
             });
@@ -1371,10 +1371,10 @@ public class PanelManager : MonoBehaviour
         Instance.OpenPanel(IoCSetup.ResolveType<CompetitionInfoPanel>(), data);
     }
 
-    public static void OpenBookmarksPanel(bool forMail, bool backOnClose = false)
+    public static void OpenBookmarksPanel(bool open = false, bool backOnClose = false)
     {
         var data = new PanelData();
-        data.Set("forMail", forMail);
+        data.Set("forMail", open);
         data.Set("BackOnClose", backOnClose);
         Instance.OpenPanel(typeof(BookmarksPanel), data);
     }
@@ -1748,14 +1748,14 @@ public class PanelManager : MonoBehaviour
         Instance.OpenPanel(typeof(FBConnectAwardPanel), new PanelData());
     }
 
-    public static void OpenNotEnoughtMoneyDialog(DynamicControl parentControl = null, string warningMsg = null, int requiredMoney = 0)
+    public static void OpenNotEnoughtMoneyDialog(DynamicControl parentControl = null, string warningMsg = null, int realMoney = 0)
     {
         var data = new PanelData();
         data.Set("text", Language.Message.ImpossibleToPerformActionNotEnoughGoldGoToBankToBuyGold);
         System.Action yesAction = () =>
         {
             Back();
-            GoToBank(requiredMoney);
+            GoToBank(realMoney);
         };
         System.Action noAction = Back;
         data.Set("yesAction", yesAction);
