@@ -62,6 +62,14 @@ public class DynamicControl : Context
         get { return ControlsPath + PrefabName; }
     }
 
+    /// <summary>
+    /// The game, as the controls name it.
+    /// </summary>
+    protected static Game Game
+    {
+        get { return CoreBase.Game; }
+    }
+
     public GameObject Instance { get; private set; }
 
     public DynamicControl Parent { get; private set; }
@@ -258,6 +266,14 @@ public class DynamicControl : Context
         }
 
         return control;
+    }
+
+    /// <summary>
+    /// Adds the control before another child (at the end when that one is not there).
+    /// </summary>
+    public DynamicControl AddChild(DynamicControl control, DynamicControl before)
+    {
+        return AddChild(control, before != null && before.Parent != null ? before.Parent._childs.IndexOf(before) : -1);
     }
 
     public T AddChild<T>() where T : DynamicControl

@@ -11,7 +11,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Data = Game.Data;
 
 public class LocationEditBookmarkBlock : DialogControl
 {

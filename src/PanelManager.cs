@@ -1371,10 +1371,10 @@ public class PanelManager : MonoBehaviour
         Instance.OpenPanel(IoCSetup.ResolveType<CompetitionInfoPanel>(), data);
     }
 
-    public static void OpenBookmarksPanel(bool open = false, bool backOnClose = false)
+    public static void OpenBookmarksPanel(bool forMail = false, bool backOnClose = false)
     {
         var data = new PanelData();
-        data.Set("forMail", open);
+        data.Set("forMail", forMail);
         data.Set("BackOnClose", backOnClose);
         Instance.OpenPanel(typeof(BookmarksPanel), data);
     }
