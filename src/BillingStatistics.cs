@@ -6,7 +6,7 @@ public class BillingStatistics
     private static DepositTriggerType lastTriggerType;
     private static string[] lastTriggerIds;
 
-    public static void SetTriggerType(DepositTriggerType type, string[] triggerTypeIds)
+    public static void SetTriggerType(DepositTriggerType type, params string[] triggerTypeIds)
     {
         lastTriggerType = type;
         lastTriggerIds = triggerTypeIds;

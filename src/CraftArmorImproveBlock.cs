@@ -1,3 +1,4 @@
+using Assets.Scripts.NGUIScripts.Dynamic.Controls.Common.Hint.Craft;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -313,7 +314,7 @@ public class CraftArmorImproveBlock : DynamicControl
 		bool picked = true;
 		foreach (KeyValuePair<MaterialSlot, CraftSelectedMaterial> pair in selectedMaterials)
 		{
-			if (pair.Value.ClassType != MaterialClassType.AllType)
+			if (pair.Value.ClassType != MaterialClassType.Undefined)
 			{
 				if (!classCount.ContainsKey(pair.Value.ClassType))
 				{

@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using Data;
-using DictionaryInfo = Braredex.Vikings.Server.API.Dictionary;
+using Braredex.Vikings.Server.API.Dictionary;
 
 public class CraftItemsBlock : BaseBlock
 {
     #region Variables
 
-    public readonly DictionaryInfo.ProtectionType ProtectionType;
-    public readonly DictionaryInfo.ArmorCategory ArmorCategory;
+    public readonly ProtectionType ProtectionType;
+    public readonly ArmorCategory ArmorCategory;
 
     private Scroll _scroll;
     private readonly List<CraftArmorItem> _items = new List<CraftArmorItem>();
@@ -21,7 +21,7 @@ public class CraftItemsBlock : BaseBlock
 
     #region Constructors
 
-    public CraftItemsBlock(DictionaryInfo.ProtectionType type, DictionaryInfo.ArmorCategory category)
+    public CraftItemsBlock(ProtectionType type, ArmorCategory category)
         : base("EmptyControl")
     {
         ProtectionType = type;

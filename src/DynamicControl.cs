@@ -858,11 +858,19 @@ public class DynamicControl : Context
     /// Loads the texture at a resource path into the property (none for an empty path). The
     /// resources are at hand here, so an asynchronous load completes at once.
     /// </summary>
-    public void SetImage(Property<Texture2D> property, string path, bool async = true)
+    public void SetImage(Property<Texture2D> property, string path = null, bool async = true)
     {
         if (property == null)
             return;
         property.SetValue(string.IsNullOrEmpty(path) ? null : Resources.Load<Texture2D>(ResourcePath(path)));
+    }
+
+    /// <summary>The same for a sprite property (hero and unit models).</summary>
+    public void SetImage(Property<Sprite> property, string path, bool async = true)
+    {
+        if (property == null)
+            return;
+        property.SetValue(string.IsNullOrEmpty(path) ? null : Resources.Load<Sprite>(ResourcePath(path)));
     }
 
     public void SetImageFromResource(Property<Texture2D> property, string path, bool async = true, bool cache = false)

@@ -60,6 +60,26 @@ public partial class HeroSetCharacteristicsContent : VerticalDynamicContent
     scroll.AddChild(new SpacingControl(0, 5));
   }
 
+  /// <summary>
+  /// One entry for each hero skill type of the dictionary, and one for each armor characteristic
+  /// that no skill type stands for; the saved and current values are summed into them.
+  /// </summary>
+  private void InitSkills()
+  {
+    _skills = new Dictionary<Enum, BonusesData>();
+    foreach (HeroSkill skill in CoreBase.Game.Dictionary.HeroSkills.Values)
+    {
+      if (!_skills.ContainsKey(skill.Type))
+        _skills.Add(skill.Type, new BonusesData());
+    }
+
+    foreach (CharacterType type in Enum.GetValues(typeof(CharacterType)))
+    {
+      if (type != CharacterType.Undefined && !_skills.ContainsKey(DataHelper.ConvertCharacterTypeToHeroSkillsType(type)))
+        _skills.Add(type, new BonusesData());
+    }
+  }
+
   private void InitSkillsFromSave()
   {
     int cityId = Data.Get<int>("cityId");

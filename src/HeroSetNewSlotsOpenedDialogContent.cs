@@ -1,6 +1,7 @@
 using Data;
 using EZData;
 using static Language;
+using Helper = Client.Utils.Helper;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

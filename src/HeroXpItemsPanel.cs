@@ -15,6 +15,8 @@ public class HeroXpItemsPanel : CaptionPanel
   public override void Clean()
   {
     base.Clean();
+    CoreBase.Game.HeroManager.HeroXpChanged -= HeroXpChangedHandler;
+    CoreBase.Game.HeroManager.HeroLevelChanged -= HeroLevelChangedHandler;
     _suitableItem = null;
   }
 
@@ -31,6 +33,8 @@ public class HeroXpItemsPanel : CaptionPanel
     _scroll = _background.AddChild<Scroll>();
     AddBottomSpacing();
     FillList();
+    CoreBase.Game.HeroManager.HeroXpChanged += HeroXpChangedHandler;
+    CoreBase.Game.HeroManager.HeroLevelChanged += HeroLevelChangedHandler;
   }
 
   protected virtual void AddTopSpacing()

@@ -1,3 +1,4 @@
+using Assets.Scripts.NGUIScripts.Dynamic.Controls.Common.Hint.Craft;
 using System.Collections.Generic;
 using Data;
 using EZData;

@@ -447,7 +447,7 @@ public class ItemShopContent : VerticalDynamicContent
 	{
 		PanelManager.OpenAlertDialog(Language.Message.Attention, Language.Message.YouSureYouWantToResetHeroSkills, delegate
 		{
-			CoreBase.Server.Hero.ResetSkills(CoreBase.Game.User.CurrentCityId);
+			CoreBase.Server.Hero.ResetSkills(CoreBase.Game.User.CurrentCityId, false);
 			PanelManager.Back();
 		}, Language.Common.Yes, PanelManager.Back, Language.Common.Noo, closeThis: false);
 	}

@@ -1,5 +1,6 @@
 using Braredex.Vikings.Server.API.Dictionary;
 using static Language;
+using Helper = Client.Utils.Helper;
 
 public class JewleryInformationBonus : DynamicControl
 {

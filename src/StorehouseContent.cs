@@ -60,7 +60,7 @@ public class StorehouseContent : VerticalDynamicContent
             return;
         }
 
-        TabButton tab = _tab.AddTab(tabContent);
+        TabButton tab = _tab.AddTab(tabContent, null);
         tab.Text = tabName;
     }
 }

@@ -78,7 +78,8 @@ namespace Dialogs
                                               armorData.Key,
                                               armorData.SlotId,
                                               jewelSlot,
-                                              _item.Id);
+                                              _item.Id,
+                                              data.Money);
             Server.BasePlugin.Waiting += WaitUseCommandHandler;
             data.Result = true;
         }
