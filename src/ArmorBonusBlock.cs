@@ -1,47 +1,44 @@
 /*
- * The bonuses of an armor item (PanelData.ArmorData), one line a characteristic: those of its
- * class and those of the jewels set in it. Rebuilt when the item changes.
+ * The bonuses of a piece of armor (PanelData ArmorData): for each characteristic, its value from
+ * the armor's class and from the jewels set in it.
  */
-using System;
+using System.Collections.Generic;
+using System.Linq;
 using Braredex.Vikings.Server.API.Dictionary;
-using Data;
+using EZData;
 
 public class ArmorBonusBlock : DynamicControl
 {
+    private readonly Property<string> _privateTitleProperty = new Property<string>();
+    private readonly Property<string> _privateBonusesProperty = new Property<string>();
+
     public ArmorBonusBlock() : base("BuildingsPanel/Blacksmith/ArmorBonusBlock")
     {
-        _layoutType = LayoutType.Vertical;
     }
 
-    public override void Clean()
-    {
-        base.Clean();
-        CoreBase.Game.CraftManager.ArmorChanged -= ArmorChangedHandler;
-    }
+    public Property<string> TitleProperty { get { return _privateTitleProperty; } }
+    public string Title { get { return TitleProperty.GetValue(); } set { TitleProperty.SetValue(value); } }
+
+    public Property<string> BonusesProperty { get { return _privateBonusesProperty; } }
+    public string Bonuses { get { return BonusesProperty.GetValue(); } set { BonusesProperty.SetValue(value); } }
 
     protected override void CreateControls()
     {
         base.CreateControls();
-        AddBonuses();
-        CoreBase.Game.CraftManager.ArmorChanged += ArmorChangedHandler;
+        UpdateControls();
     }
 
-    private void AddBonuses()
+    protected override void UpdateControls()
     {
-        foreach (var bonus in DataHelper.GetArmorBonuses(Data.ArmorData))
-        {
-            string text = (string)Language.Forge_Dialog.BonusesOfMaterialsForCraft[(int)bonus.Key];
-            if (!string.IsNullOrEmpty(text))
-                AddChild(new HeroCharacteristicsItem(bonus.Key, text, Math.Round(bonus.Value, 1)));
-        }
-    }
+        base.UpdateControls();
 
-    private void ArmorChangedHandler(UpdateTypes type, ArmorData armor)
-    {
-        if (armor == null || Data.ArmorData == null || armor.UniqueId != Data.ArmorData.UniqueId)
+        Title = Language.Forge_Dialog.Bonuses;
+        if (Data == null || Data.ArmorData == null)
             return;
-        CleanChilds();
-        AddBonuses();
-        Update();
+
+        IEnumerable<KeyValuePair<CharacterType, float>> bonuses = DataHelper.GetArmorBonuses(Data.ArmorData);
+        Bonuses = string.Join("\n", bonuses.Select(b => string.Format("{0}: +{1}%",
+            (string)Language.Forge_Dialog.BonusesOfMaterialsForCraft[(int)b.Key],
+            Helper.FormatNumberWithSeparator(b.Value, 1))).ToArray());
     }
 }

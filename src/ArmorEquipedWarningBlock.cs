@@ -1,12 +1,10 @@
 /*
- * The warning at the top of an armor's details while it is worn by a hero who is out of the town:
- * the item can't be changed until the hero is back.
+ * The warning over a piece of armor worn by a hero who is out of the town.
  */
 public class ArmorEquipedWarningBlock : WarningControl
 {
-    protected override void CreateControls()
+    public ArmorEquipedWarningBlock()
     {
-        base.CreateControls();
         WarningCaption = Language.Forge_Dialog.EquippedOnTheHeroWhoIsOutOfTheTown;
     }
 }

@@ -1,5 +1,5 @@
 /*
- * The heading of one category of skills in a hero set's characteristics list.
+ * The caption of a group of the hero's bonuses in the set's characteristics.
  */
 using EZData;
 
@@ -7,8 +7,7 @@ public class HeroSetCharacteristicsCategoryItem : DynamicControl
 {
     private readonly Property<string> _privateTextProperty = new Property<string>();
 
-    public HeroSetCharacteristicsCategoryItem(string text, string prefab = "Hero/HeroSets/HeroSetCharacteristicsCategoryItem")
-        : base(prefab)
+    public HeroSetCharacteristicsCategoryItem(string text) : base("Hero/HeroSets/HeroSetCharacteristicsCategoryItem")
     {
         Text = text;
     }

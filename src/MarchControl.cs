@@ -1,22 +1,30 @@
-/*
- * Base of the controls that show a march (or, with no march, the marches of the panel's city):
- * it keeps the march and hands the march manager's changes on to MarchChanged (the city's own
- * marches) and ForeignMarchChanged (marches coming to the city), one call per key; a control
- * with a march hears only of that march.
- */
 using System.Collections.Generic;
 using Data;
 
-public class MarchControl : DynamicControl
+/// <summary>
+/// A control that shows one march (or, built without one, all the marches of its panel's city). While
+/// created it follows MarchManager: each changed key of the march queue reaches MarchChanged and each
+/// changed foreign march (those of the current city) reaches ForeignMarchChanged; a control with a march
+/// hears only about that march.
+/// </summary>
+public abstract class MarchControl : DynamicControl
 {
-    public MarchControl(MarchBaseData march, string prefabName) : base(prefabName)
+    private bool _subscribed;
+
+    protected MarchControl(MarchBaseData march, string prefabName)
+        : base(prefabName)
     {
         MarchBase = march;
     }
 
+    protected static Game Game
+    {
+        get { return CoreBase.Game; }
+    }
+
     public MarchBaseData MarchBase { get; private set; }
 
-    /// <summary>The march when it is one of the city's own.</summary>
+    /// <summary>The player's own march; null for a foreign one.</summary>
     public MarchData March
     {
         get { return MarchBase as MarchData; }
@@ -24,20 +32,26 @@ public class MarchControl : DynamicControl
 
     public bool IsMyMarch
     {
-        get { return !(MarchBase is ForeignMarchData); }
+        get { return March != null; }
     }
 
     protected override void CreateControls()
     {
         base.CreateControls();
+        if (_subscribed) return;
+        _subscribed = true;
         CoreBase.Game.MarchManager.QueueChanged += QueueChangedHandler;
         CoreBase.Game.MarchManager.ForeignMarchChanged += ForeignMarchChangedHandler;
     }
 
     public override void Clean()
     {
-        CoreBase.Game.MarchManager.QueueChanged -= QueueChangedHandler;
-        CoreBase.Game.MarchManager.ForeignMarchChanged -= ForeignMarchChangedHandler;
+        if (_subscribed)
+        {
+            _subscribed = false;
+            CoreBase.Game.MarchManager.QueueChanged -= QueueChangedHandler;
+            CoreBase.Game.MarchManager.ForeignMarchChanged -= ForeignMarchChangedHandler;
+        }
         base.Clean();
     }
 
@@ -49,27 +63,22 @@ public class MarchControl : DynamicControl
     {
     }
 
-    private bool IsMine(string key)
-    {
-        return MarchBase == null || MarchBase.TimerKey == key;
-    }
-
     private void QueueChangedHandler(UpdateTypes type, int cityId, List<string> keys)
     {
-        foreach (var key in keys)
+        foreach (string key in keys)
         {
-            if (IsMine(key))
+            if (MarchBase == null || IsMyMarch && March.Key == key)
                 MarchChanged(type, cityId, key);
         }
     }
 
     private void ForeignMarchChangedHandler(UpdateTypes type, List<string> keys)
     {
-        int cityId = Data != null ? Data.CityId : CoreBase.Game.User.CurrentCityId;
-        foreach (var key in keys)
+        var foreign = MarchBase as ForeignMarchData;
+        foreach (string key in keys)
         {
-            if (IsMine(key))
-                ForeignMarchChanged(type, cityId, key);
+            if (MarchBase == null || foreign != null && foreign.Key == key)
+                ForeignMarchChanged(type, CoreBase.Game.User.CurrentCityId, key);
         }
     }
 }
