@@ -15,7 +15,6 @@ using UnityEngine;
 
 public class HeroEquipmentBlock : DynamicControl
 {
-    private static Game Game { get { return CoreBase.Game; } }
     /// <summary>
     /// Each private Property backs a public pair: an XProperty getter that the view binds to, and a
     /// plain get/set wrapper for code. The fields are readonly so a binding always stays on the

@@ -1,7 +1,6 @@
 using Data;
 using EZData;
 using static Language;
-using Helper = Client.Utils.Helper;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -3,12 +3,10 @@ using EZData;
 using UnityEngine;
 using Data;
 using static Language;
-using Helper = Client.Utils.Helper;
 using Braredex.Vikings.Server.API.Dictionary;
 
 public class JewelryCombinationBlock : DynamicControl
 {
-    private static Game Game { get { return CoreBase.Game; } }
     private readonly Property<Texture2D> _privateImageProperty = new Property<Texture2D>();
     private readonly Property<Texture2D> _privateClassProperty = new Property<Texture2D>();
     private readonly Property<string> _privateCombineResourceTextProperty = new Property<string>();

@@ -1,6 +1,5 @@
 using DictionaryInfo;
 using static Language;
-using Helper = Client.Utils.Helper;
 using Braredex.Vikings.Server.API.Dictionary;
 
 public class JewelryInformationIcon : DynamicControl

@@ -1,6 +1,5 @@
 using Braredex.Vikings.Server.API.Dictionary;
 using static Language;
-using Helper = Client.Utils.Helper;
 
 public class JewleryInformationBonus : DynamicControl
 {
