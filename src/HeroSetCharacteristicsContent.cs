@@ -61,8 +61,9 @@ public partial class HeroSetCharacteristicsContent : VerticalDynamicContent
   }
 
   /// <summary>
-  /// One entry for each hero skill type of the dictionary, and one for each armor characteristic
-  /// that no skill type stands for; the saved and current values are summed into them.
+  /// One entry for each hero skill type of the dictionary, and one for each characteristic that
+  /// armor or jewels can give and no skill type stands for; the saved and current values are
+  /// summed into them.
   /// </summary>
   private void InitSkills()
   {
@@ -73,11 +74,26 @@ public partial class HeroSetCharacteristicsContent : VerticalDynamicContent
         _skills.Add(skill.Type, new BonusesData());
     }
 
-    foreach (CharacterType type in Enum.GetValues(typeof(CharacterType)))
+    foreach (Armor armor in CoreBase.Game.Dictionary.Armors.Values)
     {
-      if (type != CharacterType.Undefined && !_skills.ContainsKey(DataHelper.ConvertCharacterTypeToHeroSkillsType(type)))
-        _skills.Add(type, new BonusesData());
+      foreach (CharacterType type in armor.MaterialBoosts.Keys)
+        InitCharacteristic(type);
     }
+
+    foreach (Jewel jewel in CoreBase.Game.Dictionary.Jewels.Values)
+    {
+      foreach (List<JewelBoost> boosts in jewel.JewelsBoosts.Values)
+      {
+        foreach (JewelBoost boost in boosts)
+          InitCharacteristic(boost.Type);
+      }
+    }
+  }
+
+  private void InitCharacteristic(CharacterType type)
+  {
+    if (!_skills.ContainsKey(type) && !_skills.ContainsKey(DataHelper.ConvertCharacterTypeToHeroSkillsType(type)))
+      _skills.Add(type, new BonusesData());
   }
 
   private void InitSkillsFromSave()
