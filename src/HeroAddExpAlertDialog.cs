@@ -1,12 +1,10 @@
 /*
- * The alert told when the hero has reached the last level, so experience items would do nothing: a caption and the
- * HeroAddExpAlertContent (its texts come from the concrete content that IoCSetup hands out).
+ * The alert shown when the hero cannot take more experience: a caption over HeroAddExpAlertContent.
  */
-using JetBrains.Annotations;
-
-[UsedImplicitly]
-public class HeroAddExpAlertDialog : DynamicDialog
+public class HeroAddExpAlertDialog : CompactDialog
 {
+    private DialogCaptionControl _caption;
+
     public HeroAddExpAlertDialog() : base("EmptyDialogWithShading")
     {
     }
@@ -14,10 +12,18 @@ public class HeroAddExpAlertDialog : DynamicDialog
     protected override void CreateControls()
     {
         base.CreateControls();
-        AddChild(new DialogCaptionControl(Language.Message.Attention, "DialogCaption", 570));
-        var back = AddChild(new AlertBackgroundControl());
-        back.AddChild(new VBorderSpacingControl(11));
-        back.AddChild<HeroAddExpAlertContent>();
-        back.AddChild(new VBottomBorderSpacingControl(12));
+
+        _caption = new DialogCaptionControl(Language.Message.Attention);
+        _caption.CloseClicked += PanelManager.Back;
+        AddCompactControl(AddChild(_caption));
+        AddCompactControl(AddChild(IoCSetup.Resolve<HeroAddExpAlertContent>()));
+    }
+
+    public override void Clean()
+    {
+        if (_caption != null)
+            _caption.CloseClicked -= PanelManager.Back;
+        _caption = null;
+        base.Clean();
     }
 }

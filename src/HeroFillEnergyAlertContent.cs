@@ -1,6 +1,6 @@
 /*
- * The body of HeroFillEnergyAlertDialog: a text and a button that closes the alert. The concrete
- * content chooses the texts in SetupTexts.
+ * The text and the close button of the alert shown when the hero already has full energy; the concrete
+ * control sets the texts.
  */
 using EZData;
 
@@ -9,31 +9,16 @@ public abstract class HeroFillEnergyAlertContent : DynamicControl
     private readonly Property<string> _privateFirstTextProperty = new Property<string>();
     private readonly Property<string> _privateNoCaptionProperty = new Property<string>();
 
-    protected HeroFillEnergyAlertContent() : base("Hero/HeroFillEnergyAlertContent")
+    protected HeroFillEnergyAlertContent() : base("Hero/HeroAlertContent")
     {
+        IsFlexibleWidth = true;
     }
 
-    public Property<string> FirstTextProperty
-    {
-        get { return _privateFirstTextProperty; }
-    }
+    public Property<string> FirstTextProperty { get { return _privateFirstTextProperty; } }
+    public string FirstText { get { return FirstTextProperty.GetValue(); } set { FirstTextProperty.SetValue(value); } }
 
-    public string FirstText
-    {
-        get { return FirstTextProperty.GetValue(); }
-        set { FirstTextProperty.SetValue(value); }
-    }
-
-    public Property<string> NoCaptionProperty
-    {
-        get { return _privateNoCaptionProperty; }
-    }
-
-    public string NoCaption
-    {
-        get { return NoCaptionProperty.GetValue(); }
-        set { NoCaptionProperty.SetValue(value); }
-    }
+    public Property<string> NoCaptionProperty { get { return _privateNoCaptionProperty; } }
+    public string NoCaption { get { return NoCaptionProperty.GetValue(); } set { NoCaptionProperty.SetValue(value); } }
 
     protected abstract void SetupTexts();
 
@@ -45,7 +30,6 @@ public abstract class HeroFillEnergyAlertContent : DynamicControl
 
     public void NoClick()
     {
-        SoundManager.Instance.PlaySoundByName("window_close");
         PanelManager.Back();
     }
 }

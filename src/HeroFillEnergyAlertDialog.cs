@@ -1,12 +1,10 @@
 /*
- * The alert told when the hero's energy is full, so energy items would do nothing: a caption and the
- * HeroFillEnergyAlertContent (its texts come from the concrete content that IoCSetup hands out).
+ * The alert shown when the hero already has full energy: a caption over HeroFillEnergyAlertContent.
  */
-using JetBrains.Annotations;
-
-[UsedImplicitly]
-public class HeroFillEnergyAlertDialog : DynamicDialog
+public class HeroFillEnergyAlertDialog : CompactDialog
 {
+    private DialogCaptionControl _caption;
+
     public HeroFillEnergyAlertDialog() : base("EmptyDialogWithShading")
     {
     }
@@ -14,10 +12,18 @@ public class HeroFillEnergyAlertDialog : DynamicDialog
     protected override void CreateControls()
     {
         base.CreateControls();
-        AddChild(new DialogCaptionControl(Language.Message.Attention, "DialogCaption", 570));
-        var back = AddChild(new AlertBackgroundControl());
-        back.AddChild(new VBorderSpacingControl(11));
-        back.AddChild<HeroFillEnergyAlertContent>();
-        back.AddChild(new VBottomBorderSpacingControl(12));
+
+        _caption = new DialogCaptionControl(Language.Message.Attention);
+        _caption.CloseClicked += PanelManager.Back;
+        AddCompactControl(AddChild(_caption));
+        AddCompactControl(AddChild(IoCSetup.Resolve<HeroFillEnergyAlertContent>()));
+    }
+
+    public override void Clean()
+    {
+        if (_caption != null)
+            _caption.CloseClicked -= PanelManager.Back;
+        _caption = null;
+        base.Clean();
     }
 }
