@@ -60,6 +60,42 @@ public partial class HeroSetCharacteristicsContent : VerticalDynamicContent
     scroll.AddChild(new SpacingControl(0, 5));
   }
 
+  /// <summary>
+  /// One entry for each hero skill type of the dictionary, and one for each characteristic that
+  /// armor or jewels can give and no skill type stands for; the saved and current values are
+  /// summed into them.
+  /// </summary>
+  private void InitSkills()
+  {
+    _skills = new Dictionary<Enum, BonusesData>();
+    foreach (HeroSkill skill in CoreBase.Game.Dictionary.HeroSkills.Values)
+    {
+      if (!_skills.ContainsKey(skill.Type))
+        _skills.Add(skill.Type, new BonusesData());
+    }
+
+    foreach (Armor armor in CoreBase.Game.Dictionary.Armors.Values)
+    {
+      foreach (CharacterType type in armor.MaterialBoosts.Keys)
+        InitCharacteristic(type);
+    }
+
+    foreach (Jewel jewel in CoreBase.Game.Dictionary.Jewels.Values)
+    {
+      foreach (List<JewelBoost> boosts in jewel.JewelsBoosts.Values)
+      {
+        foreach (JewelBoost boost in boosts)
+          InitCharacteristic(boost.Type);
+      }
+    }
+  }
+
+  private void InitCharacteristic(CharacterType type)
+  {
+    if (!_skills.ContainsKey(type) && !_skills.ContainsKey(DataHelper.ConvertCharacterTypeToHeroSkillsType(type)))
+      _skills.Add(type, new BonusesData());
+  }
+
   private void InitSkillsFromSave()
   {
     int cityId = Data.Get<int>("cityId");
