@@ -1,4 +1,5 @@
 using Braredex.Vikings.Server.API;
+using Data;
 
 public class AllianceStatisticsPanelContent : DynamicControl
 {

@@ -460,7 +460,7 @@ public class BaseItem : DynamicControl
                     SoundManager.Instance.PlaySoundByName("city_moved");
                     // All panels are closed before the request is sent.
                     PanelManager.CloseAll();
-                    CoreBase.Server.City.ReturnKingdomCityBattle(CoreBase.Game.User.CurrentCityId, CoreBase.Game.CompetitionsManager.KingdomBattleCompetitionId);
+                    CoreBase.Server.City.ReturnKingdomCityBattle(CoreBase.Game.User.CurrentCityId, CoreBase.Game.CompetitionsManager.KingdomBattleCompetitionId, false);
                 },
                 str, () => { PanelManager.Back(); }, Language.Common.Noo);
         }

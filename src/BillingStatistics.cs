@@ -19,7 +19,7 @@ public class BillingStatistics
         lastTriggerType = DepositTriggerType.Undefined;
         lastTriggerIds = null;
     }
-    public static void DepositTriggerEvent(DepositTriggerType type, string[] triggerTypeIds)
+    public static void DepositTriggerEvent(DepositTriggerType type, params string[] triggerTypeIds)
     {
         InAppBilling.GenerateNewTransactionId();
         CoreBase.Server.Bank.DepositTrigger(InAppBilling.GetTransactionId(), (int)type, triggerTypeIds);

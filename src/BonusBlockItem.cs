@@ -40,7 +40,8 @@ public class BonusBlockItem : DynamicControl
         Percentage,
         Km,
         General,
-        Text
+        Text,
+        Plain
     }
     protected BonusBlockItem() : base("Blocks/BonusItem")
     {

@@ -112,7 +112,7 @@ public class BoostShopPanelContent : VerticalDynamicContent
   private void ForceUse( DictionaryInfo.Item item, int count )
   {
     SoundManager.Instance.PlaySoundByName( "acceleration" );
-    CoreBase.Server.Item.UseItem( Request.SimpleItems, item.Id, count );
+    CoreBase.Server.Item.UseItem( CoreBase.Game.User.CurrentCityId, item.Id, count );
     Server.BasePlugin.Waiting += WaitUseCommandHandler;
   }
 

@@ -3,6 +3,15 @@ using EZData;
 
 public class BuyableItem : BaseItem
 {
+    /// <summary>
+    /// Flags for State (beside BaseItem's SHOP_STATE...): the item is shown gray, and used by paying money.
+    /// </summary>
+    public static class ItemState
+    {
+        public const int Gray = 1 << 3;
+        public const int UseByMoney = 1 << 4;
+    }
+
     #region Properties
 
     private readonly Property<bool> _privateControlsDisabledProperty = new Property<bool>();
@@ -82,7 +91,7 @@ public class BuyableItem : BaseItem
         if (CoreBase.Game.User.Money < Item.RealMoney)
         {
             BillingStatistics.SetTriggerType(DepositTriggerType.ShopBallance, Item.Id.ToString());
-            PanelManager.OpenNotEnoughtMoneyDialog(realMoney:Item.RealMoney);
+            PanelManager.OpenNotEnoughtMoneyDialog(requiredMoney:Item.RealMoney);
         }
         else
         {
@@ -185,7 +194,7 @@ public class BuyableItem : BaseItem
         if (CoreBase.Game.User.Money < Item.RealMoney)
         {
             BillingStatistics.SetTriggerType(DepositTriggerType.ShopBallanceUse, Item.Id.ToString());
-            PanelManager.OpenNotEnoughtMoneyDialog(realMoney:Item.RealMoney);
+            PanelManager.OpenNotEnoughtMoneyDialog(requiredMoney:Item.RealMoney);
         }
         else if (DataHelper.HasToReActiveBoost(Item))
         {

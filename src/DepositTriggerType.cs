@@ -18,5 +18,11 @@ public enum DepositTriggerType
     AutoPreferedOffer,
     ClickOffer,
     ChangeUserName,
-    ChangeUserAvatar
+    ChangeUserAvatar,
+    ProposalAuto,
+    ProposalManual,
+    ShopBallance,
+    ShopBallanceUse,
+    DepositFromShowItemNotEnoughMoney,
+    TriggeredOnClickBuyOrSellItem
 }

@@ -76,6 +76,12 @@ public class DynamicControl : Context
 
     public UIWidget UIWidget { get; private set; }
 
+    /// <summary>The UIPanel on the control's object, if its prefab has one.</summary>
+    public UIPanel UIPanel
+    {
+        get { return Instance ? Instance.GetComponent<UIPanel>() : null; }
+    }
+
     public bool IsCreated { get; private set; }
 
     public bool IsCleaning { get; set; }
@@ -266,6 +272,12 @@ public class DynamicControl : Context
         }
 
         return control;
+    }
+
+    /// <summary>Adds the control before the given child (at the end when that is not a child).</summary>
+    public DynamicControl AddChild(DynamicControl control, DynamicControl before)
+    {
+        return AddChild(control, before != null ? _childs.IndexOf(before) : -1);
     }
 
     public T AddChild<T>() where T : DynamicControl

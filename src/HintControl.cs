@@ -95,7 +95,7 @@ public class HintControl
         get { return _view != null && _view.IsCreated && _view.Visible; }
     }
 
-    public void RegisterTarget(GameObject target, GameObject main, DynamicControl owner, EmptyHandler click,
+    public void RegisterTarget(GameObject target, GameObject main, DynamicControl owner, System.Action click,
         EmptyHandler hidden = null, float hintSizeOffset = 5f, int hintID = -1, int maxWidth = -1)
     {
         if (!target)
@@ -108,7 +108,7 @@ public class HintControl
             Target = target,
             Main = main ? main : target,
             Owner = owner,
-            Click = click,
+            Click = click != null ? new EmptyHandler(click) : null,
             Hidden = hidden,
             SizeOffset = hintSizeOffset,
             MaxWidth = maxWidth
@@ -130,6 +130,14 @@ public class HintControl
             if (ActiveTarget == hint)
                 Hide();
         }
+    }
+
+    /// <summary>Unhooks the target registered with this hint id.</summary>
+    public void UnregisterTarget(int hintID)
+    {
+        var hint = _targets.Find(t => t.Id == hintID);
+        if (hint != null)
+            UnregisterTarget(hint.Target);
     }
 
     /// <summary>Hooks the targets again (after their objects were rebuilt).</summary>

@@ -14,7 +14,6 @@ using Data;
 using DictionaryInfo;
 using EZData;
 using Braredex.Vikings.Server.API.Dictionary;
-using ObjectData = DictionaryInfo.ObjectData;
 
 public abstract class HospitalContentResurrection : DynamicControl
 {

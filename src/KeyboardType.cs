@@ -3,5 +3,8 @@ public enum KeyboardType
     Text,
     Numbers,
     TextPassword,
-    NumbersPassword
+    NumbersPassword,
+    NumberPad = Numbers,
+    NumberPadDisableSuggestion,
+    TextDisableSuggestion
 }

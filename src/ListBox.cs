@@ -213,6 +213,12 @@ public class ListBox : DynamicControl
             _list.ScrollToItem(index);
     }
 
+    /// <summary>Brings the item at the index into view (TaskBlock shows the row under an opened one).</summary>
+    public void ShowItem(int index)
+    {
+        ScrollToItem(index);
+    }
+
     public void SavePosition(string key)
     {
         _savedPositions[PositionKey(key)] = ScrollAbsolutePosition;

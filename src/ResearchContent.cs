@@ -290,7 +290,7 @@ public class ResearchContent : BuildingContentControl
         }
         else
         {
-            var buildingData = Data.Get<BuildingData>("buildingData");
+            var buildingData = Data.Get<global::Data.BuildingData>("buildingData");
             var building = Data.Get<Building>("building");
 
             if (buildingData != null)
@@ -360,7 +360,7 @@ public class ResearchContent : BuildingContentControl
 
     private void ResearchManagerOnChanged(UpdateTypes type, List<ResearchType> v2)
     {
-        if (type == UpdateTypes.Added)
+        if (type == UpdateTypes.Add)
         {
             StartProgress();
         }

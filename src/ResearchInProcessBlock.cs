@@ -1,6 +1,7 @@
 using Assets.Scripts.NGUIScripts;
 using EZData;
 using Braredex.Vikings.Server.API.Dictionary;
+using Data;
 
 public class ResearchInProcessBlock : DynamicControl
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Assets.Scripts.NGUIScripts;
 using UnityEngine;
 using Braredex.Vikings.Server.API.Dictionary;
+using Data;
 
 public class ResearchIsInProgressWithSecondResearcherContent : DynamicControl
 {

@@ -39,15 +39,16 @@ public class SliderContext : Context
         get { return _selected; }
     }
 
-    public void Init(int selected, int max, int min, DynamicControl owner, Action changed, string format = "{0}")
+    /// <summary>The hospital rows name the arguments: the minimum is their "type" (0: from none).</summary>
+    public void Init(int selectedUnits, int maxUnits, int type, DynamicControl owner, Action onUnitsChanged, string format = "{0}")
     {
-        _min = min;
-        _max = max;
+        _min = type;
+        _max = maxUnits;
         _owner = owner;
-        _changed = changed;
+        _changed = onUnitsChanged;
         _format = string.IsNullOrEmpty(format) ? "{0}" : format;
         SliderSteps = MaxNumber + 1;
-        Select(selected, false);
+        Select(selectedUnits, false);
     }
 
     public void SetMaxCount(int max)
