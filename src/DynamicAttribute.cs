@@ -1,15 +1,15 @@
 using System;
 
 /// <summary>
-/// Names the prefab that a control is built on (the same path its constructor hands to DynamicControl).
+/// Names the prefab (under the controls' path) that a dynamic control is made from.
 /// </summary>
-[AttributeUsage(AttributeTargets.Class, Inherited = false)]
+[AttributeUsage(AttributeTargets.Class)]
 public class DynamicAttribute : Attribute
 {
-    public string Prefab { get; private set; }
+	public DynamicAttribute(string prefabName)
+	{
+		PrefabName = prefabName;
+	}
 
-    public DynamicAttribute(string prefab)
-    {
-        Prefab = prefab;
-    }
+	public string PrefabName { get; private set; }
 }

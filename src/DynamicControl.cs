@@ -274,10 +274,12 @@ public class DynamicControl : Context
         return control;
     }
 
-    /// <summary>Adds the control before the given child (at the end when that is not a child).</summary>
+    /// <summary>
+    /// Adds the control before another child (at the end when that one is not there).
+    /// </summary>
     public DynamicControl AddChild(DynamicControl control, DynamicControl before)
     {
-        return AddChild(control, before != null ? _childs.IndexOf(before) : -1);
+        return AddChild(control, before != null && before.Parent != null ? before.Parent._childs.IndexOf(before) : -1);
     }
 
     public T AddChild<T>() where T : DynamicControl
@@ -878,11 +880,19 @@ public class DynamicControl : Context
     /// Loads the texture at a resource path into the property (none for an empty path). The
     /// resources are at hand here, so an asynchronous load completes at once.
     /// </summary>
-    public void SetImage(Property<Texture2D> property, string path, bool async = true)
+    public void SetImage(Property<Texture2D> property, string path = null, bool async = true)
     {
         if (property == null)
             return;
         property.SetValue(string.IsNullOrEmpty(path) ? null : Resources.Load<Texture2D>(ResourcePath(path)));
+    }
+
+    /// <summary>The same for a sprite property (hero and unit models).</summary>
+    public void SetImage(Property<Sprite> property, string path, bool async = true)
+    {
+        if (property == null)
+            return;
+        property.SetValue(string.IsNullOrEmpty(path) ? null : Resources.Load<Sprite>(ResourcePath(path)));
     }
 
     public void SetImageFromResource(Property<Texture2D> property, string path, bool async = true, bool cache = false)

@@ -132,10 +132,10 @@ public class HintControl
         }
     }
 
-    /// <summary>Unhooks the target registered with this hint id.</summary>
-    public void UnregisterTarget(int hintID)
+    /// <summary>Unhooks the target registered with that id.</summary>
+    public void UnregisterTarget(int id)
     {
-        var hint = _targets.Find(t => t.Id == hintID);
+        var hint = _targets.Find(h => h.Id == id);
         if (hint != null)
             UnregisterTarget(hint.Target);
     }

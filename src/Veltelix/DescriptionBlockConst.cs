@@ -1,16 +1,12 @@
-using Assets.Scripts.NGUIScripts.Helpers;
 using UnityEngine;
 
 namespace Veltelix
 {
-    /// <summary>
-    /// Layout of the description blocks: where the text starts and the picture's size, for a
-    /// building or unit picture and for a round research icon.
-    /// </summary>
+    /// <summary>The description block's layout: where its text starts (right of the icon) and the icon sizes.</summary>
     public class DescriptionBlockConst
     {
-        public static readonly Vector3 DescriptionPos = new Vector3(0, 0, 0);
-        public static readonly Point IconSize = new Point(256, 256);
-        public static readonly Point ResearchIconSize = new Point(160, 160);
+        public static readonly Vector3 DescriptionPos = new Vector3(170, 0, 0);
+        public static readonly Point IconSize = new Point(150, 150);
+        public static readonly Point ResearchIconSize = new Point(130, 130);
     }
 }
