@@ -76,6 +76,12 @@ public class DynamicControl : Context
 
     public UIWidget UIWidget { get; private set; }
 
+    /// <summary>The UIPanel on the control's object, if its prefab has one.</summary>
+    public UIPanel UIPanel
+    {
+        get { return Instance ? Instance.GetComponent<UIPanel>() : null; }
+    }
+
     public bool IsCreated { get; private set; }
 
     public bool IsCleaning { get; set; }

@@ -2,6 +2,7 @@ using Data;
 using Assets.Scripts.NGUIScripts;
 using EZData;
 using Braredex.Vikings.Server.API.Dictionary;
+using Data;
 
 public class ResearchInProcessBlock : DynamicControl
 {
