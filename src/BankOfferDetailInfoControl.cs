@@ -123,7 +123,7 @@ public class BankOfferDetailInfoControl : DynamicControl
 			}
 			else
 			{
-				AddChild(IoCSetup.Resolve<BankBonusItem>(present, true)).UpdateImage();
+				((BankBonusItem)AddChild(IoCSetup.Resolve<BankBonusItem>(present, true))).UpdateImage();
 			}
 		}
 	}

@@ -4,7 +4,6 @@ using Data;
 using EZData;
 using UnityEngine;
 using Dictionary = Braredex.Vikings.Server.API.Dictionary;
-using Helper = Client.Utils.Helper;
 
 public class BankSpecialItemControl : DynamicControl
 {

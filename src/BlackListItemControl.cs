@@ -1,6 +1,5 @@
 using Data;
 using EZData;
-using Menu_Dialog = Utility.Language.Menu_Dialog;
 
 public class BlackListItemControl : ControlWithAvatar
 {

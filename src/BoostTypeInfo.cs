@@ -10,7 +10,7 @@ public class BoostTypeInfo
         BoostCategory category;
         if (!CoreBase.Game.Dictionary.BoostCategories.TryGetValue(Type, out category))
         {
-            CoreBase.SystemLogger.LogMessage(string.Format("No category for boost: {0}", Type));
+            CoreBase.SystemLogger.LogMessage(string.Format("No category for boost: {0}", Type), string.Empty, UnityEngine.LogType.Warning);
             return;
         }
 

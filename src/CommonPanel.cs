@@ -6,7 +6,6 @@ using Data;
 using EZData;
 using UnityEngine;
 
-using Font = Assets.Scripts.Static.Scripts.UIView.GUIView.Font;
 
 #endregion
 

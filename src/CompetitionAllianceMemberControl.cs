@@ -154,7 +154,7 @@ public class CompetitionAllianceMemberControl : DynamicControl
         CoreBase.Game.EnemyManager.StatisticReceived -= UserStatisticReceivedHandler;
 
         var data = new PanelData();
-        data.Set<Data.UserStatistic>("user", user);
+        data.Set("user", user);
 
         PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<EnemyPlayerPanel>(), data);
     }

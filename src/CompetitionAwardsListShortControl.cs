@@ -74,7 +74,7 @@ public class CompetitionAwardsListShortControl : DynamicControl
     {
         base.Clean();
         // Removes the points subscription that CreateControls added.
-        base.CoreBase.Game.CompetitionsManager.UpdatePoints -= EventUpdatePointsHandler;
+        CoreBase.Game.CompetitionsManager.UpdatePoints -= EventUpdatePointsHandler;
     }
 
     protected override void CreateControls()

@@ -101,7 +101,7 @@ public class CompetitionInfoPanel : CaptionPanel
 
     if (type == UpdateTypes.Remove && CoreBase.Game.User.Alliance == null && _tabs.TabsCount == 4)
       _tabs.RemoveTab(2);
-    else if (type == UpdateTypes.Load || type == UpdateTypes.Update)
+    else if (type == UpdateTypes.Add || type == UpdateTypes.Update)
     {
       if (CoreBase.Game.User.Alliance != null && _tabs.TabsCount == 3)
         AddClanMembersPointsTab();

@@ -1,5 +1,5 @@
 /// <summary>
-/// The city's start for the player: its panels (top, left and bottom) shown, or hidden while
+/// The city's start for the player: its panels (top and bottom; the left panel has no visibility of its own) shown, or hidden while
 /// something plays over the city.
 /// </summary>
 public static class IntroManager
@@ -7,7 +7,6 @@ public static class IntroManager
     public static void ShowGui(bool show)
     {
         Ngui.gui.UpPanel.Visible = show;
-        Ngui.gui.LeftPanel.Visible = show;
         Ngui.gui.BottomPanel.Visible = show;
     }
 }

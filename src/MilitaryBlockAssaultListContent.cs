@@ -264,7 +264,7 @@ public class MilitaryBlockAssaultListContent : DynamicControl, ITabProgressConte
 			return;
 		}
 		PanelData panelData = new PanelData();
-		panelData.Set<AssaultData>("AssaultData", assaulData);
+		panelData.Set("AssaultData", assaulData);
 		PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<AssaultDetailsPanel>(), panelData);
 
 		if (Data != null && Data.Contain("showAssault"))

@@ -51,7 +51,7 @@ public class MonsterItem : DynamicControl
                 break;
             case PresentType.Material:
                 SetImage(ItemImageProperty, CoreBase.Game.Dictionary.Materials[PresentData.MaterialId].Icon);
-                if (PresentData.MaterialClassType != MaterialClassType.None)
+                if (PresentData.MaterialClassType != MaterialClassType.Undefined)
                     SetImageFromResource(MaterialClassProperty, string.Concat("materialClassBackground/material_background", (int)PresentData.MaterialClassType));
                 break;
             case PresentType.Money:

@@ -73,7 +73,7 @@ internal class NotEnoughPowerBlock : DynamicControl
 
         TimeText = Helper.SecondsToString(CoreBase.Game.User.CurrentCity.Hero.GetRestoreTimeFromCurrEnergy(needEnergy), " ");
 
-        if (needEnergy <= 0 && Parent != null && Parent.Parent != null) PanelManager.Close(Parent.Parent);
+        if (needEnergy <= 0 && Parent != null && Parent.Parent != null) PanelManager.Close((DynamicPanel)Parent.Parent);
     }
 
     #endregion

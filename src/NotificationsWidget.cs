@@ -153,7 +153,7 @@ public class NotificationsWidget : WidgetControl {
         var prev = IsVisible;
 
         IsVisible = Visible
-                    && Ngui.gui.Common.ChangeScreenState == ChangeScreenState.None
+                    && Ngui.gui.Common.ChangeScreenState == CloudsState.None
                     && !Ngui.gui.LoadScreenPanel.Visible;
 
         if(!_notificationPanel && GameObject) {

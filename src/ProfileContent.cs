@@ -1,7 +1,6 @@
 using UnityEngine;
 using Data;
 using Braredex.Vikings.Server.API;
-using Quest = Data.Quest;
 
 public abstract class ProfileContent : BuildingContentControl
 {

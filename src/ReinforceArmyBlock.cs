@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Data;
 using static Language;
-using Helper = Client.Utils.Helper;
 using Utils = Client.Utils;
 
 class ReinforceArmyBlock : ArmyBaseBlock

@@ -1,6 +1,5 @@
 using Data;
 using static Language;
-using Helper = Client.Utils.Helper;
 using Utils = Client.Utils;
 
 internal class ReinforceArmyUnitsBlock : ReinforceArmyBlock

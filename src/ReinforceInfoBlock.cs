@@ -1,7 +1,6 @@
 using System;
 using Utils = Client.Utils;
 using Data;
-using Helper = Client.Utils.Helper;
 using static Language;
 using Object = UnityEngine.Object;
 

@@ -1,6 +1,5 @@
 using Data;
 using Braredex.Vikings.Server.API;
-using Helper = Client.Utils.Helper;
 
 public class ResourcesListItem : DynamicControl
 {

@@ -37,6 +37,21 @@ public class Scroll : ListBox
     {
     }
 
+    /// <summary>Moves the list's scroll bar (its "ScrollBar" part) this far to the right of its place in the prefab.</summary>
+    public int ScrollBarXOffset
+    {
+        get { return _scrollBarXOffset; }
+        set
+        {
+            var bar = Instance != null ? Instance.transform.Find("ScrollBar") : null;
+            if (bar != null)
+                bar.localPosition += new Vector3(value - _scrollBarXOffset, 0, 0);
+            _scrollBarXOffset = value;
+        }
+    }
+
+    private int _scrollBarXOffset;
+
     protected override void CreateControls()
     {
         base.CreateControls();

@@ -1,6 +1,7 @@
 /*
  * An alliance as the server sends it ("aln"): {aid, n, t, g, d, l, sid, ldr:{user}, mc, mm, pwr, rtn,
- * mmb:[{member}]}. The member list comes only with the full info (aln.inf).
+ * mmb:[{member}]}. The member list comes only with the full info (aln.inf). In a role-change system
+ * mail the alliance also carries the player's new role (rid, as in a member).
  */
 using Braredex.Vikings.Server.API;
 
@@ -71,6 +72,11 @@ namespace Data
         public int RatingPlace
         {
             get { return GetCachedInt("rtn"); }
+        }
+
+        public AllianceMemberRoleType MemberRole
+        {
+            get { return (AllianceMemberRoleType)GetCachedInt("rid"); }
         }
 
         public AllianceMemberEventData Members

@@ -233,7 +233,7 @@ namespace Client.Utils
         #region Time
 
         /// <summary>"hh:mm:ss" (with "Nd " before it past a day); with another separator, "1d 2h 3m 4s" style parts.</summary>
-        public static string SecondsToString(float seconds, string separator = ":")
+        public static string SecondsToString(double seconds, string separator = ":")
         {
             long total = (long)Math.Max(0, Math.Ceiling(seconds));
             long days = total / 86400, hours = total / 3600 % 24, minutes = total / 60 % 60, secs = total % 60;

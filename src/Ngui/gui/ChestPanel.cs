@@ -18,6 +18,6 @@
 		public override void Clean()
 		{
 			base.Clean();
-			Common.CloseChest();
+			Ngui.gui.Common.CloseChest();
 		}
 	}
