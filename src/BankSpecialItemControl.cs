@@ -4,6 +4,7 @@ using Data;
 using EZData;
 using UnityEngine;
 using Dictionary = Braredex.Vikings.Server.API.Dictionary;
+using Helper = Client.Utils.Helper;
 
 public class BankSpecialItemControl : DynamicControl
 {

@@ -1,5 +1,6 @@
 using Data;
 using static Language;
+using Helper = Client.Utils.Helper;
 using Utils = Client.Utils;
 
 internal class ReinforceArmyUnitsBlock : ReinforceArmyBlock

@@ -1,5 +1,6 @@
 using Data;
 using Braredex.Vikings.Server.API;
+using Helper = Client.Utils.Helper;
 
 public class ResourcesListItem : DynamicControl
 {
