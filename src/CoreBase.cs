@@ -5,6 +5,7 @@
  * connections queued.
  */
 using System;
+using System.Collections;
 using UnityEngine;
 
 public class CoreBase : MonoBehaviour
@@ -52,9 +53,50 @@ public class CoreBase : MonoBehaviour
         Socket.Dispose();
     }
 
-    /// <summary>(Re)starts the game: the start sequence (preload, Game.InitStage1...StartGame) belongs here.</summary>
+    private bool _initialized;
+    private Coroutine _beginGame;
+
+    protected virtual void Start()
+    {
+        if (Params.Version == null && !string.IsNullOrEmpty(Params.VersionValue))
+        {
+            Params.Version = new Version(Params.VersionValue);
+        }
+        BeginGame();
+    }
+
+    /// <summary>(Re)starts the game: the texts, the managers and the GUI once, then main.json, the
+    /// bundles and the dictionary, and Game.StartGame (which connects).</summary>
     public void BeginGame()
     {
+        if (_beginGame != null)
+        {
+            StopCoroutine(_beginGame);
+        }
+        if (Game.IsStarted)
+        {
+            Game.StopGame();
+        }
+        _beginGame = StartCoroutine(BeginGameCoroutine());
+    }
+
+    private IEnumerator BeginGameCoroutine()
+    {
+        IsPreloading = true;
+        if (!_initialized)
+        {
+            _initialized = true;
+            LanguageInitializer.LoadLanguage(LanguageInitializer.currentLang, asset => Language.initialize(asset.text));
+            Game.InitStage1();
+            yield return StartCoroutine(GuiManager.InitNGui());
+            ViewSwitcher.Instance.InitViews();
+            Game.StartCoroutine(Game.InitStage2());
+        }
+        while (!Game.IsReady)
+        {
+            yield return null;
+        }
+        Bundles.Preloader.Preload(() => Game.StartCoroutine(Game.StartGame()));
     }
 
     public static void Log(string format, params object[] args)
