@@ -68,7 +68,7 @@ namespace Player
             Child(ui, "Panels").tag = "PanelsRoot";
 
             var core = new GameObject("Core") { tag = "Core" };
-            core.AddComponent<CoreBase>();
+            core.AddComponent<Core>();
             Apply(core.AddComponent<Parameters>(), options);
             core.AddComponent<Game>();
             core.AddComponent<GuiManagerMobile>();
