@@ -1,9 +1,10 @@
 // The host program: builds the scene, points Parameters at this machine and runs ~30 frames a second
 // until Ctrl+C or Application.Quit.
 //   dotnet run --project player -- [--ip 127.0.0.1] [--port 9999] [--root http://127.0.0.1:9999/] [--version 1.0.0]
-//                                  [--resources DIR] [--data DIR] [--no-cache]
+//                                  [--resources DIR] [--data DIR (run/PersistentData)] [--no-cache]
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Threading;
 using UnityEngine;
 
@@ -13,7 +14,8 @@ namespace Player
     {
         public static int Main(string[] args)
         {
-            var options = new SceneOptions();
+            // Application.persistentDataPath (profile, PlayerPrefs, bundle cache): run/ in the current folder.
+            var options = new SceneOptions { PersistentDataPath = Path.Combine("run", "PersistentData") };
             for (int i = 0; i < args.Length; i++)
             {
                 string value = i + 1 < args.Length ? args[i + 1] : null;
