@@ -62,9 +62,12 @@ namespace Player
         private static void BuildMain(SceneOptions options)
         {
             var ui = new GameObject("UI Root");
+            ui.AddComponent<UIRoot>();
+            ui.AddComponent<UIPanel>();
             var guiCamera = Child(ui, "Camera");
             guiCamera.tag = "NGUICamera";
             guiCamera.AddComponent<Camera>();
+            guiCamera.AddComponent<UICamera>();
             Child(ui, "Panels").tag = "PanelsRoot";
 
             var core = new GameObject("Core") { tag = "Core" };
