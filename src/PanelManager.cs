@@ -189,7 +189,7 @@ public class PanelManager : MonoBehaviour
         return _panels.Count;
     }
     
-    public void OpenPanel(System.Type panelType, PanelData data = null, float panelActionTime = -1)
+    public void OpenPanel(System.Type panelType, PanelData data = null, float openDelay = -1)
     {
         KingdomView_v2.ToggleOffMarchTracking();
         CoreBase.LogVerbose("PanelManager.OpenPanel: type={0}, isOpening={1}", panelType, IsPanelOpening);
@@ -224,7 +224,7 @@ public class PanelManager : MonoBehaviour
 
         panel.Create(data);
 
-        if(panelActionTime < 0)
+        if(openDelay < 0)
         {
             Helper.WaitFrame(DefaultControlShowFrameDelay, () =>
             {
@@ -233,7 +233,7 @@ public class PanelManager : MonoBehaviour
         }
         else
         {
-            Helper.Wait(panelActionTime, () =>
+            Helper.Wait(openDelay, () =>
             {
                 OpenPanelCallback(panel);
             });
@@ -1748,14 +1748,14 @@ public class PanelManager : MonoBehaviour
         Instance.OpenPanel(typeof(FBConnectAwardPanel), new PanelData());
     }
 
-    public static void OpenNotEnoughtMoneyDialog(DynamicControl parentControl = null, string warningMsg = null, int realMoney = 0)
+    public static void OpenNotEnoughtMoneyDialog(DynamicControl parentControl = null, string warningMsg = null, int requiredMoney = 0)
     {
         var data = new PanelData();
         data.Set("text", Language.Message.ImpossibleToPerformActionNotEnoughGoldGoToBankToBuyGold);
         System.Action yesAction = () =>
         {
             Back();
-            GoToBank(realMoney);
+            GoToBank(requiredMoney);
         };
         System.Action noAction = Back;
         data.Set("yesAction", yesAction);

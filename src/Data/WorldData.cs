@@ -9,7 +9,7 @@ namespace Data
         private BookmarkData _bookmark;
 
 
-        public WorldLocationData(Point pt, LocationData data, float updateTime)
+        public WorldLocationData(Point pt, LocationData data, float updateTime = 0f)
         {
             Point = pt;
             Data = data;
