@@ -449,7 +449,7 @@ public class ItemShopContent : VerticalDynamicContent
 		{
 			CoreBase.Server.Hero.ResetSkills(CoreBase.Game.User.CurrentCityId, false);
 			PanelManager.Back();
-		}, Language.Common.Yes, PanelManager.Back, Language.Common.Noo, closeThis: false);
+		}, Language.Common.Yes, PanelManager.Back, Language.Common.Noo);
 	}
 
 	private void UseItemBookmarkIncreaseQuatity(BaseItem.UseItemData data)
@@ -544,7 +544,7 @@ public class ItemShopContent : VerticalDynamicContent
 			{
 				CoreBase.Server.Item.UseItem(cityId, itemId, 1);
 			}
-		}, Language.Common.Yes, PanelManager.Back, Language.Common.Noo, closeThis: false);
+		}, Language.Common.Yes, PanelManager.Back, Language.Common.Noo);
 	}
 
 	private void UseItemDefault(BaseItem.UseItemData data)

@@ -46,6 +46,12 @@ namespace EZData
             get { return _items.Count; }
         }
 
+        // The items in order, for reading.
+        public IEnumerable<T> Items
+        {
+            get { return _items; }
+        }
+
         public T GetItem(int index)
         {
             return index >= 0 && index < _items.Count ? _items[index] : null;

@@ -23,6 +23,7 @@ namespace UnityEngine
 
     public sealed class CircleCollider2D : Collider2D
     {
+        public float radius = 0.5f;
     }
 
     public sealed class Rigidbody : Component
