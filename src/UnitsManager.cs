@@ -136,7 +136,7 @@ public class UnitsManager : BaseManager
 		}
 	}
 
-	private static List<UnitId> ApplyRecoveryUnits(UpdateTypes type, Dictionary<UnitId, RecoveryData> units, List<RecoveryData> list)
+	private static List<UnitId> ApplyRecoveryUnits(UpdateTypes type, Dictionary<UnitId, int> units, List<RecoveryData> list)
 	{
 		var ids = new List<UnitId>();
 		foreach (RecoveryData unit in list)
@@ -144,10 +144,8 @@ public class UnitsManager : BaseManager
 			ids.Add(unit.Id);
 			if (type == UpdateTypes.Remove)
 				units.Remove(unit.Id);
-			else if (units.ContainsKey(unit.Id))
-				units[unit.Id].Update(unit);
 			else
-				units[unit.Id] = unit;
+				units[unit.Id] = unit.Count;
 		}
 		return ids;
 	}

@@ -154,9 +154,9 @@ public class User
 
 	public readonly Dictionary<ResearchType, int> Research = new Dictionary<ResearchType, int>();
 	public readonly Dictionary<string, ResearchData> ResearchQueue = new Dictionary<string, ResearchData>();
-	public readonly Dictionary<UnitId, RecoveryData> RecoveryUnits = new Dictionary<UnitId, RecoveryData>();
+	public readonly Dictionary<UnitId, int> RecoveryUnits = new Dictionary<UnitId, int>();
 	public readonly Dictionary<string, RecoveryData> RecoveryQueue = new Dictionary<string, RecoveryData>();
-	public readonly Dictionary<UnitId, RecoveryData> ResurrectionUnits = new Dictionary<UnitId, RecoveryData>();
+	public readonly Dictionary<UnitId, int> ResurrectionUnits = new Dictionary<UnitId, int>();
 	public readonly Dictionary<string, RecoveryData> ResurrectionQueue = new Dictionary<string, RecoveryData>();
 	public readonly Dictionary<int, MaterialData> Materials = new Dictionary<int, MaterialData>();
 	public readonly Dictionary<int, JewelData> Jewels = new Dictionary<int, JewelData>();
