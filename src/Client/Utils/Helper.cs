@@ -159,7 +159,7 @@ namespace Client.Utils
         }
 
         /// <summary>Groups thousands with separator; with style the value is a percentage.</summary>
-        public static string FormatNumberWithSeparator(double value, int countAfterZero = 0, string separator = ",", bool style = false)
+        public static string FormatNumberWithSeparator(this double value, int countAfterZero = 0, string separator = ",", bool style = false)
         {
             var format = new NumberFormatInfo
             {
