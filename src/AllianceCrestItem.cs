@@ -2,12 +2,13 @@ using EZData;
 using UnityEngine;
 
 /// <summary>
-/// One tile of an AllianceCrestsContainer row: the image of an emblem icon, a form or a colour.
-/// A tap tells the row's AllianceUIListBox (Clicked, with the tile's widget), which centres and
-/// selects it.
+/// One crest part (an icon, a form or a colour) in a crest container's list; a tap on it asks the
+/// list (AllianceUIListBox) to bring it to the middle and select it.
 /// </summary>
 public class AllianceCrestItem : DynamicControl
 {
+    public event ParameterHandler<UIWidget> Clicked;
+
     private readonly Property<Texture2D> _privateImageProperty = new Property<Texture2D>();
     public Property<Texture2D> ImageProperty { get { return _privateImageProperty; } }
     public Texture2D Image
@@ -16,32 +17,23 @@ public class AllianceCrestItem : DynamicControl
         set { ImageProperty.SetValue(value); }
     }
 
-    public event ParameterHandler<UIWidget> Clicked;
+    private readonly string _asset;
 
-    private string _asset;
-
-    public AllianceCrestItem(string asset) : base("AlliancePanel/AllianceCrestItem")
+    public AllianceCrestItem(string asset)
+        : base("Alliance/Crest/CrestItem")
     {
         _asset = asset;
     }
 
-    /// <summary>Shows another asset in the tile (the forms of another colour).</summary>
-    public void SetAsset(string asset)
+    protected override void CreateControls()
     {
-        _asset = asset;
-        if (IsCreated && !string.IsNullOrEmpty(asset))
-            SetImage(ImageProperty, asset);
+        base.CreateControls();
+        SetImage(ImageProperty, _asset);
     }
 
     public void Click()
     {
         if (Clicked != null)
             Clicked(UIWidget);
-    }
-
-    protected override void CreateControls()
-    {
-        base.CreateControls();
-        SetAsset(_asset);
     }
 }

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
-/// One row of the clan emblem editor: the emblem icons, the forms of a colour or the colours, from
-/// the dictionary (AllianceCrestsIcons, AllianceCrestsColors[c].Forms, AllianceCrestsColors), on an
-/// AllianceUIListBox. A tile's id is its dictionary key less one, as in the emblem string. The row
-/// starts with the id it is given selected (-1 when the row is empty); a pick on the list selects
-/// and raises ItemSelected, while SelectItem only moves the selection.
+/// A scrolling row of crest parts of one kind (icons, forms or colours) in the crest editor. The
+/// ids are the row's indices from 0; the dictionary's keys are one higher. The forms come from a
+/// colour's list, so Refresh(colorId) rebuilds the forms' row for that colour. Selecting a part
+/// (a tap, a scroll that stops on it, or SelectItem) raises ItemSelected with the kind and the id.
 /// </summary>
 public class AllianceCrestsContainer : DynamicControl
 {
@@ -14,98 +14,109 @@ public class AllianceCrestsContainer : DynamicControl
     private readonly CrestColor.ContainerType _type;
     private readonly List<AllianceCrestItem> _items = new List<AllianceCrestItem>();
     private AllianceUIListBox _list;
-    private bool _selecting;
+    private int _colorId;
 
     public AllianceCrestsContainer(CrestColor.ContainerType type, int selectedId)
-        : base("AlliancePanel/AllianceCrestsContainer")
+        : base("Alliance/Crest/CrestsContainer")
     {
         _type = type;
         SelectedId = selectedId;
     }
 
+    /// <summary>The selected part's id, -1 when the row is empty.</summary>
     public int SelectedId { get; private set; }
 
-    /// <summary>Shows the forms of the colour with this id in the tiles (the forms row only).</summary>
-    public void Refresh(int colorId)
+    protected override void CreateControls()
     {
-        if (_type != CrestColor.ContainerType.Forms)
-            return;
-
-        var assets = GetAssets(colorId);
-        for (int i = 0; i < _items.Count; i++)
-            _items[i].SetAsset(i < assets.Count ? assets[i] : string.Empty);
+        base.CreateControls();
+        Fill();
     }
 
     public void SelectItem(int id)
     {
         if (id < 0 || id >= _items.Count)
             return;
-
         SelectedId = id;
-        _selecting = true;
         _list.SelectItem(id);
-        _selecting = false;
+    }
+
+    /// <summary>Rebuilds the forms' row for the colour (the other rows stay as they are).</summary>
+    public void Refresh(int colorId)
+    {
+        if (_type != CrestColor.ContainerType.Forms)
+            return;
+        _colorId = colorId;
+        Fill();
     }
 
     public override void Clean()
     {
-        if (_list)
+        if (_list != null)
             _list.ItemSelected -= ListItemSelectedHandler;
-        _items.Clear();
         base.Clean();
     }
 
-    protected override void CreateControls()
+    private void Fill()
     {
-        base.CreateControls();
+        foreach (var item in _items)
+            RemoveChild(item);
+        _items.Clear();
+        if (_list != null)
+        {
+            _list.ItemSelected -= ListItemSelectedHandler;
+            Object.Destroy(_list.gameObject);
+        }
 
-        _list = Instance.GetComponentInChildren<AllianceUIListBox>();
-        if (!_list)
-            _list = Instance.AddComponent<AllianceUIListBox>();
+        var listObject = new GameObject("List");
+        listObject.transform.parent = Instance.transform;
+        listObject.transform.localScale = Vector3.one;
+        _list = listObject.AddComponent<AllianceUIListBox>();
         _list.ItemSelected += ListItemSelectedHandler;
 
-        foreach (var asset in GetAssets(0))
+        foreach (var crest in Crests())
         {
-            var item = new AllianceCrestItem(asset);
+            var item = new AllianceCrestItem(crest.AssetId);
             AddChild(item);
             _list.AddItem(item);
             _items.Add(item);
         }
 
-        if (SelectedId >= _items.Count)
-            SelectedId = _items.Count - 1;
-        SelectItem(SelectedId);
+        if (_items.Count == 0)
+            SelectedId = -1;
+        else
+            SelectItem(SelectedId >= 0 && SelectedId < _items.Count ? SelectedId : 0);
     }
 
-    private List<string> GetAssets(int colorId)
+    private IEnumerable<ICrest> Crests()
     {
         var dictionary = CoreBase.Game.Dictionary;
-        Dictionary<int, ICrest> crests = null;
-        var forms = new Dictionary<int, ICrest>();
+        var crests = new SortedDictionary<int, ICrest>();
         if (_type == CrestColor.ContainerType.Icons)
-            crests = dictionary.AllianceCrestsIcons;
+        {
+            foreach (var pair in dictionary.AllianceCrestsIcons)
+                crests[pair.Key] = pair.Value;
+        }
         else if (_type == CrestColor.ContainerType.Colors)
-            crests = dictionary.AllianceCrestsColors;
+        {
+            foreach (var pair in dictionary.AllianceCrestsColors)
+                crests[pair.Key] = pair.Value;
+        }
         else
         {
             ICrest color;
-            if (dictionary.AllianceCrestsColors.TryGetValue(colorId + 1, out color))
-                foreach (var form in ((CrestColor)color).Forms)
-                    forms[form.Key] = form.Value;
-            crests = forms;
+            if (dictionary.AllianceCrestsColors.TryGetValue(_colorId + 1, out color) && color is CrestColor)
+            {
+                foreach (var pair in ((CrestColor)color).Forms)
+                    crests[pair.Key] = pair.Value;
+            }
         }
-
-        var assets = new List<string>();
-        ICrest crest;
-        for (int key = 1; crests.TryGetValue(key, out crest); key++)
-            assets.Add(crest.AssetId);
-        return assets;
+        return crests.Values;
     }
 
     private void ListItemSelectedHandler(int id)
     {
         SelectedId = id;
-        if (!_selecting && ItemSelected != null)
+        if (ItemSelected != null)
             ItemSelected(_type, id);
     }
 }

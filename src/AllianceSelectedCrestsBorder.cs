@@ -1,10 +1,10 @@
 /// <summary>
-/// The frame over the middle tile of the three rows of AllianceCrestEditDialogContent, marking the
-/// chosen icon, form and colour.
+/// The frame over the crest editor's rows that marks the middle slot, where the selected parts stand.
 /// </summary>
 public class AllianceSelectedCrestsBorder : DynamicControl
 {
-    public AllianceSelectedCrestsBorder() : base("AlliancePanel/AllianceSelectedCrestsBorder")
+    public AllianceSelectedCrestsBorder()
+        : base("Alliance/Crest/SelectedCrestsBorder")
     {
     }
 }

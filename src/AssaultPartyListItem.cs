@@ -352,7 +352,7 @@ public class AssaultPartyListItem : DynamicControl
             PanelData data = new PanelData();
             data.CityId = CoreBase.Game.User.CurrentCityId;
             data.WorldLocation = new WorldLocationData(_assaultData.UserCreator.Location.Point,
-                                                       _assaultData.UserCreator.Location);
+                                                       _assaultData.UserCreator.Location, 0f);
 
             data.Set("marchType", MarchType.WarOfVikingsJoin);
             data.Set("assaultData", _assaultData);

@@ -21,7 +21,7 @@ public class EmbassySendBackButton : DynamicControl
 
     public EmbassySendBackButton() : base("BuildingsPanel/Embassy/ButtonSendBack")
     {
-        ButtonText = Messages.Language.Common.SendBack;
+        ButtonText = Language.Common.SendBack;
     }
 
     #endregion
