@@ -881,6 +881,14 @@ public class DynamicControl : Context
         property.SetValue(string.IsNullOrEmpty(path) ? null : Resources.Load<Texture2D>(ResourcePath(path)));
     }
 
+    /// <summary>The same for a sprite property (the hero's and the units' models).</summary>
+    public void SetImage(Property<Sprite> property, string path, bool async = true)
+    {
+        if (property == null)
+            return;
+        property.SetValue(string.IsNullOrEmpty(path) ? null : Resources.Load<Sprite>(ResourcePath(path)));
+    }
+
     public void SetImageFromResource(Property<Texture2D> property, string path, bool async = true, bool cache = false)
     {
         SetImage(property, path, async);
