@@ -76,6 +76,12 @@ public class DynamicControl : Context
 
     public UIWidget UIWidget { get; private set; }
 
+    /// <summary>The UIPanel on the control's object, if its prefab has one.</summary>
+    public UIPanel UIPanel
+    {
+        get { return Instance ? Instance.GetComponent<UIPanel>() : null; }
+    }
+
     public bool IsCreated { get; private set; }
 
     public bool IsCleaning { get; set; }
@@ -874,14 +880,14 @@ public class DynamicControl : Context
     /// Loads the texture at a resource path into the property (none for an empty path). The
     /// resources are at hand here, so an asynchronous load completes at once.
     /// </summary>
-    public void SetImage(Property<Texture2D> property, string path, bool async = true)
+    public void SetImage(Property<Texture2D> property, string path = null, bool async = true)
     {
         if (property == null)
             return;
         property.SetValue(string.IsNullOrEmpty(path) ? null : Resources.Load<Texture2D>(ResourcePath(path)));
     }
 
-    /// <summary>The same for a sprite property (the hero's and the units' models).</summary>
+    /// <summary>The same for a sprite property (hero and unit models).</summary>
     public void SetImage(Property<Sprite> property, string path, bool async = true)
     {
         if (property == null)

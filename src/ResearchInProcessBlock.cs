@@ -1,6 +1,8 @@
+using Data;
 using Assets.Scripts.NGUIScripts;
 using EZData;
 using Braredex.Vikings.Server.API.Dictionary;
+using Data;
 
 public class ResearchInProcessBlock : DynamicControl
 {

@@ -1,7 +1,9 @@
+using Data;
 using System.Collections.Generic;
 using Assets.Scripts.NGUIScripts;
 using UnityEngine;
 using Braredex.Vikings.Server.API.Dictionary;
+using Data;
 
 public class ResearchIsInProgressWithSecondResearcherContent : DynamicControl
 {
