@@ -14,6 +14,8 @@ internal abstract class ChangePlayerAvatarBlock : DynamicControl
     protected bool _waitingForUse;
     protected string _oldAvatarUrl;
     protected string _newAvatarUrl;
+    /// <summary>The item type that pays for a new avatar, the one BuyAndUse buys (the Veltelix block shows it).</summary>
+    protected const int IconType = (int)Braredex.Vikings.Server.API.Dictionary.ItemType.NPC_AVATAR;
 
     #endregion
 
