@@ -1748,14 +1748,14 @@ public class PanelManager : MonoBehaviour
         Instance.OpenPanel(typeof(FBConnectAwardPanel), new PanelData());
     }
 
-    public static void OpenNotEnoughtMoneyDialog(DynamicControl parentControl = null, string warningMsg = null, int requiredMoney = 0)
+    public static void OpenNotEnoughtMoneyDialog(DynamicControl parentControl = null, string warningMsg = null, int realMoney = 0)
     {
         var data = new PanelData();
         data.Set("text", Language.Message.ImpossibleToPerformActionNotEnoughGoldGoToBankToBuyGold);
         System.Action yesAction = () =>
         {
             Back();
-            GoToBank(requiredMoney);
+            GoToBank(realMoney);
         };
         System.Action noAction = Back;
         data.Set("yesAction", yesAction);
