@@ -1,5 +1,6 @@
 using Data;
 using Braredex.Vikings.Server.API;
+using Data;
 
 public class AllianceStatisticsPanelContent : DynamicControl
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Assets.Scripts.NGUIScripts;
 using UnityEngine;
 using Braredex.Vikings.Server.API.Dictionary;
+using Data;
 
 public class ResearchIsInProgressWithSecondResearcherContent : DynamicControl
 {
