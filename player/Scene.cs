@@ -25,7 +25,7 @@ namespace Player
         public static void Build(SceneOptions options)
         {
             if (options.ResourcesFolder != null) Host.ResourcesFolder = options.ResourcesFolder;
-            if (options.PersistentDataPath != null) Host.PersistentDataPath = options.PersistentDataPath;
+            if (options.PersistentDataPath != null) Host.PersistentDataPath = System.IO.Path.GetFullPath(options.PersistentDataPath);
             Host.RegisterScene("Game", BuildGame);
             Host.RegisterScene("Main", () => BuildMain(options));
             Application.LoadLevel("Game");
@@ -78,6 +78,14 @@ namespace Player
             core.AddComponent<PanelManager>().BaseNguiObject = ui;
             var ngui = core.AddComponent<Ngui>();
             ngui.View = ui.AddComponent<NguiRootContext>();
+
+            // The 3D offers and the daily-bonus chest shown over the UI (CommonPanel).
+            var fishka = new GameObject("FishkaScene");
+            var offers = Child(fishka, "OfferScene");
+            Child(offers, "TriggerOffer");
+            Child(offers, "SpecialOffer");
+            Child(offers, "PackageOffer");
+            Child(fishka, "Chest").AddComponent<Animator>();
 
             new GameObject("BackofficeTracker").AddComponent<BackofficeTracker>();
             new GameObject("InAppBilling").AddComponent<InAppBilling>();

@@ -44,6 +44,10 @@ public class CityViewMobile : CityView_v2
 
     protected override void AssignSprites()
     {
+        if (_mapSpriteRenderers == null)
+        {
+            return;
+        }
         for (int i = 0; i < _mapSpriteRenderers.Count && i < _mapSprites.Count; i++)
         {
             _mapSpriteRenderers[i].sprite = _mapSprites[i];

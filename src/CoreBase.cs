@@ -88,8 +88,8 @@ public class CoreBase : MonoBehaviour
             _initialized = true;
             LanguageInitializer.LoadLanguage(LanguageInitializer.currentLang, asset => Language.initialize(asset.text));
             Game.InitStage1();
-            yield return StartCoroutine(GuiManager.InitNGui());
             ViewSwitcher.Instance.InitViews();
+            yield return StartCoroutine(GuiManager.InitNGui());
             Game.StartCoroutine(Game.InitStage2());
         }
         while (!Game.IsReady)
