@@ -91,7 +91,7 @@ public class BuyableItem : BaseItem
         if (CoreBase.Game.User.Money < Item.RealMoney)
         {
             BillingStatistics.SetTriggerType(DepositTriggerType.ShopBallance, Item.Id.ToString());
-            PanelManager.OpenNotEnoughtMoneyDialog(realMoney:Item.RealMoney);
+            PanelManager.OpenNotEnoughtMoneyDialog(requiredMoney:Item.RealMoney);
         }
         else
         {
@@ -194,7 +194,7 @@ public class BuyableItem : BaseItem
         if (CoreBase.Game.User.Money < Item.RealMoney)
         {
             BillingStatistics.SetTriggerType(DepositTriggerType.ShopBallanceUse, Item.Id.ToString());
-            PanelManager.OpenNotEnoughtMoneyDialog(realMoney:Item.RealMoney);
+            PanelManager.OpenNotEnoughtMoneyDialog(requiredMoney:Item.RealMoney);
         }
         else if (DataHelper.HasToReActiveBoost(Item))
         {
