@@ -1,21 +1,19 @@
 #!/usr/bin/env python3
-"""Rewrites NotBuilt.props: starting from every src/ file but the repeats (the group labelled Repeats,
-kept as it is: another copy of each is built), builds Game.csproj and leaves out each src/ file that
-reports a compile error, until the rest builds. Errors outside src/ stop it."""
+"""Rewrites NotBuilt.props: starting from every src/ file but the repeats (build/Repeats.props: another
+copy of each is built), builds Game.csproj and leaves out each src/ file that reports a compile error,
+until the rest builds. Errors outside src/ stop it."""
 import os, re, subprocess, sys
 
 top = os.path.dirname(os.path.dirname(os.path.abspath(__file__)))
 os.chdir(top)
 ERR = re.compile(r'^(.*?)\((\d+),\d+\): error (CS\d+): (.*?) \[')
-old = open('NotBuilt.props').read() if os.path.exists('NotBuilt.props') else ''
-m = re.search(r'  <ItemGroup Label="Repeats">.*?</ItemGroup>\n', old, re.S)
-repeats = m.group(0) if m else ''
+repeats = open('build/Repeats.props').read()
 out = set()
 
 def write():
     rows = ''.join('    <Compile Remove="%s" />\n' % p for p in sorted(out))
     with open('NotBuilt.props', 'w') as f:
-        f.write('<Project>\n' + repeats +
+        f.write('<Project>\n'
                 '  <!-- The src/ files not yet built: each still lacks something that it uses. -->\n'
                 '  <ItemGroup>\n%s  </ItemGroup>\n</Project>\n' % rows)
 

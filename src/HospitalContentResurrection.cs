@@ -93,7 +93,7 @@ public abstract class HospitalContentResurrection : DynamicControl
 
         // The hint is also stored in Data under "hint", so other code that reads this control's
         // data can reach it.
-        _hint = new HintControl(Instance.gameObject, Common.TimerStates.TimerStateRecoverActionCitadel);
+        _hint = new HintControl(Instance.gameObject, 50);
         Data.Set("hint", _hint);
 
         _hospitalUnitItems = new Dictionary<UnitId, HospitalUnitResurrectionItem>();

@@ -432,7 +432,7 @@ public class WonderInfoPanelControl : DynamicControl
 
         var panelData = new PanelData();
         panelData.Set("user", v);
-        PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<EnemyPlayerPanel>(), panelData, panelActionTime: -1);
+        PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<EnemyPlayerPanel>(), panelData, openDelay: -1);
     }
 
     /// <summary>
@@ -445,7 +445,7 @@ public class WonderInfoPanelControl : DynamicControl
 
         var panelData = new PanelData();
         panelData.Set("alliance", aInfo);
-        PanelManager.Instance.OpenPanel(typeof(EnemyAlliancePanel), panelData, panelActionTime: -1);
+        PanelManager.Instance.OpenPanel(typeof(EnemyAlliancePanel), panelData, openDelay: -1);
 
         SoundManager.Instance.PlaySoundByName("alliance");
     }
