@@ -38,11 +38,11 @@ public class AllianceManagerTests
 		ParameterHandler<Data.UserData> handler = user => removed = user;
 		_manager.AllianceMemberRemoved += handler;
 
-		ManagerHub.Deliver("{'e':'mmb.add','mmb':[{'usr':{'uid':42},'rid':5},{'usr':{'uid':43},'rid':1}]}");
+		ManagerHub.Deliver("{'e':'mmb.add','mmb':[{'uid':42,'rid':5},{'uid':43,'rid':1}]}");
 		Assert.Equal(AllianceMemberRoleType.Leader, _user.AllianceRole);
 		Assert.Equal(2, _user.AllianceMembers.List.Count);
 
-		ManagerHub.Deliver("{'e':'mmb.upd','mmb':[{'usr':{'uid':42},'rid':1}]}");
+		ManagerHub.Deliver("{'e':'mmb.upd','mmb':[{'uid':42,'rid':1}]}");
 		Assert.Equal(AllianceMemberRoleType.Member, _user.AllianceRole);
 		Assert.Equal(2, _user.AllianceMembers.List.Count);
 

@@ -45,7 +45,7 @@ public class UnitsManagerTests
 
 		Assert.Equal(10, _user.GetCity(1).Units[(UnitId)2].Count);
 		Assert.Equal(new[] { "t1" }, _user.GetCity(1).UnitsQueue.Keys);
-		Assert.Equal(3, _user.RecoveryUnits[(UnitId)2].Count);
+		Assert.Equal(3, _user.RecoveryUnits[(UnitId)2]);
 		Assert.Equal(3, _user.RecoveryQueue["l1"].Units[(UnitId)2]);
 		Assert.False(_manager.CheckRecoveryUnits());
 
@@ -71,7 +71,7 @@ public class UnitsManagerTests
 		_manager.ResurrectionChanged -= unitsHandler;
 		_manager.ResurrectionQueueChanged -= queueHandler;
 
-		Assert.Equal(4, _user.ResurrectionUnits[(UnitId)2].Count);
+		Assert.Equal(4, _user.ResurrectionUnits[(UnitId)2]);
 		Assert.Equal(new[] { "r1" }, _user.ResurrectionQueue.Keys);
 		Assert.Equal(1, fallen);
 		Assert.Equal(1, queued);

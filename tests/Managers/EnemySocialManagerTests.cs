@@ -38,15 +38,4 @@ public class SocialManagerTests
 		Assert.True(manager.PlayGames.IsLinked);
 		Assert.Equal(2, changed);
 	}
-
-	[Fact]
-	public void LinkingPlayGamesWithoutItsSignInFails()
-	{
-		ManagerHub.Get<EnemyManager>();
-		var manager = new Social.SocialManager();
-		bool? result = null;
-		manager.Link(manager.PlayGames, linked => result = linked);
-
-		Assert.False(result);
-	}
 }

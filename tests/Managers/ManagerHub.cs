@@ -23,7 +23,7 @@ public static class ManagerHub
 			var core = new GameObject("Core");
 			core.AddComponent<Parameters>();
 			core.AddComponent<Game>();
-			core.AddComponent<GuiManager>();
+			core.AddComponent<GuiManagerMobile>();
 			core.AddComponent<CoreBase>();
 			_server = CoreBase.Server;
 			Managers.Clear();
