@@ -21,3 +21,41 @@ public class CheatsTests
 		Assert.False(command.IsMatch("wood"));
 	}
 }
+
+// J29: the console's command field, built inside the framework, lists the registered commands that
+// contain the typed word.
+public class CommandFieldTests
+{
+	private class Root : CheatsGuiControls.Background
+	{
+		public void Create()
+		{
+			CreateInternal(null);
+		}
+	}
+
+	[Fact]
+	public void HelpPopupListsTheMatchingCommands()
+	{
+		var root = new Root();
+		root.Create();
+		var field = new CheatsGuiControls.CommandField();
+		root.AddChild(field);
+		var popup = new UnityEngine.GameObject("HelpPopup");
+		popup.transform.parent = field.Instance.transform;
+		var label = popup.AddComponent<UILabel>();
+		field.RegisterCommands(new List<CheatsCommandBase>
+		{
+			new CheatsCommand("addgold", () => { }),
+			new CheatsCommand<int>("addwood", n => { }),
+			new CheatsCommand("kill", () => { })
+		});
+
+		field.Text = "ADD 5";
+		Assert.True(popup.activeSelf);
+		Assert.Equal("addgold " + System.Environment.NewLine + "addwood Int32", label.text);
+
+		field.Text = "zzz";
+		Assert.False(popup.activeSelf);
+	}
+}
