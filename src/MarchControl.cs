@@ -17,11 +17,6 @@ public abstract class MarchControl : DynamicControl
         MarchBase = march;
     }
 
-    protected static Game Game
-    {
-        get { return CoreBase.Game; }
-    }
-
     public MarchBaseData MarchBase { get; private set; }
 
     /// <summary>The player's own march; null for a foreign one.</summary>

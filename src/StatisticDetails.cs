@@ -8,7 +8,6 @@ public class StatisticDetails : DynamicControl
 
     protected Scroll _scroll;
     private Data.UserStatistic _userStatistic;
-    private static Game Game { get { return CoreBase.Game; } }
     protected System.Collections.Generic.List<DetailTownStatisticsGroup> Groups = new System.Collections.Generic.List<DetailTownStatisticsGroup>();
 
     public StatisticDetails() : base(null)

@@ -3,7 +3,6 @@ using Data;
 
 public class SystemCommonBlock : DynamicControl
 {
-	protected static Game Game { get { return CoreBase.Game; } }
 
 	protected SystemCommonBlock(string prefabName = null)
 		:base("Mail/System/Block/" + prefabName)

@@ -5,7 +5,6 @@ public abstract class TownStatisticsContent : BuildingContentControl
     protected Scroll _scroll;
     protected TabControl _tabControl;
     protected DetailStatistics _detailStatistics;
-    private static Game Game { get { return CoreBase.Game; } }
 
     protected abstract void TopSpacing();
 
