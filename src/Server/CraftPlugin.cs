@@ -136,16 +136,16 @@ namespace Server
 
         private void CraftSuccessSpeedUpHandler(SocketEventData data)
         {
-            if (JewelSuccessSpeedUp != null)
-                JewelSuccessSpeedUp(UpdateTypes.Update,
-                                    new JewelCraftEventData(data));
+            if (SuccessSpeedUp != null)
+                SuccessSpeedUp(UpdateTypes.Update,
+                               new CraftEventData(data));
         }
 
         private void JewelCraftSuccessSpeedUpHandler(SocketEventData data)
         {
-            if (SuccessSpeedUp != null)
-                SuccessSpeedUp(UpdateTypes.Update,
-                               new CraftEventData(data));
+            if (JewelSuccessSpeedUp != null)
+                JewelSuccessSpeedUp(UpdateTypes.Update,
+                                    new JewelCraftEventData(data));
         }
 
         #endregion
