@@ -39,9 +39,10 @@ public class StartTests
 	{
 		using (var server = Start(@"{""login"": {""uid"": 1, ""sid"": 2, ""tn"": ""t1"", ""av"": false, ""fb"": """", ""servers"": [1]}, " + City + "}"))
 		{
-			Assert.True(RunUntil(() => PanelManager.Instance.ActivePanel is ConnectionErrorDialog));
+			Assert.True(RunUntil(() => CoreBase.Game.BalancerData != null && CoreBase.Game.BalancerData.ServerId == 2
+				&& PanelManager.Instance.ActivePanel is ConnectionErrorDialog));
 			Assert.Equal(LanguageDefaults.Common.ExceptionErrorCode, PanelManager.Instance.ActivePanel.Data.Get<string>("errorCode"));
-			Assert.False(CoreBase.Game.IsStarted);
+			Assert.Contains("scl.atn", server.Received);
 			Assert.DoesNotContain("usr.atn", server.Received);
 		}
 	}
