@@ -224,7 +224,10 @@ namespace SimpleJson
 
         public static implicit operator string(JSONNode node)
         {
-            return ReferenceEquals(node, null) || node.IsNull ? null : node.Value;
+            if (ReferenceEquals(node, null) || node.IsNull)
+                return null;
+            // A container converts to its JSON text, a leaf to its value.
+            return node is JSONClass || node is JSONArray ? node.ToString() : node.Value;
         }
 
         public static bool operator ==(JSONNode a, object b)
@@ -802,6 +805,7 @@ namespace SimpleJson
                     case '[':
                         return ParseArray();
                     case '"':
+                    case '\'':
                         return new JSONData(ParseString());
                     default:
                         return ParseLiteral();
@@ -821,7 +825,7 @@ namespace SimpleJson
                 while (true)
                 {
                     SkipSpace();
-                    if (_pos >= _s.Length || _s[_pos] != '"')
+                    if (_pos >= _s.Length || (_s[_pos] != '"' && _s[_pos] != '\''))
                         throw Error("key expected");
                     string key = ParseString();
                     Expect(':');
@@ -873,16 +877,17 @@ namespace SimpleJson
                 }
             }
 
+            // A string in double quotes, or in single quotes as the game writes its profile.
             private string ParseString()
             {
-                _pos++;
+                char quote = _s[_pos++];
                 var sb = new StringBuilder();
                 while (true)
                 {
                     if (_pos >= _s.Length)
                         throw Error("unterminated string");
                     char c = _s[_pos++];
-                    if (c == '"')
+                    if (c == quote)
                         return sb.ToString();
                     if (c != '\\')
                     {
