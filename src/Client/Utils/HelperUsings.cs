@@ -2,4 +2,3 @@
  * The controls call Helper without naming its namespace.
  */
 global using Client.Utils;
-
