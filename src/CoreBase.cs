@@ -90,6 +90,7 @@ public class CoreBase : MonoBehaviour
             Game.InitStage1();
             ViewSwitcher.Instance.InitViews();
             yield return StartCoroutine(GuiManager.InitNGui());
+            PoolManager.Create();
             Game.StartCoroutine(Game.InitStage2());
         }
         while (!Game.IsReady)

@@ -28,7 +28,9 @@ public class StartTests
 	{
 		using (var server = Start(@"{""login"": {""uid"": 1, ""sid"": 1, ""tn"": ""t1"", ""av"": false, ""fb"": """", ""servers"": [1]}, " + City + "}"))
 		{
-			Assert.True(RunUntil(() => CoreBase.Game.IsStarted && CityView_v2.Instance != null && CityView_v2.Instance.CurrentCityId == 1));
+			Assert.True(RunUntil(() => CoreBase.Game.IsStarted && CityView_v2.Instance != null && CityView_v2.Instance.CurrentCityId == 1
+				&& !Ngui.gui.LoadScreenPanel.Visible));
+			Assert.Null(PanelManager.Instance.ActivePanel as ConnectionErrorDialog);
 			Assert.Contains("scl.atn", server.Received);
 			Assert.Contains("usr.atn", server.Received);
 		}

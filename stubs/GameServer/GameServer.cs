@@ -191,17 +191,16 @@ namespace ServerStandIn
             if (path.StartsWith("/cdn/"))
             {
                 string rel = path.Substring(5);
+                if (rel.StartsWith("v/")) rel = rel.Substring(rel.IndexOf('/', 2) + 1);
                 if (rel == FilesUrl) return Zip("files.json", Utf8(FilesList()));
-                var data = Bundle(rel);
-                if (data != null) return data;
-                bool listed = FilesList().OfType<JsonObject>().Any(f => Str(f, "url") == rel);
-                return listed ? Zip(null, null) : null;
+                return Bundle(rel) ?? (rel.EndsWith(".unity3d") ? Placeholder(rel) : null);
             }
             if (path.StartsWith("/data/")) return ReadData(path.Substring(6));
             return null;
         }
 
-        /// <summary>A bundle from data/: the file at its url, or the dictionary's bundle; else null.</summary>
+        /// <summary>A bundle from data/: the file at its url, the dictionary's bundle, or a config bundle
+        /// holding the json file named as the url without ".unity3d" (city/map/s.json); else null.</summary>
         private byte[] Bundle(string url)
         {
             if (url == DictionaryUrl)
@@ -209,18 +208,28 @@ namespace ServerStandIn
                 byte[] dictionary = ReadData("dictionary.json");
                 return dictionary == null ? null : Zip("dictionary.json", dictionary);
             }
-            return ReadData(url);
+            string json = Path.ChangeExtension(url, ".json");
+            byte[] config = ReadData(json);
+            return ReadData(url) ?? (config == null ? null : Zip(Path.GetFileName(json), config));
         }
 
-        /// <summary>A zip archive holding one named file, or none (a blank placeholder bundle).</summary>
+        /// <summary>Missing art: a bundle whose main asset is an empty prefab, which the engine stand-in
+        /// makes a blank placeholder of any kind (a GameObject, a sprite, a sound) and no text.</summary>
+        private static byte[] Placeholder(string url)
+        {
+            return Zip(Path.GetFileNameWithoutExtension(url) + ".prefab", new byte[0]);
+        }
+
+        /// <summary>A zip archive holding one named file, the same bytes each time.</summary>
         private static byte[] Zip(string name, byte[] content)
         {
             var ms = new MemoryStream();
             using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
             {
-                if (name != null)
-                    using (var entry = zip.CreateEntry(name).Open())
-                        entry.Write(content, 0, content.Length);
+                ZipArchiveEntry entry = zip.CreateEntry(name);
+                entry.LastWriteTime = new DateTimeOffset(2000, 1, 1, 0, 0, 0, TimeSpan.Zero);
+                using (var stream = entry.Open())
+                    stream.Write(content, 0, content.Length);
             }
             return ms.ToArray();
         }
@@ -231,6 +240,11 @@ namespace ServerStandIn
             string file = Path.GetFullPath(Path.Combine(root, rel));
             if (!file.StartsWith(root + Path.DirectorySeparatorChar) || !File.Exists(file)) return null;
             return File.ReadAllBytes(file);
+        }
+
+        private static string Hash(byte[] data)
+        {
+            return Convert.ToHexString(System.Security.Cryptography.MD5.HashData(data)).Substring(0, 8);
         }
 
         private static byte[] Utf8(JsonNode node)
@@ -250,7 +264,7 @@ namespace ServerStandIn
             var main = new JsonObject
             {
                 ["cdn"] = HttpRoot + "cdn/",
-                ["files"] = FilesUrl,
+                ["files"] = "v/" + Hash(Utf8(FilesList())) + "/" + FilesUrl,
                 ["server"] = new JsonObject { ["ip"] = Host, ["port"] = Port },
                 ["maintenance"] = new JsonObject { ["enabled"] = false },
                 ["update"] = new JsonObject { ["enabled"] = false },
@@ -260,18 +274,17 @@ namespace ServerStandIn
             return main;
         }
 
-        /// <summary>The files list: the state's "files" array, or shared data and the dictionary. A listed
-        /// url that data/ lacks is served as a blank placeholder bundle.</summary>
+        /// <summary>The files list: the state's "files" array, or shared data and the dictionary.</summary>
         public JsonArray FilesList()
         {
             if (State["files"] is JsonArray files) return (JsonArray)Clone(files);
             var list = new JsonArray();
             foreach (var url in new[] { SharedDataUrl, DictionaryUrl })
             {
-                list.Add(new JsonObject
-                {
-                    ["file"] = url, ["url"] = url, ["size"] = (Bundle(url) ?? Zip(null, null)).Length, ["required"] = true
-                });
+                // The url holds the content's hash, v/<hash>/<file> (so does main.json's files url): the
+                // client's bundle cache takes a changed file anew.
+                byte[] data = Bundle(url) ?? Placeholder(url);
+                list.Add(new JsonObject { ["file"] = url, ["url"] = "v/" + Hash(data) + "/" + url, ["size"] = data.Length, ["required"] = true });
             }
             return list;
         }

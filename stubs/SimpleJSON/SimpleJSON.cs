@@ -816,15 +816,15 @@ namespace SimpleJson
             {
                 var obj = new JSONClass();
                 _pos++;
-                SkipSpace();
-                if (_pos < _s.Length && _s[_pos] == '}')
-                {
-                    _pos++;
-                    return obj;
-                }
                 while (true)
                 {
+                    // An empty object, or a trailing comma as the game writes its bundle cache's info.json.
                     SkipSpace();
+                    if (_pos < _s.Length && _s[_pos] == '}')
+                    {
+                        _pos++;
+                        return obj;
+                    }
                     if (_pos >= _s.Length || (_s[_pos] != '"' && _s[_pos] != '\''))
                         throw Error("key expected");
                     string key = ParseString();
@@ -851,14 +851,14 @@ namespace SimpleJson
             {
                 var arr = new JSONArray();
                 _pos++;
-                SkipSpace();
-                if (_pos < _s.Length && _s[_pos] == ']')
-                {
-                    _pos++;
-                    return arr;
-                }
                 while (true)
                 {
+                    SkipSpace();
+                    if (_pos < _s.Length && _s[_pos] == ']')
+                    {
+                        _pos++;
+                        return arr;
+                    }
                     arr.Add(ParseValue());
                     SkipSpace();
                     if (_pos >= _s.Length)

@@ -9,8 +9,9 @@ namespace UnityEngine
         internal readonly List<Component> _components = new List<Component>();
         internal bool _activeSelf = true;
         internal bool _asset;       // a loaded prefab: not in the scene, its scripts don't run
-        internal bool _placeholder; // a prefab that isn't there: Find and GetComponent add what is asked
+        internal bool _placeholder; // a prefab that isn't there: Find and GetComponent(s) add what is asked
         internal bool _keepOnLoad;
+        int _wiredDepth;            // how deep a wired blank part lies below the placeholder it serves
         readonly Transform _transform;
 
         public GameObject() : this("New Game Object") { }
@@ -63,8 +64,31 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(componentType, true);
             c._gameObject = this;
             _components.Add(c);
+            if (_placeholder) WirePlaceholder(c);
             EngineLoop.Refresh(c);
             return c;
+        }
+
+        // A script on a prefab that isn't there gets its serialized references wired to blank parts,
+        // each a child placeholder object, as the editor would have wired them to the prefab's parts.
+        void WirePlaceholder(Component c)
+        {
+            if (_wiredDepth >= 2) return;
+            for (Type t = c.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+                foreach (var field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+                    | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.GetValue(c) != null) continue;
+                    Type type = field.FieldType;
+                    if (type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract))
+                    {
+                        var part = new GameObject(field.Name, _asset) { _placeholder = true, _wiredDepth = _wiredDepth + 1 };
+                        part.transform.parent = transform;
+                        field.SetValue(c, type == typeof(GameObject) ? part : (object)part.GetComponent(type));
+                    }
+                    else if (typeof(Object).IsAssignableFrom(type))
+                        field.SetValue(c, Assets.Blank(field.Name, type));
+                }
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -100,7 +124,10 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
-            return new List<T>(EngineLoop.InTree<T>(this, includeInactive)).ToArray();
+            var list = new List<T>(EngineLoop.InTree<T>(this, includeInactive));
+            if (list.Count == 0 && _placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
+                list.Add((T)(object)AddComponent(typeof(T)));
+            return list.ToArray();
         }
 
         public T GetComponentInParent<T>()

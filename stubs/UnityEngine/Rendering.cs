@@ -94,8 +94,11 @@ namespace UnityEngine
     {
     }
 
+    // Comes with the default sprite material, as in the engine.
     public sealed class SpriteRenderer : Renderer
     {
+        public SpriteRenderer() { sharedMaterial = new Material(Shader.Find("Sprites/Default")); }
+
         public Sprite sprite { get; set; }
     }
 
