@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using ServerStandIn;
+using UnityEngine;
+using Xunit;
+
+[CollectionDefinition("Engine", DisableParallelization = true)]
+public class EngineCollection
+{
+}
+
+/// <summary>
+/// The game from its start (player/'s scenes, CoreBase.BeginGame) against the server stand-in, in-process on a
+/// free port, for the job tests. The scene is built once; each later start goes through BeginGame, as Restart does.
+/// </summary>
+public static class GameRun
+{
+	public const string Login = @"""login"": {""uid"": 1, ""sid"": 1, ""tn"": ""t1"", ""av"": false, ""fb"": """", ""servers"": [1]}";
+
+	public const string User = @"""user"": {""uid"": 1, ""fn"": ""Ragnar"", ""ul"": 1, ""cl"": 1, ""pwr"": 0, ""vl"": 0, ""ph"": """", ""lcn"": {""lx"": 10, ""ly"": 20, ""kid"": 1}},
+		""money"": 100";
+
+	public const string City = @"""cities"": [{""cid"": 1, ""n"": ""Home"", ""ct"": 1, ""x"": 10, ""y"": 20, ""kid"": 1, ""rss"": [], ""bld"": [{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}],
+		""blq"": [], ""drq"": [], ""unt"": [], ""utq"": [], ""lzr"": [], ""lrr"": []}]";
+
+	private static bool _built;
+
+	/// <summary>A state of the player Ragnar with one city holding a castle, and the extra keys given.</summary>
+	public static string State(string extra = null)
+	{
+		return "{" + Login + ", " + User + ", " + City + (extra == null ? string.Empty : ", " + extra) + "}";
+	}
+
+	/// <summary>Starts the server stand-in on the state and the game against it; returns at once.</summary>
+	public static GameServer Start(string state)
+	{
+		var server = new GameServer(state, 0).Start();
+		var options = new Player.SceneOptions { Port = server.Port, MainJsonRoot = server.HttpRoot };
+		if (_built)
+		{
+			Player.Scene.Apply(CoreBase.Params, options);
+			CoreBase.Instance.BeginGame();
+		}
+		else
+		{
+			_built = true;
+			options.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+			Player.Scene.Build(options);
+		}
+		return server;
+	}
+
+	/// <summary>Starts as Start does and waits until the city is shown: loading screen hidden, no error dialog.</summary>
+	public static GameServer StartInCity(string state)
+	{
+		GameServer server = Start(state);
+		Assert.True(RunUntil(() => CoreBase.Game.IsStarted && CityView_v2.Instance != null && CityView_v2.Instance.CurrentCityId != 0
+			&& !Ngui.gui.LoadScreenPanel.Visible), "the city was not shown");
+		Assert.Null(PanelManager.Instance.ActivePanel as ConnectionErrorDialog);
+		return server;
+	}
+
+	/// <summary>Runs frames until the condition holds (true) or the time is up (false).</summary>
+	public static bool RunUntil(Func<bool> done, double seconds = 60)
+	{
+		for (DateTime end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end; Thread.Sleep(5))
+		{
+			Host.RunFrame(1f / 30);
+			if (CoreBase.Instance != null && done())
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>Runs frames for a while, as a player who waits: for what must not happen.</summary>
+	public static void Wait(double seconds = 1)
+	{
+		RunUntil(() => false, seconds);
+	}
+
+	/// <summary>The open panel as T, or null.</summary>
+	public static T Panel<T>() where T : DynamicPanel
+	{
+		return PanelManager.Instance.ActivePanel as T;
+	}
+
+	/// <summary>The first control of type T inside the open panel, or null.</summary>
+	public static T Find<T>() where T : DynamicControl
+	{
+		DynamicPanel panel = PanelManager.Instance.ActivePanel;
+		return panel == null ? null : panel as T ?? panel.GetChilds<T>(true).FirstOrDefault();
+	}
+}
