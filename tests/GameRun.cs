@@ -57,7 +57,8 @@ public static class GameRun
 	{
 		GameServer server = Start(state);
 		Assert.True(RunUntil(() => CoreBase.Game.IsStarted && CityView_v2.Instance != null && CityView_v2.Instance.CurrentCityId != 0
-			&& !Ngui.gui.LoadScreenPanel.Visible), "the city was not shown");
+			&& !Ngui.gui.LoadScreenPanel.Visible), "the city was not shown; http: " + string.Join(" ", server.Requested)
+			+ "; received: " + string.Join(" ", server.Received) + "; panel: " + PanelManager.Instance.ActivePanel);
 		Assert.Null(PanelManager.Instance.ActivePanel as ConnectionErrorDialog);
 		return server;
 	}
