@@ -77,6 +77,10 @@ public class CoreBase : MonoBehaviour
         {
             Game.StopGame();
         }
+        else
+        {
+            PanelManager.CloseAll(); // the error or maintenance dialog whose Restart called this
+        }
         _beginGame = StartCoroutine(BeginGameCoroutine());
     }
 
