@@ -1,0 +1,78 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using BundleCaching;
+using Xunit;
+
+// J3: asset bundles and their cache.
+[Collection("Engine")]
+public class J03BundlesTests
+{
+	// The city's three bundles and shared data, preloaded; the music, loaded when the city plays it; the dictionary.
+	private const string Files = @"""files"": [
+		{""file"": ""city/map/s.unity3d"", ""url"": ""v/j3/city/map/s.unity3d"", ""size"": 100, ""required"": true},
+		{""file"": ""city/map/s_01.unity3d"", ""url"": ""v/j3/city/map/s_01.unity3d"", ""size"": 100, ""required"": true},
+		{""file"": ""resources/buildings/castle_1_dc.unity3d"", ""url"": ""v/j3/resources/buildings/castle_1_dc.unity3d"", ""size"": 100, ""required"": true},
+		{""file"": ""resources/buildings/shared_data.unity3d"", ""url"": ""v/j3/resources/buildings/shared_data.unity3d"", ""size"": 100, ""required"": true},
+		{""file"": ""sounds/musics/city_map.unity3d"", ""url"": ""v/j3/sounds/musics/city_map.unity3d"", ""size"": 100, ""required"": false},
+		{""file"": ""configs/game.dictionary.export.unity3d"", ""url"": ""v/j3/configs/game.dictionary.export.unity3d"", ""size"": 100, ""required"": true}]";
+
+	private static bool InCity()
+	{
+		return CoreBase.Game.IsStarted && CityView_v2.Instance != null && CityView_v2.Instance.CurrentCityId != 0
+			&& !Ngui.gui.LoadScreenPanel.Visible && !ConnectionErrorDialog.IsExist;
+	}
+
+	[Fact]
+	public void BundlesAreFetchedOnceAndKeptInTheCacheWhileListed()
+	{
+		using (var server = GameRun.Start(GameRun.State(Files)))
+		{
+			bool updating = false;
+			Assert.True(GameRun.RunUntil(() =>
+			{
+				updating |= (Ngui.gui.LoadScreenPanel.Text ?? "").StartsWith("Updating resources");
+				return InCity();
+			}));
+			Assert.True(updating);
+			foreach (var url in new[] { "v/j3/city/map/s.unity3d", "v/j3/city/map/s_01.unity3d", "v/j3/resources/buildings/castle_1_dc.unity3d" })
+			{
+				Assert.Single(server.Requested, "/cdn/" + url);
+				Assert.True(BundleCache.Instance.Get(url).IsFileCached);
+			}
+			Assert.True(File.Exists(BundleCache.Instance.InfoFile));
+
+			int before = server.Requested.Length;
+			CoreBase.Instance.BeginGame();
+			Assert.True(GameRun.RunUntil(() => server.Received.Count(e => e == "usr.atn") == 2 && InCity()));
+			Assert.Single(server.Requested.Skip(before));
+
+			string dropped = BundleCache.Instance.Get("v/j3/city/map/s_01.unity3d").FilePath;
+			server.Change(s => ((JsonArray)s["files"]).RemoveAt(1));
+			CoreBase.Instance.BeginGame();
+			Assert.True(GameRun.RunUntil(() => server.Received.Count(e => e == "usr.atn") == 3 && InCity()));
+			Assert.False(File.Exists(dropped));
+			Assert.False(BundleCache.Instance.IsCached("v/j3/city/map/s_01.unity3d"));
+		}
+	}
+
+	[Fact]
+	public void AListWithoutSharedDataOrWithABundleNotServedFailsToLoadResources()
+	{
+		string files = Files.Replace(@"{""file"": ""resources/buildings/shared_data.unity3d"", ""url"": ""v/j3/resources/buildings/shared_data.unity3d"", ""size"": 100, ""required"": true},", "");
+		using (var server = GameRun.Start(GameRun.State(files)))
+		{
+			Assert.True(GameRun.RunUntil(() => ConnectionErrorDialog.IsExist));
+			Assert.Equal("Failed to load resources", PanelManager.Instance.ActivePanel.Data.Get<string>("errorCode"));
+			Assert.False(CoreBase.Game.IsStarted);
+
+			server.Change(s => s["files"] = JsonNode.Parse("[" + Files.Substring(Files.IndexOf('[') + 1).Replace("]", ",")
+				+ @"{""file"": ""gone.unity3d"", ""url"": ""v/j3/gone.bin"", ""size"": 100, ""required"": true}]"));
+			GameRun.Find<ConnectionErrorContent>().RestartClick();
+			Assert.True(GameRun.RunUntil(() => ConnectionErrorDialog.IsExist));
+			Assert.Equal("Failed to load resources", PanelManager.Instance.ActivePanel.Data.Get<string>("errorCode"));
+			Assert.Equal(3, server.Requested.Count(p => p == "/cdn/v/j3/gone.bin"));
+			Assert.DoesNotContain("scl.atn", server.Received);
+		}
+	}
+}
