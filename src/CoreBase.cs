@@ -72,6 +72,7 @@ public class CoreBase : MonoBehaviour
         if (_beginGame != null)
         {
             StopCoroutine(_beginGame);
+            Bundles.Preloader.StopAllCoroutines(); // a preload still running would go on with the new one's state
         }
         if (Game.IsStarted)
         {

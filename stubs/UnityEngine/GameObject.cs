@@ -97,9 +97,24 @@ namespace UnityEngine
         {
             foreach (Component c in _components)
                 if (!c._destroyed && type.IsInstanceOfType(c)) return c;
-            if (_placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !_destroyed)
+            if (_placeholder && typeof(Component).IsAssignableFrom(type) && !_destroyed && (type = Concrete(type)) != null)
                 return AddComponent(type);
             return null;
+        }
+
+        // The part a placeholder adds for a kind asked: the kind itself, or for an abstract one (a label's base)
+        // its plainest concrete kind, the shortest-named one of its assembly; null when there is none.
+        static readonly Dictionary<Type, Type> _concrete = new Dictionary<Type, Type>();
+
+        static Type Concrete(Type type)
+        {
+            if (!type.IsAbstract) return type;
+            Type found;
+            lock (_concrete)
+                if (!_concrete.TryGetValue(type, out found))
+                    _concrete[type] = found = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OrderBy(
+                        System.Linq.Enumerable.Where(type.Assembly.GetTypes(), t => t.IsSubclassOf(type) && !t.IsAbstract), t => t.Name.Length));
+            return found;
         }
 
         public T[] GetComponents<T>()

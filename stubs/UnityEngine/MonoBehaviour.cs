@@ -17,6 +17,8 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, c => c == routine); }
 
+        public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
+
         public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time); }
 
         public void CancelInvoke() { EngineLoop.CancelInvokes(this); }
