@@ -21,7 +21,7 @@ namespace Social
             _selector.Text = Language.GameAccountConnection_Dialog.RestoreSave_Question;
             _description.Text = Language.GameAccountConnection_Dialog.LinkUnlink_Text;
 
-            var items = _selector.GetChilds<SocialItem>();
+            var items = _selector.GetChilds<SocialItem>(true);
             foreach (var item in items)
             {
                 UpdateItem(item);
@@ -62,7 +62,7 @@ namespace Social
 
         private void StateChangedHandler()
         {
-            var items = _selector.GetChilds<SocialItem>();
+            var items = _selector.GetChilds<SocialItem>(true);
             foreach (var item in items)
             {
                 UpdateItem(item);

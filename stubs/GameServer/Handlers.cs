@@ -16,7 +16,7 @@
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb}];
 //   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], sectorSize, kingdoms;
 //   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
-//   errors {cmd: eid}; replies {cmd: [events]}.
+//   errors {cmd: eid}; replies {cmd: [events]}; social {fb, gp} (linked services), socialAccounts {fb|gp: {n, cl, lid...}}.
 // Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
 using System;
 using System.Collections.Generic;
@@ -155,6 +155,11 @@ namespace ServerStandIn
                     ["act.lcr"] = DailyBonus,
                     // J20 sending resources {cid, x, y, rss: [{rid, v}]}
                     ["act.msa"] = ResourcesSend,
+                    // J27 linked accounts: link by Facebook / Play Games, confirm overwriting, unlink {bs}
+                    ["abc.bfb"] = (s, c) => SocialLink(s, "fb"),
+                    ["abc.bpgdc"] = (s, c) => SocialLink(s, "gp"),
+                    ["abc.rba"] = (s, c) => SocialSet(s, Num(c, "bs") == 2 ? "gp" : "fb", true),
+                    ["abc.uba"] = (s, c) => SocialSet(s, Num(c, "bs") == 2 ? "gp" : "fb", false),
                 });
             }
         }
@@ -263,6 +268,8 @@ namespace ServerStandIn
                 s.Push("qsc.add", new JsonObject { ["qsc"] = Clone(completed) });
             if (State["questsClosed"] is JsonArray closed)
                 s.Push("qsd.add", new JsonObject { ["qsd"] = Clone(closed) });
+            if (State["social"] is JsonObject social)
+                s.Push("usr.bgu", (JsonObject)Clone(social));
             if (State["events"] is JsonArray events)
                 foreach (var ev in events.OfType<JsonObject>())
                     s.Push(Str(ev, "e"), (JsonObject)Clone(ev));
@@ -1179,6 +1186,29 @@ namespace ServerStandIn
             }
             Broadcast("rss.upd", CityId(city, new JsonObject { ["rss"] = Clone(city["rss"]) }));
             return CityId(city, new JsonObject());
+        }
+
+        // ---- J27: linked accounts ----
+
+        /// <summary>A link request: another game account on the service ("socialAccounts" {fb|gp: {n, cl, p, kid, lid}})
+        /// is shown to the player (usr.bui) for a confirmation; else the service is linked.</summary>
+        private JsonObject SocialLink(Session s, string service)
+        {
+            if (Obj(State, "socialAccounts")[service] is JsonObject account)
+            {
+                s.Push("usr.bui", (JsonObject)Clone(account));
+                return new JsonObject();
+            }
+            return SocialSet(s, service, true);
+        }
+
+        /// <summary>Links or unlinks a service ("social" {fb, gp}); usr.bgu tells the new state.</summary>
+        private JsonObject SocialSet(Session s, string service, bool linked)
+        {
+            Obj(State, "social")[service] = linked ? 1 : 0;
+            if (linked) Obj(State, "socialAccounts").Remove(service);
+            s.Push("usr.bgu", (JsonObject)Clone(State["social"]));
+            return new JsonObject();
         }
 
         // ---- errors ----
