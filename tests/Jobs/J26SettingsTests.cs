@@ -107,10 +107,12 @@ public class J26SettingsTests
 	}
 
 	[Fact]
-	public void AboutHowToPlayAndHelpOpenFromTheMenu()
+	public void NotificationsAboutHowToPlayAndHelpOpenFromTheMenu()
 	{
 		using (GameRun.StartInCity(GameRun.State()))
 		{
+			OpenSettings().ChangeNotificationsButtonClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<PushNotificationSettingsPanel>() != null && !PanelManager.Instance.IsPanelOpening));
 			PanelManager.OpenAboutGame();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<AboutGamePanel>() != null && !PanelManager.Instance.IsPanelOpening));
 			PanelManager.OpenHowToPlayDialog();
