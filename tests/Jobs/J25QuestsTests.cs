@@ -1,0 +1,79 @@
+using System.Linq;
+using Braredex.Vikings.Server.API.Dictionary;
+using Xunit;
+
+// J25: quests and tasks.
+[Collection("Engine")]
+public class J25QuestsTests
+{
+	// Quests 1 and 5 closed: the tutorial is over.
+	private const string TutorialDone = @"""questsClosed"": [{""qid"": 1}, {""qid"": 5}]";
+
+	private const string RegularTask = @"""tasks"": [{""tid"": ""T1"", ""cid"": 5, ""tt"": 0, ""sid"": 0, ""tx"": 1, ""s"": 600, ""prs"": []}]";
+
+	/// <summary>The city with the tutorial over; a dialog left by an earlier test is closed first, as its Restart would.</summary>
+	private static ServerStandIn.GameServer InCity(string extra)
+	{
+		if (PanelManager.Instance != null)
+			PanelManager.CloseAll();
+		return GameRun.StartInCity(GameRun.State(TutorialDone + ", " + extra));
+	}
+
+	private static TaskBlock Block(string id)
+	{
+		return GameRun.Panel<TasksPanel>().GetChilds<TaskBlock>(true).FirstOrDefault(b => b.Task.Id == id);
+	}
+
+	[Fact]
+	public void RegularTaskIsBegunSpedUpAndTaken()
+	{
+		using (var server = InCity(RegularTask + @", ""items"": [{""iid"": 7, ""c"": 3}]"))
+		{
+			PanelManager.OpenTasksPanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<TasksPanel>() != null && Block("T1") != null));
+			TaskBlock block = Block("T1");
+			Assert.Equal((int)TaskStatus.Active, block.TaskStatusView);
+			Assert.True(block.ActivateBtnIsEnabled);
+
+			block.ActivateTaskBtnClick();
+			block.ActivateTaskBtnClick();
+			Assert.True(GameRun.RunUntil(() => Block("T1").TaskStatusView == (int)TaskStatus.Processing && !Server.BasePlugin.IsWaitCommand));
+			Assert.Single(server.Received, "act.tsa");
+			block = Block("T1");
+			Assert.Equal(Language.Common.SpeedUp, block.SpeedUpBtnText);
+
+			block.SpeedUpBtnClick();
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is TaskSpeedupPanel));
+			GameRun.Find<ResourceItem>().Use();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.tss")));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<TasksPanel>() != null && Block("T1").TaskStatusView == (int)TaskStatus.Complete
+				&& !Server.BasePlugin.IsWaitCommand));
+
+			Block("T1").TakeAwardBtnClick();
+			Assert.True(GameRun.RunUntil(() => Block("T1") == null));
+			Assert.Contains("act.tsc", server.Received);
+			Assert.Empty(server.State["tasks"].AsArray());
+		}
+	}
+
+	[Fact]
+	public void QuestListShowsRecommendedDoneAndCategoriesAndTakesTheAward()
+	{
+		using (var server = InCity(@"""questsCompleted"": [{""qid"": 2}]"))
+		{
+			PanelManager.OpenQuestList();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<QuestListPanel>() != null && GameRun.Find<QuestListItem>() != null));
+			var panel = GameRun.Panel<QuestListPanel>();
+			Assert.Equal(3, GameRun.Find<QuestListItem>().Quest.Id);
+			Assert.Equal(new[] { 3, 2, 4 }, panel.GetChilds<QuestListItem>(true).Select(i => i.Quest.Id));
+			Assert.Equal(new[] { Language.Quests_Dialog.Recommended, Language.Quests_Dialog.Done, (string)Language.Quests_Dialog.QuestsCategory[(int)QuestCategory.Train] }, panel.GetChilds<QuestListCategory>(true).Select(c => c.Text));
+
+			QuestListItem done = panel.GetChilds<QuestListItem>(true).First(i => i.Quest.Id == 2);
+			Assert.True(done.AwardVisible);
+			done.AwardClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Quests.GetQuestStatus(2) == QuestStatus.Closed));
+			Assert.Contains("act.qsc", server.Received);
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<QuestListPanel>().GetChilds<QuestListItem>(true).Select(i => i.Quest.Id).SequenceEqual(new[] { 3, 4 })));
+		}
+	}
+}
