@@ -67,6 +67,7 @@ public class TutorialManager : MonoBehaviour
             PanelManager.Instance.PanelOpened += PanelOpenedHandler;
             PanelManager.Instance.PanelClosed += PanelClosedHandler;
             CoreBase.Game.BuildingManager.QueueChanged += BuildQueueChangedHandler;
+            CoreBase.Game.GameStopped += GameStoppedHandler;
         }
         if (_activeStage == null)
         {
@@ -151,6 +152,16 @@ public class TutorialManager : MonoBehaviour
         {
             _activeAdvisor.UpdateAdvisor();
         }
+    }
+
+    /// <summary>
+    /// A stopped game (a restart, another account) starts the tutorial again from its quests on the next load.
+    /// </summary>
+    private void GameStoppedHandler()
+    {
+        SetActiveAdvisor(null);
+        _activeStage = null;
+        _isFinished = false;
     }
 
     private void PanelOpenedHandler(DynamicControl panel)

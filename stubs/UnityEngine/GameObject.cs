@@ -97,9 +97,33 @@ namespace UnityEngine
         {
             foreach (Component c in _components)
                 if (!c._destroyed && type.IsInstanceOfType(c)) return c;
-            if (_placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !_destroyed)
-                return AddComponent(type);
+            if (_placeholder && typeof(Component).IsAssignableFrom(type) && Concrete(type) != null && !_destroyed)
+                return AddComponent(Concrete(type));
             return null;
+        }
+
+        // The part a placeholder adds for a type: the type itself, or for an abstract one of the game's its first concrete subclass by name.
+        static readonly Dictionary<Type, Type> _concrete = new Dictionary<Type, Type>();
+
+        static Type Concrete(Type type)
+        {
+            if (!type.IsAbstract) return type;
+            if (type.Assembly == typeof(GameObject).Assembly) return null;
+            lock (_concrete)
+            {
+                if (!_concrete.TryGetValue(type, out Type found))
+                {
+                    Type[] types;
+                    try { types = type.Assembly.GetTypes(); }
+                    catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types; }
+                    foreach (Type t in types)
+                        if (t != null && !t.IsAbstract && !t.ContainsGenericParameters && type.IsAssignableFrom(t)
+                            && (found == null || string.CompareOrdinal(t.FullName, found.FullName) < 0))
+                            found = t;
+                    _concrete[type] = found;
+                }
+                return found;
+            }
         }
 
         public T[] GetComponents<T>()
@@ -115,8 +139,8 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             foreach (T t in EngineLoop.InTree<T>(this, includeInactive)) return t;
-            if (_placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
-                return (T)(object)AddComponent(typeof(T));
+            if (_placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && Concrete(typeof(T)) != null)
+                return (T)(object)AddComponent(Concrete(typeof(T)));
             return default(T);
         }
 
@@ -125,8 +149,8 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>(EngineLoop.InTree<T>(this, includeInactive));
-            if (list.Count == 0 && _placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
-                list.Add((T)(object)AddComponent(typeof(T)));
+            if (list.Count == 0 && _placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && Concrete(typeof(T)) != null)
+                list.Add((T)(object)AddComponent(Concrete(typeof(T))));
             return list.ToArray();
         }
 

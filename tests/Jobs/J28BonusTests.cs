@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+using System.Linq;
+using Braredex.Vikings.Server.API.Dictionary;
+using Xunit;
+
+// J28: news, daily bonus chest, login bonus, promo codes.
+[Collection("Engine")]
+public class J28BonusTests
+{
+	/// <summary>The city with the tutorial over (quests 1 and 5 closed); a dialog left by an earlier test is closed first, as its Restart would.</summary>
+	private static ServerStandIn.GameServer InCity(string extra)
+	{
+		if (PanelManager.Instance != null)
+			PanelManager.CloseAll();
+		return GameRun.StartInCity(GameRun.State(@"""questsClosed"": [{""qid"": 1}, {""qid"": 5}], " + extra));
+	}
+
+	/// <summary>The commands' text as the server received them, from now on.</summary>
+	private static List<string> Commands(ServerStandIn.GameServer server)
+	{
+		var log = new List<string>();
+		server.Log += line =>
+		{
+			lock (log)
+				if (line.StartsWith("recv "))
+					log.Add(line.Substring(5));
+		};
+		return log;
+	}
+
+	[Fact]
+	public void PromoCodeGivesTheRewardPanelAndAnEmptyCodeSendsNothing()
+	{
+		using (var server = InCity(@"""promoCodes"": {""ABC-1"": [{""pid"": 24, ""v"": 500}, {""pid"": 9, ""iid"": 7, ""v"": 2}]}"))
+		{
+			List<string> commands = Commands(server);
+			PanelManager.OpenPromocodePanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<EnterPromocodeBlock>() != null));
+			var block = GameRun.Find<EnterPromocodeBlock>();
+
+			block.Activate();
+			GameRun.Wait();
+			Assert.DoesNotContain("act.prm", server.Received);
+
+			block.PromoInput = "ABC-1";
+			block.Activate();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<PromocodeRewardPanel>() != null && GameRun.Find<BankBonusItem>() != null));
+			Assert.Contains(commands, c => c.Contains(@"""e"":""act.prm""") && c.Contains(@"""p"":""ABC-1"""));
+			var reward = GameRun.Find<PromocodeRewardContent>();
+			Assert.True(reward.IsActive);
+			Assert.Equal("500", reward.Money);
+			BankBonusItem item = GameRun.Panel<PromocodeRewardPanel>().GetChilds<BankBonusItem>(true).Single();
+			Assert.Equal(7, item.PresentData.ItemId);
+			Assert.Equal(2, item.PresentData.Value);
+			Assert.Empty(server.State["promoCodes"].AsObject());
+		}
+	}
+
+	[Fact]
+	public void ChestAtZeroIsTakenOnceAndShowsItsPrizes()
+	{
+		using (var server = InCity(@"""dailyBonus"": {""lti"": 1, ""cid"": 1, ""t"": 0, ""s"": 86400, ""prs"": [{""pid"": 9, ""iid"": 7, ""v"": 1}, {""pid"": 24, ""v"": 50}]}"))
+		{
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.DailyBonusManager.DailyBonus != null));
+			Ngui.gui.Common.ChestClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<ChestPresentItem>() != null));
+			Assert.Single(server.Received, "act.lcr");
+			var panel = PanelManager.Instance.ActivePanel;
+			Assert.Equal(2, panel.GetChilds<ChestPresentItem>(true).Count());
+
+			server.Push("lcp.rew", new System.Text.Json.Nodes.JsonObject { ["lcp"] = new System.Text.Json.Nodes.JsonArray(
+				new System.Text.Json.Nodes.JsonObject { ["cid"] = 1, ["prs"] = new System.Text.Json.Nodes.JsonArray(new System.Text.Json.Nodes.JsonObject { ["pid"] = 24, ["v"] = 9 }) }) });
+			GameRun.Wait();
+			Assert.Equal(2, panel.GetChilds<ChestPresentItem>(true).Count());
+		}
+	}
+
+	[Fact]
+	public void UnreadNewsAreCountedOnTheButtonAndTileAndListed()
+	{
+		string news = (@"""news"": [{""nid"": 1, ""d"": 100, ""r"": false, ""cap"": [{""l"": ""en"", ""t"": ""Old""}], ""des"": [{""l"": ""en"", ""t"": ""Old text""}]},
+			{""nid"": 2, ""d"": 200, ""r"": false, ""cap"": [{""l"": ""en"", ""t"": ""New""}], ""des"": [{""l"": ""en"", ""t"": ""New text""}]}]").Replace(@"""en""", "\"" + LanguageInitializer.currentLang + "\"");
+		using (var server = InCity(news))
+		{
+			server.Push("nws.add", new System.Text.Json.Nodes.JsonObject { ["nop"] = 3 });
+			Assert.True(GameRun.RunUntil(() => Ngui.gui.Common.NewsCount == 3));
+			Assert.True(Ngui.gui.Common.NewsButtonVisible);
+			PanelManager.ShowMainMenu();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<MainMenuBlockItem>() != null && !PanelManager.Instance.IsPanelOpening));
+			MainMenuBlockItem tile = PanelManager.Instance.ActivePanel.GetChilds<MainMenuBlockItem>(true).Single(i => i.NumIndicatorVisible);
+			Assert.Equal(3, tile.NewsCount);
+
+			tile.ClickHandler();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<NewsPanel>() != null && GameRun.Find<SimpleTextBlock>() != null));
+			Assert.Contains("act.lnw", server.Received);
+			Assert.Equal(new[] { "New", "New text", "Old", "Old text" }, GameRun.Panel<NewsPanel>().GetChilds<SimpleTextBlock>(true).Select(b => b.Label.text));
+		}
+	}
+}
