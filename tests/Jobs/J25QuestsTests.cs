@@ -9,7 +9,8 @@ public class J25QuestsTests
 	// Quests 1 and 5 closed: the tutorial is over.
 	private const string TutorialDone = @"""questsClosed"": [{""qid"": 1}, {""qid"": 5}]";
 
-	private const string RegularTask = @"""tasks"": [{""tid"": ""T1"", ""cid"": 5, ""tt"": 0, ""sid"": 0, ""tx"": 1, ""s"": 600, ""prs"": []}]";
+	private const string RegularTasks = @"""tasks"": [{""tid"": ""T1"", ""cid"": 5, ""tt"": 0, ""sid"": 0, ""tx"": 1, ""s"": 600, ""prs"": []},
+		{""tid"": ""T2"", ""cid"": 5, ""tt"": 0, ""sid"": 0, ""tx"": 2, ""s"": 600, ""prs"": []}]";
 
 	/// <summary>The city with the tutorial over; a dialog left by an earlier test is closed first, as its Restart would.</summary>
 	private static ServerStandIn.GameServer InCity(string extra)
@@ -27,7 +28,7 @@ public class J25QuestsTests
 	[Fact]
 	public void RegularTaskIsBegunSpedUpAndTaken()
 	{
-		using (var server = InCity(RegularTask + @", ""items"": [{""iid"": 7, ""c"": 3}]"))
+		using (var server = InCity(RegularTasks + @", ""items"": [{""iid"": 7, ""c"": 3}]"))
 		{
 			PanelManager.OpenTasksPanel();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<TasksPanel>() != null && Block("T1") != null));
@@ -41,6 +42,7 @@ public class J25QuestsTests
 			Assert.Single(server.Received, "act.tsa");
 			block = Block("T1");
 			Assert.Equal(Language.Common.SpeedUp, block.SpeedUpBtnText);
+			Assert.False(Block("T2").ActivateBtnIsEnabled);
 
 			block.SpeedUpBtnClick();
 			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is TaskSpeedupPanel));
@@ -52,7 +54,7 @@ public class J25QuestsTests
 			Block("T1").TakeAwardBtnClick();
 			Assert.True(GameRun.RunUntil(() => Block("T1") == null));
 			Assert.Contains("act.tsc", server.Received);
-			Assert.Empty(server.State["tasks"].AsArray());
+			Assert.Single(server.State["tasks"].AsArray());
 		}
 	}
 
@@ -74,6 +76,22 @@ public class J25QuestsTests
 			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Quests.GetQuestStatus(2) == QuestStatus.Closed));
 			Assert.Contains("act.qsc", server.Received);
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<QuestListPanel>().GetChilds<QuestListItem>(true).Select(i => i.Quest.Id).SequenceEqual(new[] { 3, 4 })));
+		}
+	}
+
+	[Fact]
+	public void AllianceAndVipTabsWithoutThemTellWhatIsNeeded()
+	{
+		using (InCity(@"""tasks"": [{""tid"": ""A1"", ""cid"": 3, ""tt"": 0, ""sid"": 0, ""tx"": 1, ""s"": 600, ""prs"": []}]"))
+		{
+			PanelManager.OpenTasksPanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<TabControl>() != null));
+			var tabs = GameRun.Find<TabControl>();
+			tabs.SetSelectedIndex(1);
+			Assert.Equal(Language.Tasks_Dialog.ToPerformThisTaskYouNeedAllianceJoinOneOrCreate, tabs.GetTab(1).GetChilds<TaskMessageBlock>(true).Single().Text);
+			Assert.Empty(tabs.GetTab(1).GetChilds<TaskBlock>(true));
+			tabs.SetSelectedIndex(2);
+			Assert.Equal(Language.Tasks_Dialog.ToPerformThisTaskYouHaveToBuyVIP, tabs.GetTab(2).GetChilds<TaskMessageBlock>(true).Single().Text);
 		}
 	}
 }

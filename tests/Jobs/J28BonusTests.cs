@@ -94,6 +94,26 @@ public class J28BonusTests
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<NewsPanel>() != null && GameRun.Find<SimpleTextBlock>() != null));
 			Assert.Contains("act.lnw", server.Received);
 			Assert.Equal(new[] { "New", "New text", "Old", "Old text" }, GameRun.Panel<NewsPanel>().GetChilds<SimpleTextBlock>(true).Select(b => b.Label.text));
+
+			GameRun.Panel<NewsPanel>().GetChilds<CommonButton>(true).Single().Click();
+			Assert.True(GameRun.RunUntil(() => Ngui.gui.Common.NewsCount == 0));
+			Assert.False(Ngui.gui.Common.NewsButtonVisible);
+			Assert.Contains("act.anw", server.Received);
+		}
+	}
+
+	[Fact]
+	public void LoginBonusIsOfferedAndTaken()
+	{
+		using (var server = InCity(@"""events"": [{""e"": ""dlo.add"", ""bid"": 1}]"))
+		{
+			Assert.True(GameRun.RunUntil(() => Ngui.gui.Common.LoginBonusVisible));
+			Ngui.gui.Common.LoginBonusClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<DailyLoginBonusPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+
+			GameRun.Find<CommonButton>().Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<DailyLoginBonusPanel>() == null && !Ngui.gui.Common.LoginBonusVisible));
+			Assert.Single(server.Received, "act.dlo");
 		}
 	}
 }
