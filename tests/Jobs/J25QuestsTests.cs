@@ -30,8 +30,8 @@ public class J25QuestsTests
 	{
 		using (var server = InCity(RegularTasks + @", ""items"": [{""iid"": 7, ""c"": 3}]"))
 		{
-			PanelManager.OpenTasksPanel();
-			Assert.True(GameRun.RunUntil(() => GameRun.Panel<TasksPanel>() != null && Block("T1") != null));
+			Ngui.gui.LeftPanel.OpenTasksPanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<TasksPanel>() != null && Block("T1") != null && !PanelManager.Instance.IsPanelOpening));
 			TaskBlock block = Block("T1");
 			Assert.Equal((int)TaskStatus.Active, block.TaskStatusView);
 			Assert.True(block.ActivateBtnIsEnabled);
@@ -59,12 +59,12 @@ public class J25QuestsTests
 	}
 
 	[Fact]
-	public void QuestListShowsRecommendedDoneAndCategoriesAndTakesTheAward()
+	public void QuestListShowsRecommendedDoneAndCategoriesAndADoneQuestsRewardIsTaken()
 	{
 		using (var server = InCity(@"""questsCompleted"": [{""qid"": 2}]"))
 		{
-			PanelManager.OpenQuestList();
-			Assert.True(GameRun.RunUntil(() => GameRun.Panel<QuestListPanel>() != null && GameRun.Find<QuestListItem>() != null));
+			Ngui.gui.LeftPanel.OpenQuestList();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<QuestListPanel>() != null && GameRun.Find<QuestListItem>() != null && !PanelManager.Instance.IsPanelOpening));
 			var panel = GameRun.Panel<QuestListPanel>();
 			Assert.Equal(3, GameRun.Find<QuestListItem>().Quest.Id);
 			Assert.Equal(new[] { 3, 2, 4 }, panel.GetChilds<QuestListItem>(true).Select(i => i.Quest.Id));
@@ -72,10 +72,14 @@ public class J25QuestsTests
 
 			QuestListItem done = panel.GetChilds<QuestListItem>(true).First(i => i.Quest.Id == 2);
 			Assert.True(done.AwardVisible);
-			done.AwardClick();
+			done.Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<QuestPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+			var award = GameRun.Find<QuestAwardBlock>();
+			Assert.True(award.TakeButtonVisible);
+			award.TakeClick();
 			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Quests.GetQuestStatus(2) == QuestStatus.Closed));
 			Assert.Contains("act.qsc", server.Received);
-			Assert.True(GameRun.RunUntil(() => GameRun.Panel<QuestListPanel>().GetChilds<QuestListItem>(true).Select(i => i.Quest.Id).SequenceEqual(new[] { 3, 4 })));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<QuestListPanel>() != null && GameRun.Panel<QuestListPanel>().GetChilds<QuestListItem>(true).Select(i => i.Quest.Id).SequenceEqual(new[] { 3, 4 })));
 		}
 	}
 
@@ -84,7 +88,7 @@ public class J25QuestsTests
 	{
 		using (InCity(@"""tasks"": [{""tid"": ""A1"", ""cid"": 3, ""tt"": 0, ""sid"": 0, ""tx"": 1, ""s"": 600, ""prs"": []}]"))
 		{
-			PanelManager.OpenTasksPanel();
+			Ngui.gui.LeftPanel.OpenTasksPanel();
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<TabControl>() != null));
 			var tabs = GameRun.Find<TabControl>();
 			tabs.SetSelectedIndex(1);
