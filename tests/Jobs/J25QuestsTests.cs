@@ -35,6 +35,7 @@ public class J25QuestsTests
 			TaskBlock block = Block("T1");
 			Assert.Equal((int)TaskStatus.Active, block.TaskStatusView);
 			Assert.True(block.ActivateBtnIsEnabled);
+			Assert.Equal(Language.Common.Begin, block.ActivateTaskBtnText);
 
 			block.ActivateTaskBtnClick();
 			block.ActivateTaskBtnClick();
@@ -42,6 +43,8 @@ public class J25QuestsTests
 			Assert.Single(server.Received, "act.tsa");
 			block = Block("T1");
 			Assert.Equal(Language.Common.SpeedUp, block.SpeedUpBtnText);
+			Assert.Equal(1, block.TimeViewType);
+			Assert.NotEmpty(block.ProgressValue);
 			Assert.False(Block("T2").ActivateBtnIsEnabled);
 
 			block.SpeedUpBtnClick();
@@ -51,6 +54,7 @@ public class J25QuestsTests
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<TasksPanel>() != null && Block("T1").TaskStatusView == (int)TaskStatus.Complete
 				&& !Server.BasePlugin.IsWaitCommand));
 
+			Assert.Equal(Language.Common.Take, Block("T1").TakeAwardBtnText);
 			Block("T1").TakeAwardBtnClick();
 			Assert.True(GameRun.RunUntil(() => Block("T1") == null));
 			Assert.Contains("act.tsc", server.Received);
