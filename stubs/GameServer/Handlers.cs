@@ -12,7 +12,7 @@
 //   mails [{mkk, gid, tid, u, tm, usr, msgs?: [{s, did, tm}]}] (with msgs: a private dialog); dialogGroup
 //   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
 //   statistics [{uid, stt...}]; ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
-//   taskStatus {Processing, Complete}; questsCompleted, questsClosed [{qid}]; items [{iid, c}];
+//   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb}];
 //   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], sectorSize, kingdoms;
 //   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
@@ -259,6 +259,8 @@ namespace ServerStandIn
                     s.Push("usr.cht", (JsonObject)Clone(message));
             foreach (var group in List(State, "tasks").OfType<JsonObject>().GroupBy(t => Num(t, "cid")))
                 s.Push("tcc.add", new JsonObject { ["cid"] = group.Key, ["tsc"] = Timed(group) });
+            if (State["tasksTime"] != null)
+                s.Push("tcc.adt", new JsonObject { ["t"] = Num(State, "tasksTime"), ["s"] = Num(State, "tasksTime") });
             if (State["questsCompleted"] is JsonArray completed)
                 s.Push("qsc.add", new JsonObject { ["qsc"] = Clone(completed) });
             if (State["questsClosed"] is JsonArray closed)

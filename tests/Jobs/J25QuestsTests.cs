@@ -88,12 +88,16 @@ public class J25QuestsTests
 	}
 
 	[Fact]
-	public void AllianceAndVipTabsWithoutThemTellWhatIsNeeded()
+	public void TabsWithoutTasksTellWhenNewOnesComeOrWhatIsNeeded()
 	{
-		using (InCity(@"""tasks"": [{""tid"": ""A1"", ""cid"": 3, ""tt"": 0, ""sid"": 0, ""tx"": 1, ""s"": 600, ""prs"": []}]"))
+		using (InCity(@"""tasks"": [{""tid"": ""A1"", ""cid"": 3, ""tt"": 0, ""sid"": 0, ""tx"": 1, ""s"": 600, ""prs"": []}], ""tasksTime"": 3600"))
 		{
 			Ngui.gui.LeftPanel.OpenTasksPanel();
-			Assert.True(GameRun.RunUntil(() => GameRun.Find<TabControl>() != null));
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<TaskMessageBlock>() != null && !string.IsNullOrEmpty(GameRun.Find<TaskMessageBlock>().TimeLeft)));
+			var done = GameRun.Find<TaskMessageBlock>();
+			Assert.Equal(Language.Tasks_Dialog.AllTasksOfThisTypeAreDoneNewTasksWillBeAvailableIn, done.Text);
+			Assert.Matches("^(01:00:00|00:59:..)$", done.TimeLeft);
+
 			var tabs = GameRun.Find<TabControl>();
 			tabs.SetSelectedIndex(1);
 			Assert.Equal(Language.Tasks_Dialog.ToPerformThisTaskYouNeedAllianceJoinOneOrCreate, tabs.GetTab(1).GetChilds<TaskMessageBlock>(true).Single().Text);
