@@ -13,6 +13,6 @@ namespace Braredex.Vikings.Server.API.Dictionary
         Single = 8,
         Sale = 11,
         Seasonal = 9,
-        Simple = 10
+        Simple = Common
     }
 }
