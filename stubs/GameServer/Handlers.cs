@@ -16,7 +16,8 @@
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb}];
 //   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], sectorSize, kingdoms;
 //   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
-//   errors {cmd: eid}; replies {cmd: [events]}.
+//   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
+//   (the bank), vip {id, p, sid, t}.
 // Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
 using System;
 using System.Collections.Generic;
@@ -116,6 +117,7 @@ namespace ServerStandIn
                     ["act.azp"] = PurchaseRefused,
                     ["act.asp"] = PurchaseRefused,
                     ["act.asp2"] = PurchaseRefused,
+                    ["act.rfp"] = (s, c) => Push(s, "bnk.upd", new JsonObject { ["bnk"] = Clone(List(State, "offers")) }),
                     // J17, J18 alliances {aid, n, t, g, d, l, sid, mmb: [{uid, fn, rid}]}; the user's own is user.aln.aid
                     ["act.all"] = (s, c) => AllianceList(s, c, a => true),
                     ["act.als"] = (s, c) => AllianceList(s, c, a => (Str(a, "n") + " " + Str(a, "t")).IndexOf(Str(c, "m") ?? "", StringComparison.OrdinalIgnoreCase) >= 0),
@@ -263,6 +265,12 @@ namespace ServerStandIn
                 s.Push("qsc.add", new JsonObject { ["qsc"] = Clone(completed) });
             if (State["questsClosed"] is JsonArray closed)
                 s.Push("qsd.add", new JsonObject { ["qsd"] = Clone(closed) });
+            if (State["products"] is JsonArray products)
+                s.Push("prd.add", new JsonObject { ["bnk"] = Clone(products) });
+            if (State["offers"] is JsonArray offers)
+                s.Push("bnk.add", new JsonObject { ["bnk"] = Clone(offers) });
+            if (State["vip"] is JsonObject vip)
+                s.Push("vps.add", new JsonObject { ["vps"] = Clone(vip) });
             if (State["events"] is JsonArray events)
                 foreach (var ev in events.OfType<JsonObject>())
                     s.Push(Str(ev, "e"), (JsonObject)Clone(ev));
@@ -942,10 +950,11 @@ namespace ServerStandIn
             return ItemCount(Num(c, "iid"), -Math.Max(1, Num(c, "c", 1)));
         }
 
-        /// <summary>A purchase is never confirmed here: no store stands behind this stand-in.</summary>
+        /// <summary>A purchase is never confirmed here: no store stands behind this stand-in. The receipt gets the
+        /// plain reply (an error would end the session) and nothing is credited: no pmn.suc, no money.</summary>
         private JsonObject PurchaseRefused(Session s, JsonObject c)
         {
-            return ErrorReply(s, 1);
+            return new JsonObject();
         }
 
         private JsonObject NewsOpen(Session s, JsonObject c)

@@ -1,45 +1,107 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using Prime31;
 using ServerStandIn;
+using SimpleJson;
 using Xunit;
 
 // J12: the bank (offers, the purchase through the billing stand-in) and VIP.
 [Collection("Engine")]
 public class J12BankTests
 {
-	private const string Offers = @"""money"": 50, ""events"": [
-		{""e"": ""prd.add"", ""bnk"": [{""pid"": ""p1"", ""pkk"": ""gold_1"", ""p"": ""4.99""}, {""pid"": ""p2"", ""pkk"": ""gold_2"", ""p"": ""0.99""}]},
-		{""e"": ""bnk.add"", ""bnk"": [{""ppi"": 11, ""pid"": ""p1"", ""tid"": 2, ""m"": 500, ""prs"": [], ""ds"": 0, ""de"": 3600},
-			{""ppi"": 12, ""pid"": ""p2"", ""tid"": 7, ""m"": 100, ""prs"": []}]}]";
+	private const string Bank = @"""money"": 50,
+		""products"": [{""pid"": ""p1"", ""pkk"": ""gold_1"", ""p"": ""4.99""}, {""pid"": ""p2"", ""pkk"": ""gold_2"", ""p"": ""0.99""}],
+		""offers"": [{""ppi"": 11, ""pid"": ""p1"", ""tid"": 2, ""m"": 500, ""prs"": [], ""de"": 3600}, {""ppi"": 12, ""pid"": ""p2"", ""tid"": 7, ""m"": 100, ""prs"": []}]";
 
-	private static List<string> Recorded(GameServer server)
+	private static List<BankOffer> OpenBank(GameServer server, List<string> log)
 	{
-		var lines = new List<string>();
-		server.Log += line => { lock (lines) lines.Add(line); };
-		return lines;
+		server.Log += line => { lock (log) log.Add(line); };
+		PanelManager.OpenBankWithoutTrigger();
+		Assert.True(GameRun.RunUntil(() => GameRun.Panel<BankPanel>() != null));
+		var offers = GameRun.Panel<BankPanel>().GetChilds<BankOffer>(true).ToList();
+		offers.ForEach(o => o.Initialize());
+		return offers;
+	}
+
+	private static IEnumerable<string> Purchase(GameServer server)
+	{
+		return server.Received.SkipWhile(e => e != "bit.dbw").Where(e => e.StartsWith("bit.") || e.StartsWith("act.gpp"));
+	}
+
+	/// <summary>The store's answer "paid", raised by the test itself: the stand-in's queued "cancelled" is dropped
+	/// and the billing plugin's purchase-succeeded event fires with the payload the game gave the store.</summary>
+	private static void StorePays(string sku)
+	{
+		const BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+		var manager = typeof(GoogleIABManager);
+		var instance = manager.GetField("_instance", hidden).GetValue(null);
+		((Queue<Action>)manager.GetField("_answers", hidden).GetValue(instance)).Clear();
+		var paid = (Action<GooglePurchase>)manager.GetField("purchaseSucceededEvent", hidden).GetValue(null);
+		paid(new GooglePurchase { productId = sku, originalJson = "{}", signature = "sig",
+			developerPayload = InAppBilling.GetTransactionId() + ";" + CoreBase.Game.SessionId + ";11;USD;4.99" });
 	}
 
 	[Fact]
 	public void BankListsOffersAndAnUnpaidPurchaseChangesNothing()
 	{
-		using (var server = GameRun.StartInCity(GameRun.State().Replace(@"""money"": 100", Offers)))
+		using (var server = GameRun.StartInCity(GameRun.State().Replace(@"""money"": 100", Bank)))
 		{
-			var log = Recorded(server);
-			PanelManager.OpenBankWithoutTrigger();
-			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BankPanel>() != null));
-			var offers = GameRun.Panel<BankPanel>().GetChilds<BankOffer>(true).ToList();
+			var log = new List<string>();
+			var offers = OpenBank(server, log);
 			Assert.Equal(new[] { 11, 12 }, offers.Select(o => o.ProposalId));
-			offers.ForEach(o => o.Initialize());
 			Assert.Equal(new[] { "4.99USD", "0.99USD" }, offers.Select(o => o.PriceText));
 
 			offers[0].BuyBtnClick();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("bit.dtr2")));
 			GameRun.Wait();
-			Assert.Equal(new[] { "bit.dbw", "bit.dst2", "bit.dtr2" }, server.Received.SkipWhile(e => e != "bit.dbw").Where(e => e.StartsWith("bit.") || e.StartsWith("act.gpp")));
+			Assert.Equal(new[] { "bit.dbw", "bit.dst2", "bit.dtr2" }, Purchase(server));
 			Assert.Contains(log, l => l.Contains("bit.dtr2") && l.Contains("\"sts\":" + TransactionResult.Canceled));
 			Assert.False(Ngui.gui.Waiting.Visible);
 			Assert.NotNull(GameRun.Panel<BankPanel>());
 			Assert.Equal(50, CoreBase.Game.User.Money);
+		}
+	}
+
+	[Fact]
+	public void PaidPurchaseIsConfirmedAndTheServersGoldIsShown()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State().Replace(@"""money"": 100", Bank)))
+		{
+			var log = new List<string>();
+			var offers = OpenBank(server, log);
+			offers[0].BuyBtnClick();
+			StorePays("gold_1");
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("bit.dtr2")));
+			Assert.Equal(new[] { "bit.dbw", "bit.dst2", "act.gpp2", "bit.dtr2" }, Purchase(server));
+			Assert.Contains(log, l => l.Contains("bit.dtr2") && l.Contains("\"sts\":" + TransactionResult.Success));
+			Assert.True(GameRun.RunUntil(() => !Ngui.gui.Waiting.Visible));
+
+			server.Push("pmn.suc", new System.Text.Json.Nodes.JsonObject { ["pmn"] = new System.Text.Json.Nodes.JsonArray(new System.Text.Json.Nodes.JsonObject { ["pid"] = "gold_1" }) });
+			server.Push("usr.mny", new System.Text.Json.Nodes.JsonObject { ["mny"] = 550 });
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Money == 550));
+		}
+	}
+
+	[Fact]
+	public void SecondBuyTapWhileProcessingIsIgnoredAndRefreshWaitsItsTime()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State().Replace(@"""money"": 100", Bank)))
+		{
+			var offers = OpenBank(server, new List<string>());
+			offers[0].BuyBtnClick();
+			offers[1].BuyBtnClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("bit.dtr2")));
+			GameRun.Wait();
+			Assert.Equal(new[] { "bit.dbw", "bit.dst2", "bit.dtr2" }, Purchase(server));
+
+			var refresh = GameRun.Find<BankRefreshOffersControl>();
+			Assert.True(refresh.CanRefresh);
+			refresh.OnRefreshClicked();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.rfp")));
+			Assert.False(GameRun.Find<BankRefreshOffersControl>().CanRefresh);
+			Assert.Equal(2, GameRun.Panel<BankPanel>().GetChilds<BankOffer>(true).Count());
 		}
 	}
 }
