@@ -104,4 +104,23 @@ public class J12BankTests
 			Assert.Equal(2, GameRun.Panel<BankPanel>().GetChilds<BankOffer>(true).Count());
 		}
 	}
+
+	[Fact]
+	public void VipPanelShowsTheLevelTimeLeftAndBonuses()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(@"""vip"": {""id"": 1, ""p"": 150, ""sid"": 2, ""t"": 5400}")))
+		{
+			Ngui.gui.UpPanel.OpenVipStatusPanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<VipAccountPanel>() != null));
+			var status = GameRun.Find<VipStatusBlock>();
+			Assert.True(status.IsActive);
+			Assert.Equal(string.Format(Language.Vip_Dialog.BonusesOfNLevel, 1), status.BonusCaptionText);
+			GameRun.Wait(0.2);
+			Assert.StartsWith(Language.Vip_Dialog.Active + " 1h ", status.VipCaptionText);
+			Assert.Equal(2, status.GetChilds<VipDetailCharacteristicItemTile>(true).Count());
+			var levels = GameRun.Find<VipLevelsBlock>();
+			Assert.Equal("1", levels.ThumbText);
+			Assert.Equal("150/300", levels.PointsValueText);
+		}
+	}
 }
