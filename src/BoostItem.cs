@@ -144,7 +144,7 @@ public class BoostItem : DynamicControl
     {
         get
         {
-            _preferableSizeController.SetParameter("isActive", IsActive);
+            if (_preferableSizeController) _preferableSizeController.SetParameter("isActive", IsActive);
             return base.PreferableSize;
         }
     }

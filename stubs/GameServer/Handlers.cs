@@ -17,7 +17,7 @@
 //   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], sectorSize, kingdoms;
 //   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
-//   (the bank), vip {id, p, sid, t}.
+//   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}].
 // Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
 using System;
 using System.Collections.Generic;
@@ -228,6 +228,8 @@ namespace ServerStandIn
                 s.Push("her.add", new JsonObject { ["cid"] = Num(city, "cid"), ["her"] = Clone(city["her"]) });
             if (State["items"] is JsonArray items)
                 s.Push("itm.add", new JsonObject { ["itm"] = Clone(items) });
+            if (State["boosts"] is JsonArray boosts)
+                s.Push("bst.add", new JsonObject { ["bst"] = Timed(boosts) });
             if (State["dailyBonus"] is JsonObject dailyBonus)
                 s.Push("lct.add", new JsonObject { ["lct"] = new JsonArray(Clone(dailyBonus)) });
             if (State["newsStatus"] is JsonObject newsStatus)
@@ -940,6 +942,7 @@ namespace ServerStandIn
         private JsonObject ItemBuyAndUse(Session s, JsonObject c)
         {
             if (!Pay(s, Num(c, "iid"), Num(c, "c", 1))) return ErrorReply(s, 1);
+            BoostStart(Num(c, "iid"));
             return new JsonObject { ["iid"] = Num(c, "iid") };
         }
 
@@ -947,7 +950,25 @@ namespace ServerStandIn
         {
             var item = Find(List(State, "items"), "iid", Str(c, "iid"));
             if (item == null || Num(item, "c") < Math.Max(1, Num(c, "c", 1))) return ErrorReply(s, 1);
+            BoostStart(Num(c, "iid"));
             return ItemCount(Num(c, "iid"), -Math.Max(1, Num(c, "c", 1)));
+        }
+
+        /// <summary>An item of the state's "boostItems" {iid: bid} (re)starts its boost in "boosts" for the
+        /// item's dictionary "time": bst.add, or bst.upd when that boost runs.</summary>
+        private void BoostStart(long itemId)
+        {
+            long bid = Num(Obj(State, "boostItems"), itemId.ToString());
+            if (bid == 0) return;
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemId") == itemId);
+            var boost = Find(List(State, "boosts"), "bid", bid.ToString());
+            bool added = boost == null;
+            if (added) List(State, "boosts").Add(boost = new JsonObject { ["bid"] = bid });
+            boost["iid"] = itemId;
+            boost["v"] = Num(item, "value");
+            boost["s"] = Num(item, "time");
+            boost["end"] = Now() + Num(item, "time");
+            Broadcast(added ? "bst.add" : "bst.upd", new JsonObject { ["bst"] = Timed(new JsonNode[] { boost }) });
         }
 
         /// <summary>A purchase is never confirmed here: no store stands behind this stand-in. The receipt gets the

@@ -1,0 +1,99 @@
+using System.Linq;
+using Braredex.Vikings.Server.API.Dictionary;
+using Xunit;
+
+// J11: the item shop (buy, use), boosts and the not-enough-money path.
+[Collection("Engine")]
+public class J11ItemsTests
+{
+	// Item 11: 10000 wood (Useful, 20 gold); item 12: wood production boost (Premium, 30 gold, 1 day).
+	private const string Items = @"""items"": [{""iid"": 11, ""c"": 2}], ""boostItems"": {""12"": 73}";
+
+	/// <summary>Taps the shop's tabs: Store (0) or My Items (1), then the group (Premium 0, Useful 1...).</summary>
+	private static void Tabs(int shopTab, int groupTab)
+	{
+		var tabs = GameRun.Panel<ItemShopPanel>().GetChilds<TabButton>(true).ToList();
+		tabs[shopTab].Click();
+		tabs[2 + groupTab].Click();
+	}
+
+	private static T Tile<T>(int itemId) where T : BaseItem
+	{
+		return GameRun.Panel<ItemShopPanel>().GetChilds<T>(true).FirstOrDefault(i => i.Visible && i.Item != null && i.Item.Id == itemId);
+	}
+
+	[Fact]
+	public void ShopShowsItemsByTabUsesOneAndBuysAndActivatesABoost()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(Items)))
+		{
+			PanelManager.OpenItemShop();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null));
+			Tabs(1, 1);
+			Assert.True(GameRun.RunUntil(() => Tile<InventoryItem>(11) != null));
+			Assert.Equal(2, Tile<InventoryItem>(11).Count);
+
+			Tile<InventoryItem>(11).Use();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.itu")));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Items[11].Count == 1 && Tile<InventoryItem>(11).Count == 1 && !Server.BasePlugin.IsWaitCommand));
+
+			Tabs(0, 0);
+			Assert.True(GameRun.RunUntil(() => Tile<ShopItem>(12) != null));
+			Assert.Equal("30", Tile<ShopItem>(12).Price);
+			Tile<ShopItem>(12).Buy();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.itb") && CoreBase.Game.User.Money == 70 && CoreBase.Game.User.Items.ContainsKey(12) && !Server.BasePlugin.IsWaitCommand));
+
+			Tabs(1, 0);
+			Assert.True(GameRun.RunUntil(() => Tile<InventoryItem>(12) != null));
+			Tile<InventoryItem>(12).Use();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Boosts.ContainsKey(BoostType.WoodProduction)));
+
+			PanelManager.OpenBoostPanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<BoostItem>() != null && GameRun.Find<BoostItem>().IsActive));
+			Assert.Matches(@"^(1d 00:00:00|23:59:\d\d)$", GameRun.Find<BoostItem>().ActiveBoostRemainingTime);
+		}
+	}
+
+	[Fact]
+	public void ASecondBoostOfTheSameKindAsksBeforeItReplacesTheRunningOne()
+	{
+		string state = GameRun.State(@"""items"": [{""iid"": 12, ""c"": 1}], ""boostItems"": {""12"": 73},
+			""boosts"": [{""bid"": 73, ""iid"": 12, ""v"": 25, ""s"": 86400, ""end"": 4102444800}]");
+		using (var server = GameRun.StartInCity(state))
+		{
+			PanelManager.OpenItemShop();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null));
+			Tabs(1, 0);
+			Assert.True(GameRun.RunUntil(() => Tile<InventoryItem>(12) != null));
+			Tile<InventoryItem>(12).Use();
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel.GetType().Name == "ActivateBoostDialog"));
+			GameRun.Wait(0.5);
+			Assert.DoesNotContain("act.itu", server.Received);
+
+			var yes = PanelManager.Instance.ActivePanel.GetChilds<DynamicControl>(true).First(c => c.GetType().Name == "ActivateBoostContent");
+			yes.GetType().GetMethod("YesClick").Invoke(yes, null);
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.itu") && !CoreBase.Game.User.Items.ContainsKey(12) && !Server.BasePlugin.IsWaitCommand));
+		}
+	}
+
+	[Fact]
+	public void BuyingWithTooLittleGoldOffersTheBankAndSendsNothing()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State().Replace(@"""money"": 100", @"""money"": 10")))
+		{
+			PanelManager.OpenItemShop();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null));
+			Tabs(0, 0);
+			Assert.True(GameRun.RunUntil(() => Tile<ShopItem>(12) != null));
+			Tile<ShopItem>(12).Buy();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AlertContentElements>() != null));
+			Assert.Equal(Language.Message.ImpossibleToPerformActionNotEnoughGoldGoToBankToBuyGold, PanelManager.Instance.ActivePanel.Data.Get<string>("text"));
+			GameRun.Wait(0.5);
+			Assert.DoesNotContain("act.itb", server.Received);
+
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BankPanel>() != null && server.Received.Contains("bit.ddt")));
+			Assert.Equal(10, CoreBase.Game.User.Money);
+		}
+	}
+}
