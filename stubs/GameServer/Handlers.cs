@@ -16,7 +16,8 @@
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb}];
 //   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], sectorSize, kingdoms;
 //   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
-//   errors {cmd: eid}; replies {cmd: [events]}.
+//   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
+//   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}].
 // Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
 using System;
 using System.Collections.Generic;
@@ -116,6 +117,7 @@ namespace ServerStandIn
                     ["act.azp"] = PurchaseRefused,
                     ["act.asp"] = PurchaseRefused,
                     ["act.asp2"] = PurchaseRefused,
+                    ["act.rfp"] = (s, c) => Push(s, "bnk.upd", new JsonObject { ["bnk"] = Clone(List(State, "offers")) }),
                     // J17, J18 alliances {aid, n, t, g, d, l, sid, mmb: [{uid, fn, rid}]}; the user's own is user.aln.aid
                     ["act.all"] = (s, c) => AllianceList(s, c, a => true),
                     ["act.als"] = (s, c) => AllianceList(s, c, a => (Str(a, "n") + " " + Str(a, "t")).IndexOf(Str(c, "m") ?? "", StringComparison.OrdinalIgnoreCase) >= 0),
@@ -226,6 +228,8 @@ namespace ServerStandIn
                 s.Push("her.add", new JsonObject { ["cid"] = Num(city, "cid"), ["her"] = Clone(city["her"]) });
             if (State["items"] is JsonArray items)
                 s.Push("itm.add", new JsonObject { ["itm"] = Clone(items) });
+            if (State["boosts"] is JsonArray boosts)
+                s.Push("bst.add", new JsonObject { ["bst"] = Timed(boosts) });
             if (State["dailyBonus"] is JsonObject dailyBonus)
                 s.Push("lct.add", new JsonObject { ["lct"] = new JsonArray(Clone(dailyBonus)) });
             if (State["newsStatus"] is JsonObject newsStatus)
@@ -265,6 +269,12 @@ namespace ServerStandIn
                 s.Push("qsc.add", new JsonObject { ["qsc"] = Clone(completed) });
             if (State["questsClosed"] is JsonArray closed)
                 s.Push("qsd.add", new JsonObject { ["qsd"] = Clone(closed) });
+            if (State["products"] is JsonArray products)
+                s.Push("prd.add", new JsonObject { ["bnk"] = Clone(products) });
+            if (State["offers"] is JsonArray offers)
+                s.Push("bnk.add", new JsonObject { ["bnk"] = Clone(offers) });
+            if (State["vip"] is JsonObject vip)
+                s.Push("vps.add", new JsonObject { ["vps"] = Clone(vip) });
             if (State["events"] is JsonArray events)
                 foreach (var ev in events.OfType<JsonObject>())
                     s.Push(Str(ev, "e"), (JsonObject)Clone(ev));
@@ -934,6 +944,7 @@ namespace ServerStandIn
         private JsonObject ItemBuyAndUse(Session s, JsonObject c)
         {
             if (!Pay(s, Num(c, "iid"), Num(c, "c", 1))) return ErrorReply(s, 1);
+            BoostStart(Num(c, "iid"));
             return new JsonObject { ["iid"] = Num(c, "iid") };
         }
 
@@ -941,13 +952,32 @@ namespace ServerStandIn
         {
             var item = Find(List(State, "items"), "iid", Str(c, "iid"));
             if (item == null || Num(item, "c") < Math.Max(1, Num(c, "c", 1))) return ErrorReply(s, 1);
+            BoostStart(Num(c, "iid"));
             return ItemCount(Num(c, "iid"), -Math.Max(1, Num(c, "c", 1)));
         }
 
-        /// <summary>A purchase is never confirmed here: no store stands behind this stand-in.</summary>
+        /// <summary>An item of the state's "boostItems" {iid: bid} (re)starts its boost in "boosts" for the
+        /// item's dictionary "time": bst.add, or bst.upd when that boost runs.</summary>
+        private void BoostStart(long itemId)
+        {
+            long bid = Num(Obj(State, "boostItems"), itemId.ToString());
+            if (bid == 0) return;
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemId") == itemId);
+            var boost = Find(List(State, "boosts"), "bid", bid.ToString());
+            bool added = boost == null;
+            if (added) List(State, "boosts").Add(boost = new JsonObject { ["bid"] = bid });
+            boost["iid"] = itemId;
+            boost["v"] = Num(item, "value");
+            boost["s"] = Num(item, "time");
+            boost["end"] = Now() + Num(item, "time");
+            Broadcast(added ? "bst.add" : "bst.upd", new JsonObject { ["bst"] = Timed(new JsonNode[] { boost }) });
+        }
+
+        /// <summary>A purchase is never confirmed here: no store stands behind this stand-in. The receipt gets the
+        /// plain reply (an error would end the session) and nothing is credited: no pmn.suc, no money.</summary>
         private JsonObject PurchaseRefused(Session s, JsonObject c)
         {
-            return ErrorReply(s, 1);
+            return new JsonObject();
         }
 
         private JsonObject NewsOpen(Session s, JsonObject c)
