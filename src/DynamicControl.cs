@@ -39,6 +39,7 @@ public class DynamicControl : Context
     private bool _updatePending;
     private bool _needUpdate;
     private bool _creating;
+    private bool _resetPending;
     private bool _frameSubscribed;
 
     public event EmptyHandler Cleaned;
@@ -437,7 +438,13 @@ public class DynamicControl : Context
         CreateControls();
         for (int i = 0; i < pending.Length; i++)
             AddChild(pending[i], i);
-        Reset();
+        // Controls made while an outer one is being made are reset once it is made (a tab control gets its tabs first).
+        _resetPending = true;
+        var outer = Parent;
+        while (outer != null && !outer._creating)
+            outer = outer.Parent;
+        if (outer == null)
+            ResetCreated();
         _creating = false;
         _needUpdate = true;
         LockUpdate(false);
@@ -474,6 +481,16 @@ public class DynamicControl : Context
 
     protected virtual void Reset()
     {
+    }
+
+    private void ResetCreated()
+    {
+        foreach (var child in _childs.ToArray())
+            child.ResetCreated();
+        if (!_resetPending)
+            return;
+        _resetPending = false;
+        Reset();
     }
 
     protected virtual void FrameUpdate()

@@ -96,7 +96,8 @@ namespace ServerStandIn
                     ["act.stt"] = Statistics,
                     // J24 ratings
                     ["act.rtn"] = (s, c) => Ratings(s, c, x => Num(x, "rid") == Num(c, "rid")),
-                    ["act.art"] = (s, c) => Ratings(s, c, x => Name(x["usr"]).IndexOf(Str(c, "n") ?? "", StringComparison.OrdinalIgnoreCase) >= 0),
+                    ["act.art"] = (s, c) => Ratings(s, new JsonObject { ["rid"] = 1, ["pid"] = 1, ["f"] = Num(c, "f"), ["c"] = Num(c, "c", 20) },
+                        x => Num(x, "rid") == 1 && Name(x["usr"]?["aln"]).IndexOf(Str(c, "n") ?? "", StringComparison.OrdinalIgnoreCase) >= 0),
                     ["act.rus"] = UserRatings,
                     // J25 tasks and quests
                     ["act.tsa"] = TaskActivate,

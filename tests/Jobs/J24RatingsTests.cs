@@ -1,0 +1,100 @@
+using System.Linq;
+using Gui.Rating;
+using Xunit;
+
+// J24: the ratings panel (Jarls, Clans, Mine) against the server stand-in's "ratings".
+[Collection("Engine")]
+public class J24RatingsTests
+{
+	/// <summary>45 players rated for power (the player Ragnar, uid 1, is 5th), and Ragnar's attack rating.</summary>
+	private static string State()
+	{
+		var rows = Enumerable.Range(1, 45).Select(i => "{\"rid\": 2, \"r\": " + (i == 1 ? 945 : 1000 - i * 10)
+			+ ", \"usr\": {\"uid\": " + i + ", \"fn\": \"" + (i == 1 ? "Ragnar" : "Player" + i) + "\", \"lcn\": {\"lx\": 1, \"ly\": 1, \"kid\": 1}}}");
+		return GameRun.State(@"""ratings"": [" + string.Join(", ", rows)
+			+ @", {""rid"": 3, ""r"": 70, ""usr"": {""uid"": 1, ""fn"": ""Ragnar"", ""lcn"": {""lx"": 10, ""ly"": 20, ""kid"": 1}}}"
+			+ @", {""rid"": 1, ""r"": 90, ""usr"": {""uid"": 2, ""fn"": ""Player2"", ""lcn"": {""lx"": 1, ""ly"": 1, ""kid"": 1}, ""aln"": {""aid"": 2, ""n"": ""Wolves"", ""t"": ""WLF""}}}]");
+	}
+
+	/// <summary>The commands' texts ("recv {json}") the server gets from now on.</summary>
+	private static System.Collections.Concurrent.ConcurrentQueue<string> Sent(ServerStandIn.GameServer server)
+	{
+		var lines = new System.Collections.Concurrent.ConcurrentQueue<string>();
+		server.Log += lines.Enqueue;
+		return lines;
+	}
+
+	/// <summary>GameRun.StartInCity after closing what an earlier test left open (an error dialog stays when no game started).</summary>
+	private static ServerStandIn.GameServer InCity(string state)
+	{
+		if (PanelManager.Instance != null)
+			PanelManager.CloseAll();
+		return GameRun.StartInCity(state);
+	}
+
+	[Fact]
+	public void JarlsTabShowsAPageAndLoadsMoreMineFillsItsRows()
+	{
+		using (var server = InCity(State()))
+		{
+			var log = Sent(server);
+			PanelManager.ShowRatings();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<RatingsPanel>() != null && GameRun.Find<UsersRatingContent>() != null
+				&& GameRun.Find<UsersRatingContent>().GetChilds<LeaderboardRatingListItem>(true).Count() == 20));
+			var content = GameRun.Find<UsersRatingContent>();
+			var filter = content.GetChilds<UsersFilterBlock>(true).First();
+			Assert.False(filter.IsPeriodEnabled);
+			var rows = content.GetChilds<LeaderboardRatingListItem>(true).ToList();
+			Assert.Equal(new[] { "Player2", "Player3", "Player4" }, rows.Take(3).Select(r => r.Nickname));
+			Assert.True(rows.Single(r => r.Nickname == "Ragnar").Selected);
+			Assert.Contains(log, l => l.Contains("\"act.rtn\"") && l.Contains("\"rid\":2,\"pid\":1,\"f\":0,\"c\":20"));
+
+			content.GetChilds<LoadMoreControl>(true).Single().Click();
+			Assert.True(GameRun.RunUntil(() => content.GetChilds<LeaderboardRatingListItem>(true).Count() == 40));
+			Assert.Contains(log, l => l.Contains("\"act.rtn\"") && l.Contains("\"f\":20"));
+
+			filter.TypeClick();
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is Gui.Ratings.RatingTypeDialog));
+			GameRun.Find<Gui.Ratings.RatingTypeDialog>().GetChilds<Gui.Ratings.DialogRadioButton>(true).Single(b => b.Text.Contains(LanguageHelper.GetRatingType(Braredex.Vikings.Server.API.RatingType.Attack))).ClickTile();
+			Assert.True(GameRun.RunUntil(() => log.Any(l => l.Contains("\"rid\":3,\"pid\":1,\"f\":0"))));
+			Assert.True(filter.IsPeriodEnabled);
+			Assert.True(GameRun.RunUntil(() => content.GetChilds<LeaderboardRatingListItem>(true).Select(r => r.Nickname).SequenceEqual(new[] { "Ragnar" })));
+
+			GameRun.Find<TabControl>().SetSelectedIndex(2);
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.rus")));
+			var mine = GameRun.Find<MyRatingContent>().GetChilds<LeaderboardRatingListItem>(true).ToList();
+			Assert.True(GameRun.RunUntil(() => mine[0].PlaceValue == "5" && mine[1].PlaceValue == "1"));
+			Assert.Equal(new[] { "5", "1", "-", "-" }, mine.Select(r => r.PlaceValue));
+		}
+	}
+
+	[Fact]
+	public void ClanSearchWantsThreeSymbolsAndTellsOfNoHits()
+	{
+		using (var server = InCity(State()))
+		{
+			PanelManager.ShowRatings();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<RatingsPanel>() != null));
+			GameRun.Find<TabControl>().SetSelectedIndex(1);
+			var content = GameRun.Find<AlliancesRatingContent>();
+			var filter = content.GetChilds<AlliancesFilterBlock>(true).First();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.rtn") && content.GetChilds<LeaderboardRatingListItem>(true).Any()));
+			int sent = server.Received.Length;
+
+			filter.FilterText = "ab";
+			filter.SearchClick();
+			GameRun.Wait();
+			Assert.Equal(sent, server.Received.Length);
+			var info = content.GetChilds<AllianceInfoTile>(true).Single();
+			Assert.True(info.Visible);
+			Assert.Equal(Language.Message.YouHaveToEnterAtLeast3Symbols, info.Text);
+
+			filter.FilterText = "abc";
+			filter.SearchClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.art")));
+			var noResult = content.GetChilds<TextWithOrnament>(true).Single();
+			Assert.True(GameRun.RunUntil(() => noResult.Visible));
+			Assert.Contains(Language.Ranking_Dialog.ForRequestNNoClansFound, noResult.Text);
+		}
+	}
+}
