@@ -42,19 +42,19 @@ public class HospitalSpeedupBlock : SpeedupBlock
     {
         base.UnitsUpdated();
 
-        var function = Data.Get<ParameterHandler<bool>>("function");
+        var function = Data.Get<EmptyHandler>("changeVisibility");
 
         var recoveryData = DataHelper.GetRecoveryQueueData(CoreBase.Game.User.CurrentCityId);
         if (recoveryData == null)
         {
             PanelManager.Back();
             if (function != null)
-                function(false);
+                function();
             return;
         }
 
         if (function != null)
-            function(false);
+            function();
 
         Description = string.Format(Language.SpeedUpProcess_Dialog.RecoveringWarriorInProgress, Helper.FormatNumberWithSeparator(DataHelper.GetRecoveryQueueUnitsNumber(Data.CityId)));
         _queueData = recoveryData;

@@ -66,7 +66,7 @@ public static class DataHelper
         var user = CoreBase.Game.User;
         if (user == null)
             return null;
-        return user.GetCity(cityId != 0 ? cityId : user.CurrentCityId);
+        return user.GetCity(cityId > 0 ? cityId : user.CurrentCityId);
     }
 
     public static BuildingData GetBuildingData(string key, int cityId = 0)

@@ -177,7 +177,9 @@ namespace UnityEngine
         // No font texture is ever rebuilt here.
         public static event Action<Font> textureRebuilt { add { } remove { } }
 
-        public Material material { get; set; }
+        // A font always has its material (blank here).
+        private Material _material;
+        public Material material { get { return _material ?? (_material = new Material((Shader)null)); } set { _material = value; } }
 
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
         {
