@@ -97,24 +97,33 @@ namespace UnityEngine
         {
             foreach (Component c in _components)
                 if (!c._destroyed && type.IsInstanceOfType(c)) return c;
-            if (_placeholder && typeof(Component).IsAssignableFrom(type) && !_destroyed && (type = Concrete(type)) != null)
-                return AddComponent(type);
+            if (_placeholder && typeof(Component).IsAssignableFrom(type) && Concrete(type) != null && !_destroyed)
+                return AddComponent(Concrete(type));
             return null;
         }
 
-        // The part a placeholder adds for a kind asked: the kind itself, or for an abstract one (a label's base)
-        // its plainest concrete kind, the shortest-named one of its assembly; null when there is none.
+        // The part a placeholder adds for a type: the type itself, or for an abstract one of the game's its first concrete subclass by name.
         static readonly Dictionary<Type, Type> _concrete = new Dictionary<Type, Type>();
 
         static Type Concrete(Type type)
         {
             if (!type.IsAbstract) return type;
-            Type found;
+            if (type.Assembly == typeof(GameObject).Assembly) return null;
             lock (_concrete)
-                if (!_concrete.TryGetValue(type, out found))
-                    _concrete[type] = found = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OrderBy(
-                        System.Linq.Enumerable.Where(type.Assembly.GetTypes(), t => t.IsSubclassOf(type) && !t.IsAbstract), t => t.Name.Length));
-            return found;
+            {
+                if (!_concrete.TryGetValue(type, out Type found))
+                {
+                    Type[] types;
+                    try { types = type.Assembly.GetTypes(); }
+                    catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types; }
+                    foreach (Type t in types)
+                        if (t != null && !t.IsAbstract && !t.ContainsGenericParameters && type.IsAssignableFrom(t)
+                            && (found == null || string.CompareOrdinal(t.FullName, found.FullName) < 0))
+                            found = t;
+                    _concrete[type] = found;
+                }
+                return found;
+            }
         }
 
         public T[] GetComponents<T>()
@@ -130,8 +139,8 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             foreach (T t in EngineLoop.InTree<T>(this, includeInactive)) return t;
-            if (_placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
-                return (T)(object)AddComponent(typeof(T));
+            if (_placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && Concrete(typeof(T)) != null)
+                return (T)(object)AddComponent(Concrete(typeof(T)));
             return default(T);
         }
 
@@ -140,8 +149,8 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>(EngineLoop.InTree<T>(this, includeInactive));
-            if (list.Count == 0 && _placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
-                list.Add((T)(object)AddComponent(typeof(T)));
+            if (list.Count == 0 && _placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && Concrete(typeof(T)) != null)
+                list.Add((T)(object)AddComponent(Concrete(typeof(T))));
             return list.ToArray();
         }
 
