@@ -67,6 +67,7 @@ public class TutorialManager : MonoBehaviour
             PanelManager.Instance.PanelOpened += PanelOpenedHandler;
             PanelManager.Instance.PanelClosed += PanelClosedHandler;
             CoreBase.Game.BuildingManager.QueueChanged += BuildQueueChangedHandler;
+            CoreBase.Game.GameStopped += GameStoppedHandler;
         }
         if (_activeStage == null)
         {
@@ -143,6 +144,19 @@ public class TutorialManager : MonoBehaviour
         {
             TutorialFinished();
         }
+    }
+
+    /// <summary>
+    /// A stopped game (a restart) drops the running stage and its waiting steps: the next load of the
+    /// city starts the tutorial again where the quests stand.
+    /// </summary>
+    private void GameStoppedHandler()
+    {
+        _activeStage = null;
+        PanelOpened = null;
+        PanelClosed = null;
+        BuildQueueChanged = null;
+        SetActiveAdvisor(null);
     }
 
     private void Update()

@@ -176,6 +176,26 @@ public class NguiDataContext : MonoBehaviour, IContext
             if (NguiUtils.FindContext(binding) == this)
                 binding.OnContextChange();
         }
+        BindParts(context);
+    }
+
+    // The context's empty GameObject properties (XProperty) get the part X of the object, as the prefab's
+    // GameObjectBindings would give them: only a placeholder prefab hands out a blank part by any name.
+    private void BindParts(Context context)
+    {
+        if (context == null)
+            return;
+        foreach (var info in context.GetType().GetProperties())
+        {
+            if (info.PropertyType != typeof(Property<GameObject>) || !info.Name.EndsWith("Property") || info.GetIndexParameters().Length > 0)
+                continue;
+            var property = info.GetValue(context, null) as Property<GameObject>;
+            if (property == null || property.GetValue() != null)
+                continue;
+            var part = transform.Find(info.Name.Substring(0, info.Name.Length - "Property".Length));
+            if (part != null)
+                property.SetValue(part.gameObject);
+        }
     }
 
     public Delegate FindCommand(string path, IBinding binding)

@@ -504,6 +504,12 @@ namespace ServerStandIn
             if (entry == null) return ErrorReply(s, 1);
             List(owner, queue).Remove(entry);
             Broadcast(queue + ".del", CityId(owner, new JsonObject { [queue] = new JsonArray(Clone(entry)) }));
+            var unbuilt = queue == "blq" ? Find(List(owner, "bld"), "bkk", Str(entry, "bkk")) : null;
+            if (unbuilt != null && Num(unbuilt, "l") == 0)
+            {
+                List(owner, "bld").Remove(unbuilt);
+                Broadcast("bld.del", CityId(owner, new JsonObject { ["bld"] = new JsonArray(Clone(unbuilt)) }));
+            }
             if (queue == "lrr" || queue == "mrq")
                 foreach (var unit in List(entry, "unt").OfType<JsonObject>())
                     UnitCount(owner, queue == "lrr" ? "lzr" : "unt", Num(unit, "uid"), Num(unit, "c"));
@@ -606,12 +612,18 @@ namespace ServerStandIn
 
         // ---- J5 buildings ----
 
+        /// <summary>act.bda: the new building stands at level 0 (bld.add) while its construction is queued.</summary>
         private JsonObject BuildingAdd(Session s, JsonObject c)
         {
             long bid = Num(c, "bid");
-            return Enqueue(s, City(c), "blq", new JsonObject
+            var city = City(c);
+            if (city == null) return ErrorReply(s, 1);
+            var building = new JsonObject { ["bkk"] = NewKey("b"), ["bid"] = bid, ["l"] = 0, ["pid"] = Num(c, "pid") };
+            List(city, "bld").Add(building);
+            s.Push("bld.add", CityId(city, new JsonObject { ["bld"] = new JsonArray(Clone(building)) }));
+            return Enqueue(s, city, "blq", new JsonObject
             {
-                ["ckk"] = NewKey("q"), ["bkk"] = NewKey("b"), ["bid"] = bid, ["l"] = 1, ["pid"] = Num(c, "pid"),
+                ["ckk"] = NewKey("q"), ["bkk"] = Str(building, "bkk"), ["bid"] = bid, ["l"] = 1, ["pid"] = Num(c, "pid"),
                 ["s"] = ObtainTime("buildings", "id", bid, 1),
             });
         }

@@ -1,9 +1,11 @@
-// Stands in for the Unity engine: Input. There is no input device: no touches, no keys, a still mouse.
+// Stands in for the Unity engine: Input. There is no input device: no keys, a still mouse; the touches are
+// what the host puts on the screen (none unless it does).
 namespace UnityEngine
 {
     public static class Input
     {
-        public static int touchCount { get { return 0; } }
+        public static Touch[] touches { get; set; } = new Touch[0];
+        public static int touchCount { get { return touches.Length; } }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static Vector3 acceleration { get { return Vector3.zero; } }
 
@@ -11,12 +13,14 @@ namespace UnityEngine
 
         public static Touch GetTouch(int index)
         {
-            throw new System.ArgumentException("Index out of bounds.");
+            if (index < 0 || index >= touches.Length)
+                throw new System.ArgumentException("Index out of bounds.");
+            return touches[index];
         }
     }
 
     public struct Touch
     {
-        public Vector2 position { get; }
+        public Vector2 position { get; set; }
     }
 }

@@ -105,7 +105,7 @@ namespace UnityEngine
             if (type == typeof(Sprite)) return new Sprite(new Rect(0f, 0f, 2f, 2f)) { name = name };
             if (type == typeof(Material)) return new Material((Shader)null) { name = name };
             if (type == typeof(AudioClip)) return new AudioClip { name = name };
-            if (type == typeof(Font)) return new Font { name = name };
+            if (type == typeof(Font)) return new Font { name = name, material = new Material((Shader)null) { name = name } };
             return null;
         }
     }

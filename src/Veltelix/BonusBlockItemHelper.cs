@@ -1,0 +1,38 @@
+namespace Veltelix
+{
+    /// <summary>
+    /// The colours, signs and size of the bonus rows (BonusBlockItem): white values, green gains.
+    /// </summary>
+    public class BonusBlockItemHelper : IBonusBlockItemHelper
+    {
+        public string DefaultColor
+        {
+            get { return "ffffff"; }
+        }
+
+        public string ImproveColor
+        {
+            get { return "46870d"; }
+        }
+
+        public string ImproveColorWithoutProgress
+        {
+            get { return "ffffff"; }
+        }
+
+        public string PlusSign
+        {
+            get { return "+"; }
+        }
+
+        public string Distance
+        {
+            get { return " km"; }
+        }
+
+        public Point PreferableSize(BonusBlockItem control, Point preferableSize)
+        {
+            return preferableSize;
+        }
+    }
+}

@@ -1,0 +1,106 @@
+using System.Collections.Concurrent;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J4: the tutorial for a new player (quest 1 open: build a farm). A state with "questsClosed" holding
+// quests 1 and 5 (the farm and barracks stages) runs no tutorial.
+[Collection("Engine")]
+public class J04TutorialTests
+{
+	private const string Closed = @"""questsClosed"": [{""qid"": 1}, {""qid"": 5}]";
+
+	private const string Resources = @"""events"": [{""e"": ""rss.upd"", ""cid"": 1, ""rss"": [{""rid"": 1, ""v"": 5000, ""g"": 0, ""c"": 20000}, {""rid"": 4, ""v"": 5000, ""g"": 0, ""c"": 20000}]}]";
+
+	[Fact]
+	public void NewPlayerBuildsTheFarmWithTheTutorial()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(Resources)))
+		{
+			var log = new ConcurrentQueue<string>();
+			server.Log += log.Enqueue;
+			InputBlockerPanel blocker = Ngui.gui.InputBlockerPanel;
+			GiveBlockerItsParts(blocker);
+			Assert.True(GameRun.RunUntil(() => TutorialManager.Instance.IsTutorialActive));
+			ContinueDialog(Language.Tutorial.N1_1Greeting);
+			ContinueDialog(Language.Tutorial.N2_1BuildFarm);
+
+			CellView cell = null;
+			Assert.True(GameRun.RunUntil(() => blocker.TargetObject != null && (cell = blocker.TargetObject.GetComponent<CellView>()) != null));
+			Assert.Equal(DictionaryInfo.PlacementType.Resource, CoreBase.Game.Dictionary.BuildingsPlacement[cell.PlacementId].PlacementType);
+			TapSpot();
+			BuildingsStoreItem farm = null;
+			Assert.True(GameRun.RunUntil(() => (farm = GameRun.Find<BuildingsStoreItem>()) != null && blocker.TargetObject == farm.UIWidget.gameObject));
+			Assert.Equal(DictionaryInfo.BuildingType.Food, farm.Building.Type);
+			farm.Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingPanel>() != null && blocker.FakeAction != null));
+			TapSpot();
+
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bda")));
+			Assert.Single(log, l => l.StartsWith("recv") && l.Contains("\"act.bda\""));
+			Assert.Contains(log, l => l.StartsWith("recv") && l.Contains("\"act.bda\",\"cid\":1,\"bid\":11,\"pid\":" + cell.PlacementId + ",\"oid\":2"));
+			ContinueDialog(Language.Tutorial.N2_12SpeedUpFarmConstructionForFree);
+			BuildingProgressBlock progress = GameRun.Find<BuildingProgressBlock>();
+			Assert.Same(progress.FreeBoostButtonGameObject, blocker.TargetObject);
+			TapSpot();
+			progress.FreeBoostClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bdc")));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Buildings.Values.Any(b => b.PlacementId == cell.PlacementId && b.Level == 1)));
+			WaitDialog(Language.Tutorial.N2_16TakeYourReward);
+		}
+	}
+
+	[Fact]
+	public void TwoLetterNameGetsTheAlertAndIsNotSent()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(Closed)))
+		{
+			Assert.False(TutorialManager.Instance.IsTutorialActive);
+			PanelManager.LetGetAcquainted();
+			LetGetAcquaintedContent content = null;
+			Assert.True(GameRun.RunUntil(() => (content = GameRun.Find<LetGetAcquaintedContent>()) != null && !PanelManager.Instance.IsPanelOpening));
+			content.PlayerNameInput = "Bo";
+			content.SaveClick();
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is AlertDialog));
+			Assert.Equal(Language.Message.YouHaveToEnterAtLeast3Symbols, PanelManager.Instance.ActivePanel.Data.Get<string>("text"));
+			GameRun.Wait();
+			Assert.DoesNotContain("act.unm", server.Received);
+		}
+	}
+
+	/// <summary>Waits for the advisor's dialog with the text.</summary>
+	private static void WaitDialog(string text)
+	{
+		InputBlockerPanel blocker = Ngui.gui.InputBlockerPanel;
+		Assert.True(GameRun.RunUntil(() => blocker.TutorialDialogVisible && blocker.DescriptionText == text), "no dialog " + text + ": " + blocker.DescriptionText);
+	}
+
+	/// <summary>Waits for the advisor's dialog with the text, then presses its button.</summary>
+	private static void ContinueDialog(string text)
+	{
+		WaitDialog(text);
+		Ngui.gui.InputBlockerPanel.DialogContinueClick();
+	}
+
+	/// <summary>The parts of the scene's blocker that a tap needs (player/ builds no widgets): the screen-wide
+	/// collider that takes the taps and the arrow that points at the spot.</summary>
+	private static void GiveBlockerItsParts(InputBlockerPanel blocker)
+	{
+		if (blocker.ScrollBlocker == null)
+		{
+			blocker.ScrollBlocker = new GameObject("ScrollBlocker");
+			blocker.ScrollBlocker.AddComponent<BoxCollider>();
+			blocker.Arrow = new GameObject("Arrow");
+			blocker.ArrowSpriteGameObject = new GameObject("ArrowSprite");
+		}
+	}
+
+	/// <summary>A tap in the middle of the spot: a touch where the blocker's arrow points, then the blocker's click.</summary>
+	private static void TapSpot()
+	{
+		InputBlockerPanel blocker = Ngui.gui.InputBlockerPanel;
+		Input.touches = new[] { new Touch { position = blocker.Arrow.transform.localPosition } };
+		blocker.ScrollBlockerClick();
+		Input.touches = new Touch[0];
+	}
+}
