@@ -1,0 +1,96 @@
+using System.Linq;
+using Xunit;
+
+// J5: buildings in the city: build on a free placement, upgrade, the busy builder, speed-up with an item.
+[Collection("Engine")]
+public class J05BuildingsTests
+{
+	private const string Castle = @"""bld"": [{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}]";
+
+	/// <summary>City 1 with a castle and a level-1 farm on placement 8, the resources given (food, metal), two
+	/// 5-minute construction speed-up items; the tutorial's quests closed.</summary>
+	private static string State(int resources)
+	{
+		string rss = @"""rss"": [{""rid"": 1, ""v"": " + resources + @", ""g"": 0, ""c"": 20000}, {""rid"": 4, ""v"": " + resources + @", ""g"": 0, ""c"": 20000}]";
+		return GameRun.State(@"""items"": [{""iid"": 6, ""c"": 2}], ""questsClosed"": [{""qid"": 1}, {""qid"": 5}]")
+			.Replace(Castle, @"""bld"": [{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}, {""bkk"": ""farm"", ""bid"": 11, ""l"": 1, ""pid"": 8}]")
+			.Replace(@"""rss"": []", rss);
+	}
+
+	[Fact]
+	public void BuildBarracksThenSpeedItUpWithAnItem()
+	{
+		using (var server = GameRun.StartInCity(State(5000)))
+		{
+			CityData city = CoreBase.Game.User.GetCity(1);
+			CoreBase.Game.CityManager.PlacementClicked(Cell(2));
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<BuildingsStoreItem>() != null && !PanelManager.Instance.IsPanelOpening));
+			var names = GameRun.Panel<BuildingsStorePanel>().GetChilds<BuildingsStoreItem>(true).Select(i => i.Building.Type).ToList();
+			Assert.Contains(DictionaryInfo.BuildingType.Barracks, names);
+			Assert.DoesNotContain(DictionaryInfo.BuildingType.Food, names);
+
+			GameRun.Panel<BuildingsStorePanel>().GetChilds<BuildingsStoreItem>(true).First(i => i.Building.Type == DictionaryInfo.BuildingType.Barracks).Click();
+			Improve();
+			Assert.True(GameRun.RunUntil(() => city.BuildingsQueue.Count == 1));
+			Data.BuildingData queued = city.BuildingsQueue.Values.Single();
+			Assert.Equal(10, queued.Id);
+			Assert.Equal(2, queued.PlacementId);
+			Assert.True(queued.RemainingTime > 0);
+
+			PanelManager.OpenBuildingPanel(city.Buildings["farm"]);
+			Improve();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingIsInProcessDialog>() != null));
+			Assert.DoesNotContain("act.bdu", server.Received);
+
+			CloseAll();
+			PanelManager.ShowBuildingSpeedup(1, queued.QueueKey);
+			ResourceItem item = null;
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingSpeedupPanel>() != null && (item = GameRun.Panel<BuildingSpeedupPanel>().GetChilds<ResourceItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 6)) != null && !PanelManager.Instance.IsPanelOpening));
+			item.Use();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bds") && city.BuildingsQueue.Count == 0
+				&& city.Buildings.Values.Single(b => b.PlacementId == 2).Level == 1));
+
+			CloseAll();
+			PanelManager.OpenBuildingPanel(city.Buildings["farm"]);
+			Improve();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bdu") && city.BuildingsQueue.Count == 1));
+			Assert.Equal(2, city.BuildingsQueue.Values.Single().Level);
+		}
+	}
+
+	[Fact]
+	public void UpgradeWithTooFewResourcesOffersResourcesAndSendsNothing()
+	{
+		using (var server = GameRun.StartInCity(State(10)))
+		{
+			PanelManager.OpenBuildingPanel(CoreBase.Game.User.GetCity(1).Buildings["farm"]);
+			Improve();
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is ResourcesShopPanel));
+			GameRun.Wait();
+			Assert.DoesNotContain("act.bdu", server.Received);
+		}
+	}
+
+	/// <summary>Closes the panels and waits until none is open.</summary>
+	private static void CloseAll()
+	{
+		PanelManager.CloseAll();
+		Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel == null && !PanelManager.Instance.IsPanelOpening));
+	}
+
+	/// <summary>The city's cell of a free placement.</summary>
+	private static CellView Cell(int placementId)
+	{
+		CellView cell = null;
+		Assert.True(GameRun.RunUntil(() => (cell = CityView_v2.Instance.GetComponentsInChildren<CellView>().FirstOrDefault(c => c.PlacementId == placementId)) != null));
+		return cell;
+	}
+
+	/// <summary>Waits for the open building panel, then presses its improve (build) button.</summary>
+	private static void Improve()
+	{
+		BuildingImproveBlock block = null;
+		Assert.True(GameRun.RunUntil(() => (block = GameRun.Find<BuildingImproveBlock>()) != null && !PanelManager.Instance.IsPanelOpening));
+		block.ImproveClick();
+	}
+}
