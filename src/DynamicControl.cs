@@ -292,6 +292,9 @@ public class DynamicControl : Context
         if (control == null || !_childs.Remove(control))
             return;
         control.Parent = null;
+        // A control without a parent hangs at the root, as when it is created so: one taken into the pool
+        // outlives the panel it came from.
+        control.AttachTo(control.RootTransform);
         if (IsCreated && !IsCleaning)
             RequestUpdate();
     }

@@ -22,7 +22,7 @@ public class J05BuildingsTests
 	{
 		using (var server = GameRun.StartInCity(State(5000)))
 		{
-			CityData city = CoreBase.Game.User.GetCity(1);
+			CityData city = Loaded();
 			CoreBase.Game.CityManager.PlacementClicked(Cell(2));
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<BuildingsStoreItem>() != null && !PanelManager.Instance.IsPanelOpening));
 			var names = GameRun.Panel<BuildingsStorePanel>().GetChilds<BuildingsStoreItem>(true).Select(i => i.Building.Type).ToList();
@@ -63,12 +63,19 @@ public class J05BuildingsTests
 	{
 		using (var server = GameRun.StartInCity(State(10)))
 		{
-			PanelManager.OpenBuildingPanel(CoreBase.Game.User.GetCity(1).Buildings["farm"]);
+			PanelManager.OpenBuildingPanel(Loaded().Buildings["farm"]);
 			Improve();
 			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is ResourcesShopPanel));
 			GameRun.Wait();
 			Assert.DoesNotContain("act.bdu", server.Received);
 		}
+	}
+
+	/// <summary>City 1 once this session has given its farm and resources.</summary>
+	private static CityData Loaded()
+	{
+		Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.GetCity(1).Buildings.ContainsKey("farm") && CoreBase.Game.User.GetCity(1).Resources.Count > 0));
+		return CoreBase.Game.User.GetCity(1);
 	}
 
 	/// <summary>Closes the panels and waits until none is open.</summary>

@@ -69,7 +69,7 @@ public class J06ResearchTests
 	private static ResearchImproveBlock Open(ResearchType type)
 	{
 		PanelManager.CloseAll();
-		Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel == null && !PanelManager.Instance.IsPanelOpening));
+		Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.GetCity(1).Buildings.ContainsKey("academy") && PanelManager.Instance.ActivePanel == null && !PanelManager.Instance.IsPanelOpening));
 		PanelManager.OpenResearches(1, type);
 		ResearchImproveBlock block = null;
 		Assert.True(GameRun.RunUntil(() => GameRun.Find<ResearchItemContent>() != null && GameRun.Find<ResearchItemContent>().ResearchType == type
