@@ -71,6 +71,30 @@ public class J05BuildingsTests
 		}
 	}
 
+	[Fact]
+	public void DemolishTheFarmThroughItsDialog()
+	{
+		using (var server = GameRun.StartInCity(State(5000)))
+		{
+			CityData city = Loaded();
+			PanelManager.OpenBuildingPanel(city.Buildings["farm"]);
+			BuildingRemoveBlock remove = Find<BuildingRemoveBlock>();
+			Assert.True(remove.ButtonEnabled);
+			remove.RemoveBuilding();
+			Find<DeleteBuildingDisassembleBlock>().ApplyClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bdd") && city.DestroyQueue.Count == 1));
+			Assert.Equal("farm", city.DestroyQueue.Values.Single().Key);
+		}
+	}
+
+	/// <summary>Waits for a control of the open panel, once the panel is open.</summary>
+	private static T Find<T>() where T : DynamicControl
+	{
+		T control = null;
+		Assert.True(GameRun.RunUntil(() => (control = GameRun.Find<T>()) != null && !PanelManager.Instance.IsPanelOpening), typeof(T).Name);
+		return control;
+	}
+
 	/// <summary>City 1 once this session has given its farm and resources.</summary>
 	private static CityData Loaded()
 	{

@@ -64,6 +64,17 @@ public class J06ResearchTests
 		}
 	}
 
+	[Fact]
+	public void WithoutAnAcademyNothingOpens()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(@"""questsClosed"": [{""qid"": 1}, {""qid"": 5}]")))
+		{
+			PanelManager.OpenResearches(1);
+			GameRun.Wait();
+			Assert.Null(PanelManager.Instance.ActivePanel);
+		}
+	}
+
 	/// <summary>Opens the academy's research tab at the research (as the main menu's RESEARCH does with a type)
 	/// and returns its improve block.</summary>
 	private static ResearchImproveBlock Open(ResearchType type)
