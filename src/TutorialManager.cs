@@ -146,6 +146,19 @@ public class TutorialManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A stopped game (a restart) drops the running stage and its waiting steps: the next load of the
+    /// city starts the tutorial again where the quests stand.
+    /// </summary>
+    private void GameStoppedHandler()
+    {
+        _activeStage = null;
+        PanelOpened = null;
+        PanelClosed = null;
+        BuildQueueChanged = null;
+        SetActiveAdvisor(null);
+    }
+
     private void Update()
     {
         if (_activeAdvisor != null)
