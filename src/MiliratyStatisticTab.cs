@@ -62,7 +62,7 @@ public class MiliratyStatisticTab : TownStatisticTab
         row.AddChild(IoCSetup.Resolve<MilitaryTownStatisticsItem>(0, Language.Stronghold_Statistics_Common_Screen.RecoveredWarriorsInInfirmary,
                 formatInHospital, "icon_29_speed_healing"));
         var formatInHospitalLost = FormatValue(GetStatisticValue(Braredex.Vikings.Server.API.StatisticType.HospitalLost), ValueInfo.SimplePositive);
-        row.AddChild(IoCSetup.Resolve<MilitaryTownStatisticsItem>(0, Language.Information_AboutOtherPlayers_Dialog.Statistics_List[(int)Braredex.Vikings.Server.API.StatisticType.HospitalLost],
+        row.AddChild(IoCSetup.Resolve<MilitaryTownStatisticsItem>(0, (string)Language.Information_AboutOtherPlayers_Dialog.Statistics_List[(int)Braredex.Vikings.Server.API.StatisticType.HospitalLost],
                 formatInHospitalLost, "icon_24_hospital_capacity"));
         group.AddChild(row);
 

@@ -1,0 +1,94 @@
+using System.Linq;
+using ServerStandIn;
+using Xunit;
+
+// J8: the castle's statistics.
+[Collection("Engine")]
+public class J08StatisticsTests
+{
+	// Produced in the city 1000, in camps 500, looted 300; 7 attacks won, 2 lost; 40 warriors lost, 5 died in the hospital.
+	private const string Statistics = @"""statistics"": [{""uid"": 1, ""stt"": [{""sid"": 1, ""c"": 1500}, {""sid"": 2, ""c"": 1000}, {""sid"": 3, ""c"": 500},
+		{""sid"": 11, ""c"": 300}, {""sid"": 79, ""c"": 9}, {""sid"": 80, ""c"": 7}, {""sid"": 81, ""c"": 2}, {""sid"": 138, ""c"": 5}, {""sid"": 139, ""c"": 40}], ""vl"": 0, ""lv"": 5}]";
+
+	/// <summary>Ragnar's city with its resources and the extra keys given.</summary>
+	private static string State(string extra)
+	{
+		return GameRun.State(extra).Replace(@"""rss"": []", @"""rss"": [{""rid"": 1, ""v"": 5000, ""c"": 20000}, {""rid"": 2, ""v"": 3000, ""c"": 20000},
+			{""rid"": 3, ""v"": 2000, ""c"": 20000}, {""rid"": 4, ""v"": 6000, ""c"": 20000}, {""rid"": 5, ""v"": 1000, ""c"": 20000}, {""rid"": 6, ""v"": 800, ""c"": 20000}]");
+	}
+
+	/// <summary>The game in the city of the state (a dialog left by an earlier run closed first), the castle's
+	/// Statistics tab open once the statistics came.</summary>
+	private static GameServer Start(string state)
+	{
+		if (PanelManager.Instance != null)
+			PanelManager.CloseAll();
+		GameServer server = GameRun.StartInCity(state);
+		PanelManager.OpenBuildingPanel(CoreBase.Game.User.CurrentCity.Castle, 2);
+		Assert.True(GameRun.RunUntil(() => GameRun.Find<CastleStatisticsContent>() != null && Values().Any()));
+		return server;
+	}
+
+	/// <summary>The figures shown in the open panel by their captions (a heading's is its own).</summary>
+	private static DetailTownStatisticValue[] Values()
+	{
+		return GameRun.Panel<BuildingPanel>().GetChilds<DetailTownStatisticValue>(true).Where(Shown).ToArray();
+	}
+
+	private static bool Shown(DynamicControl control)
+	{
+		for (; control != null; control = control.Parent)
+			if (!control.Visible)
+				return false;
+		return true;
+	}
+
+	private static string Value(string caption)
+	{
+		return Values().First(v => v.Caption == caption).Value;
+	}
+
+	[Fact]
+	public void TabsShowTheFiguresAndTheHistoryItsBattles()
+	{
+		using (var server = Start(State(Statistics)))
+		{
+			Assert.Contains("act.stt", server.Received);
+			// Economy: produced in the city and in camps, looted; a figure the reply doesn't hold shows 0.
+			Assert.Equal("1,000", Value(Language.Stronghold_Statistics_Looted_Screen.ProducedInCity));
+			Assert.Equal("500", Value(Language.Stronghold_Statistics_Looted_Screen.ProducedInResourceLocations));
+			Assert.Equal("300", Value(Language.Stronghold_Statistics_Looted_Screen.StolenResourcesFromOtherCities));
+			Assert.Equal("0", Value(Language.NewStrongholdStatistics.rewardForTask));
+
+			// Military: warriors lost; its history, the attacks won and lost.
+			GameRun.Find<StatisticTabsContainer>().GroupTabs.GetChilds<TabButton>().ElementAt(1).Click();
+			Assert.True(GameRun.RunUntil(() => Values().Any(v => v.Caption == Language.NewStrongholdStatistics.TroopsLost)));
+			Assert.Equal("40", Value(Language.NewStrongholdStatistics.TroopsLost));
+			Assert.Equal("5", Value(Language.Information_AboutOtherPlayers_Dialog.Statistics_List[138]));
+			GameRun.Panel<BuildingPanel>().GetChilds<MilitaryDetailButton>(true).First(b => b.TitleLabel == Language.NewStrongholdStatistics.History).Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<HistoryMilitaryDetailStatistics>() != null));
+			Assert.Equal("7", Value(Language.Stronghold_Statistics_Common_Screen.SuccessfulAttacks));
+			Assert.Equal("2", Value(Language.Stronghold_Statistics_Common_Screen.UnsuccessfulAttacks));
+		}
+	}
+
+	[Fact]
+	public void BackFromADetailReturnsToTheTabs()
+	{
+		using (var server = Start(State(Statistics)))
+		{
+			GameRun.Find<StatisticTabsContainer>().GroupTabs.GetChilds<TabButton>().ElementAt(1).Click();
+			Assert.True(GameRun.RunUntil(() => Values().Any(v => v.Caption == Language.NewStrongholdStatistics.TroopsLost)));
+			GameRun.Panel<BuildingPanel>().GetChilds<MilitaryDetailButton>(true).First(b => b.TitleLabel == Language.NewStrongholdStatistics.History).Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<HistoryMilitaryDetailStatistics>() != null));
+			Assert.False(GameRun.Find<StatisticTabsContainer>().Visible);
+			Assert.DoesNotContain(Values(), v => v.Caption == Language.NewStrongholdStatistics.TroopsLost);
+
+			Assert.True(GameRun.Panel<BuildingPanel>().Back());
+			Assert.Null(GameRun.Find<HistoryMilitaryDetailStatistics>());
+			Assert.True(GameRun.Find<StatisticTabsContainer>().Visible);
+			Assert.Equal("40", Value(Language.NewStrongholdStatistics.TroopsLost));
+			Assert.False(GameRun.Panel<BuildingPanel>().Back());
+		}
+	}
+}
