@@ -11,6 +11,7 @@
 //   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her}]; rsc, rsq (research)
 //   mails [{mkk, gid, tid, u, tm, usr, msgs?: [{s, did, tm}]}] (with msgs: a private dialog); dialogGroup
 //   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
+//   armor [{akk, aid}] (the user's armor storage; a hero's worn ones in its "arm" with "sid");
 //   statistics [{uid, stt...}]; ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
 //   taskStatus {Processing, Complete}; questsCompleted, questsClosed [{qid}]; items [{iid, c}];
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb}];
@@ -108,6 +109,8 @@ namespace ServerStandIn
                     ["act.hrn"] = (s, c) => HeroChange(s, c, "her.prf", h => h["n"] = Str(c, "n") ?? ""),
                     ["act.hrs"] = (s, c) => HeroChange(s, c, "her.prf", h => h["tid"] = Num(c, "sid")),
                     ["act.hru"] = (s, c) => HeroChange(s, c, "her.stt", h => HeroSkillUp(h, Num(c, "sid"))),
+                    ["act.gaa2"] = (s, c) => HeroArmor(s, c, true),
+                    ["act.gar2"] = (s, c) => HeroArmor(s, c, false),
                     ["act.itb"] = ItemBuy,
                     ["act.itbu"] = ItemBuyAndUse,
                     ["act.itu"] = ItemUse,
@@ -263,6 +266,8 @@ namespace ServerStandIn
                 s.Push("qsc.add", new JsonObject { ["qsc"] = Clone(completed) });
             if (State["questsClosed"] is JsonArray closed)
                 s.Push("qsd.add", new JsonObject { ["qsd"] = Clone(closed) });
+            if (State["armor"] is JsonArray armor)
+                s.Push("arm.add", new JsonObject { ["arm"] = Clone(armor) });
             if (State["events"] is JsonArray events)
                 foreach (var ev in events.OfType<JsonObject>())
                     s.Push(Str(ev, "e"), (JsonObject)Clone(ev));
@@ -895,6 +900,35 @@ namespace ServerStandIn
             var entry = Find(List(hero, "skl"), "sid", skill.ToString());
             if (entry == null) List(hero, "skl").Add(entry = new JsonObject { ["sid"] = skill, ["l"] = 0 });
             entry["l"] = Num(entry, "l") + 1;
+            hero["p"] = Math.Max(0, Num(hero, "p") - 1);
+        }
+
+        /// <summary>act.gaa2 puts the user's armor {akk, aid} ("armor") on the hero's slot "sid" (what it held goes back);
+        /// act.gar2 takes the slot's armor off. arm.add/arm.del for the storage, her.arm for the hero.</summary>
+        private JsonObject HeroArmor(Session s, JsonObject c, bool on)
+        {
+            var city = City(c);
+            var storage = List(State, "armor");
+            var worn = city == null ? null : List(Obj(city, "her"), "arm");
+            var piece = on ? Find(storage, "akk", Str(c, "akk")) : null;
+            var old = worn?.OfType<JsonObject>().FirstOrDefault(a => Num(a, "sid") == Num(c, "sid"));
+            if (worn == null || (on ? piece == null : old == null)) return ErrorReply(s, 1);
+            if (old != null)
+            {
+                worn.Remove(old);
+                old.Remove("sid");
+                storage.Add(old);
+                Broadcast("arm.add", new JsonObject { ["arm"] = new JsonArray(Clone(old)) });
+            }
+            if (piece != null)
+            {
+                storage.Remove(piece);
+                Broadcast("arm.del", new JsonObject { ["arm"] = new JsonArray(Clone(piece)) });
+                piece["sid"] = Num(c, "sid");
+                worn.Add(piece);
+            }
+            Broadcast("her.arm", new JsonObject { ["cid"] = Num(city, "cid"), ["her"] = Clone(Obj(city, "her")) });
+            return new JsonObject { ["cid"] = Num(city, "cid") };
         }
 
         /// <summary>Takes the dictionary price ("money" of the item) times the count from the state's

@@ -80,7 +80,12 @@ namespace UnityEngine
                 {
                     if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.GetValue(c) != null) continue;
                     Type type = field.FieldType;
-                    if (type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract))
+                    bool abstractPart = type.IsAbstract && typeof(Component).IsAssignableFrom(type);
+                    Component own = abstractPart ? _components.Find(x => x != c && type.IsInstanceOfType(x)) : null;
+                    if (abstractPart) type = Concrete(type);
+                    if (own != null)
+                        field.SetValue(c, own);
+                    else if (type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract))
                     {
                         var part = new GameObject(field.Name, _asset) { _placeholder = true, _wiredDepth = _wiredDepth + 1 };
                         part.transform.parent = transform;
@@ -89,6 +94,20 @@ namespace UnityEngine
                     else if (typeof(Object).IsAssignableFrom(type))
                         field.SetValue(c, Assets.Blank(field.Name, type));
                 }
+        }
+
+        // An abstract part is one of that kind already on the object (an input's label), else the only
+        // concrete kind of it that its assembly holds.
+        static readonly Dictionary<Type, Type> _concrete = new Dictionary<Type, Type>();
+
+        static Type Concrete(Type type)
+        {
+            if (!_concrete.TryGetValue(type, out Type kind))
+            {
+                Type[] kinds = Array.FindAll(type.Assembly.GetTypes(), t => !t.IsAbstract && type.IsAssignableFrom(t));
+                _concrete[type] = kind = kinds.Length == 1 ? kinds[0] : type;
+            }
+            return kind;
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }

@@ -2,11 +2,11 @@ namespace Braredex.Vikings.Server.API.Dictionary
 {
     public enum CharacterSlotType
     {
-        Helmet = 0,
-        Armor = 1,
-        Boots = 2,
+        Helmet = 1,
+        Armor = 2,
         Weapon = 3,
-        AccessoryLeft = 4,
-        AccessoryRight = 5
+        Boots = 4,
+        AccessoryLeft = 5,
+        AccessoryRight = 6
     }
 }

@@ -1,0 +1,138 @@
+using System.Linq;
+using Braredex.Vikings.Server.API.Dictionary;
+using ServerStandIn;
+using UnityEngine;
+using Xunit;
+
+// J9: the hero.
+[Collection("Engine")]
+public class J09HeroTests
+{
+	/// <summary>Ragnar's city with a castle and the hero's palace; the level-5 hero with 3 free skill points; a helmet
+	/// (armor 1, key 7) in storage and a rename item.</summary>
+	private static string State()
+	{
+		return GameRun.State(@"""armor"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""uid"": ""a7""}], ""items"": [{""iid"": 6, ""c"": 1}]")
+			.Replace(@"""pid"": 1}]", @"""pid"": 1}, {""bkk"": ""b2"", ""bid"": 16, ""l"": 1, ""pid"": 2}]")
+			.Replace(@"""lrr"": []", @"""lrr"": [], ""her"": {""n"": ""Ragnar"", ""l"": 5, ""x"": 1500, ""p"": 3, ""pm"": 0, ""sp"": 5, ""spm"": 10, ""spt"": 0, ""arm"": [], ""skl"": [], ""tid"": 1}");
+	}
+
+	private readonly System.Collections.Concurrent.ConcurrentQueue<string> _sent = new System.Collections.Concurrent.ConcurrentQueue<string>();
+
+	/// <summary>The game in the city of the state (a dialog left by an earlier run closed first), the hero's panel open
+	/// on its Hero tab; the commands' texts are kept for Sent.</summary>
+	private GameServer Start(string state)
+	{
+		if (PanelManager.Instance != null)
+			PanelManager.CloseAll();
+		GameServer server = GameRun.StartInCity(state);
+		server.Log += line => { if (line.StartsWith("recv ")) _sent.Enqueue(line.Substring(5)); };
+		PanelManager.OpenHeroPanel(1);
+		Assert.True(Shown<BuildingPanel>());
+		return server;
+	}
+
+	private string Sent(string command)
+	{
+		return _sent.LastOrDefault(t => t.Contains("\"e\":\"" + command + "\"")) ?? "";
+	}
+
+	private static Data.HeroData Hero { get { return CoreBase.Game.User.CurrentCity.Hero; } }
+
+	private static bool Shown<T>() where T : DynamicPanel
+	{
+		return GameRun.RunUntil(() => GameRun.Panel<T>() != null && !PanelManager.Instance.IsPanelOpening);
+	}
+
+	/// <summary>Types the name into the rename dialog's input and taps Use.</summary>
+	private static void Rename(string name)
+	{
+		var content = GameRun.Find<RenameHeroContent>();
+		content.Instance.GetComponentsInChildren<UIInputEx>(true).First().value = name;
+		content.Use();
+	}
+
+	[Fact]
+	public void HeroShowsItsFiguresLearnsASkillWearsArmorAndIsRenamed()
+	{
+		using (var server = Start(State()))
+		{
+			var hero = GameRun.Find<HeroEquipmentBlock>();
+			Assert.Equal("Ragnar", hero.NameProperty.GetValue());
+			Assert.Equal(5, hero.LevelProperty.GetValue());
+			Assert.Equal("1,500", hero.ExpTextProperty.GetValue());
+			Assert.Equal("5", hero.PowerTextProperty.GetValue());
+			Assert.Equal(3, hero.FreePointsProperty.GetValue());
+
+			// Skills: the first skill of the tree, improved.
+			hero.SkillsClick();
+			Assert.True(Shown<HeroSkillsCategoryPanel>());
+			GameRun.Find<SkillTreeItem>().Click(1);
+			Assert.True(Shown<HeroSkillDetailsPanel>());
+			GameRun.Find<HeroSkillImproveBlock>().ImproveClick();
+			Assert.True(GameRun.RunUntil(() => Hero.FreePoints == 2));
+			Assert.Contains(@"""e"":""act.hru"",""cid"":1,""sid"":1", Sent("act.hru"));
+			Assert.Equal(1, Hero.Skills[1]);
+			PanelManager.Back();
+			PanelManager.Back();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingPanel>() != null && hero.FreePointsProperty.GetValue() == 2));
+
+			// The helmet slot: the stored helmet, put on.
+			Assert.True(hero.WearedHeadBackVisible);
+			hero.ShowInventory(CharacterSlotType.Helmet);
+			Assert.True(Shown<HeroInventoryPanel>());
+			GameRun.Find<CommonButton>().Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<StorehouseArmorButtonsBlock>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Find<StorehouseArmorButtonsBlock>().EquipClick();
+			Assert.True(GameRun.RunUntil(() => !hero.WearedHeadBackVisible && GameRun.Panel<BuildingPanel>() != null));
+			Assert.Contains(@"""e"":""act.gaa2"",""cid"":1,""akk"":7,""sid"":1", Sent("act.gaa2"));
+
+			// Renamed Bjorn.
+			hero.ChangeNameClick();
+			Assert.True(Shown<RenameHeroDialog>());
+			Rename("Bjorn");
+			Assert.True(GameRun.RunUntil(() => hero.NameProperty.GetValue() == "Bjorn"));
+			Assert.Contains(@"""e"":""act.hrn"",""cid"":1,""n"":""Bjorn""", Sent("act.hrn"));
+		}
+	}
+
+	[Fact]
+	public void ANameUnchangedEmptyOrOfWrongLengthIsRefused()
+	{
+		using (var server = Start(State()))
+		{
+			GameRun.Find<HeroEquipmentBlock>().ChangeNameClick();
+			Assert.True(Shown<RenameHeroDialog>());
+			foreach (var refused in new[]
+			{
+				new[] { "Ragnar", Language.Message.YouHaventMadeAnyChangesToHeroName },
+				new[] { "   ", Language.Message.SuchHeroNameIsUnacceptable },
+				new[] { "Bo", Language.Message.YouHaveToEnterAtLeast3Symbols },
+				new[] { "Bjorn Ironside", Language.Message.YouHaveToEnterAtLeast3Symbols },
+			})
+			{
+				Rename(refused[0]);
+				Assert.True(Shown<AlertDialog>());
+				Assert.Equal(refused[1], GameRun.Panel<AlertDialog>().Data.Get<string>("text"));
+				GameRun.Find<AlertContentElements>().YesClick();
+				Assert.True(Shown<RenameHeroDialog>());
+			}
+			GameRun.Wait(0.5);
+			Assert.DoesNotContain("act.hrn", server.Received);
+		}
+	}
+
+	[Fact]
+	public void WithNoFreePointsASkillCannotBeImproved()
+	{
+		using (var server = Start(State().Replace(@"""p"": 3", @"""p"": 0")))
+		{
+			GameRun.Find<HeroEquipmentBlock>().SkillsClick();
+			Assert.True(Shown<HeroSkillsCategoryPanel>());
+			GameRun.Find<SkillTreeItem>().Click(1);
+			Assert.True(Shown<HeroSkillDetailsPanel>());
+			Assert.False(GameRun.Find<HeroSkillImproveBlock>().Visible);
+			Assert.True(GameRun.Find<HeroSkillNoPointsBlock>().Visible);
+		}
+	}
+}
