@@ -80,12 +80,7 @@ namespace UnityEngine
                 {
                     if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.GetValue(c) != null) continue;
                     Type type = field.FieldType;
-                    bool abstractPart = type.IsAbstract && typeof(Component).IsAssignableFrom(type);
-                    Component own = abstractPart ? _components.Find(x => x != c && type.IsInstanceOfType(x)) : null;
-                    if (abstractPart) type = Concrete(type);
-                    if (own != null)
-                        field.SetValue(c, own);
-                    else if (type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract))
+                    if (type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && Concrete(type) != null))
                     {
                         var part = new GameObject(field.Name, _asset) { _placeholder = true, _wiredDepth = _wiredDepth + 1 };
                         part.transform.parent = transform;
@@ -96,29 +91,39 @@ namespace UnityEngine
                 }
         }
 
-        // An abstract part is one of that kind already on the object (an input's label), else the only
-        // concrete kind of it that its assembly holds.
-        static readonly Dictionary<Type, Type> _concrete = new Dictionary<Type, Type>();
-
-        static Type Concrete(Type type)
-        {
-            if (!_concrete.TryGetValue(type, out Type kind))
-            {
-                Type[] kinds = Array.FindAll(type.Assembly.GetTypes(), t => !t.IsAbstract && type.IsAssignableFrom(t));
-                _concrete[type] = kind = kinds.Length == 1 ? kinds[0] : type;
-            }
-            return kind;
-        }
-
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
         public Component GetComponent(Type type)
         {
             foreach (Component c in _components)
                 if (!c._destroyed && type.IsInstanceOfType(c)) return c;
-            if (_placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !_destroyed)
-                return AddComponent(type);
+            if (_placeholder && typeof(Component).IsAssignableFrom(type) && Concrete(type) != null && !_destroyed)
+                return AddComponent(Concrete(type));
             return null;
+        }
+
+        // The part a placeholder adds for a type: the type itself, or for an abstract one of the game's its first concrete subclass by name.
+        static readonly Dictionary<Type, Type> _concrete = new Dictionary<Type, Type>();
+
+        static Type Concrete(Type type)
+        {
+            if (!type.IsAbstract) return type;
+            if (type.Assembly == typeof(GameObject).Assembly) return null;
+            lock (_concrete)
+            {
+                if (!_concrete.TryGetValue(type, out Type found))
+                {
+                    Type[] types;
+                    try { types = type.Assembly.GetTypes(); }
+                    catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types; }
+                    foreach (Type t in types)
+                        if (t != null && !t.IsAbstract && !t.ContainsGenericParameters && type.IsAssignableFrom(t)
+                            && (found == null || string.CompareOrdinal(t.FullName, found.FullName) < 0))
+                            found = t;
+                    _concrete[type] = found;
+                }
+                return found;
+            }
         }
 
         public T[] GetComponents<T>()
@@ -134,8 +139,8 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             foreach (T t in EngineLoop.InTree<T>(this, includeInactive)) return t;
-            if (_placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
-                return (T)(object)AddComponent(typeof(T));
+            if (_placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && Concrete(typeof(T)) != null)
+                return (T)(object)AddComponent(Concrete(typeof(T)));
             return default(T);
         }
 
@@ -144,8 +149,8 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>(EngineLoop.InTree<T>(this, includeInactive));
-            if (list.Count == 0 && _placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
-                list.Add((T)(object)AddComponent(typeof(T)));
+            if (list.Count == 0 && _placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && Concrete(typeof(T)) != null)
+                list.Add((T)(object)AddComponent(Concrete(typeof(T))));
             return list.ToArray();
         }
 
