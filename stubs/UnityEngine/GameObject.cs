@@ -80,7 +80,7 @@ namespace UnityEngine
                 {
                     if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.GetValue(c) != null) continue;
                     Type type = field.FieldType;
-                    if (type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract))
+                    if (type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && Concrete(type) != null))
                     {
                         var part = new GameObject(field.Name, _asset) { _placeholder = true, _wiredDepth = _wiredDepth + 1 };
                         part.transform.parent = transform;
