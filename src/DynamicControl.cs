@@ -593,22 +593,36 @@ public class DynamicControl : Context
             LayoutLinear(true);
     }
 
+    private bool _inLayout;
+
+    /// <summary>Lays the children out; a layout that places the control itself (CustomUpdateLayout calling
+    /// SetPositionAndRect) does not start another one.</summary>
     protected virtual void UpdateLayout()
     {
-        switch (_layoutType)
+        if (_inLayout)
+            return;
+        _inLayout = true;
+        try
         {
-            case LayoutType.Vertical:
-                LayoutLinear(true);
-                break;
-            case LayoutType.Horizontal:
-                LayoutLinear(false);
-                break;
-            default:
-                LayoutFree();
-                break;
+            switch (_layoutType)
+            {
+                case LayoutType.Vertical:
+                    LayoutLinear(true);
+                    break;
+                case LayoutType.Horizontal:
+                    LayoutLinear(false);
+                    break;
+                default:
+                    LayoutFree();
+                    break;
+            }
+            CustomUpdateLayout();
+            PostUpdateLayout();
         }
-        CustomUpdateLayout();
-        PostUpdateLayout();
+        finally
+        {
+            _inLayout = false;
+        }
     }
 
     /// <summary>A flexible child fills the content; the others keep their place and size.</summary>

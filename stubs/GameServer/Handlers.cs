@@ -17,7 +17,8 @@
 //   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], sectorSize, kingdoms;
 //   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
-//   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}].
+//   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
+//   materials [{mid, cls: [{cid, c}]}], armors [{akk, aid, qid, jwr}], crafts [{ckk, aid, s, end}] (the forge).
 // Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
 using System;
 using System.Collections.Generic;
@@ -118,6 +119,10 @@ namespace ServerStandIn
                     ["act.asp"] = PurchaseRefused,
                     ["act.asp2"] = PurchaseRefused,
                     ["act.rfp"] = (s, c) => Push(s, "bnk.upd", new JsonObject { ["bnk"] = Clone(List(State, "offers")) }),
+                    // J10 forge: materials [{mid, cls: [{cid, c}]}], armors [{akk, aid, qid}], crafts [{ckk, aid, end, s}]
+                    ["act.crs"] = CraftArmor,
+                    ["act.asd"] = (s, c) => CraftFinish(s, Find(List(State, "crafts"), "ckk", Str(c, "ckk"))),
+                    ["act.acm"] = (s, c) => CraftFinish(s, Find(List(State, "crafts"), "ckk", Str(c, "ckk"))),
                     // J17, J18 alliances {aid, n, t, g, d, l, sid, mmb: [{uid, fn, rid}]}; the user's own is user.aln.aid
                     ["act.all"] = (s, c) => AllianceList(s, c, a => true),
                     ["act.als"] = (s, c) => AllianceList(s, c, a => (Str(a, "n") + " " + Str(a, "t")).IndexOf(Str(c, "m") ?? "", StringComparison.OrdinalIgnoreCase) >= 0),
@@ -228,6 +233,9 @@ namespace ServerStandIn
                 s.Push("her.add", new JsonObject { ["cid"] = Num(city, "cid"), ["her"] = Clone(city["her"]) });
             if (State["items"] is JsonArray items)
                 s.Push("itm.add", new JsonObject { ["itm"] = Clone(items) });
+            foreach (var key in new[] { "mat", "arm", "cft" })
+                if (State[CraftKeys[key]] is JsonArray list)
+                    s.Push(key + ".add", new JsonObject { [key] = Timed(list) });
             if (State["boosts"] is JsonArray boosts)
                 s.Push("bst.add", new JsonObject { ["bst"] = Timed(boosts) });
             if (State["dailyBonus"] is JsonObject dailyBonus)
@@ -306,6 +314,8 @@ namespace ServerStandIn
                     if (owner[key] is JsonArray queue && (key == "rsq") == (owner == State))
                         foreach (var entry in queue.OfType<JsonObject>().Where(q => q["end"] != null && Num(q, "end") <= now).ToList())
                             Finish(owner, key, entry);
+            foreach (var craft in List(State, "crafts").OfType<JsonObject>().Where(q => Num(q, "end") <= now).ToList())
+                CraftFinish(null, craft);
             var status = Obj(State, "taskStatus");
             foreach (var task in List(State, "tasks").OfType<JsonObject>()
                          .Where(t => t["end"] != null && Num(t, "end") <= now && Num(t, "sid") != Num(status, "Complete", 2)).ToList())
@@ -969,6 +979,46 @@ namespace ServerStandIn
             boost["s"] = Num(item, "time");
             boost["end"] = Now() + Num(item, "time");
             Broadcast(added ? "bst.add" : "bst.upd", new JsonObject { ["bst"] = Timed(new JsonNode[] { boost }) });
+        }
+
+        // ---- J10 forge ----
+
+        private static readonly Dictionary<string, string> CraftKeys = new Dictionary<string, string>
+        {
+            ["mat"] = "materials", ["arm"] = "armors", ["cft"] = "crafts",
+        };
+
+        /// <summary>act.crs {cid, aid, oid, mtr: [{mid, clid, c}]}: the materials are taken (mat.upd; act.err when
+        /// short), the dictionary armor's resources are not counted; the craft waits its "time" (cft.add).</summary>
+        private JsonObject CraftArmor(Session s, JsonObject c)
+        {
+            var used = List(c, "mtr").OfType<JsonObject>().ToList();
+            var classes = used.Select(m => Find(List(Find(List(State, "materials"), "mid", Str(m, "mid")) ?? new JsonObject(), "cls"), "cid", Str(m, "clid"))).ToList();
+            if (classes.Where((cls, i) => cls == null || Num(cls, "c") < Num(used[i], "c", 1)).Any()) return ErrorReply(s, 1);
+            for (int i = 0; i < used.Count; i++) classes[i]["c"] = Num(classes[i], "c") - Num(used[i], "c", 1);
+            if (used.Count > 0)
+                Broadcast("mat.upd", new JsonObject { ["mat"] = Arr(used.Select(m => Str(m, "mid")).Distinct().Select(mid => Clone(Find(List(State, "materials"), "mid", mid)))) });
+            var armor = (Dictionary["armors"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(a => Num(a, "_id") == Num(c, "aid"));
+            long time = Num(armor?["obtainsContainer"]?["obtains"]?[0], "time");
+            var craft = new JsonObject { ["ckk"] = "c" + Guid.NewGuid().ToString("N").Substring(0, 8), ["aid"] = Num(c, "aid"), ["s"] = time, ["end"] = Now() + time };
+            List(State, "crafts").Add(craft);
+            Broadcast("cft.add", new JsonObject { ["cft"] = Timed(new JsonNode[] { craft }) });
+            return new JsonObject { ["cid"] = Num(c, "cid") };
+        }
+
+        /// <summary>A craft that is done or sped up: cft.del, and the armor goes into the storage (arm.add).</summary>
+        private JsonObject CraftFinish(Session s, JsonObject craft)
+        {
+            if (craft == null) return s == null ? null : ErrorReply(s, 1);
+            List(State, "crafts").Remove(craft);
+            craft.Remove("end");
+            craft["t"] = 0;
+            var armors = List(State, "armors");
+            var armor = new JsonObject { ["akk"] = armors.OfType<JsonObject>().Select(a => Num(a, "akk")).DefaultIfEmpty(0).Max() + 1, ["aid"] = Num(craft, "aid"), ["qid"] = 1, ["jwr"] = new JsonArray() };
+            armors.Add(armor);
+            Broadcast("cft.del", new JsonObject { ["cft"] = new JsonArray(Clone(craft)) });
+            Broadcast("arm.add", new JsonObject { ["arm"] = new JsonArray(Clone(armor)) });
+            return new JsonObject();
         }
 
         /// <summary>A purchase is never confirmed here: no store stands behind this stand-in. The receipt gets the

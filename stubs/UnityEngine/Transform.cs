@@ -70,7 +70,12 @@ namespace UnityEngine
 
         public int childCount { get { return _children.Count; } }
 
-        public Transform GetChild(int index) { return _children[index]; }
+        public Transform GetChild(int index)
+        {
+            // A placeholder gets the blank children asked for, as Find adds the parts asked for by name.
+            while (index >= _children.Count && _gameObject._placeholder) Find("child" + _children.Count);
+            return _children[index];
+        }
 
         public void SetParent(Transform parent) { SetParent(parent, true); }
 
