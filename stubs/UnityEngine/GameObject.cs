@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: GameObject, a named node that holds components, one of them its Transform.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -97,8 +98,14 @@ namespace UnityEngine
         {
             foreach (Component c in _components)
                 if (!c._destroyed && type.IsInstanceOfType(c)) return c;
-            if (_placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !_destroyed)
-                return AddComponent(type);
+            if (_placeholder && typeof(Component).IsAssignableFrom(type) && !_destroyed)
+            {
+                // An abstract part asked for is the first (by name) concrete type of its assembly derived from it.
+                if (type.IsAbstract)
+                    type = type.Assembly.GetTypes().Where(t => !t.IsAbstract && type.IsAssignableFrom(t)).OrderBy(t => t.Name).FirstOrDefault();
+                if (type != null)
+                    return AddComponent(type);
+            }
             return null;
         }
 

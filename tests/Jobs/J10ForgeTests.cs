@@ -7,19 +7,31 @@ using Xunit;
 public class J10ForgeTests
 {
 	// The dictionary's armor 1 (a body armor) takes two of material 1 (iron) and 100 of resource 8.
-	private static string State(int iron)
+	private static string State(int iron, string extra = "")
 	{
-		return GameRun.State(@"""materials"": [{""mid"": 1, ""cls"": [{""cid"": 1, ""c"": " + iron + @"}]}]").Replace(
+		return GameRun.State(@"""materials"": [{""mid"": 1, ""cls"": [{""cid"": 1, ""c"": " + iron + @"}]}]" + extra).Replace(
 			@"""rss"": [], ""bld"": [{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}]",
 			@"""rss"": [{""rid"": 8, ""v"": 500, ""g"": 0, ""c"": 1000, ""t"": 0, ""s"": 0}], ""bld"": [{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}, {""bkk"": ""b2"", ""bid"": 8, ""l"": 1, ""pid"": 2}], ""her"": {""n"": ""Bjorn"", ""l"": 3, ""arm"": [], ""skl"": []}");
+	}
+
+	/// <summary>The panel is open and done opening (until then the panel manager opens no other).</summary>
+	private static bool Opened<T>() where T : DynamicPanel
+	{
+		return GameRun.RunUntil(() => GameRun.Panel<T>() != null && !PanelManager.Instance.IsPanelOpening);
+	}
+
+	/// <summary>Taps the forge's tab: Info, Materials, Items, Storage, then Storage's Materials (4) and Items (5).</summary>
+	private static void Tab(int index)
+	{
+		GameRun.Panel<BuildingPanel>().GetChilds<TabButton>(true).ToList()[index].Click();
 	}
 
 	/// <summary>The forge's Items tab, body armors: the armor's tile, opened.</summary>
 	private static InformationBlock OpenArmorTile()
 	{
 		PanelManager.OpenCraft();
-		Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingPanel>() != null));
-		GameRun.Panel<BuildingPanel>().GetChilds<TabButton>(true).ToList()[2].Click();
+		Assert.True(Opened<BuildingPanel>());
+		Tab(2);
 		Assert.True(GameRun.RunUntil(() => GameRun.Find<CraftContent>() != null));
 		GameRun.Find<CraftContent>().SelectTab(ProtectionType.Armor, ArmorCategory.Player);
 		Assert.True(GameRun.RunUntil(() => GameRun.Find<CraftArmorItem>() != null));
@@ -35,10 +47,50 @@ public class J10ForgeTests
 			var tile = OpenArmorTile();
 			Assert.True(GameRun.Find<CraftArmorItem>().AllMaterialsEnabled);
 			tile.Click();
-			Assert.True(GameRun.RunUntil(() => GameRun.Find<CraftArmorImproveBlock>() != null));
+			Assert.True(Opened<CraftArmorPanel>());
 			GameRun.Find<CraftArmorImproveBlock>().ImproveClick();
-			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.crs") && CoreBase.Game.User.CraftQueue.Count == 1));
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.crs") && GameRun.Find<CraftProgressLayer>() != null));
+			Assert.Equal(0, CoreBase.Game.User.Materials[1].Classes[MaterialClassType.Simple]);
+
 			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CraftQueue.Count == 0 && CoreBase.Game.User.Armor.Count == 1));
+			PanelManager.Back();
+			Assert.True(Opened<BuildingPanel>());
+			Tab(3);
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingPanel>().GetChilds<TabButton>(true).Count() == 6));
+			Tab(5);
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<JewelryArmorItem>() != null));
+		}
+	}
+
+	[Fact]
+	public void AnArmorWithMaterialsShortShowsWhatIsMissingAndSendsNothing()
+	{
+		using (var server = GameRun.StartInCity(State(1)))
+		{
+			var tile = OpenArmorTile();
+			Assert.False(GameRun.Find<CraftArmorItem>().AllMaterialsEnabled);
+			tile.Click();
+			Assert.True(Opened<CraftArmorPanel>());
+			GameRun.Find<CraftArmorImproveBlock>().ImproveClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<MaterialInfoPanel>() != null));
+			GameRun.Wait(0.5);
+			Assert.DoesNotContain("act.crs", server.Received);
+		}
+	}
+
+	[Fact]
+	public void CreatingWhileTheQueueIsBusyOffersItsSpeedUpInstead()
+	{
+		using (var server = GameRun.StartInCity(State(2, @", ""crafts"": [{""ckk"": ""k1"", ""aid"": 1, ""s"": 3600, ""end"": 4102444800}]")))
+		{
+			OpenArmorTile().Click();
+			Assert.True(Opened<CraftArmorPanel>());
+			GameRun.Find<CraftArmorImproveBlock>().ImproveClick();
+			Assert.True(Opened<AlertDialog>());
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<CraftSpeedupPanel>() != null));
+			GameRun.Wait(0.5);
+			Assert.DoesNotContain("act.crs", server.Received);
 		}
 	}
 }

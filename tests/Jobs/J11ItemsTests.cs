@@ -28,7 +28,7 @@ public class J11ItemsTests
 		using (var server = GameRun.StartInCity(GameRun.State(Items)))
 		{
 			PanelManager.OpenItemShop();
-			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null && !PanelManager.Instance.IsPanelOpening));
 			Tabs(1, 1);
 			Assert.True(GameRun.RunUntil(() => Tile<InventoryItem>(11) != null));
 			Assert.Equal(2, Tile<InventoryItem>(11).Count);
@@ -62,11 +62,11 @@ public class J11ItemsTests
 		using (var server = GameRun.StartInCity(state))
 		{
 			PanelManager.OpenItemShop();
-			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null && !PanelManager.Instance.IsPanelOpening));
 			Tabs(1, 0);
 			Assert.True(GameRun.RunUntil(() => Tile<InventoryItem>(12) != null));
 			Tile<InventoryItem>(12).Use();
-			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel.GetType().Name == "ActivateBoostDialog"));
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel.GetType().Name == "ActivateBoostDialog" && !PanelManager.Instance.IsPanelOpening));
 			GameRun.Wait(0.5);
 			Assert.DoesNotContain("act.itu", server.Received);
 
@@ -82,11 +82,11 @@ public class J11ItemsTests
 		using (var server = GameRun.StartInCity(GameRun.State().Replace(@"""money"": 100", @"""money"": 10")))
 		{
 			PanelManager.OpenItemShop();
-			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null && !PanelManager.Instance.IsPanelOpening));
 			Tabs(0, 0);
 			Assert.True(GameRun.RunUntil(() => Tile<ShopItem>(12) != null));
 			Tile<ShopItem>(12).Buy();
-			Assert.True(GameRun.RunUntil(() => GameRun.Find<AlertContentElements>() != null));
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AlertContentElements>() != null && !PanelManager.Instance.IsPanelOpening));
 			Assert.Equal(Language.Message.ImpossibleToPerformActionNotEnoughGoldGoToBankToBuyGold, PanelManager.Instance.ActivePanel.Data.Get<string>("text"));
 			GameRun.Wait(0.5);
 			Assert.DoesNotContain("act.itb", server.Received);
