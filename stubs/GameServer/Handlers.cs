@@ -123,6 +123,7 @@ namespace ServerStandIn
                     ["act.crs"] = CraftArmor,
                     ["act.asd"] = (s, c) => CraftFinish(s, Find(List(State, "crafts"), "ckk", Str(c, "ckk"))),
                     ["act.acm"] = (s, c) => CraftFinish(s, Find(List(State, "crafts"), "ckk", Str(c, "ckk"))),
+                    ["act.arr"] = ArmorDestroy,
                     // J17, J18 alliances {aid, n, t, g, d, l, sid, mmb: [{uid, fn, rid}]}; the user's own is user.aln.aid
                     ["act.all"] = (s, c) => AllianceList(s, c, a => true),
                     ["act.als"] = (s, c) => AllianceList(s, c, a => (Str(a, "n") + " " + Str(a, "t")).IndexOf(Str(c, "m") ?? "", StringComparison.OrdinalIgnoreCase) >= 0),
@@ -1004,6 +1005,15 @@ namespace ServerStandIn
             List(State, "crafts").Add(craft);
             Broadcast("cft.add", new JsonObject { ["cft"] = Timed(new JsonNode[] { craft }) });
             return new JsonObject { ["cid"] = Num(c, "cid") };
+        }
+
+        /// <summary>act.arr {cid, akk}: the armor leaves the storage; the reply carries it ("arm").</summary>
+        private JsonObject ArmorDestroy(Session s, JsonObject c)
+        {
+            var armor = Find(List(State, "armors"), "akk", Str(c, "akk"));
+            if (armor == null) return ErrorReply(s, 1);
+            List(State, "armors").Remove(armor);
+            return new JsonObject { ["arm"] = new JsonArray(armor) };
         }
 
         /// <summary>A craft that is done or sped up: cft.del, and the armor goes into the storage (arm.add).</summary>

@@ -26,6 +26,15 @@ public class J10ForgeTests
 		GameRun.Panel<BuildingPanel>().GetChilds<TabButton>(true).ToList()[index].Click();
 	}
 
+	/// <summary>The forge's Storage tab, its Items: an armor is shown.</summary>
+	private static void StorageArmors()
+	{
+		Tab(3);
+		Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingPanel>().GetChilds<TabButton>(true).Count() == 6));
+		Tab(5);
+		Assert.True(GameRun.RunUntil(() => GameRun.Find<JewelryArmorItem>() != null));
+	}
+
 	/// <summary>The forge's Items tab, body armors: the armor's tile, opened.</summary>
 	private static InformationBlock OpenArmorTile()
 	{
@@ -55,10 +64,7 @@ public class J10ForgeTests
 			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CraftQueue.Count == 0 && CoreBase.Game.User.Armor.Count == 1));
 			PanelManager.Back();
 			Assert.True(Opened<BuildingPanel>());
-			Tab(3);
-			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingPanel>().GetChilds<TabButton>(true).Count() == 6));
-			Tab(5);
-			Assert.True(GameRun.RunUntil(() => GameRun.Find<JewelryArmorItem>() != null));
+			StorageArmors();
 		}
 	}
 
@@ -91,6 +97,25 @@ public class J10ForgeTests
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<CraftSpeedupPanel>() != null));
 			GameRun.Wait(0.5);
 			Assert.DoesNotContain("act.crs", server.Received);
+		}
+	}
+
+	[Fact]
+	public void DisassemblingAnArmorAsksFirstThenSends()
+	{
+		using (var server = GameRun.StartInCity(State(0, @", ""armors"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""jwr"": []}]")))
+		{
+			PanelManager.OpenCraft();
+			Assert.True(Opened<BuildingPanel>());
+			StorageArmors();
+			GameRun.Find<JewelryArmorItem>().Click();
+			Assert.True(Opened<ArmorDetailsPanel>());
+			GameRun.Find<StorehouseArmorButtonsBlock>().DestroyClick();
+			Assert.True(Opened<DisassembleItemDialog>());
+			Assert.DoesNotContain("act.arr", server.Received);
+
+			GameRun.Find<DisassembleitemControl>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.arr") && CoreBase.Game.User.Armor.Count == 0));
 		}
 	}
 }
