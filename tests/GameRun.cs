@@ -40,6 +40,13 @@ public static class GameRun
 		var options = new Player.SceneOptions { Port = server.Port, MainJsonRoot = server.HttpRoot };
 		if (_built)
 		{
+			// The last run's server is gone: its lost connection is seen and what it opened is closed first.
+			if (CoreBase.Game.IsStarted)
+			{
+				CoreBase.Game.StopGame();
+			}
+			Wait(0.3);
+			PanelManager.CloseAll();
 			Player.Scene.Apply(CoreBase.Params, options);
 			CoreBase.Instance.BeginGame();
 		}
@@ -57,7 +64,8 @@ public static class GameRun
 	{
 		GameServer server = Start(state);
 		Assert.True(RunUntil(() => CoreBase.Game.IsStarted && CityView_v2.Instance != null && CityView_v2.Instance.CurrentCityId != 0
-			&& !Ngui.gui.LoadScreenPanel.Visible), "the city was not shown");
+			&& !Ngui.gui.LoadScreenPanel.Visible), "the city was not shown; http: " + string.Join(" ", server.Requested)
+			+ "; received: " + string.Join(" ", server.Received) + "; panel: " + PanelManager.Instance.ActivePanel);
 		Assert.Null(PanelManager.Instance.ActivePanel as ConnectionErrorDialog);
 		return server;
 	}
