@@ -144,7 +144,7 @@ public class BoostItem : DynamicControl
     {
         get
         {
-            if (_preferableSizeController) _preferableSizeController.SetParameter("isActive", IsActive);
+            _preferableSizeController.SetParameter("isActive", IsActive);
             return base.PreferableSize;
         }
     }

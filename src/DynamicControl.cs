@@ -26,6 +26,9 @@ public class DynamicControl : Context
     protected readonly List<DynamicControl> _childs = new List<DynamicControl>();
     protected readonly List<NativeWidget> _nativeWidgets = new List<NativeWidget>();
     protected PreferableSizeController _preferableSizeController;
+
+    /// <summary>The prefab sizes this control by its PreferableSizeController.</summary>
+    protected bool IsSizedByController { get; private set; }
     protected PanelData _data;
     protected int _depth;
     /// <summary>Where a linear layout puts its children when they leave room: 0 start, 0.5 middle, 1 end.</summary>
@@ -208,7 +211,7 @@ public class DynamicControl : Context
     {
         get
         {
-            if (_preferableSizeController)
+            if (IsSizedByController)
                 return new Point(_preferableSizeController.GetSize(this));
 
             switch (_layoutType)
@@ -396,9 +399,11 @@ public class DynamicControl : Context
         UIWidget = Instance.GetComponent<UIWidget>();
         if (!UIWidget)
             UIWidget = Instance.AddComponent<UIWidget>();
-        // Only a prefab that has one sizes itself by a controller (a blank placeholder would add one).
+        // Only a prefab that has one sizes itself by a controller; a blank placeholder gets one (GetComponent
+        // adds it there, and finds none on a real prefab without one) that only holds the parameters set on it.
         var controllers = Instance.GetComponents<PreferableSizeController>();
-        _preferableSizeController = controllers.Length > 0 ? controllers[0] : null;
+        IsSizedByController = controllers.Length > 0;
+        _preferableSizeController = IsSizedByController ? controllers[0] : Instance.GetComponent<PreferableSizeController>();
 
         _nativeWidgets.Clear();
         foreach (var widget in Instance.GetComponentsInChildren<UIWidget>(true))
@@ -893,6 +898,7 @@ public class DynamicControl : Context
         Instance = null;
         UIWidget = null;
         _preferableSizeController = null;
+        IsSizedByController = false;
         _nativeWidgets.Clear();
         bool wasCreated = IsCreated;
         IsCreated = false;

@@ -16,7 +16,7 @@ public class VerticalDynamicContent : DynamicControl
     {
         get
         {
-            if (_preferableSizeController)
+            if (IsSizedByController)
                 return base.PreferableSize;
             if (Size.Y > 0)
                 return new Point(Size.X, Size.Y);

@@ -18,7 +18,8 @@
 //   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
 //   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
-//   materials [{mid, cls: [{cid, c}]}], armors [{akk, aid, qid, jwr}], crafts [{ckk, aid, s, end}] (the forge).
+//   materials [{mid, cls: [{cid, c}]}], jewels [{jid, cls: [{cid, c}]}], armors [{akk, aid, qid, jwr: [{jid, qid, sid}]}],
+//   crafts [{ckk, aid, s, end}] (the forge).
 // Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
 using System;
 using System.Collections.Generic;
@@ -125,6 +126,7 @@ namespace ServerStandIn
                     ["act.asd"] = (s, c) => CraftFinish(s, Find(List(State, "crafts"), "ckk", Str(c, "ckk"))),
                     ["act.acm"] = (s, c) => CraftFinish(s, Find(List(State, "crafts"), "ckk", Str(c, "ckk"))),
                     ["act.arr"] = ArmorDestroy,
+                    ["act.inj"] = JewelInsert,
                     // J17, J18 alliances {aid, n, t, g, d, l, sid, mmb: [{uid, fn, rid}]}; the user's own is user.aln.aid
                     ["act.all"] = (s, c) => AllianceList(s, c, a => true),
                     ["act.als"] = (s, c) => AllianceList(s, c, a => (Str(a, "n") + " " + Str(a, "t")).IndexOf(Str(c, "m") ?? "", StringComparison.OrdinalIgnoreCase) >= 0),
@@ -235,7 +237,7 @@ namespace ServerStandIn
                 s.Push("her.add", new JsonObject { ["cid"] = Num(city, "cid"), ["her"] = Clone(city["her"]) });
             if (State["items"] is JsonArray items)
                 s.Push("itm.add", new JsonObject { ["itm"] = Clone(items) });
-            foreach (var key in new[] { "mat", "arm", "cft" })
+            foreach (var key in new[] { "mat", "jwr", "arm", "cft" })
                 if (State[CraftKeys[key]] is JsonArray list)
                     s.Push(key + ".add", new JsonObject { [key] = Timed(list) });
             if (State["boosts"] is JsonArray boosts)
@@ -989,7 +991,7 @@ namespace ServerStandIn
 
         private static readonly Dictionary<string, string> CraftKeys = new Dictionary<string, string>
         {
-            ["mat"] = "materials", ["arm"] = "armors", ["cft"] = "crafts",
+            ["mat"] = "materials", ["arm"] = "armors", ["cft"] = "crafts", ["jwr"] = "jewels",
         };
 
         /// <summary>act.crs {cid, aid, oid, mtr: [{mid, clid, c}]}: the materials are taken (mat.upd; act.err when
@@ -1008,6 +1010,21 @@ namespace ServerStandIn
             List(State, "crafts").Add(craft);
             Broadcast("cft.add", new JsonObject { ["cft"] = Timed(new JsonNode[] { craft }) });
             return new JsonObject { ["cid"] = Num(c, "cid") };
+        }
+
+        /// <summary>act.inj {cid, h, akk, sid, jsid, clid, jid}: one jewel of the class leaves the state's "jewels"
+        /// [{jid, cls: [{cid, c}]}] (jwr.upd) into the stored armor's slot (arm.upd); act.err when there is none.</summary>
+        private JsonObject JewelInsert(Session s, JsonObject c)
+        {
+            var jewel = Find(List(State, "jewels"), "jid", Str(c, "jid"));
+            var cls = jewel == null ? null : Find(List(jewel, "cls"), "cid", Str(c, "clid"));
+            var armor = Find(List(State, "armors"), "akk", Str(c, "akk"));
+            if (cls == null || Num(cls, "c") < 1 || armor == null) return ErrorReply(s, 1);
+            cls["c"] = Num(cls, "c") - 1;
+            List(armor, "jwr").Add(new JsonObject { ["jid"] = Num(c, "jid"), ["qid"] = Num(c, "clid"), ["sid"] = Num(c, "jsid") });
+            Broadcast("jwr.upd", new JsonObject { ["jwr"] = new JsonArray(Clone(jewel)) });
+            Broadcast("arm.upd", new JsonObject { ["arm"] = new JsonArray(Clone(armor)) });
+            return new JsonObject();
         }
 
         /// <summary>act.arr {cid, akk}: the armor leaves the storage; the reply carries it ("arm").</summary>

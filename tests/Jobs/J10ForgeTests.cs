@@ -118,4 +118,26 @@ public class J10ForgeTests
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.arr") && CoreBase.Game.User.Armor.Count == 0));
 		}
 	}
+
+	[Fact]
+	public void AJewelInsertedIntoAStoredArmorShowsInItsSlot()
+	{
+		using (var server = GameRun.StartInCity(State(0, @", ""armors"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""jwr"": []}],
+			""jewels"": [{""jid"": 1, ""cls"": [{""cid"": 1, ""c"": 1}]}]")))
+		{
+			PanelManager.OpenCraft();
+			Assert.True(Opened<BuildingPanel>());
+			StorageArmors();
+			GameRun.Find<JewelryArmorItem>().Click();
+			Assert.True(Opened<ArmorDetailsPanel>());
+			GameRun.Find<ArmorJewelTile>().InfoClick();
+			Assert.True(Opened<InsertJewelPanel>());
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<InsertJewerlyContent>() != null));
+			GameRun.Find<InsertJewerlyContent>().Create();
+			GameRun.Find<JewelryElement>().MaterialClick();
+			Assert.True(Opened<Dialogs.JewelryInformationDialog>());
+			GameRun.Find<JewleryInsertButtons>().RedBtnClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.inj") && CoreBase.Game.User.Armor[7].Jewels.Count == 1));
+		}
+	}
 }
