@@ -138,6 +138,7 @@ public class J10ForgeTests
 			Assert.True(Opened<Dialogs.JewelryInformationDialog>());
 			GameRun.Find<JewleryInsertButtons>().RedBtnClick();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.inj") && CoreBase.Game.User.Armor[7].Jewels.Count == 1));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ArmorDetailsPanel>() != null && !GameRun.Find<ArmorJewelTile>().IsEmpty));
 		}
 	}
 }
