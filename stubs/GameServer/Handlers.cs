@@ -967,7 +967,18 @@ namespace ServerStandIn
             var item = Find(List(State, "items"), "iid", Str(c, "iid"));
             if (item == null || Num(item, "c") < Math.Max(1, Num(c, "c", 1))) return ErrorReply(s, 1);
             BoostStart(Num(c, "iid"));
+            SkinStart(City(c), Num(c, "iid"));
             return ItemCount(Num(c, "iid"), -Math.Max(1, Num(c, "c", 1)));
+        }
+
+        /// <summary>A city skin item (dictionary itemType 9) puts its skin ("value") on the city for the item's
+        /// "time": skn.upd {cid, skn: {sid, t, s}}.</summary>
+        private void SkinStart(JsonObject city, long itemId)
+        {
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemId") == itemId);
+            if (city == null || Num(item, "itemType") != 9) return;
+            city["skn"] = new JsonObject { ["sid"] = Num(item, "value"), ["t"] = Num(item, "time"), ["s"] = Num(item, "time") };
+            Broadcast("skn.upd", new JsonObject { ["cid"] = Num(city, "cid"), ["skn"] = Clone(city["skn"]) });
         }
 
         /// <summary>An item of the state's "boostItems" {iid: bid} (re)starts its boost in "boosts" for the

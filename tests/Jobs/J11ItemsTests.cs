@@ -96,4 +96,27 @@ public class J11ItemsTests
 			Assert.Equal(10, CoreBase.Game.User.Money);
 		}
 	}
+
+	[Fact]
+	public void AnotherCitySkinAsksBeforeItReplacesTheActiveOne()
+	{
+		// Item 14: the city skin 2 for a day; the city wears skin 1.
+		using (var server = GameRun.StartInCity(GameRun.State(@"""items"": [{""iid"": 14, ""c"": 1}]")))
+		{
+			server.Push("skn.add", new System.Text.Json.Nodes.JsonObject { ["cid"] = 1,
+				["skn"] = new System.Text.Json.Nodes.JsonObject { ["sid"] = 1, ["t"] = 3600, ["s"] = 86400 } });
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.BoostSkin != null));
+			PanelManager.OpenItemShop();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+			Tabs(1, 0);
+			Assert.True(GameRun.RunUntil(() => Tile<InventoryItem>(14) != null));
+			Tile<InventoryItem>(14).Use();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<HasAlreadyActivatedCitySkinControl>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Wait(0.5);
+			Assert.DoesNotContain("act.itu", server.Received);
+
+			GameRun.Find<HasAlreadyActivatedCitySkinControl>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.itu") && CoreBase.Game.User.CurrentCity.BoostSkin.Skin.Id == 2));
+		}
+	}
 }
