@@ -26,6 +26,9 @@ public class DynamicControl : Context
     protected readonly List<DynamicControl> _childs = new List<DynamicControl>();
     protected readonly List<NativeWidget> _nativeWidgets = new List<NativeWidget>();
     protected PreferableSizeController _preferableSizeController;
+
+    /// <summary>The prefab sizes this control by its PreferableSizeController.</summary>
+    protected bool IsSizedByController { get; private set; }
     protected PanelData _data;
     protected int _depth;
     /// <summary>Where a linear layout puts its children when they leave room: 0 start, 0.5 middle, 1 end.</summary>
@@ -208,7 +211,7 @@ public class DynamicControl : Context
     {
         get
         {
-            if (_preferableSizeController)
+            if (IsSizedByController)
                 return new Point(_preferableSizeController.GetSize(this));
 
             switch (_layoutType)
@@ -403,8 +406,9 @@ public class DynamicControl : Context
         // one, the control's code still sets its parameters on a blank one that, as a missing reference does
         // in the engine, counts as none.
         var controllers = Instance.GetComponents<PreferableSizeController>();
-        _preferableSizeController = controllers.Length > 0 ? controllers[0] : Instance.AddComponent<PreferableSizeController>();
-        if (controllers.Length == 0)
+        IsSizedByController = controllers.Length > 0;
+        _preferableSizeController = IsSizedByController ? controllers[0] : Instance.AddComponent<PreferableSizeController>();
+        if (!IsSizedByController)
             Object.DestroyImmediate(_preferableSizeController);
 
         _nativeWidgets.Clear();
@@ -617,22 +621,36 @@ public class DynamicControl : Context
             LayoutLinear(true);
     }
 
+    private bool _inLayout;
+
+    /// <summary>Lays the children out; a layout that places the control itself (CustomUpdateLayout calling
+    /// SetPositionAndRect) does not start another one.</summary>
     protected virtual void UpdateLayout()
     {
-        switch (_layoutType)
+        if (_inLayout)
+            return;
+        _inLayout = true;
+        try
         {
-            case LayoutType.Vertical:
-                LayoutLinear(true);
-                break;
-            case LayoutType.Horizontal:
-                LayoutLinear(false);
-                break;
-            default:
-                LayoutFree();
-                break;
+            switch (_layoutType)
+            {
+                case LayoutType.Vertical:
+                    LayoutLinear(true);
+                    break;
+                case LayoutType.Horizontal:
+                    LayoutLinear(false);
+                    break;
+                default:
+                    LayoutFree();
+                    break;
+            }
+            CustomUpdateLayout();
+            PostUpdateLayout();
         }
-        CustomUpdateLayout();
-        PostUpdateLayout();
+        finally
+        {
+            _inLayout = false;
+        }
     }
 
     /// <summary>A flexible child fills the content; the others keep their place and size.</summary>
@@ -886,6 +904,7 @@ public class DynamicControl : Context
         Instance = null;
         UIWidget = null;
         _preferableSizeController = null;
+        IsSizedByController = false;
         _nativeWidgets.Clear();
         bool wasCreated = IsCreated;
         IsCreated = false;

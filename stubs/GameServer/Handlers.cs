@@ -19,7 +19,9 @@
 //   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
 //   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
-//   social {fb, gp} (linked services), socialAccounts {fb|gp: {n, cl, lid...}}.
+//   social {fb, gp} (linked services), socialAccounts {fb|gp: {n, cl, lid...}};
+//   materials [{mid, cls: [{cid, c}]}], jewels [{jid, cls: [{cid, c}]}], armors [{akk, aid, qid, jwr: [{jid, qid, sid}]}],
+//   crafts [{ckk, aid, s, end}] (the forge).
 // Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
 using System;
 using System.Collections.Generic;
@@ -123,6 +125,12 @@ namespace ServerStandIn
                     ["act.asp"] = PurchaseRefused,
                     ["act.asp2"] = PurchaseRefused,
                     ["act.rfp"] = (s, c) => Push(s, "bnk.upd", new JsonObject { ["bnk"] = Clone(List(State, "offers")) }),
+                    // J10 forge: materials [{mid, cls: [{cid, c}]}], armors [{akk, aid, qid}], crafts [{ckk, aid, end, s}]
+                    ["act.crs"] = CraftArmor,
+                    ["act.asd"] = (s, c) => CraftFinish(s, Find(List(State, "crafts"), "ckk", Str(c, "ckk"))),
+                    ["act.acm"] = (s, c) => CraftFinish(s, Find(List(State, "crafts"), "ckk", Str(c, "ckk"))),
+                    ["act.arr"] = ArmorDestroy,
+                    ["act.inj"] = JewelInsert,
                     // J17, J18 alliances {aid, n, t, g, d, l, sid, mmb: [{uid, fn, rid}]}; the user's own is user.aln.aid
                     ["act.all"] = (s, c) => AllianceList(s, c, a => true),
                     ["act.als"] = (s, c) => AllianceList(s, c, a => (Str(a, "n") + " " + Str(a, "t")).IndexOf(Str(c, "m") ?? "", StringComparison.OrdinalIgnoreCase) >= 0),
@@ -238,6 +246,9 @@ namespace ServerStandIn
                 s.Push("her.add", new JsonObject { ["cid"] = Num(city, "cid"), ["her"] = Clone(city["her"]) });
             if (State["items"] is JsonArray items)
                 s.Push("itm.add", new JsonObject { ["itm"] = Clone(items) });
+            foreach (var key in new[] { "mat", "jwr", "arm", "cft" })
+                if (State[CraftKeys[key]] is JsonArray list)
+                    s.Push(key + ".add", new JsonObject { [key] = Timed(list) });
             if (State["boosts"] is JsonArray boosts)
                 s.Push("bst.add", new JsonObject { ["bst"] = Timed(boosts) });
             if (State["dailyBonus"] is JsonObject dailyBonus)
@@ -322,6 +333,8 @@ namespace ServerStandIn
                     if (owner[key] is JsonArray queue && (key == "rsq") == (owner == State))
                         foreach (var entry in queue.OfType<JsonObject>().Where(q => q["end"] != null && Num(q, "end") <= now).ToList())
                             Finish(owner, key, entry);
+            foreach (var craft in List(State, "crafts").OfType<JsonObject>().Where(q => Num(q, "end") <= now).ToList())
+                CraftFinish(null, craft);
             var status = Obj(State, "taskStatus");
             foreach (var task in List(State, "tasks").OfType<JsonObject>()
                          .Where(t => t["end"] != null && Num(t, "end") <= now && Num(t, "sid") != Num(status, "Complete", 2)).ToList())
@@ -1008,7 +1021,18 @@ namespace ServerStandIn
             var item = Find(List(State, "items"), "iid", Str(c, "iid"));
             if (item == null || Num(item, "c") < Math.Max(1, Num(c, "c", 1))) return ErrorReply(s, 1);
             BoostStart(Num(c, "iid"));
+            SkinStart(City(c), Num(c, "iid"));
             return ItemCount(Num(c, "iid"), -Math.Max(1, Num(c, "c", 1)));
+        }
+
+        /// <summary>A city skin item (dictionary itemType 9) puts its skin ("value") on the city for the item's
+        /// "time": skn.upd {cid, skn: {sid, t, s}}.</summary>
+        private void SkinStart(JsonObject city, long itemId)
+        {
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemId") == itemId);
+            if (city == null || Num(item, "itemType") != 9) return;
+            city["skn"] = new JsonObject { ["sid"] = Num(item, "value"), ["t"] = Num(item, "time"), ["s"] = Num(item, "time") };
+            Broadcast("skn.upd", new JsonObject { ["cid"] = Num(city, "cid"), ["skn"] = Clone(city["skn"]) });
         }
 
         /// <summary>An item of the state's "boostItems" {iid: bid} (re)starts its boost in "boosts" for the
@@ -1026,6 +1050,70 @@ namespace ServerStandIn
             boost["s"] = Num(item, "time");
             boost["end"] = Now() + Num(item, "time");
             Broadcast(added ? "bst.add" : "bst.upd", new JsonObject { ["bst"] = Timed(new JsonNode[] { boost }) });
+        }
+
+        // ---- J10 forge ----
+
+        private static readonly Dictionary<string, string> CraftKeys = new Dictionary<string, string>
+        {
+            ["mat"] = "materials", ["arm"] = "armors", ["cft"] = "crafts", ["jwr"] = "jewels",
+        };
+
+        /// <summary>act.crs {cid, aid, oid, mtr: [{mid, clid, c}]}: the materials are taken (mat.upd; act.err when
+        /// short), the dictionary armor's resources are not counted; the craft waits its "time" (cft.add).</summary>
+        private JsonObject CraftArmor(Session s, JsonObject c)
+        {
+            var used = List(c, "mtr").OfType<JsonObject>().ToList();
+            var classes = used.Select(m => Find(List(Find(List(State, "materials"), "mid", Str(m, "mid")) ?? new JsonObject(), "cls"), "cid", Str(m, "clid"))).ToList();
+            if (classes.Where((cls, i) => cls == null || Num(cls, "c") < Num(used[i], "c", 1)).Any()) return ErrorReply(s, 1);
+            for (int i = 0; i < used.Count; i++) classes[i]["c"] = Num(classes[i], "c") - Num(used[i], "c", 1);
+            if (used.Count > 0)
+                Broadcast("mat.upd", new JsonObject { ["mat"] = Arr(used.Select(m => Str(m, "mid")).Distinct().Select(mid => Clone(Find(List(State, "materials"), "mid", mid)))) });
+            var armor = (Dictionary["armors"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(a => Num(a, "_id") == Num(c, "aid"));
+            long time = Num(armor?["obtainsContainer"]?["obtains"]?[0], "time");
+            var craft = new JsonObject { ["ckk"] = "c" + Guid.NewGuid().ToString("N").Substring(0, 8), ["aid"] = Num(c, "aid"), ["s"] = time, ["end"] = Now() + time };
+            List(State, "crafts").Add(craft);
+            Broadcast("cft.add", new JsonObject { ["cft"] = Timed(new JsonNode[] { craft }) });
+            return new JsonObject { ["cid"] = Num(c, "cid") };
+        }
+
+        /// <summary>act.inj {cid, h, akk, sid, jsid, clid, jid}: one jewel of the class leaves the state's "jewels"
+        /// [{jid, cls: [{cid, c}]}] (jwr.upd) into the stored armor's slot (arm.upd); act.err when there is none.</summary>
+        private JsonObject JewelInsert(Session s, JsonObject c)
+        {
+            var jewel = Find(List(State, "jewels"), "jid", Str(c, "jid"));
+            var cls = jewel == null ? null : Find(List(jewel, "cls"), "cid", Str(c, "clid"));
+            var armor = Find(List(State, "armors"), "akk", Str(c, "akk"));
+            if (cls == null || Num(cls, "c") < 1 || armor == null) return ErrorReply(s, 1);
+            cls["c"] = Num(cls, "c") - 1;
+            List(armor, "jwr").Add(new JsonObject { ["jid"] = Num(c, "jid"), ["qid"] = Num(c, "clid"), ["sid"] = Num(c, "jsid") });
+            Broadcast("jwr.upd", new JsonObject { ["jwr"] = new JsonArray(Clone(jewel)) });
+            Broadcast("arm.upd", new JsonObject { ["arm"] = new JsonArray(Clone(armor)) });
+            return new JsonObject();
+        }
+
+        /// <summary>act.arr {cid, akk}: the armor leaves the storage; the reply carries it ("arm").</summary>
+        private JsonObject ArmorDestroy(Session s, JsonObject c)
+        {
+            var armor = Find(List(State, "armors"), "akk", Str(c, "akk"));
+            if (armor == null) return ErrorReply(s, 1);
+            List(State, "armors").Remove(armor);
+            return new JsonObject { ["arm"] = new JsonArray(armor) };
+        }
+
+        /// <summary>A craft that is done or sped up: cft.del, and the armor goes into the storage (arm.add).</summary>
+        private JsonObject CraftFinish(Session s, JsonObject craft)
+        {
+            if (craft == null) return s == null ? null : ErrorReply(s, 1);
+            List(State, "crafts").Remove(craft);
+            craft.Remove("end");
+            craft["t"] = 0;
+            var armors = List(State, "armors");
+            var armor = new JsonObject { ["akk"] = armors.OfType<JsonObject>().Select(a => Num(a, "akk")).DefaultIfEmpty(0).Max() + 1, ["aid"] = Num(craft, "aid"), ["qid"] = 1, ["jwr"] = new JsonArray() };
+            armors.Add(armor);
+            Broadcast("cft.del", new JsonObject { ["cft"] = new JsonArray(Clone(craft)) });
+            Broadcast("arm.add", new JsonObject { ["arm"] = new JsonArray(Clone(armor)) });
+            return new JsonObject();
         }
 
         /// <summary>A purchase is never confirmed here: no store stands behind this stand-in. The receipt gets the

@@ -28,7 +28,7 @@ public class J11ItemsTests
 		using (var server = GameRun.StartInCity(GameRun.State(Items)))
 		{
 			PanelManager.OpenItemShop();
-			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null && !PanelManager.Instance.IsPanelOpening));
 			Tabs(1, 1);
 			Assert.True(GameRun.RunUntil(() => Tile<InventoryItem>(11) != null));
 			Assert.Equal(2, Tile<InventoryItem>(11).Count);
@@ -62,11 +62,11 @@ public class J11ItemsTests
 		using (var server = GameRun.StartInCity(state))
 		{
 			PanelManager.OpenItemShop();
-			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null && !PanelManager.Instance.IsPanelOpening));
 			Tabs(1, 0);
 			Assert.True(GameRun.RunUntil(() => Tile<InventoryItem>(12) != null));
 			Tile<InventoryItem>(12).Use();
-			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel.GetType().Name == "ActivateBoostDialog"));
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel.GetType().Name == "ActivateBoostDialog" && !PanelManager.Instance.IsPanelOpening));
 			GameRun.Wait(0.5);
 			Assert.DoesNotContain("act.itu", server.Received);
 
@@ -82,11 +82,11 @@ public class J11ItemsTests
 		using (var server = GameRun.StartInCity(GameRun.State().Replace(@"""money"": 100", @"""money"": 10")))
 		{
 			PanelManager.OpenItemShop();
-			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null && !PanelManager.Instance.IsPanelOpening));
 			Tabs(0, 0);
 			Assert.True(GameRun.RunUntil(() => Tile<ShopItem>(12) != null));
 			Tile<ShopItem>(12).Buy();
-			Assert.True(GameRun.RunUntil(() => GameRun.Find<AlertContentElements>() != null));
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AlertContentElements>() != null && !PanelManager.Instance.IsPanelOpening));
 			Assert.Equal(Language.Message.ImpossibleToPerformActionNotEnoughGoldGoToBankToBuyGold, PanelManager.Instance.ActivePanel.Data.Get<string>("text"));
 			GameRun.Wait(0.5);
 			Assert.DoesNotContain("act.itb", server.Received);
@@ -94,6 +94,29 @@ public class J11ItemsTests
 			GameRun.Find<AlertContentElements>().YesClick();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BankPanel>() != null && server.Received.Contains("bit.ddt")));
 			Assert.Equal(10, CoreBase.Game.User.Money);
+		}
+	}
+
+	[Fact]
+	public void AnotherCitySkinAsksBeforeItReplacesTheActiveOne()
+	{
+		// Item 14: the city skin 2 for a day; the city wears skin 1.
+		using (var server = GameRun.StartInCity(GameRun.State(@"""items"": [{""iid"": 14, ""c"": 1}]")))
+		{
+			server.Push("skn.add", new System.Text.Json.Nodes.JsonObject { ["cid"] = 1,
+				["skn"] = new System.Text.Json.Nodes.JsonObject { ["sid"] = 1, ["t"] = 3600, ["s"] = 86400 } });
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.BoostSkin != null));
+			PanelManager.OpenItemShop();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+			Tabs(1, 0);
+			Assert.True(GameRun.RunUntil(() => Tile<InventoryItem>(14) != null));
+			Tile<InventoryItem>(14).Use();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<HasAlreadyActivatedCitySkinControl>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Wait(0.5);
+			Assert.DoesNotContain("act.itu", server.Received);
+
+			GameRun.Find<HasAlreadyActivatedCitySkinControl>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.itu") && CoreBase.Game.User.CurrentCity.BoostSkin.Skin.Id == 2));
 		}
 	}
 }
