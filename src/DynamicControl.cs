@@ -26,6 +26,7 @@ public class DynamicControl : Context
     protected readonly List<DynamicControl> _childs = new List<DynamicControl>();
     protected readonly List<NativeWidget> _nativeWidgets = new List<NativeWidget>();
     protected PreferableSizeController _preferableSizeController;
+    private bool _sizedByController;
     protected PanelData _data;
     protected int _depth;
     /// <summary>Where a linear layout puts its children when they leave room: 0 start, 0.5 middle, 1 end.</summary>
@@ -208,7 +209,7 @@ public class DynamicControl : Context
     {
         get
         {
-            if (_preferableSizeController)
+            if (_sizedByController && _preferableSizeController)
                 return new Point(_preferableSizeController.GetSize(this));
 
             switch (_layoutType)
@@ -396,9 +397,10 @@ public class DynamicControl : Context
         UIWidget = Instance.GetComponent<UIWidget>();
         if (!UIWidget)
             UIWidget = Instance.AddComponent<UIWidget>();
-        // Only a prefab that has one sizes itself by a controller (a blank placeholder would add one).
-        var controllers = Instance.GetComponents<PreferableSizeController>();
-        _preferableSizeController = controllers.Length > 0 ? controllers[0] : null;
+        // Only a prefab that has one sizes itself by a controller; a blank placeholder adds a blank one for
+        // the parameters the class's code sets, and keeps the layout's size.
+        _sizedByController = Instance.GetComponents<PreferableSizeController>().Length > 0;
+        _preferableSizeController = Instance.GetComponent<PreferableSizeController>();
 
         _nativeWidgets.Clear();
         foreach (var widget in Instance.GetComponentsInChildren<UIWidget>(true))

@@ -346,11 +346,12 @@ namespace ServerStandIn
         private JsonArray MailCounters()
         {
             var counters = new JsonArray();
-            foreach (var group in MailsList.OfType<JsonObject>().GroupBy(m => Num(m, "gid")))
-                counters.Add(new JsonObject
-                {
-                    ["gid"] = group.Key, ["t"] = group.Count(), ["u"] = group.Count(m => Num(m, "u") != 0)
-                });
+            // Every group (dialogs 1, battles 2, system 3) has a counter, an emptied one too.
+            foreach (long gid in new long[] { 1, 2, 3 }.Union(MailsList.OfType<JsonObject>().Select(m => Num(m, "gid"))))
+            {
+                var group = MailsList.OfType<JsonObject>().Where(m => Num(m, "gid") == gid).ToList();
+                counters.Add(new JsonObject { ["gid"] = gid, ["t"] = group.Count, ["u"] = group.Count(m => Num(m, "u") != 0) });
+            }
             return counters;
         }
 

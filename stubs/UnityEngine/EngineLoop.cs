@@ -485,6 +485,7 @@ namespace UnityEngine
         internal static void Frame(float deltaTime)
         {
             Time.Advance(deltaTime);
+            FlushDestroys(); // asked between frames (a script destroyed in its Awake gets no Start or Update)
             RunLoads();
             for (int pass = 0; pass < 8; pass++)
             {
@@ -505,13 +506,18 @@ namespace UnityEngine
             foreach (MonoBehaviour b in _behaviours.ToArray())
                 if (!b._destroyed && b._onEnabled && b._started) Call(b, "LateUpdate");
             RunCoroutines(true);
+            FlushDestroys();
+            if (QuitRequested && !Quitted) Quit();
+        }
+
+        static void FlushDestroys()
+        {
             while (_destroys.Count > 0)
             {
                 Object d = _destroys[0];
                 _destroys.RemoveAt(0);
                 DestroyNow(d);
             }
-            if (QuitRequested && !Quitted) Quit();
         }
 
         internal static void Broadcast(string message, object[] args)
