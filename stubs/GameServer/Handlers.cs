@@ -262,6 +262,8 @@ namespace ServerStandIn
             if (State["chat"] is JsonArray chat)
                 foreach (var message in chat.OfType<JsonObject>())
                     s.Push("usr.cht", (JsonObject)Clone(message));
+            if (State["kingdoms"] is JsonArray kingdoms) // the chat's player card names the sender's kingdom
+                s.Push("wld.knd", new JsonObject { ["knd"] = Clone(kingdoms) });
             foreach (var group in List(State, "tasks").OfType<JsonObject>().GroupBy(t => Num(t, "cid")))
                 s.Push("tcc.add", new JsonObject { ["cid"] = group.Key, ["tsc"] = Timed(group) });
             if (State["tasksTime"] != null)

@@ -1,0 +1,74 @@
+using System.Linq;
+using ServerStandIn;
+using Xunit;
+
+// J14: the chat against the server stand-in.
+[Collection("Engine")]
+public class J14ChatTests
+{
+	private const string Chat = @"""chat"": [{""rid"": 1, ""uid"": 7, ""fn"": ""Ann"", ""m"": ""hello"", ""t"": 1000, ""kid"": 1},
+		{""rid"": 1, ""uid"": 1, ""fn"": ""Ragnar"", ""m"": ""mine"", ""t"": 1001}], ""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0}], ""statistics"": [{""uid"": 7, ""usr"": {""uid"": 7, ""fn"": ""Ann""}}]";
+
+	[Fact]
+	public void CommonRoomShowsSendsAndOpensTheSendersCard()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(Chat)))
+		{
+			PanelManager.Instance.OpenPanel(typeof(ChatPanel), null);
+			Assert.True(GameRun.RunUntil(() => Texts().SequenceEqual(new[] { "hello", "mine" })));
+
+			var sent = Record(server);
+			var input = GameRun.Find<CommonChatTab>().GetChilds<ChatInputFieldControl>(true).First();
+			input.CurrentText = "  hi  ";
+			input.SendClicked();
+			Assert.True(GameRun.RunUntil(() => Texts().SequenceEqual(new[] { "hello", "mine", "hi" })));
+			Assert.Contains(@"{""e"":""usr.cht"",""rid"":1,""m"":""hi""}", sent);
+
+			GameRun.Find<Tabs>().GetChilds<TabButton>()[1].Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AllianceChatTab>().Visible));
+
+			Rows().First(r => r.Message.Trim() == "hello").NameClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ChatPlayerDialog>() != null && server.Received.Contains("act.stt")));
+			Assert.Equal("Ann", GameRun.Find<ChatPlayerInformationBlock>().PlayerName);
+		}
+	}
+
+	[Fact]
+	public void BlankMessageIsNotSentAndOwnNameOpensNothing()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(Chat)))
+		{
+			PanelManager.Instance.OpenPanel(typeof(ChatPanel), null);
+			Assert.True(GameRun.RunUntil(() => Rows().Length >= 2));
+			int rows = Rows().Length;
+			var input = GameRun.Find<CommonChatTab>().GetChilds<ChatInputFieldControl>(true).First();
+			input.CurrentText = "   ";
+			input.SendClicked();
+			Rows().Last().NameClick();
+			GameRun.Wait();
+			Assert.DoesNotContain("usr.cht", server.Received);
+			Assert.NotNull(GameRun.Panel<ChatPanel>());
+			Assert.Equal(rows, Rows().Length);
+		}
+	}
+
+	/// <summary>The last rows' texts (a restart in the same run keeps the rows of the runs before).</summary>
+	private static string[] Texts()
+	{
+		return Rows().Select(r => r.Message.Trim()).Reverse().Take(3).Reverse().SkipWhile(t => t != "hello").ToArray();
+	}
+
+	private static BaseMessage[] Rows()
+	{
+		var tab = GameRun.Find<CommonChatTab>();
+		return tab == null ? new BaseMessage[0] : tab.GetChilds<BaseMessage>(true).ToArray();
+	}
+
+	/// <summary>The commands the server receives from now on, as their JSON text.</summary>
+	private static System.Collections.Generic.List<string> Record(GameServer server)
+	{
+		var sent = new System.Collections.Generic.List<string>();
+		server.Log += line => { lock (sent) if (line.StartsWith("recv ")) sent.Add(line.Substring(5)); };
+		return sent;
+	}
+}
