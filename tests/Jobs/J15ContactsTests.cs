@@ -1,0 +1,85 @@
+using System.Linq;
+using Data;
+using ServerStandIn;
+using Xunit;
+
+// J15: the blacklist and the contacts against the server stand-in.
+[Collection("Engine")]
+public class J15ContactsTests
+{
+	private static readonly string People = @"""statistics"": [{""uid"": 20, ""stt"": [" + string.Join(", ", System.Enum.GetValues(typeof(Braredex.Vikings.Server.API.StatisticType))
+		.Cast<int>().Distinct().Select(sid => @"{""sid"": " + sid + @", ""c"": 0}")) + "]}], " + @"""blacklist"": [{""uid"": 11, ""n"": ""Bob"", ""d"": ""spam"", ""ph"": """"}, {""uid"": 12, ""n"": ""Eve"", ""d"": """", ""ph"": """"}],
+		""players"": [{""uid"": 11, ""fn"": ""Bob"", ""aln"": {""aid"": 5, ""n"": ""Wolves"", ""t"": ""WLF""}}, {""uid"": 20, ""fn"": ""Tor"", ""aln"": {""aid"": 0, ""n"": """", ""t"": """"},
+		""lcn"": {""lx"": 5, ""ly"": 6, ""kid"": 1}}], ""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0}]";
+
+	[Fact]
+	public void BlacklistShowsCommentsUnblocksAndAContactIsAdded()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(People)))
+		{
+			PanelManager.OpenBlackList();
+			Assert.True(GameRun.RunUntil(() => Items().Length == 2));
+			Assert.Equal(new[] { "Bob", "Eve" }, Items().Select(i => i.UserName).OrderBy(n => n));
+
+			Items().First(i => i.UserName == "Bob").MoreBtnClick();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<UserInfoControl>() != null && GameRun.Find<UserInfoControl>().Alliance == "[WLF]Wolves"));
+			Assert.Contains("act.bll", server.Received);
+			var comment = GameRun.Find<BlacklistUserCommentControl>();
+			comment.CommentText = "x";
+			comment.SaveClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BlackListPanel>() != null && server.Received.Contains("act.blu")));
+			Assert.Equal("x", (string)server.State["blacklist"][0]["d"]);
+
+			Items().First(i => i.UserName == "Eve").CheckClick();
+			GameRun.Find<BlackListBottomControl>().UnblockClick();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<AlertContentElements>() != null));
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bld") && Items().Length == 1));
+			Assert.Equal("Bob", Items()[0].UserName);
+
+			UserStatistic card = null;
+			CoreBase.Game.EnemyManager.StatisticReceived += v => card = v;
+			CoreBase.Game.EnemyManager.RequestStatistic(20);
+			Assert.True(GameRun.RunUntil(() => card != null));
+			PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<EnemyPlayerPanel>(), Data("user", card));
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<StatsContactBlock>() != null));
+			Assert.False(GameRun.Find<StatsContactBlock>().IsAddedContact);
+			GameRun.Find<StatsContactBlock>().AddContactClick();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<AddContactUserCommentControl>() != null));
+			GameRun.Find<AddContactUserCommentControl>().SaveClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.cna") && GameRun.Find<StatsContactBlock>() != null
+				&& GameRun.Find<StatsContactBlock>().IsAddedContact));
+		}
+	}
+
+	[Fact]
+	public void UnchangedCommentAndUnblockingNothingSendNothing()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(People)))
+		{
+			PanelManager.OpenBlackList();
+			Assert.True(GameRun.RunUntil(() => Items().Length == 2));
+			GameRun.Find<BlackListBottomControl>().UnblockClick();
+			Items().First(i => i.UserName == "Bob").MoreBtnClick();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<BlacklistUserCommentControl>() != null));
+			GameRun.Find<BlacklistUserCommentControl>().SaveClick();
+			GameRun.Wait();
+			Assert.NotNull(GameRun.Find<BlacklistUserCommentControl>());
+			Assert.DoesNotContain("act.blu", server.Received);
+			Assert.DoesNotContain("act.bld", server.Received);
+		}
+	}
+
+	private static BlackListItemControl[] Items()
+	{
+		var panel = PanelManager.Instance.IsPanelOpening ? null : GameRun.Panel<BlackListPanel>();
+		return panel == null ? new BlackListItemControl[0] : panel.GetChilds<BlackListItemControl>(true).ToArray();
+	}
+
+	private static PanelData Data(string key, object value)
+	{
+		var data = new PanelData();
+		data.Set(key, value);
+		return data;
+	}
+}
