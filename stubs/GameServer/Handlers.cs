@@ -282,6 +282,8 @@ namespace ServerStandIn
             if (State["chat"] is JsonArray chat)
                 foreach (var message in chat.OfType<JsonObject>())
                     s.Push("usr.cht", (JsonObject)Clone(message));
+            if (State["kingdoms"] is JsonArray kingdoms) // the chat's player card names the sender's kingdom
+                s.Push("wld.knd", new JsonObject { ["knd"] = Clone(kingdoms) });
             foreach (var group in List(State, "tasks").OfType<JsonObject>().GroupBy(t => Num(t, "cid")))
                 s.Push("tcc.add", new JsonObject { ["cid"] = group.Key, ["tsc"] = Timed(group) });
             if (State["tasksTime"] != null)
@@ -372,11 +374,12 @@ namespace ServerStandIn
         private JsonArray MailCounters()
         {
             var counters = new JsonArray();
-            foreach (var group in MailsList.OfType<JsonObject>().GroupBy(m => Num(m, "gid")))
-                counters.Add(new JsonObject
-                {
-                    ["gid"] = group.Key, ["t"] = group.Count(), ["u"] = group.Count(m => Num(m, "u") != 0)
-                });
+            // Every group (dialogs 1, battles 2, system 3) has a counter, an emptied one too.
+            foreach (long gid in new long[] { 1, 2, 3 }.Union(MailsList.OfType<JsonObject>().Select(m => Num(m, "gid"))))
+            {
+                var group = MailsList.OfType<JsonObject>().Where(m => Num(m, "gid") == gid).ToList();
+                counters.Add(new JsonObject { ["gid"] = gid, ["t"] = group.Count, ["u"] = group.Count(m => Num(m, "u") != 0) });
+            }
             return counters;
         }
 
