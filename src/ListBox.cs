@@ -288,7 +288,7 @@ public class ListBox : DynamicControl
             _list.SetSize(UIWidget.width, UIWidget.height);
     }
 
-    /// <summary>Gives each row the list's width (or its own) and its preferable height; the UIListBox places them.</summary>
+    /// <summary>Gives each shown row the list's width (or its own) and its preferable height; the UIListBox places them.</summary>
     protected override void UpdateLayout()
     {
         if (!_list)
@@ -302,7 +302,7 @@ public class ListBox : DynamicControl
         int width = _list.width - _leftMargin;
         foreach (var child in _childs.ToArray())
         {
-            if (!child.IsCreated || child.Parent != this)
+            if (!child.IsCreated || !child.Visible || child.Parent != this)
                 continue;
             if (child.ExcludeFromLayout)
             {

@@ -132,6 +132,12 @@ namespace ServerStandIn
                     ["act.ars"] = (s, c) => MemberChange(s, c, m => m["rid"] = Num(c, "rid")),
                     ["act.ald"] = AllianceLeader,
                     ["act.afa"] = MemberExpel,
+                    // J17 requests and invitations: the state's "requests" [{mkk, tp: 6 sent | 5 invited, tm, usr: {uid, fn, aln}}]
+                    ["act.rta"] = (s, c) => Push(s, "rqu.add", new JsonObject { ["req"] = Clone(List(State, "requests")), ["lst"] = true }),
+                    ["act.asr"] = RequestSend,
+                    ["act.ran"] = (s, c) => RequestAnswer(s, c, false),
+                    ["act.rbc"] = (s, c) => RequestAnswer(s, c, false),
+                    ["act.rac"] = (s, c) => RequestAnswer(s, c, true),
                     // J21, J22 world: the state's "world" locations {lx, ly, kid, ...} by sector ("sectorSize", 16),
                     // "kingdoms", bookmarks {bkk, bt, n, m, kid, usr.lcn}
                     ["act.kns"] = WorldSectors,
@@ -1010,7 +1016,7 @@ namespace ServerStandIn
         {
             if (OwnAlliance != null) return ErrorReply(s, 1);
             var member = Player(Str(User, "uid"));
-            member["rid"] = Num(State, "leaderRole", 1);
+            member["rid"] = Num(State, "leaderRole", 5);
             var alliance = new JsonObject
             {
                 ["aid"] = Alliances.OfType<JsonObject>().Select(a => Num(a, "aid")).DefaultIfEmpty(0).Max() + 1,
@@ -1080,6 +1086,48 @@ namespace ServerStandIn
             members.Remove(member);
             Broadcast("mmb.del", new JsonObject { ["usr"] = member });
             return new JsonObject();
+        }
+
+        /// <summary>The user joins the alliance: aln.add and mmb.add, as on creation.</summary>
+        private JsonObject AllianceJoin(Session s, JsonObject alliance)
+        {
+            var member = Player(Str(User, "uid"));
+            member["rid"] = 1;
+            List(alliance, "mmb").Add(member);
+            User["aln"] = AllianceHead(alliance);
+            s.Push("aln.add", new JsonObject { ["aln"] = AllianceHead(alliance) });
+            s.Push("mmb.add", new JsonObject { ["mmb"] = Clone(alliance["mmb"]) });
+            return new JsonObject();
+        }
+
+        /// <summary>The pending requests by type and alliance (ral.add, ral.upd).</summary>
+        private JsonObject RequestsShort(Session s, string e)
+        {
+            return Push(s, e, new JsonObject { ["ral"] = Arr(List(State, "requests").OfType<JsonObject>()
+                .Select(r => new JsonObject { ["tp"] = Num(r, "tp"), ["aid"] = Num(r["usr"]?["aln"], "aid") })) });
+        }
+
+        /// <summary>act.asr: an open alliance takes the user at once; a closed one gets a request.</summary>
+        private JsonObject RequestSend(Session s, JsonObject c)
+        {
+            var alliance = Find(Alliances, "aid", Str(c, "aid"));
+            if (alliance == null || OwnAlliance != null) return ErrorReply(s, 1);
+            if (Num(alliance, "sid") == 0) return AllianceJoin(s, alliance);
+            var user = Player(Str(User, "uid"));
+            user["aln"] = AllianceHead(alliance);
+            List(State, "requests").Add(new JsonObject { ["mkk"] = NewKey("r"), ["tp"] = 6, ["tm"] = Now(), ["usr"] = user });
+            return RequestsShort(s, "ral.add");
+        }
+
+        /// <summary>act.ran, act.rbc drop a request or invitation; act.rac takes the invitation.</summary>
+        private JsonObject RequestAnswer(Session s, JsonObject c, bool join)
+        {
+            var request = Find(List(State, "requests"), "mkk", Str(c, "mkk"));
+            var alliance = request == null ? null : Find(Alliances, "aid", Str(request["usr"]?["aln"], "aid"));
+            if (alliance == null) return ErrorReply(s, 1);
+            List(State, "requests").Remove(request);
+            if (join) AllianceJoin(s, alliance);
+            return RequestsShort(s, "ral.upd");
         }
 
         // ---- J21, J22 world ----

@@ -177,7 +177,8 @@ namespace UnityEngine
         // No font texture is ever rebuilt here.
         public static event Action<Font> textureRebuilt { add { } remove { } }
 
-        public Material material { get; set; }
+        // As in the engine, a font comes with its material (blank here).
+        public Material material { get; set; } = new Material((Shader)null);
 
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
         {
