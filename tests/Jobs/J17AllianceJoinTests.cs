@@ -94,10 +94,10 @@ public class J17AllianceJoinTests
 		return GameRun.StartInCity(state);
 	}
 
-	/// <summary>No command waits for its reply: the waiting screen is gone and a tap reaches the server.</summary>
+	/// <summary>No command waits for its reply and no panel opens: a tap now reaches its control and the server.</summary>
 	private static bool Idle()
 	{
-		return !Server.BasePlugin.IsWaitCommand;
+		return !Server.BasePlugin.IsWaitCommand && !PanelManager.Instance.IsPanelOpening;
 	}
 
 	private static void Tap(int tab)

@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+// J18: the alliance's members and its management, from AlliancePanel with an alliance led by the player.
+[Collection("Engine")]
+public class J18AllianceMembersTests
+{
+	private const string Wolves = @"""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""d"": """", ""l"": ""en"", ""sid"": 0, ""mm"": 50,
+		""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 5, ""aln"": {""aid"": 1}, ""lcn"": {""kid"": 1}},
+			{""uid"": 2, ""fn"": ""Asa"", ""rid"": 1, ""aln"": {""aid"": 1}, ""lcn"": {""kid"": 1}},
+			{""uid"": 3, ""fn"": ""Bo"", ""rid"": 1, ""aln"": {""aid"": 1}, ""lcn"": {""kid"": 1}}]}]";
+
+	[Fact]
+	public void MembersByRoleRoleChangeAndExpel()
+	{
+		using (var server = Start())
+		{
+			OpenTab(1);
+			Assert.True(GameRun.RunUntil(() => Rows().Count == 5));
+			Assert.Equal(new[] { "1", "Asa", "Bo", "5", "Ragnar" }, Rows());
+
+			Member("Asa").ControlClick();
+			Shown<AlliancePlayerMenuDialogContent>().RangControlClick();
+			var roles = Shown<AllianceRoleChangeDialogContent>();
+			roles.GetChilds<AllianceRangChangeDialogItemControl>(true).First().ClickTile();
+			roles.ChangeRoleButtonClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.ars")
+				&& CoreBase.Game.User.AllianceMembers.List.Any(m => m.User.Name == "Asa" && m.Role == Braredex.Vikings.Server.API.AllianceMemberRoleType.Gatekeeper)));
+			PanelManager.CloseAll();
+			OpenTab(1);
+			Assert.True(GameRun.RunUntil(() => Rows().SequenceEqual(new[] { "1", "Bo", "4", "Asa", "5", "Ragnar" })));
+			Member("Asa").ControlClick();
+			Shown<AlliancePlayerMenuDialogContent>().RemoveButtonClick();
+			var expel = Shown<AllianceExpelUserDialogContent>();
+			expel.MessageInput = "Farewell";
+			expel.YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.afa") && Rows().SequenceEqual(new[] { "1", "Bo", "5", "Ragnar" })));
+		}
+	}
+
+	[Fact]
+	public void SameRoleSendsNothingAndLongDescriptionAlerts()
+	{
+		using (var server = Start())
+		{
+			OpenTab(1);
+			Assert.True(GameRun.RunUntil(() => Rows().Count == 5));
+			Member("Asa").ControlClick();
+			Shown<AlliancePlayerMenuDialogContent>().RangControlClick();
+			Shown<AllianceRoleChangeDialogContent>().ChangeRoleButtonClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AllianceRoleChangeDialogContent>() == null));
+
+			PanelManager.CloseAll();
+			OpenTab(2);
+			GameRun.Find<AllianceManagementTabControl>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == 14).Clicked();
+			var description = Shown<AllianceChangeDescriptionDialogContent>();
+			description.MessageInput = new string('a', 501);
+			description.SendButtonClick();
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is AlertDialog));
+			Assert.Equal(Language.Message.MaximumLengthOfMessageNoMoreThan500symbols, PanelManager.Instance.ActivePanel.Data.Get<string>("text"));
+			PanelManager.Back();
+			description = Shown<AllianceChangeDescriptionDialogContent>();
+			description.MessageInput = new string('a', 500);
+			description.SendButtonClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Alliance.Description.Length == 500));
+			Assert.Equal(new[] { "act.ads" }, server.Received.Where(e => e.StartsWith("act.a")));
+		}
+	}
+
+	private static ServerStandIn.GameServer Start()
+	{
+		if (PanelManager.Instance != null)
+			PanelManager.CloseAll();
+		return GameRun.StartInCity(GameRun.State(Wolves).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},"));
+	}
+
+	private static void OpenTab(int tab)
+	{
+		PanelManager.Instance.OpenPanel(typeof(AlliancePanel));
+		Assert.True(GameRun.RunUntil(() => GameRun.Panel<AlliancePanel>() != null && !Server.BasePlugin.IsWaitCommand && !PanelManager.Instance.IsPanelOpening));
+		GameRun.Find<TabControl>().GetTabButton(tab).Click();
+	}
+
+	/// <summary>The control T once its dialog is open (a tap while a dialog opens goes nowhere).</summary>
+	private static T Shown<T>() where T : DynamicControl
+	{
+		Assert.True(GameRun.RunUntil(() => GameRun.Find<T>() != null && !PanelManager.Instance.IsPanelOpening), typeof(T).Name + " not shown");
+		return GameRun.Find<T>();
+	}
+
+	/// <summary>The Clan members list as shown: each role group's role, then its members' names.</summary>
+	private static List<string> Rows()
+	{
+		var list = GameRun.Panel<AlliancePanel>() == null ? null : GameRun.Find<AllianceMembersTabControl>();
+		if (list == null)
+			return new List<string>();
+		return list.GetChilds<DynamicControl>(true).Select(c => c is AllianceRoleListControl role ? role.RoleValue.ToString()
+			: c is AllianceMemberInfoControl member ? member.Name : null).Where(x => x != null).ToList();
+	}
+
+	private static AllianceMemberInfoControl Member(string name)
+	{
+		return GameRun.Find<AllianceMembersTabControl>().GetChilds<AllianceMemberInfoControl>(true).First(m => m.Name == name);
+	}
+}
