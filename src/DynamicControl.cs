@@ -395,9 +395,13 @@ public class DynamicControl : Context
         UIWidget = Instance.GetComponent<UIWidget>();
         if (!UIWidget)
             UIWidget = Instance.AddComponent<UIWidget>();
-        // Only a prefab that has one sizes itself by a controller (a blank placeholder would add one).
+        // Only a prefab that has one sizes itself by a controller (a blank placeholder would add one). A blank
+        // placeholder gets a destroyed one: it takes the parameters that controls hand their prefab's controller
+        // and, testing as null, sizes nothing.
         var controllers = Instance.GetComponents<PreferableSizeController>();
-        _preferableSizeController = controllers.Length > 0 ? controllers[0] : null;
+        _preferableSizeController = controllers.Length > 0 ? controllers[0] : Instance.AddComponent<PreferableSizeController>();
+        if (controllers.Length == 0)
+            Object.DestroyImmediate(_preferableSizeController);
 
         _nativeWidgets.Clear();
         foreach (var widget in Instance.GetComponentsInChildren<UIWidget>(true))

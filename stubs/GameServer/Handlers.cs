@@ -149,7 +149,7 @@ namespace ServerStandIn
                     ["act.evo2"] = (s, c) => Competition(s, c, x => Push(s, "evn.opn", new JsonObject { ["evn"] = x })),
                     ["act.evr2"] = (s, c) => Competition(s, c, x => Push(s, "evn.trn", new JsonObject { ["rtn"] = Clone(x["rtn"]) ?? new JsonObject { ["eid"] = Num(x, "eid") } })),
                     ["act.cmm"] = (s, c) => Competition(s, c, x => Push(s, "cmp.mem", new JsonObject { ["eid"] = Num(x, "eid"), ["mem"] = Clone(x["mem"]) ?? new JsonArray() })),
-                    // J19 alliance help: the state's "helpRequests" (others', key "hkk") and "ownHelpRequests"
+                    // J19 alliance help: the state's "helpRequests" (others', key "hid") and "ownHelpRequests"
                     ["act.hrc"] = (s, c) => HelpAsk(s, new JsonObject { ["cid"] = Num(c, "cid"), ["ckk"] = Str(c, "ckk") }),
                     ["act.hre"] = (s, c) => HelpAsk(s, new JsonObject { ["ekk"] = Str(c, "ekk") }),
                     ["act.hrh"] = HelpOthers,
@@ -1184,7 +1184,7 @@ namespace ServerStandIn
         private JsonObject HelpAsk(Session s, JsonObject request)
         {
             if (OwnAlliance == null) return ErrorReply(s, 1);
-            request["hkk"] = NewKey("h");
+            request["hid"] = NewKey("h");
             request["uid"] = Num(User, "uid");
             List(State, "ownHelpRequests").Add(request);
             return Push(s, "hrq.add", new JsonObject { ["hrq"] = new JsonArray(Clone(request)) });
@@ -1194,7 +1194,7 @@ namespace ServerStandIn
         {
             var keys = Keys(c["k"]);
             var requests = List(State, "helpRequests");
-            foreach (var done in requests.OfType<JsonObject>().Where(r => keys.Contains(Str(r, "hkk"))).ToList())
+            foreach (var done in requests.OfType<JsonObject>().Where(r => keys.Contains(Str(r, "hid"))).ToList())
                 requests.Remove(done);
             return Push(s, "hur.del", new JsonObject { ["ids"] = new JsonArray(keys.Select(k => (JsonNode)k).ToArray()) });
         }

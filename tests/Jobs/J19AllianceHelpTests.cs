@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+// J19: alliance help, market, battle mail and statistics, for a player in an alliance.
+[Collection("Engine")]
+public class J19AllianceHelpTests
+{
+	private const string InAlliance = @"""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""d"": """", ""l"": ""en"", ""sid"": 0, ""mm"": 50,
+		""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 1, ""aln"": {""aid"": 1}, ""lcn"": {""kid"": 1}}]}],
+		""events"": [{""e"": ""cpn.upd"", ""lp"": 0, ""vp"": 0}, {""e"": ""aln.vpn"", ""vpn"": 100}]";
+
+	private const string Requests = @"""helpRequests"": [{""hid"": ""R1"", ""tp"": 0, ""bid"": 1, ""l"": 5, ""usr"": {""uid"": 2, ""fn"": ""Asa""}},
+		{""hid"": ""R2"", ""tp"": 1, ""rid"": 9, ""l"": 2, ""usr"": {""uid"": 3, ""fn"": ""Bo""}}]";
+
+	[Fact]
+	public void HelpAllEmptiesTheList()
+	{
+		using (var server = Start(InAlliance + ", " + Requests))
+		{
+			Assert.True(GameRun.RunUntil(() => Ngui.gui.AllianceHelpButton.Count == 2));
+			Ngui.gui.AllianceHelpButton.Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AllianceHelpForOthersTab>() != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Equal(2, GameRun.Find<AllianceHelpForOthersTab>().GetChilds<AllianceHelpListItem>(true).Count());
+			var helpAll = GameRun.Find<AllianceHelpAllContent>();
+			Assert.True(helpAll.HelpAllEnabled);
+
+			helpAll.HelpClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AllianceHelpForOthersTab>().GetChilds<NoBlock>(true).Any()));
+			Assert.False(GameRun.Find<AllianceHelpAllContent>().HelpAllEnabled);
+			Assert.Empty(GameRun.Find<AllianceHelpForOthersTab>().GetChilds<AllianceHelpListItem>(true));
+			Assert.Contains(@"recv {""e"":""act.hrh"",""k"":[""R1"",""R2""]}", Lines);
+		}
+	}
+
+	/// <summary>The server's log lines since the city was shown.</summary>
+	private static readonly List<string> Lines = new List<string>();
+
+	private static ServerStandIn.GameServer Start(string extra)
+	{
+		if (PanelManager.Instance != null)
+			PanelManager.CloseAll();
+		var server = GameRun.StartInCity(GameRun.State(extra).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},"));
+		lock (Lines)
+			Lines.Clear();
+		server.Log += line => { lock (Lines) Lines.Add(line); };
+		return server;
+	}
+}
