@@ -30,7 +30,45 @@ public class J19AllianceHelpTests
 			Assert.False(GameRun.Find<AllianceHelpAllContent>().HelpAllEnabled);
 			Assert.Empty(GameRun.Find<AllianceHelpForOthersTab>().GetChilds<AllianceHelpListItem>(true));
 			Assert.Contains(@"recv {""e"":""act.hrh"",""k"":[""R1"",""R2""]}", Lines);
+
+			var order = OpenOrder();
+			order.Slider.Plus();
+			order.Slider.Plus();
+			order.Order();
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.bic"",""iid"":5,""c"":2}")));
 		}
+	}
+
+	[Fact]
+	public void OrderingWithTooFewValourPointsAlertsAndSendsNothing()
+	{
+		using (var server = Start(InAlliance.Replace(@"""vpn"": 100", @"""vpn"": 30")))
+		{
+			OpenOrder().Order();
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is AlertDialog));
+			Assert.Equal(Language.Message.NotEnoughPointsOfValorForMakingOrder, PanelManager.Instance.ActivePanel.Data.Get<string>("text"));
+			GameRun.Wait();
+			Assert.DoesNotContain("act.bic", server.Received);
+		}
+	}
+
+	/// <summary>My clan, Store, Catalogue, then Order on the catalogue's item: the order block.</summary>
+	private static AllianceMarketOrderBlock OpenOrder()
+	{
+		PanelManager.CloseAll();
+		PanelManager.Instance.OpenPanel(typeof(AlliancePanel));
+		Shown<MyAllianceTabControl>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == 5).Clicked();
+		Shown<AllianceMarketMainMenuPanelContent>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == 18).Clicked();
+		Shown<AllianceMarketItem>().Order();
+		return Shown<AllianceMarketOrderBlock>();
+	}
+
+	/// <summary>The control T once its panel is open (a tap while a panel opens goes nowhere).</summary>
+	private static T Shown<T>() where T : DynamicControl
+	{
+		Assert.True(GameRun.RunUntil(() => GameRun.Find<T>() != null && !PanelManager.Instance.IsPanelOpening && !Server.BasePlugin.IsWaitCommand),
+			typeof(T).Name + " not shown");
+		return GameRun.Find<T>();
 	}
 
 	/// <summary>The server's log lines since the city was shown.</summary>
