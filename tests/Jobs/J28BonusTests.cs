@@ -7,12 +7,12 @@ using Xunit;
 [Collection("Engine")]
 public class J28BonusTests
 {
-	/// <summary>The city with the tutorial over (quests 1 and 5 closed); a dialog left by an earlier test is closed first, as its Restart would.</summary>
-	private static ServerStandIn.GameServer InCity(string extra)
+	/// <summary>The city, by default with the tutorial over (quests 1 and 5 closed); a dialog left by an earlier test is closed first, as its Restart would.</summary>
+	private static ServerStandIn.GameServer InCity(string extra, bool tutorialDone = true)
 	{
 		if (PanelManager.Instance != null)
 			PanelManager.CloseAll();
-		return GameRun.StartInCity(GameRun.State(@"""questsClosed"": [{""qid"": 1}, {""qid"": 5}], " + extra));
+		return GameRun.StartInCity(GameRun.State((tutorialDone ? @"""questsClosed"": [{""qid"": 1}, {""qid"": 5}], " : "") + extra));
 	}
 
 	/// <summary>The commands' text as the server received them, from now on.</summary>
@@ -53,6 +53,19 @@ public class J28BonusTests
 			Assert.Equal(7, item.PresentData.ItemId);
 			Assert.Equal(2, item.PresentData.Value);
 			Assert.Empty(server.State["promoCodes"].AsObject());
+		}
+	}
+
+	[Fact]
+	public void PromoRewardWaitsForTheTutorial()
+	{
+		using (InCity(@"""promoCodes"": {""ABC-1"": [{""pid"": 24, ""v"": 500}]}", false))
+		{
+			Assert.True(GameRun.RunUntil(() => TutorialManager.Instance.IsTutorialActive));
+			CoreBase.Server.Game.SendPromoCode("ABC-1");
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.PromoAwardPresents.Count == 1));
+			GameRun.Wait();
+			Assert.Null(GameRun.Panel<PromocodeRewardPanel>());
 		}
 	}
 
