@@ -7,12 +7,20 @@ using Xunit;
 [Collection("Engine")]
 public class J28BonusTests
 {
-	/// <summary>The city, by default with the tutorial over (quests 1 and 5 closed); a dialog left by an earlier test is closed first, as its Restart would.</summary>
+	/// <summary>The city once loaded, by default with the tutorial over (quests 1 and 5 closed); a dialog left by an earlier test is closed first, as its Restart would.</summary>
 	private static ServerStandIn.GameServer InCity(string extra, bool tutorialDone = true)
 	{
-		if (PanelManager.Instance != null)
+		bool loaded = CityView_v2.Instance == null;
+		EmptyHandler handler = () => loaded = true;
+		if (CityView_v2.Instance != null)
+		{
 			PanelManager.CloseAll();
-		return GameRun.StartInCity(GameRun.State((tutorialDone ? @"""questsClosed"": [{""qid"": 1}, {""qid"": 5}], " : "") + extra));
+			CityView_v2.Instance.CityLoaded += handler;
+		}
+		var server = GameRun.StartInCity(GameRun.State((tutorialDone ? @"""questsClosed"": [{""qid"": 1}, {""qid"": 5}], " : "") + extra));
+		Assert.True(GameRun.RunUntil(() => loaded));
+		CityView_v2.Instance.CityLoaded -= handler;
+		return server;
 	}
 
 	/// <summary>The commands' text as the server received them, from now on.</summary>
