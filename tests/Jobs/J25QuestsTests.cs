@@ -73,13 +73,14 @@ public class J25QuestsTests
 	[Fact]
 	public void QuestListShowsRecommendedDoneAndCategoriesAndADoneQuestsRewardIsTaken()
 	{
-		using (var server = InCity(@"""questsCompleted"": [{""qid"": 2}]"))
+		using (var server = InCity(@"""questsCompleted"": [{""qid"": 2}, {""qid"": 986}]"))
 		{
 			Ngui.gui.LeftPanel.OpenQuestList();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<QuestListPanel>() != null && GameRun.Find<QuestListItem>() != null && !PanelManager.Instance.IsPanelOpening));
 			var panel = GameRun.Panel<QuestListPanel>();
 			Assert.Equal(3, GameRun.Find<QuestListItem>().Quest.Id);
-			Assert.Equal(new[] { 3, 2, 4 }, panel.GetChilds<QuestListItem>(true).Select(i => i.Quest.Id));
+			// At most five a group; quests 975 and 986 are never listed.
+			Assert.Equal(new[] { 3, 2, 4, 6, 7, 8, 9 }, panel.GetChilds<QuestListItem>(true).Select(i => i.Quest.Id));
 			Assert.Equal(new[] { Language.Quests_Dialog.Recommended, Language.Quests_Dialog.Done, (string)Language.Quests_Dialog.QuestsCategory[(int)QuestCategory.Train] }, panel.GetChilds<QuestListCategory>(true).Select(c => c.Text));
 
 			QuestListItem done = panel.GetChilds<QuestListItem>(true).First(i => i.Quest.Id == 2);
@@ -91,7 +92,7 @@ public class J25QuestsTests
 			award.TakeClick();
 			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Quests.GetQuestStatus(2) == QuestStatus.Closed));
 			Assert.Contains("act.qsc", server.Received);
-			Assert.True(GameRun.RunUntil(() => GameRun.Panel<QuestListPanel>() != null && GameRun.Panel<QuestListPanel>().GetChilds<QuestListItem>(true).Select(i => i.Quest.Id).SequenceEqual(new[] { 3, 4 })));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<QuestListPanel>() != null && GameRun.Panel<QuestListPanel>().GetChilds<QuestListItem>(true).Select(i => i.Quest.Id).SequenceEqual(new[] { 3, 4, 6, 7, 8, 9 })));
 		}
 	}
 
