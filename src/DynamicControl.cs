@@ -485,12 +485,14 @@ public class DynamicControl : Context
 
     private void ResetCreated()
     {
+        // The outer control first: a default of an inner one (a tab control's first tab) only where the outer chose nothing.
+        if (_resetPending)
+        {
+            _resetPending = false;
+            Reset();
+        }
         foreach (var child in _childs.ToArray())
             child.ResetCreated();
-        if (!_resetPending)
-            return;
-        _resetPending = false;
-        Reset();
     }
 
     protected virtual void FrameUpdate()
