@@ -12,16 +12,13 @@ public class J25QuestsTests
 	private const string RegularTasks = @"""tasks"": [{""tid"": ""T1"", ""cid"": 5, ""tt"": 0, ""sid"": 0, ""tx"": 1, ""s"": 600, ""prs"": []},
 		{""tid"": ""T2"", ""cid"": 5, ""tt"": 0, ""sid"": 0, ""tx"": 2, ""s"": 600, ""prs"": []}]";
 
-	/// <summary>The city with the tutorial over, once it is loaded; a dialog left by an earlier test is closed first, as its Restart would.</summary>
+	/// <summary>The city with the tutorial over, once it is loaded.</summary>
 	private static ServerStandIn.GameServer InCity(string extra)
 	{
 		bool loaded = CityView_v2.Instance == null;
 		EmptyHandler handler = () => loaded = true;
 		if (CityView_v2.Instance != null)
-		{
-			PanelManager.CloseAll();
 			CityView_v2.Instance.CityLoaded += handler;
-		}
 		var server = GameRun.StartInCity(GameRun.State(TutorialDone + ", " + extra));
 		Assert.True(GameRun.RunUntil(() => loaded));
 		CityView_v2.Instance.CityLoaded -= handler;

@@ -7,16 +7,13 @@ using Xunit;
 [Collection("Engine")]
 public class J28BonusTests
 {
-	/// <summary>The city once loaded, by default with the tutorial over (quests 1 and 5 closed); a dialog left by an earlier test is closed first, as its Restart would.</summary>
+	/// <summary>The city once loaded, by default with the tutorial over (quests 1 and 5 closed).</summary>
 	private static ServerStandIn.GameServer InCity(string extra, bool tutorialDone = true)
 	{
 		bool loaded = CityView_v2.Instance == null;
 		EmptyHandler handler = () => loaded = true;
 		if (CityView_v2.Instance != null)
-		{
-			PanelManager.CloseAll();
 			CityView_v2.Instance.CityLoaded += handler;
-		}
 		var server = GameRun.StartInCity(GameRun.State((tutorialDone ? @"""questsClosed"": [{""qid"": 1}, {""qid"": 5}], " : "") + extra));
 		Assert.True(GameRun.RunUntil(() => loaded));
 		CityView_v2.Instance.CityLoaded -= handler;
