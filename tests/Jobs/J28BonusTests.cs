@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Braredex.Vikings.Server.API.Dictionary;
 using Xunit;
 
 // J28: news, daily bonus chest, login bonus, promo codes.
