@@ -12,12 +12,17 @@ public class J25QuestsTests
 	private const string RegularTasks = @"""tasks"": [{""tid"": ""T1"", ""cid"": 5, ""tt"": 0, ""sid"": 0, ""tx"": 1, ""s"": 600, ""prs"": []},
 		{""tid"": ""T2"", ""cid"": 5, ""tt"": 0, ""sid"": 0, ""tx"": 2, ""s"": 600, ""prs"": []}]";
 
-	/// <summary>The city with the tutorial over; a dialog left by an earlier test is closed first, as its Restart would.</summary>
+	/// <summary>The city with the tutorial over, once it is loaded.</summary>
 	private static ServerStandIn.GameServer InCity(string extra)
 	{
-		if (PanelManager.Instance != null)
-			PanelManager.CloseAll();
-		return GameRun.StartInCity(GameRun.State(TutorialDone + ", " + extra));
+		bool loaded = CityView_v2.Instance == null;
+		EmptyHandler handler = () => loaded = true;
+		if (CityView_v2.Instance != null)
+			CityView_v2.Instance.CityLoaded += handler;
+		var server = GameRun.StartInCity(GameRun.State(TutorialDone + ", " + extra));
+		Assert.True(GameRun.RunUntil(() => loaded));
+		CityView_v2.Instance.CityLoaded -= handler;
+		return server;
 	}
 
 	private static TaskBlock Block(string id)
@@ -65,13 +70,14 @@ public class J25QuestsTests
 	[Fact]
 	public void QuestListShowsRecommendedDoneAndCategoriesAndADoneQuestsRewardIsTaken()
 	{
-		using (var server = InCity(@"""questsCompleted"": [{""qid"": 2}]"))
+		using (var server = InCity(@"""questsCompleted"": [{""qid"": 2}, {""qid"": 986}]"))
 		{
 			Ngui.gui.LeftPanel.OpenQuestList();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<QuestListPanel>() != null && GameRun.Find<QuestListItem>() != null && !PanelManager.Instance.IsPanelOpening));
 			var panel = GameRun.Panel<QuestListPanel>();
 			Assert.Equal(3, GameRun.Find<QuestListItem>().Quest.Id);
-			Assert.Equal(new[] { 3, 2, 4 }, panel.GetChilds<QuestListItem>(true).Select(i => i.Quest.Id));
+			// At most five a group; quests 975 and 986 are never listed.
+			Assert.Equal(new[] { 3, 2, 4, 6, 7, 8, 9 }, panel.GetChilds<QuestListItem>(true).Select(i => i.Quest.Id));
 			Assert.Equal(new[] { Language.Quests_Dialog.Recommended, Language.Quests_Dialog.Done, (string)Language.Quests_Dialog.QuestsCategory[(int)QuestCategory.Train] }, panel.GetChilds<QuestListCategory>(true).Select(c => c.Text));
 
 			QuestListItem done = panel.GetChilds<QuestListItem>(true).First(i => i.Quest.Id == 2);
@@ -83,7 +89,7 @@ public class J25QuestsTests
 			award.TakeClick();
 			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Quests.GetQuestStatus(2) == QuestStatus.Closed));
 			Assert.Contains("act.qsc", server.Received);
-			Assert.True(GameRun.RunUntil(() => GameRun.Panel<QuestListPanel>() != null && GameRun.Panel<QuestListPanel>().GetChilds<QuestListItem>(true).Select(i => i.Quest.Id).SequenceEqual(new[] { 3, 4 })));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<QuestListPanel>() != null && GameRun.Panel<QuestListPanel>().GetChilds<QuestListItem>(true).Select(i => i.Quest.Id).SequenceEqual(new[] { 3, 4, 6, 7, 8, 9 })));
 		}
 	}
 
