@@ -147,8 +147,8 @@ public class TutorialManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A stopped game (a restart) drops the running stage and its waiting steps: the next load of the
-    /// city starts the tutorial again where the quests stand.
+    /// A stopped game (a restart, another account) drops the running stage and its waiting steps: the next
+    /// load of the city starts the tutorial again where the quests stand.
     /// </summary>
     private void GameStoppedHandler()
     {
@@ -157,6 +157,7 @@ public class TutorialManager : MonoBehaviour
         PanelClosed = null;
         BuildQueueChanged = null;
         SetActiveAdvisor(null);
+        _isFinished = false;
     }
 
     private void Update()
@@ -165,16 +166,6 @@ public class TutorialManager : MonoBehaviour
         {
             _activeAdvisor.UpdateAdvisor();
         }
-    }
-
-    /// <summary>
-    /// A stopped game (a restart, another account) starts the tutorial again from its quests on the next load.
-    /// </summary>
-    private void GameStoppedHandler()
-    {
-        SetActiveAdvisor(null);
-        _activeStage = null;
-        _isFinished = false;
     }
 
     private void PanelOpenedHandler(DynamicControl panel)

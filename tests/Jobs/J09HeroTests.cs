@@ -12,7 +12,7 @@ public class J09HeroTests
 	/// (armor 1, key 7) in storage and a rename item.</summary>
 	private static string State()
 	{
-		return GameRun.State(@"""armor"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""uid"": ""a7""}], ""items"": [{""iid"": 6, ""c"": 1}]")
+		return GameRun.State(@"""armor"": [{""akk"": 7, ""aid"": 2, ""qid"": 1, ""uid"": ""a7""}], ""items"": [{""iid"": 8, ""c"": 1}]")
 			.Replace(@"""pid"": 1}]", @"""pid"": 1}, {""bkk"": ""b2"", ""bid"": 16, ""l"": 1, ""pid"": 2}]")
 			.Replace(@"""lrr"": []", @"""lrr"": [], ""her"": {""n"": ""Ragnar"", ""l"": 5, ""x"": 1500, ""p"": 3, ""pm"": 0, ""sp"": 5, ""spm"": 10, ""spt"": 0, ""arm"": [], ""skl"": [], ""tid"": 1}");
 	}

@@ -35,7 +35,7 @@ public class J19AllianceHelpTests
 			order.Slider.Plus();
 			order.Slider.Plus();
 			order.Order();
-			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.bic"",""iid"":5,""c"":2}")));
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.bic"",""iid"":9,""c"":2}")));
 		}
 	}
 
