@@ -132,7 +132,7 @@ public class CityData
                                      sender = this,
                                      Callback = config =>
                                                     {
-                                                        CitySkinLoadCallback(config.text, callback);
+                                                        CitySkinLoadCallback(config != null ? config.text : null, callback);
                                                         Bundles.Configs.UnloadAsset("city/map/s.unity3d");
                                                     }
                                  }, "city/map/s.unity3d");
@@ -166,7 +166,7 @@ public class CityData
                                      sender = this,
                                      Callback = config =>
                                                     {
-                                                        CitySkinLoadLevelCallback(config.text, callback);
+                                                        CitySkinLoadLevelCallback(config != null ? config.text : null, callback);
                                                         Bundles.Configs.UnloadAsset(cityBundlePath);
                                                     }
                                  }, cityBundlePath);

@@ -59,12 +59,18 @@ public static class GameRun
 		return server;
 	}
 
-	/// <summary>Starts as Start does and waits until the city is shown: loading screen hidden, no error dialog.</summary>
+	/// <summary>Starts as Start does and waits until this run's city is loaded and shown: loading screen hidden, no
+	/// error dialog.</summary>
 	public static GameServer StartInCity(string state)
 	{
 		GameServer server = Start(state);
-		Assert.True(RunUntil(() => CoreBase.Game.IsStarted && CityView_v2.Instance != null && CityView_v2.Instance.CurrentCityId != 0
-			&& !Ngui.gui.LoadScreenPanel.Visible), "the city was not shown; http: " + string.Join(" ", server.Requested)
+		bool loaded = false;
+		EmptyHandler cityLoaded = () => loaded = true;
+		Assert.True(RunUntil(() => CityView_v2.Instance != null));
+		CityView_v2.Instance.CityLoaded += cityLoaded;
+		bool shown = RunUntil(() => loaded && CoreBase.Game.IsStarted && !Ngui.gui.LoadScreenPanel.Visible);
+		CityView_v2.Instance.CityLoaded -= cityLoaded;
+		Assert.True(shown, "the city was not shown; http: " + string.Join(" ", server.Requested)
 			+ "; received: " + string.Join(" ", server.Received) + "; panel: " + PanelManager.Instance.ActivePanel);
 		Assert.Null(PanelManager.Instance.ActivePanel as ConnectionErrorDialog);
 		return server;
