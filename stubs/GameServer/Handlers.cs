@@ -159,11 +159,13 @@ namespace ServerStandIn
                     ["act.lcr"] = DailyBonus,
                     // J20 sending resources {cid, x, y, rss: [{rid, v}]}
                     ["act.msa"] = ResourcesSend,
-                    // J27 linked accounts: link by Facebook / Play Games, confirm overwriting, unlink {bs}
+                    // J27 linked accounts: link by Facebook / Play Games, confirm overwriting, unlink {bs}, restore
                     ["abc.bfb"] = (s, c) => SocialLink(s, "fb"),
                     ["abc.bpgdc"] = (s, c) => SocialLink(s, "gp"),
                     ["abc.rba"] = (s, c) => SocialSet(s, Num(c, "bs") == 2 ? "gp" : "fb", true),
                     ["abc.uba"] = (s, c) => SocialSet(s, Num(c, "bs") == 2 ? "gp" : "fb", false),
+                    ["abc.rfb"] = (s, c) => SocialRestore(s, "fb"),
+                    ["abc.rpgdc"] = (s, c) => SocialRestore(s, "gp"),
                 });
             }
         }
@@ -1234,6 +1236,14 @@ namespace ServerStandIn
                 return new JsonObject();
             }
             return SocialSet(s, service, true);
+        }
+
+        /// <summary>A restore request: the game account on the service, if any, is shown to the player (usr.bui).</summary>
+        private JsonObject SocialRestore(Session s, string service)
+        {
+            if (Obj(State, "socialAccounts")[service] is JsonObject account)
+                s.Push("usr.bui", (JsonObject)Clone(account));
+            return new JsonObject();
         }
 
         /// <summary>Links or unlinks a service ("social" {fb, gp}); usr.bgu tells the new state.</summary>

@@ -98,4 +98,39 @@ public class J27SocialTests
 			}
 		}
 	}
+
+	[Fact]
+	public void RestoringTheAccountSavedOnFacebookSignsInAsIt()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(@"""socialAccounts"": {""fb"": {""n"": ""Bjorn"", ""cl"": 7, ""lid"": ""l2""}}")))
+		{
+			string uid = CoreBase.Params.FacebookUID, token = CoreBase.Params.FacebookToken, loginId = CoreBase.Params.LoginId;
+			CoreBase.Params.FacebookUID = "f1";
+			CoreBase.Params.FacebookToken = "t1";
+			var logins = new List<string>();
+			server.Log += line => { if (line.StartsWith("recv {\"e\":\"scl.atn\"")) lock (logins) logins.Add(line); };
+			try
+			{
+				PanelManager.OpenSocialPanel();
+				Assert.True(GameRun.RunUntil(Opened<SocialPanel>));
+				GameRun.Panel<SocialPanel>().GetChilds<ActionItem>(true).Last().Click();
+				Assert.True(GameRun.RunUntil(Opened<RestorePanel>));
+				GameRun.Panel<RestorePanel>().GetChilds<SocialItem>(true).Single(i => i.Social == CoreBase.Game.SocialManager.Facebook).Click();
+				Assert.True(GameRun.RunUntil(Opened<RestoreAccountDialog>));
+				Assert.Contains("abc.rfb", server.Received);
+
+				GameRun.Find<CommonButton>().Click();
+				Assert.True(GameRun.RunUntil(() => server.Received.Count(e => e == "usr.atn") == 2 && CoreBase.Game.IsStarted));
+				Assert.Contains("abc.cra", server.Received);
+				lock (logins) Assert.Contains("\"lid\":\"l2\"", logins.Single());
+			}
+			finally
+			{
+				CoreBase.Params.FacebookUID = uid;
+				CoreBase.Params.FacebookToken = token;
+				CoreBase.Params.LoginId = loginId;
+				CoreBase.Game.SaveProfile();
+			}
+		}
+	}
 }
