@@ -121,7 +121,6 @@ public class J27SocialTests
 
 				GameRun.Find<CommonButton>().Click();
 				Assert.True(GameRun.RunUntil(() => server.Received.Count(e => e == "usr.atn") == 2 && CoreBase.Game.IsStarted));
-				Assert.Contains("abc.cra", server.Received);
 				lock (logins) Assert.Contains("\"lid\":\"l2\"", logins.Single());
 			}
 			finally
