@@ -147,12 +147,13 @@ public class TutorialManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A stopped game (a restart) drops the running stage and its waiting steps: the next load of the
-    /// city starts the tutorial again where the quests stand.
+    /// A stopped game (a restart, another account) drops the running stage and its waiting steps: the next
+    /// load of the city starts the tutorial again where the quests stand.
     /// </summary>
     private void GameStoppedHandler()
     {
         _activeStage = null;
+        _isFinished = false;
         PanelOpened = null;
         PanelClosed = null;
         BuildQueueChanged = null;

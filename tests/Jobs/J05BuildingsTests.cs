@@ -12,7 +12,7 @@ public class J05BuildingsTests
 	private static string State(int resources)
 	{
 		string rss = @"""rss"": [{""rid"": 1, ""v"": " + resources + @", ""g"": 0, ""c"": 20000}, {""rid"": 4, ""v"": " + resources + @", ""g"": 0, ""c"": 20000}]";
-		return GameRun.State(@"""items"": [{""iid"": 6, ""c"": 2}], ""questsClosed"": [{""qid"": 1}, {""qid"": 5}]")
+		return GameRun.State(@"""items"": [{""iid"": 1, ""c"": 2}], ""questsClosed"": [{""qid"": 1}, {""qid"": 5}]")
 			.Replace(Castle, @"""bld"": [{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}, {""bkk"": ""farm"", ""bid"": 11, ""l"": 1, ""pid"": 8}]")
 			.Replace(@"""rss"": []", rss);
 	}
@@ -45,7 +45,7 @@ public class J05BuildingsTests
 			CloseAll();
 			PanelManager.ShowBuildingSpeedup(1, queued.QueueKey);
 			ResourceItem item = null;
-			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingSpeedupPanel>() != null && (item = GameRun.Panel<BuildingSpeedupPanel>().GetChilds<ResourceItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 6)) != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingSpeedupPanel>() != null && (item = GameRun.Panel<BuildingSpeedupPanel>().GetChilds<ResourceItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 1)) != null && !PanelManager.Instance.IsPanelOpening));
 			item.Use();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bds") && city.BuildingsQueue.Count == 0
 				&& city.Buildings.Values.Single(b => b.PlacementId == 2).Level == 1));
