@@ -23,7 +23,7 @@ public class J05BuildingsTests
 		using (var server = GameRun.StartInCity(State(5000)))
 		{
 			CityData city = Loaded();
-			CoreBase.Game.CityManager.PlacementClicked(Cell(2));
+			Cell(2).OnClick();
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<BuildingsStoreItem>() != null && !PanelManager.Instance.IsPanelOpening));
 			var names = GameRun.Panel<BuildingsStorePanel>().GetChilds<BuildingsStoreItem>(true).Select(i => i.Building.Type).ToList();
 			Assert.Contains(DictionaryInfo.BuildingType.Barracks, names);
@@ -37,7 +37,7 @@ public class J05BuildingsTests
 			Assert.Equal(2, queued.PlacementId);
 			Assert.True(queued.RemainingTime > 0);
 
-			PanelManager.OpenBuildingPanel(city.Buildings["farm"]);
+			Farm().OnClick();
 			Improve();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingIsInProcessDialog>() != null));
 			Assert.DoesNotContain("act.bdu", server.Received);
@@ -51,7 +51,7 @@ public class J05BuildingsTests
 				&& city.Buildings.Values.Single(b => b.PlacementId == 2).Level == 1));
 
 			CloseAll();
-			PanelManager.OpenBuildingPanel(city.Buildings["farm"]);
+			Farm().OnClick();
 			Improve();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bdu") && city.BuildingsQueue.Count == 1));
 			Assert.Equal(2, city.BuildingsQueue.Values.Single().Level);
@@ -107,6 +107,14 @@ public class J05BuildingsTests
 	{
 		PanelManager.CloseAll();
 		Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel == null && !PanelManager.Instance.IsPanelOpening));
+	}
+
+	/// <summary>The farm's view in the city.</summary>
+	private static BuildingView Farm()
+	{
+		BuildingView view = null;
+		Assert.True(GameRun.RunUntil(() => (view = CityView_v2.Instance.GetComponentsInChildren<BuildingView>().FirstOrDefault(v => v.BuildingKey == "farm")) != null));
+		return view;
 	}
 
 	/// <summary>The city's cell of a free placement.</summary>
