@@ -17,7 +17,8 @@
 //   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], sectorSize, kingdoms;
 //   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
-//   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}].
+//   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
+//   social {fb, gp} (linked services), socialAccounts {fb|gp: {n, cl, lid...}}.
 // Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
 using System;
 using System.Collections.Generic;
@@ -158,6 +159,11 @@ namespace ServerStandIn
                     ["act.lcr"] = DailyBonus,
                     // J20 sending resources {cid, x, y, rss: [{rid, v}]}
                     ["act.msa"] = ResourcesSend,
+                    // J27 linked accounts: link by Facebook / Play Games, confirm overwriting, unlink {bs}
+                    ["abc.bfb"] = (s, c) => SocialLink(s, "fb"),
+                    ["abc.bpgdc"] = (s, c) => SocialLink(s, "gp"),
+                    ["abc.rba"] = (s, c) => SocialSet(s, Num(c, "bs") == 2 ? "gp" : "fb", true),
+                    ["abc.uba"] = (s, c) => SocialSet(s, Num(c, "bs") == 2 ? "gp" : "fb", false),
                 });
             }
         }
@@ -276,6 +282,8 @@ namespace ServerStandIn
                 s.Push("bnk.add", new JsonObject { ["bnk"] = Clone(offers) });
             if (State["vip"] is JsonObject vip)
                 s.Push("vps.add", new JsonObject { ["vps"] = Clone(vip) });
+            if (State["social"] is JsonObject social)
+                s.Push("usr.bgu", (JsonObject)Clone(social));
             if (State["events"] is JsonArray events)
                 foreach (var ev in events.OfType<JsonObject>())
                     s.Push(Str(ev, "e"), (JsonObject)Clone(ev));
@@ -1224,6 +1232,29 @@ namespace ServerStandIn
             }
             Broadcast("rss.upd", CityId(city, new JsonObject { ["rss"] = Clone(city["rss"]) }));
             return CityId(city, new JsonObject());
+        }
+
+        // ---- J27: linked accounts ----
+
+        /// <summary>A link request: another game account on the service ("socialAccounts" {fb|gp: {n, cl, p, kid, lid}})
+        /// is shown to the player (usr.bui) for a confirmation; else the service is linked.</summary>
+        private JsonObject SocialLink(Session s, string service)
+        {
+            if (Obj(State, "socialAccounts")[service] is JsonObject account)
+            {
+                s.Push("usr.bui", (JsonObject)Clone(account));
+                return new JsonObject();
+            }
+            return SocialSet(s, service, true);
+        }
+
+        /// <summary>Links or unlinks a service ("social" {fb, gp}); usr.bgu tells the new state.</summary>
+        private JsonObject SocialSet(Session s, string service, bool linked)
+        {
+            Obj(State, "social")[service] = linked ? 1 : 0;
+            if (linked) Obj(State, "socialAccounts").Remove(service);
+            s.Push("usr.bgu", (JsonObject)Clone(State["social"]));
+            return new JsonObject();
         }
 
         // ---- errors ----
