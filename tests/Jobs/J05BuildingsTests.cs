@@ -72,11 +72,21 @@ public class J05BuildingsTests
 	}
 
 	[Fact]
-	public void DemolishTheFarmThroughItsDialog()
+	public void TheLastBarracksCannotBeDemolishedTheFarmCan()
 	{
-		using (var server = GameRun.StartInCity(State(5000)))
+		string barracks = @", {""bkk"": ""barracks"", ""bid"": 10, ""l"": 1, ""pid"": 3}]";
+		using (var server = GameRun.StartInCity(State(5000).Replace(@"""pid"": 8}]", @"""pid"": 8}" + barracks)))
 		{
 			CityData city = Loaded();
+			Assert.True(GameRun.RunUntil(() => city.Buildings.ContainsKey("barracks")));
+			PanelManager.OpenBuildingPanel(city.Buildings["barracks"]);
+			BuildingRemoveBlock barracksRemove = Find<BuildingRemoveBlock>();
+			Assert.False(barracksRemove.ButtonEnabled);
+			barracksRemove.RemoveBuilding();
+			GameRun.Wait();
+			Assert.Null(PanelManager.Instance.ActivePanel as DeleteBuildingDialog);
+			CloseAll();
+
 			PanelManager.OpenBuildingPanel(city.Buildings["farm"]);
 			BuildingRemoveBlock remove = Find<BuildingRemoveBlock>();
 			Assert.True(remove.ButtonEnabled);
