@@ -153,6 +153,7 @@ public class TutorialManager : MonoBehaviour
     private void GameStoppedHandler()
     {
         _activeStage = null;
+        _isFinished = false;
         PanelOpened = null;
         PanelClosed = null;
         BuildQueueChanged = null;

@@ -12,7 +12,7 @@ public class J05BuildingsTests
 	private static string State(int resources)
 	{
 		string rss = @"""rss"": [{""rid"": 1, ""v"": " + resources + @", ""g"": 0, ""c"": 20000}, {""rid"": 4, ""v"": " + resources + @", ""g"": 0, ""c"": 20000}]";
-		return GameRun.State(@"""items"": [{""iid"": 6, ""c"": 2}], ""questsClosed"": [{""qid"": 1}, {""qid"": 5}]")
+		return GameRun.State(@"""items"": [{""iid"": 1, ""c"": 2}], ""questsClosed"": [{""qid"": 1}, {""qid"": 5}]")
 			.Replace(Castle, @"""bld"": [{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}, {""bkk"": ""farm"", ""bid"": 11, ""l"": 1, ""pid"": 8}]")
 			.Replace(@"""rss"": []", rss);
 	}
@@ -23,7 +23,7 @@ public class J05BuildingsTests
 		using (var server = GameRun.StartInCity(State(5000)))
 		{
 			CityData city = Loaded();
-			CoreBase.Game.CityManager.PlacementClicked(Cell(2));
+			Cell(2).OnClick();
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<BuildingsStoreItem>() != null && !PanelManager.Instance.IsPanelOpening));
 			var names = GameRun.Panel<BuildingsStorePanel>().GetChilds<BuildingsStoreItem>(true).Select(i => i.Building.Type).ToList();
 			Assert.Contains(DictionaryInfo.BuildingType.Barracks, names);
@@ -37,7 +37,7 @@ public class J05BuildingsTests
 			Assert.Equal(2, queued.PlacementId);
 			Assert.True(queued.RemainingTime > 0);
 
-			PanelManager.OpenBuildingPanel(city.Buildings["farm"]);
+			Farm().OnClick();
 			Improve();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingIsInProcessDialog>() != null));
 			Assert.DoesNotContain("act.bdu", server.Received);
@@ -45,13 +45,13 @@ public class J05BuildingsTests
 			CloseAll();
 			PanelManager.ShowBuildingSpeedup(1, queued.QueueKey);
 			ResourceItem item = null;
-			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingSpeedupPanel>() != null && (item = GameRun.Panel<BuildingSpeedupPanel>().GetChilds<ResourceItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 6)) != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingSpeedupPanel>() != null && (item = GameRun.Panel<BuildingSpeedupPanel>().GetChilds<ResourceItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 1)) != null && !PanelManager.Instance.IsPanelOpening));
 			item.Use();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bds") && city.BuildingsQueue.Count == 0
 				&& city.Buildings.Values.Single(b => b.PlacementId == 2).Level == 1));
 
 			CloseAll();
-			PanelManager.OpenBuildingPanel(city.Buildings["farm"]);
+			Farm().OnClick();
 			Improve();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bdu") && city.BuildingsQueue.Count == 1));
 			Assert.Equal(2, city.BuildingsQueue.Values.Single().Level);
@@ -72,11 +72,21 @@ public class J05BuildingsTests
 	}
 
 	[Fact]
-	public void DemolishTheFarmThroughItsDialog()
+	public void TheLastBarracksCannotBeDemolishedTheFarmCan()
 	{
-		using (var server = GameRun.StartInCity(State(5000)))
+		string barracks = @", {""bkk"": ""barracks"", ""bid"": 10, ""l"": 1, ""pid"": 3}]";
+		using (var server = GameRun.StartInCity(State(5000).Replace(@"""pid"": 8}]", @"""pid"": 8}" + barracks)))
 		{
 			CityData city = Loaded();
+			Assert.True(GameRun.RunUntil(() => city.Buildings.ContainsKey("barracks")));
+			PanelManager.OpenBuildingPanel(city.Buildings["barracks"]);
+			BuildingRemoveBlock barracksRemove = Find<BuildingRemoveBlock>();
+			Assert.False(barracksRemove.ButtonEnabled);
+			barracksRemove.RemoveBuilding();
+			GameRun.Wait();
+			Assert.Null(PanelManager.Instance.ActivePanel as DeleteBuildingDialog);
+			CloseAll();
+
 			PanelManager.OpenBuildingPanel(city.Buildings["farm"]);
 			BuildingRemoveBlock remove = Find<BuildingRemoveBlock>();
 			Assert.True(remove.ButtonEnabled);
@@ -107,6 +117,14 @@ public class J05BuildingsTests
 	{
 		PanelManager.CloseAll();
 		Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel == null && !PanelManager.Instance.IsPanelOpening));
+	}
+
+	/// <summary>The farm's view in the city.</summary>
+	private static BuildingView Farm()
+	{
+		BuildingView view = null;
+		Assert.True(GameRun.RunUntil(() => (view = CityView_v2.Instance.GetComponentsInChildren<BuildingView>().FirstOrDefault(v => v.BuildingKey == "farm")) != null));
+		return view;
 	}
 
 	/// <summary>The city's cell of a free placement.</summary>
