@@ -1,7 +1,6 @@
 using System.Linq;
 using Braredex.Vikings.Server.API.Dictionary;
 using ServerStandIn;
-using UnityEngine;
 using Xunit;
 
 // J9: the hero.
