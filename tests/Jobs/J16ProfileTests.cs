@@ -1,0 +1,96 @@
+using System.Linq;
+using ServerStandIn;
+using Xunit;
+
+// J16: the player's profile against the server stand-in.
+[Collection("Engine")]
+public class J16ProfileTests
+{
+	private static string Olaf()
+	{
+		string stt = string.Join(", ", System.Enum.GetValues(typeof(Braredex.Vikings.Server.API.StatisticType)).Cast<int>().Distinct()
+			.Select(sid => @"{""sid"": " + sid + @", ""c"": 0}"));
+		return GameRun.State(@"""statistics"": [{""uid"": 1, ""stt"": [" + stt + "]}]").Replace(@"""fn"": ""Ragnar""", @"""fn"": ""Olaf""")
+			.Replace(@"""ph"": """"", @"""ph"": ""3""").Replace(@"""pwr"": 0", @"""pwr"": 1234").Replace(@"""money"": 100", @"""money"": 500")
+			.Replace(@"""lrr"": []", @"""lrr"": [], ""her"": {""n"": ""Hero"", ""l"": 1, ""x"": 0, ""tid"": 1, ""skl"": [], ""arm"": []}");
+	}
+
+	[Fact]
+	public void ProfileShowsThePlayerAndRenames()
+	{
+		using (var server = GameRun.StartInCity(Olaf()))
+		{
+			PanelManager.OpenPlayerProfile();
+			Assert.True(GameRun.RunUntil(() => Ready<ProfileInfoBlock>() != null));
+			Assert.Contains("act.stt", server.Received);
+			var info = GameRun.Find<ProfileInfoBlock>();
+			Assert.Equal("Olaf", info.UserName);
+			Assert.Contains("1", info.Power);
+
+			var sent = Record(server);
+			info.ClickChangeName();
+			Assert.True(GameRun.RunUntil(() => Rename() != null));
+			Rename("  Sven  ");
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.unm") && Ready<ProfileInfoBlock>() != null
+				&& GameRun.Find<ProfileInfoBlock>().UserName == "Sven"));
+			Assert.Contains(@"{""e"":""act.unm"",""fn"":""Sven"",""m"":0}", sent);
+			Assert.Equal("Sven", (string)server.State["user"]["fn"]);
+		}
+	}
+
+	[Fact]
+	public void UnchangedOrShortNameAndDeleteCancelledSendNothing()
+	{
+		using (var server = GameRun.StartInCity(Olaf()))
+		{
+			PanelManager.OpenPlayerProfile();
+			Assert.True(GameRun.RunUntil(() => Ready<ProfileInfoBlock>() != null));
+			GameRun.Find<ProfileInfoBlock>().ClickChangeName();
+			foreach (string name in new[] { "Olaf", "ab" })
+			{
+				Assert.True(GameRun.RunUntil(() => Rename() != null));
+				Rename(name);
+				Assert.True(GameRun.RunUntil(() => Ready<AlertContentElements>() != null));
+				Assert.Equal(name == "ab" ? Language.Message.YouHaveToEnterAtLeast3Symbols : Language.Message.YouHaventMadeAnyChangesToNameOfPlayer,
+					PanelManager.Instance.ActivePanel.Data.Get<string>("text"));
+				PanelManager.Back();
+			}
+			PanelManager.Back();
+
+			Assert.True(GameRun.RunUntil(() => Ready<ProfileInfoBlock>() != null));
+			GameRun.Find<ProfileInfoBlock>().ClickDeleteProfile();
+			Assert.True(GameRun.RunUntil(() => Ready<DeleteProfileBlock_1>() != null));
+			GameRun.Find<DeleteProfileBlock_1>().ClickCancel();
+			GameRun.Wait();
+			Assert.DoesNotContain("act.unm", server.Received);
+			Assert.DoesNotContain("act.urm", server.Received);
+			Assert.NotNull(GameRun.Find<ProfileInfoBlock>());
+		}
+	}
+
+	/// <summary>The rename block (internal: its bound command is called as the binding calls it), given the typed name.</summary>
+	private static DynamicControl Rename(string name = null)
+	{
+		var block = PanelManager.Instance.IsPanelOpening || PanelManager.Instance.ActivePanel == null ? null
+			: PanelManager.Instance.ActivePanel.GetChilds<DynamicControl>(true).FirstOrDefault(c => c.GetType().Name == "ChangePlayerNameBlock");
+		if (block != null && name != null)
+		{
+			block.GetType().GetProperty("PlayerNameInput").SetValue(block, name);
+			block.GetType().GetMethod("Use").Invoke(block, null);
+		}
+		return block;
+	}
+
+	private static T Ready<T>() where T : DynamicControl
+	{
+		return PanelManager.Instance.IsPanelOpening ? null : GameRun.Find<T>();
+	}
+
+	/// <summary>The commands the server receives from now on, as their JSON text.</summary>
+	private static System.Collections.Generic.List<string> Record(GameServer server)
+	{
+		var sent = new System.Collections.Generic.List<string>();
+		server.Log += line => { lock (sent) if (line.StartsWith("recv ")) sent.Add(line.Substring(5)); };
+		return sent;
+	}
+}
