@@ -53,8 +53,25 @@ namespace Player
             var views = new GameObject("Views");
             var switcher = views.AddComponent<ViewSwitcher>();
             switcher.CityView = Child(views, "CityView").AddComponent<CityViewMobile>();
-            switcher.WorldView = Child(views, "WorldView").AddComponent<KingdomView_v2>();
-            switcher.KingdomsView = Child(views, "KingdomsView").AddComponent<KingdomsView>();
+            var world = Child(views, "WorldView").AddComponent<KingdomView_v2>();
+            switcher.WorldView = world;
+            // The world map's serialized parts (blank): its grid, light, the holders of marches, blocks and pooled objects, the block prefab.
+            world.Grid = Part(world.gameObject, "Grid").GetComponent<GridHelper>();
+            world.LightObject = Part(world.gameObject, "Light").GetComponent<Light>();
+            world.MarchesContainer = Part(world.gameObject, "Marches");
+            world.BlockTransform = Part(world.gameObject, "Blocks").transform;
+            world.Pool = Part(world.gameObject, "Pool").transform;
+            world.KingdomBlockPrefab = Resources.Load<GameObject>("ViewPrefabs/GlobalMap/KingdomBlock");
+            var kingdoms = Child(views, "KingdomsView").AddComponent<KingdomsView>();
+            switcher.KingdomsView = kingdoms;
+            // The kingdoms map's serialized parts: the marker and background prefabs, its 13 background sprites, the zoom range.
+            kingdoms.KingdomsInfoPrefab = Resources.Load<GameObject>("ViewPrefabs/KingdomsMap/KingdomsInfo");
+            kingdoms.KingdomsBackPrefab = Resources.Load<GameObject>("ViewPrefabs/KingdomsMap/KingdomsBack");
+            kingdoms.CompetitionsArrowEffectPrefab = Resources.Load<GameObject>("ViewPrefabs/KingdomsMap/CompetitionsArrowEffect");
+            for (int i = 0; i < 13; i++)
+                kingdoms.BackSprites.Add(Resources.Load<Sprite>("ViewPrefabs/KingdomsMap/Back" + i));
+            kingdoms.MinimumZoom = 2;
+            kingdoms.MaximumZoom = 6;
 
             new GameObject("CoreLoader").AddComponent<CoreLoader>();
         }
@@ -69,6 +86,10 @@ namespace Player
             guiCamera.AddComponent<Camera>();
             guiCamera.AddComponent<UICamera>();
             Child(ui, "Panels").tag = "PanelsRoot";
+            // The panel of the maps' labels (kingdom names, location and march labels).
+            var locationUI = Child(ui, "LocationUI");
+            locationUI.AddComponent<UIPanel>();
+            locationUI.AddComponent<LocationUIController>();
 
             var core = new GameObject("Core") { tag = "Core" };
             core.AddComponent<Core>();
@@ -89,6 +110,15 @@ namespace Player
 
             new GameObject("BackofficeTracker").AddComponent<BackofficeTracker>();
             new GameObject("InAppBilling").AddComponent<InAppBilling>();
+        }
+
+        /// <summary>A blank part of a scene object, whose own references are wired as a missing prefab's are.</summary>
+        private static GameObject Part(GameObject parent, string name)
+        {
+            var part = Object.Instantiate(Resources.Load<GameObject>(name));
+            part.name = name;
+            part.transform.parent = parent.transform;
+            return part;
         }
 
         private static GameObject Child(GameObject parent, string name)

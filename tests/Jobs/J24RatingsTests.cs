@@ -24,18 +24,10 @@ public class J24RatingsTests
 		return lines;
 	}
 
-	/// <summary>GameRun.StartInCity after closing what an earlier test left open (an error dialog stays when no game started).</summary>
-	private static ServerStandIn.GameServer InCity(string state)
-	{
-		if (PanelManager.Instance != null)
-			PanelManager.CloseAll();
-		return GameRun.StartInCity(state);
-	}
-
 	[Fact]
 	public void JarlsTabShowsAPageAndLoadsMoreMineFillsItsRows()
 	{
-		using (var server = InCity(State()))
+		using (var server = GameRun.StartInCity(State()))
 		{
 			var log = Sent(server);
 			PanelManager.ShowRatings();
@@ -71,7 +63,7 @@ public class J24RatingsTests
 	[Fact]
 	public void ClanSearchWantsThreeSymbolsAndTellsOfNoHits()
 	{
-		using (var server = InCity(State()))
+		using (var server = GameRun.StartInCity(State()))
 		{
 			PanelManager.ShowRatings();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<RatingsPanel>() != null));
