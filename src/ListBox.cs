@@ -22,6 +22,7 @@ public class ListBox : DynamicControl
     private int _leftMargin;
 
     public event Parameter2Handler<DynamicControl, bool> ItemVisibleChanged;
+    private readonly HashSet<DynamicControl> _untold = new HashSet<DynamicControl>();
     public event Parameter2Handler<bool, ListBox> ScrollPositionChanged;
 
     public ListBox() : this(null)
@@ -141,6 +142,7 @@ public class ListBox : DynamicControl
         if (_list)
             _list.RemoveItem(control);
         var result = base.AddChild(control, beforePosition);
+        _untold.Add(control);
         if (_list && control.IsCreated && control.Parent == this)
             _list.AddItem(control, beforePosition >= 0 && beforePosition < _list._childs.Count ? beforePosition : -1);
         return result;
@@ -149,6 +151,7 @@ public class ListBox : DynamicControl
     public override void RemoveChild(DynamicControl control)
     {
         base.RemoveChild(control);
+        _untold.Remove(control);
         if (_list && control != null)
             _list.RemoveItem(control);
     }
@@ -346,7 +349,8 @@ public class ListBox : DynamicControl
             int itemHeight = child.UIWidget ? child.UIWidget.height : 0;
             bool visible = y + itemHeight >= top && y <= bottom;
             y += itemHeight + _list.ItemSpacing;
-            if (child.WeakVisible == visible)
+            // A row is told of its visibility once it is first placed, then of each change.
+            if (child.WeakVisible == visible && !_untold.Remove(child))
                 continue;
             child.ApplyWeakVisible(visible);
             if (ItemVisibleChanged != null)
