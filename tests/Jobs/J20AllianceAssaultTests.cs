@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+// J20: assaults and sending resources, for a player in an alliance.
+[Collection("Engine")]
+public class J20AllianceAssaultTests
+{
+	private const string InAlliance = @"""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""d"": """", ""l"": ""en"", ""sid"": 0, ""mm"": 50,
+		""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 1, ""aln"": {""aid"": 1}, ""lcn"": {""lx"": 10, ""ly"": 20, ""kid"": 1}},
+			{""uid"": 2, ""fn"": ""Asa"", ""rid"": 1, ""aln"": {""aid"": 1}, ""lcn"": {""lx"": 30, ""ly"": 40, ""kid"": 1}}]}]";
+
+	[Fact]
+	public void SendingFoodToAMember()
+	{
+		using (var server = Start(InAlliance))
+		{
+			var send = OpenSendResources();
+			send.GetChilds<SendResourceItem>(true).First().Slider.SetSelectedCount(1000);
+			send.GetChilds<SendResourceBlock>(true).First().OnSendClickHandler();
+			Assert.True(GameRun.RunUntil(() => Lines.Any(l => l.StartsWith(@"recv {""e"":""act.msa"",""cid"":1,""x"":30,""y"":40,""rss"":[{""rid"":4,""v"":1000}]"))));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Resources[Braredex.Vikings.Server.API.Dictionary.ResourceType.Food].Value < 6000));
+		}
+	}
+
+	[Fact]
+	public void NoMilitaryBlockOrNothingSelectedAlertsAndSendsNothing()
+	{
+		using (var server = Start(InAlliance))
+		{
+			PanelManager.Instance.OpenPanel(typeof(AlliancePanel));
+			Shown<MyAllianceTabControl>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == 6).Clicked();
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is AlertDialog));
+			Assert.Equal(Language.Message.ForCreateOnslaughtOrJoinNeedWarBloc, PanelManager.Instance.ActivePanel.Data.Get<string>("text"));
+
+			OpenSendResources().GetChilds<SendResourceBlock>(true).First().OnSendClickHandler();
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is AlertDialog));
+			Assert.Equal(Language.Message.ChooseResourcesThatYouWantToSend, PanelManager.Instance.ActivePanel.Data.Get<string>("text"));
+			GameRun.Wait();
+			Assert.DoesNotContain(server.Received, e => e == "act.msa" || e.StartsWith("act.aa"));
+		}
+	}
+
+	/// <summary>The send resources panel for the member Asa, as the market's member row opens it.</summary>
+	private static SendResourcesPanel OpenSendResources()
+	{
+		PanelManager.CloseAll();
+		Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening));
+		PanelManager.OpenSendResourcePanel(CoreBase.Game.User.AllianceMembers.List.First(m => m.User.Name == "Asa"), CoreBase.Game.User.CurrentCityId);
+		return Shown<SendResourcesPanel>();
+	}
+
+	/// <summary>The control T once its panel is open (a tap while a panel opens goes nowhere).</summary>
+	private static T Shown<T>() where T : DynamicControl
+	{
+		Assert.True(GameRun.RunUntil(() => GameRun.Find<T>() != null && !PanelManager.Instance.IsPanelOpening && !Server.BasePlugin.IsWaitCommand),
+			typeof(T).Name + " not shown");
+		return GameRun.Find<T>();
+	}
+
+	/// <summary>The server's log lines since the city was shown.</summary>
+	private static readonly List<string> Lines = new List<string>();
+
+	private const string Market = @"{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}, {""bkk"": ""b9"", ""bid"": 9, ""l"": 1, ""pid"": 9}";
+
+	private static ServerStandIn.GameServer Start(string extra, string buildings = Market)
+	{
+		if (PanelManager.Instance != null)
+			PanelManager.CloseAll();
+		var state = GameRun.State(extra).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},")
+			.Replace(@"{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}", buildings).Replace(@"""rss"": []", @"""rss"": [{""rid"": 4, ""v"": 6000, ""g"": 0, ""c"": 20000, ""t"": 0, ""s"": 0}]");
+		var server = GameRun.StartInCity(state);
+		lock (Lines)
+			Lines.Clear();
+		server.Log += line => { lock (Lines) Lines.Add(line); };
+		return server;
+	}
+}
