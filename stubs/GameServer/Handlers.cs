@@ -16,6 +16,7 @@
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb}];
 //   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], sectorSize, kingdoms;
 //   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
+//   requests [{mkk, tp, tm, usr: {uid, fn, aln}}]; assaults [{aid, crt, mu, sid..., pas: [{mid, usr, unt, did}]}];
 //   errors {cmd: eid}; replies {cmd: [events]}.
 // Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
 using System;
@@ -161,6 +162,10 @@ namespace ServerStandIn
                     ["act.lcr"] = DailyBonus,
                     // J20 sending resources {cid, x, y, rss: [{rid, v}]}
                     ["act.msa"] = ResourcesSend,
+                    // J20 assaults: the state's "assaults" [{aid, crt, dst, mu, sid..., pas: [{mid, usr, unt, did}]}]
+                    ["act.aal"] = (s, c) => Push(s, "ass.add", new JsonObject { ["ass"] = Arr(List(State, "assaults").OfType<JsonObject>().Select(AssaultHead)) }),
+                    ["act.aao"] = (s, c) => Assault(s, c, a => s.Push("ass.pas", new JsonObject { ["aid"] = Str(a, "aid"), ["pas"] = Clone(a["pas"]) ?? new JsonArray() })),
+                    ["act.aas"] = (s, c) => Assault(s, c, a => { a["sid"] = 3; Broadcast("ass.upd", AssaultHead(a)); }),
                 });
             }
         }
@@ -1227,6 +1232,24 @@ namespace ServerStandIn
             }
             Broadcast("rss.upd", CityId(city, new JsonObject { ["rss"] = Clone(city["rss"]) }));
             return CityId(city, new JsonObject());
+        }
+
+        // ---- J20 assaults ----
+
+        /// <summary>An assault as lists show it: without its parties.</summary>
+        private static JsonObject AssaultHead(JsonObject assault)
+        {
+            var head = (JsonObject)Clone(assault);
+            head.Remove("pas");
+            return head;
+        }
+
+        private JsonObject Assault(Session s, JsonObject c, Action<JsonObject> reply)
+        {
+            var assault = Find(List(State, "assaults"), "aid", Str(c, "aid"));
+            if (assault == null) return ErrorReply(s, 1);
+            reply(assault);
+            return new JsonObject();
         }
 
         // ---- errors ----

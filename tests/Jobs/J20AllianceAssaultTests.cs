@@ -10,6 +10,30 @@ public class J20AllianceAssaultTests
 		""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 1, ""aln"": {""aid"": 1}, ""lcn"": {""lx"": 10, ""ly"": 20, ""kid"": 1}},
 			{""uid"": 2, ""fn"": ""Asa"", ""rid"": 1, ""aln"": {""aid"": 1}, ""lcn"": {""lx"": 30, ""ly"": 40, ""kid"": 1}}]}]";
 
+	private const string Assault = @"""assaults"": [{""aid"": ""A1"", ""crt"": {""uid"": 1, ""fn"": ""Ragnar"", ""lcn"": {""lx"": 10, ""ly"": 20, ""kid"": 1}}, ""dst"": {""uid"": 9, ""fn"": ""Hakon"", ""lcn"": {""lx"": 50, ""ly"": 60, ""kid"": 1}}, ""mu"": 1000, ""mm"": 5, ""sid"": 0,
+		""pas"": [{""mid"": ""m1"", ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}, ""unt"": [{""uid"": 1, ""s"": 400}], ""did"": 1},
+			{""mid"": ""m2"", ""usr"": {""uid"": 2, ""fn"": ""Asa""}, ""unt"": [{""uid"": 1, ""s"": 300}], ""did"": 0}]}]";
+
+	[Fact]
+	public void OnslaughtStartedAtSevenHundredOfAThousand()
+	{
+		using (var server = Start(InAlliance + ", " + Assault, Market + @", {""bkk"": ""b18"", ""bid"": 18, ""l"": 1, ""pid"": 18}"))
+		{
+			PanelManager.Instance.OpenPanel(typeof(AlliancePanel));
+			Shown<MyAllianceTabControl>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == 6).Clicked();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AssaultListItem>() != null));
+			Shown<AssaultListItem>().DetailsClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.aao") && GameRun.Find<AssaultDetailsListTopItem>() != null
+				&& GameRun.Find<AssaultDetailsListTopItem>().CanStart));
+			Shown<AssaultDetailsListTopItem>().StartClick();
+			var start = Shown<AssaultStartControl>();
+			Assert.True(GameRun.RunUntil(() => start.Text == string.Format(Language.OnslaughtMoreDetailed_Dialog.YouSureWantStartAssaultIncompleteDetachmentSoldiers,
+				Client.Utils.Helper.FormatNumberWithSeparator(700, 0), Client.Utils.Helper.FormatNumberWithSeparator(1000, 0))));
+			start.StartClick();
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.aas"",""cid"":1,""aid"":""A1""}")));
+		}
+	}
+
 	[Fact]
 	public void SendingFoodToAMember()
 	{
