@@ -35,6 +35,23 @@ public class J20AllianceAssaultTests
 	}
 
 	[Fact]
+	public void StartBelowTheThresholdSendsNothing()
+	{
+		using (var server = Start(InAlliance + ", " + Assault.Replace(@"""did"": 0", @"""did"": 1"), Market + @", {""bkk"": ""b18"", ""bid"": 18, ""l"": 1, ""pid"": 18}"))
+		{
+			PanelManager.OpenAssaultInfo();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AssaultListItem>() != null));
+			Shown<AssaultListItem>().DetailsClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.aao") && GameRun.Find<AssaultDetailsListTopItem>() != null));
+			GameRun.Wait();
+			Assert.False(GameRun.Find<AssaultDetailsListTopItem>().CanStart);
+			Shown<AssaultDetailsListTopItem>().StartClick();
+			GameRun.Wait();
+			Assert.DoesNotContain("act.aas", server.Received);
+		}
+	}
+
+	[Fact]
 	public void SendingFoodToAMember()
 	{
 		using (var server = Start(InAlliance))
