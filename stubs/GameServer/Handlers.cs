@@ -13,7 +13,7 @@
 //   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
 //   statistics [{uid, stt...}]; ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
 //   taskStatus {Processing, Complete}; questsCompleted, questsClosed [{qid}]; items [{iid, c}];
-//   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb}];
+//   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts}];
 //   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], sectorSize, kingdoms;
 //   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
 //   requests [{mkk, tp, tm, usr: {uid, fn, aln}}]; assaults [{aid, crt, mu, sid..., pas: [{mid, usr, unt, did}]}];
@@ -154,6 +154,9 @@ namespace ServerStandIn
                     ["act.hrc"] = (s, c) => HelpAsk(s, new JsonObject { ["cid"] = Num(c, "cid"), ["ckk"] = Str(c, "ckk") }),
                     ["act.hre"] = (s, c) => HelpAsk(s, new JsonObject { ["ekk"] = Str(c, "ekk") }),
                     ["act.hrh"] = HelpOthers,
+                    // J19 statistics: an alliance's "sts" [{sid, c}]
+                    ["act.ast"] = (s, c) => Find(Alliances, "aid", Str(c, "aid")) is JsonObject a
+                        ? Push(s, "aln.sts", new JsonObject { ["sts"] = Clone(a["sts"]) ?? new JsonArray() }) : ErrorReply(s, 1),
                     // J28 news and promo codes
                     ["act.lnw"] = (s, c) => Push(s, "nws.lst", new JsonObject { ["nws"] = Arr(List(State, "news").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }),
                     ["act.onw"] = NewsOpen,

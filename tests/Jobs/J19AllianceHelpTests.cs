@@ -52,6 +52,18 @@ public class J19AllianceHelpTests
 		}
 	}
 
+	[Fact]
+	public void StatisticsGiveTheWinRateAsPlunderPerWonFight()
+	{
+		using (var server = Start(InAlliance.Replace(@"""mm"": 50,", @"""mm"": 50, ""sts"": [{""sid"": 0, ""c"": 0}, {""sid"": 1, ""c"": 500}, {""sid"": 2, ""c"": 4}],")))
+		{
+			PanelManager.Instance.OpenPanel(typeof(AlliancePanel));
+			Shown<MyAllianceTabControl>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == 1).Clicked();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.ast") && GameRun.Find<AllianceStatisticItem>() != null));
+			Assert.Equal(new[] { "125", "500", "4" }, GameRun.Find<AllianceStatisticsPanelContent>().GetChilds<AllianceStatisticItem>(true).Select(i => i.CountText));
+		}
+	}
+
 	/// <summary>My clan, Store, Catalogue, then Order on the catalogue's item: the order block.</summary>
 	private static AllianceMarketOrderBlock OpenOrder()
 	{
