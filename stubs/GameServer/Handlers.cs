@@ -16,7 +16,7 @@
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts}];
 //   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], sectorSize, kingdoms;
 //   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
-//   requests [{mkk, tp, tm, usr: {uid, fn, aln}}]; assaults [{aid, crt, mu, sid..., pas: [{mid, usr, unt, did}]}];
+//   requests [{mkk, tp, tm, usr: {uid, fn, aln}}]; battleMails [{mkk...}]; assaults [{aid, crt, mu, sid..., pas: [{mid, usr, unt, did}]}];
 //   errors {cmd: eid}; replies {cmd: [events]}.
 // Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
 using System;
@@ -154,6 +154,9 @@ namespace ServerStandIn
                     ["act.hrc"] = (s, c) => HelpAsk(s, new JsonObject { ["cid"] = Num(c, "cid"), ["ckk"] = Str(c, "ckk") }),
                     ["act.hre"] = (s, c) => HelpAsk(s, new JsonObject { ["ekk"] = Str(c, "ekk") }),
                     ["act.hrh"] = HelpOthers,
+                    // J19 battle mail: the state's "battleMails" [{mkk, ...report}]
+                    ["act.abc"] = (s, c) => Push(s, "bat.cnt", new JsonObject { ["cnt"] = List(State, "battleMails").Count }),
+                    ["act.aba"] = (s, c) => Push(s, "bat.add", new JsonObject { ["mal"] = Arr(List(State, "battleMails").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }),
                     // J19 statistics: an alliance's "sts" [{sid, c}]
                     ["act.ast"] = (s, c) => Find(Alliances, "aid", Str(c, "aid")) is JsonObject a
                         ? Push(s, "aln.sts", new JsonObject { ["sts"] = Clone(a["sts"]) ?? new JsonArray() }) : ErrorReply(s, 1),

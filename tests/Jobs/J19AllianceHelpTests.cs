@@ -64,6 +64,19 @@ public class J19AllianceHelpTests
 		}
 	}
 
+	[Fact]
+	public void BattleMailListsTheAlliancesReports()
+	{
+		using (var server = Start(InAlliance + @", ""battleMails"": [{""mkk"": ""b1"", ""tp"": 0, ""tm"": 1}, {""mkk"": ""b2"", ""tp"": 1, ""tm"": 2}]"))
+		{
+			PanelManager.Instance.OpenPanel(typeof(AlliancePanel));
+			Shown<MyAllianceTabControl>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == 2).Clicked();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AllianceBattleMailList>() != null
+				&& GameRun.Find<AllianceBattleMailList>().GetChilds<AllianceBattleMailListItem>(true).Count() == 2));
+			Assert.Equal(new[] { "act.abc", "act.aba" }, server.Received.Where(e => e.StartsWith("act.ab")));
+		}
+	}
+
 	/// <summary>My clan, Store, Catalogue, then Order on the catalogue's item: the order block.</summary>
 	private static AllianceMarketOrderBlock OpenOrder()
 	{
