@@ -50,6 +50,24 @@ public class J17AllianceJoinTests
 	}
 
 	[Fact]
+	public void AcceptingAnInvitationJoins()
+	{
+		var invitation = @", ""requests"": [{""mkk"": ""i1"", ""tp"": 5, ""tm"": 1, ""usr"": {""uid"": 7, ""fn"": ""Ulf"", ""lcn"": {""kid"": 1},
+			""aln"": {""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""l"": ""en""}}}]";
+		using (var server = Start(GameRun.State(Alliances + invitation)))
+		{
+			PanelManager.Instance.OpenPanel(typeof(AlliancePanel));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<AlliancePanel>() != null && Idle()));
+			Tap(2);
+			Assert.True(GameRun.RunUntil(() => Items<AllianceRequestItemControl>().Count == 1 && Idle()));
+			Items<AllianceRequestItemControl>()[0].AcceptBtnClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.rac") && CoreBase.Game.User.Alliance != null
+				&& GameRun.Find<MyAllianceTabControl>() != null));
+			Assert.Equal("Wolves", CoreBase.Game.User.Alliance.Name);
+		}
+	}
+
+	[Fact]
 	public void WrongTagAlertsAndShortSearchSendsNothing()
 	{
 		using (var server = Start(GameRun.State(Alliances)))

@@ -68,6 +68,20 @@ public class J18AllianceMembersTests
 		}
 	}
 
+	[Fact]
+	public void LeavingTurnsThePanelBackToJoining()
+	{
+		using (var server = Start())
+		{
+			OpenTab(0);
+			Shown<MyAllianceTabControl>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == 8).Clicked();
+			Shown<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.alv") && CoreBase.Game.User.Alliance == null
+				&& GameRun.Panel<AlliancePanel>() != null && GameRun.Find<AlliancesListControl>() != null));
+			Assert.Equal(3, GameRun.Find<TabControl>().TabsCount);
+		}
+	}
+
 	private static ServerStandIn.GameServer Start()
 	{
 		if (PanelManager.Instance != null)
