@@ -14,14 +14,15 @@
 //   armor [{akk, aid}] (the user's armor storage; a hero's worn ones in its "arm" with "sid");
 //   statistics [{uid, stt...}]; ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
 //   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
-//   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb}];
+//   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts}];
 //   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], sectorSize, kingdoms;
 //   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
 //   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
 //   social {fb, gp} (linked services), socialAccounts {fb|gp: {n, cl, lid...}};
 //   materials [{mid, cls: [{cid, c}]}], jewels [{jid, cls: [{cid, c}]}], armors [{akk, aid, qid, jwr: [{jid, qid, sid}]}],
-//   crafts [{ckk, aid, s, end}] (the forge).
+//   crafts [{ckk, aid, s, end}] (the forge);
+//   requests [{mkk, tp, tm, usr: {uid, fn, aln}}]; battleMails [{mkk...}]; assaults [{aid, crt, mu, sid..., pas: [{mid, usr, unt, did}]}].
 // Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
 using System;
 using System.Collections.Generic;
@@ -168,6 +169,12 @@ namespace ServerStandIn
                     ["act.hrc"] = (s, c) => HelpAsk(s, new JsonObject { ["cid"] = Num(c, "cid"), ["ckk"] = Str(c, "ckk") }),
                     ["act.hre"] = (s, c) => HelpAsk(s, new JsonObject { ["ekk"] = Str(c, "ekk") }),
                     ["act.hrh"] = HelpOthers,
+                    // J19 battle mail: the state's "battleMails" [{mkk, ...report}]
+                    ["act.abc"] = (s, c) => Push(s, "bat.cnt", new JsonObject { ["cnt"] = List(State, "battleMails").Count }),
+                    ["act.aba"] = (s, c) => Push(s, "bat.add", new JsonObject { ["mal"] = Arr(List(State, "battleMails").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }),
+                    // J19 statistics: an alliance's "sts" [{sid, c}]
+                    ["act.ast"] = (s, c) => Find(Alliances, "aid", Str(c, "aid")) is JsonObject a
+                        ? Push(s, "aln.sts", new JsonObject { ["sts"] = Clone(a["sts"]) ?? new JsonArray() }) : ErrorReply(s, 1),
                     // J28 news and promo codes
                     ["act.lnw"] = (s, c) => Push(s, "nws.lst", new JsonObject { ["nws"] = Arr(List(State, "news").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }),
                     ["act.onw"] = NewsOpen,
@@ -183,6 +190,10 @@ namespace ServerStandIn
                     ["abc.uba"] = (s, c) => SocialSet(s, Num(c, "bs") == 2 ? "gp" : "fb", false),
                     ["abc.rfb"] = (s, c) => SocialRestore(s, "fb"),
                     ["abc.rpgdc"] = (s, c) => SocialRestore(s, "gp"),
+                    // J20 assaults: the state's "assaults" [{aid, crt, dst, mu, sid..., pas: [{mid, usr, unt, did}]}]
+                    ["act.aal"] = (s, c) => Push(s, "ass.add", new JsonObject { ["ass"] = Arr(List(State, "assaults").OfType<JsonObject>().Select(AssaultHead)) }),
+                    ["act.aao"] = (s, c) => Assault(s, c, a => s.Push("ass.pas", new JsonObject { ["aid"] = Str(a, "aid"), ["pas"] = Clone(a["pas"]) ?? new JsonArray() })),
+                    ["act.aas"] = (s, c) => Assault(s, c, a => { a["sid"] = 3; Broadcast("ass.upd", AssaultHead(a)); }),
                 });
             }
         }
@@ -1437,6 +1448,24 @@ namespace ServerStandIn
             Obj(State, "social")[service] = linked ? 1 : 0;
             if (linked) Obj(State, "socialAccounts").Remove(service);
             s.Push("usr.bgu", (JsonObject)Clone(State["social"]));
+            return new JsonObject();
+        }
+
+        // ---- J20 assaults ----
+
+        /// <summary>An assault as lists show it: without its parties.</summary>
+        private static JsonObject AssaultHead(JsonObject assault)
+        {
+            var head = (JsonObject)Clone(assault);
+            head.Remove("pas");
+            return head;
+        }
+
+        private JsonObject Assault(Session s, JsonObject c, Action<JsonObject> reply)
+        {
+            var assault = Find(List(State, "assaults"), "aid", Str(c, "aid"));
+            if (assault == null) return ErrorReply(s, 1);
+            reply(assault);
             return new JsonObject();
         }
 

@@ -52,6 +52,31 @@ public class J19AllianceHelpTests
 		}
 	}
 
+	[Fact]
+	public void StatisticsGiveTheWinRateAsPlunderPerWonFight()
+	{
+		using (var server = Start(InAlliance.Replace(@"""mm"": 50,", @"""mm"": 50, ""sts"": [{""sid"": 0, ""c"": 0}, {""sid"": 1, ""c"": 500}, {""sid"": 2, ""c"": 4}],")))
+		{
+			PanelManager.Instance.OpenPanel(typeof(AlliancePanel));
+			Shown<MyAllianceTabControl>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == 1).Clicked();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.ast") && GameRun.Find<AllianceStatisticItem>() != null));
+			Assert.Equal(new[] { "125", "500", "4" }, GameRun.Find<AllianceStatisticsPanelContent>().GetChilds<AllianceStatisticItem>(true).Select(i => i.CountText));
+		}
+	}
+
+	[Fact]
+	public void BattleMailListsTheAlliancesReports()
+	{
+		using (var server = Start(InAlliance + @", ""battleMails"": [{""mkk"": ""b1"", ""tp"": 0, ""tm"": 1}, {""mkk"": ""b2"", ""tp"": 1, ""tm"": 2}]"))
+		{
+			PanelManager.Instance.OpenPanel(typeof(AlliancePanel));
+			Shown<MyAllianceTabControl>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == 2).Clicked();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AllianceBattleMailList>() != null
+				&& GameRun.Find<AllianceBattleMailList>().GetChilds<AllianceBattleMailListItem>(true).Count() == 2));
+			Assert.Equal(new[] { "act.abc", "act.aba" }, server.Received.Where(e => e.StartsWith("act.ab")));
+		}
+	}
+
 	/// <summary>My clan, Store, Catalogue, then Order on the catalogue's item: the order block.</summary>
 	private static AllianceMarketOrderBlock OpenOrder()
 	{
