@@ -242,6 +242,8 @@ namespace ServerStandIn
             }
             if (State["bookmarks"] is JsonArray bookmarks)
                 s.Push("bkm.add", new JsonObject { ["bkm"] = Clone(bookmarks) });
+            if (State["kingdoms"] is JsonArray kingdoms)
+                s.Push("wld.knd", new JsonObject { ["knd"] = Clone(kingdoms) });
             if (State["competitions"] is JsonArray competitions)
                 s.Push("evn.add", new JsonObject { ["evn"] = Arr(competitions.OfType<JsonObject>().Select(x =>
                 {
