@@ -5,7 +5,7 @@ using Xunit;
 [Collection("Engine")]
 public class J23EventsTests
 {
-	/// <summary>Event 7 (a clan event, started: an hour left) rated with 25 members, event 8 (upcoming: two hours to its start).</summary>
+	/// <summary>Event 7 (a clan event, started: an hour left), event 8 (upcoming: two hours to its start).</summary>
 	private static string State()
 	{
 		var members = Enumerable.Range(1, 25).Select(i => "{\"uid\": " + i + ", \"fn\": \"Player" + i + "\", \"p\": " + (1000 - i) + ", \"pl\": \"" + i + "\"}");
@@ -21,7 +21,7 @@ public class J23EventsTests
 	}
 
 	[Fact]
-	public void ListShowsTheEventsAndTheOpenOneItsTasksAndRating()
+	public void ListShowsActiveAndUpcomingEventsAndATapOpensOne()
 	{
 		using (var server = GameRun.StartInCity(State()))
 		{
