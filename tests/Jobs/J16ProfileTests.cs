@@ -11,7 +11,7 @@ public class J16ProfileTests
 		string stt = string.Join(", ", System.Enum.GetValues(typeof(Braredex.Vikings.Server.API.StatisticType)).Cast<int>().Distinct()
 			.Select(sid => @"{""sid"": " + sid + @", ""c"": 0}"));
 		return GameRun.State(@"""statistics"": [{""uid"": 1, ""stt"": [" + stt + "]}]").Replace(@"""fn"": ""Ragnar""", @"""fn"": ""Olaf""")
-			.Replace(@"""ph"": """"", @"""ph"": ""3""").Replace(@"""pwr"": 0", @"""pwr"": 1234").Replace(@"""money"": 100", @"""money"": 500")
+			.Replace(@"""ph"": """"", @"""ph"": ""GUI/Avatars/avatar_3""").Replace(@"""pwr"": 0", @"""pwr"": 1234").Replace(@"""money"": 100", @"""money"": 500")
 			.Replace(@"""lrr"": []", @"""lrr"": [], ""her"": {""n"": ""Hero"", ""l"": 1, ""x"": 0, ""tid"": 1, ""skl"": [], ""arm"": []}");
 	}
 
@@ -35,6 +35,14 @@ public class J16ProfileTests
 				&& GameRun.Find<ProfileInfoBlock>().UserName == "Sven"));
 			Assert.Contains(@"{""e"":""act.unm"",""fn"":""Sven"",""m"":0}", sent);
 			Assert.Equal("Sven", (string)server.State["user"]["fn"]);
+
+			GameRun.Find<ProfileInfoBlock>().ClickChangeAvatar();
+			Assert.True(GameRun.RunUntil(() => Block("ChangePlayerAvatarBlock") != null));
+			var avatar = Block("ChangePlayerAvatarBlock");
+			avatar.GetType().GetMethod("AvatarClick").Invoke(avatar, new object[] { 5 });
+			avatar.GetType().GetMethod("Use").Invoke(avatar, null);
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.uph")));
+			Assert.Contains(@"{""e"":""act.uph"",""ph"":""GUI/Avatars/avatar_5"",""m"":0}", sent);
 		}
 	}
 
@@ -68,11 +76,17 @@ public class J16ProfileTests
 		}
 	}
 
-	/// <summary>The rename block (internal: its bound command is called as the binding calls it), given the typed name.</summary>
+	/// <summary>An internal block of the open panel, by its class name (its bound commands are called as the binding calls them).</summary>
+	private static DynamicControl Block(string name)
+	{
+		return PanelManager.Instance.IsPanelOpening || PanelManager.Instance.ActivePanel == null ? null
+			: PanelManager.Instance.ActivePanel.GetChilds<DynamicControl>(true).FirstOrDefault(c => c.GetType().Name == name);
+	}
+
+	/// <summary>The rename block, given the typed name.</summary>
 	private static DynamicControl Rename(string name = null)
 	{
-		var block = PanelManager.Instance.IsPanelOpening || PanelManager.Instance.ActivePanel == null ? null
-			: PanelManager.Instance.ActivePanel.GetChilds<DynamicControl>(true).FirstOrDefault(c => c.GetType().Name == "ChangePlayerNameBlock");
+		var block = Block("ChangePlayerNameBlock");
 		if (block != null && name != null)
 		{
 			block.GetType().GetProperty("PlayerNameInput").SetValue(block, name);
