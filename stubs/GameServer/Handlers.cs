@@ -281,7 +281,7 @@ namespace ServerStandIn
             }
             if (State["bookmarks"] is JsonArray bookmarks)
                 s.Push("bkm.add", new JsonObject { ["bkm"] = Clone(bookmarks) });
-            if (State["kingdoms"] is JsonArray kingdoms)
+            if (State["kingdoms"] is JsonArray kingdoms) // the world map and the chat's player card name kingdoms
                 s.Push("wld.knd", new JsonObject { ["knd"] = Clone(kingdoms) });
             if (State["competitions"] is JsonArray competitions)
                 s.Push("evn.add", new JsonObject { ["evn"] = Arr(competitions.OfType<JsonObject>().Select(x =>
@@ -303,8 +303,6 @@ namespace ServerStandIn
             if (State["chat"] is JsonArray chat)
                 foreach (var message in chat.OfType<JsonObject>())
                     s.Push("usr.cht", (JsonObject)Clone(message));
-            if (State["kingdoms"] is JsonArray kingdoms) // the chat's player card names the sender's kingdom
-                s.Push("wld.knd", new JsonObject { ["knd"] = Clone(kingdoms) });
             foreach (var group in List(State, "tasks").OfType<JsonObject>().GroupBy(t => Num(t, "cid")))
                 s.Push("tcc.add", new JsonObject { ["cid"] = group.Key, ["tsc"] = Timed(group) });
             if (State["tasksTime"] != null)
