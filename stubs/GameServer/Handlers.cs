@@ -163,7 +163,7 @@ namespace ServerStandIn
                     ["act.bkd"] = (s, c) => BookmarkChange(s, c, true),
                     // J23 events: the state's "competitions" {eid, ..., "rtn": rating, "mem": clansmen}
                     ["act.evo2"] = (s, c) => Competition(s, c, x => Push(s, "evn.opn", new JsonObject { ["evn"] = x })),
-                    ["act.evr2"] = (s, c) => Competition(s, c, x => Push(s, "evn.trn", new JsonObject { ["rtn"] = Clone(x["rtn"]) ?? new JsonObject { ["eid"] = Num(x, "eid") } })),
+                    ["act.evr2"] = (s, c) => Competition(s, c, x => Push(s, "evn.trn", new JsonObject { ["rtn"] = RatingPage(x, c) })),
                     ["act.cmm"] = (s, c) => Competition(s, c, x => Push(s, "cmp.mem", new JsonObject { ["eid"] = Num(x, "eid"), ["mem"] = Clone(x["mem"]) ?? new JsonArray() })),
                     // J19 alliance help: the state's "helpRequests" (others', key "hid") and "ownHelpRequests"
                     ["act.hrc"] = (s, c) => HelpAsk(s, new JsonObject { ["cid"] = Num(c, "cid"), ["ckk"] = Str(c, "ckk") }),
@@ -1363,6 +1363,18 @@ namespace ServerStandIn
         }
 
         // ---- J23 events ----
+
+        /// <summary>The page of the competition's rating that act.evr2 asks for: "c" members from "f", with the total.</summary>
+        private static JsonObject RatingPage(JsonObject competition, JsonObject c)
+        {
+            var rating = Clone(competition["rtn"]) as JsonObject ?? new JsonObject { ["eid"] = Num(competition, "eid") };
+            if (rating["mem"] is JsonArray members)
+            {
+                rating["tot"] = Num(rating, "tot", members.Count);
+                rating["mem"] = Arr(members.Skip((int)Num(c, "f")).Take((int)Num(c, "c", members.Count)));
+            }
+            return rating;
+        }
 
         private JsonObject Competition(Session s, JsonObject c, Func<JsonObject, JsonObject> reply)
         {

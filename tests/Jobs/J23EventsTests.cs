@@ -5,19 +5,36 @@ using Xunit;
 [Collection("Engine")]
 public class J23EventsTests
 {
-	/// <summary>Event 7 (a clan event, started: an hour left), event 8 (upcoming: two hours to its start).</summary>
+	/// <summary>Event 7 (a clan event, started: an hour left; a task, a checkpoint's reward of 500 gold, a rating of
+	/// 25 clans), event 8 (upcoming: two hours to its start).</summary>
 	private static string State()
 	{
-		var members = Enumerable.Range(1, 25).Select(i => "{\"uid\": " + i + ", \"fn\": \"Player" + i + "\", \"p\": " + (1000 - i) + ", \"pl\": \"" + i + "\"}");
+		var members = Enumerable.Range(1, 25).Select(i => "{\"p\": " + (1000 - i) + ", \"pl\": " + i + ", \"aln\": {\"aid\": " + i + ", \"n\": \"Clan" + i + "\", \"t\": \"C" + i + "\"}}");
 		return GameRun.State(@"""competitions"": [
 			{""eid"": 7, ""tid"": 3, ""sid"": 7, ""t"": 3600, ""cap"": [{""l"": ""en"", ""t"": ""Raid""}],
-				""rtn"": {""eid"": 7, ""lid"": 1, ""tot"": 25, ""usr"": [" + string.Join(", ", members) + @"]}},
+				""rul"": [{""rid"": 1, ""v"": 50}], ""pnt"": [{""pid"": 1, ""v"": 100, ""prs"": [{""pid"": 1, ""v"": 500}]}],
+				""rtn"": {""eid"": 7, ""lid"": 1, ""tot"": 25, ""mem"": [" + string.Join(", ", members) + @"]}},
 			{""eid"": 8, ""tid"": 3, ""sid"": 6, ""t"": 7200, ""cap"": [{""l"": ""en"", ""t"": ""Feast""}]}]");
 	}
 
 	private static CompetitionListItem[] Items()
 	{
 		return GameRun.Find<CompetitionsListPanel>().GetChilds<CompetitionListItem>(true).ToArray();
+	}
+
+	private static int RatingRows()
+	{
+		return GameRun.Panel<CompetitionInfoPanel>().GetChilds<CompetitionRatingItemsList>(true).Count();
+	}
+
+	/// <summary>Event 7's info panel, its Rating tab tapped: the first page of ten clans shown.</summary>
+	private static CompetitionInfoPanel OnRatingTab(ServerStandIn.GameServer server)
+	{
+		PanelManager.OpenEventInfoPanel(7);
+		Assert.True(GameRun.RunUntil(() => GameRun.Find<CompetitionMainInfoControl>() != null));
+		GameRun.Find<TabControl>().GetTabButton(1).Click();
+		Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.evr2") && RatingRows() == 10));
+		return GameRun.Panel<CompetitionInfoPanel>();
 	}
 
 	[Fact]
@@ -51,7 +68,40 @@ public class J23EventsTests
 			var raid = Items().Single(i => i.Name == "Raid");
 
 			raid.Click();
-			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.evo2") && GameRun.Panel<CompetitionInfoPanel>() != null));
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.evo2") && GameRun.Find<CompetitionMainInfoControl>() != null));
+			var info = GameRun.Panel<CompetitionInfoPanel>();
+			Assert.Equal(new[] { "50" }, info.GetChilds<CompetitionTasksListItemControl>(true).Select(t => t.Points));
+			Assert.Contains("+500", info.GetChilds<CompetitionAwardsListItemControl>(true).Single().Count);
+
+			// The Rating tab: the first ten of 25 clans, then load more asks for the next ten.
+			var requests = new System.Collections.Generic.List<string>();
+			server.Log += line => { if (line.StartsWith("recv") && line.Contains("act.evr2")) lock (requests) requests.Add(line); };
+			GameRun.Find<TabControl>().GetTabButton(1).Click();
+			Assert.True(GameRun.RunUntil(() => RatingRows() == 10));
+			Assert.Contains("\"f\":0,\"c\":10", requests.Single());
+			Assert.Equal(new[] { "[C1] Clan1", "[C2] Clan2" }, info.GetChilds<CompetitionRatingItemsList>(true).Take(2).Select(r => r.Nickname));
+			GameRun.Find<CompetitionLoadMoreControl>().Click();
+			Assert.True(GameRun.RunUntil(() => RatingRows() == 20));
+			Assert.Contains("\"f\":10,\"c\":10", requests.Last());
+		}
+	}
+
+	[Fact]
+	public void ReTappingTheSelectedLeagueSendsNothingAndTheEventsEndClosesIt()
+	{
+		using (var server = GameRun.StartInCity(State()))
+		{
+			PanelManager.OpenEventsListPanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<CompetitionsListPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+			OnRatingTab(server);
+			int sent = server.Received.Count(e => e == "act.evr2");
+			GameRun.Find<CompetitionLeaguesListControl>().League1Clicked();
+			GameRun.Wait(0.5);
+			Assert.Equal(sent, server.Received.Count(e => e == "act.evr2"));
+
+			server.Push("evn.del", new System.Text.Json.Nodes.JsonObject { ["eid"] = 7 });
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<CompetitionsListPanel>() != null));
+			Assert.DoesNotContain(7, CoreBase.Game.User.Competitions.Keys);
 		}
 	}
 }

@@ -9,7 +9,7 @@ namespace Braredex.Vikings.Server.API.Dictionary
         League4 = 4,
         League5 = 5,
         League6 = 6,
-        None = 7,
+        None = Unknown,
         Ordinary = 8
     }
 }
