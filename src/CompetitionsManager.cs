@@ -66,42 +66,41 @@ public class CompetitionsManager : BaseManager
 	}
 
 	/// <summary>
-	/// Whether the player's own kingdom fights in the kingdoms battle.
+	/// Whether the player's own kingdom fights in the kingdoms battle: it is one of the battle's "own" kingdoms.
 	/// </summary>
 	public bool KingdomCompetitionIsMember
 	{
-		get { return OwnPair != null; }
+		get { return OwnKingdom(true) != null; }
 	}
 
 	/// <summary>
-	/// The kingdom that the player's own kingdom fights, 0 without a battle.
+	/// The kingdom that the player's own kingdom fights (the other "own" kingdom), 0 without a battle.
 	/// </summary>
 	public int EnemyKingdomId
 	{
 		get
 		{
-			CompetitionKingdomsPair pair = OwnPair;
-			if (pair == null)
-				return 0;
-			return pair.KingdomId1 == User.GetUserBaseKingdomId() ? pair.KingdomId2 : pair.KingdomId1;
+			CompetitionKingdomsPair enemy = KingdomCompetitionIsMember ? OwnKingdom(false) : null;
+			return enemy != null ? enemy.KingdomId1 : 0;
 		}
 	}
 
-	private CompetitionKingdomsPair OwnPair
+	/// <summary>
+	/// The battle's "own" list holds one entry per kingdom of the player's pair (kid1/k1p or kid2/k2p, as
+	/// KingdomsCompetitionRatingInfoBlock reads them): the player's kingdom's entry, or the other one.
+	/// </summary>
+	private CompetitionKingdomsPair OwnKingdom(bool mine)
 	{
-		get
-		{
-			CompetitionData competition = KingdomBattleCompetition;
-			if (competition == null)
-				return null;
-			int kingdomId = User.GetUserBaseKingdomId();
-			foreach (CompetitionKingdomsPair pair in competition.OwnKingdomsPair)
-			{
-				if (pair.KingdomId1 == kingdomId || pair.KingdomId2 == kingdomId)
-					return pair;
-			}
+		CompetitionData competition = KingdomBattleCompetition;
+		if (competition == null)
 			return null;
+		int kingdomId = User.GetUserBaseKingdomId();
+		foreach (CompetitionKingdomsPair pair in competition.OwnKingdomsPair)
+		{
+			if ((pair.KingdomId1 == kingdomId) == mine)
+				return pair;
 		}
+		return null;
 	}
 
 	private bool HasKingdomBattleStatus(CompetitionStatus status)

@@ -63,6 +63,36 @@ public class J22KingdomsTests
 		}
 	}
 
+	/// <summary>Kingdom 1 (the player's) fights kingdom 2 in the kingdoms battle (event 9, "kb"); 3 and 4 fight too.</summary>
+	[Fact]
+	public void TheKingdomsBattleOpensFromTheKingdomsMapWithItsRating()
+	{
+		var battle = @"""competitions"": [{""eid"": 9, ""tid"": 1, ""sid"": 7, ""t"": 3600, ""kb"": true, ""cap"": [{""l"": ""en"", ""t"": ""Battle""}],
+			""own"": [{""kid1"": 1, ""k1p"": 1200}, {""kid2"": 2, ""k2p"": 800}], ""pr"": {""kid1"": 2, ""kid2"": 1, ""k1p"": 800, ""k2p"": 1200},
+			""rtn"": {""eid"": 9, ""tot"": 1, ""own"": [{""kid1"": 1, ""k1p"": 1200}, {""kid2"": 2, ""k2p"": 800}], ""pairs"": [{""kid1"": 3, ""kid2"": 4, ""k1p"": 10, ""k2p"": 20}]}}]";
+		using (var server = GameRun.StartInCity(GameRun.State(Kingdoms.Replace("}]", @"}, {""kid"": 4, ""wid"": 1, ""x"": 3, ""y"": 0, ""n"": ""Name"", ""cts"": 10, ""r"": 1500000000}]") + ", " + battle)))
+		{
+			Ngui.gui.MapButton.Click();
+			Assert.True(GameRun.RunUntil(() => KingdomsView.Instance.Active && Ngui.gui.LeftPanel.KingdomsBattleEnable));
+			Assert.Equal(2, CoreBase.Game.CompetitionsManager.EnemyKingdomId);
+
+			Ngui.gui.LeftPanel.OpenKingdomsBattle();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.evo2") && GameRun.Find<CompetitionMainInfoControl>() != null));
+			var points = GameRun.Find<KingdomsCompetitionPointsBlock>();
+			Assert.Equal("Name #1", points.KingdomName1);
+			Assert.Equal("1,200", points.KingdomPoints1);
+
+			// The Kingdoms tab: the kingdoms' rating (act.evr2, ordinary league), the own pair and the other wars.
+			var requests = new System.Collections.Generic.List<string>();
+			server.Log += line => { if (line.StartsWith("recv") && line.Contains("act.evr2")) lock (requests) requests.Add(line); };
+			GameRun.Find<TabControl>().GetTabButton(1).Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<KingdomsCompetitionOtherWarsBlock>() != null));
+			Assert.Contains("\"lid\":8,\"f\":0,\"c\":10", requests.Single());
+			var own = GameRun.Find<KingdomsCompetitionRatingInfoBlock>();
+			Assert.Equal(new[] { "Name #1", "Name #2", "1,200", "800" }, new[] { own.KingdomName1, own.KingdomName2, own.KingdomPoints1, own.KingdomPoints2 });
+		}
+	}
+
 	private static int Kingdom(KingdomsInfoView view)
 	{
 		return ((Data.KingdomData)typeof(KingdomsInfoView).GetField("_data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view)).KingdomId;
