@@ -8,7 +8,7 @@
 //   login {uid, sid, tn, av, fb, servers: [id | {id, host, port}]}   balancer reply (sct from servers)
 //   main {...}            laid over main.json (maintenance {enabled, time}, update {enabled, url, required})
 //   files [...]           replaces the files list; user {uid, fn, ph, aln...}; money; registerTime
-//   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her}]; rsc, rsq (research)
+//   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her, def}]; rsc, rsq (research)
 //   mails [{mkk, gid, tid, u, tm, usr, msgs?: [{s, did, tm}]}] (with msgs: a private dialog); dialogGroup
 //   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
 //   armor [{akk, aid}] (the user's armor storage; a hero's worn ones in its "arm" with "sid");
@@ -194,6 +194,10 @@ namespace ServerStandIn
                     ["act.aal"] = (s, c) => Push(s, "ass.add", new JsonObject { ["ass"] = Arr(List(State, "assaults").OfType<JsonObject>().Select(AssaultHead)) }),
                     ["act.aao"] = (s, c) => Assault(s, c, a => s.Push("ass.pas", new JsonObject { ["aid"] = Str(a, "aid"), ["pas"] = Clone(a["pas"]) ?? new JsonArray() })),
                     ["act.aas"] = (s, c) => Assault(s, c, a => { a["sid"] = 3; Broadcast("ass.upd", AssaultHead(a)); }),
+                    // J20 embassy: a city's "def" [{dkk, usr, unt, asid?}] (defenders in it); sentinel: the "world" by lid and level
+                    ["act.dfr"] = DefenderReturn,
+                    ["act.ksl2"] = (s, c) => Push(s, "wld.lcn2", new JsonObject { ["cs"] = Arr(List(State, "world").OfType<JsonObject>().Where(l =>
+                        (c["lid"] as JsonArray ?? new JsonArray()).Any(t => (long)t == Num(l, "lid")) && Num(l, "lv") >= Num(c, "i") && Num(l, "lv") <= Num(c, "a"))) }),
                 });
             }
         }
@@ -254,7 +258,7 @@ namespace ServerStandIn
                     s.Push("pop.upd", new JsonObject { ["cid"] = cid, ["ppl"] = Clone(city["ppl"]) });
                 if (city["rss"] is JsonArray rss)
                     s.Push("rss.upd", new JsonObject { ["cid"] = cid, ["rss"] = Clone(rss) });
-                foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq", "lzr", "lrr", "mrq" })
+                foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq", "lzr", "lrr", "mrq", "def" })
                     if (city[key] is JsonArray list)
                         s.Push(key + (key == "unt" ? ".upd" : ".add"), new JsonObject { ["cid"] = cid, [key == "lzr" ? "unt" : key] = Timed(list) });
             }
@@ -1466,6 +1470,16 @@ namespace ServerStandIn
             var assault = Find(List(State, "assaults"), "aid", Str(c, "aid"));
             if (assault == null) return ErrorReply(s, 1);
             reply(assault);
+            return new JsonObject();
+        }
+
+        private JsonObject DefenderReturn(Session s, JsonObject c)
+        {
+            var city = City(c);
+            var defender = city == null ? null : Find(List(city, "def"), "dkk", Str(c, "dkk"));
+            if (defender == null) return ErrorReply(s, 1);
+            List(city, "def").Remove(defender);
+            Broadcast("def.del", CityId(city, new JsonObject { ["def"] = new JsonArray(new JsonObject { ["dkk"] = Str(defender, "dkk") }) }));
             return new JsonObject();
         }
 

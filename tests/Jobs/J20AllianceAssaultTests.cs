@@ -82,6 +82,37 @@ public class J20AllianceAssaultTests
 		}
 	}
 
+	private const string Defenders = @"""def"": [{""dkk"": ""d1"", ""usr"": {""uid"": 2, ""fn"": ""Asa"", ""pwr"": 50, ""lcn"": {""lx"": 30, ""ly"": 40, ""kid"": 1}}, ""unt"": [{""uid"": 1, ""s"": 300}]},
+		{""dkk"": ""d2"", ""asid"": ""A1"", ""usr"": {""uid"": 3, ""fn"": ""Bjorn"", ""pwr"": 70}, ""unt"": [{""uid"": 1, ""s"": 200}]}]";
+
+	[Fact]
+	public void EmbassyDefenderSentBack()
+	{
+		using (var server = Start(InAlliance, Market + @", {""bkk"": ""b4"", ""bid"": 4, ""l"": 1, ""pid"": 4}", Defenders))
+		{
+			PanelManager.OpenEmbassyPanel();
+			var item = Shown<EmbassyClassListItem>();
+			Assert.Equal(new[] { "Asa 300" }, GameRun.Find<EmbassyContent>().GetChilds<EmbassyClassListItem>(true).Select(i => i.NameValue + " " + i.UnitsValue));
+			item.Click();
+			Shown<EmbassySendBackButton>().Click();
+			Shown<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.dfr"",""cid"":1,""dkk"":""d1""}")));
+			Assert.True(GameRun.RunUntil(() => !CoreBase.Game.User.CurrentCity.DefenceMarch.ContainsKey("d1")));
+		}
+	}
+
+	[Fact]
+	public void SentinelListsTheCitiesAround()
+	{
+		using (var server = Start(@"""world"": [{""lx"": 12, ""ly"": 22, ""kid"": 1, ""lid"": 1, ""lv"": 3, ""usr"": {""uid"": 2, ""fn"": ""Asa""}},
+			{""lx"": 14, ""ly"": 22, ""kid"": 1, ""lid"": 7, ""lv"": 2}]", Market + @", {""bkk"": ""b6"", ""bid"": 6, ""l"": 1, ""pid"": 6}"))
+		{
+			PanelManager.OpenSentinelPanel(Braredex.Vikings.Server.API.Dictionary.LocationType.City, 1);
+			Assert.True(GameRun.RunUntil(() => Lines.Any(l => l.StartsWith(@"recv {""e"":""act.ksl2"""))));
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<SentinelSearchFilterBlock>() != null && GameRun.Find<SentinelSearchFilterBlock>().ResultText == "1"));
+		}
+	}
+
 	/// <summary>The send resources panel for the member Asa, as the market's member row opens it.</summary>
 	private static SendResourcesPanel OpenSendResources()
 	{
@@ -104,12 +135,13 @@ public class J20AllianceAssaultTests
 
 	private const string Market = @"{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}, {""bkk"": ""b9"", ""bid"": 9, ""l"": 1, ""pid"": 9}";
 
-	private static ServerStandIn.GameServer Start(string extra, string buildings = Market)
+	private static ServerStandIn.GameServer Start(string extra, string buildings = Market, string city = null)
 	{
 		if (PanelManager.Instance != null)
 			PanelManager.CloseAll();
 		var state = GameRun.State(extra).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},")
-			.Replace(@"{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}", buildings).Replace(@"""rss"": []", @"""rss"": [{""rid"": 4, ""v"": 6000, ""g"": 0, ""c"": 20000, ""t"": 0, ""s"": 0}]");
+			.Replace(@"{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}", buildings).Replace(@"""rss"": []", @"""rss"": [{""rid"": 4, ""v"": 6000, ""g"": 0, ""c"": 20000, ""t"": 0, ""s"": 0}]")
+			.Replace(@"""lrr"": []", @"""lrr"": []" + (city == null ? "" : ", " + city));
 		var server = GameRun.StartInCity(state);
 		lock (Lines)
 			Lines.Clear();
