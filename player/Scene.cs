@@ -90,6 +90,10 @@ namespace Player
             var locationUI = Child(ui, "LocationUI");
             locationUI.AddComponent<UIPanel>();
             locationUI.AddComponent<LocationUIController>();
+            // The left panel's quest button, which hands itself to LeftPanel.QuestButtonGameObject (the tutorial's spot).
+            var questButton = Child(Child(ui, "LeftPanel"), "QuestButton");
+            questButton.AddComponent<UISprite>();
+            questButton.AddComponent<GameObjectBinding>().Path = "LeftPanel.QuestButtonGameObject";
 
             var core = new GameObject("Core") { tag = "Core" };
             core.AddComponent<Core>();

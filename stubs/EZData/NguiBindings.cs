@@ -126,11 +126,11 @@ namespace NGUI
     }
 }
 
-// A binding that also sends the view's value to the model: each frame it reads GetValue and,
-// when that differs from what it last saw, sets the bound property.
+// A binding that also sends the view's value to the model: each frame, once bound, it reads GetValue
+// and, when that differs from the bound property's value, sets the property (a view that ignores the
+// model's value, such as GameObjectBinding's own object, so hands it to the model).
 public class TwoWayCustomBindingTemplate<T> : CustomBindingTemplate<T>
 {
-    private T _lastValue;
     private bool _synced;
 
     public virtual T GetValue()
@@ -141,7 +141,6 @@ public class TwoWayCustomBindingTemplate<T> : CustomBindingTemplate<T>
     protected override void OnChange()
     {
         base.OnChange();
-        _lastValue = GetValue();
         _synced = true;
     }
 
@@ -151,10 +150,8 @@ public class TwoWayCustomBindingTemplate<T> : CustomBindingTemplate<T>
         if (!_synced || !_properties.TryGetValue(typeof(T), out property) || property == null)
             return;
         var value = GetValue();
-        if (EqualityComparer<T>.Default.Equals(value, _lastValue))
-            return;
-        _lastValue = value;
-        ((Property<T>)property).SetValue(value);
+        if (!EqualityComparer<T>.Default.Equals(value, ((Property<T>)property).GetValue()))
+            ((Property<T>)property).SetValue(value);
     }
 }
 

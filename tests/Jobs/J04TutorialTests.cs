@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -46,7 +47,27 @@ public class J04TutorialTests
 			progress.FreeBoostClick();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bdc")));
 			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Buildings.Values.Any(b => b.PlacementId == cell.PlacementId && b.Level == 1)));
-			WaitDialog(Language.Tutorial.N2_16TakeYourReward);
+			// The farm done, the server counts quest 1 done (the stand-in keeps no quest rules).
+			server.Push("qsc.add", new JsonObject { ["qsc"] = new JsonArray(new JsonObject { ["qid"] = 1 }) });
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Quests.GetQuestStatus(1) == QuestStatus.Completed));
+			ContinueDialog(Language.Tutorial.N2_16TakeYourReward);
+
+			// The reward: the spot on the left panel's quest button, then on the quest's award button in the quest list.
+			Assert.True(GameRun.RunUntil(() => blocker.TargetObject != null && blocker.TargetObject == Ngui.gui.LeftPanel.QuestButtonGameObject));
+			Ngui.gui.LeftPanel.OpenQuestList();
+			QuestListItem quest = null;
+			Assert.True(GameRun.RunUntil(() => blocker.TargetObject != null && GameRun.Panel<QuestListPanel>() != null
+				&& (quest = GameRun.Panel<QuestListPanel>().GetChilds<QuestListItem>(true).FirstOrDefault(q => q.AwardButtonGameObject == blocker.TargetObject)) != null),
+				"spot on " + blocker.TargetObject + ", panel " + PanelManager.Instance.ActivePanel);
+			Assert.Equal(1, quest.Quest.Id);
+			TapSpot();
+			quest.AwardClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.qsc") && CoreBase.Game.User.Quests.GetQuestStatus(1) == QuestStatus.Closed));
+			ContinueDialog(Language.Tutorial.N2_23CompleteRecommendedQuests);
+			// The farm stage done, the barracks stage (quest 5) starts on the open list: the spot on its quest.
+			Assert.True(GameRun.RunUntil(() => blocker.TargetObject != null && GameRun.Panel<QuestListPanel>() != null
+				&& GameRun.Panel<QuestListPanel>().GetChilds<QuestListItem>(true).Any(q => q.Quest.Id == 5 && q.UIWidget.gameObject == blocker.TargetObject)),
+				"spot on " + blocker.TargetObject + ", panel " + PanelManager.Instance.ActivePanel);
 		}
 	}
 
