@@ -23,6 +23,7 @@ public class ChatManager : BaseManager
 		CoreBase.Server.Chat.ChatCleanEvent += ChatCleanHandler;
 		CoreBase.Server.Alliance.AllianceRemoved += AllianceLeftHandler;
 		CoreBase.Server.Alliance.AllianceRemoveUser += AllianceLeftHandler;
+		Game.GameStopped += ChatCleanHandler; // a restart's login sends the rooms' rows again
 	}
 
 	public ChatRoomType SelectedChat

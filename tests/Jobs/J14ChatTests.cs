@@ -52,10 +52,26 @@ public class J14ChatTests
 		}
 	}
 
-	/// <summary>The last rows' texts (a restart in the same run keeps the rows of the runs before).</summary>
+	[Fact]
+	public void ARestartAfterALostConnectionShowsTheResentRowsOnce()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(Chat)))
+		{
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.ChatManager.GetMessages(Braredex.Vikings.Server.API.ChatRoomType.Common).Count == 2));
+			server.DropConnections();
+			Assert.True(GameRun.RunUntil(() => ConnectionErrorDialog.IsExist));
+			GameRun.Find<ConnectionErrorContent>().RestartClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.IsStarted && !Ngui.gui.LoadScreenPanel.Visible && PanelManager.Instance.ActivePanel == null));
+			PanelManager.Instance.OpenPanel(typeof(ChatPanel), null);
+			Assert.True(GameRun.RunUntil(() => Texts().Length >= 2));
+			GameRun.Wait();
+			Assert.Equal(new[] { "hello", "mine" }, Texts());
+		}
+	}
+
 	private static string[] Texts()
 	{
-		return Rows().Select(r => r.Message.Trim()).Reverse().Take(3).Reverse().SkipWhile(t => t != "hello").ToArray();
+		return Rows().Select(r => r.Message.Trim()).ToArray();
 	}
 
 	private static BaseMessage[] Rows()
