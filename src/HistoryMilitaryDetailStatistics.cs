@@ -50,7 +50,7 @@ public class HistoryMilitaryDetailStatistics : StatisticDetails
 						Braredex.Vikings.Server.API.StatisticType.InfantryTrained, Language.Stronghold_Statistics_Common_Screen.TrainedMarksmen,
 						Braredex.Vikings.Server.API.StatisticType.InfantryLosed, Language.Stronghold_Statistics_Common_Screen.LostMarksmen,
 						Braredex.Vikings.Server.API.StatisticType.InfantryHealed, Language.Stronghold_Statistics_Common_Screen.RecoveredMarksmenInInfirmary,
-						Braredex.Vikings.Server.API.StatisticType.InfantryResurrected, Language.Information_AboutOtherPlayers_Dialog.Statistics_List[(int)Braredex.Vikings.Server.API.StatisticType.ArchersResurrected],
+						Braredex.Vikings.Server.API.StatisticType.ArchersResurrected, Language.Information_AboutOtherPlayers_Dialog.Statistics_List[(int)Braredex.Vikings.Server.API.StatisticType.ArchersResurrected],
 						Braredex.Vikings.Server.API.StatisticType.InfantryDisbanded, Language.NewStrongholdStatistics.RangedDismissed,
 						Braredex.Vikings.Server.API.StatisticType.InfantryKilled, Language.Stronghold_Statistics_Common_Screen.DestroyedOfEnemyMarksmen
 				);

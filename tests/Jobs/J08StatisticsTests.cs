@@ -1,4 +1,5 @@
 using System.Linq;
+using Braredex.Vikings.Server.API.Dictionary;
 using ServerStandIn;
 using Xunit;
 
@@ -6,9 +7,11 @@ using Xunit;
 [Collection("Engine")]
 public class J08StatisticsTests
 {
-	// Produced in the city 1000, in camps 500, looted 300; 7 attacks won, 2 lost; 40 warriors lost, 5 died in the hospital.
+	// Produced in the city 1000, in camps 500, looted 300; 7 attacks won, 2 lost; 40 warriors lost, 5 died in the hospital;
+	// 3 infantrymen and 4 marksmen resurrected.
 	private const string Statistics = @"""statistics"": [{""uid"": 1, ""stt"": [{""sid"": 1, ""c"": 1500}, {""sid"": 2, ""c"": 1000}, {""sid"": 3, ""c"": 500},
-		{""sid"": 11, ""c"": 300}, {""sid"": 79, ""c"": 9}, {""sid"": 80, ""c"": 7}, {""sid"": 81, ""c"": 2}, {""sid"": 138, ""c"": 5}, {""sid"": 139, ""c"": 40}], ""vl"": 0, ""lv"": 5}]";
+		{""sid"": 11, ""c"": 300}, {""sid"": 79, ""c"": 9}, {""sid"": 80, ""c"": 7}, {""sid"": 81, ""c"": 2}, {""sid"": 138, ""c"": 5}, {""sid"": 139, ""c"": 40},
+		{""sid"": 94, ""c"": 3}, {""sid"": 97, ""c"": 4}], ""vl"": 0, ""lv"": 5}]";
 
 	/// <summary>Ragnar's city with its resources and the extra keys given.</summary>
 	private static string State(string extra)
@@ -69,6 +72,39 @@ public class J08StatisticsTests
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<HistoryMilitaryDetailStatistics>() != null));
 			Assert.Equal("7", Value(Language.Stronghold_Statistics_Common_Screen.SuccessfulAttacks));
 			Assert.Equal("2", Value(Language.Stronghold_Statistics_Common_Screen.UnsuccessfulAttacks));
+			// Each unit type's rows read its own figures.
+			Assert.Equal("3", Value(Language.Information_AboutOtherPlayers_Dialog.Statistics_List[94]));
+			Assert.Equal("4", Value(Language.Information_AboutOtherPlayers_Dialog.Statistics_List[97]));
+		}
+	}
+
+	[Fact]
+	public void DetailsShowTheGeneralInfoCaravansAndResources()
+	{
+		using (var server = Start(State(Statistics)))
+		{
+			var panel = GameRun.Panel<BuildingPanel>();
+			GameRun.Find<EconomyDetailButtons>().TotalInformationClicked();
+			Assert.True(GameRun.RunUntil(() => Values().Any(v => v.Caption == Language.NewStrongholdStatistics.ConstructionSpeed)));
+			Assert.True(panel.Back());
+			GameRun.Find<EconomyDetailButtons>().CaravanInforamtionClicked();
+			Assert.True(GameRun.RunUntil(() => Values().Any(v => v.Caption == Language.Stronghold_Statistics_HelpByResources_Screen.ProvidedHelpToClan)));
+			Assert.True(panel.Back());
+
+			// A resource's screen: its stock in the city, its figures from the reply (produced in the city: 0, absent).
+			var stock = new System.Collections.Generic.Dictionary<ResourceType, string> { [ResourceType.Food] = "6,000", [ResourceType.Wood] = "5,000", [ResourceType.Stone] = "3,000", [ResourceType.Silver] = "1,000" };
+			foreach (var type in stock.Keys)
+			{
+				panel.GetChilds<ResourceStatisticsTileBlock>(true).First(t => t.TitleLabel == ResourcesHalper.GetTitleText(type)).Click();
+				Assert.True(GameRun.RunUntil(() => GameRun.Find<ResourceDetailStatistics>() != null && Values().Any(v => v.Caption == Language.Stronghold_Statistics_AnyResourse_Screen.InStock)));
+				Assert.Equal(stock[type], Value(Language.Stronghold_Statistics_AnyResourse_Screen.InStock));
+				Assert.True(panel.Back());
+			}
+
+			GameRun.Find<StatisticTabsContainer>().GroupTabs.GetChilds<TabButton>().ElementAt(1).Click();
+			Assert.True(GameRun.RunUntil(() => Values().Any(v => v.Caption == Language.NewStrongholdStatistics.TroopsLost)));
+			panel.GetChilds<MilitaryDetailButton>(true).First(b => b.TitleLabel == Language.NewStrongholdStatistics.generalInfo).Click();
+			Assert.NotNull(GameRun.Find<TotalMilitaryDetailStatistics>());
 		}
 	}
 
