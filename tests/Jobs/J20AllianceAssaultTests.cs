@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// J20: assaults and sending resources, for a player in an alliance.
+// J20: assaults, sending resources, the embassy (defenders in the city) and the sentinel (locations around).
 [Collection("Engine")]
 public class J20AllianceAssaultTests
 {
@@ -88,7 +88,7 @@ public class J20AllianceAssaultTests
 	[Fact]
 	public void EmbassyDefenderSentBack()
 	{
-		using (var server = Start(InAlliance, Market + @", {""bkk"": ""b4"", ""bid"": 4, ""l"": 1, ""pid"": 4}", Defenders))
+		using (var server = Start(InAlliance, Market + Embassy, Defenders))
 		{
 			PanelManager.OpenEmbassyPanel();
 			var item = Shown<EmbassyClassListItem>();
@@ -97,21 +97,60 @@ public class J20AllianceAssaultTests
 			Shown<EmbassySendBackButton>().Click();
 			Shown<AlertContentElements>().YesClick();
 			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.dfr"",""cid"":1,""dkk"":""d1""}")));
-			Assert.True(GameRun.RunUntil(() => !CoreBase.Game.User.CurrentCity.DefenceMarch.ContainsKey("d1")));
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<EmbassyContent>() != null && !GameRun.Find<EmbassyContent>().GetChilds<EmbassyClassListItem>(true).Any()));
 		}
 	}
 
 	[Fact]
-	public void SentinelListsTheCitiesAround()
+	public void SentinelListsTheCitiesAroundNearestFirst()
 	{
-		using (var server = Start(@"""world"": [{""lx"": 12, ""ly"": 22, ""kid"": 1, ""lid"": 1, ""lv"": 3, ""usr"": {""uid"": 2, ""fn"": ""Asa""}},
-			{""lx"": 14, ""ly"": 22, ""kid"": 1, ""lid"": 7, ""lv"": 2}]", Market + @", {""bkk"": ""b6"", ""bid"": 6, ""l"": 1, ""pid"": 6}"))
+		using (var server = Start(World, Market + Watchtower))
 		{
 			PanelManager.OpenSentinelPanel(Braredex.Vikings.Server.API.Dictionary.LocationType.City, 1);
-			Assert.True(GameRun.RunUntil(() => Lines.Any(l => l.StartsWith(@"recv {""e"":""act.ksl2"""))));
-			Assert.True(GameRun.RunUntil(() => GameRun.Find<SentinelSearchFilterBlock>() != null && GameRun.Find<SentinelSearchFilterBlock>().ResultText == "1"));
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.ksl2"",""cid"":1,""i"":1,""a"":26,""lid"":[1]}")));
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<SentinelSearchFilterBlock>()?.ResultText == "2" && GameRun.Find<SentinelItem>() != null));
+			Assert.Equal("K:1 X:12 Y:22", GameRun.Find<SentinelItem>().LinkText);
 		}
 	}
+
+	[Fact]
+	public void SentinelLevelFilterAsksForTheChosenLevelsOnly()
+	{
+		using (var server = Start(World, Market + Watchtower))
+		{
+			PanelManager.OpenSentinelPanel(Braredex.Vikings.Server.API.Dictionary.LocationType.City, 1);
+			Shown<SentinelSearchFilterBlock>().LevelClick();
+			Shown<SelectBuildingLevelBlock>().GetChilds<SearchFilterElementControl>(true).ElementAt(2).Activate(); // levels 4-6
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.ksl2"",""cid"":1,""i"":4,""a"":6,""lid"":[1]}")));
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<SentinelSearchFilterBlock>()?.ResultText == "1" && GameRun.Find<SentinelItem>()?.LinkText == "K:1 X:90 Y:90"));
+		}
+	}
+
+	[Fact]
+	public void EmbassyAssaultTabHoldsOnlyAssaultTeamsAndNoBuildingOpensNothing()
+	{
+		using (var server = Start(InAlliance, Market + Embassy, Defenders))
+		{
+			PanelManager.OpenEmbassyPanel(2);
+			Shown<EmbassyClassListItem>();
+			Assert.Equal(new[] { "Bjorn" }, GameRun.Find<EmbassyAssaultContent>().GetChilds<EmbassyClassListItem>(true).Select(i => i.NameValue));
+		}
+		using (var server = Start(World))
+		{
+			PanelManager.OpenEmbassyPanel();
+			PanelManager.OpenSentinelPanel(Braredex.Vikings.Server.API.Dictionary.LocationType.City, 1);
+			GameRun.Wait();
+			Assert.Null(PanelManager.Instance.ActivePanel);
+			Assert.DoesNotContain("act.ksl2", server.Received);
+		}
+	}
+
+	private const string Embassy = @", {""bkk"": ""b4"", ""bid"": 4, ""l"": 1, ""pid"": 4}";
+
+	private const string Watchtower = @", {""bkk"": ""b6"", ""bid"": 6, ""l"": 1, ""pid"": 6}";
+
+	private const string World = @"""world"": [{""lx"": 90, ""ly"": 90, ""kid"": 1, ""lid"": 1, ""lv"": 5, ""usr"": {""uid"": 3, ""fn"": ""Bjorn""}},
+		{""lx"": 12, ""ly"": 22, ""kid"": 1, ""lid"": 1, ""lv"": 3, ""usr"": {""uid"": 2, ""fn"": ""Asa""}}]";
 
 	/// <summary>The send resources panel for the member Asa, as the market's member row opens it.</summary>
 	private static SendResourcesPanel OpenSendResources()
