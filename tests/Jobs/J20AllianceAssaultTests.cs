@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// J20: assaults and sending resources, for a player in an alliance.
+// J20: assaults, sending resources, the embassy (defenders in the city) and the sentinel (locations around).
 [Collection("Engine")]
 public class J20AllianceAssaultTests
 {
@@ -82,6 +82,76 @@ public class J20AllianceAssaultTests
 		}
 	}
 
+	private const string Defenders = @"""def"": [{""dkk"": ""d1"", ""usr"": {""uid"": 2, ""fn"": ""Asa"", ""pwr"": 50, ""lcn"": {""lx"": 30, ""ly"": 40, ""kid"": 1}}, ""unt"": [{""uid"": 1, ""s"": 300}]},
+		{""dkk"": ""d2"", ""asid"": ""A1"", ""usr"": {""uid"": 3, ""fn"": ""Bjorn"", ""pwr"": 70}, ""unt"": [{""uid"": 1, ""s"": 200}]}]";
+
+	[Fact]
+	public void EmbassyDefenderSentBack()
+	{
+		using (var server = Start(InAlliance, Market + Embassy, Defenders))
+		{
+			PanelManager.OpenEmbassyPanel();
+			var item = Shown<EmbassyClassListItem>();
+			Assert.Equal(new[] { "Asa 300" }, GameRun.Find<EmbassyContent>().GetChilds<EmbassyClassListItem>(true).Select(i => i.NameValue + " " + i.UnitsValue));
+			item.Click();
+			Shown<EmbassySendBackButton>().Click();
+			Shown<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.dfr"",""cid"":1,""dkk"":""d1""}")));
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<EmbassyContent>() != null && !GameRun.Find<EmbassyContent>().GetChilds<EmbassyClassListItem>(true).Any()));
+		}
+	}
+
+	[Fact]
+	public void SentinelListsTheCitiesAroundNearestFirst()
+	{
+		using (var server = Start(World, Market + Watchtower))
+		{
+			PanelManager.OpenSentinelPanel(Braredex.Vikings.Server.API.Dictionary.LocationType.City, 1);
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.ksl2"",""cid"":1,""i"":1,""a"":26,""lid"":[1]}")));
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<SentinelSearchFilterBlock>()?.ResultText == "2" && GameRun.Find<SentinelItem>() != null));
+			Assert.Equal("K:1 X:12 Y:22", GameRun.Find<SentinelItem>().LinkText);
+		}
+	}
+
+	[Fact]
+	public void SentinelLevelFilterAsksForTheChosenLevelsOnly()
+	{
+		using (var server = Start(World, Market + Watchtower))
+		{
+			PanelManager.OpenSentinelPanel(Braredex.Vikings.Server.API.Dictionary.LocationType.City, 1);
+			Shown<SentinelSearchFilterBlock>().LevelClick();
+			Shown<SelectBuildingLevelBlock>().GetChilds<SearchFilterElementControl>(true).ElementAt(2).Activate(); // levels 4-6
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.ksl2"",""cid"":1,""i"":4,""a"":6,""lid"":[1]}")));
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<SentinelSearchFilterBlock>()?.ResultText == "1" && GameRun.Find<SentinelItem>()?.LinkText == "K:1 X:90 Y:90"));
+		}
+	}
+
+	[Fact]
+	public void EmbassyAssaultTabHoldsOnlyAssaultTeamsAndNoBuildingOpensNothing()
+	{
+		using (var server = Start(InAlliance, Market + Embassy, Defenders))
+		{
+			PanelManager.OpenEmbassyPanel(2);
+			Shown<EmbassyClassListItem>();
+			Assert.Equal(new[] { "Bjorn" }, GameRun.Find<EmbassyAssaultContent>().GetChilds<EmbassyClassListItem>(true).Select(i => i.NameValue));
+		}
+		using (var server = Start(World))
+		{
+			PanelManager.OpenEmbassyPanel();
+			PanelManager.OpenSentinelPanel(Braredex.Vikings.Server.API.Dictionary.LocationType.City, 1);
+			GameRun.Wait();
+			Assert.Null(PanelManager.Instance.ActivePanel);
+			Assert.DoesNotContain("act.ksl2", server.Received);
+		}
+	}
+
+	private const string Embassy = @", {""bkk"": ""b4"", ""bid"": 4, ""l"": 1, ""pid"": 4}";
+
+	private const string Watchtower = @", {""bkk"": ""b6"", ""bid"": 6, ""l"": 1, ""pid"": 6}";
+
+	private const string World = @"""world"": [{""lx"": 90, ""ly"": 90, ""kid"": 1, ""lid"": 1, ""lv"": 5, ""usr"": {""uid"": 3, ""fn"": ""Bjorn""}},
+		{""lx"": 12, ""ly"": 22, ""kid"": 1, ""lid"": 1, ""lv"": 3, ""usr"": {""uid"": 2, ""fn"": ""Asa""}}]";
+
 	/// <summary>The send resources panel for the member Asa, as the market's member row opens it.</summary>
 	private static SendResourcesPanel OpenSendResources()
 	{
@@ -104,12 +174,13 @@ public class J20AllianceAssaultTests
 
 	private const string Market = @"{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}, {""bkk"": ""b9"", ""bid"": 9, ""l"": 1, ""pid"": 9}";
 
-	private static ServerStandIn.GameServer Start(string extra, string buildings = Market)
+	private static ServerStandIn.GameServer Start(string extra, string buildings = Market, string city = null)
 	{
 		if (PanelManager.Instance != null)
 			PanelManager.CloseAll();
 		var state = GameRun.State(extra).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},")
-			.Replace(@"{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}", buildings).Replace(@"""rss"": []", @"""rss"": [{""rid"": 4, ""v"": 6000, ""g"": 0, ""c"": 20000, ""t"": 0, ""s"": 0}]");
+			.Replace(@"{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}", buildings).Replace(@"""rss"": []", @"""rss"": [{""rid"": 4, ""v"": 6000, ""g"": 0, ""c"": 20000, ""t"": 0, ""s"": 0}]")
+			.Replace(@"""lrr"": []", @"""lrr"": []" + (city == null ? "" : ", " + city));
 		var server = GameRun.StartInCity(state);
 		lock (Lines)
 			Lines.Clear();
