@@ -104,4 +104,23 @@ public class J23EventsTests
 			Assert.DoesNotContain(7, CoreBase.Game.User.Competitions.Keys);
 		}
 	}
+
+	/// <summary>The player in the clan Wolves: event 7 has ended; its details list the clansmen's points (act.cmm).</summary>
+	[Fact]
+	public void AnEndedClanEventsDetailsListTheClansmen()
+	{
+		const string wolves = @"""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""d"": """", ""l"": ""en"", ""sid"": 0, ""mm"": 50,
+			""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 5, ""aln"": {""aid"": 1}, ""lcn"": {""kid"": 1}}]}],
+			""competitions"": [{""eid"": 7, ""tid"": 3, ""sid"": 5, ""t"": 0, ""cap"": [{""l"": ""en"", ""t"": ""Raid""}],
+				""mem"": [{""p"": 20, ""pl"": 2, ""usr"": {""uid"": 2, ""fn"": ""Asa""}}, {""p"": 50, ""pl"": 1, ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}}]}]";
+		using (var server = GameRun.StartInCity(GameRun.State(wolves).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},")))
+		{
+			PanelManager.OpenEventInfoPanel(7);
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<CompetitionAchievementsBlock>() != null));
+			Assert.True(GameRun.Find<CompetitionAchievementsBlock>().DetailsEnable);
+			GameRun.Find<CompetitionAchievementsBlock>().DetailsButtonClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.cmm") && GameRun.Find<CompetitionAllianceMemberControl>() != null));
+			Assert.Equal(new[] { "Ragnar", "Asa" }, GameRun.Panel<CompetitionAllianceMembersPanel>().GetChilds<CompetitionAllianceMemberControl>(true).Select(m => m.Nickname));
+		}
+	}
 }
