@@ -62,6 +62,18 @@ namespace Player
             world.BlockTransform = Part(world.gameObject, "Blocks").transform;
             world.Pool = Part(world.gameObject, "Pool").transform;
             world.KingdomBlockPrefab = Resources.Load<GameObject>("ViewPrefabs/GlobalMap/KingdomBlock");
+            // The block prefab's cells: a block is 4 x 8 map cells, each a location with its tile and decor (blank parts).
+            var block = world.KingdomBlockPrefab.GetComponent<KingdomBlock>();
+            for (int x = 0; x < 4; x++)
+                for (int y = 0; y < 8; y++)
+                {
+                    Transform cell = block.transform.Find("Cell" + x + "_" + y);
+                    block.Config.Add(new KingdomBlock.KingdomBlockConfig
+                    {
+                        Index = new Vector2(x, y), Tile = cell.Find("Tile").GetComponent<KingdomTile>(),
+                        Decor = cell.Find("Decor").GetComponent<KingdomTile>(), Location = cell.Find("Location").GetComponent<KingdomLocation>(),
+                    });
+                }
             var kingdoms = Child(views, "KingdomsView").AddComponent<KingdomsView>();
             switcher.KingdomsView = kingdoms;
             // The kingdoms map's serialized parts: the marker and background prefabs, its 13 background sprites, the zoom range.

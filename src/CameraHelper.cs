@@ -60,12 +60,10 @@ public class CameraHelper
         Apply();
     }
 
-    /// <summary>The perspective view's angle; the engine here has no perspective, so it is only kept.</summary>
-    public float FieldOfView { get; private set; }
-
     public void SetFieldOfView(float fieldOfView)
     {
-        FieldOfView = fieldOfView;
+        if (Camera)
+            Camera.fieldOfView = fieldOfView;
     }
 
     public void SetOrthographic(bool orthographic)

@@ -15,7 +15,7 @@
 //   statistics [{uid, stt...}]; ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
 //   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts}];
-//   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], sectorSize, kingdoms;
+//   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], kingdoms;
 //   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
 //   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
@@ -154,7 +154,7 @@ namespace ServerStandIn
                     ["act.ran"] = (s, c) => RequestAnswer(s, c, false),
                     ["act.rbc"] = (s, c) => RequestAnswer(s, c, false),
                     ["act.rac"] = (s, c) => RequestAnswer(s, c, true),
-                    // J21, J22 world: the state's "world" locations {lx, ly, kid, ...} by sector ("sectorSize", 16),
+                    // J21, J22 world: the state's "world" locations {lx, ly, kid, ...} by sector (4 x 8 cells),
                     // "kingdoms", bookmarks {bkk, bt, n, m, kid, usr.lcn}
                     ["act.kns"] = WorldSectors,
                     ["act.knd"] = (s, c) => Push(s, "wld.knd", new JsonObject { ["knd"] = Clone(List(State, "kingdoms")) }),
@@ -1325,12 +1325,12 @@ namespace ServerStandIn
 
         private JsonObject WorldSectors(Session s, JsonObject c)
         {
-            long size = Math.Max(1, Num(State, "sectorSize", 16)), kid = Num(c, "kid");
+            long kid = Num(c, "kid");
             foreach (var sector in (c["sec"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
             {
                 long x = Num(sector, "x"), y = Num(sector, "y");
                 var cells = List(State, "world").OfType<JsonObject>().Where(l => Num(l, "kid", kid) == kid
-                    && Num(l, "lx") / size == x && Num(l, "ly") / size == y);
+                    && Num(l, "lx") / 4 == x && Num(l, "ly") / 8 == y);
                 s.Push("wld.upd", new JsonObject { ["sx"] = x, ["sy"] = y, ["kid"] = kid, ["cs"] = Arr(cells) });
             }
             return new JsonObject();

@@ -5,7 +5,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    // Maps the world to the screen as an orthographic camera looking down z does.
+    // Maps the world to the screen as a camera looking down its z does: orthographic, or in perspective
+    // (fieldOfView, vertical) when not orthographic; a viewport point's z is its distance along the view.
     public sealed class Camera : Behaviour
     {
         public static Camera main
@@ -26,18 +27,20 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60f;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
-        float Height { get { return 2f * orthographicSize; } }
-        float Width { get { return Height * Screen.width / Screen.height; } }
+        // The view's height and width at distance z.
+        float HeightAt(float z) { return orthographic ? 2f * orthographicSize : 2f * z * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2f); }
+        float WidthAt(float z) { return HeightAt(z) * Screen.width / Screen.height; }
 
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 p = transform.InverseTransformPoint(position);
-            return new Vector3(p.x / Width + 0.5f, p.y / Height + 0.5f, p.z);
+            return new Vector3(p.x / WidthAt(p.z) + 0.5f, p.y / HeightAt(p.z) + 0.5f, p.z);
         }
 
         public Vector3 ViewportToWorldPoint(Vector3 position)
         {
-            return transform.TransformPoint(new Vector3((position.x - 0.5f) * Width, (position.y - 0.5f) * Height, position.z));
+            float z = position.z;
+            return transform.TransformPoint(new Vector3((position.x - 0.5f) * WidthAt(z), (position.y - 0.5f) * HeightAt(z), z));
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
@@ -55,6 +58,8 @@ namespace UnityEngine
 
         public Ray ViewportPointToRay(Vector3 position)
         {
+            if (!orthographic)
+                return new Ray(transform.position, ViewportToWorldPoint(new Vector3(position.x, position.y, 1f)) - transform.position);
             return new Ray(ViewportToWorldPoint(new Vector3(position.x, position.y, 0f)), transform.rotation * Vector3.forward);
         }
 

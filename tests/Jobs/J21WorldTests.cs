@@ -1,10 +1,46 @@
 using System.Linq;
+using Assets.Scripts.NGUIScripts.Helpers;
+using Braredex.Vikings.Server.API.Dictionary;
 using Xunit;
 
-// J21: the world map: go to position.
+// J21: the world map (sectors, cell taps), go to position.
 [Collection("Engine")]
 public class J21WorldTests
 {
+	/// <summary>The player's city at (100,200,1) with 300 warriors, and a free food location (level 1) at (102,204,1).</summary>
+	private static string State()
+	{
+		return GameRun.State(@"""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0, ""n"": ""Name""}],
+			""world"": [{""lx"": 100, ""ly"": 200, ""kid"": 1, ""lid"": 1, ""cid"": 1, ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}}, {""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 101, ""l"": 1}]")
+			.Replace(@"""lx"": 10, ""ly"": 20", @"""lx"": 100, ""ly"": 200").Replace(@"""x"": 10, ""y"": 20", @"""x"": 100, ""y"": 200")
+			.Replace(@"""unt"": []", @"""unt"": [{""uid"": 1, ""c"": 300}]");
+	}
+
+	/// <summary>The map's cell at (x, y) of kingdom 1, once its sector has come.</summary>
+	private static KingdomLocation Cell(int x, int y)
+	{
+		KingdomBlock block;
+		Assert.True(GameRun.RunUntil(() => KingdomView_v2.Instance.ActiveBlocks.TryGetValue(new Point(x / 4, y / 8, 1), out block)
+			&& CoreBase.Game.User.WorldLocations.ContainsKey(new Point(x, y, 1))));
+		KingdomView_v2.Instance.ActiveBlocks.TryGetValue(new Point(x / 4, y / 8, 1), out block);
+		return block.Config.Single(c => c.Location.Point.X == x && c.Location.Point.Y == y).Location;
+	}
+
+	[Fact]
+	public void TheMapShowsTheSectorsAroundTheCityAndATapOpensTheLocation()
+	{
+		using (var server = GameRun.StartInCity(State()))
+		{
+			Ngui.gui.UpPanel.GoToUserCity();
+			Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentViewType == GUILocationType.World && server.Received.Contains("act.kns")));
+			Assert.InRange(KingdomView_v2.Instance.ActiveBlocks.Count, 1, 2000); // the blocks in view, not the whole kingdom
+			Cell(102, 204).OnClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldLocationDialog>() != null));
+			Assert.Equal(LocationType.ResourceFood, GameRun.Panel<WorldLocationDialog>().Data.WorldLocation.Data.Type);
+			Assert.NotNull(GameRun.Find<WorldGrabButtonBlock>());
+		}
+	}
+
 	[Fact]
 	public void GoToWithXOffTheMapShowsTheWarningAndStays()
 	{
