@@ -13,7 +13,7 @@ public class J21WorldTests
 		return GameRun.State(@"""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0, ""n"": ""Name""}],
 			""world"": [{""lx"": 100, ""ly"": 200, ""kid"": 1, ""lid"": 1, ""cid"": 1, ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}}, {""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 101, ""l"": 1}]")
 			.Replace(@"""lx"": 10, ""ly"": 20", @"""lx"": 100, ""ly"": 200").Replace(@"""x"": 10, ""y"": 20", @"""x"": 100, ""y"": 200")
-			.Replace(@"""unt"": []", @"""unt"": [{""uid"": 1, ""c"": 300}]");
+			.Replace(@"""unt"": []", @"""unt"": [{""uid"": 1, ""c"": 300}], ""her"": {""n"": ""Bjorn"", ""l"": 1, ""arm"": [], ""skl"": []}");
 	}
 
 	/// <summary>The map's cell at (x, y) of kingdom 1, once its sector has come.</summary>
@@ -26,8 +26,16 @@ public class J21WorldTests
 		return block.Config.Single(c => c.Location.Point.X == x && c.Location.Point.Y == y).Location;
 	}
 
+	/// <summary>Capture in the open location dialog: the send panel's block.</summary>
+	private static WorldSendBlock Capture()
+	{
+		GameRun.Find<WorldGrabButtonBlock>().ButtonClick();
+		Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldSendUnitsPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+		return GameRun.Find<WorldSendBlock>();
+	}
+
 	[Fact]
-	public void TheMapShowsTheSectorsAroundTheCityAndATapOpensTheLocation()
+	public void TheMapShowsTheSectorsAroundTheCityAndCaptureOpensTheSendPanel()
 	{
 		using (var server = GameRun.StartInCity(State()))
 		{
@@ -35,9 +43,26 @@ public class J21WorldTests
 			Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentViewType == GUILocationType.World && server.Received.Contains("act.kns")));
 			Assert.InRange(KingdomView_v2.Instance.ActiveBlocks.Count, 1, 2000); // the blocks in view, not the whole kingdom
 			Cell(102, 204).OnClick();
-			Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldLocationDialog>() != null));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldLocationDialog>() != null && !PanelManager.Instance.IsPanelOpening));
 			Assert.Equal(LocationType.ResourceFood, GameRun.Panel<WorldLocationDialog>().Data.WorldLocation.Data.Type);
-			Assert.NotNull(GameRun.Find<WorldGrabButtonBlock>());
+			Assert.NotNull(Capture());
+		}
+	}
+
+	[Fact]
+	public void SendWithNoUnitsShowsTheWarningAndSendsNothing()
+	{
+		using (var server = GameRun.StartInCity(State()))
+		{
+			Ngui.gui.UpPanel.GoToUserCity();
+			Cell(102, 204).OnClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldLocationDialog>() != null && !PanelManager.Instance.IsPanelOpening));
+			var send = Capture();
+			send.SendClick();
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is AlertDialog && !PanelManager.Instance.IsPanelOpening));
+			Assert.Equal((string)Language.Message.YouHaveToChooseAtLeast1Warrior, PanelManager.Instance.ActivePanel.Data.Get<string>("text"));
+			GameRun.Wait();
+			Assert.DoesNotContain("act.mra", server.Received);
 		}
 	}
 
