@@ -40,12 +40,13 @@ public static class GameRun
 		var options = new Player.SceneOptions { Port = server.Port, MainJsonRoot = server.HttpRoot };
 		if (_built)
 		{
-			// The last run's server is gone: its lost connection is seen and what it opened is closed first.
+			// The last run's server is gone: its lost connection is seen, its sockets closed and what it opened is closed first.
 			if (CoreBase.Game.IsStarted)
 			{
 				CoreBase.Game.StopGame();
 			}
 			Wait(0.3);
+			RunUntil(() => !CoreBase.Socket.IsBalancerConnected && !CoreBase.Socket.IsGameConnected, 10);
 			PanelManager.CloseAll();
 			Player.Scene.Apply(CoreBase.Params, options);
 			CoreBase.Instance.BeginGame();
