@@ -7,13 +7,15 @@ using Xunit;
 [Collection("Engine")]
 public class J21WorldTests
 {
-	/// <summary>The player's city at (100,200,1) with 300 warriors, and a free food location (level 1) at (102,204,1).</summary>
+	/// <summary>The player's city at (100,200,1) with 300 warriors and a Command Center (1000 units a march), a free food
+	/// location (level 1) at (102,204,1), and two 5-minute speed-up items.</summary>
 	private static string State()
 	{
 		return GameRun.State(@"""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0, ""n"": ""Name""}],
-			""world"": [{""lx"": 100, ""ly"": 200, ""kid"": 1, ""lid"": 1, ""cid"": 1, ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}}, {""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 101, ""l"": 1}]")
+			""world"": [{""lx"": 100, ""ly"": 200, ""kid"": 1, ""lid"": 1, ""cid"": 1, ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}}, {""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 101, ""l"": 1}], ""items"": [{""iid"": 1, ""c"": 2}]")
 			.Replace(@"""lx"": 10, ""ly"": 20", @"""lx"": 100, ""ly"": 200").Replace(@"""x"": 10, ""y"": 20", @"""x"": 100, ""y"": 200")
-			.Replace(@"""unt"": []", @"""unt"": [{""uid"": 1, ""c"": 300}], ""her"": {""n"": ""Bjorn"", ""l"": 1, ""arm"": [], ""skl"": []}");
+			.Replace(@"""pid"": 1}]", @"""pid"": 1}, {""bkk"": ""b3"", ""bid"": 3, ""l"": 1, ""pid"": 3}]")
+			.Replace(@"""unt"": []", @"""unt"": [{""uid"": 2, ""c"": 300}], ""her"": {""n"": ""Bjorn"", ""l"": 1, ""arm"": [], ""skl"": []}");
 	}
 
 	/// <summary>The map's cell at (x, y) of kingdom 1, once its sector has come.</summary>
@@ -35,7 +37,7 @@ public class J21WorldTests
 	}
 
 	[Fact]
-	public void TheMapShowsTheSectorsAroundTheCityAndCaptureOpensTheSendPanel()
+	public void TheMapShowsTheSectorsAroundTheCityAndCaptureSendsTheChosenUnits()
 	{
 		using (var server = GameRun.StartInCity(State()))
 		{
@@ -45,24 +47,19 @@ public class J21WorldTests
 			Cell(102, 204).OnClick();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldLocationDialog>() != null && !PanelManager.Instance.IsPanelOpening));
 			Assert.Equal(LocationType.ResourceFood, GameRun.Panel<WorldLocationDialog>().Data.WorldLocation.Data.Type);
-			Assert.NotNull(Capture());
-		}
-	}
-
-	[Fact]
-	public void SendWithNoUnitsShowsTheWarningAndSendsNothing()
-	{
-		using (var server = GameRun.StartInCity(State()))
-		{
-			Ngui.gui.UpPanel.GoToUserCity();
-			Cell(102, 204).OnClick();
-			Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldLocationDialog>() != null && !PanelManager.Instance.IsPanelOpening));
 			var send = Capture();
-			send.SendClick();
+			send.SendClick(); // nothing chosen: the warning, and nothing is sent
 			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is AlertDialog && !PanelManager.Instance.IsPanelOpening));
 			Assert.Equal((string)Language.Message.YouHaveToChooseAtLeast1Warrior, PanelManager.Instance.ActivePanel.Data.Get<string>("text"));
 			GameRun.Wait();
 			Assert.DoesNotContain("act.mra", server.Received);
+			PanelManager.Back();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldSendUnitsPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+			send.ChooseAllClick();
+			Assert.True(GameRun.RunUntil(() => send.LastCount == 300), "selected: " + send.LastCount);
+			send.SendClick();
+			var city = CoreBase.Game.User.CurrentCity;
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mra") && city.March.Count == 1));
 		}
 	}
 
