@@ -1582,11 +1582,11 @@ public static class DataHelper
                 case MarchType.OnslaughtTower:
                 case MarchType.ArtifactMine:
                 case MarchType.Hunting:
-                    if (info != null && info.Type != UnitType.Spy) // a warrior, as the send panel counts them
+                    if (info != null && info.Class == UnitClass.Warrior)
                         return true;
                     break;
                 case MarchType.Spy:
-                    if (info != null && info.Type == UnitType.Spy)
+                    if (info != null && info.Class == UnitClass.Spy)
                         return true;
                     break;
                 default:
