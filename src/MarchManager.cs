@@ -41,7 +41,7 @@ public class MarchManager : BaseManager
 		if (march == null)
 			return;
 
-		if (march.Direction == MarchDirection.ToDestination)
+		if (march.Direction == MarchDirection.Outgoing || march.Direction == MarchDirection.ToDestination)
 			CoreBase.Server.March.Cancel(march.CityId, march.Key, false);
 		else
 			CoreBase.Server.March.Return(march.CityId, march.Key);

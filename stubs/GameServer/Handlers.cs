@@ -78,7 +78,7 @@ namespace ServerStandIn
                     ["act.und"] = UnitsRemove,
                     ["act.mra"] = MarchSend,
                     ["act.mrc"] = (s, c) => QueueCancel(s, c, "mrq"),
-                    ["act.mrr"] = (s, c) => QueueCancel(s, c, "mrq"),
+                    ["act.mrr"] = MarchReturn,
                     ["act.mrs"] = (s, c) => QueueFinish(s, c, "mrq"),
                     ["act.lzr"] = Heal,
                     ["act.lzd"] = WoundedRemove,
@@ -659,7 +659,8 @@ namespace ServerStandIn
             return CityId(city, new JsonObject());
         }
 
-        // ---- J21 marches: a city's "mrq" [{mkk, mid, xf, yf, xt, yt, kid, unt, h}], "marchTime" (60) seconds ----
+        // ---- J21 marches: a city's "mrq" [{mkk, mid, did, unt, h, usr: {the target's user, lcn: its location}}],
+        //      did 18 (on its way out), 13 (home), "marchTime" (60) seconds ----
 
         private JsonObject MarchSend(Session s, JsonObject c)
         {
@@ -667,12 +668,29 @@ namespace ServerStandIn
             var units = (c["unt"] as JsonArray)?.OfType<JsonObject>().Where(u => Num(u, "c") > 0).ToList();
             if (city == null || units == null || units.Count == 0) return ErrorReply(s, 1);
             foreach (var unit in units) UnitCount(city, "unt", Num(unit, "uid"), -Num(unit, "c"));
+            var target = (JsonObject)Clone(List(State, "world").OfType<JsonObject>().FirstOrDefault(l => Num(l, "lx") == Num(c, "x")
+                && Num(l, "ly") == Num(c, "y") && Num(l, "kid", Num(city, "kid")) == Num(city, "kid"))
+                ?? new JsonObject { ["lx"] = Num(c, "x"), ["ly"] = Num(c, "y"), ["kid"] = Num(city, "kid") });
+            var user = target["usr"] as JsonObject ?? new JsonObject();
+            target.Remove("usr");
+            user["lcn"] = target;
             return Enqueue(s, city, "mrq", new JsonObject
             {
-                ["mkk"] = NewKey("r"), ["mid"] = Num(c, "mid"), ["xf"] = Num(city, "x"), ["yf"] = Num(city, "y"),
-                ["xt"] = Num(c, "x"), ["yt"] = Num(c, "y"), ["kid"] = Num(city, "kid"), ["unt"] = Arr(units),
-                ["h"] = Num(c, "h") != 0, ["s"] = Num(State, "marchTime", 60),
+                ["mkk"] = NewKey("r"), ["mid"] = Num(c, "mid"), ["did"] = 18, ["unt"] = Arr(units),
+                ["h"] = Num(c, "h") != 0, ["usr"] = user, ["s"] = Num(State, "marchTime", 60),
             });
+        }
+
+        /// <summary>act.mrr: the march turns home (did 13), as long as it took to go; its end brings the units back.</summary>
+        private JsonObject MarchReturn(Session s, JsonObject c)
+        {
+            JsonObject city;
+            var march = QueueEntry(c, "mrq", out city);
+            if (march == null) return ErrorReply(s, 1);
+            march["did"] = 13;
+            march["end"] = Now() + Num(march, "s");
+            Broadcast("mrq.upd", CityId(city, new JsonObject { ["mrq"] = Timed(new[] { march }) }));
+            return CityId(city, new JsonObject());
         }
 
         // ---- J5 buildings ----

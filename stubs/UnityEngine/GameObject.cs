@@ -70,7 +70,8 @@ namespace UnityEngine
         }
 
         // A script on a prefab that isn't there gets its serialized references wired to blank parts,
-        // each a child placeholder object, as the editor would have wired them to the prefab's parts.
+        // each a child placeholder object, as the editor would have wired them to the prefab's parts;
+        // a serialized array of values gets 8 blank entries.
         void WirePlaceholder(Component c)
         {
             if (_wiredDepth >= 2) return;
@@ -88,6 +89,8 @@ namespace UnityEngine
                     }
                     else if (typeof(Object).IsAssignableFrom(type))
                         field.SetValue(c, Assets.Blank(field.Name, type));
+                    else if (type.IsArray && type.GetElementType().IsValueType) // a list of values (colors, sizes): blank entries
+                        field.SetValue(c, Array.CreateInstance(type.GetElementType(), 8));
                 }
         }
 

@@ -1,9 +1,10 @@
 using System.Linq;
 using Assets.Scripts.NGUIScripts.Helpers;
+using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using Xunit;
 
-// J21: the world map (sectors, cell taps), go to position.
+// J21: the world map (sectors, cell taps), marches in the Command Center (speed-up, cancel, return), go to position.
 [Collection("Engine")]
 public class J21WorldTests
 {
@@ -12,7 +13,7 @@ public class J21WorldTests
 	private static string State()
 	{
 		return GameRun.State(@"""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0, ""n"": ""Name""}],
-			""world"": [{""lx"": 100, ""ly"": 200, ""kid"": 1, ""lid"": 1, ""cid"": 1, ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}}, {""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 101, ""l"": 1}], ""items"": [{""iid"": 1, ""c"": 2}]")
+			""world"": [{""lx"": 100, ""ly"": 200, ""kid"": 1, ""lid"": 1, ""cid"": 1, ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}}, {""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 101, ""l"": 1}], ""items"": [{""iid"": 15, ""c"": 2}]")
 			.Replace(@"""lx"": 10, ""ly"": 20", @"""lx"": 100, ""ly"": 200").Replace(@"""x"": 10, ""y"": 20", @"""x"": 100, ""y"": 200")
 			.Replace(@"""pid"": 1}]", @"""pid"": 1}, {""bkk"": ""b3"", ""bid"": 3, ""l"": 1, ""pid"": 3}]")
 			.Replace(@"""unt"": []", @"""unt"": [{""uid"": 2, ""c"": 300}], ""her"": {""n"": ""Bjorn"", ""l"": 1, ""arm"": [], ""skl"": []}");
@@ -60,6 +61,56 @@ public class J21WorldTests
 			send.SendClick();
 			var city = CoreBase.Game.User.CurrentCity;
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mra") && city.March.Count == 1));
+
+			PanelManager.CloseAll();
+			PanelManager.OpenMarchPanel(); // Command Center, Marches tab: the march with its countdown
+			CommandCenterMarchItem item = null;
+			Assert.True(GameRun.RunUntil(() => (item = GameRun.Find<CommandCenterMarchItem>()) != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Wait();
+			Assert.False(item.IsTimeUnknown);
+			Assert.InRange(item.March.RemainingTime, 50, 60);
+			Assert.False(string.IsNullOrEmpty(item.ProgressString));
+			Assert.True(item.SpeedupVisible);
+			item.SpeedupClick();
+			ResourceItem speedup = null;
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<MarchSpeedupPanel>() != null && !PanelManager.Instance.IsPanelOpening
+				&& (speedup = GameRun.Panel<MarchSpeedupPanel>().GetChilds<ResourceItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 15)) != null));
+			speedup.Use();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mrs") && city.March.Count == 0));
+		}
+	}
+
+	/// <summary>A march of 100 units to the food location, its direction did and 60 seconds each way.</summary>
+	private static string March(string key, int did)
+	{
+		return @"{""mkk"": """ + key + @""", ""mid"": 0, ""did"": " + did + @", ""unt"": [{""uid"": 2, ""c"": 100}], ""h"": false,
+			""usr"": {""lcn"": {""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 101, ""l"": 1}}, ""s"": 60, ""t"": 60}";
+	}
+
+	/// <summary>The open Command Center's list item of the march.</summary>
+	private static CommandCenterMarchItem Item(string key)
+	{
+		var panel = PanelManager.Instance.ActivePanel;
+		return panel == null ? null : panel.GetChilds<CommandCenterMarchItem>(true).FirstOrDefault(i => i.March.Key == key);
+	}
+
+	[Fact]
+	public void AMarchOnItsWayIsCancelledOneArrivedIsCalledBackAndOneGoingHomeOffersNoCancel()
+	{
+		var marches = @"""lrr"": [], ""mrq"": [" + March("m1", 18) + ", " + March("m2", 20) + ", " + March("m3", 13) + "]";
+		using (var server = GameRun.StartInCity(State().Replace(@"""lrr"": []", marches)))
+		{
+			var city = CoreBase.Game.User.CurrentCity;
+			PanelManager.OpenMarchPanel();
+			Assert.True(GameRun.RunUntil(() => Item("m3") != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.False(Item("m3").CancelVisible); // going home: a speed-up only
+			Assert.True(Item("m3").SpeedupVisible);
+			Assert.True(Item("m1").CancelVisible);
+			Item("m1").CancelClick(); // on its way: cancelled
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mrc") && !city.March.ContainsKey("m1")));
+			Assert.DoesNotContain("act.mrr", server.Received);
+			Item("m2").CancelClick(); // arrived: called back, it goes home
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mrr") && city.March["m2"].Direction == MarchDirection.Returning));
 		}
 	}
 
