@@ -1440,7 +1440,6 @@ public static class DataHelper
             case LocationType.ResourceGold:
             case LocationType.ResourceGold2:
             case LocationType.ResourceGold3:
-            case LocationType.GoldMine:
             case LocationType.GoldKB:
                 return true;
             default:
@@ -1740,7 +1739,6 @@ public static class DataHelper
         switch (type)
         {
             case LocationType.Monster:
-            case LocationType.Monsters:
             case LocationType.MonsterLair:
             case LocationType.WildMonsterCamp:
             case LocationType.MarauderMonsterCamp:

@@ -114,7 +114,7 @@ public class J20AllianceAssaultTests
 	}
 
 	[Fact]
-	public void SentinelLevelFilterAsksForTheChosenLevelsOnly()
+	public void SentinelFiltersAskForTheChosenLevelsAndKindOnly()
 	{
 		using (var server = Start(World, Market + Watchtower))
 		{
@@ -123,6 +123,10 @@ public class J20AllianceAssaultTests
 			Shown<SelectBuildingLevelBlock>().GetChilds<SearchFilterElementControl>(true).ElementAt(2).Activate(); // levels 4-6
 			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.ksl2"",""cid"":1,""i"":4,""a"":6,""lid"":[1]}")));
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<SentinelSearchFilterBlock>()?.ResultText == "1" && GameRun.Find<SentinelItem>()?.LinkText == "K:1 X:90 Y:90"));
+			Shown<SentinelSearchFilterBlock>().LocationClick();
+			Shown<SelectBuildingTypeBlock>().GetChilds<SearchFilterElementControl>(true).ElementAt(1).Activate(); // the wells, a resource location
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.ksl2"",""cid"":1,""i"":1,""a"":26,""lid"":[7]}")));
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<SentinelItem>()?.LinkText == "K:1 X:15 Y:25" && GameRun.Find<ResourceLocation>() != null));
 		}
 	}
 
@@ -150,7 +154,8 @@ public class J20AllianceAssaultTests
 	private const string Watchtower = @", {""bkk"": ""b6"", ""bid"": 6, ""l"": 1, ""pid"": 6}";
 
 	private const string World = @"""world"": [{""lx"": 90, ""ly"": 90, ""kid"": 1, ""lid"": 1, ""lv"": 5, ""usr"": {""uid"": 3, ""fn"": ""Bjorn""}},
-		{""lx"": 12, ""ly"": 22, ""kid"": 1, ""lid"": 1, ""lv"": 3, ""usr"": {""uid"": 2, ""fn"": ""Asa""}}]";
+		{""lx"": 12, ""ly"": 22, ""kid"": 1, ""lid"": 1, ""lv"": 3, ""usr"": {""uid"": 2, ""fn"": ""Asa""}},
+		{""lx"": 15, ""ly"": 25, ""kid"": 1, ""lid"": 7, ""lv"": 2}]";
 
 	/// <summary>The send resources panel for the member Asa, as the market's member row opens it.</summary>
 	private static SendResourcesPanel OpenSendResources()
