@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class EconomyDetailButtons : DynamicControl
 {
-	private static readonly ResourceType[] ResourceTypes = new[] { ResourceType.Food, ResourceType.Wood, ResourceType.Gold, ResourceType.Stone, ResourceType.Silver };
+	private static readonly ResourceType[] ResourceTypes = new[] { ResourceType.Food, ResourceType.Wood, ResourceType.Metal, ResourceType.Stone, ResourceType.Silver };
 
 	private readonly CastleStatisticsContent _content;
 	private Transform _contentTransform;

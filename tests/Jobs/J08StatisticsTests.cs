@@ -92,7 +92,7 @@ public class J08StatisticsTests
 			Assert.True(panel.Back());
 
 			// A resource's screen: its stock in the city, its figures from the reply (produced in the city: 0, absent).
-			var stock = new System.Collections.Generic.Dictionary<ResourceType, string> { [ResourceType.Food] = "6,000", [ResourceType.Wood] = "5,000", [ResourceType.Stone] = "3,000", [ResourceType.Silver] = "1,000" };
+			var stock = new System.Collections.Generic.Dictionary<ResourceType, string> { [ResourceType.Food] = "6,000", [ResourceType.Wood] = "5,000", [ResourceType.Metal] = "2,000", [ResourceType.Stone] = "3,000", [ResourceType.Silver] = "1,000" };
 			foreach (var type in stock.Keys)
 			{
 				panel.GetChilds<ResourceStatisticsTileBlock>(true).First(t => t.TitleLabel == ResourcesHalper.GetTitleText(type)).Click();
