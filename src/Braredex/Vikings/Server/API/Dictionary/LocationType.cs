@@ -108,6 +108,9 @@ namespace Braredex.Vikings.Server.API.Dictionary
         Saw = 98,
         Mine = 99,
         PhantomCity = 100,
+        // The resource locations: the sentinel's filters title them Language.Locations.Name[value] (cave 4 ... hill 9,
+        // beach 19) and list the kinds SentinelItem shows; WorldLocationInfoBlock reads each resource at its value, +8 (its lair)
+        // and gold +10 (the bonus gold lair).
         ResourceFood = 4,
         ResourceMetal = 5,
         ResourceStone = 6,
