@@ -45,7 +45,6 @@ public static class GameRun
 			{
 				CoreBase.Game.StopGame();
 			}
-			CoreBase.Game.StopAllCoroutines(); // its connection attempts end with it, as when the app is closed
 			Wait(0.3);
 			RunUntil(() => !CoreBase.Socket.IsBalancerConnected && !CoreBase.Socket.IsGameConnected, 10);
 			PanelManager.CloseAll();
