@@ -161,10 +161,14 @@ namespace ServerStandIn
                     ["act.bka"] = BookmarkAdd,
                     ["act.bku"] = (s, c) => BookmarkChange(s, c, false),
                     ["act.bkd"] = (s, c) => BookmarkChange(s, c, true),
+                    // J22 kingdoms battle: a city's move into the enemy kingdom (its "phn" {x, y, kid}) and back home
+                    ["act.ckb"] = (s, c) => KingdomsBattleMove(s, c, 115),
+                    ["act.ckr"] = (s, c) => KingdomsBattleMove(s, c, 116),
                     // J23 events: the state's "competitions" {eid, ..., "rtn": rating, "mem": clansmen}
                     ["act.evo2"] = (s, c) => Competition(s, c, x => Push(s, "evn.opn", new JsonObject { ["evn"] = x })),
                     ["act.evr2"] = (s, c) => Competition(s, c, x => Push(s, "evn.trn", new JsonObject { ["rtn"] = RatingPage(x, c) })),
                     ["act.cmm"] = (s, c) => Competition(s, c, x => Push(s, "cmp.mem", new JsonObject { ["mem"] = Clone(x["mem"]) ?? new JsonArray() })),
+                    ["act.csp"] = KingdomsBattlePresents,
                     // J19 alliance help: the state's "helpRequests" (others', key "hid") and "ownHelpRequests"
                     ["act.hrc"] = (s, c) => HelpAsk(s, new JsonObject { ["cid"] = Num(c, "cid"), ["ckk"] = Str(c, "ckk") }),
                     ["act.hre"] = (s, c) => HelpAsk(s, new JsonObject { ["ekk"] = Str(c, "ekk") }),
@@ -1366,6 +1370,26 @@ namespace ServerStandIn
             return Push(s, delete ? "bkm.del" : "bkm.upd", new JsonObject { ["bkm"] = new JsonArray(Clone(bookmark)) });
         }
 
+        /// <summary>act.ckb {cid, lx, ly, kid, eid, m} / act.ckr {cid, eid, m}: the kingdoms battle's item of the dictionary's
+        /// itemType (115: to the enemy kingdom, 116: back home) is spent, or its price with "m": 1; then cty.phn {x, y, kid}
+        /// (where the city stands now) or cty.phd.</summary>
+        private JsonObject KingdomsBattleMove(Session s, JsonObject c, long itemType)
+        {
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemType") == itemType);
+            long itemId = Num(item, "itemId");
+            if (item == null || Find(List(State, "competitions"), "eid", Str(c, "eid")) == null) return ErrorReply(s, 1);
+            if (Num(c, "m") == 1 ? !Pay(s, itemId, 1) : Num(Find(List(State, "items"), "iid", itemId.ToString()), "c") < 1) return ErrorReply(s, 1);
+            if (Num(c, "m") != 1) ItemCount(itemId, -1);
+            var city = City(c);
+            if (itemType == 116)
+            {
+                city.Remove("phn");
+                return Push(s, "cty.phd", new JsonObject { ["cid"] = Num(city, "cid") });
+            }
+            city["phn"] = new JsonObject { ["x"] = Num(c, "lx"), ["y"] = Num(c, "ly"), ["kid"] = Num(c, "kid") };
+            return Push(s, "cty.phn", (JsonObject)Clone(city["phn"]));
+        }
+
         // ---- J23 events ----
 
         /// <summary>The page of the competition's rating that act.evr2 asks for: "c" members from "f", with the total.</summary>
@@ -1384,6 +1408,21 @@ namespace ServerStandIn
         {
             var competition = Find(List(State, "competitions"), "eid", Str(c, "eid"));
             return competition == null ? ErrorReply(s, 1) : reply((JsonObject)Clone(competition));
+        }
+
+        /// <summary>act.csp {eid}: the kingdoms battle's presents "prs" [{iid, v}] go to the items, once; evn.upr carries the
+        /// battle with "rp" (received).</summary>
+        private JsonObject KingdomsBattlePresents(Session s, JsonObject c)
+        {
+            var competition = Find(List(State, "competitions"), "eid", Str(c, "eid"));
+            if (competition == null || competition["rp"]?.GetValue<bool>() == true) return ErrorReply(s, 1);
+            foreach (var present in (competition["prs"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Where(p => p["iid"] != null))
+                ItemCount(Num(present, "iid"), Num(present, "v", 1));
+            competition["rp"] = true;
+            var head = (JsonObject)Clone(competition);
+            head.Remove("rtn");
+            head.Remove("mem");
+            return Push(s, "evn.upr", head);
         }
 
         // ---- J19 alliance help ----

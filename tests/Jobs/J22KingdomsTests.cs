@@ -1,4 +1,5 @@
 using System.Linq;
+using Assets.Scripts.NGUIScripts.Helpers;
 using Dialogs;
 using Xunit;
 
@@ -11,10 +12,26 @@ public class J22KingdomsTests
 			""usr"": {""uid"": 7, ""fn"": ""Harald"", ""aln"": {""aid"": 3, ""n"": ""Name"", ""t"": ""TAG""}}},
 		{""kid"": 3, ""wid"": 1, ""x"": 2, ""y"": 0, ""n"": ""Name"", ""cts"": 50, ""r"": 1500000000}]";
 
-	/// <summary>GameRun.StartInCity, then the map button's tap: the kingdoms map.</summary>
-	private static ServerStandIn.GameServer OnKingdomsMap()
+	/// <summary>Kingdom 1 (the player's) fights kingdom 2 in the kingdoms battle (event 9, "kb", an hour left); 3 and 4 fight
+	/// too. Its presents: a kingdom switcher (item 41) and two kingdom returns (42); Asa has 50 points, Ragnar 20.</summary>
+	private const string Battle = @"""competitions"": [{""eid"": 9, ""tid"": 1, ""sid"": 7, ""t"": 3600, ""kb"": true, ""cap"": [{""l"": ""en"", ""t"": ""Battle""}],
+			""own"": [{""kid1"": 1, ""k1p"": 1200}, {""kid2"": 2, ""k2p"": 800}], ""pr"": {""kid1"": 2, ""kid2"": 1, ""k1p"": 800, ""k2p"": 1200},
+			""rtn"": {""eid"": 9, ""tot"": 1, ""own"": [{""kid1"": 1, ""k1p"": 1200}, {""kid2"": 2, ""k2p"": 800}], ""pairs"": [{""kid1"": 3, ""kid2"": 4, ""k1p"": 10, ""k2p"": 20}]},
+			""prs"": [{""pid"": 1, ""iid"": 41, ""v"": 1}, {""pid"": 1, ""iid"": 42, ""v"": 2}],
+			""mem"": [{""p"": 20, ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}}, {""p"": 50, ""usr"": {""uid"": 2, ""fn"": ""Asa""}}]}]";
+
+	/// <summary>The battle's state with the player in the clan Wolves (Ragnar, Asa, Bjorn) and the items given.</summary>
+	private static string InAClan(string items)
 	{
-		var server = GameRun.StartInCity(GameRun.State(Kingdoms));
+		return GameRun.State(Kingdoms + ", " + Battle + @", ""items"": " + items + @", ""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""d"": """", ""l"": ""en"", ""sid"": 0, ""mm"": 50,
+			""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 5}, {""uid"": 3, ""fn"": ""Bjorn"", ""rid"": 1}, {""uid"": 2, ""fn"": ""Asa"", ""rid"": 1}]}]")
+			.Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},");
+	}
+
+	/// <summary>GameRun.StartInCity, then the map button's tap: the kingdoms map.</summary>
+	private static ServerStandIn.GameServer OnKingdomsMap(string state = null)
+	{
+		var server = GameRun.StartInCity(state ?? GameRun.State(Kingdoms));
 		Ngui.gui.MapButton.Click();
 		Assert.True(GameRun.RunUntil(() => KingdomsView.Instance.Active && !ViewSwitcher.Instance.IsSwitching
 			&& KingdomsView.Instance.GetComponentsInChildren<KingdomsInfoView>().Length == 3));
@@ -63,14 +80,10 @@ public class J22KingdomsTests
 		}
 	}
 
-	/// <summary>Kingdom 1 (the player's) fights kingdom 2 in the kingdoms battle (event 9, "kb"); 3 and 4 fight too.</summary>
 	[Fact]
 	public void TheKingdomsBattleOpensFromTheKingdomsMapWithItsRating()
 	{
-		var battle = @"""competitions"": [{""eid"": 9, ""tid"": 1, ""sid"": 7, ""t"": 3600, ""kb"": true, ""cap"": [{""l"": ""en"", ""t"": ""Battle""}],
-			""own"": [{""kid1"": 1, ""k1p"": 1200}, {""kid2"": 2, ""k2p"": 800}], ""pr"": {""kid1"": 2, ""kid2"": 1, ""k1p"": 800, ""k2p"": 1200},
-			""rtn"": {""eid"": 9, ""tot"": 1, ""own"": [{""kid1"": 1, ""k1p"": 1200}, {""kid2"": 2, ""k2p"": 800}], ""pairs"": [{""kid1"": 3, ""kid2"": 4, ""k1p"": 10, ""k2p"": 20}]}}]";
-		using (var server = GameRun.StartInCity(GameRun.State(Kingdoms.Replace("}]", @"}, {""kid"": 4, ""wid"": 1, ""x"": 3, ""y"": 0, ""n"": ""Name"", ""cts"": 10, ""r"": 1500000000}]") + ", " + battle)))
+		using (var server = GameRun.StartInCity(GameRun.State(Kingdoms.Replace("}]", @"}, {""kid"": 4, ""wid"": 1, ""x"": 3, ""y"": 0, ""n"": ""Name"", ""cts"": 10, ""r"": 1500000000}]") + ", " + Battle)))
 		{
 			Ngui.gui.MapButton.Click();
 			Assert.True(GameRun.RunUntil(() => KingdomsView.Instance.Active && Ngui.gui.LeftPanel.KingdomsBattleEnable));
@@ -90,6 +103,77 @@ public class J22KingdomsTests
 			Assert.Contains("\"lid\":8,\"f\":0,\"c\":10", requests.Single());
 			var own = GameRun.Find<KingdomsCompetitionRatingInfoBlock>();
 			Assert.Equal(new[] { "Name #1", "Name #2", "1,200", "800" }, new[] { own.KingdomName1, own.KingdomName2, own.KingdomPoints1, own.KingdomPoints2 });
+		}
+	}
+
+	/// <summary>The battle's moves on the world map: a cell of the enemy kingdom offers the kingdom switcher (act.ckb, not in
+	/// the battle's last minute), and then a cell of the home kingdom the kingdom return (act.ckr).</summary>
+	[Fact]
+	public void AClansmanMovesHisTownIntoTheEnemyKingdomAndBack()
+	{
+		using (var server = OnKingdomsMap(InAClan(@"[{""iid"": 41, ""c"": 1}, {""iid"": 42, ""c"": 1}]")))
+		{
+			var requests = new System.Collections.Generic.List<string>();
+			server.Log += line => { if (line.StartsWith("recv") && line.Contains("act.ck")) lock (requests) requests.Add(line); };
+			KingdomsView.Instance.GetComponentsInChildren<KingdomsInfoView>().Single(v => Kingdom(v) == 2).OnClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<KingdomInfoControl>() != null));
+			GameRun.Find<KingdomInfoControl>().GoClick();
+			server.Push("evn.upp", new System.Text.Json.Nodes.JsonObject { ["eid"] = 9, ["t"] = 30 });
+			Move(257, 513, 2);
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<AlertDialog>() != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Equal((string)Language.KingdomsWar.YouCannotRelocateYourTownHereBattleEndsOneMinute, GameRun.Panel<AlertDialog>().Data.Get<string>("text"));
+			GameRun.Wait();
+			Assert.Empty(requests);
+
+			PanelManager.Back();
+			server.Push("evn.upp", new System.Text.Json.Nodes.JsonObject { ["eid"] = 9, ["t"] = 3600 });
+			Move(257, 513, 2);
+			var city = CoreBase.Game.User.CurrentCity;
+			Assert.True(GameRun.RunUntil(() => city.CityPhantom != null && DataHelper.GetUserItem(41) == null));
+			Assert.Contains("\"lx\":257,\"ly\":513,\"kid\":2,\"eid\":9,\"m\":0", requests.Single());
+			Assert.Equal(new Point(257, 513, 2), city.CityPhantom.Point);
+
+			Ngui.gui.UpPanel.GoToUserCity();
+			Move(12, 24, 1);
+			Assert.True(GameRun.RunUntil(() => city.CityPhantom == null && requests.Count == 2 && !ViewSwitcher.Instance.IsSwitching));
+			Assert.Contains("act.ckr", requests[1]);
+		}
+	}
+
+	/// <summary>Taps the world map's empty cell (x, y) of kingdom z, once its sector has come, then Use and Yes in the
+	/// location dialog's kingdoms battle block.</summary>
+	private static void Move(int x, int y, int z)
+	{
+		KingdomBlock block = null;
+		Assert.True(GameRun.RunUntil(() => KingdomView_v2.Instance.ActiveBlocks.TryGetValue(new Point(x / 4, y / 8, z), out block)
+			&& !ViewSwitcher.Instance.IsSwitching && !PanelManager.Instance.IsPanelOpening));
+		block.Config.Single(c => c.Location.Point.X == x && c.Location.Point.Y == y).Location.OnClick();
+		Assert.True(GameRun.RunUntil(() => GameRun.Find<WorldKingdomsBattleBlock>() != null && !PanelManager.Instance.IsPanelOpening));
+		GameRun.Find<WorldKingdomsBattleBlock>().Use();
+		Assert.True(GameRun.RunUntil(() => GameRun.Find<AlertContentElements>() != null && !PanelManager.Instance.IsPanelOpening));
+		GameRun.Find<AlertContentElements>().YesClick();
+	}
+
+	/// <summary>In a clan, the battle's Info tab offers the presents: Take sends act.csp and the block goes; the Clansmen tab
+	/// (act.cmm) lists the clansmen by their points, then under a title those without points.</summary>
+	[Fact]
+	public void InAClanTheBattlePanelGivesThePresentsAndListsTheClansmen()
+	{
+		using (var server = GameRun.StartInCity(InAClan("[]")))
+		{
+			Ngui.gui.LeftPanel.OpenKingdomsBattle();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<KingdomsCompetitionBonusItemsBlock>() != null && !PanelManager.Instance.IsPanelOpening));
+			var presents = GameRun.Find<KingdomsCompetitionBonusItemsBlock>();
+			Assert.True(presents.Visible);
+			presents.TakeBtnClick();
+			Assert.True(GameRun.RunUntil(() => !presents.Visible && DataHelper.GetUserItem(42) != null));
+			Assert.Contains("act.csp", server.Received);
+			Assert.Equal(2, DataHelper.GetUserItem(42).Count);
+
+			GameRun.Find<TabControl>().GetTabButton(3).Click();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.cmm") && GameRun.Find<KingdomCompetitionMembersListTitle>() != null));
+			var rows = GameRun.Panel<CompetitionInfoPanel>().GetChilds<CompetitionAllianceMemberControl>(true);
+			Assert.Equal(new[] { "Asa 50", "Ragnar 20", "Bjorn 0" }, rows.Select(r => r.Nickname + " " + r.Rating));
 		}
 	}
 

@@ -124,9 +124,9 @@ namespace Braredex.Vikings.Server.API.Dictionary
         KingdomReturn = 116,
         NomadItem = 117,
         MoveCity = 118,
-        NoobKingdomMovement = 119,
+        NoobKingdomMovement = NomadItem,
         CrownofPower = 120,
-        KingdomMovement = 121,
-        AllianceKingdomMovement = 122
+        KingdomMovement = KingdomReturn,
+        AllianceKingdomMovement = KingdomSwitcher
     }
 }
