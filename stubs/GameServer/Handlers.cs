@@ -8,7 +8,7 @@
 //   login {uid, sid, tn, av, fb, servers: [id | {id, host, port}]}   balancer reply (sct from servers)
 //   main {...}            laid over main.json (maintenance {enabled, time}, update {enabled, url, required})
 //   files [...]           replaces the files list; user {uid, fn, ph, aln...}; money; registerTime
-//   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her, def}]; rsc, rsq (research)
+//   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her, def, phn}]; rsc, rsq (research)
 //   mails [{mkk, gid, tid, u, tm, usr, msgs?: [{s, did, tm}]}] (with msgs: a private dialog); dialogGroup
 //   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
 //   armor [{akk, aid}] (the user's armor storage; a hero's worn ones in its "arm" with "sid");
@@ -16,7 +16,7 @@
 //   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts}];
 //   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], kingdoms;
-//   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
+//   bookmarks; competitions [{eid..., prs, rp, rtn, mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
 //   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
 //   social {fb, gp} (linked services), socialAccounts {fb|gp: {n, cl, lid...}};
@@ -262,6 +262,8 @@ namespace ServerStandIn
                     s.Push("pop.upd", new JsonObject { ["cid"] = cid, ["ppl"] = Clone(city["ppl"]) });
                 if (city["rss"] is JsonArray rss)
                     s.Push("rss.upd", new JsonObject { ["cid"] = cid, ["rss"] = Clone(rss) });
+                if (city["phn"] is JsonObject phantom)
+                    s.Push("cty.phn", (JsonObject)Clone(phantom));
                 foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq", "lzr", "lrr", "mrq", "def" })
                     if (city[key] is JsonArray list)
                         s.Push(key + (key == "unt" ? ".upd" : ".add"), new JsonObject { ["cid"] = cid, [key == "lzr" ? "unt" : key] = Timed(list) });

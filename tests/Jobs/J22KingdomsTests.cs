@@ -107,11 +107,12 @@ public class J22KingdomsTests
 	}
 
 	/// <summary>The battle's moves on the world map: a cell of the enemy kingdom offers the kingdom switcher (act.ckb, not in
-	/// the battle's last minute), and then a cell of the home kingdom the kingdom return (act.ckr).</summary>
+	/// the battle's last minute), and then a cell of the home kingdom the kingdom return (act.ckr); at home the inventory's
+	/// kingdom return is refused.</summary>
 	[Fact]
 	public void AClansmanMovesHisTownIntoTheEnemyKingdomAndBack()
 	{
-		using (var server = OnKingdomsMap(InAClan(@"[{""iid"": 41, ""c"": 1}, {""iid"": 42, ""c"": 1}]")))
+		using (var server = OnKingdomsMap(InAClan(@"[{""iid"": 41, ""c"": 1}, {""iid"": 42, ""c"": 2}]")))
 		{
 			var requests = new System.Collections.Generic.List<string>();
 			server.Log += line => { if (line.StartsWith("recv") && line.Contains("act.ck")) lock (requests) requests.Add(line); };
@@ -137,6 +138,20 @@ public class J22KingdomsTests
 			Move(12, 24, 1);
 			Assert.True(GameRun.RunUntil(() => city.CityPhantom == null && requests.Count == 2 && !ViewSwitcher.Instance.IsSwitching));
 			Assert.Contains("act.ckr", requests[1]);
+
+			// At home, the inventory's kingdom return is refused.
+			PanelManager.OpenItemShop();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ItemShopPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+			var tabs = GameRun.Panel<ItemShopPanel>().GetChilds<TabButton>(true).ToList();
+			tabs[1].Click();
+			tabs[5].Click(); // the Battle items
+			InventoryItem item = null;
+			Assert.True(GameRun.RunUntil(() => (item = GameRun.Panel<ItemShopPanel>().GetChilds<InventoryItem>(true).FirstOrDefault(i => i.Visible && i.Item != null && i.Item.Id == 42)) != null));
+			item.Use();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<AlertDialog>() != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Equal((string)Language.KingdomsWar.YouCannotPerformActionWhileBeingInYourHomeKingdom, GameRun.Panel<AlertDialog>().Data.Get<string>("text"));
+			GameRun.Wait();
+			Assert.Equal(2, requests.Count);
 		}
 	}
 

@@ -7,7 +7,7 @@ namespace Braredex.Vikings.Server.API.Dictionary
         IncreasedGerb = 2,
         BankOfferReward = 3,
         HeroSetsSlots = 4,
-        KingBattleResturn = 5,
+        KingBattleResturn = KingdomReturn,
         RefreshAlliance = 6,
         NerfSpeedup = 7,
         Bookmarks = 8,
