@@ -3,7 +3,8 @@ using Assets.Scripts.NGUIScripts.Helpers;
 using Dialogs;
 using Xunit;
 
-// J22: the kingdoms map, the kingdom info dialog and find kingdom, against the server stand-in's "kingdoms".
+// J22: the kingdoms map, the kingdom info dialog, find kingdom and the kingdoms battle (its panel, presents, clansmen and moves),
+// against the server stand-in's "kingdoms" and "competitions".
 [Collection("Engine")]
 public class J22KingdomsTests
 {
