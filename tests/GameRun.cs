@@ -41,9 +41,9 @@ public static class GameRun
 		if (_built)
 		{
 			// The last run's server is gone: its lost connection is seen, its sockets closed and what it opened is closed first.
-			if (CoreBase.Game.IsStarted)
+			if (CoreBase.Game.IsStarted || CoreBase.Socket.IsBalancerConnected || CoreBase.Socket.IsGameConnected)
 			{
-				CoreBase.Game.StopGame();
+				CoreBase.Game.StopGame(); // as an error stops a game that failed before it started
 			}
 			Wait(0.3);
 			RunUntil(() => !CoreBase.Socket.IsBalancerConnected && !CoreBase.Socket.IsGameConnected, 10);

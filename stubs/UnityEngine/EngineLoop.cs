@@ -160,6 +160,16 @@ namespace UnityEngine
 
         internal static void ScheduleDestroy(Object obj) { _destroys.Add(obj); }
 
+        // A script destroyed earlier in this frame, or on an object being destroyed, gets no more updates in it.
+        static bool DestroyPending(MonoBehaviour b)
+        {
+            if (_destroys.Count == 0) return false;
+            if (_destroys.Contains(b)) return true;
+            for (Transform t = b._gameObject.transform; t != null; t = t._parent)
+                if (_destroys.Contains(t._gameObject)) return true;
+            return false;
+        }
+
         internal static void DestroyNow(Object obj)
         {
             if (obj._destroyed) return;
@@ -500,11 +510,11 @@ namespace UnityEngine
                 if (!any) break;
             }
             foreach (MonoBehaviour b in _behaviours.ToArray())
-                if (!b._destroyed && b._onEnabled && b._started) Call(b, "Update");
+                if (!b._destroyed && b._onEnabled && b._started && !DestroyPending(b)) Call(b, "Update");
             RunInvokes();
             RunCoroutines(false);
             foreach (MonoBehaviour b in _behaviours.ToArray())
-                if (!b._destroyed && b._onEnabled && b._started) Call(b, "LateUpdate");
+                if (!b._destroyed && b._onEnabled && b._started && !DestroyPending(b)) Call(b, "LateUpdate");
             RunCoroutines(true);
             FlushDestroys();
             if (QuitRequested && !Quitted) Quit();
