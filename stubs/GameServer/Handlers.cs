@@ -16,7 +16,7 @@
 //   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts}];
 //   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], kingdoms;
-//   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
+//   bookmarks, bookmarkQuantity (the limit); competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
 //   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
 //   social {fb, gp} (linked services), socialAccounts {fb|gp: {n, cl, lid...}};
@@ -285,6 +285,8 @@ namespace ServerStandIn
             }
             if (State["bookmarks"] is JsonArray bookmarks)
                 s.Push("bkm.add", new JsonObject { ["bkm"] = Clone(bookmarks) });
+            if (State["bookmarkQuantity"] != null) // the bookmark limit (bkq.upd)
+                s.Push("bkq.upd", new JsonObject { ["bq"] = Num(State, "bookmarkQuantity") });
             if (State["kingdoms"] is JsonArray kingdoms) // the world map and the chat's player card name kingdoms
                 s.Push("wld.knd", new JsonObject { ["knd"] = Clone(kingdoms) });
             if (State["competitions"] is JsonArray competitions)
@@ -1343,11 +1345,13 @@ namespace ServerStandIn
         private JsonObject BookmarkAdd(Session s, JsonObject c)
         {
             var bookmarks = List(State, "bookmarks");
+            var cell = List(State, "world").OfType<JsonObject>().FirstOrDefault(l => Num(l, "lx") == Num(c, "x") && Num(l, "ly") == Num(c, "y")
+                && Num(l, "kid", Num(c, "kid")) == Num(c, "kid")); // the location's type, for the list's title and icon
             var bookmark = new JsonObject
             {
                 ["bkk"] = bookmarks.OfType<JsonObject>().Select(b => Num(b, "bkk")).DefaultIfEmpty(0).Max() + 1,
                 ["bt"] = Num(c, "bt"), ["n"] = Str(c, "n"), ["m"] = Str(c, "m"), ["kid"] = Num(c, "kid"),
-                ["usr"] = new JsonObject { ["lcn"] = new JsonObject { ["lx"] = Num(c, "x"), ["ly"] = Num(c, "y"), ["kid"] = Num(c, "kid") } },
+                ["usr"] = new JsonObject { ["lcn"] = new JsonObject { ["lx"] = Num(c, "x"), ["ly"] = Num(c, "y"), ["kid"] = Num(c, "kid"), ["lid"] = Num(cell, "lid") } },
             };
             bookmarks.Add(bookmark);
             return Push(s, "bkm.add", new JsonObject { ["bkm"] = new JsonArray(Clone(bookmark)) });

@@ -59,7 +59,10 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (Object o in EngineLoop.SceneObjects(typeof(T), true)) return (T)o;
-            return null;
+            // None: the newest placeholder (a prefab that isn't there, just made, maybe not shown yet) holds the part, as its prefab would.
+            GameObject newest = null;
+            foreach (GameObject go in EngineLoop.SceneGameObjects()) if (go._placeholder) newest = go;
+            return newest != null && typeof(Component).IsAssignableFrom(typeof(T)) ? (T)(object)newest.GetComponent(typeof(T)) : null;
         }
 
         public static Object Instantiate(Object original) { return EngineLoop.Clone(original, false, default(Vector3), default(Quaternion)); }
