@@ -73,14 +73,19 @@ namespace UnityEngine
         // each a child placeholder object, as the editor would have wired them to the prefab's parts.
         void WirePlaceholder(Component c)
         {
-            if (_wiredDepth >= 2) return;
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
                 foreach (var field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
                     | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
                 {
                     if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.GetValue(c) != null) continue;
                     Type type = field.FieldType;
-                    if (type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && Concrete(type) != null))
+                    if (type == typeof(string))
+                    {
+                        if (!field.IsInitOnly && !field.IsNotSerialized) field.SetValue(c, string.Empty); // the serializer leaves no string null
+                    }
+                    else if (_wiredDepth >= 2)
+                        continue;
+                    else if (type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && Concrete(type) != null))
                     {
                         var part = new GameObject(field.Name, _asset) { _placeholder = true, _wiredDepth = _wiredDepth + 1 };
                         part.transform.parent = transform;

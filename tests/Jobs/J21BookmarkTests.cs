@@ -25,9 +25,14 @@ public class J21BookmarkTests
 		return block.Config.Single(c => c.Location.Point.X == x && c.Location.Point.Y == y).Location;
 	}
 
+	private static bool Open<T>() where T : DynamicPanel
+	{
+		return GameRun.Panel<T>() != null && !PanelManager.Instance.IsPanelOpening;
+	}
+
 	private static bool Shown<T>() where T : DynamicPanel
 	{
-		return GameRun.RunUntil(() => GameRun.Panel<T>() != null && !PanelManager.Instance.IsPanelOpening);
+		return GameRun.RunUntil(Open<T>);
 	}
 
 	/// <summary>The map opened, the cell at (102,204) tapped and Bookmark tapped in its dialog: the bookmark block.</summary>
@@ -62,12 +67,12 @@ public class J21BookmarkTests
 			block.GreenTileSelected();
 			block.CommentaryText = "Farm";
 			block.SaveBookmark();
-			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bku") && Shown<BookmarksPanel>() && GameRun.Find<BookmarkItem>()?.Title == "Farm"));
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bku") && Open<BookmarksPanel>() && GameRun.Find<BookmarkItem>()?.Title == "Farm"));
 			Assert.Equal(2, GameRun.Find<BookmarkItem>().BookmarkType);
 			GameRun.Find<BookmarkItem>().RemoveBtnClick();
 			Assert.True(Shown<AlertDialog>());
 			GameRun.Find<AlertContentElements>().YesClick();
-			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bkd") && Shown<BookmarksPanel>() && GameRun.Find<BookmarkItem>() == null));
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bkd") && Open<BookmarksPanel>() && GameRun.Find<BookmarkItem>() == null));
 			Assert.Empty(CoreBase.Game.User.Bookmarks);
 		}
 	}
@@ -91,7 +96,7 @@ public class J21BookmarkTests
 			GameRun.Find<LocationCaptionControl>().BookmarkClick();
 			Assert.True(Shown<WorldLocationEditBookmarkDialog>());
 			server.Push("bkq.upd", new JsonObject { ["bq"] = 20 }); // the limit raised: the dialog opens again, its controls on
-			Assert.True(GameRun.RunUntil(() => Shown<WorldLocationEditBookmarkDialog>() && !GameRun.Find<LocationEditBookmarkBlock>().ControlsDisabled));
+			Assert.True(GameRun.RunUntil(() => Open<WorldLocationEditBookmarkDialog>() && !GameRun.Find<LocationEditBookmarkBlock>().ControlsDisabled));
 			GameRun.Find<LocationEditBookmarkBlock>().SaveBookmark();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bka") && CoreBase.Game.User.Bookmarks.Count == 11));
 		}
