@@ -12,7 +12,7 @@ public class J21BookmarkTests
 	private static string State(string bookmarks)
 	{
 		return GameRun.State(@"""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0, ""n"": ""Name""}], ""bookmarkQuantity"": 10, ""bookmarks"": [" + bookmarks + @"],
-			""world"": [{""lx"": 100, ""ly"": 200, ""kid"": 1, ""lid"": 1, ""cid"": 1, ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}}, {""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 101, ""l"": 1}]")
+			""world"": [{""lx"": 100, ""ly"": 200, ""kid"": 1, ""lid"": 1, ""cid"": 1, ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}}, {""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 4, ""l"": 1}]")
 			.Replace(@"""lx"": 10, ""ly"": 20", @"""lx"": 100, ""ly"": 200").Replace(@"""x"": 10, ""y"": 20", @"""x"": 100, ""y"": 200");
 	}
 
