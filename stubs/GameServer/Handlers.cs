@@ -161,6 +161,9 @@ namespace ServerStandIn
                     ["act.bka"] = BookmarkAdd,
                     ["act.bku"] = (s, c) => BookmarkChange(s, c, false),
                     ["act.bkd"] = (s, c) => BookmarkChange(s, c, true),
+                    // relocation {cid, lx, ly, m | kid}: a held relocation item of these types is used, or (m) the first one's price paid
+                    ["act.ctp"] = (s, c) => CityMove(s, c, 110, 118),
+                    ["act.ctk"] = (s, c) => CityMove(s, c, 111, 119, 120, 121, 122),
                     // J23 events: the state's "competitions" {eid, ..., "rtn": rating, "mem": clansmen}
                     ["act.evo2"] = (s, c) => Competition(s, c, x => Push(s, "evn.opn", new JsonObject { ["evn"] = x })),
                     ["act.evr2"] = (s, c) => Competition(s, c, x => Push(s, "evn.trn", new JsonObject { ["rtn"] = RatingPage(x, c) })),
@@ -1364,6 +1367,30 @@ namespace ServerStandIn
                 bookmark["m"] = Str(c, "m");
             }
             return Push(s, delete ? "bkm.del" : "bkm.upd", new JsonObject { ["bkm"] = new JsonArray(Clone(bookmark)) });
+        }
+
+        /// <summary>The city and its "world" entry move to the free cell (lcn.upd for both cells, cty.cod); act.err when
+        /// the cell is taken or no item (nor money, with "m") pays for it.</summary>
+        private JsonObject CityMove(Session s, JsonObject c, params long[] itemTypes)
+        {
+            var city = City(c);
+            long x = Num(c, "lx"), y = Num(c, "ly"), kid = Num(c, "kid", Num(city, "kid"));
+            var world = List(State, "world");
+            if (world.OfType<JsonObject>().Any(l => Num(l, "lx") == x && Num(l, "ly") == y && Num(l, "kid", kid) == kid)) return ErrorReply(s, 1);
+            var items = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().Where(i => itemTypes.Contains(Num(i, "itemType"))).ToList() ?? new List<JsonObject>();
+            var held = items.FirstOrDefault(i => Num(Find(List(State, "items"), "iid", Str(i, "itemId")), "c") > 0);
+            if (Num(c, "m") != 0 ? items.Count == 0 || !Pay(s, Num(items[0], "itemId"), 1) : held == null) return ErrorReply(s, 1);
+            if (Num(c, "m") == 0) ItemCount(Num(held, "itemId"), -1);
+            var entry = world.OfType<JsonObject>().FirstOrDefault(l => Num(l, "cid") == Num(city, "cid"));
+            if (entry != null)
+            {
+                Broadcast("lcn.upd", new JsonObject { ["cs"] = new JsonArray(new JsonObject { ["lx"] = Num(entry, "lx"), ["ly"] = Num(entry, "ly"), ["kid"] = Num(entry, "kid"), ["lid"] = 5 }) });
+                entry["lx"] = x; entry["ly"] = y; entry["kid"] = kid;
+                Broadcast("lcn.upd", new JsonObject { ["cs"] = new JsonArray(Clone(entry)) });
+            }
+            city["x"] = x; city["y"] = y; city["kid"] = kid;
+            Broadcast("cty.cod", new JsonObject { ["cid"] = Num(city, "cid"), ["x"] = x, ["y"] = y, ["kid"] = kid });
+            return new JsonObject();
         }
 
         // ---- J23 events ----
