@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.Json.Nodes;
 using Braredex.Vikings.Server.API.Dictionary;
 using Assets.Scripts.NGUIScripts.Helpers;
 using Data;
@@ -56,6 +57,46 @@ public class J21RelocationTests
 			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.WorldLocations.TryGetValue(new Point(101, 203, 1), out there) && there.Data.Type == LocationType.City));
 			Assert.False(CoreBase.Game.User.WorldLocations.ContainsKey(new Point(100, 200, 1)));
 			Assert.Null(DataHelper.GetUserItem(41));
+			Assert.Equal(new Point(101, 203, 1), KingdomView_v2.Instance.TargetLocationPoint);
+		}
+	}
+
+	[Fact]
+	public void AMarchOutBlocksTheMoveBuyingNeedsTheGoldAndTheNewcomerItemMovesWithinTheKingdom()
+	{
+		// a march coming home from gathering (MarchType 12: the map draws no view for it, whose prefab data is not there)
+		const string march = @"{""mkk"": ""r1"", ""mid"": 12, ""xf"": 100, ""yf"": 200, ""xt"": 102, ""yt"": 204, ""kid"": 1, ""unt"": [], ""h"": false, ""s"": 3600,
+			""usr"": {""uid"": 1, ""fn"": ""Ragnar"", ""lcn"": {""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 101}}, ""end"": 1999999999}";
+		using (var server = GameRun.StartInCity(State("").Replace(@"""lrr"": []", @"""lrr"": [], ""mrq"": [" + march + "]")))
+		{
+			var moves = Moves(server);
+			var buy = TapCell(server, 101, 203);
+			Assert.False(buy.hasItem);
+			buy.BuyAndUse(); // a march is out: the conditions, and Move does nothing while it is
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<CityRelocationConditionsDialog>() != null && !PanelManager.Instance.IsPanelOpening));
+			var conditions = GameRun.Find<CityRelocationContent>();
+			Assert.False(conditions.Status);
+			conditions.ClickReplace();
+			server.Push("mrq.del", new JsonObject { ["cid"] = 1, ["mrq"] = new JsonArray(JsonNode.Parse(march)) }); // the march is home
+			Assert.True(GameRun.RunUntil(() => conditions.Status));
+			conditions.ClickReplace(); // 100 gold, the item costs 500
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<AlertDialog>() != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Equal((string)Language.Message.ImpossibleToPerformActionNotEnoughGoldGoToBankToBuyGold, GameRun.Panel<AlertDialog>().Data.Get<string>("text"));
+			GameRun.Wait();
+			Assert.Empty(moves);
+
+			// the newcomer item, castle below level 6: the move through act.ctk, in the city's own kingdom
+			server.Change(st => ((JsonArray)st["items"]).Add(new JsonObject { ["iid"] = 42, ["c"] = 1 }));
+			server.Push("itm.add", new JsonObject { ["itm"] = new JsonArray(new JsonObject { ["iid"] = 42, ["c"] = 1 }) });
+			PanelManager.CloseAll();
+			var use = TapCell(server, 101, 203);
+			Assert.True(use.hasItem);
+			use.Use();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<AlertDialog>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Find<AlertContentElements>().YesClick();
+			var city = CoreBase.Game.User.CurrentCity;
+			Assert.True(GameRun.RunUntil(() => city.Point.Equals(new Point(101, 203, 1)) && DataHelper.GetUserItem(42) == null));
+			Assert.Contains("\"e\":\"act.ctk\"", moves.Single());
 		}
 	}
 }
