@@ -1369,7 +1369,7 @@ namespace ServerStandIn
             return Push(s, delete ? "bkm.del" : "bkm.upd", new JsonObject { ["bkm"] = new JsonArray(Clone(bookmark)) });
         }
 
-        /// <summary>The city and its "world" entry move to the free cell (lcn.upd for both cells, cty.cod); act.err when
+        /// <summary>The city and its "world" entry move to the free cell (lcn.upd for both cells, the old one empty: lid 109, LocationType.Empty; cty.cod); act.err when
         /// the cell is taken or no item (nor money, with "m") pays for it.</summary>
         private JsonObject CityMove(Session s, JsonObject c, params long[] itemTypes)
         {
@@ -1384,7 +1384,7 @@ namespace ServerStandIn
             var entry = world.OfType<JsonObject>().FirstOrDefault(l => Num(l, "cid") == Num(city, "cid"));
             if (entry != null)
             {
-                Broadcast("lcn.upd", new JsonObject { ["cs"] = new JsonArray(new JsonObject { ["lx"] = Num(entry, "lx"), ["ly"] = Num(entry, "ly"), ["kid"] = Num(entry, "kid"), ["lid"] = 5 }) });
+                Broadcast("lcn.upd", new JsonObject { ["cs"] = new JsonArray(new JsonObject { ["lx"] = Num(entry, "lx"), ["ly"] = Num(entry, "ly"), ["kid"] = Num(entry, "kid"), ["lid"] = 109 }) });
                 entry["lx"] = x; entry["ly"] = y; entry["kid"] = kid;
                 Broadcast("lcn.upd", new JsonObject { ["cs"] = new JsonArray(Clone(entry)) });
             }
