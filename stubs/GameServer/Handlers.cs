@@ -161,9 +161,10 @@ namespace ServerStandIn
                     ["act.bka"] = BookmarkAdd,
                     ["act.bku"] = (s, c) => BookmarkChange(s, c, false),
                     ["act.bkd"] = (s, c) => BookmarkChange(s, c, true),
-                    // relocation {cid, lx, ly, m | kid}: a held relocation item of these types is used, or (m) the first one's price paid
+                    // J21 relocation {cid, lx, ly, m | kid}: a held item of these types is used (NewPositionFar, MoveCity; the newcomer's
+                    // NewPositionFarNoAlliance), or with "m" the first one's price paid
                     ["act.ctp"] = (s, c) => CityMove(s, c, 110, 118),
-                    ["act.ctk"] = (s, c) => CityMove(s, c, 111, 119, 120, 121, 122),
+                    ["act.ctk"] = (s, c) => CityMove(s, c, 111),
                     // J23 events: the state's "competitions" {eid, ..., "rtn": rating, "mem": clansmen}
                     ["act.evo2"] = (s, c) => Competition(s, c, x => Push(s, "evn.opn", new JsonObject { ["evn"] = x })),
                     ["act.evr2"] = (s, c) => Competition(s, c, x => Push(s, "evn.trn", new JsonObject { ["rtn"] = RatingPage(x, c) })),

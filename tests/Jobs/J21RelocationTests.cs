@@ -64,9 +64,9 @@ public class J21RelocationTests
 	[Fact]
 	public void AMarchOutBlocksTheMoveBuyingNeedsTheGoldAndTheNewcomerItemMovesWithinTheKingdom()
 	{
-		// a march coming home from gathering (MarchType 12: the map draws no view for it, whose prefab data is not there)
+		// a march coming home from gathering (MarchType 12, which the map draws no view for)
 		const string march = @"{""mkk"": ""r1"", ""mid"": 12, ""xf"": 100, ""yf"": 200, ""xt"": 102, ""yt"": 204, ""kid"": 1, ""unt"": [], ""h"": false, ""s"": 3600,
-			""usr"": {""uid"": 1, ""fn"": ""Ragnar"", ""lcn"": {""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 101}}, ""end"": 1999999999}";
+			""usr"": {""uid"": 1, ""fn"": ""Ragnar"", ""lcn"": {""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 4}}, ""end"": 1999999999}";
 		using (var server = GameRun.StartInCity(State("").Replace(@"""lrr"": []", @"""lrr"": [], ""mrq"": [" + march + "]")))
 		{
 			var moves = Moves(server);
