@@ -8,7 +8,7 @@
 //   login {uid, sid, tn, av, fb, servers: [id | {id, host, port}]}   balancer reply (sct from servers)
 //   main {...}            laid over main.json (maintenance {enabled, time}, update {enabled, url, required})
 //   files [...]           replaces the files list; user {uid, fn, ph, aln...}; money; registerTime
-//   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her, def}]; rsc, rsq (research)
+//   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her, def, phn}]; rsc, rsq (research)
 //   mails [{mkk, gid, tid, u, tm, usr, msgs?: [{s, did, tm}]}] (with msgs: a private dialog); dialogGroup
 //   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
 //   armor [{akk, aid}] (the user's armor storage; a hero's worn ones in its "arm" with "sid");
@@ -16,7 +16,7 @@
 //   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts}];
 //   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], kingdoms;
-//   bookmarks; competitions [{eid..., rtn, mem}]; buildTime; notFoundError; events [extra login events];
+//   bookmarks; competitions [{eid..., prs, rp, rtn, mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
 //   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
 //   social {fb, gp} (linked services), socialAccounts {fb|gp: {n, cl, lid...}};
@@ -78,7 +78,7 @@ namespace ServerStandIn
                     ["act.und"] = UnitsRemove,
                     ["act.mra"] = MarchSend,
                     ["act.mrc"] = (s, c) => QueueCancel(s, c, "mrq"),
-                    ["act.mrr"] = (s, c) => QueueCancel(s, c, "mrq"),
+                    ["act.mrr"] = MarchReturn,
                     ["act.mrs"] = (s, c) => QueueFinish(s, c, "mrq"),
                     ["act.lzr"] = Heal,
                     ["act.lzd"] = WoundedRemove,
@@ -165,10 +165,14 @@ namespace ServerStandIn
                     // NewPositionFarNoAlliance), or with "m" the first one's price paid
                     ["act.ctp"] = (s, c) => CityMove(s, c, 110, 118),
                     ["act.ctk"] = (s, c) => CityMove(s, c, 111),
+                    // J22 kingdoms battle: a city's move into the enemy kingdom (its "phn" {x, y, kid}) and back home
+                    ["act.ckb"] = (s, c) => KingdomsBattleMove(s, c, 115),
+                    ["act.ckr"] = (s, c) => KingdomsBattleMove(s, c, 116),
                     // J23 events: the state's "competitions" {eid, ..., "rtn": rating, "mem": clansmen}
                     ["act.evo2"] = (s, c) => Competition(s, c, x => Push(s, "evn.opn", new JsonObject { ["evn"] = x })),
                     ["act.evr2"] = (s, c) => Competition(s, c, x => Push(s, "evn.trn", new JsonObject { ["rtn"] = RatingPage(x, c) })),
                     ["act.cmm"] = (s, c) => Competition(s, c, x => Push(s, "cmp.mem", new JsonObject { ["mem"] = Clone(x["mem"]) ?? new JsonArray() })),
+                    ["act.csp"] = KingdomsBattlePresents,
                     // J19 alliance help: the state's "helpRequests" (others', key "hid") and "ownHelpRequests"
                     ["act.hrc"] = (s, c) => HelpAsk(s, new JsonObject { ["cid"] = Num(c, "cid"), ["ckk"] = Str(c, "ckk") }),
                     ["act.hre"] = (s, c) => HelpAsk(s, new JsonObject { ["ekk"] = Str(c, "ekk") }),
@@ -262,6 +266,8 @@ namespace ServerStandIn
                     s.Push("pop.upd", new JsonObject { ["cid"] = cid, ["ppl"] = Clone(city["ppl"]) });
                 if (city["rss"] is JsonArray rss)
                     s.Push("rss.upd", new JsonObject { ["cid"] = cid, ["rss"] = Clone(rss) });
+                if (city["phn"] is JsonObject phantom)
+                    s.Push("cty.phn", (JsonObject)Clone(phantom));
                 foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq", "lzr", "lrr", "mrq", "def" })
                     if (city[key] is JsonArray list)
                         s.Push(key + (key == "unt" ? ".upd" : ".add"), new JsonObject { ["cid"] = cid, [key == "lzr" ? "unt" : key] = Timed(list) });
@@ -663,7 +669,8 @@ namespace ServerStandIn
             return CityId(city, new JsonObject());
         }
 
-        // ---- J21 marches: a city's "mrq" [{mkk, mid, xf, yf, xt, yt, kid, unt, h}], "marchTime" (60) seconds ----
+        // ---- J21 marches: a city's "mrq" [{mkk, mid, did, unt, h, usr: {the target's user, lcn: its location}}],
+        //      did 18 (on its way out), 13 (home), "marchTime" (60) seconds ----
 
         private JsonObject MarchSend(Session s, JsonObject c)
         {
@@ -671,12 +678,29 @@ namespace ServerStandIn
             var units = (c["unt"] as JsonArray)?.OfType<JsonObject>().Where(u => Num(u, "c") > 0).ToList();
             if (city == null || units == null || units.Count == 0) return ErrorReply(s, 1);
             foreach (var unit in units) UnitCount(city, "unt", Num(unit, "uid"), -Num(unit, "c"));
+            var target = (JsonObject)Clone(List(State, "world").OfType<JsonObject>().FirstOrDefault(l => Num(l, "lx") == Num(c, "x")
+                && Num(l, "ly") == Num(c, "y") && Num(l, "kid", Num(city, "kid")) == Num(city, "kid"))
+                ?? new JsonObject { ["lx"] = Num(c, "x"), ["ly"] = Num(c, "y"), ["kid"] = Num(city, "kid") });
+            var user = target["usr"] as JsonObject ?? new JsonObject();
+            target.Remove("usr");
+            user["lcn"] = target;
             return Enqueue(s, city, "mrq", new JsonObject
             {
-                ["mkk"] = NewKey("r"), ["mid"] = Num(c, "mid"), ["xf"] = Num(city, "x"), ["yf"] = Num(city, "y"),
-                ["xt"] = Num(c, "x"), ["yt"] = Num(c, "y"), ["kid"] = Num(city, "kid"), ["unt"] = Arr(units),
-                ["h"] = Num(c, "h") != 0, ["s"] = Num(State, "marchTime", 60),
+                ["mkk"] = NewKey("r"), ["mid"] = Num(c, "mid"), ["did"] = 18, ["unt"] = Arr(units),
+                ["h"] = Num(c, "h") != 0, ["usr"] = user, ["s"] = Num(State, "marchTime", 60),
             });
+        }
+
+        /// <summary>act.mrr: the march turns home (did 13), as long as it took to go; its end brings the units back.</summary>
+        private JsonObject MarchReturn(Session s, JsonObject c)
+        {
+            JsonObject city;
+            var march = QueueEntry(c, "mrq", out city);
+            if (march == null) return ErrorReply(s, 1);
+            march["did"] = 13;
+            march["end"] = Now() + Num(march, "s");
+            Broadcast("mrq.upd", CityId(city, new JsonObject { ["mrq"] = Timed(new[] { march }) }));
+            return CityId(city, new JsonObject());
         }
 
         // ---- J5 buildings ----
@@ -1394,6 +1418,26 @@ namespace ServerStandIn
             return new JsonObject();
         }
 
+        /// <summary>act.ckb {cid, lx, ly, kid, eid, m} / act.ckr {cid, eid, m}: the kingdoms battle's item of the dictionary's
+        /// itemType (115: to the enemy kingdom, 116: back home) is spent, or its price with "m": 1; then cty.phn {x, y, kid}
+        /// (where the city stands now) or cty.phd.</summary>
+        private JsonObject KingdomsBattleMove(Session s, JsonObject c, long itemType)
+        {
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemType") == itemType);
+            long itemId = Num(item, "itemId");
+            if (item == null || Find(List(State, "competitions"), "eid", Str(c, "eid")) == null) return ErrorReply(s, 1);
+            if (Num(c, "m") == 1 ? !Pay(s, itemId, 1) : Num(Find(List(State, "items"), "iid", itemId.ToString()), "c") < 1) return ErrorReply(s, 1);
+            if (Num(c, "m") != 1) ItemCount(itemId, -1);
+            var city = City(c);
+            if (itemType == 116)
+            {
+                city.Remove("phn");
+                return Push(s, "cty.phd", new JsonObject { ["cid"] = Num(city, "cid") });
+            }
+            city["phn"] = new JsonObject { ["x"] = Num(c, "lx"), ["y"] = Num(c, "ly"), ["kid"] = Num(c, "kid") };
+            return Push(s, "cty.phn", (JsonObject)Clone(city["phn"]));
+        }
+
         // ---- J23 events ----
 
         /// <summary>The page of the competition's rating that act.evr2 asks for: "c" members from "f", with the total.</summary>
@@ -1412,6 +1456,21 @@ namespace ServerStandIn
         {
             var competition = Find(List(State, "competitions"), "eid", Str(c, "eid"));
             return competition == null ? ErrorReply(s, 1) : reply((JsonObject)Clone(competition));
+        }
+
+        /// <summary>act.csp {eid}: the kingdoms battle's presents "prs" [{iid, v}] go to the items, once; evn.upr carries the
+        /// battle with "rp" (received).</summary>
+        private JsonObject KingdomsBattlePresents(Session s, JsonObject c)
+        {
+            var competition = Find(List(State, "competitions"), "eid", Str(c, "eid"));
+            if (competition == null || competition["rp"]?.GetValue<bool>() == true) return ErrorReply(s, 1);
+            foreach (var present in (competition["prs"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Where(p => p["iid"] != null))
+                ItemCount(Num(present, "iid"), Num(present, "v", 1));
+            competition["rp"] = true;
+            var head = (JsonObject)Clone(competition);
+            head.Remove("rtn");
+            head.Remove("mem");
+            return Push(s, "evn.upr", head);
         }
 
         // ---- J19 alliance help ----

@@ -7,7 +7,7 @@ namespace Braredex.Vikings.Server.API.Dictionary
         IncreasedGerb = 2,
         BankOfferReward = 3,
         HeroSetsSlots = 4,
-        KingBattleResturn = 5,
+        KingBattleResturn = KingdomReturn,
         RefreshAlliance = 6,
         NerfSpeedup = 7,
         Bookmarks = 8,
@@ -124,9 +124,9 @@ namespace Braredex.Vikings.Server.API.Dictionary
         KingdomReturn = 116,
         NomadItem = 117,
         MoveCity = 118,
-        NoobKingdomMovement = 119,
+        NoobKingdomMovement = NomadItem,
         CrownofPower = 120,
-        KingdomMovement = 121,
-        AllianceKingdomMovement = 122
+        KingdomMovement = KingdomReturn,
+        AllianceKingdomMovement = KingdomSwitcher
     }
 }
