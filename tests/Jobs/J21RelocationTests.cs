@@ -10,7 +10,7 @@ using Xunit;
 [Collection("Engine")]
 public class J21RelocationTests
 {
-	/// <summary>The player's city at (100,200,1) of kingdom 1, and the given items (41: the relocation item).</summary>
+	/// <summary>The player's city at (100,200,1) of kingdom 1, and the given items (43: the relocation item).</summary>
 	private static string State(string items)
 	{
 		return GameRun.State(@"""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0, ""n"": ""Name""}],
@@ -42,7 +42,7 @@ public class J21RelocationTests
 	[Fact]
 	public void TheItemMovesTheCityToTheEmptyCell()
 	{
-		using (var server = GameRun.StartInCity(State(@"{""iid"": 41, ""c"": 1}")))
+		using (var server = GameRun.StartInCity(State(@"{""iid"": 43, ""c"": 1}")))
 		{
 			var moves = Moves(server);
 			var use = TapCell(server, 101, 203);
@@ -56,7 +56,7 @@ public class J21RelocationTests
 			WorldLocationData there;
 			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.WorldLocations.TryGetValue(new Point(101, 203, 1), out there) && there.Data.Type == LocationType.City));
 			Assert.False(CoreBase.Game.User.WorldLocations.ContainsKey(new Point(100, 200, 1)));
-			Assert.Null(DataHelper.GetUserItem(41));
+			Assert.Null(DataHelper.GetUserItem(43));
 			Assert.Equal(new Point(101, 203, 1), KingdomView_v2.Instance.TargetLocationPoint);
 		}
 	}
@@ -86,8 +86,8 @@ public class J21RelocationTests
 			Assert.Empty(moves);
 
 			// the newcomer item, castle below level 6: the move through act.ctk, in the city's own kingdom
-			server.Change(st => ((JsonArray)st["items"]).Add(new JsonObject { ["iid"] = 42, ["c"] = 1 }));
-			server.Push("itm.add", new JsonObject { ["itm"] = new JsonArray(new JsonObject { ["iid"] = 42, ["c"] = 1 }) });
+			server.Change(st => ((JsonArray)st["items"]).Add(new JsonObject { ["iid"] = 44, ["c"] = 1 }));
+			server.Push("itm.add", new JsonObject { ["itm"] = new JsonArray(new JsonObject { ["iid"] = 44, ["c"] = 1 }) });
 			PanelManager.CloseAll();
 			var use = TapCell(server, 101, 203);
 			Assert.True(use.hasItem);
@@ -95,7 +95,7 @@ public class J21RelocationTests
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<AlertDialog>() != null && !PanelManager.Instance.IsPanelOpening));
 			GameRun.Find<AlertContentElements>().YesClick();
 			var city = CoreBase.Game.User.CurrentCity;
-			Assert.True(GameRun.RunUntil(() => city.Point.Equals(new Point(101, 203, 1)) && DataHelper.GetUserItem(42) == null));
+			Assert.True(GameRun.RunUntil(() => city.Point.Equals(new Point(101, 203, 1)) && DataHelper.GetUserItem(44) == null));
 			Assert.Contains("\"e\":\"act.ctk\"", moves.Single());
 		}
 	}
