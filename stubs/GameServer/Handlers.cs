@@ -206,6 +206,8 @@ namespace ServerStandIn
                     ["act.dfr"] = DefenderReturn,
                     ["act.ksl2"] = (s, c) => Push(s, "wld.lcn2", new JsonObject { ["cs"] = Arr(List(State, "world").OfType<JsonObject>().Where(l =>
                         (c["lid"] as JsonArray ?? new JsonArray()).Any(t => (long)t == Num(l, "lid")) && Num(l, "lv") >= Num(c, "i") && Num(l, "lv") <= Num(c, "a"))) }),
+                    // J21 garrisons: a city's "rnf" [{rkk, usr: {uid, fn, pwr, lcn}, unt: [{uid, c, t, s}], h}] (its troops standing in others' cities)
+                    ["act.rnr"] = ReinforceReturn,
                 });
             }
         }
@@ -268,7 +270,7 @@ namespace ServerStandIn
                     s.Push("rss.upd", new JsonObject { ["cid"] = cid, ["rss"] = Clone(rss) });
                 if (city["phn"] is JsonObject phantom)
                     s.Push("cty.phn", (JsonObject)Clone(phantom));
-                foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq", "lzr", "lrr", "mrq", "def" })
+                foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq", "lzr", "lrr", "mrq", "def", "rnf" })
                     if (city[key] is JsonArray list)
                         s.Push(key + (key == "unt" ? ".upd" : ".add"), new JsonObject { ["cid"] = cid, [key == "lzr" ? "unt" : key] = Timed(list) });
             }
@@ -671,7 +673,7 @@ namespace ServerStandIn
             return CityId(city, new JsonObject());
         }
 
-        // ---- J21 marches: a city's "mrq" [{mkk, mid, did, unt, h, usr: {the target's user, lcn: its location}}],
+        // ---- J21 marches: a city's "mrq" [{mkk, mid, did, unt: [{uid, c, t, s}], h, usr: {the target's user, lcn: its location}}],
         //      did 18 (on its way out), 13 (home), "marchTime" (60) seconds ----
 
         private JsonObject MarchSend(Session s, JsonObject c)
@@ -679,7 +681,12 @@ namespace ServerStandIn
             var city = City(c);
             var units = (c["unt"] as JsonArray)?.OfType<JsonObject>().Where(u => Num(u, "c") > 0).ToList();
             if (city == null || units == null || units.Count == 0) return ErrorReply(s, 1);
-            foreach (var unit in units) UnitCount(city, "unt", Num(unit, "uid"), -Num(unit, "c"));
+            foreach (var unit in units)
+            {
+                UnitCount(city, "unt", Num(unit, "uid"), -Num(unit, "c"));
+                unit["t"] = Num(unit, "c"); // the march's units as its details read them: total and survived
+                unit["s"] = Num(unit, "c");
+            }
             var target = (JsonObject)Clone(List(State, "world").OfType<JsonObject>().FirstOrDefault(l => Num(l, "lx") == Num(c, "x")
                 && Num(l, "ly") == Num(c, "y") && Num(l, "kid", Num(city, "kid")) == Num(city, "kid"))
                 ?? new JsonObject { ["lx"] = Num(c, "x"), ["ly"] = Num(c, "y"), ["kid"] = Num(city, "kid") });
@@ -1584,6 +1591,21 @@ namespace ServerStandIn
             List(city, "def").Remove(defender);
             Broadcast("def.del", CityId(city, new JsonObject { ["def"] = new JsonArray(new JsonObject { ["dkk"] = Str(defender, "dkk") }) }));
             return new JsonObject();
+        }
+
+        /// <summary>act.rnr: the reinforcement leaves its place (rnf.del) and goes home as a returning march (did 13).</summary>
+        private JsonObject ReinforceReturn(Session s, JsonObject c)
+        {
+            var city = City(c);
+            var reinforce = city == null ? null : Find(List(city, "rnf"), "rkk", Str(c, "rkk"));
+            if (reinforce == null) return ErrorReply(s, 1);
+            List(city, "rnf").Remove(reinforce);
+            Broadcast("rnf.del", CityId(city, new JsonObject { ["rnf"] = new JsonArray(new JsonObject { ["rkk"] = Str(reinforce, "rkk") }) }));
+            return Enqueue(s, city, "mrq", new JsonObject
+            {
+                ["mkk"] = NewKey("r"), ["mid"] = 2, ["did"] = 13, ["unt"] = Clone(reinforce["unt"]), ["h"] = Num(reinforce, "h") != 0,
+                ["usr"] = Clone(reinforce["usr"]), ["s"] = Num(State, "marchTime", 60),
+            });
         }
 
         // ---- errors ----
