@@ -11,8 +11,8 @@ public class J20AllianceAssaultTests
 			{""uid"": 2, ""fn"": ""Asa"", ""rid"": 1, ""aln"": {""aid"": 1}, ""lcn"": {""lx"": 30, ""ly"": 40, ""kid"": 1}}]}]";
 
 	private const string Assault = @"""assaults"": [{""aid"": ""A1"", ""crt"": {""uid"": 1, ""fn"": ""Ragnar"", ""lcn"": {""lx"": 10, ""ly"": 20, ""kid"": 1}}, ""dst"": {""uid"": 9, ""fn"": ""Hakon"", ""lcn"": {""lx"": 50, ""ly"": 60, ""kid"": 1}}, ""mu"": 1000, ""mm"": 5, ""sid"": 0,
-		""pas"": [{""mid"": ""m1"", ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}, ""unt"": [{""uid"": 1, ""s"": 400}], ""did"": 1},
-			{""mid"": ""m2"", ""usr"": {""uid"": 2, ""fn"": ""Asa""}, ""unt"": [{""uid"": 1, ""s"": 300}], ""did"": 0}]}]";
+		""pas"": [{""mid"": ""m1"", ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}, ""unt"": [{""uid"": 1, ""s"": 400}], ""did"": 18},
+			{""mid"": ""m2"", ""usr"": {""uid"": 2, ""fn"": ""Asa""}, ""unt"": [{""uid"": 1, ""s"": 300}], ""did"": 20}]}]";
 
 	[Fact]
 	public void OnslaughtStartedAtSevenHundredOfAThousand()
@@ -37,7 +37,7 @@ public class J20AllianceAssaultTests
 	[Fact]
 	public void StartBelowTheThresholdSendsNothing()
 	{
-		using (var server = Start(InAlliance + ", " + Assault.Replace(@"""did"": 0", @"""did"": 1"), Market + @", {""bkk"": ""b18"", ""bid"": 18, ""l"": 1, ""pid"": 18}"))
+		using (var server = Start(InAlliance + ", " + Assault.Replace(@"""did"": 20", @"""did"": 18"), Market + @", {""bkk"": ""b18"", ""bid"": 18, ""l"": 1, ""pid"": 18}"))
 		{
 			PanelManager.OpenAssaultInfo();
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<AssaultListItem>() != null));
