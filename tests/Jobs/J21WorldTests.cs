@@ -115,6 +115,25 @@ public class J21WorldTests
 	}
 
 	[Fact]
+	public void TheMapsButtonOverALocationWithTheMarchOnItsWayReadsCancelAndCancelsIt()
+	{
+		using (var server = GameRun.StartInCity(State().Replace(@"""lrr"": []", @"""lrr"": [], ""mrq"": [" + March("m1", 18) + "]")))
+		{
+			var city = CoreBase.Game.User.CurrentCity;
+			Ngui.gui.UpPanel.GoToUserCity();
+			Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentViewType == GUILocationType.World && server.Received.Contains("act.kns")));
+			Cell(102, 204).OnClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldLocationDialog>() != null && !PanelManager.Instance.IsPanelOpening));
+			var button = GameRun.Find<WorldGrabButtonBlock>();
+			Assert.Equal((string)Language.Common.Cancel, button.Text);
+			button.ButtonClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mrc") && !city.March.ContainsKey("m1")));
+			Assert.DoesNotContain("act.mrr", server.Received);
+			GameRun.Wait();
+		}
+	}
+
+	[Fact]
 	public void GoToWithXOffTheMapShowsTheWarningAndStays()
 	{
 		using (var server = GameRun.StartInCity(GameRun.State()))
