@@ -1,6 +1,7 @@
 using System.Linq;
 using Assets.Scripts.NGUIScripts.Helpers;
 using Braredex.Vikings.Server.API;
+using System.Text.Json.Nodes;
 using Xunit;
 
 // J21: a march's details from the Command Center's list, and the garrisons (the city's troops standing elsewhere).
@@ -54,6 +55,7 @@ public class J21GarrisonTests
 			var army = GameRun.Find<MarchDetailsArmy>();
 			Assert.Equal(Language.CommandCenter_MarchMoreDetailed_Screen.Troop, GameRun.Panel<CommandCenterMarchDetailPanel>().Caption);
 			Assert.Equal("K:1 X:102 Y:204", info.Position);
+			Assert.Contains(Language.CommandCenter_MarchMoreDetailed_Screen.YouAttackLocationN.Split('{')[0], info.Description); // "you attack location N"
 			Assert.Equal("200", army.UnitCount);
 			Assert.True(army.HeroVisible);
 			Assert.Equal("Bjorn", army.HeroName);
@@ -65,12 +67,14 @@ public class J21GarrisonTests
 		}
 	}
 
+	/// <summary>50 warriors standing in Olaf's city at (110,210,1).</summary>
+	private const string Reinforce = @"{""rkk"": ""r1"", ""unt"": [{""uid"": 2, ""c"": 50, ""t"": 50, ""s"": 50}], ""h"": false,
+		""usr"": {""uid"": 2, ""fn"": ""Olaf"", ""pwr"": 1500, ""lcn"": {""lx"": 110, ""ly"": 210, ""kid"": 1, ""lid"": 1}}}";
+
 	[Fact]
 	public void TheRelocationConditionOpensTheGarrisonsWhoseSendBackCallsTheTroopHome()
 	{
-		var reinforce = @"{""rkk"": ""r1"", ""unt"": [{""uid"": 2, ""c"": 50, ""t"": 50, ""s"": 50}], ""h"": false,
-			""usr"": {""uid"": 2, ""fn"": ""Olaf"", ""pwr"": 1500, ""lcn"": {""lx"": 110, ""ly"": 210, ""kid"": 1, ""lid"": 1}}}";
-		using (var server = GameRun.StartInCity(State(@"""x"": 0").Replace(@"""lrr"": []", @"""lrr"": [], ""rnf"": [" + reinforce + "]")))
+		using (var server = GameRun.StartInCity(State(@"""x"": 0").Replace(@"""lrr"": []", @"""lrr"": [], ""rnf"": [" + Reinforce + "]")))
 		{
 			PanelManager.OpenCityRelocationConditionsDialog(new Point(101, 203, 1), p => { });
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<CityRelocationConditionsDialog>() != null && !PanelManager.Instance.IsPanelOpening));
@@ -91,6 +95,28 @@ public class J21GarrisonTests
 			Assert.Empty(garrisons.GetChilds<ReinforceInfoBlock>(true)); // the list follows: empty, the troop marches home
 			Assert.Equal("0", count.UnitsCount);
 			Assert.Equal(MarchDirection.Returning, city.March.Values.Single().Direction);
+		}
+	}
+
+	[Fact]
+	public void WithNoGarrisonsTheMessageShowsOneThatArrivesIsListedAndItsPositionGoesToItOnTheMap()
+	{
+		using (var server = GameRun.StartInCity(State(@"""x"": 0")))
+		{
+			PanelManager.OpenGarrisonPanel();
+			CommandCenterGarrisonContent garrisons = null;
+			Assert.True(GameRun.RunUntil(() => (garrisons = GameRun.Find<CommandCenterGarrisonContent>()) != null && !PanelManager.Instance.IsPanelOpening));
+			var message = garrisons.GetChilds<HospitalMessageBlock>(true).Single();
+			Assert.True(message.Visible);
+			Assert.Empty(garrisons.GetChilds<ReinforceInfoBlock>(true));
+			server.Push("rnf.add", new JsonObject { ["cid"] = 1, ["rnf"] = new JsonArray(JsonNode.Parse(Reinforce)) });
+			Assert.True(GameRun.RunUntil(() => garrisons.GetChilds<ReinforceInfoBlock>(true).Count() == 1));
+			Assert.False(message.Visible);
+			garrisons.GetChilds<ReinforceInfoBlock>(true).Single().PositionClick(); // asks first
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<AlertDialog>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentViewType == GUILocationType.World
+				&& KingdomView_v2.Instance.TargetLocationPoint.Equals(new Point(110, 210, 1))));
 		}
 	}
 }

@@ -25,7 +25,7 @@ namespace Braredex.Vikings.Server.API
         LocationAssault = 15,
         Support = 16,
         Sally = 17,
-        Raid = 18,
+        Raid = Attack, // MarchInfoBase words the capture (Attack) march as Raid: its attack description and red bar
         Relocation = 19,
         InvaderAttack = 20,
         Hero = 22,
