@@ -116,7 +116,7 @@ public class J21GarrisonTests
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<AlertDialog>() != null && !PanelManager.Instance.IsPanelOpening));
 			GameRun.Find<AlertContentElements>().YesClick();
 			Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentViewType == GUILocationType.World
-				&& KingdomView_v2.Instance.TargetLocationPoint.Equals(new Point(110, 210, 1))));
+				&& KingdomView_v2.Instance.TargetLocationPoint.Equals(new Point(110, 210, 1)) && KingdomView_v2.Instance.ActiveBlocks.Count > 0));
 		}
 	}
 }
