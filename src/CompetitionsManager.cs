@@ -132,7 +132,7 @@ public class CompetitionsManager : BaseManager
 		return value;
 	}
 
-	public CompetitionMonsterData GetMonsterInformation(int timerId, int monsterId)
+	public CompetitionMonsterData GetMonsterInformation(int monsterId, int timerId)
 	{
 		CompetitionData competition;
 		if (!User.Competitions.TryGetValue(timerId, out competition))

@@ -80,6 +80,7 @@ namespace ServerStandIn
                     ["act.mrc"] = (s, c) => QueueCancel(s, c, "mrq"),
                     ["act.mrr"] = MarchReturn,
                     ["act.mrs"] = (s, c) => QueueFinish(s, c, "mrq"),
+                    ["act.mrh"] = MonsterAttack,
                     ["act.lzr"] = Heal,
                     ["act.lzd"] = WoundedRemove,
                     ["act.lzs"] = (s, c) => QueueFinish(s, c, "lrr"),
@@ -680,6 +681,19 @@ namespace ServerStandIn
             var units = (c["unt"] as JsonArray)?.OfType<JsonObject>().Where(u => Num(u, "c") > 0).ToList();
             if (city == null || units == null || units.Count == 0) return ErrorReply(s, 1);
             foreach (var unit in units) UnitCount(city, "unt", Num(unit, "uid"), -Num(unit, "c"));
+            return MarchTo(s, city, c, Num(c, "mid"), units, Num(c, "h") != 0);
+        }
+
+        /// <summary>act.mrh {cid, x, y, p, fid}: the hero alone marches on the location's monster (MarchType.WORLD_MONSTER, 31).</summary>
+        private JsonObject MonsterAttack(Session s, JsonObject c)
+        {
+            var city = City(c);
+            return city == null ? ErrorReply(s, 1) : MarchTo(s, city, c, 31, new List<JsonObject>(), true);
+        }
+
+        /// <summary>The march of the units (and the hero) to the command's x, y: the "world" location there as its target.</summary>
+        private JsonObject MarchTo(Session s, JsonObject city, JsonObject c, long type, List<JsonObject> units, bool hero)
+        {
             var target = (JsonObject)Clone(List(State, "world").OfType<JsonObject>().FirstOrDefault(l => Num(l, "lx") == Num(c, "x")
                 && Num(l, "ly") == Num(c, "y") && Num(l, "kid", Num(city, "kid")) == Num(city, "kid"))
                 ?? new JsonObject { ["lx"] = Num(c, "x"), ["ly"] = Num(c, "y"), ["kid"] = Num(city, "kid") });
@@ -688,8 +702,8 @@ namespace ServerStandIn
             user["lcn"] = target;
             return Enqueue(s, city, "mrq", new JsonObject
             {
-                ["mkk"] = NewKey("r"), ["mid"] = Num(c, "mid"), ["did"] = 18, ["unt"] = Arr(units),
-                ["h"] = Num(c, "h") != 0, ["usr"] = user, ["s"] = Num(State, "marchTime", 60),
+                ["mkk"] = NewKey("r"), ["mid"] = type, ["did"] = 18, ["unt"] = Arr(units),
+                ["h"] = hero, ["usr"] = user, ["s"] = Num(State, "marchTime", 60),
             });
         }
 

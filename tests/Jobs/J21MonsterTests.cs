@@ -1,0 +1,70 @@
+using System.Linq;
+using Assets.Scripts.NGUIScripts.Helpers;
+using Braredex.Vikings.Server.API;
+using Braredex.Vikings.Server.API.Dictionary;
+using Xunit;
+
+// J21: a monster on the world map (its dialog, the hero's attack act.mrh) and the kingdom's wonder (its dialog, an attack on it).
+[Collection("Engine")]
+public class J21MonsterTests
+{
+	/// <summary>The player Ragnar of clan 1, his city at (100,200,1) with 300 warriors and a free hero (100 of 100 spell power),
+	/// research of level 1 monsters; event 5 (running) with its monster 1 (a hit costs "ap" power); the world's "extra" locations.</summary>
+	private static string State(string world, int hitPower = 10)
+	{
+		return GameRun.State(@"""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0, ""n"": ""Name"", ""wid"": 1}], ""rsc"": [{""rid"": 113, ""l"": 1}],
+			""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""d"": """", ""l"": ""en"", ""sid"": 0, ""mm"": 50,
+				""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 1, ""aln"": {""aid"": 1}, ""lcn"": {""kid"": 1}}]}],
+			""competitions"": [{""eid"": 5, ""tid"": 3, ""sid"": 7, ""t"": 3600, ""cap"": [{""l"": ""en"", ""t"": ""Hunt""}],
+				""mns"": [{""mid"": 1, ""lv"": 1, ""ap"": " + hitPower + @", ""mh"": 1000, ""nam"": [{""l"": ""en"", ""t"": ""Troll""}]}]}],
+			""world"": [{""lx"": 100, ""ly"": 200, ""kid"": 1, ""lid"": 1, ""cid"": 1, ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}}, " + world + "]")
+			.Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},")
+			.Replace(@"""lx"": 10, ""ly"": 20", @"""lx"": 100, ""ly"": 200").Replace(@"""x"": 10, ""y"": 20", @"""x"": 100, ""y"": 200")
+			.Replace(@"""unt"": []", @"""unt"": [{""uid"": 2, ""c"": 300}], ""her"": {""n"": ""Bjorn"", ""l"": 1, ""tid"": 1, ""sp"": 100, ""spm"": 100, ""mlt"": {}, ""arm"": [], ""skl"": []}");
+	}
+
+	/// <summary>Monster 1 of event 5, of the level, at (102, y).</summary>
+	private static string Monster(int y, int level)
+	{
+		return @"{""lx"": 102, ""ly"": " + y + @", ""kid"": 1, ""lid"": " + (int)LocationType.Monster + @", ""lv"": " + level + @", ""mid"": 1, ""eid"": 5, ""h"": 1000}";
+	}
+
+	/// <summary>The world map open on the city; the cell at (x, y) of kingdom 1 tapped once its sector has come.</summary>
+	private static void Tap(ServerStandIn.GameServer server, int x, int y)
+	{
+		if (ViewSwitcher.Instance.CurrentViewType != GUILocationType.World)
+		{
+			Ngui.gui.UpPanel.GoToUserCity();
+			Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentViewType == GUILocationType.World && server.Received.Contains("act.kns")));
+		}
+		KingdomBlock block = null;
+		Assert.True(GameRun.RunUntil(() => KingdomView_v2.Instance.ActiveBlocks.TryGetValue(new Point(x / 4, y / 8, 1), out block)
+			&& CoreBase.Game.User.WorldLocations.ContainsKey(new Point(x, y, 1))));
+		block.Config.Single(c => c.Location.Point.X == x && c.Location.Point.Y == y).Location.OnClick();
+	}
+
+	private static T Shown<T>() where T : DynamicControl
+	{
+		Assert.True(GameRun.RunUntil(() => GameRun.Find<T>() != null && !PanelManager.Instance.IsPanelOpening), typeof(T).Name + " not shown");
+		return GameRun.Find<T>();
+	}
+
+	[Fact]
+	public void TappingAMonsterShowsItAndTheHerosAttackSendsAMarchToIt()
+	{
+		using (var server = GameRun.StartInCity(State(Monster(204, 1))))
+		{
+			Tap(server, 102, 204);
+			var attack = Shown<WorldMonsterLocationAttackButtonsBlock>();
+			Assert.Equal(LocationType.Monster, GameRun.Panel<WorldLocationDialog>().Data.WorldLocation.Data.Type);
+			Assert.Contains("10", attack.HitSimpleEnergy);
+			attack.SimpleAttack();
+			var city = CoreBase.Game.User.CurrentCity;
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mrh") && city.March.Count == 1));
+			var march = city.March.Values.Single();
+			Assert.Equal(MarchType.WORLD_MONSTER, march.Type);
+			Assert.True(march.HasHero);
+			Assert.Equal(new Point(102, 204, 1), march.Location.Point);
+		}
+	}
+}
