@@ -67,4 +67,21 @@ public class J21MonsterTests
 			Assert.Equal(new Point(102, 204, 1), march.Location.Point);
 		}
 	}
+
+	[Fact]
+	public void AMonsterAboveTheResearchedLevelOffersNoAttackAndAHitBeyondTheHerosPowerIsNotSent()
+	{
+		using (var server = GameRun.StartInCity(State(Monster(204, 2) + ", " + Monster(205, 1), 500)))
+		{
+			Tap(server, 102, 204); // level 2: only level 1 is researched
+			Shown<WorldMonsterLocationNotHasResearchOrClanBlock>();
+			Assert.Null(GameRun.Find<WorldMonsterLocationAttackButtonsBlock>());
+			PanelManager.CloseAll();
+			Tap(server, 102, 205); // a hit costs 500, the hero has 100
+			Shown<WorldMonsterLocationAttackButtonsBlock>().SimpleAttack();
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel != null && PanelManager.Instance.ActivePanel.GetType().Name == "NotEnoughPowerPanel" && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Wait();
+			Assert.DoesNotContain("act.mrh", server.Received);
+		}
+	}
 }
