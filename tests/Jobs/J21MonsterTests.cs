@@ -8,7 +8,7 @@ using Xunit;
 [Collection("Engine")]
 public class J21MonsterTests
 {
-	/// <summary>The player Ragnar of clan 1, his city at (100,200,1) with 300 warriors and a free hero (100 of 100 spell power),
+	/// <summary>The player Ragnar of clan 1, his city at (100,200,1) with 300 warriors, a Command Center and a free hero (100 of 100 spell power),
 	/// research of level 1 monsters; event 5 (running) with its monster 1 (a hit costs "ap" power); the world's "extra" locations.</summary>
 	private static string State(string world, int hitPower = 10)
 	{
@@ -20,6 +20,7 @@ public class J21MonsterTests
 			""world"": [{""lx"": 100, ""ly"": 200, ""kid"": 1, ""lid"": 1, ""cid"": 1, ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}}, " + world + "]")
 			.Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},")
 			.Replace(@"""lx"": 10, ""ly"": 20", @"""lx"": 100, ""ly"": 200").Replace(@"""x"": 10, ""y"": 20", @"""x"": 100, ""y"": 200")
+			.Replace(@"""pid"": 1}]", @"""pid"": 1}, {""bkk"": ""b3"", ""bid"": 3, ""l"": 1, ""pid"": 3}]")
 			.Replace(@"""unt"": []", @"""unt"": [{""uid"": 2, ""c"": 300}], ""her"": {""n"": ""Bjorn"", ""l"": 1, ""tid"": 1, ""sp"": 100, ""spm"": 100, ""mlt"": {}, ""arm"": [], ""skl"": []}");
 	}
 
@@ -82,6 +83,33 @@ public class J21MonsterTests
 			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel != null && PanelManager.Instance.ActivePanel.GetType().Name == "NotEnoughPowerPanel" && !PanelManager.Instance.IsPanelOpening));
 			GameRun.Wait();
 			Assert.DoesNotContain("act.mrh", server.Received);
+		}
+	}
+
+	[Fact]
+	public void TappingTheWonderShowsItsSiegeAndHolderAndItsAttackSendsAMarchToIt()
+	{
+		var wonder = @"{""lx"": 256, ""ly"": 512, ""kid"": 1, ""lid"": " + (int)LocationType.Wonder + @", ""sid"": " + (int)WonderLocationState.Capture + @",
+			""usr"": {""uid"": 7, ""fn"": ""Ivar"", ""aln"": {""aid"": 2, ""n"": ""Ravens"", ""t"": ""RVN""}}}";
+		using (var server = GameRun.StartInCity(State(wonder)))
+		{
+			KingdomView_v2.ShowLocation(new Point(256, 512, 1));
+			Tap(server, 256, 512);
+			Shown<WorldWonderLocationDialog>();
+			Assert.Contains(Language.Locations_Dialog.Siege, Shown<WonderStatusControl>().Status);
+			Assert.Equal(Language.Locations_Dialog.LocationCapturedByAnotherPlayer + " [RVN] Ivar", GameRun.Find<WonderCaptureStatusControl>().Text);
+			var buttons = GameRun.Find<WorldEnemyUserButtonBlock>();
+			Assert.True(buttons.LeftButtonVisible);
+			buttons.LeftClick(); // attack
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldSendUnitsPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+			var send = GameRun.Find<WorldSendBlock>();
+			send.ChooseAllClick();
+			Assert.True(GameRun.RunUntil(() => send.LastCount == 300));
+			send.SendClick();
+			var city = CoreBase.Game.User.CurrentCity;
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mra") && city.March.Count == 1));
+			Assert.Equal(new Point(256, 512, 1), city.March.Values.Single().Location.Point);
+			Assert.Equal("Ivar", city.March.Values.Single().User.Name);
 		}
 	}
 }
