@@ -24,10 +24,10 @@ public class J21MonsterTests
 			.Replace(@"""unt"": []", @"""unt"": [{""uid"": 2, ""c"": 300}], ""her"": {""n"": ""Bjorn"", ""l"": 1, ""tid"": 1, ""sp"": 100, ""spm"": 100, ""mlt"": {}, ""arm"": [], ""skl"": []}");
 	}
 
-	/// <summary>Monster 1 of event 5, of the level, at (102, y).</summary>
+	/// <summary>Monster 1 of event 5, of the level, at (102, y), with half its health.</summary>
 	private static string Monster(int y, int level)
 	{
-		return @"{""lx"": 102, ""ly"": " + y + @", ""kid"": 1, ""lid"": " + (int)LocationType.Monster + @", ""lv"": " + level + @", ""mid"": 1, ""eid"": 5, ""h"": 1000}";
+		return @"{""lx"": 102, ""ly"": " + y + @", ""kid"": 1, ""lid"": " + (int)LocationType.Monster + @", ""lv"": " + level + @", ""mid"": 1, ""eid"": 5, ""h"": 500}";
 	}
 
 	/// <summary>The world map open on the city; the cell at (x, y) of kingdom 1 tapped once its sector has come.</summary>
@@ -58,7 +58,8 @@ public class J21MonsterTests
 			Tap(server, 102, 204);
 			var attack = Shown<WorldMonsterLocationAttackButtonsBlock>();
 			Assert.Equal(LocationType.Monster, GameRun.Panel<WorldLocationDialog>().Data.WorldLocation.Data.Type);
-			Assert.Contains("10", attack.HitSimpleEnergy);
+			Assert.Equal(0.5f, GameRun.Find<WorldMonsterLocationDescriptionBlock>().ProgressValue);
+			Assert.Contains("10", attack.HitSimpleEnergy); // a hit's cost in the hero's power
 			attack.SimpleAttack();
 			var city = CoreBase.Game.User.CurrentCity;
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mrh") && city.March.Count == 1));
