@@ -114,7 +114,7 @@ namespace ServerStandIn
                     ["act.cqs"] = QuestClose,
                     // J9 hero (a city's "her"), J11 items ({iid, c}), J12 bank (purchases are never confirmed)
                     ["act.hrn"] = (s, c) => HeroChange(s, c, "her.prf", h => h["n"] = Str(c, "n") ?? ""),
-                    ["act.hrs"] = (s, c) => HeroChange(s, c, "her.prf", h => h["tid"] = Num(c, "sid")),
+                    ["act.hrs"] = (s, c) => HeroChange(s, c, "her.prf", h => { h["sid"] = Num(c, "sid"); h["hid"] = Num(c, "hid"); }),
                     ["act.hru"] = (s, c) => HeroChange(s, c, "her.stt", h => HeroSkillUp(h, Num(c, "sid"))),
                     ["act.gaa2"] = (s, c) => HeroArmor(s, c, true),
                     ["act.gar2"] = (s, c) => HeroArmor(s, c, false),
