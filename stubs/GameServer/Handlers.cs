@@ -80,6 +80,7 @@ namespace ServerStandIn
                     ["act.mrc"] = (s, c) => QueueCancel(s, c, "mrq"),
                     ["act.mrr"] = MarchReturn,
                     ["act.mrs"] = (s, c) => QueueFinish(s, c, "mrq"),
+                    ["act.mrh"] = MonsterAttack,
                     ["act.lzr"] = Heal,
                     ["act.lzd"] = WoundedRemove,
                     ["act.lzs"] = (s, c) => QueueFinish(s, c, "lrr"),
@@ -113,7 +114,7 @@ namespace ServerStandIn
                     ["act.cqs"] = QuestClose,
                     // J9 hero (a city's "her"), J11 items ({iid, c}), J12 bank (purchases are never confirmed)
                     ["act.hrn"] = (s, c) => HeroChange(s, c, "her.prf", h => h["n"] = Str(c, "n") ?? ""),
-                    ["act.hrs"] = (s, c) => HeroChange(s, c, "her.prf", h => h["tid"] = Num(c, "sid")),
+                    ["act.hrs"] = (s, c) => HeroChange(s, c, "her.prf", h => { h["sid"] = Num(c, "sid"); h["hid"] = Num(c, "hid"); }),
                     ["act.hru"] = (s, c) => HeroChange(s, c, "her.stt", h => HeroSkillUp(h, Num(c, "sid"))),
                     ["act.gaa2"] = (s, c) => HeroArmor(s, c, true),
                     ["act.gar2"] = (s, c) => HeroArmor(s, c, false),
@@ -687,6 +688,19 @@ namespace ServerStandIn
                 unit["t"] = Num(unit, "c"); // the march's units as its details read them: total and survived
                 unit["s"] = Num(unit, "c");
             }
+            return MarchTo(s, city, c, Num(c, "mid"), units, Num(c, "h") != 0);
+        }
+
+        /// <summary>act.mrh {cid, x, y, p, fid}: the hero alone marches on the location's monster (MarchType.WORLD_MONSTER, 31).</summary>
+        private JsonObject MonsterAttack(Session s, JsonObject c)
+        {
+            var city = City(c);
+            return city == null ? ErrorReply(s, 1) : MarchTo(s, city, c, 31, new List<JsonObject>(), true);
+        }
+
+        /// <summary>The march of the units (and the hero) to the command's x, y: the "world" location there as its target.</summary>
+        private JsonObject MarchTo(Session s, JsonObject city, JsonObject c, long type, List<JsonObject> units, bool hero)
+        {
             var target = (JsonObject)Clone(List(State, "world").OfType<JsonObject>().FirstOrDefault(l => Num(l, "lx") == Num(c, "x")
                 && Num(l, "ly") == Num(c, "y") && Num(l, "kid", Num(city, "kid")) == Num(city, "kid"))
                 ?? new JsonObject { ["lx"] = Num(c, "x"), ["ly"] = Num(c, "y"), ["kid"] = Num(city, "kid") });
@@ -695,8 +709,8 @@ namespace ServerStandIn
             user["lcn"] = target;
             return Enqueue(s, city, "mrq", new JsonObject
             {
-                ["mkk"] = NewKey("r"), ["mid"] = Num(c, "mid"), ["did"] = 18, ["unt"] = Arr(units),
-                ["h"] = Num(c, "h") != 0, ["usr"] = user, ["s"] = Num(State, "marchTime", 60),
+                ["mkk"] = NewKey("r"), ["mid"] = type, ["did"] = 18, ["unt"] = Arr(units),
+                ["h"] = hero, ["usr"] = user, ["s"] = Num(State, "marchTime", 60),
             });
         }
 
