@@ -8,7 +8,7 @@
 //   login {uid, sid, tn, av, fb, servers: [id | {id, host, port}]}   balancer reply (sct from servers)
 //   main {...}            laid over main.json (maintenance {enabled, time}, update {enabled, url, required})
 //   files [...]           replaces the files list; user {uid, fn, ph, aln...}; money; registerTime
-//   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her, def, phn}]; rsc, rsq (research)
+//   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her, def, phn, rnf (its troops standing in others' cities)}]; rsc, rsq (research)
 //   mails [{mkk, gid, tid, u, tm, usr, msgs?: [{s, did, tm}]}] (with msgs: a private dialog); dialogGroup
 //   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
 //   armor [{akk, aid}] (the user's armor storage; a hero's worn ones in its "arm" with "sid");
