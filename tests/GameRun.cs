@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Assets.Scripts.NGUIScripts.Helpers;
 using ServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -95,6 +96,15 @@ public static class GameRun
 	public static void Wait(double seconds = 1)
 	{
 		RunUntil(() => false, seconds);
+	}
+
+	/// <summary>The world map's cell at (x, y) of kingdom 1, once its sector has come.</summary>
+	public static KingdomLocation Cell(int x, int y)
+	{
+		KingdomBlock block = null;
+		Assert.True(RunUntil(() => KingdomView_v2.Instance.ActiveBlocks.TryGetValue(new Point(x / 4, y / 8, 1), out block)
+			&& CoreBase.Game.User.WorldLocations.ContainsKey(new Point(x, y, 1))));
+		return block.Config.Single(c => c.Location.Point.X == x && c.Location.Point.Y == y).Location;
 	}
 
 	/// <summary>The open panel as T, or null.</summary>

@@ -16,15 +16,6 @@ public class J21BookmarkTests
 			.Replace(@"""lx"": 10, ""ly"": 20", @"""lx"": 100, ""ly"": 200").Replace(@"""x"": 10, ""y"": 20", @"""x"": 100, ""y"": 200");
 	}
 
-	/// <summary>The map's cell at (x, y) of kingdom 1, once its sector has come.</summary>
-	private static KingdomLocation Cell(int x, int y)
-	{
-		KingdomBlock block = null;
-		Assert.True(GameRun.RunUntil(() => KingdomView_v2.Instance.ActiveBlocks.TryGetValue(new Point(x / 4, y / 8, 1), out block)
-			&& CoreBase.Game.User.WorldLocations.ContainsKey(new Point(x, y, 1))));
-		return block.Config.Single(c => c.Location.Point.X == x && c.Location.Point.Y == y).Location;
-	}
-
 	private static bool Open<T>() where T : DynamicPanel
 	{
 		return GameRun.Panel<T>() != null && !PanelManager.Instance.IsPanelOpening;
@@ -40,7 +31,7 @@ public class J21BookmarkTests
 	{
 		Ngui.gui.UpPanel.GoToUserCity();
 		Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentViewType == GUILocationType.World));
-		Cell(102, 204).OnClick();
+		GameRun.Cell(102, 204).OnClick();
 		Assert.True(Shown<WorldLocationDialog>());
 		GameRun.Find<LocationCaptionControl>().BookmarkClick();
 		Assert.True(Shown<WorldLocationEditBookmarkDialog>());

@@ -17,15 +17,6 @@ public class J21GarrisonTests
 			.Replace(@"""unt"": []", @"""unt"": [{""uid"": 2, ""c"": 200}], ""her"": {""n"": ""Bjorn"", ""l"": 1, ""tid"": 1, ""arm"": [], ""skl"": []}");
 	}
 
-	/// <summary>The map's cell at (x, y) of kingdom 1, once its sector has come.</summary>
-	private static KingdomLocation Cell(int x, int y)
-	{
-		KingdomBlock block = null;
-		Assert.True(GameRun.RunUntil(() => KingdomView_v2.Instance.ActiveBlocks.TryGetValue(new Point(x / 4, y / 8, 1), out block)
-			&& CoreBase.Game.User.WorldLocations.ContainsKey(new Point(x, y, 1))));
-		return block.Config.Single(c => c.Location.Point.X == x && c.Location.Point.Y == y).Location;
-	}
-
 	[Fact]
 	public void AMarchsDetailsShowItsTargetUnitsAndHeroAndItsCancelEndsThem()
 	{
@@ -34,7 +25,7 @@ public class J21GarrisonTests
 		{
 			Ngui.gui.UpPanel.GoToUserCity(); // a march with the hero to the food location: Capture, Choose all, Send
 			Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentViewType == GUILocationType.World));
-			Cell(102, 204).OnClick();
+			GameRun.Cell(102, 204).OnClick();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldLocationDialog>() != null && !PanelManager.Instance.IsPanelOpening));
 			GameRun.Find<WorldGrabButtonBlock>().ButtonClick();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldSendUnitsPanel>() != null && !PanelManager.Instance.IsPanelOpening));

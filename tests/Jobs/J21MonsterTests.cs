@@ -38,10 +38,7 @@ public class J21MonsterTests
 			Ngui.gui.UpPanel.GoToUserCity();
 			Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentViewType == GUILocationType.World && server.Received.Contains("act.kns")));
 		}
-		KingdomBlock block = null;
-		Assert.True(GameRun.RunUntil(() => KingdomView_v2.Instance.ActiveBlocks.TryGetValue(new Point(x / 4, y / 8, 1), out block)
-			&& CoreBase.Game.User.WorldLocations.ContainsKey(new Point(x, y, 1))));
-		block.Config.Single(c => c.Location.Point.X == x && c.Location.Point.Y == y).Location.OnClick();
+		GameRun.Cell(x, y).OnClick();
 	}
 
 	private static T Shown<T>() where T : DynamicControl

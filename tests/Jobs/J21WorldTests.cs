@@ -19,16 +19,6 @@ public class J21WorldTests
 			.Replace(@"""unt"": []", @"""unt"": [{""uid"": 2, ""c"": 300}], ""her"": {""n"": ""Bjorn"", ""l"": 1, ""arm"": [], ""skl"": []}");
 	}
 
-	/// <summary>The map's cell at (x, y) of kingdom 1, once its sector has come.</summary>
-	private static KingdomLocation Cell(int x, int y)
-	{
-		KingdomBlock block;
-		Assert.True(GameRun.RunUntil(() => KingdomView_v2.Instance.ActiveBlocks.TryGetValue(new Point(x / 4, y / 8, 1), out block)
-			&& CoreBase.Game.User.WorldLocations.ContainsKey(new Point(x, y, 1))));
-		KingdomView_v2.Instance.ActiveBlocks.TryGetValue(new Point(x / 4, y / 8, 1), out block);
-		return block.Config.Single(c => c.Location.Point.X == x && c.Location.Point.Y == y).Location;
-	}
-
 	/// <summary>Capture in the open location dialog: the send panel's block.</summary>
 	private static WorldSendBlock Capture()
 	{
@@ -45,7 +35,7 @@ public class J21WorldTests
 			Ngui.gui.UpPanel.GoToUserCity();
 			Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentViewType == GUILocationType.World && server.Received.Contains("act.kns")));
 			Assert.InRange(KingdomView_v2.Instance.ActiveBlocks.Count, 1, 2000); // the blocks in view, not the whole kingdom
-			Cell(102, 204).OnClick();
+			GameRun.Cell(102, 204).OnClick();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldLocationDialog>() != null && !PanelManager.Instance.IsPanelOpening));
 			Assert.Equal(LocationType.ResourceFood, GameRun.Panel<WorldLocationDialog>().Data.WorldLocation.Data.Type);
 			var send = Capture();
@@ -122,7 +112,7 @@ public class J21WorldTests
 			var city = CoreBase.Game.User.CurrentCity;
 			Ngui.gui.UpPanel.GoToUserCity();
 			Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentViewType == GUILocationType.World && server.Received.Contains("act.kns")));
-			Cell(102, 204).OnClick();
+			GameRun.Cell(102, 204).OnClick();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldLocationDialog>() != null && !PanelManager.Instance.IsPanelOpening));
 			var button = GameRun.Find<WorldGrabButtonBlock>();
 			Assert.Equal((string)Language.Common.Cancel, button.Text);
