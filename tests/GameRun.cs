@@ -98,12 +98,15 @@ public static class GameRun
 		RunUntil(() => false, seconds);
 	}
 
-	/// <summary>The world map's cell at (x, y) of kingdom 1, once its sector has come.</summary>
+	/// <summary>The world map's cell at (x, y) of kingdom 1, once its sector has come and the map has settled (the
+	/// sectors asked again once it stops moving refresh a location dialog opened before).</summary>
 	public static KingdomLocation Cell(int x, int y)
 	{
 		KingdomBlock block = null;
 		Assert.True(RunUntil(() => KingdomView_v2.Instance.ActiveBlocks.TryGetValue(new Point(x / 4, y / 8, 1), out block)
 			&& CoreBase.Game.User.WorldLocations.ContainsKey(new Point(x, y, 1))));
+		Wait();
+		KingdomView_v2.Instance.ActiveBlocks.TryGetValue(new Point(x / 4, y / 8, 1), out block);
 		return block.Config.Single(c => c.Location.Point.X == x && c.Location.Point.Y == y).Location;
 	}
 
