@@ -71,7 +71,7 @@ namespace UnityEngine
 
         // A script on a prefab that isn't there gets its serialized references wired to blank parts,
         // each a child placeholder object, as the editor would have wired them to the prefab's parts;
-        // a serialized array of values gets 8 blank entries.
+        // a serialized string starts empty and an array of values gets 8 blank entries.
         void WirePlaceholder(Component c)
         {
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
