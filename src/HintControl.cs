@@ -67,7 +67,7 @@ public class HintControl
 
     public event EmptyHandler ShowEvent;
 
-    public HintControl(GameObject parent, int depth)
+    public HintControl(GameObject parent, int depth = 50)
     {
         _parent = parent;
         _depth = depth;

@@ -85,6 +85,11 @@ public class J28BonusTests
 			var panel = PanelManager.Instance.ActivePanel;
 			Assert.Equal(2, panel.GetChilds<ChestPresentItem>(true).Count());
 
+			ChestPresentItem prize = panel.GetChilds<ChestPresentItem>(true).First();
+			prize.Instance.SendMessage("OnClick", null, UnityEngine.SendMessageOptions.DontRequireReceiver);
+			Assert.True(GameRun.RunUntil(() => panel.Instance.GetComponentsInChildren<NguiRootContext>(true).Any(c => c.Context is DynamicControl hint
+				&& hint.Visible && c.Context.FindProperty<string>("Text", null)?.GetValue() == "[FFE49C]" + prize.PrizeTitle + "[-]"), 10));
+
 			server.Push("lcp.rew", new System.Text.Json.Nodes.JsonObject { ["lcp"] = new System.Text.Json.Nodes.JsonArray(
 				new System.Text.Json.Nodes.JsonObject { ["cid"] = 1, ["prs"] = new System.Text.Json.Nodes.JsonArray(new System.Text.Json.Nodes.JsonObject { ["pid"] = 24, ["v"] = 9 }) }) });
 			GameRun.Wait();
