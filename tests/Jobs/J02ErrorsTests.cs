@@ -62,6 +62,11 @@ public class J02ErrorsTests
 			Assert.Equal((string)Language.Message.Warnings[74], GameRun.Panel<global::AlertDialog>().Data.Get<string>("text"));
 			Assert.True(CoreBase.Game.IsStarted);
 			PanelManager.Back();
+			server.Push("act.err", new JsonObject { ["eid"] = 1021 });
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<global::AlertDialog>() != null));
+			Assert.Equal((string)Language.Message.Warnings[21], GameRun.Panel<global::AlertDialog>().Data.Get<string>("text"));
+			Assert.True(CoreBase.Game.IsStarted);
+			PanelManager.Back();
 			CoreBase.Game.WarningsToIgnore.Add(1075);
 			server.Push("act.err", new JsonObject { ["eid"] = 1075 });
 			GameRun.Wait();
