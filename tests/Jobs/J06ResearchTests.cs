@@ -3,7 +3,7 @@ using System.Text.Json.Nodes;
 using Braredex.Vikings.Server.API.Dictionary;
 using Xunit;
 
-// J6: research in the academy: learn, the running research's timer, cancel, completion; what may not be studied.
+// J6: research in the academy: the class tiles open their trees; learn, the running research's timer, cancel, completion; what may not be studied.
 [Collection("Engine")]
 public class J06ResearchTests
 {
@@ -22,6 +22,16 @@ public class J06ResearchTests
 		using (var server = GameRun.StartInCity(State()))
 		{
 			User user = CoreBase.Game.User;
+			PanelManager.ShowMainMenu();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<MainMenuBlockItem>() != null && !PanelManager.Instance.IsPanelOpening));
+			PanelManager.Instance.ActivePanel.GetChilds<MainMenuBlockItem>(true).Single(i => i.Label == Language.Menu_Dialog.Research).ClickHandler();
+			ResearchClassListItem economy = null;
+			Assert.True(GameRun.RunUntil(() => (economy = GameRun.Find<ResearchClassListItem>()) != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Equal(ResearchClass.Economy, economy.Class);
+			Assert.Contains(DataHelper.GetResearchByClass(economy.Class), r => r.Type == ResearchType.WoodProcessing);
+			economy.Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<ResearchTreeContent>() is ResearchTreeContent tree && tree.Visible && tree.ResearchClass == ResearchClass.Economy));
+
 			ResearchImproveBlock improve = Open(ResearchType.WoodProcessing);
 			Assert.True(improve.Visible);
 			Assert.False(GameRun.Find<ResearchRequirementBlock>().Visible);

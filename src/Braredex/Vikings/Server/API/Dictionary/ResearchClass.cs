@@ -2,16 +2,16 @@ namespace Braredex.Vikings.Server.API.Dictionary
 {
     public enum ResearchClass
     {
-        ResearchEco = 0,
+        Nothing = 0,
+        ResearchEco = 1,
         Economy = ResearchEco,
-        ResearchMil = 1,
+        ResearchMil = 2,
         Forces = ResearchMil,
-        ResearchSci = 2,
+        ResearchSci = 3,
         Spy = ResearchSci,
-        ResearchTrain = 3,
+        ResearchTrain = 4,
         Learning = ResearchTrain,
-        ResearchMonster = 4,
-        Hero = ResearchMonster,
-        Nothing = 5
+        ResearchMonster = 5,
+        Hero = ResearchMonster
     }
 }
