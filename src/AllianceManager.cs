@@ -156,11 +156,14 @@ public class AllianceManager : BaseManager
 
 	private void UpdateOwnRole(List<AllianceMemberData> members)
 	{
+		AllianceMemberRoleType role = User.AllianceRole;
 		foreach (AllianceMemberData member in members)
 		{
 			if (member.User.Id == User.Id)
 				User.AllianceRole = member.Role;
 		}
+		if (User.AllianceRole != role && AllianceChanged != null)
+			AllianceChanged(UpdateTypes.Update);
 	}
 
 	private void RaiseRequestsChanged()

@@ -46,6 +46,8 @@ public class J17AllianceJoinTests
 				&& GameRun.Find<MyAllianceTabControl>() != null));
 			Assert.Equal(new[] { "act.acn", "act.act", "act.acr" }, server.Received.Where(e => e.StartsWith("act.ac")));
 			Assert.Equal("Ravens", CoreBase.Game.User.Alliance.Name);
+			// mmb.add makes the creator leader after aln.add built the panel: the open panel gains Management
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<TabControl>().GetTab(2) is AllianceManagementTabControl));
 		}
 	}
 
