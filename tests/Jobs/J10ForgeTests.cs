@@ -40,9 +40,16 @@ public class J10ForgeTests
 	{
 		PanelManager.OpenCraft();
 		Assert.True(Opened<BuildingPanel>());
+		return ArmorTile(ProtectionType.Armor);
+	}
+
+	/// <summary>The open forge's Items tab, the armors of the kind: the armor's tile, opened.</summary>
+	private static InformationBlock ArmorTile(ProtectionType kind)
+	{
 		Tab(2);
 		Assert.True(GameRun.RunUntil(() => GameRun.Find<CraftContent>() != null));
-		GameRun.Find<CraftContent>().SelectTab(ProtectionType.Armor, ArmorCategory.Player);
+		GameRun.Find<CraftContent>().Back(); // to the kinds, from those of a visit before
+		GameRun.Find<CraftContent>().SelectTab(kind, ArmorCategory.Player);
 		Assert.True(GameRun.RunUntil(() => GameRun.Find<CraftArmorItem>() != null));
 		GameRun.Find<CraftArmorItem>().Create();
 		return GameRun.Find<InformationBlock>();
@@ -65,6 +72,20 @@ public class J10ForgeTests
 			PanelManager.Back();
 			Assert.True(Opened<BuildingPanel>());
 			StorageArmors();
+
+			// The Materials tab left for Items after a material is chosen (its block cleared); there the helmet, a
+			// second kind, is crafted for its resources alone.
+			Tab(1);
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<MaterialTile>() != null));
+			GameRun.Find<MaterialTile>().MaterialClick();
+			ArmorTile(ProtectionType.Helmet).Click();
+			Assert.True(Opened<CraftArmorPanel>());
+			GameRun.Find<CraftArmorImproveBlock>().ImproveClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CraftQueue.Values.Any(c => c.Id == 2)));
+
+			// The workshop, none built: the alert names the main city's.
+			PanelManager.OpenJewelry();
+			Assert.True(Opened<AlertDialog>());
 		}
 	}
 
