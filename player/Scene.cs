@@ -1,7 +1,7 @@
 // The host's part of the scenes, which are not written: builds their root objects with their
 // components as the scenes would, and points Parameters at this machine.
 // "Game": the cameras, the input controller, the map views and CoreLoader, which loads "Main"
-// (additive) when no object is tagged "Core"; "Main": the Core object and the NGUI root.
+// (additive) when no object is tagged "Core"; "Main": the Core object, the NGUI root and the chat strip.
 using UnityEngine;
 
 namespace Player
@@ -115,6 +115,8 @@ namespace Player
             core.AddComponent<PanelManager>().BaseNguiObject = ui;
             var ngui = core.AddComponent<Ngui>();
             ngui.View = ui.AddComponent<NguiRootContext>();
+            // The main screen's chat strip: each room's last messages; a tap opens ChatPanel.
+            Part(ui, "ChatMiniPanel").GetComponent<ChatMiniPanel>();
 
             // The 3D offers and the daily-bonus chest shown over the UI (CommonPanel).
             var fishka = new GameObject("FishkaScene");

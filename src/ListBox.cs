@@ -349,8 +349,12 @@ public class ListBox : DynamicControl
             int itemHeight = child.UIWidget ? child.UIWidget.height : 0;
             bool visible = y + itemHeight >= top && y <= bottom;
             y += itemHeight + _list.ItemSpacing;
-            // A row is told of its visibility once it is first placed, then of each change.
-            if (child.WeakVisible == visible && !_untold.Remove(child))
+            // A row is told of its visibility once it is first placed, then of each change; one placed in
+            // sight is shown from hidden, as one scrolled in (BaseMessage.SetActive acts on a change only).
+            bool placed = _untold.Remove(child);
+            if (placed && visible && ItemVisibleChanged != null)
+                ItemVisibleChanged(child, false);
+            if (child.WeakVisible == visible && !placed)
                 continue;
             child.ApplyWeakVisible(visible);
             if (ItemVisibleChanged != null)

@@ -893,13 +893,14 @@ namespace ServerStandIn
             return new JsonObject();
         }
 
-        /// <summary>act.stt {uid} → usr.stt: the state's "statistics" entry for that user, with "usr".</summary>
+        /// <summary>act.stt {uid} → usr.stt: the state's "statistics" entry for that user, with "usr" (and its "aln").</summary>
         private JsonObject Statistics(Session s, JsonObject c)
         {
             string uid = Str(c, "uid");
             var entry = Find(List(State, "statistics"), "uid", uid);
             var body = entry != null ? (JsonObject)Clone(entry) : new JsonObject { ["stt"] = new JsonArray() };
             body["usr"] = Player(uid);
+            body["usr"]["aln"] ??= new JsonObject { ["aid"] = 0 }; // no alliance: aid 0, as the card reads it
             s.Push("usr.stt", body);
             return new JsonObject();
         }
@@ -1233,7 +1234,7 @@ namespace ServerStandIn
             get { return Find(Alliances, "aid", Str(User["aln"], "aid")); }
         }
 
-        /// <summary>An alliance as lists and info show it: without its members, their count in "mc".</summary>
+        /// <summary>An alliance as lists show it: without its members, their count in "mc" (aln.inf adds them).</summary>
         private static JsonObject AllianceHead(JsonObject alliance)
         {
             var head = (JsonObject)Clone(alliance);
@@ -1254,7 +1255,9 @@ namespace ServerStandIn
         {
             var alliance = Find(Alliances, "aid", Str(c, "aid"));
             if (alliance == null) return ErrorReply(s, 1);
-            s.Push("aln.inf", new JsonObject { ["aln"] = AllianceHead(alliance) });
+            var info = AllianceHead(alliance);
+            info["mmb"] = Clone(List(alliance, "mmb")); // the full info carries the members
+            s.Push("aln.inf", new JsonObject { ["aln"] = info });
             return new JsonObject();
         }
 

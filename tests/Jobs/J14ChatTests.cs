@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.Json.Nodes;
 using ServerStandIn;
 using Xunit;
 
@@ -9,13 +10,18 @@ public class J14ChatTests
 	private const string Chat = @"""chat"": [{""rid"": 1, ""uid"": 7, ""fn"": ""Ann"", ""m"": ""hello"", ""t"": 1000, ""kid"": 1},
 		{""rid"": 1, ""uid"": 1, ""fn"": ""Ragnar"", ""m"": ""mine"", ""t"": 1001}], ""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0}], ""statistics"": [{""uid"": 7, ""usr"": {""uid"": 7, ""fn"": ""Ann""}}]";
 
+	// Leif, who writes live, is in an alliance.
+	private const string Leif = @"""players"": [{""uid"": 9, ""fn"": ""Leif"", ""aln"": {""aid"": 5}}], ""alliances"": [{""aid"": 5, ""n"": ""Norse"", ""t"": ""NRS"", ""g"": """",
+		""mmb"": [{""uid"": 9, ""fn"": ""Leif"", ""rid"": 5, ""aln"": {""aid"": 5}}]}]";
+
 	[Fact]
 	public void CommonRoomShowsSendsAndOpensTheSendersCard()
 	{
-		using (var server = GameRun.StartInCity(GameRun.State(Chat)))
+		using (var server = GameRun.StartInCity(GameRun.State(Chat + ", " + Leif)))
 		{
-			PanelManager.Instance.OpenPanel(typeof(ChatPanel), null);
+			UnityEngine.Object.FindObjectOfType<ChatMiniPanel>().OpenChatClicked(); // the main screen's chat strip
 			Assert.True(GameRun.RunUntil(() => Texts().SequenceEqual(new[] { "hello", "mine" })));
+			Assert.Equal(CoreBase.Game.ChatManager.GetMessages(Braredex.Vikings.Server.API.ChatRoomType.Common)[0].Time.ToString("HH:mm"), Rows()[0].Time);
 
 			var sent = Record(server);
 			var input = GameRun.Find<CommonChatTab>().GetChilds<ChatInputFieldControl>(true).First();
@@ -24,12 +30,26 @@ public class J14ChatTests
 			Assert.True(GameRun.RunUntil(() => Texts().SequenceEqual(new[] { "hello", "mine", "hi" })));
 			Assert.Contains(@"{""e"":""usr.cht"",""rid"":1,""m"":""hi""}", sent);
 
+			server.Push("usr.cht", new JsonObject { ["rid"] = 1, ["uid"] = 9, ["fn"] = "Leif", ["m"] = "skal", ["t"] = 1002, ["kid"] = 1 });
+			Assert.True(GameRun.RunUntil(() => Texts().Contains("skal")));
+			server.Push("cht.upd", new JsonObject { ["uid"] = 9, ["fn"] = "Leif Eriksson", ["hpt"] = false });
+			Assert.True(GameRun.RunUntil(() => Rows().Last().Name == "Leif Eriksson: "));
+
 			GameRun.Find<Tabs>().GetChilds<TabButton>()[1].Click();
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<AllianceChatTab>().Visible));
 
 			Rows().First(r => r.Message.Trim() == "hello").NameClick();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ChatPlayerDialog>() != null && server.Received.Contains("act.stt")));
 			Assert.Equal("Ann", GameRun.Find<ChatPlayerInformationBlock>().PlayerName);
+			GameRun.Wait();
+			Assert.False(ConnectionErrorDialog.IsExist);
+
+			PanelManager.Close(GameRun.Panel<ChatPlayerDialog>());
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ChatPanel>() != null));
+			Rows().Last().NameClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ChatPlayerDialog>() != null && GameRun.Find<ChatPlayerInformationBlock>().AllianceVisibility));
+			Assert.Equal("Norse", GameRun.Find<ChatPlayerInformationBlock>().AllianceName);
+			Assert.False(ConnectionErrorDialog.IsExist);
 		}
 	}
 

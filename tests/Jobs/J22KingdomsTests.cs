@@ -24,7 +24,7 @@ public class J22KingdomsTests
 	/// <summary>The battle's state with the player in the clan Wolves (Ragnar, Asa, Bjorn) and the items given.</summary>
 	private static string InAClan(string items)
 	{
-		return GameRun.State(Kingdoms + ", " + Battle + @", ""items"": " + items + @", ""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""d"": """", ""l"": ""en"", ""sid"": 0, ""mm"": 50,
+		return GameRun.State(Kingdoms + ", " + Battle + @", ""items"": " + items + @", ""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""d"": """", ""l"": ""en"", ""sid"": 0, ""mm"": 50, ""ldr"": {""uid"": 1, ""fn"": ""Ragnar""},
 			""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 5}, {""uid"": 3, ""fn"": ""Bjorn"", ""rid"": 1}, {""uid"": 2, ""fn"": ""Asa"", ""rid"": 1}]}]")
 			.Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},");
 	}
