@@ -1270,7 +1270,7 @@ namespace ServerStandIn
             {
                 ["aid"] = Alliances.OfType<JsonObject>().Select(a => Num(a, "aid")).DefaultIfEmpty(0).Max() + 1,
                 ["n"] = Str(c, "n"), ["t"] = Str(c, "t"), ["g"] = Str(c, "g"), ["d"] = Str(c, "d"), ["l"] = Str(c, "l"),
-                ["sid"] = 0, ["mmb"] = new JsonArray(member),
+                ["sid"] = 0, ["mmb"] = new JsonArray(member), ["ldr"] = Player(Str(User, "uid")),
             };
             Alliances.Add(alliance);
             User["aln"] = AllianceHead(alliance);
