@@ -215,5 +215,16 @@ public class AssetsLoader<T> where T : class
         Entry entry = _entries[path];
         _entries.Remove(path);
         entry.Bundle.Unload();
+        // A load under way is over: its waiters get nothing (the preloader's dictionary clears its mark for the next
+        // start); the bundle's callback, kept for its next load, finds none left.
+        List<KeyValuePair<Action, bool>> pending = entry.Pending;
+        entry.Pending = new List<KeyValuePair<Action, bool>>();
+        foreach (KeyValuePair<Action, bool> request in pending ?? entry.Pending)
+        {
+            if (request.Key != null)
+            {
+                request.Key();
+            }
+        }
     }
 }

@@ -59,7 +59,8 @@ public class J03BundlesTests
 	[Fact]
 	public void AListWithoutSharedDataOrWithABundleNotServedFailsToLoadResources()
 	{
-		string files = Files.Replace(@"{""file"": ""resources/buildings/shared_data.unity3d"", ""url"": ""v/j3/resources/buildings/shared_data.unity3d"", ""size"": 100, ""required"": true},", "");
+		// A new user's list of the dictionary alone, at a url not cached: nothing to download, so the start stops while it loads.
+		string files = @"""files"": [{""file"": ""configs/game.dictionary.export.unity3d"", ""url"": ""v/j3n/configs/game.dictionary.export.unity3d"", ""size"": 100, ""required"": true}]";
 		using (var server = GameRun.Start(GameRun.State(files)))
 		{
 			Assert.True(GameRun.RunUntil(() => ConnectionErrorDialog.IsExist));
@@ -73,6 +74,11 @@ public class J03BundlesTests
 			Assert.Equal("Failed to load resources", PanelManager.Instance.ActivePanel.Data.Get<string>("errorCode"));
 			Assert.Equal(3, server.Requested.Count(p => p == "/cdn/v/j3/gone.bin"));
 			Assert.DoesNotContain("scl.atn", server.Received);
+
+			// Made whole, the list starts the game on Restart: the dictionary's load, dropped when the first start stopped, is asked for anew.
+			server.Change(s => s["files"] = JsonNode.Parse("[" + Files.Substring(Files.IndexOf('[') + 1)));
+			GameRun.Find<ConnectionErrorContent>().RestartClick();
+			Assert.True(GameRun.RunUntil(InCity));
 		}
 	}
 }
