@@ -8,10 +8,10 @@ using Xunit;
 public class J06ResearchTests
 {
 	/// <summary>City 1 with a castle and a level-1 academy on placement 2, resources enough; Agriculture at level 1
-	/// (its level 2 needs a level-2 academy); the tutorial's quests closed.</summary>
-	private static string State()
+	/// (its level 2 needs a level-2 academy); the tutorial's quests closed; the extra keys given.</summary>
+	private static string State(string extra = "")
 	{
-		return GameRun.State(@"""rsc"": [{""rid"": 9, ""l"": 1}], ""questsClosed"": [{""qid"": 1}, {""qid"": 5}]")
+		return GameRun.State(@"""rsc"": [{""rid"": 9, ""l"": 1}], ""questsClosed"": [{""qid"": 1}, {""qid"": 5}]" + extra)
 			.Replace(@"""pid"": 1}]", @"""pid"": 1}, {""bkk"": ""academy"", ""bid"": 2, ""l"": 1, ""pid"": 2}]")
 			.Replace(@"""rss"": []", @"""rss"": [{""rid"": 1, ""v"": 5000, ""g"": 0, ""c"": 20000}, {""rid"": 2, ""v"": 5000, ""g"": 0, ""c"": 20000}]");
 	}
@@ -71,6 +71,20 @@ public class J06ResearchTests
 			Assert.Equal(Language.Researches_Dialog.YouCantResearchNowAnotherOneIsInProgress, PanelManager.Instance.ActivePanel.Data.Get<string>("text"));
 			GameRun.Wait();
 			Assert.Equal(1, server.Received.Count(e => e == "act.rsa"));
+		}
+	}
+
+	[Fact]
+	public void HelpAskedForTheRunningResearchIsNoLongerOffered()
+	{
+		string alliance = @", ""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 1}]}]";
+		using (var server = GameRun.StartInCity(State(alliance).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},")))
+		{
+			Open(ResearchType.WoodProcessing).ImproveClick();
+			ResearchProgressBlock progress = null;
+			Assert.True(GameRun.RunUntil(() => (progress = GameRun.Find<ResearchProgressBlock>()) != null && progress.Visible && progress.HelpEnabled));
+			progress.HelpClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.hre") && !progress.HelpEnabled));
 		}
 	}
 
