@@ -8,7 +8,8 @@
 //   login {uid, sid, tn, av, fb, servers: [id | {id, host, port}]}   balancer reply (sct from servers)
 //   main {...}            laid over main.json (maintenance {enabled, time}, update {enabled, url, required})
 //   files [...]           replaces the files list; user {uid, fn, ph, aln...}; money; registerTime
-//   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her, def, phn, rnf (its troops standing in others' cities)}]; rsc, rsq (research)
+//   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her, def, phn, rnf (its troops standing in others' cities),
+//          rcv (fallen warriors [{uid, c}]), rcq (their resurrection)}]; rsc, rsq (research)
 //   mails [{mkk, gid, tid, u, tm, usr, msgs?: [{s, did, tm}]}] (with msgs: a private dialog); dialogGroup
 //   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
 //   armor [{akk, aid}] (the user's armor storage; a hero's worn ones in its "arm" with "sid");
@@ -85,6 +86,7 @@ namespace ServerStandIn
                     ["act.lzd"] = WoundedRemove,
                     ["act.lzs"] = (s, c) => QueueFinish(s, c, "lrr"),
                     ["act.lzn"] = (s, c) => QueueCancel(s, c, "lrr"),
+                    ["act.rcv"] = Resurrect,
                     // J14 chat
                     ["usr.cht"] = ChatMessage,
                     // J15 contacts and blacklist
@@ -271,9 +273,9 @@ namespace ServerStandIn
                     s.Push("rss.upd", new JsonObject { ["cid"] = cid, ["rss"] = Clone(rss) });
                 if (city["phn"] is JsonObject phantom)
                     s.Push("cty.phn", (JsonObject)Clone(phantom));
-                foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq", "lzr", "lrr", "mrq", "def", "rnf" })
+                foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq", "lzr", "lrr", "mrq", "def", "rnf", "rcv" })
                     if (city[key] is JsonArray list)
-                        s.Push(key + (key == "unt" ? ".upd" : ".add"), new JsonObject { ["cid"] = cid, [key == "lzr" ? "unt" : key] = Timed(list) });
+                        s.Push(key + (key == "unt" ? ".upd" : ".add"), new JsonObject { ["cid"] = cid, [key == "lzr" || key == "rcv" ? "unt" : key] = Timed(list) });
             }
             foreach (var key in new[] { "rsc", "rsq" })
                 if (State[key] is JsonArray list)
@@ -509,7 +511,7 @@ namespace ServerStandIn
 
         private static readonly Dictionary<string, string> QueueKeys = new Dictionary<string, string>
         {
-            ["blq"] = "ckk", ["drq"] = "dkk", ["utq"] = "tkk", ["rsq"] = "ekk", ["lrr"] = "lkk", ["mrq"] = "mkk",
+            ["blq"] = "ckk", ["drq"] = "dkk", ["utq"] = "tkk", ["rsq"] = "ekk", ["lrr"] = "lkk", ["mrq"] = "mkk", ["rcq"] = "lkk",
         };
 
         /// <summary>data/dictionary.json, read once.</summary>
@@ -607,14 +609,14 @@ namespace ServerStandIn
         }
 
         /// <summary>Ends a queue entry: a building is added, raised or removed; units (trained, healed, or
-        /// back from a march: no battles here) are added to the city's "unt"; a research to the user's "rsc". Returns the list key and the changed entry.</summary>
+        /// resurrected, back from a march: no battles here) are added to the city's "unt"; a research to the user's "rsc". Returns the list key and the changed entry.</summary>
         private KeyValuePair<string, JsonObject> Finish(JsonObject owner, string queue, JsonObject entry)
         {
             List(owner, queue).Remove(entry);
             entry.Remove("end");
             entry["t"] = 0;
-            Broadcast(queue + ".del", CityId(owner, new JsonObject { [queue] = new JsonArray(Clone(entry)) }));
-            if (queue == "lrr" || queue == "mrq")
+            Broadcast(queue == "rcq" ? "rcv.del" : queue + ".del", CityId(owner, new JsonObject { [queue == "rcq" ? "lrr" : queue] = new JsonArray(Clone(entry)) }));
+            if (queue == "lrr" || queue == "mrq" || queue == "rcq")
             {
                 foreach (var unit in List(entry, "unt").OfType<JsonObject>())
                     UnitCount(owner, "unt", Num(unit, "uid"), Num(unit, "c"));
@@ -671,6 +673,21 @@ namespace ServerStandIn
             var city = City(c);
             if (city == null || Find(List(city, "lzr"), "uid", Str(c, "uid")) == null) return ErrorReply(s, 1);
             UnitCount(city, "lzr", Num(c, "uid"), -Num(c, "cnt", Num(c, "c")));
+            return CityId(city, new JsonObject());
+        }
+
+        /// <summary>act.rcv: the chosen fallen warriors leave the city's "rcv" [{uid, c}] (rcv.upd) for the resurrection queue
+        /// "rcq" [{lkk, unt}], sent as rcv.add with "lrr"; its end (after "buildTime") brings them back.</summary>
+        private JsonObject Resurrect(Session s, JsonObject c)
+        {
+            var units = (c["unt"] as JsonArray)?.OfType<JsonObject>().Where(u => Num(u, "c") > 0).ToList();
+            var city = City(c);
+            if (city == null || units == null || units.Count == 0) return ErrorReply(s, 1);
+            foreach (var unit in units) UnitCount(city, "rcv", Num(unit, "uid"), -Num(unit, "c"));
+            long time = Num(State, "buildTime", 60);
+            var entry = new JsonObject { ["lkk"] = NewKey("l"), ["unt"] = Arr(units), ["s"] = time, ["end"] = Now() + time };
+            List(city, "rcq").Add(entry);
+            s.Push("rcv.add", CityId(city, new JsonObject { ["lrr"] = Timed(new[] { entry }) }));
             return CityId(city, new JsonObject());
         }
 

@@ -165,4 +165,21 @@ public class J07ArmyTests
 			Assert.False(hospital.IsOver);
 		}
 	}
+
+	[Fact]
+	public void FallenWarriorsResurrectedComeBackWhenTheQueueEnds()
+	{
+		using (var server = Start(State().Replace(@"""lrr"": []", @"""lrr"": [], ""rcv"": [{""uid"": 1, ""c"": 10}]")))
+		{
+			PanelManager.OpenBuildingPanel(Building(17), 2);
+			Assert.True(Shown<BuildingPanel>());
+			var resurrect = GameRun.Find<HospitalResurrectBlock>();
+			resurrect.SelectAllClick();
+			resurrect.DonateImproveClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<HospitalContentResurrection>().IsHealing && !resurrect.Visible));
+			Assert.Contains(@"""e"":""act.rcv"",""cid"":1,""unt"":[{""uid"":1,""c"":10}]", Sent("act.rcv"));
+			server.Change(state => ((System.Text.Json.Nodes.JsonObject)state["cities"][0]["rcq"][0])["end"] = 0);
+			Assert.True(GameRun.RunUntil(() => City.Units[Warrior].Count == 110 && CoreBase.Game.User.ResurrectionQueue.Count == 0));
+		}
+	}
 }
