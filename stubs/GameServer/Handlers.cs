@@ -645,14 +645,16 @@ namespace ServerStandIn
             return new KeyValuePair<string, JsonObject>(list, item);
         }
 
-        /// <summary>Adds to a city's unit list ("unt" units, "lzr" wounded) and sends its .upd.</summary>
+        /// <summary>Adds to a city's unit list ("unt" units, "lzr" wounded, "rcv" fallen) and sends its .upd; wounded or
+        /// fallen warriors none of whom is left go (.del), as the hospital's tabs read an empty list.</summary>
         private void UnitCount(JsonObject city, string list, long uid, long delta)
         {
             var units = List(city, list);
             var unit = Find(units, "uid", uid.ToString());
             if (unit == null) units.Add(unit = new JsonObject { ["uid"] = uid, ["c"] = 0 });
             unit["c"] = Math.Max(0, Num(unit, "c") + delta);
-            Broadcast(list + ".upd", CityId(city, new JsonObject { ["unt"] = new JsonArray(Clone(unit)) }));
+            bool gone = list != "unt" && Num(unit, "c") == 0 && units.Remove(unit);
+            Broadcast(list + (gone ? ".del" : ".upd"), CityId(city, new JsonObject { ["unt"] = new JsonArray(Clone(unit)) }));
         }
 
         // ---- J7 hospital: a city's wounded "lzr" [{uid, c}], healing queue "lrr" [{lkk, unt}] ----
@@ -676,7 +678,7 @@ namespace ServerStandIn
             return CityId(city, new JsonObject());
         }
 
-        /// <summary>act.rcv: the chosen fallen warriors leave the city's "rcv" [{uid, c}] (rcv.upd) for the resurrection queue
+        /// <summary>act.rcv: the chosen fallen warriors leave the city's "rcv" [{uid, c}] (rcv.upd/del) for the resurrection queue
         /// "rcq" [{lkk, unt}], sent as rcv.add with "lrr"; its end (after "buildTime") brings them back.</summary>
         private JsonObject Resurrect(Session s, JsonObject c)
         {

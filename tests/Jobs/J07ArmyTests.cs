@@ -74,13 +74,13 @@ public class J07ArmyTests
 			Assert.True(GameRun.RunUntil(() => City.Units.ContainsKey(Archer) && City.Units[Archer].Count == 10));
 			Assert.Contains("act.uts", server.Received);
 
-			// Hospital, Recovery tab: all 20 wounded chosen and healed; the tab shows the healing.
+			// Hospital, Recovery tab: all 20 wounded chosen and healed; the tab shows the healing and no wounded are left.
 			PanelManager.CloseAll();
 			PanelManager.OpenBuildingPanel(Building(17), 1);
 			Assert.True(Shown<BuildingPanel>());
 			GameRun.Find<HospitalCapacityBlock>().SelectAllClick();
 			GameRun.Find<HospitalHealBlock>().ImproveClick();
-			Assert.True(GameRun.RunUntil(() => GameRun.Find<HospitalContent>().IsHealing));
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<HospitalContent>().IsHealing && CoreBase.Game.User.RecoveryUnits.Count == 0));
 			Assert.Contains(@"""e"":""act.lzr"",""cid"":1,""unt"":[{""uid"":1,""c"":20}]", Sent("act.lzr"));
 			Assert.Equal(20, DataHelper.GetRecoveryQueueUnitsNumber(1));
 
@@ -180,6 +180,7 @@ public class J07ArmyTests
 			Assert.Contains(@"""e"":""act.rcv"",""cid"":1,""unt"":[{""uid"":1,""c"":10}]", Sent("act.rcv"));
 			server.Change(state => ((System.Text.Json.Nodes.JsonObject)state["cities"][0]["rcq"][0])["end"] = 0);
 			Assert.True(GameRun.RunUntil(() => City.Units[Warrior].Count == 110 && CoreBase.Game.User.ResurrectionQueue.Count == 0));
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<HospitalContentResurrection>().GetChilds<HospitalMessageBlock>(true).Single().Visible && !resurrect.Visible));
 		}
 	}
 }
