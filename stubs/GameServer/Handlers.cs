@@ -175,8 +175,8 @@ namespace ServerStandIn
                     ["act.cmm"] = (s, c) => Competition(s, c, x => Push(s, "cmp.mem", new JsonObject { ["mem"] = Clone(x["mem"]) ?? new JsonArray() })),
                     ["act.csp"] = KingdomsBattlePresents,
                     // J19 alliance help: the state's "helpRequests" (others', key "hid") and "ownHelpRequests"
-                    ["act.hrc"] = (s, c) => HelpAsk(s, new JsonObject { ["cid"] = Num(c, "cid"), ["ckk"] = Str(c, "ckk") }),
-                    ["act.hre"] = (s, c) => HelpAsk(s, new JsonObject { ["ekk"] = Str(c, "ekk") }),
+                    ["act.hrc"] = (s, c) => HelpAsk(s, new JsonObject { ["tp"] = 0, ["pkk"] = Str(c, "ckk") }),
+                    ["act.hre"] = (s, c) => HelpAsk(s, new JsonObject { ["tp"] = 1, ["pkk"] = Str(c, "ekk") }),
                     ["act.hrh"] = HelpOthers,
                     // J19 battle mail: the state's "battleMails" [{mkk, ...report}]
                     ["act.abc"] = (s, c) => Push(s, "bat.cnt", new JsonObject { ["cnt"] = List(State, "battleMails").Count }),

@@ -40,6 +40,21 @@ public class J19AllianceHelpTests
 	}
 
 	[Fact]
+	public void AskingHelpWithAnUpgradeDisablesItsHelpButton()
+	{
+		using (var server = Start(InAlliance + @", ""questsClosed"": [{""qid"": 1}, {""qid"": 5}]",
+			@"""blq"": [{""ckk"": ""q1"", ""bkk"": ""b1"", ""bid"": 1, ""l"": 2, ""pid"": 1, ""t"": 3600, ""s"": 3600}]"))
+		{
+			PanelManager.OpenBuildingPanel(CoreBase.Game.User.CurrentCity.Buildings["b1"]);
+			var progress = Shown<BuildingProgressBlock>();
+			Assert.True(GameRun.RunUntil(() => progress.HelpEnabled));
+			progress.HelpClick();
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.hrc"",""cid"":1,""ckk"":""q1""}")));
+			Assert.True(GameRun.RunUntil(() => !progress.HelpEnabled, 5));
+		}
+	}
+
+	[Fact]
 	public void OrderingWithTooFewValourPointsAlertsAndSendsNothing()
 	{
 		using (var server = Start(InAlliance.Replace(@"""vpn"": 100", @"""vpn"": 30")))
@@ -99,11 +114,11 @@ public class J19AllianceHelpTests
 	/// <summary>The server's log lines since the city was shown.</summary>
 	private static readonly List<string> Lines = new List<string>();
 
-	private static ServerStandIn.GameServer Start(string extra)
+	private static ServerStandIn.GameServer Start(string extra, string queue = @"""blq"": []")
 	{
 		if (PanelManager.Instance != null)
 			PanelManager.CloseAll();
-		var server = GameRun.StartInCity(GameRun.State(extra).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},"));
+		var server = GameRun.StartInCity(GameRun.State(extra).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},").Replace(@"""blq"": []", queue));
 		lock (Lines)
 			Lines.Clear();
 		server.Log += line => { lock (Lines) Lines.Add(line); };
