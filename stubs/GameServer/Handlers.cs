@@ -15,7 +15,7 @@
 //   statistics [{uid, stt...}]; ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
 //   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts}];
-//   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], kingdoms;
+//   leaderRole; helpRequests, ownHelpRequests; loyalty (points); an alliance's store "sit" [{iid, c}] and its history "shi"; world [{lx, ly, kid...}], kingdoms;
 //   bookmarks, bookmarkQuantity (the limit); competitions [{eid..., prs, rp, rtn, mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
 //   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
@@ -178,6 +178,10 @@ namespace ServerStandIn
                     ["act.hrc"] = (s, c) => HelpAsk(s, new JsonObject { ["tp"] = 0, ["pkk"] = Str(c, "ckk") }),
                     ["act.hre"] = (s, c) => HelpAsk(s, new JsonObject { ["tp"] = 1, ["pkk"] = Str(c, "ekk") }),
                     ["act.hrh"] = HelpOthers,
+                    // J19 alliance store: the own alliance's "sit" [{iid, c}] (for sale) and "shi" [{dt, usr, a, iid, c, p}] (history); the user's "loyalty"
+                    ["act.bis"] = StoreBuy,
+                    ["act.shl"] = (s, c) => OwnAlliance is JsonObject a
+                        ? Push(s, "shi.add", new JsonObject { ["shi"] = Arr(List(a, "shi").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }) : ErrorReply(s, 1),
                     // J19 battle mail: the state's "battleMails" [{mkk, ...report}]
                     ["act.abc"] = (s, c) => Push(s, "bat.cnt", new JsonObject { ["cnt"] = List(State, "battleMails").Count }),
                     ["act.aba"] = (s, c) => Push(s, "bat.add", new JsonObject { ["mal"] = Arr(List(State, "battleMails").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }),
@@ -289,12 +293,18 @@ namespace ServerStandIn
                 s.Push("bst.add", new JsonObject { ["bst"] = Timed(boosts) });
             if (State["dailyBonus"] is JsonObject dailyBonus)
                 s.Push("lct.add", new JsonObject { ["lct"] = new JsonArray(Clone(dailyBonus)) });
+            if (State["loyalty"] != null)
+                s.Push("usr.lpn", new JsonObject { ["lpn"] = Num(State, "loyalty") });
             if (State["newsStatus"] is JsonObject newsStatus)
                 s.Push("nws.add", (JsonObject)Clone(newsStatus));
             if (OwnAlliance != null)
             {
                 s.Push("aln.add", new JsonObject { ["aln"] = AllianceHead(OwnAlliance) });
                 s.Push("mmb.add", new JsonObject { ["mmb"] = Clone(OwnAlliance["mmb"]) });
+                if (OwnAlliance["sit"] is JsonArray sale)
+                    s.Push("sit.upd", new JsonObject { ["itm"] = Clone(sale) });
+                if (OwnAlliance["shi"] is JsonArray history)
+                    s.Push("shc.upd", new JsonObject { ["c"] = history.Count });
             }
             if (State["bookmarks"] is JsonArray bookmarks)
                 s.Push("bkm.add", new JsonObject { ["bkm"] = Clone(bookmarks) });
@@ -1519,6 +1529,23 @@ namespace ServerStandIn
             foreach (var done in requests.OfType<JsonObject>().Where(r => keys.Contains(Str(r, "hid"))).ToList())
                 requests.Remove(done);
             return Push(s, "hur.del", new JsonObject { ["ids"] = new JsonArray(keys.Select(k => (JsonNode)k).ToArray()) });
+        }
+
+        /// <summary>act.bis {iid, c}: the item leaves the store (sit.upd) for the user's items for its loyalty points (usr.lpn);
+        /// the purchase is a line of the store's history (shc.upd).</summary>
+        private JsonObject StoreBuy(Session s, JsonObject c)
+        {
+            var sale = OwnAlliance == null ? null : Find(List(OwnAlliance, "sit"), "iid", Str(c, "iid"));
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemId") == Num(c, "iid"));
+            long count = Num(c, "c", 1), price = Num(item, "loyaltyPoints") * count;
+            if (sale == null || Num(sale, "c") < count || Num(State, "loyalty") < price) return ErrorReply(s, 1);
+            sale["c"] = Num(sale, "c") - count;
+            State["loyalty"] = Num(State, "loyalty") - price;
+            List(OwnAlliance, "shi").Add(new JsonObject { ["dt"] = DateTime.UtcNow.ToString("s"), ["usr"] = Clone(User), ["a"] = 1, ["iid"] = Num(c, "iid"), ["c"] = count, ["p"] = price });
+            Broadcast("sit.upd", new JsonObject { ["itm"] = new JsonArray(Clone(sale)) });
+            Broadcast("shc.upd", new JsonObject { ["c"] = List(OwnAlliance, "shi").Count });
+            s.Push("usr.lpn", new JsonObject { ["lpn"] = Num(State, "loyalty") });
+            return ItemCount(Num(c, "iid"), count);
         }
 
         /// <summary>act.lcr: the state's "dailyBonus" {lti, cid, t, prs} is taken (lcp.rew) and the next one

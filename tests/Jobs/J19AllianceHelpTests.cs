@@ -68,6 +68,22 @@ public class J19AllianceHelpTests
 	}
 
 	[Fact]
+	public void BuyingFromTheStoreGivesTheItemAndAHistoryLine()
+	{
+		using (var server = Start(InAlliance.Replace(@"""mm"": 50,", @"""mm"": 50, ""sit"": [{""iid"": 9, ""c"": 3}],
+			""shi"": [{""dt"": ""2020-01-01T10:00:00"", ""usr"": {""uid"": 2, ""fn"": ""Asa""}, ""a"": 0, ""iid"": 9, ""c"": 1, ""p"": 50}],") + @", ""loyalty"": 100"))
+		{
+			OpenOrder(17).Buy();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Items.ContainsKey(9) && CoreBase.Game.User.LoyaltyPoints == 90
+				&& CoreBase.Game.User.AllianceMarketItems[9].Count == 2));
+
+			OpenStorePage(19);
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.shl"",""f"":0,""c"":2}")
+				&& GameRun.Find<AllianceMarketHistoryContent>()?.GetChilds<AllianceMarketHistoryItem>(true).Count() == 2));
+		}
+	}
+
+	[Fact]
 	public void StatisticsGiveTheWinRateAsPlunderPerWonFight()
 	{
 		using (var server = Start(InAlliance.Replace(@"""mm"": 50,", @"""mm"": 50, ""sts"": [{""sid"": 0, ""c"": 0}, {""sid"": 1, ""c"": 500}, {""sid"": 2, ""c"": 4}],")))
@@ -92,15 +108,24 @@ public class J19AllianceHelpTests
 		}
 	}
 
-	/// <summary>My clan, Store, Catalogue, then Order on the catalogue's item: the order block.</summary>
-	private static AllianceMarketOrderBlock OpenOrder()
+	/// <summary>My clan, Store, Catalogue (18), then Order on the catalogue's item, or the store (17) and Buy: the order block.</summary>
+	private static AllianceMarketOrderBlock OpenOrder(int page = 18)
+	{
+		OpenStorePage(page);
+		if (page == 18)
+			Shown<AllianceMarketItem>().Order();
+		else
+			Shown<AllianceMarketItem>().Buy();
+		return Shown<AllianceMarketOrderBlock>();
+	}
+
+	/// <summary>My clan, Store, then the store's page of that menu type (17 store, 18 catalogue, 19 history).</summary>
+	private static void OpenStorePage(int page)
 	{
 		PanelManager.CloseAll();
 		PanelManager.Instance.OpenPanel(typeof(AlliancePanel));
 		Shown<MyAllianceTabControl>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == 5).Clicked();
-		Shown<AllianceMarketMainMenuPanelContent>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == 18).Clicked();
-		Shown<AllianceMarketItem>().Order();
-		return Shown<AllianceMarketOrderBlock>();
+		Shown<AllianceMarketMainMenuPanelContent>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == page).Clicked();
 	}
 
 	/// <summary>The control T once its panel is open (a tap while a panel opens goes nowhere).</summary>
