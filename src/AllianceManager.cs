@@ -261,7 +261,6 @@ public class AllianceManager : BaseManager
 
 	private void MarketHistoryAddHandler(AllianceMarketHistoryEventData data)
 	{
-		User.AllianceMarketHistoryCount++;
 		if (AllianceMarketHistoryAdd != null)
 			AllianceMarketHistoryAdd(data);
 	}

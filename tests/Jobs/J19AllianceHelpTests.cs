@@ -80,6 +80,7 @@ public class J19AllianceHelpTests
 			OpenStorePage(19);
 			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.shl"",""f"":0,""c"":2}")
 				&& GameRun.Find<AllianceMarketHistoryContent>()?.GetChilds<AllianceMarketHistoryItem>(true).Count() == 2));
+			Assert.Empty(GameRun.Find<AllianceMarketHistoryContent>().GetChilds<MailLoadMore>(true)); // the whole history is shown
 		}
 	}
 
