@@ -207,6 +207,7 @@ namespace ServerStandIn
                     ["act.aal"] = (s, c) => Push(s, "ass.add", new JsonObject { ["ass"] = Arr(List(State, "assaults").OfType<JsonObject>().Select(AssaultHead)) }),
                     ["act.aao"] = (s, c) => Assault(s, c, a => s.Push("ass.pas", new JsonObject { ["aid"] = Str(a, "aid"), ["pas"] = Clone(a["pas"]) ?? new JsonArray() })),
                     ["act.aas"] = (s, c) => Assault(s, c, a => { a["sid"] = 3; Broadcast("ass.upd", AssaultHead(a)); }),
+                    ["act.asc"] = (s, c) => Assault(s, c, a => { List(State, "assaults").Remove(a); Broadcast("ass.del", new JsonObject { ["aid"] = Str(a, "aid") }); }),
                     // J20 embassy: a city's "def" [{dkk, usr, unt, asid?}] (defenders in it); sentinel: the "world" by lid and level
                     ["act.dfr"] = DefenderReturn,
                     ["act.ksl2"] = (s, c) => Push(s, "wld.lcn2", new JsonObject { ["cs"] = Arr(List(State, "world").OfType<JsonObject>().Where(l =>

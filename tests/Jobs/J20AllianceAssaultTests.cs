@@ -52,6 +52,21 @@ public class J20AllianceAssaultTests
 	}
 
 	[Fact]
+	public void CancelledAssaultLeavesTheList()
+	{
+		using (var server = Start(InAlliance + ", " + Assault, Market + @", {""bkk"": ""b18"", ""bid"": 18, ""l"": 1, ""pid"": 18}"))
+		{
+			PanelManager.OpenAssaultInfo();
+			Shown<AssaultListItem>().DetailsClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.aao") && GameRun.Find<AssaultDetailsListTopItem>() != null));
+			Shown<AssaultDetailsListTopItem>().CancelClick();
+			Shown<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.asc"",""cid"":1,""aid"":""A1""}")));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Assault.Count == 0, 5));
+		}
+	}
+
+	[Fact]
 	public void SendingFoodToAMember()
 	{
 		using (var server = Start(InAlliance))
