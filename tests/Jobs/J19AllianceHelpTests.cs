@@ -40,6 +40,21 @@ public class J19AllianceHelpTests
 	}
 
 	[Fact]
+	public void AskingHelpWithAnUpgradeDisablesItsHelpButton()
+	{
+		using (var server = Start(InAlliance + @", ""questsClosed"": [{""qid"": 1}, {""qid"": 5}]",
+			@"""blq"": [{""ckk"": ""q1"", ""bkk"": ""b1"", ""bid"": 1, ""l"": 2, ""pid"": 1, ""t"": 3600, ""s"": 3600}]"))
+		{
+			PanelManager.OpenBuildingPanel(CoreBase.Game.User.CurrentCity.Buildings["b1"]);
+			var progress = Shown<BuildingProgressBlock>();
+			Assert.True(GameRun.RunUntil(() => progress.HelpEnabled));
+			progress.HelpClick();
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.hrc"",""cid"":1,""ckk"":""q1""}")));
+			Assert.True(GameRun.RunUntil(() => !progress.HelpEnabled, 5));
+		}
+	}
+
+	[Fact]
 	public void OrderingWithTooFewValourPointsAlertsAndSendsNothing()
 	{
 		using (var server = Start(InAlliance.Replace(@"""vpn"": 100", @"""vpn"": 30")))
@@ -49,6 +64,23 @@ public class J19AllianceHelpTests
 			Assert.Equal(Language.Message.NotEnoughPointsOfValorForMakingOrder, PanelManager.Instance.ActivePanel.Data.Get<string>("text"));
 			GameRun.Wait();
 			Assert.DoesNotContain("act.bic", server.Received);
+		}
+	}
+
+	[Fact]
+	public void BuyingFromTheStoreGivesTheItemAndAHistoryLine()
+	{
+		using (var server = Start(InAlliance.Replace(@"""mm"": 50,", @"""mm"": 50, ""sit"": [{""iid"": 9, ""c"": 3}],
+			""shi"": [{""dt"": ""2020-01-01T10:00:00"", ""usr"": {""uid"": 2, ""fn"": ""Asa""}, ""a"": 0, ""iid"": 9, ""c"": 1, ""p"": 50}],") + @", ""loyalty"": 100"))
+		{
+			OpenOrder(17).Buy();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Items.ContainsKey(9) && CoreBase.Game.User.LoyaltyPoints == 90
+				&& CoreBase.Game.User.AllianceMarketItems[9].Count == 2));
+
+			OpenStorePage(19);
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.shl"",""f"":0,""c"":2}")
+				&& GameRun.Find<AllianceMarketHistoryContent>()?.GetChilds<AllianceMarketHistoryItem>(true).Count() == 2));
+			Assert.Empty(GameRun.Find<AllianceMarketHistoryContent>().GetChilds<MailLoadMore>(true)); // the whole history is shown
 		}
 	}
 
@@ -77,15 +109,24 @@ public class J19AllianceHelpTests
 		}
 	}
 
-	/// <summary>My clan, Store, Catalogue, then Order on the catalogue's item: the order block.</summary>
-	private static AllianceMarketOrderBlock OpenOrder()
+	/// <summary>My clan, Store, Catalogue (18), then Order on the catalogue's item, or the store (17) and Buy: the order block.</summary>
+	private static AllianceMarketOrderBlock OpenOrder(int page = 18)
+	{
+		OpenStorePage(page);
+		if (page == 18)
+			Shown<AllianceMarketItem>().Order();
+		else
+			Shown<AllianceMarketItem>().Buy();
+		return Shown<AllianceMarketOrderBlock>();
+	}
+
+	/// <summary>My clan, Store, then the store's page of that menu type (17 store, 18 catalogue, 19 history).</summary>
+	private static void OpenStorePage(int page)
 	{
 		PanelManager.CloseAll();
 		PanelManager.Instance.OpenPanel(typeof(AlliancePanel));
 		Shown<MyAllianceTabControl>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == 5).Clicked();
-		Shown<AllianceMarketMainMenuPanelContent>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == 18).Clicked();
-		Shown<AllianceMarketItem>().Order();
-		return Shown<AllianceMarketOrderBlock>();
+		Shown<AllianceMarketMainMenuPanelContent>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == page).Clicked();
 	}
 
 	/// <summary>The control T once its panel is open (a tap while a panel opens goes nowhere).</summary>
@@ -99,11 +140,11 @@ public class J19AllianceHelpTests
 	/// <summary>The server's log lines since the city was shown.</summary>
 	private static readonly List<string> Lines = new List<string>();
 
-	private static ServerStandIn.GameServer Start(string extra)
+	private static ServerStandIn.GameServer Start(string extra, string queue = @"""blq"": []")
 	{
 		if (PanelManager.Instance != null)
 			PanelManager.CloseAll();
-		var server = GameRun.StartInCity(GameRun.State(extra).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},"));
+		var server = GameRun.StartInCity(GameRun.State(extra).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},").Replace(@"""blq"": []", queue));
 		lock (Lines)
 			Lines.Clear();
 		server.Log += line => { lock (Lines) Lines.Add(line); };
