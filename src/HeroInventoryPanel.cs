@@ -1,8 +1,9 @@
 /*
- * The stored armor that fits one of the hero's slots (PanelData "protectionType", "slotId",
- * "retunToHeroScreen"): each piece with a button that opens its details for that slot, where it
- * is put on.
+ * The armor worn in one of the hero's slots and the stored armor that fits it (PanelData "protectionType",
+ * "slotId", "retunToHeroScreen"): each piece with a button that opens its details for that slot, where it
+ * is taken off or put on.
  */
+using System.Linq;
 using Braredex.Vikings.Server.API.Dictionary;
 
 public class HeroInventoryPanel : CaptionPanel
@@ -27,7 +28,7 @@ public class HeroInventoryPanel : CaptionPanel
         background.AddChild(new VBottomBorderSpacingControl());
 
         int count = 0;
-        foreach (var armorData in CoreBase.Game.User.Armor.Values)
+        foreach (var armorData in CoreBase.Game.User.CurrentCity.Hero.Armors.List.Where(a => a.SlotId == slotId).Concat(CoreBase.Game.User.Armor.Values))
         {
             DictionaryInfo.Armor armor;
             if (!CoreBase.Game.Dictionary.Armors.TryGetValue(armorData.Id, out armor) || armor.ProtectionType != protectionType)
@@ -35,7 +36,7 @@ public class HeroInventoryPanel : CaptionPanel
 
             ++count;
             scroll.AddChild(new StorehouseArmorItem(armor, armorData));
-            var button = (CommonButton)scroll.AddChild(new CommonButton("Common/RedBigButton", Language.Common.EquipHero, true));
+            var button = (CommonButton)scroll.AddChild(new CommonButton("Common/RedBigButton", armorData.SlotId != 0 ? Language.Common.TakeOffFromHero : Language.Common.EquipHero, true));
             var data = armorData;
             button.Clicked += () => PanelManager.OpenStorehouseArmorPanel(data, armor, slotId, returnToHero);
             scroll.AddChild(new VBorderSpacingControl(7));

@@ -52,7 +52,7 @@ public class J09HeroTests
 	}
 
 	[Fact]
-	public void HeroShowsItsFiguresLearnsASkillWearsArmorAndIsRenamed()
+	public void HeroShowsItsFiguresLearnsASkillWearsAndTakesOffArmorAndIsRenamed()
 	{
 		using (var server = Start(State()))
 		{
@@ -85,6 +85,18 @@ public class J09HeroTests
 			GameRun.Find<StorehouseArmorButtonsBlock>().EquipClick();
 			Assert.True(GameRun.RunUntil(() => !hero.WearedHeadBackVisible && GameRun.Panel<BuildingPanel>() != null));
 			Assert.Contains(@"""e"":""act.gaa2"",""cid"":1,""akk"":7,""sid"":1", Sent("act.gaa2"));
+
+			// The worn helmet, taken off from the slot.
+			hero.ShowInventory(CharacterSlotType.Helmet);
+			Assert.True(Shown<HeroInventoryPanel>());
+			GameRun.Find<CommonButton>().Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<StorehouseArmorButtonsBlock>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Find<StorehouseArmorButtonsBlock>().EquipClick();
+			Assert.True(GameRun.RunUntil(() => hero.WearedHeadBackVisible && CoreBase.Game.User.Armor.Count == 1));
+			Assert.Contains(@"""e"":""act.gar2"",""cid"":1,""sid"":1", Sent("act.gar2"));
+			PanelManager.Back();
+			PanelManager.Back();
+			Assert.True(Shown<BuildingPanel>());
 
 			// Renamed Bjorn.
 			hero.ChangeNameClick();
