@@ -52,7 +52,7 @@ public class J09HeroTests
 	}
 
 	[Fact]
-	public void HeroShowsItsFiguresLearnsASkillWearsAndTakesOffArmorAndIsRenamed()
+	public void HeroShowsItsFiguresLearnsASkillWearsAndTakesOffArmorChangesItsLookAndIsRenamed()
 	{
 		using (var server = Start(State()))
 		{
@@ -97,6 +97,14 @@ public class J09HeroTests
 			PanelManager.Back();
 			PanelManager.Back();
 			Assert.True(Shown<BuildingPanel>());
+
+			// The other sex's look (skin 2 of the dictionary's two), applied.
+			hero.ChangeViewClick();
+			Assert.True(Shown<ChangeSkinPanel>());
+			GameRun.Find<ChangeSkinContent>().SexClick();
+			GameRun.Find<ChangeSkinContent>().ApplyClick();
+			Assert.True(GameRun.RunUntil(() => Hero.SkinId == 2 && GameRun.Panel<BuildingPanel>() != null));
+			Assert.Contains(@"""e"":""act.hrs"",""cid"":1,""sid"":2,""hid"":2", Sent("act.hrs"));
 
 			// Renamed Bjorn.
 			hero.ChangeNameClick();
