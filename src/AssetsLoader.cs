@@ -26,7 +26,7 @@ public class AssetsLoader<T> where T : class
     private readonly List<string> _toUnload = new List<string>();
 
     /// <summary>
-    /// Hands the asset to the waiter once its bundle is loaded (null if it fails). A preload only
+    /// Hands the asset to the waiter once its bundle is loaded (null if it fails or no path is given). A preload only
     /// brings the bundle into the cache and hands on null. Loads start at once, whatever their
     /// priority.
     /// </summary>
@@ -150,6 +150,10 @@ public class AssetsLoader<T> where T : class
     private Entry GetEntry(string path)
     {
         Entry entry;
+        if (path == null)
+        {
+            return null; // no asset named (a hero skin the dictionary lacks): the waiter gets null
+        }
         if (_entries.TryGetValue(path, out entry))
         {
             return entry;

@@ -116,6 +116,19 @@ public class J09HeroTests
 	}
 
 	[Fact]
+	public void AGameWhoseHeroHasNoSkinStartsAfterOneWhoseHeroHadOne()
+	{
+		using (Start(State().Replace(@"""tid"": 1}", @"""tid"": 1, ""sid"": 1}")))
+		{
+			Assert.Equal(1, Hero.SkinId);
+		}
+		using (Start(State()))
+		{
+			Assert.Equal(0, Hero.SkinId);
+		}
+	}
+
+	[Fact]
 	public void ANameUnchangedEmptyOrOfWrongLengthIsRefused()
 	{
 		using (var server = Start(State()))
