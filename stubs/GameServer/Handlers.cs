@@ -116,6 +116,7 @@ namespace ServerStandIn
                     ["act.hrn"] = (s, c) => HeroChange(s, c, "her.prf", h => h["n"] = Str(c, "n") ?? ""),
                     ["act.hrs"] = (s, c) => HeroChange(s, c, "her.prf", h => { h["sid"] = Num(c, "sid"); h["hid"] = Num(c, "hid"); }),
                     ["act.hru"] = (s, c) => HeroChange(s, c, "her.stt", h => HeroSkillUp(h, Num(c, "sid"))),
+                    ["act.hrr"] = HeroSkillsReset,
                     ["act.gaa2"] = (s, c) => HeroArmor(s, c, true),
                     ["act.gar2"] = (s, c) => HeroArmor(s, c, false),
                     ["act.itb"] = ItemBuy,
@@ -1025,6 +1026,24 @@ namespace ServerStandIn
             if (entry == null) List(hero, "skl").Add(entry = new JsonObject { ["sid"] = skill, ["l"] = 0 });
             entry["l"] = Num(entry, "l") + 1;
             hero["p"] = Math.Max(0, Num(hero, "p") - 1);
+        }
+
+        /// <summary>act.hrr gives the hero's skill levels back as free points; with no money ("m" 0) it takes one of the
+        /// state's items whose dictionary itemType is 32 (the skills reset).</summary>
+        private JsonObject HeroSkillsReset(Session s, JsonObject c)
+        {
+            if (Num(c, "m") == 0)
+            {
+                var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>()
+                    .FirstOrDefault(i => Num(i, "itemType") == 32 && Find(List(State, "items"), "iid", Str(i, "itemId")) != null);
+                if (item == null) return ErrorReply(s, 1);
+                ItemCount(Num(item, "itemId"), -1);
+            }
+            return HeroChange(s, c, "her.stt", h =>
+            {
+                h["p"] = Num(h, "p") + List(h, "skl").OfType<JsonObject>().Sum(x => Num(x, "l"));
+                h["skl"] = new JsonArray();
+            });
         }
 
         /// <summary>act.gaa2 puts the user's armor {akk, aid} ("armor") on the hero's slot "sid" (what it held goes back);

@@ -129,6 +129,26 @@ public class J09HeroTests
 	}
 
 	[Fact]
+	public void ASkillsResetItemFromMyItemsGivesTheSkillPointsBack()
+	{
+		using (var server = Start(State().Replace(@"""skl"": []", @"""skl"": [{""sid"": 1, ""l"": 2}]").Replace(@"""iid"": 8", @"""iid"": 45")))
+		{
+			PanelManager.OpenItemShop();
+			Assert.True(Shown<ItemShopPanel>());
+			var tabs = GameRun.Panel<ItemShopPanel>().GetChilds<TabButton>(true).ToList();
+			tabs[1].Click();
+			tabs[3].Click();
+			InventoryItem item = null;
+			Assert.True(GameRun.RunUntil(() => (item = GameRun.Panel<ItemShopPanel>().GetChilds<InventoryItem>(true).FirstOrDefault(i => i.Visible && i.Item != null && i.Item.Id == 45)) != null));
+			item.Use();
+			Assert.True(Shown<AlertDialog>());
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => Hero.FreePoints == 5 && Hero.Skills.Count == 0 && !CoreBase.Game.User.Items.ContainsKey(45)));
+			Assert.Contains(@"""e"":""act.hrr"",""cid"":1,""m"":0", Sent("act.hrr"));
+		}
+	}
+
+	[Fact]
 	public void ANameUnchangedEmptyOrOfWrongLengthIsRefused()
 	{
 		using (var server = Start(State()))
