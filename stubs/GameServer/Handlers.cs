@@ -8,7 +8,7 @@
 //   login {uid, sid, tn, av, fb, servers: [id | {id, host, port}]}   balancer reply (sct from servers)
 //   main {...}            laid over main.json (maintenance {enabled, time}, update {enabled, url, required})
 //   files [...]           replaces the files list; user {uid, fn, ph, aln...}; money; registerTime
-//   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her, def, phn, rnf (its troops standing in others' cities)}]; rsc, rsq (research)
+//   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her, sets, def, phn, rnf (its troops standing in others' cities)}]; rsc, rsq (research)
 //   mails [{mkk, gid, tid, u, tm, usr, msgs?: [{s, did, tm}]}] (with msgs: a private dialog); dialogGroup
 //   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
 //   armor [{akk, aid}] (the user's armor storage; a hero's worn ones in its "arm" with "sid");
@@ -281,6 +281,12 @@ namespace ServerStandIn
                     s.Push(key + ".add", new JsonObject { [key] = Timed(list) });
             foreach (var city in Cities.OfType<JsonObject>().Where(x => x["her"] != null))
                 s.Push("her.add", new JsonObject { ["cid"] = Num(city, "cid"), ["her"] = Clone(city["her"]) });
+            foreach (var city in Cities.OfType<JsonObject>().Where(x => x["sets"] is JsonObject))
+            {
+                var sets = (JsonObject)Clone(city["sets"]);
+                sets["cid"] = Num(city, "cid");
+                s.Push("set.add", sets);
+            }
             if (State["items"] is JsonArray items)
                 s.Push("itm.add", new JsonObject { ["itm"] = Clone(items) });
             foreach (var key in new[] { "mat", "jwr", "arm", "cft" })

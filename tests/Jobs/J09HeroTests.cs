@@ -149,6 +149,17 @@ public class J09HeroTests
 	}
 
 	[Fact]
+	public void AHeroWithSetsStartsAndItsSetsTabShowsTheFreeSlot()
+	{
+		using (var server = Start(State().Replace(@"""tid"": 1}", @"""tid"": 1}, ""sets"": {""p"": 0, ""cs"": 0, ""set"": [{""sid"": 1, ""n"": """"}]}")))
+		{
+			GameRun.Panel<BuildingPanel>().GetChilds<TabButton>(true).ToList()[2].Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<HeroCreateUnblockSetBlock>() != null));
+			Assert.Equal(Language.SetHero.AvailableSlot, GameRun.Find<HeroCreateUnblockSetBlock>().Title);
+		}
+	}
+
+	[Fact]
 	public void ANameUnchangedEmptyOrOfWrongLengthIsRefused()
 	{
 		using (var server = Start(State()))
