@@ -119,6 +119,11 @@ namespace ServerStandIn
                     ["act.hrr"] = HeroSkillsReset,
                     ["act.gaa2"] = (s, c) => HeroArmor(s, c, true),
                     ["act.gar2"] = (s, c) => HeroArmor(s, c, false),
+                    // J9 hero sets: a city's "sets" {p, cs, set: [{sid, n, skl, arm}]} (a deleted set is left unnamed)
+                    ["act.sec"] = (s, c) => HeroSet(s, c, (h, x) => { x["n"] = Str(c, "n"); x["skl"] = Clone(h["skl"]); x["arm"] = Clone(h["arm"]); }),
+                    ["act.seu"] = (s, c) => HeroSet(s, c, (h, x) => { x["skl"] = Clone(h["skl"]); x["arm"] = Clone(h["arm"]); }),
+                    ["act.sen"] = (s, c) => HeroSet(s, c, (h, x) => x["n"] = Str(c, "n")),
+                    ["act.sed"] = (s, c) => HeroSet(s, c, (h, x) => { x["n"] = ""; x["skl"] = new JsonArray(); x["arm"] = new JsonArray(); }),
                     ["act.itb"] = ItemBuy,
                     ["act.itbu"] = ItemBuyAndUse,
                     ["act.itu"] = ItemUse,
@@ -1050,6 +1055,17 @@ namespace ServerStandIn
                 h["p"] = Num(h, "p") + List(h, "skl").OfType<JsonObject>().Sum(x => Num(x, "l"));
                 h["skl"] = new JsonArray();
             });
+        }
+
+        /// <summary>Changes the city's hero set "sid" (given the hero) and sends it back: set.upd {cid, set: [it]}.</summary>
+        private JsonObject HeroSet(Session s, JsonObject c, Action<JsonObject, JsonObject> change)
+        {
+            var city = City(c);
+            var set = city == null ? null : Find(List(Obj(city, "sets"), "set"), "sid", Str(c, "sid"));
+            if (set == null) return ErrorReply(s, 1);
+            change(Obj(city, "her"), set);
+            Broadcast("set.upd", new JsonObject { ["cid"] = Num(city, "cid"), ["set"] = new JsonArray(Clone(set)) });
+            return new JsonObject { ["cid"] = Num(city, "cid") };
         }
 
         /// <summary>act.gaa2 puts the user's armor {akk, aid} ("armor") on the hero's slot "sid" (what it held goes back);

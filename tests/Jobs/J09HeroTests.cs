@@ -149,13 +149,38 @@ public class J09HeroTests
 	}
 
 	[Fact]
-	public void AHeroWithSetsStartsAndItsSetsTabShowsTheFreeSlot()
+	public void ASetIsSavedRenamedResavedAndDeletedInTheSetsTab()
 	{
 		using (var server = Start(State().Replace(@"""tid"": 1}", @"""tid"": 1}, ""sets"": {""p"": 0, ""cs"": 0, ""set"": [{""sid"": 1, ""n"": """"}]}")))
 		{
 			GameRun.Panel<BuildingPanel>().GetChilds<TabButton>(true).ToList()[2].Click();
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<HeroCreateUnblockSetBlock>() != null));
-			Assert.Equal(Language.SetHero.AvailableSlot, GameRun.Find<HeroCreateUnblockSetBlock>().Title);
+			GameRun.Find<HeroCreateUnblockSetBlock>().CreateSetBtnClick();
+			Assert.True(Shown<CreateChangeHeroSetDialog>());
+			GameRun.Find<CreateChangeHeroSetDialogContent>().SetNameInput = "Raid";
+			GameRun.Find<CreateChangeHeroSetDialogContent>().CreateBtnClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<HeroSetBlock>() != null && GameRun.Find<HeroSetBlock>().Name == "Raid"));
+			Assert.Contains(@"""e"":""act.sec"",""cid"":1,""sid"":1,""n"":""Raid""", Sent("act.sec"));
+
+			GameRun.Find<HeroSetBlock>().OpenSetClick();
+			Assert.True(Shown<HeroSetInfoPanel>());
+			GameRun.Find<HeroSetChangeNameBlock>().ChangeBtnClick();
+			Assert.True(Shown<CreateChangeHeroSetDialog>());
+			GameRun.Find<CreateChangeHeroSetDialogContent>().SetNameInput = "Siege";
+			GameRun.Find<CreateChangeHeroSetDialogContent>().CreateBtnClick();
+			Assert.True(GameRun.RunUntil(() => Hero.Sets[1].Name == "Siege" && GameRun.Panel<HeroSetInfoPanel>() != null));
+			Assert.Contains(@"""e"":""act.sen"",""cid"":1,""sid"":1,""n"":""Siege""", Sent("act.sen"));
+
+			GameRun.Find<HeroSetInfoBlock>().ResaveBtnClick();
+			Assert.True(Shown<AlertDialog>());
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.seu") && GameRun.Panel<HeroSetInfoPanel>() != null));
+
+			GameRun.Find<HeroSetInfoBlock>().DeleteBtnClick();
+			Assert.True(Shown<AlertDialog>());
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => Hero.Sets[1].Name == "" && GameRun.Find<HeroCreateUnblockSetBlock>() != null && GameRun.Find<HeroSetBlock>() == null));
+			Assert.Contains(@"""e"":""act.sed"",""cid"":1,""sid"":1", Sent("act.sed"));
 		}
 	}
 
