@@ -123,6 +123,7 @@ namespace ServerStandIn
                     ["act.sec"] = (s, c) => HeroSet(s, c, (h, x) => { x["n"] = Str(c, "n"); x["skl"] = Clone(h["skl"]); x["arm"] = Clone(h["arm"]); }),
                     ["act.seu"] = (s, c) => HeroSet(s, c, (h, x) => { x["skl"] = Clone(h["skl"]); x["arm"] = Clone(h["arm"]); }),
                     ["act.sen"] = (s, c) => HeroSet(s, c, (h, x) => x["n"] = Str(c, "n")),
+                    ["act.sea"] = HeroSetActivate,
                     ["act.sed"] = (s, c) => HeroSet(s, c, (h, x) => { x["n"] = ""; x["skl"] = new JsonArray(); x["arm"] = new JsonArray(); }),
                     ["act.itb"] = ItemBuy,
                     ["act.itbu"] = ItemBuyAndUse,
@@ -1039,22 +1040,43 @@ namespace ServerStandIn
             hero["p"] = Math.Max(0, Num(hero, "p") - 1);
         }
 
-        /// <summary>act.hrr gives the hero's skill levels back as free points; with no money ("m" 0) it takes one of the
-        /// state's items whose dictionary itemType is 32 (the skills reset).</summary>
+        /// <summary>act.hrr gives the hero's skill levels back as free points; with no money ("m" 0) it takes a skills
+        /// reset item (dictionary itemType 32).</summary>
         private JsonObject HeroSkillsReset(Session s, JsonObject c)
         {
-            if (Num(c, "m") == 0)
-            {
-                var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>()
-                    .FirstOrDefault(i => Num(i, "itemType") == 32 && Find(List(State, "items"), "iid", Str(i, "itemId")) != null);
-                if (item == null) return ErrorReply(s, 1);
-                ItemCount(Num(item, "itemId"), -1);
-            }
-            return HeroChange(s, c, "her.stt", h =>
-            {
-                h["p"] = Num(h, "p") + List(h, "skl").OfType<JsonObject>().Sum(x => Num(x, "l"));
-                h["skl"] = new JsonArray();
-            });
+            if (Num(c, "m") == 0 && !TakeItemOfType(32)) return ErrorReply(s, 1);
+            return HeroChange(s, c, "her.stt", h => HeroSkillsSet(h, new JsonArray()));
+        }
+
+        /// <summary>The hero's skills become the given ones, its free points following.</summary>
+        private void HeroSkillsSet(JsonObject hero, JsonArray skills)
+        {
+            hero["p"] = Num(hero, "p") + List(hero, "skl").OfType<JsonObject>().Sum(x => Num(x, "l")) - skills.OfType<JsonObject>().Sum(x => Num(x, "l"));
+            hero["skl"] = skills;
+        }
+
+        /// <summary>Takes one of the state's items whose dictionary itemType is the given one (itm.upd/del); false if none.</summary>
+        private bool TakeItemOfType(long type)
+        {
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>()
+                .FirstOrDefault(i => Num(i, "itemType") == type && Find(List(State, "items"), "iid", Str(i, "itemId")) != null);
+            if (item != null) ItemCount(Num(item, "itemId"), -1);
+            return item != null;
+        }
+
+        /// <summary>act.sea: the hero takes the set's skills (her.stt) and the set is the chosen one (set.ups {cid, cs},
+        /// then set.upd of the set, on which the Sets tab is laid anew);
+        /// with no money ("m" 0) it takes a set activator item (dictionary itemType 20).</summary>
+        private JsonObject HeroSetActivate(Session s, JsonObject c)
+        {
+            var city = City(c);
+            var set = city == null ? null : Find(List(Obj(city, "sets"), "set"), "sid", Str(c, "sid"));
+            if (set == null || (Num(c, "m") == 0 && !TakeItemOfType(20))) return ErrorReply(s, 1);
+            HeroChange(s, c, "her.stt", h => HeroSkillsSet(h, (JsonArray)Clone(List(set, "skl"))));
+            Obj(city, "sets")["cs"] = Num(set, "sid");
+            Broadcast("set.ups", new JsonObject { ["cid"] = Num(city, "cid"), ["cs"] = Num(set, "sid") });
+            Broadcast("set.upd", new JsonObject { ["cid"] = Num(city, "cid"), ["set"] = new JsonArray(Clone(set)) });
+            return new JsonObject { ["cid"] = Num(city, "cid") };
         }
 
         /// <summary>Changes the city's hero set "sid" (given the hero) and sends it back: set.upd {cid, set: [it]}.</summary>

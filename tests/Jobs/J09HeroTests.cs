@@ -149,9 +149,10 @@ public class J09HeroTests
 	}
 
 	[Fact]
-	public void ASetIsSavedRenamedResavedAndDeletedInTheSetsTab()
+	public void ASetIsSavedRenamedResavedActivatedAndDeletedInTheSetsTab()
 	{
-		using (var server = Start(State().Replace(@"""tid"": 1}", @"""tid"": 1}, ""sets"": {""p"": 0, ""cs"": 0, ""set"": [{""sid"": 1, ""n"": """"}]}")))
+		using (var server = Start(State().Replace(@"""iid"": 8", @"""iid"": 46")
+			.Replace(@"""tid"": 1}", @"""tid"": 1}, ""sets"": {""p"": 0, ""cs"": 0, ""set"": [{""sid"": 1, ""n"": """"}]}")))
 		{
 			GameRun.Panel<BuildingPanel>().GetChilds<TabButton>(true).ToList()[2].Click();
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<HeroCreateUnblockSetBlock>() != null));
@@ -174,8 +175,16 @@ public class J09HeroTests
 			GameRun.Find<HeroSetInfoBlock>().ResaveBtnClick();
 			Assert.True(Shown<AlertDialog>());
 			GameRun.Find<AlertContentElements>().YesClick();
-			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.seu") && GameRun.Panel<HeroSetInfoPanel>() != null));
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.seu") && !Server.BasePlugin.IsWaitCommand && GameRun.Panel<HeroSetInfoPanel>() != null));
 
+			GameRun.Find<HeroSetInfoBlock>().ActivateBtnClick();
+			Assert.True(Shown<HeroSetActivateDialog>());
+			GameRun.Find<HeroSetActivateDialogContent>().Use();
+			Assert.True(GameRun.RunUntil(() => Hero.SelectedSetId == 1 && !CoreBase.Game.User.Items.ContainsKey(46) && GameRun.Find<HeroSetBlock>() != null && GameRun.Find<HeroSetBlock>().IsActive));
+			Assert.Contains(@"""e"":""act.sea"",""cid"":1,""sid"":1,""m"":0", Sent("act.sea"));
+
+			GameRun.Find<HeroSetBlock>().OpenSetClick();
+			Assert.True(Shown<HeroSetInfoPanel>());
 			GameRun.Find<HeroSetInfoBlock>().DeleteBtnClick();
 			Assert.True(Shown<AlertDialog>());
 			GameRun.Find<AlertContentElements>().YesClick();
