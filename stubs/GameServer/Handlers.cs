@@ -8,7 +8,7 @@
 //   login {uid, sid, tn, av, fb, servers: [id | {id, host, port}]}   balancer reply (sct from servers)
 //   main {...}            laid over main.json (maintenance {enabled, time}, update {enabled, url, required})
 //   files [...]           replaces the files list; user {uid, fn, ph, aln...}; money; registerTime
-//   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her, def, phn, rnf (its troops standing in others' cities),
+//   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her, sets, def, phn, rnf (its troops standing in others' cities),
 //          rcv (fallen warriors [{uid, c}]), rcq (their resurrection)}]; rsc, rsq (research)
 //   mails [{mkk, gid, tid, u, tm, usr, msgs?: [{s, did, tm}]}] (with msgs: a private dialog); dialogGroup
 //   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
@@ -118,8 +118,15 @@ namespace ServerStandIn
                     ["act.hrn"] = (s, c) => HeroChange(s, c, "her.prf", h => h["n"] = Str(c, "n") ?? ""),
                     ["act.hrs"] = (s, c) => HeroChange(s, c, "her.prf", h => { h["sid"] = Num(c, "sid"); h["hid"] = Num(c, "hid"); }),
                     ["act.hru"] = (s, c) => HeroChange(s, c, "her.stt", h => HeroSkillUp(h, Num(c, "sid"))),
+                    ["act.hrr"] = HeroSkillsReset,
                     ["act.gaa2"] = (s, c) => HeroArmor(s, c, true),
                     ["act.gar2"] = (s, c) => HeroArmor(s, c, false),
+                    // J9 hero sets: a city's "sets" {p, cs, set: [{sid, n, skl, arm}]} (a deleted set is left unnamed)
+                    ["act.sec"] = (s, c) => HeroSet(s, c, (h, x) => { x["n"] = Str(c, "n"); x["skl"] = Clone(h["skl"]); x["arm"] = Clone(h["arm"]); }),
+                    ["act.seu"] = (s, c) => HeroSet(s, c, (h, x) => { x["skl"] = Clone(h["skl"]); x["arm"] = Clone(h["arm"]); }),
+                    ["act.sen"] = (s, c) => HeroSet(s, c, (h, x) => x["n"] = Str(c, "n")),
+                    ["act.sea"] = HeroSetActivate,
+                    ["act.sed"] = (s, c) => HeroSet(s, c, (h, x) => { x["n"] = ""; x["skl"] = new JsonArray(); x["arm"] = new JsonArray(); }),
                     ["act.itb"] = ItemBuy,
                     ["act.itbu"] = ItemBuyAndUse,
                     ["act.itu"] = ItemUse,
@@ -287,6 +294,12 @@ namespace ServerStandIn
                     s.Push(key + ".add", new JsonObject { [key] = Timed(list) });
             foreach (var city in Cities.OfType<JsonObject>().Where(x => x["her"] != null))
                 s.Push("her.add", new JsonObject { ["cid"] = Num(city, "cid"), ["her"] = Clone(city["her"]) });
+            foreach (var city in Cities.OfType<JsonObject>().Where(x => x["sets"] is JsonObject))
+            {
+                var sets = (JsonObject)Clone(city["sets"]);
+                sets["cid"] = Num(city, "cid");
+                s.Push("set.add", sets);
+            }
             if (State["items"] is JsonArray items)
                 s.Push("itm.add", new JsonObject { ["itm"] = Clone(items) });
             foreach (var key in new[] { "mat", "jwr", "arm", "cft" })
@@ -1055,6 +1068,56 @@ namespace ServerStandIn
             if (entry == null) List(hero, "skl").Add(entry = new JsonObject { ["sid"] = skill, ["l"] = 0 });
             entry["l"] = Num(entry, "l") + 1;
             hero["p"] = Math.Max(0, Num(hero, "p") - 1);
+        }
+
+        /// <summary>act.hrr gives the hero's skill levels back as free points; with no money ("m" 0) it takes a skills
+        /// reset item (dictionary itemType 32).</summary>
+        private JsonObject HeroSkillsReset(Session s, JsonObject c)
+        {
+            if (Num(c, "m") == 0 && !TakeItemOfType(32)) return ErrorReply(s, 1);
+            return HeroChange(s, c, "her.stt", h => HeroSkillsSet(h, new JsonArray()));
+        }
+
+        /// <summary>The hero's skills become the given ones, its free points following.</summary>
+        private void HeroSkillsSet(JsonObject hero, JsonArray skills)
+        {
+            hero["p"] = Num(hero, "p") + List(hero, "skl").OfType<JsonObject>().Sum(x => Num(x, "l")) - skills.OfType<JsonObject>().Sum(x => Num(x, "l"));
+            hero["skl"] = skills;
+        }
+
+        /// <summary>Takes one of the state's items whose dictionary itemType is the given one (itm.upd/del); false if none.</summary>
+        private bool TakeItemOfType(long type)
+        {
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>()
+                .FirstOrDefault(i => Num(i, "itemType") == type && Find(List(State, "items"), "iid", Str(i, "itemId")) != null);
+            if (item != null) ItemCount(Num(item, "itemId"), -1);
+            return item != null;
+        }
+
+        /// <summary>act.sea: the hero takes the set's skills (her.stt) and the set is the chosen one (set.ups {cid, cs},
+        /// then set.upd of the set, on which the Sets tab is laid anew);
+        /// with no money ("m" 0) it takes a set activator item (dictionary itemType 20).</summary>
+        private JsonObject HeroSetActivate(Session s, JsonObject c)
+        {
+            var city = City(c);
+            var set = city == null ? null : Find(List(Obj(city, "sets"), "set"), "sid", Str(c, "sid"));
+            if (set == null || (Num(c, "m") == 0 && !TakeItemOfType(20))) return ErrorReply(s, 1);
+            HeroChange(s, c, "her.stt", h => HeroSkillsSet(h, (JsonArray)Clone(List(set, "skl"))));
+            Obj(city, "sets")["cs"] = Num(set, "sid");
+            Broadcast("set.ups", new JsonObject { ["cid"] = Num(city, "cid"), ["cs"] = Num(set, "sid") });
+            Broadcast("set.upd", new JsonObject { ["cid"] = Num(city, "cid"), ["set"] = new JsonArray(Clone(set)) });
+            return new JsonObject { ["cid"] = Num(city, "cid") };
+        }
+
+        /// <summary>Changes the city's hero set "sid" (given the hero) and sends it back: set.upd {cid, set: [it]}.</summary>
+        private JsonObject HeroSet(Session s, JsonObject c, Action<JsonObject, JsonObject> change)
+        {
+            var city = City(c);
+            var set = city == null ? null : Find(List(Obj(city, "sets"), "set"), "sid", Str(c, "sid"));
+            if (set == null) return ErrorReply(s, 1);
+            change(Obj(city, "her"), set);
+            Broadcast("set.upd", new JsonObject { ["cid"] = Num(city, "cid"), ["set"] = new JsonArray(Clone(set)) });
+            return new JsonObject { ["cid"] = Num(city, "cid") };
         }
 
         /// <summary>act.gaa2 puts the user's armor {akk, aid} ("armor") on the hero's slot "sid" (what it held goes back);

@@ -52,7 +52,7 @@ public class J09HeroTests
 	}
 
 	[Fact]
-	public void HeroShowsItsFiguresLearnsASkillWearsArmorAndIsRenamed()
+	public void HeroShowsItsFiguresLearnsASkillWearsAndTakesOffArmorChangesItsLookAndIsRenamed()
 	{
 		using (var server = Start(State()))
 		{
@@ -86,12 +86,110 @@ public class J09HeroTests
 			Assert.True(GameRun.RunUntil(() => !hero.WearedHeadBackVisible && GameRun.Panel<BuildingPanel>() != null));
 			Assert.Contains(@"""e"":""act.gaa2"",""cid"":1,""akk"":7,""sid"":1", Sent("act.gaa2"));
 
+			// The worn helmet, taken off from the slot.
+			hero.ShowInventory(CharacterSlotType.Helmet);
+			Assert.True(Shown<HeroInventoryPanel>());
+			GameRun.Find<CommonButton>().Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<StorehouseArmorButtonsBlock>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Find<StorehouseArmorButtonsBlock>().EquipClick();
+			Assert.True(GameRun.RunUntil(() => hero.WearedHeadBackVisible && CoreBase.Game.User.Armor.Count == 1));
+			Assert.Contains(@"""e"":""act.gar2"",""cid"":1,""sid"":1", Sent("act.gar2"));
+			PanelManager.Back();
+			PanelManager.Back();
+			Assert.True(Shown<BuildingPanel>());
+
+			// The other sex's look (skin 2 of the dictionary's two), applied.
+			hero.ChangeViewClick();
+			Assert.True(Shown<ChangeSkinPanel>());
+			GameRun.Find<ChangeSkinContent>().SexClick();
+			GameRun.Find<ChangeSkinContent>().ApplyClick();
+			Assert.True(GameRun.RunUntil(() => Hero.SkinId == 2 && GameRun.Panel<BuildingPanel>() != null));
+			Assert.Contains(@"""e"":""act.hrs"",""cid"":1,""sid"":2,""hid"":2", Sent("act.hrs"));
+
 			// Renamed Bjorn.
 			hero.ChangeNameClick();
 			Assert.True(Shown<RenameHeroDialog>());
 			Rename("Bjorn");
 			Assert.True(GameRun.RunUntil(() => hero.NameProperty.GetValue() == "Bjorn"));
 			Assert.Contains(@"""e"":""act.hrn"",""cid"":1,""n"":""Bjorn""", Sent("act.hrn"));
+		}
+	}
+
+	[Fact]
+	public void AGameWhoseHeroHasNoSkinStartsAfterOneWhoseHeroHadOne()
+	{
+		using (Start(State().Replace(@"""tid"": 1}", @"""tid"": 1, ""sid"": 1}")))
+		{
+			Assert.Equal(1, Hero.SkinId);
+		}
+		using (Start(State()))
+		{
+			Assert.Equal(0, Hero.SkinId);
+		}
+	}
+
+	[Fact]
+	public void ASkillsResetItemFromMyItemsGivesTheSkillPointsBack()
+	{
+		using (var server = Start(State().Replace(@"""skl"": []", @"""skl"": [{""sid"": 1, ""l"": 2}]").Replace(@"""iid"": 8", @"""iid"": 45")))
+		{
+			PanelManager.OpenItemShop();
+			Assert.True(Shown<ItemShopPanel>());
+			var tabs = GameRun.Panel<ItemShopPanel>().GetChilds<TabButton>(true).ToList();
+			tabs[1].Click();
+			tabs[3].Click();
+			InventoryItem item = null;
+			Assert.True(GameRun.RunUntil(() => (item = GameRun.Panel<ItemShopPanel>().GetChilds<InventoryItem>(true).FirstOrDefault(i => i.Visible && i.Item != null && i.Item.Id == 45)) != null));
+			item.Use();
+			Assert.True(Shown<AlertDialog>());
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => Hero.FreePoints == 5 && Hero.Skills.Count == 0 && !CoreBase.Game.User.Items.ContainsKey(45)));
+			Assert.Contains(@"""e"":""act.hrr"",""cid"":1,""m"":0", Sent("act.hrr"));
+		}
+	}
+
+	[Fact]
+	public void ASetIsSavedRenamedResavedActivatedAndDeletedInTheSetsTab()
+	{
+		using (var server = Start(State().Replace(@"""iid"": 8", @"""iid"": 46")
+			.Replace(@"""tid"": 1}", @"""tid"": 1}, ""sets"": {""p"": 0, ""cs"": 0, ""set"": [{""sid"": 1, ""n"": """"}]}")))
+		{
+			GameRun.Panel<BuildingPanel>().GetChilds<TabButton>(true).ToList()[2].Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<HeroCreateUnblockSetBlock>() != null));
+			GameRun.Find<HeroCreateUnblockSetBlock>().CreateSetBtnClick();
+			Assert.True(Shown<CreateChangeHeroSetDialog>());
+			GameRun.Find<CreateChangeHeroSetDialogContent>().SetNameInput = "Raid";
+			GameRun.Find<CreateChangeHeroSetDialogContent>().CreateBtnClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<HeroSetBlock>() != null && GameRun.Find<HeroSetBlock>().Name == "Raid"));
+			Assert.Contains(@"""e"":""act.sec"",""cid"":1,""sid"":1,""n"":""Raid""", Sent("act.sec"));
+
+			GameRun.Find<HeroSetBlock>().OpenSetClick();
+			Assert.True(Shown<HeroSetInfoPanel>());
+			GameRun.Find<HeroSetChangeNameBlock>().ChangeBtnClick();
+			Assert.True(Shown<CreateChangeHeroSetDialog>());
+			GameRun.Find<CreateChangeHeroSetDialogContent>().SetNameInput = "Siege";
+			GameRun.Find<CreateChangeHeroSetDialogContent>().CreateBtnClick();
+			Assert.True(GameRun.RunUntil(() => Hero.Sets[1].Name == "Siege" && GameRun.Panel<HeroSetInfoPanel>() != null));
+			Assert.Contains(@"""e"":""act.sen"",""cid"":1,""sid"":1,""n"":""Siege""", Sent("act.sen"));
+
+			GameRun.Find<HeroSetInfoBlock>().ResaveBtnClick();
+			Assert.True(Shown<AlertDialog>());
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.seu") && !Server.BasePlugin.IsWaitCommand && GameRun.Panel<HeroSetInfoPanel>() != null));
+
+			GameRun.Find<HeroSetInfoBlock>().ActivateBtnClick();
+			Assert.True(Shown<HeroSetActivateDialog>());
+			GameRun.Find<HeroSetActivateDialogContent>().Use();
+			Assert.True(GameRun.RunUntil(() => Hero.SelectedSetId == 1 && !CoreBase.Game.User.Items.ContainsKey(46) && GameRun.Find<HeroSetBlock>() != null && GameRun.Find<HeroSetBlock>().IsActive));
+			Assert.Contains(@"""e"":""act.sea"",""cid"":1,""sid"":1,""m"":0", Sent("act.sea"));
+
+			GameRun.Find<HeroSetBlock>().OpenSetClick();
+			Assert.True(Shown<HeroSetInfoPanel>());
+			GameRun.Find<HeroSetInfoBlock>().DeleteBtnClick();
+			Assert.True(Shown<AlertDialog>());
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => Hero.Sets[1].Name == "" && GameRun.Find<HeroCreateUnblockSetBlock>() != null && GameRun.Find<HeroSetBlock>() == null));
+			Assert.Contains(@"""e"":""act.sed"",""cid"":1,""sid"":1", Sent("act.sed"));
 		}
 	}
 
