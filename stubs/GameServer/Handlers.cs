@@ -49,7 +49,7 @@ namespace ServerStandIn
                     // J13 mail
                     ["act.mpi"] = MailList,
                     ["act.mpl"] = (s, c) => DialogMessages(s, FindMail(Str(c, "mkk")), (int)Num(c, "f"), (int)Num(c, "c", 20)),
-                    ["act.mps"] = (s, c) => DialogMessages(s, FindDialog(Str(c, "sid")), 0, (int)Num(c, "c", 20)),
+                    ["act.mps"] = (s, c) => DialogMessages(s, FindDialog(Str(c, "sid")), -(int)Num(c, "c", 20), (int)Num(c, "c", 20)),
                     ["act.mls"] = MailSend,
                     ["act.obm2"] = MailOpen,
                     ["act.mlr"] = (s, c) => MailChange(s, c, Keys(c["k"]), false),
@@ -433,10 +433,11 @@ namespace ServerStandIn
             return head;
         }
 
+        /// <summary>A page of a group: "f" counts from the oldest mail (the list asks for the newest first, MailList.RequestMore).</summary>
         private JsonObject MailList(Session s, JsonObject c)
         {
             var all = MailsList.OfType<JsonObject>().Where(m => Num(m, "gid") == Num(c, "gid"))
-                .OrderByDescending(m => Num(m, "tm", Num(m, "t"))).ToList();
+                .OrderBy(m => Num(m, "tm", Num(m, "t"))).ToList();
             var page = all.Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20)).ToList();
             var dialogs = page.Where(m => m["msgs"] != null).Select(DialogHead).ToList();
             var reports = page.Where(m => m["msgs"] == null).ToList();
@@ -445,10 +446,11 @@ namespace ServerStandIn
             return new JsonObject { ["gid"] = Num(c, "gid"), ["f"] = Num(c, "f"), ["t"] = all.Count };
         }
 
+        /// <summary>A page of a dialog's messages, "from" counted from the oldest; a negative one from the newest (act.mps).</summary>
         private JsonObject DialogMessages(Session s, JsonObject dialog, int from, int count)
         {
             if (dialog == null || !(dialog["msgs"] is JsonArray msgs)) return ErrorReply(s, 1);
-            var page = msgs.OfType<JsonObject>().OrderByDescending(m => Num(m, "tm")).Skip(from).Take(count);
+            var page = msgs.OfType<JsonObject>().OrderBy(m => Num(m, "tm")).Skip(from < 0 ? msgs.Count + from : from).Take(count);
             s.Push("prv.msg", new JsonObject { ["mkk"] = Str(dialog, "mkk"), ["mc"] = msgs.Count, ["msg"] = Arr(page) });
             return new JsonObject();
         }

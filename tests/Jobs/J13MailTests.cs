@@ -70,6 +70,36 @@ public class J13MailTests
 		}
 	}
 
+	[Fact]
+	public void PagesComeNewestFirstAndLoadMoreAddsTheOlder()
+	{
+		// 21 dialogs, the newest (P21) with 12 messages: the list and the dialog open on their newest page
+		string dialogs = string.Join(", ", Enumerable.Range(1, 21).Select(n => @"{""mkk"": ""d" + n + @""", ""gid"": 1, ""tid"": 0, ""u"": true, ""tm"": " + (1000 + n)
+			+ @", ""usr"": {""uid"": " + (100 + n) + @", ""fn"": ""P" + n + @"""}, ""msgs"": [" + string.Join(", ", Enumerable.Range(1, n == 21 ? 12 : 1)
+			.Select(k => @"{""s"": ""m" + k + @""", ""did"": 2, ""tm"": " + k + "}")) + "]}"));
+		using (var server = GameRun.StartInCity(GameRun.State(@"""mails"": [" + dialogs + "]")))
+		{
+			PanelManager.OpenMails();
+			Assert.True(GameRun.RunUntil(() => Dialogs().Length == 20));
+			Assert.Equal("P21", Dialogs()[0].Nickname);
+			GameRun.Find<MailLoadMore>().Click();
+			Assert.True(GameRun.RunUntil(() => Dialogs().Length == 21));
+			Assert.Equal("P1", Dialogs()[20].Nickname);
+
+			Dialogs()[0].Click();
+			Assert.True(GameRun.RunUntil(() => Messages().Length == 10));
+			Assert.Equal("m12", Messages()[9]);
+			GameRun.Find<MailLoadMore>().Click();
+			Assert.True(GameRun.RunUntil(() => Messages().Length == 12));
+			Assert.Equal(Enumerable.Range(1, 12).Select(k => "m" + k), Messages());
+		}
+	}
+
+	private static PrivateMailListItem[] Dialogs()
+	{
+		return GameRun.Panel<DynamicPanel>()?.GetChilds<PrivateMailListItem>(true).ToArray() ?? new PrivateMailListItem[0];
+	}
+
 	/// <summary>The commands the server receives from now on, as their JSON text.</summary>
 	private static System.Collections.Generic.List<string> Record(GameServer server)
 	{
