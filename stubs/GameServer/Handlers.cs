@@ -12,7 +12,7 @@
 //   mails [{mkk, gid, tid, u, tm, usr, msgs?: [{s, did, tm}]}] (with msgs: a private dialog); dialogGroup
 //   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
 //   armor [{akk, aid}] (the user's armor storage; a hero's worn ones in its "arm" with "sid");
-//   statistics [{uid, stt...}]; ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
+//   statistics [{uid, stt...}]; dignities [{did, st, usr}] (the titles given); ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
 //   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts}];
 //   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], kingdoms;
@@ -101,6 +101,10 @@ namespace ServerStandIn
                     ["act.uph"] = (s, c) => ProfileChange("ph", Str(c, "ph"), "uph"),
                     ["act.urm"] = ProfileDelete,
                     ["act.stt"] = Statistics,
+                    // J16 dignities: the state's "dignities" [{did, st, usr}] are the titles given; the dictionary's others are free
+                    ["act.dga"] = (s, c) => Push(s, "dga.add", new JsonObject { ["dgn"] = Arr(DignityIds().Select(id => Clone(Find(Dignities, "did", id.ToString())) ?? new JsonObject { ["did"] = id })) }),
+                    ["act.dgu"] = (s, c) => Push(s, "dgu.add", new JsonObject { ["dgn"] = Arr(DignityIds().Where(id => Find(Dignities, "did", id.ToString()) == null).Select(id => (JsonNode)new JsonObject { ["did"] = id })) }),
+                    ["act.sdg"] = DignitySet,
                     // J24 ratings
                     ["act.rtn"] = (s, c) => Ratings(s, c, x => Num(x, "rid") == Num(c, "rid")),
                     ["act.art"] = (s, c) => Ratings(s, new JsonObject { ["rid"] = 1, ["pid"] = 1, ["f"] = Num(c, "f"), ["c"] = Num(c, "c", 20) },
@@ -892,6 +896,22 @@ namespace ServerStandIn
         private JsonObject ProfileDelete(Session s, JsonObject c)
         {
             State = JsonNode.Parse(_initialState).AsObject();
+            return new JsonObject();
+        }
+
+        private JsonArray Dignities { get { return List(State, "dignities"); } }
+
+        private IEnumerable<long> DignityIds()
+        {
+            return (Dictionary["dignities"] as JsonArray ?? new JsonArray()).Select(d => Num(d, "_id"));
+        }
+
+        /// <summary>act.sdg {uid, did}: the title is given for a day (dgn.add).</summary>
+        private JsonObject DignitySet(Session s, JsonObject c)
+        {
+            var given = new JsonObject { ["did"] = Num(c, "did"), ["st"] = Now() + 86400, ["usr"] = Player(Str(c, "uid")) };
+            Dignities.Add(given);
+            Broadcast("dgn.add", (JsonObject)Clone(given));
             return new JsonObject();
         }
 

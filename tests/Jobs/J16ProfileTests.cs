@@ -6,11 +6,12 @@ using Xunit;
 [Collection("Engine")]
 public class J16ProfileTests
 {
+	private static readonly string Stt = string.Join(", ", System.Enum.GetValues(typeof(Braredex.Vikings.Server.API.StatisticType)).Cast<int>().Distinct()
+		.Select(sid => @"{""sid"": " + sid + @", ""c"": 0}"));
+
 	private static string Olaf()
 	{
-		string stt = string.Join(", ", System.Enum.GetValues(typeof(Braredex.Vikings.Server.API.StatisticType)).Cast<int>().Distinct()
-			.Select(sid => @"{""sid"": " + sid + @", ""c"": 0}"));
-		return GameRun.State(@"""statistics"": [{""uid"": 1, ""stt"": [" + stt + "]}]").Replace(@"""fn"": ""Ragnar""", @"""fn"": ""Olaf""")
+		return GameRun.State(@"""statistics"": [{""uid"": 1, ""stt"": [" + Stt + "]}]").Replace(@"""fn"": ""Ragnar""", @"""fn"": ""Olaf""")
 			.Replace(@"""ph"": """"", @"""ph"": ""GUI/Avatars/avatar_3""").Replace(@"""pwr"": 0", @"""pwr"": 1234").Replace(@"""money"": 100", @"""money"": 500")
 			.Replace(@"""lrr"": []", @"""lrr"": [], ""her"": {""n"": ""Hero"", ""l"": 1, ""x"": 0, ""tid"": 1, ""skl"": [], ""arm"": []}");
 	}
@@ -73,6 +74,27 @@ public class J16ProfileTests
 			Assert.DoesNotContain("act.unm", server.Received);
 			Assert.DoesNotContain("act.urm", server.Received);
 			Assert.NotNull(GameRun.Find<ProfileInfoBlock>());
+		}
+	}
+
+	[Fact]
+	public void ATitleIsGivenToAPlayer()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(@"""statistics"": [{""uid"": 20, ""stt"": [" + Stt + @"]}],
+			""players"": [{""uid"": 20, ""fn"": ""Tor"", ""lcn"": {""lx"": 5, ""ly"": 6, ""kid"": 1}}]")))
+		{
+			Data.UserStatistic card = null;
+			CoreBase.Game.EnemyManager.StatisticReceived += v => card = v;
+			CoreBase.Game.EnemyManager.RequestStatistic(20);
+			Assert.True(GameRun.RunUntil(() => card != null));
+			var sent = Record(server);
+			PanelManager.ShowDignitySelectPanel(card.User); // the title button over his city on the map
+			Assert.True(GameRun.RunUntil(() => Ready<DignityListItem>() != null));
+			GameRun.Find<DignityListItem>().DetailsClick();
+			Assert.True(GameRun.RunUntil(() => Ready<AlertContentElements>() != null));
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.sdg") && PanelManager.Instance.ActivePanel == null));
+			Assert.Contains(@"{""e"":""act.sdg"",""uid"":20,""did"":1}", sent);
 		}
 	}
 
