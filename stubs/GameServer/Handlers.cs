@@ -162,6 +162,9 @@ namespace ServerStandIn
                     // J21, J22 world: the state's "world" locations {lx, ly, kid, ...} by sector (4 x 8 cells),
                     // "kingdoms", bookmarks {bkk, bt, n, m, kid, usr.lcn}
                     ["act.kns"] = WorldSectors,
+                    // a rectangle's locations [x1, x2) x [y1, y2) (the wonder's, KingdomManager.GetWonderLocationData)
+                    ["act.klc"] = (s, c) => Push(s, "knd.upd", new JsonObject { ["kid"] = Num(c, "kid"), ["cs"] = Arr(List(State, "world").OfType<JsonObject>().Where(l => Num(l, "kid", Num(c, "kid")) == Num(c, "kid")
+                        && Num(l, "lx") >= Num(c, "x1") && Num(l, "lx") < Num(c, "x2") && Num(l, "ly") >= Num(c, "y1") && Num(l, "ly") < Num(c, "y2"))) }),
                     ["act.knd"] = (s, c) => Push(s, "wld.knd", new JsonObject { ["knd"] = Clone(List(State, "kingdoms")) }),
                     ["act.bka"] = BookmarkAdd,
                     ["act.bku"] = (s, c) => BookmarkChange(s, c, false),

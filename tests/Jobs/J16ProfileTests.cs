@@ -78,10 +78,11 @@ public class J16ProfileTests
 	}
 
 	[Fact]
-	public void ATitleIsGivenToAPlayer()
+	public void ATitleGivenToAPlayerIsListedFromHisCard()
 	{
 		using (var server = GameRun.StartInCity(GameRun.State(@"""statistics"": [{""uid"": 20, ""stt"": [" + Stt + @"]}],
-			""players"": [{""uid"": 20, ""fn"": ""Tor"", ""lcn"": {""lx"": 5, ""ly"": 6, ""kid"": 1}}]")))
+			""players"": [{""uid"": 20, ""fn"": ""Tor"", ""lcn"": {""lx"": 5, ""ly"": 6, ""kid"": 1}}], ""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0}], ""world"": [{""lx"": 256, ""ly"": 512, ""kid"": 1, ""lid"": "
+			+ (int)Braredex.Vikings.Server.API.Dictionary.LocationType.Wonder + "}]")))
 		{
 			Data.UserStatistic card = null;
 			CoreBase.Game.EnemyManager.StatisticReceived += v => card = v;
@@ -95,6 +96,14 @@ public class J16ProfileTests
 			GameRun.Find<AlertContentElements>().YesClick();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.sdg") && PanelManager.Instance.ActivePanel == null));
 			Assert.Contains(@"{""e"":""act.sdg"",""uid"":20,""did"":1}", sent);
+
+			var data = new PanelData();
+			data.Set("user", card);
+			PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<EnemyPlayerPanel>(), data);
+			Assert.True(GameRun.RunUntil(() => Ready<StatsMainBlock>() != null));
+			GameRun.Find<StatsMainBlock>().DignityClick(); // the place of power's titles
+			Assert.True(GameRun.RunUntil(() => Ready<DignityListItem>() != null && GameRun.Find<DignityListItem>().UserVisible));
+			Assert.Contains("Tor", GameRun.Find<DignityListItem>().AssignedToText);
 		}
 	}
 
