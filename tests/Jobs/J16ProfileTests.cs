@@ -100,7 +100,7 @@ public class J16ProfileTests
 			var data = new PanelData();
 			data.Set("user", card);
 			PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<EnemyPlayerPanel>(), data);
-			Assert.True(GameRun.RunUntil(() => Ready<StatsMainBlock>() != null));
+			Assert.True(GameRun.RunUntil(() => Ready<StatsMainBlock>() != null && !Server.BasePlugin.IsWaitCommand)); // a Send while a command waits is dropped
 			GameRun.Find<StatsMainBlock>().DignityClick(); // the place of power's titles
 			Assert.True(GameRun.RunUntil(() => Ready<DignityListItem>() != null && GameRun.Find<DignityListItem>().UserVisible));
 			Assert.Contains("Tor", GameRun.Find<DignityListItem>().AssignedToText);
