@@ -51,12 +51,13 @@ public class J17AllianceJoinTests
 		}
 	}
 
+	private const string Invitation = @", ""requests"": [{""mkk"": ""i1"", ""tp"": 5, ""tm"": 1, ""usr"": {""uid"": 7, ""fn"": ""Ulf"", ""lcn"": {""kid"": 1},
+			""aln"": {""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""l"": ""en""}}}]";
+
 	[Fact]
 	public void AcceptingAnInvitationJoins()
 	{
-		var invitation = @", ""requests"": [{""mkk"": ""i1"", ""tp"": 5, ""tm"": 1, ""usr"": {""uid"": 7, ""fn"": ""Ulf"", ""lcn"": {""kid"": 1},
-			""aln"": {""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""l"": ""en""}}}]";
-		using (var server = Start(GameRun.State(Alliances + invitation)))
+		using (var server = Start(GameRun.State(Alliances + Invitation)))
 		{
 			PanelManager.Instance.OpenPanel(typeof(AlliancePanel));
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<AlliancePanel>() != null && Idle()));
@@ -66,6 +67,26 @@ public class J17AllianceJoinTests
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.rac") && CoreBase.Game.User.Alliance != null
 				&& GameRun.Find<MyAllianceTabControl>() != null));
 			Assert.Equal("Wolves", CoreBase.Game.User.Alliance.Name);
+		}
+	}
+
+	[Fact]
+	public void AnInvitationMailIsDeclined()
+	{
+		// the invitation's system mail (type 88, ClanLeave: AcceptSystemMailControl answers it) names the request and the clan in "ms"
+		var mail = @", ""mails"": [{""mkk"": ""s1"", ""gid"": 3, ""tid"": 1, ""u"": true, ""tm"": 1000, ""sid"": 88, ""t"": """",
+			""ms"": ""{\""mkk\"": \""i1\"", \""aln\"": {\""aid\"": 1, \""n\"": \""Wolves\"", \""t\"": \""WLF\"", \""g\"": \""0;0;0;0\"", \""l\"": \""en\""}}""}]";
+		using (var server = Start(GameRun.State(Alliances + Invitation + mail)))
+		{
+			PanelManager.OpenMails();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<Tabs>() != null && Idle()));
+			GameRun.Find<Tabs>().GetChilds<TabButton>()[2].Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<SystemMailListItem>() != null));
+			GameRun.Find<SystemMailListItem>().Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AcceptSystemMailControl>() != null && GameRun.Find<AcceptSystemMailControl>().DeclineEnabled));
+			GameRun.Find<AcceptSystemMailControl>().DeclineClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.rbc") && server.State["requests"].AsArray().Count == 0));
+			Assert.Null(CoreBase.Game.User.Alliance);
 		}
 	}
 
