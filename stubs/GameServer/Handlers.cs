@@ -13,7 +13,7 @@
 //   mails [{mkk, gid, tid, u, tm, usr, msgs?: [{s, did, tm}]}] (with msgs: a private dialog); dialogGroup
 //   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
 //   armor [{akk, aid}] (the user's armor storage; a hero's worn ones in its "arm" with "sid");
-//   statistics [{uid, stt...}]; ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
+//   statistics [{uid, stt...}]; dignities [{did, st, usr}] (the titles given); ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
 //   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts}];
 //   leaderRole; helpRequests, ownHelpRequests; loyalty (points); an alliance's store "sit" [{iid, c}] and its history "shi"; world [{lx, ly, kid...}], kingdoms;
@@ -50,7 +50,7 @@ namespace ServerStandIn
                     // J13 mail
                     ["act.mpi"] = MailList,
                     ["act.mpl"] = (s, c) => DialogMessages(s, FindMail(Str(c, "mkk")), (int)Num(c, "f"), (int)Num(c, "c", 20)),
-                    ["act.mps"] = (s, c) => DialogMessages(s, FindDialog(Str(c, "sid")), 0, (int)Num(c, "c", 20)),
+                    ["act.mps"] = (s, c) => DialogMessages(s, FindDialog(Str(c, "sid")), -(int)Num(c, "c", 20), (int)Num(c, "c", 20)),
                     ["act.mls"] = MailSend,
                     ["act.obm2"] = MailOpen,
                     ["act.mlr"] = (s, c) => MailChange(s, c, Keys(c["k"]), false),
@@ -103,6 +103,10 @@ namespace ServerStandIn
                     ["act.uph"] = (s, c) => ProfileChange("ph", Str(c, "ph"), "uph"),
                     ["act.urm"] = ProfileDelete,
                     ["act.stt"] = Statistics,
+                    // J16 dignities: the state's "dignities" [{did, st, usr}] are the titles given; the dictionary's others are free
+                    ["act.dga"] = (s, c) => Push(s, "dga.add", new JsonObject { ["dgn"] = Arr(DignityIds().Select(id => Clone(Find(Dignities, "did", id.ToString())) ?? new JsonObject { ["did"] = id })) }),
+                    ["act.dgu"] = (s, c) => Push(s, "dgu.add", new JsonObject { ["dgn"] = Arr(DignityIds().Where(id => Find(Dignities, "did", id.ToString()) == null).Select(id => (JsonNode)new JsonObject { ["did"] = id })) }),
+                    ["act.sdg"] = DignitySet,
                     // J24 ratings
                     ["act.rtn"] = (s, c) => Ratings(s, c, x => Num(x, "rid") == Num(c, "rid")),
                     ["act.art"] = (s, c) => Ratings(s, new JsonObject { ["rid"] = 1, ["pid"] = 1, ["f"] = Num(c, "f"), ["c"] = Num(c, "c", 20) },
@@ -167,6 +171,9 @@ namespace ServerStandIn
                     // J21, J22 world: the state's "world" locations {lx, ly, kid, ...} by sector (4 x 8 cells),
                     // "kingdoms", bookmarks {bkk, bt, n, m, kid, usr.lcn}
                     ["act.kns"] = WorldSectors,
+                    // a rectangle's locations [x1, x2) x [y1, y2) (the wonder's, KingdomManager.GetWonderLocationData)
+                    ["act.klc"] = (s, c) => Push(s, "knd.upd", new JsonObject { ["kid"] = Num(c, "kid"), ["cs"] = Arr(List(State, "world").OfType<JsonObject>().Where(l => Num(l, "kid", Num(c, "kid")) == Num(c, "kid")
+                        && Num(l, "lx") >= Num(c, "x1") && Num(l, "lx") < Num(c, "x2") && Num(l, "ly") >= Num(c, "y1") && Num(l, "ly") < Num(c, "y2"))) }),
                     ["act.knd"] = (s, c) => Push(s, "wld.knd", new JsonObject { ["knd"] = Clone(List(State, "kingdoms")) }),
                     ["act.bka"] = BookmarkAdd,
                     ["act.bku"] = (s, c) => BookmarkChange(s, c, false),
@@ -459,10 +466,11 @@ namespace ServerStandIn
             return head;
         }
 
+        /// <summary>A page of a group: "f" counts from the oldest mail (the list asks for the newest first, MailList.RequestMore).</summary>
         private JsonObject MailList(Session s, JsonObject c)
         {
             var all = MailsList.OfType<JsonObject>().Where(m => Num(m, "gid") == Num(c, "gid"))
-                .OrderByDescending(m => Num(m, "tm", Num(m, "t"))).ToList();
+                .OrderBy(m => Num(m, "tm", Num(m, "t"))).ToList();
             var page = all.Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20)).ToList();
             var dialogs = page.Where(m => m["msgs"] != null).Select(DialogHead).ToList();
             var reports = page.Where(m => m["msgs"] == null).ToList();
@@ -471,10 +479,11 @@ namespace ServerStandIn
             return new JsonObject { ["gid"] = Num(c, "gid"), ["f"] = Num(c, "f"), ["t"] = all.Count };
         }
 
+        /// <summary>A page of a dialog's messages, "from" counted from the oldest; a negative one from the newest (act.mps).</summary>
         private JsonObject DialogMessages(Session s, JsonObject dialog, int from, int count)
         {
             if (dialog == null || !(dialog["msgs"] is JsonArray msgs)) return ErrorReply(s, 1);
-            var page = msgs.OfType<JsonObject>().OrderByDescending(m => Num(m, "tm")).Skip(from).Take(count);
+            var page = msgs.OfType<JsonObject>().OrderBy(m => Num(m, "tm")).Skip(from < 0 ? msgs.Count + from : from).Take(count);
             s.Push("prv.msg", new JsonObject { ["mkk"] = Str(dialog, "mkk"), ["mc"] = msgs.Count, ["msg"] = Arr(page) });
             return new JsonObject();
         }
@@ -933,6 +942,22 @@ namespace ServerStandIn
         private JsonObject ProfileDelete(Session s, JsonObject c)
         {
             State = JsonNode.Parse(_initialState).AsObject();
+            return new JsonObject();
+        }
+
+        private JsonArray Dignities { get { return List(State, "dignities"); } }
+
+        private IEnumerable<long> DignityIds()
+        {
+            return (Dictionary["dignities"] as JsonArray ?? new JsonArray()).Select(d => Num(d, "_id"));
+        }
+
+        /// <summary>act.sdg {uid, did}: the title is given for a day (dgn.add).</summary>
+        private JsonObject DignitySet(Session s, JsonObject c)
+        {
+            var given = new JsonObject { ["did"] = Num(c, "did"), ["st"] = Now() + 86400, ["usr"] = Player(Str(c, "uid")) };
+            Dignities.Add(given);
+            Broadcast("dgn.add", (JsonObject)Clone(given));
             return new JsonObject();
         }
 
