@@ -69,6 +69,21 @@ public class J18AllianceMembersTests
 	}
 
 	[Fact]
+	public void NameTagAndCrestChange()
+	{
+		using (var server = Start())
+		{
+			OpenTab(2);
+			Manage(12);
+			var name = Shown<AllianceChangeNameDialogContent>();
+			name.NameInputText = "Bears";
+			name.TagInputText = "BRS";
+			name.ApplytButtonClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Alliance.Name == "Bears" && CoreBase.Game.User.Alliance.Tag == "BRS"));
+		}
+	}
+
+	[Fact]
 	public void LeavingTurnsThePanelBackToJoining()
 	{
 		using (var server = Start())
@@ -94,6 +109,13 @@ public class J18AllianceMembersTests
 		PanelManager.Instance.OpenPanel(typeof(AlliancePanel));
 		Assert.True(GameRun.RunUntil(() => GameRun.Panel<AlliancePanel>() != null && !Server.BasePlugin.IsWaitCommand && !PanelManager.Instance.IsPanelOpening));
 		GameRun.Find<TabControl>().GetTabButton(tab).Click();
+	}
+
+	/// <summary>Taps the Management tab's block of the type, once the tab is shown.</summary>
+	private static void Manage(int type)
+	{
+		Assert.True(GameRun.RunUntil(() => GameRun.Find<AllianceManagementTabControl>() != null && !PanelManager.Instance.IsPanelOpening));
+		GameRun.Find<AllianceManagementTabControl>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == type).Clicked();
 	}
 
 	/// <summary>The control T once its dialog is open (a tap while a dialog opens goes nowhere).</summary>
