@@ -80,6 +80,15 @@ public class J18AllianceMembersTests
 			name.TagInputText = "BRS";
 			name.ApplytButtonClick();
 			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Alliance.Name == "Bears" && CoreBase.Game.User.Alliance.Tag == "BRS"));
+
+			Manage(13);
+			var crest = Shown<AllianceCrestEditDialogContent>();
+			GameRun.Wait(0.5); // the rows are laid out
+			crest.GetChilds<AllianceCrestsContainer>(true).First().GetChilds<AllianceCrestItem>(true).ElementAt(1).Click();
+			GameRun.Wait(0.5);
+			crest.ApplytButtonClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Alliance.Gerb == "1;0;0;0"));
+			Assert.Equal(Language.Common.Apply, crest.ApplytButtonText);
 		}
 	}
 
