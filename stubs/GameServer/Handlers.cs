@@ -14,7 +14,7 @@
 //   armor [{akk, aid}] (the user's armor storage; a hero's worn ones in its "arm" with "sid");
 //   statistics [{uid, stt...}]; ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
 //   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
-//   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts}];
+//   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts, req (its requests)}];
 //   leaderRole; helpRequests, ownHelpRequests; world [{lx, ly, kid...}], kingdoms;
 //   bookmarks, bookmarkQuantity (the limit); competitions [{eid..., prs, rp, rtn, mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
@@ -149,6 +149,12 @@ namespace ServerStandIn
                     ["act.ars"] = (s, c) => MemberChange(s, c, m => m["rid"] = Num(c, "rid")),
                     ["act.ald"] = AllianceLeader,
                     ["act.afa"] = MemberExpel,
+                    // J18 the alliance's own requests: its "req" [{mkk, tp: 5 a player asks to join | 6 its invitation, tm, usr}]
+                    ["act.rba"] = (s, c) => Push(s, "rqa.add", new JsonObject { ["req"] = Clone(OwnAlliance?["req"]) ?? new JsonArray(), ["lst"] = true }),
+                    ["act.arc"] = (s, c) => AllianceRequestClose(s, c, true),
+                    ["act.ard"] = (s, c) => AllianceRequestClose(s, c, false),
+                    ["act.arn"] = (s, c) => AllianceRequestClose(s, c, false),
+                    ["act.aru"] = AllianceInvite,
                     // J17 requests and invitations: the state's "requests" [{mkk, tp: 6 sent | 5 invited, tm, usr: {uid, fn, aln}}]
                     ["act.rta"] = (s, c) => Push(s, "rqu.add", new JsonObject { ["req"] = Clone(List(State, "requests")), ["lst"] = true }),
                     ["act.asr"] = RequestSend,
@@ -1240,6 +1246,7 @@ namespace ServerStandIn
             var head = (JsonObject)Clone(alliance);
             head["mc"] = (alliance["mmb"] as JsonArray)?.Count ?? 0;
             head.Remove("mmb");
+            head.Remove("req");
             return head;
         }
 
@@ -1334,6 +1341,33 @@ namespace ServerStandIn
             if (member == null) return ErrorReply(s, 1);
             members.Remove(member);
             Broadcast("mmb.del", new JsonObject { ["usr"] = member });
+            return new JsonObject();
+        }
+
+        /// <summary>act.arc takes a player's request (the player joins: mmb.add1); act.ard, act.arn drop a request or invitation (rba.rmv).</summary>
+        private JsonObject AllianceRequestClose(Session s, JsonObject c, bool join)
+        {
+            var requests = OwnAlliance == null ? null : List(OwnAlliance, "req");
+            var request = requests == null ? null : Find(requests, "mkk", Str(c, "mkk"));
+            if (request == null) return ErrorReply(s, 1);
+            requests.Remove(request);
+            if (join)
+            {
+                var member = (JsonObject)Clone(request["usr"]);
+                member["rid"] = 1;
+                member["aln"] = new JsonObject { ["aid"] = Num(OwnAlliance, "aid") };
+                List(OwnAlliance, "mmb").Add(member);
+                Broadcast("mmb.add1", new JsonObject { ["mmb"] = new JsonArray(Clone(member)) });
+            }
+            Broadcast("rba.rmv", new JsonObject { ["req"] = new JsonArray(request) });
+            return new JsonObject();
+        }
+
+        /// <summary>act.aru: the alliance invites the player (an invitation in its "req"; the client asks act.rba).</summary>
+        private JsonObject AllianceInvite(Session s, JsonObject c)
+        {
+            if (OwnAlliance == null) return ErrorReply(s, 1);
+            List(OwnAlliance, "req").Add(new JsonObject { ["mkk"] = NewKey("r"), ["tp"] = 6, ["tm"] = Now(), ["usr"] = Player(Str(c, "uid")) });
             return new JsonObject();
         }
 

@@ -11,6 +11,14 @@ public class J18AllianceMembersTests
 			{""uid"": 2, ""fn"": ""Asa"", ""rid"": 1, ""aln"": {""aid"": 1}, ""lcn"": {""kid"": 1}},
 			{""uid"": 3, ""fn"": ""Bo"", ""rid"": 1, ""aln"": {""aid"": 1}, ""lcn"": {""kid"": 1}}]}]";
 
+	private const string Requests = @"""req"": [{""mkk"": ""q1"", ""tp"": 5, ""tm"": 1, ""usr"": {""uid"": 4, ""fn"": ""Eir"", ""lcn"": {""kid"": 1}}},
+		{""mkk"": ""q2"", ""tp"": 5, ""tm"": 2, ""usr"": {""uid"": 5, ""fn"": ""Gorm"", ""lcn"": {""kid"": 1}}}], ";
+
+	/// <summary>A player outside the alliance, whose card offers the invitation.</summary>
+	private static readonly string Hild = @", ""statistics"": [{""uid"": 6, ""stt"": [" + string.Join(", ", System.Enum.GetValues(typeof(Braredex.Vikings.Server.API.StatisticType))
+		.Cast<int>().Distinct().Select(sid => @"{""sid"": " + sid + @", ""c"": 0}")) + @"]}], ""players"": [{""uid"": 6, ""fn"": ""Hild"", ""lcn"": {""lx"": 5, ""ly"": 6, ""kid"": 1}}],
+		""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0}]";
+
 	[Fact]
 	public void MembersByRoleRoleChangeAndExpel()
 	{
@@ -93,6 +101,38 @@ public class J18AllianceMembersTests
 	}
 
 	[Fact]
+	public void RequestsAndInvitations()
+	{
+		using (var server = Start(Wolves.Replace(@"""mm"": 50,", @"""mm"": 50, " + Requests) + Hild))
+		{
+			OpenTab(2);
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AllianceManagementTabControl>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == 10).Count == 2));
+			Manage(10);
+			Assert.True(GameRun.RunUntil(() => RequestRows().Count == 2));
+			RequestRows().First(r => r.Name == "Gorm").RejectRequestButtonClick();
+			Shown<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.ard") && RequestRows().Select(r => r.Name).SequenceEqual(new[] { "Eir" })));
+
+			Data.UserStatistic card = null;
+			CoreBase.Game.EnemyManager.StatisticReceived += v => card = v;
+			CoreBase.Game.EnemyManager.RequestStatistic(6);
+			Assert.True(GameRun.RunUntil(() => card != null));
+			var data = new PanelData();
+			data.Set("user", card);
+			PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<EnemyPlayerPanel>(), data);
+			Shown<EnemyPlayerStatsControl>().GetChilds<CommonButton>(true).First(b => b.Text == Language.Common.InviteToClan).Click();
+			Shown<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.aru")));
+			PanelManager.CloseAll();
+			OpenTab(2);
+			Manage(11);
+			Assert.True(GameRun.RunUntil(() => RequestRows().Count == 1 && !RequestRows()[0].IsIncoming));
+			RequestRows()[0].RejectInvitationButtonClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.arn") && RequestRows().Count == 0));
+		}
+	}
+
+	[Fact]
 	public void LeavingTurnsThePanelBackToJoining()
 	{
 		using (var server = Start())
@@ -106,11 +146,11 @@ public class J18AllianceMembersTests
 		}
 	}
 
-	private static ServerStandIn.GameServer Start()
+	private static ServerStandIn.GameServer Start(string alliances = Wolves)
 	{
 		if (PanelManager.Instance != null)
 			PanelManager.CloseAll();
-		return GameRun.StartInCity(GameRun.State(Wolves).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},"));
+		return GameRun.StartInCity(GameRun.State(alliances).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},"));
 	}
 
 	private static void OpenTab(int tab)
@@ -142,6 +182,13 @@ public class J18AllianceMembersTests
 			return new List<string>();
 		return list.GetChilds<DynamicControl>(true).Select(c => c is AllianceRoleListControl role ? role.RoleValue.ToString()
 			: c is AllianceMemberInfoControl member ? member.Name : null).Where(x => x != null).ToList();
+	}
+
+	/// <summary>The open requests panel's rows (the alliance's requests or invitations).</summary>
+	private static List<AllianceRequestsControl> RequestRows()
+	{
+		var content = GameRun.Find<AllianceRequestsPanelContent>();
+		return content == null ? new List<AllianceRequestsControl>() : content.GetChilds<AllianceRequestsControl>(true).ToList();
 	}
 
 	private static AllianceMemberInfoControl Member(string name)
