@@ -22,6 +22,7 @@ public class AllianceManager : BaseManager
 		alliance.AllianceRemoved += AllianceRemovedHandler;
 		alliance.AllianceMemberList += MemberListHandler;
 		alliance.AllianceMemberUpdate += MemberUpdateHandler;
+		alliance.AllianceAddMember += MemberUpdateHandler;
 		alliance.AllianceMemberRemoved += MemberRemovedHandler;
 		alliance.CurrentUserHelpAdd += UserHelpAddHandler;
 		alliance.CurrentUserHelpUpdate += UserHelpUpdateHandler;

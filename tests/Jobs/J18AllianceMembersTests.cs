@@ -112,6 +112,11 @@ public class J18AllianceMembersTests
 			RequestRows().First(r => r.Name == "Gorm").RejectRequestButtonClick();
 			Shown<AlertContentElements>().YesClick();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.ard") && RequestRows().Select(r => r.Name).SequenceEqual(new[] { "Eir" })));
+			RequestRows()[0].AcceptButtonClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.arc") && RequestRows().Count == 0));
+			PanelManager.CloseAll();
+			OpenTab(1);
+			Assert.True(GameRun.RunUntil(() => Rows().SequenceEqual(new[] { "1", "Asa", "Bo", "Eir", "5", "Ragnar" })));
 
 			Data.UserStatistic card = null;
 			CoreBase.Game.EnemyManager.StatisticReceived += v => card = v;
