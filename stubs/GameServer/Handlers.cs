@@ -129,6 +129,7 @@ namespace ServerStandIn
                     ["act.rfp"] = (s, c) => Push(s, "bnk.upd", new JsonObject { ["bnk"] = Clone(List(State, "offers")) }),
                     // J10 forge: materials [{mid, cls: [{cid, c}]}], armors [{akk, aid, qid}], crafts [{ckk, aid, end, s}]
                     ["act.crs"] = CraftArmor,
+                    ["act.crm"] = CombineMaterial,
                     ["act.asd"] = (s, c) => CraftFinish(s, Find(List(State, "crafts"), "ckk", Str(c, "ckk"))),
                     ["act.acm"] = (s, c) => CraftFinish(s, Find(List(State, "crafts"), "ckk", Str(c, "ckk"))),
                     ["act.arr"] = ArmorDestroy,
@@ -1152,6 +1153,21 @@ namespace ServerStandIn
             var craft = new JsonObject { ["ckk"] = "c" + Guid.NewGuid().ToString("N").Substring(0, 8), ["aid"] = Num(c, "aid"), ["s"] = time, ["end"] = Now() + time };
             List(State, "crafts").Add(craft);
             Broadcast("cft.add", new JsonObject { ["cft"] = Timed(new JsonNode[] { craft }) });
+            return new JsonObject { ["cid"] = Num(c, "cid") };
+        }
+
+        /// <summary>act.crm {cid, mid, clid, c}: four of the class below for each one of "clid" (mat.upd; act.err when short).</summary>
+        private JsonObject CombineMaterial(Session s, JsonObject c)
+        {
+            var material = Find(List(State, "materials"), "mid", Str(c, "mid"));
+            var from = material == null ? null : Find(List(material, "cls"), "cid", (Num(c, "clid") - 1).ToString());
+            long count = Num(c, "c", 1);
+            if (from == null || Num(from, "c") < 4 * count) return ErrorReply(s, 1);
+            from["c"] = Num(from, "c") - 4 * count;
+            var to = Find(List(material, "cls"), "cid", Str(c, "clid"));
+            if (to == null) List(material, "cls").Add(to = new JsonObject { ["cid"] = Num(c, "clid"), ["c"] = 0 });
+            to["c"] = Num(to, "c") + count;
+            Broadcast("mat.upd", new JsonObject { ["mat"] = new JsonArray(Clone(material)) });
             return new JsonObject { ["cid"] = Num(c, "cid") };
         }
 

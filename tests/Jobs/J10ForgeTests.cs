@@ -106,6 +106,22 @@ public class J10ForgeTests
 	}
 
 	[Fact]
+	public void FourMaterialsCombineIntoOneOfTheClassAbove()
+	{
+		using (var server = GameRun.StartInCity(State(0).Replace(@"""cid"": 1, ""c"": 0", @"""cid"": 2, ""c"": 4")))
+		{
+			PanelManager.OpenCraft();
+			Assert.True(Opened<BuildingPanel>());
+			Tab(1);
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<MaterialTile>() != null));
+			GameRun.Find<MaterialTile>().MaterialClick();
+			GameRun.Find<CombinationBlock>().CombineClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingPanel>().GetChilds<MaterialTileContent>(true).Any(t => t.ClassType == MaterialClassType.Unusual)));
+			Assert.Equal(0, CoreBase.Game.User.Materials[1].Classes[MaterialClassType.Usual]);
+		}
+	}
+
+	[Fact]
 	public void CreatingWhileTheQueueIsBusyOffersItsSpeedUpInstead()
 	{
 		using (var server = GameRun.StartInCity(State(2, @", ""crafts"": [{""ckk"": ""k1"", ""aid"": 1, ""s"": 3600, ""end"": 4102444800}]")))
