@@ -130,6 +130,7 @@ namespace ServerStandIn
                     // J10 forge: materials [{mid, cls: [{cid, c}]}], armors [{akk, aid, qid}], crafts [{ckk, aid, end, s}]
                     ["act.crs"] = CraftArmor,
                     ["act.crm"] = CombineMaterial,
+                    ["act.acc"] = CraftCancel,
                     ["act.asd"] = (s, c) => CraftFinish(s, Find(List(State, "crafts"), "ckk", Str(c, "ckk"))),
                     ["act.acm"] = (s, c) => CraftFinish(s, Find(List(State, "crafts"), "ckk", Str(c, "ckk"))),
                     ["act.arr"] = ArmorDestroy,
@@ -1168,6 +1169,16 @@ namespace ServerStandIn
             if (to == null) List(material, "cls").Add(to = new JsonObject { ["cid"] = Num(c, "clid"), ["c"] = 0 });
             to["c"] = Num(to, "c") + count;
             Broadcast("mat.upd", new JsonObject { ["mat"] = new JsonArray(Clone(material)) });
+            return new JsonObject { ["cid"] = Num(c, "cid") };
+        }
+
+        /// <summary>act.acc {cid, ckk}: the craft leaves the queue (cft.del); nothing is handed back.</summary>
+        private JsonObject CraftCancel(Session s, JsonObject c)
+        {
+            var craft = Find(List(State, "crafts"), "ckk", Str(c, "ckk"));
+            if (craft == null) return ErrorReply(s, 1);
+            List(State, "crafts").Remove(craft);
+            Broadcast("cft.del", new JsonObject { ["cft"] = Timed(new JsonNode[] { craft }) });
             return new JsonObject { ["cid"] = Num(c, "cid") };
         }
 

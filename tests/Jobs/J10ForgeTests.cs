@@ -134,6 +134,14 @@ public class J10ForgeTests
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<CraftSpeedupPanel>() != null));
 			GameRun.Wait(0.5);
 			Assert.DoesNotContain("act.crs", server.Received);
+
+			// Back on the armor, its craft cancelled: the queue is empty and the progress gone.
+			PanelManager.Back();
+			Assert.True(Opened<CraftArmorPanel>());
+			GameRun.Find<CraftProgressLayer>().CancelClick();
+			Assert.True(Opened<AlertDialog>());
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CraftQueue.Count == 0 && GameRun.Find<CraftProgressLayer>() == null));
 		}
 	}
 
