@@ -134,6 +134,8 @@ namespace ServerStandIn
                     ["act.asd"] = (s, c) => CraftFinish(s, Find(List(State, "crafts"), "ckk", Str(c, "ckk"))),
                     ["act.acm"] = (s, c) => CraftFinish(s, Find(List(State, "crafts"), "ckk", Str(c, "ckk"))),
                     ["act.arr"] = ArmorDestroy,
+                    // act.har2 {cid, sid}: the hero's worn armor of the slot is taken apart (her.arm)
+                    ["act.har2"] = (s, c) => HeroChange(s, c, "her.arm", h => List(h, "arm").Remove(Find(List(h, "arm"), "sid", Str(c, "sid")))),
                     ["act.inj"] = JewelInsert,
                     // J17, J18 alliances {aid, n, t, g, d, l, sid, mmb: [{uid, fn, rid}]}; the user's own is user.aln.aid
                     ["act.all"] = (s, c) => AllianceList(s, c, a => true),

@@ -148,12 +148,13 @@ public class J10ForgeTests
 	[Fact]
 	public void DisassemblingAnArmorAsksFirstThenSends()
 	{
-		using (var server = GameRun.StartInCity(State(0, @", ""armors"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""jwr"": []}]")))
+		using (var server = GameRun.StartInCity(State(0, @", ""armors"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""jwr"": []}]")
+			.Replace(@"""arm"": []", @"""arm"": [{""akk"": 9, ""aid"": 1, ""qid"": 1, ""sid"": 1, ""uid"": ""u9"", ""jwr"": []}]")))
 		{
 			PanelManager.OpenCraft();
 			Assert.True(Opened<BuildingPanel>());
 			StorageArmors();
-			GameRun.Find<JewelryArmorItem>().Click();
+			GameRun.Panel<BuildingPanel>().GetChilds<JewelryArmorItem>(true).Single(i => !i.IsEquipped).Click();
 			Assert.True(Opened<ArmorDetailsPanel>());
 			GameRun.Find<StorehouseArmorButtonsBlock>().DestroyClick();
 			Assert.True(Opened<DisassembleItemDialog>());
@@ -161,6 +162,15 @@ public class J10ForgeTests
 
 			GameRun.Find<DisassembleitemControl>().YesClick();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.arr") && CoreBase.Game.User.Armor.Count == 0));
+
+			// The hero's worn armor, disassembled from the storage: it leaves the hero and the list.
+			Assert.True(Opened<BuildingPanel>());
+			GameRun.Find<JewelryArmorItem>().Click();
+			Assert.True(Opened<ArmorDetailsPanel>());
+			GameRun.Find<StorehouseArmorButtonsBlock>().DestroyClick();
+			Assert.True(Opened<DisassembleItemDialog>());
+			GameRun.Find<DisassembleitemControl>().YesClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Hero.Armors.List.Count == 0 && GameRun.Find<JewelryArmorItem>() == null));
 		}
 	}
 
