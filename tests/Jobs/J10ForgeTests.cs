@@ -175,6 +175,24 @@ public class J10ForgeTests
 	}
 
 	[Fact]
+	public void FourJewelsCombineIntoOneOfTheClassAbove()
+	{
+		using (var server = GameRun.StartInCity(State(0, @", ""jewels"": [{""jid"": 1, ""cls"": [{""cid"": 1, ""c"": 4}]}]")
+			.Replace(@"""rss"": [{", @"""rss"": [{""rid"": 16, ""v"": 500, ""g"": 0, ""c"": 1000, ""t"": 0, ""s"": 0}, {")
+			.Replace(@"""pid"": 2}]", @"""pid"": 2}, {""bkk"": ""b3"", ""bid"": 19, ""l"": 1, ""pid"": 3}]")))
+		{
+			PanelManager.OpenJewelry();
+			Assert.True(Opened<BuildingPanel>());
+			Tab(1);
+			// Four simple jewels chosen: ready to combine.
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<JewelryElement>() != null));
+			GameRun.Find<JewelryElement>().MaterialClick();
+			var content = GameRun.Find<JewelryCombintionContent>();
+			Assert.Equal(JewelryCombinationInfoBlock.InfoState.ReadyToCombine, content.InfoBlock.CurrentState);
+		}
+	}
+
+	[Fact]
 	public void AJewelInsertedIntoAStoredArmorShowsInItsSlot()
 	{
 		using (var server = GameRun.StartInCity(State(0, @", ""armors"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""jwr"": []}],
