@@ -21,7 +21,7 @@
 //   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
 //   social {fb, gp} (linked services), socialAccounts {fb|gp: {n, cl, lid...}};
 //   materials [{mid, cls: [{cid, c}]}], jewels [{jid, cls: [{cid, c}]}], armors [{akk, aid, qid, jwr: [{jid, qid, sid}]}],
-//   crafts [{ckk, aid, s, end}] (the forge);
+//   crafts [{ckk, aid, s, end}] (the forge), jewelCrafts [{jkk, tid, qid, s, end}] (the workshop's combining);
 //   requests [{mkk, tp, tm, usr: {uid, fn, aln}}]; battleMails [{mkk...}]; assaults [{aid, crt, mu, sid..., pas: [{mid, usr, unt, did}]}].
 // Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
 using System;
@@ -137,6 +137,10 @@ namespace ServerStandIn
                     // act.har2 {cid, sid}: the hero's worn armor of the slot is taken apart (her.arm)
                     ["act.har2"] = (s, c) => HeroChange(s, c, "her.arm", h => List(h, "arm").Remove(Find(List(h, "arm"), "sid", Str(c, "sid")))),
                     ["act.inj"] = JewelInsert,
+                    ["act.scj"] = JewelCombine,
+                    ["act.ccj"] = (s, c) => JewelCraftFinish(s, Find(List(State, "jewelCrafts"), "jkk", Str(c, "jkk")), false),
+                    ["act.csj"] = (s, c) => JewelCraftFinish(s, Find(List(State, "jewelCrafts"), "jkk", Str(c, "jkk"))),
+                    ["act.cjc"] = (s, c) => JewelCraftFinish(s, Find(List(State, "jewelCrafts"), "jkk", Str(c, "jkk"))),
                     // J17, J18 alliances {aid, n, t, g, d, l, sid, mmb: [{uid, fn, rid}]}; the user's own is user.aln.aid
                     ["act.all"] = (s, c) => AllianceList(s, c, a => true),
                     ["act.als"] = (s, c) => AllianceList(s, c, a => (Str(a, "n") + " " + Str(a, "t")).IndexOf(Str(c, "m") ?? "", StringComparison.OrdinalIgnoreCase) >= 0),
@@ -286,7 +290,7 @@ namespace ServerStandIn
                 s.Push("her.add", new JsonObject { ["cid"] = Num(city, "cid"), ["her"] = Clone(city["her"]) });
             if (State["items"] is JsonArray items)
                 s.Push("itm.add", new JsonObject { ["itm"] = Clone(items) });
-            foreach (var key in new[] { "mat", "jwr", "arm", "cft" })
+            foreach (var key in new[] { "mat", "jwr", "arm", "cft", "jct" })
                 if (State[CraftKeys[key]] is JsonArray list)
                     s.Push(key + ".add", new JsonObject { [key] = Timed(list) });
             if (State["boosts"] is JsonArray boosts)
@@ -379,6 +383,8 @@ namespace ServerStandIn
                             Finish(owner, key, entry);
             foreach (var craft in List(State, "crafts").OfType<JsonObject>().Where(q => Num(q, "end") <= now).ToList())
                 CraftFinish(null, craft);
+            foreach (var craft in List(State, "jewelCrafts").OfType<JsonObject>().Where(q => Num(q, "end") <= now).ToList())
+                JewelCraftFinish(null, craft);
             var status = Obj(State, "taskStatus");
             foreach (var task in List(State, "tasks").OfType<JsonObject>()
                          .Where(t => t["end"] != null && Num(t, "end") <= now && Num(t, "sid") != Num(status, "Complete", 2)).ToList())
@@ -1138,7 +1144,7 @@ namespace ServerStandIn
 
         private static readonly Dictionary<string, string> CraftKeys = new Dictionary<string, string>
         {
-            ["mat"] = "materials", ["arm"] = "armors", ["cft"] = "crafts", ["jwr"] = "jewels",
+            ["mat"] = "materials", ["arm"] = "armors", ["cft"] = "crafts", ["jwr"] = "jewels", ["jct"] = "jewelCrafts",
         };
 
         /// <summary>act.crs {cid, aid, oid, mtr: [{mid, clid, c}]}: the materials are taken (mat.upd; act.err when
@@ -1196,6 +1202,44 @@ namespace ServerStandIn
             List(armor, "jwr").Add(new JsonObject { ["jid"] = Num(c, "jid"), ["qid"] = Num(c, "clid"), ["sid"] = Num(c, "jsid") });
             Broadcast("jwr.upd", new JsonObject { ["jwr"] = new JsonArray(Clone(jewel)) });
             Broadcast("arm.upd", new JsonObject { ["arm"] = new JsonArray(Clone(armor)) });
+            return new JsonObject();
+        }
+
+        /// <summary>act.scj {cid, jid, oid, clid}: four jewels of the class below leave the state's "jewels" (jwr.upd; act.err when
+        /// short); the combining waits the dictionary level's "time" (jct.add), bought (oid 1) it ends at once.</summary>
+        private JsonObject JewelCombine(Session s, JsonObject c)
+        {
+            var jewel = Find(List(State, "jewels"), "jid", Str(c, "jid"));
+            var from = jewel == null ? null : Find(List(jewel, "cls"), "cid", (Num(c, "clid") - 1).ToString());
+            if (from == null || Num(from, "c") < 4) return ErrorReply(s, 1);
+            from["c"] = Num(from, "c") - 4;
+            Broadcast("jwr.upd", new JsonObject { ["jwr"] = new JsonArray(Clone(jewel)) });
+            var levels = (Dictionary["jewelries"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(j => Num(j, "k") == Num(c, "jid"))?["v"]?["levels"] as JsonArray;
+            var level = levels?.OfType<JsonArray>().FirstOrDefault(l => l[0].GetValue<long>() == Num(c, "clid"));
+            long time = Num(c, "oid") == 0 ? Num(level?[1]?["obtains"]?[0]?["v"], "time") : 0;
+            var craft = new JsonObject { ["jkk"] = NewKey("j"), ["tid"] = Num(c, "jid"), ["qid"] = Num(c, "clid"), ["s"] = time, ["end"] = Now() + time };
+            List(State, "jewelCrafts").Add(craft);
+            Broadcast("jct.add", new JsonObject { ["jct"] = Timed(new JsonNode[] { craft }) });
+            return new JsonObject { ["cid"] = Num(c, "cid") };
+        }
+
+        /// <summary>A jewel combining that is done, sped up or cancelled: jct.del; done, the jewel of its class is added (jwr.add
+        /// carries that class alone).</summary>
+        private JsonObject JewelCraftFinish(Session s, JsonObject craft, bool done = true)
+        {
+            if (craft == null) return s == null ? null : ErrorReply(s, 1);
+            List(State, "jewelCrafts").Remove(craft);
+            craft.Remove("end");
+            craft["t"] = 0;
+            Broadcast("jct.del", new JsonObject { ["jct"] = new JsonArray(Clone(craft)) });
+            if (!done) return new JsonObject();
+            var jewels = List(State, "jewels");
+            var jewel = Find(jewels, "jid", Str(craft, "tid"));
+            if (jewel == null) jewels.Add(jewel = new JsonObject { ["jid"] = Num(craft, "tid"), ["cls"] = new JsonArray() });
+            var to = Find(List(jewel, "cls"), "cid", Str(craft, "qid"));
+            if (to == null) List(jewel, "cls").Add(to = new JsonObject { ["cid"] = Num(craft, "qid"), ["c"] = 0 });
+            to["c"] = Num(to, "c") + 1;
+            Broadcast("jwr.add", new JsonObject { ["jwr"] = new JsonArray(new JsonObject { ["jid"] = Num(jewel, "jid"), ["cls"] = new JsonArray(Clone(to)) }) });
             return new JsonObject();
         }
 

@@ -177,18 +177,29 @@ public class J10ForgeTests
 	[Fact]
 	public void FourJewelsCombineIntoOneOfTheClassAbove()
 	{
-		using (var server = GameRun.StartInCity(State(0, @", ""jewels"": [{""jid"": 1, ""cls"": [{""cid"": 1, ""c"": 4}]}]")
+		using (var server = GameRun.StartInCity(State(0, @", ""jewels"": [{""jid"": 1, ""cls"": [{""cid"": 1, ""c"": 4}]}],
+			""jewelCrafts"": [{""jkk"": ""j1"", ""tid"": 1, ""qid"": 2, ""s"": 3600, ""end"": 4102444800}]")
 			.Replace(@"""rss"": [{", @"""rss"": [{""rid"": 16, ""v"": 500, ""g"": 0, ""c"": 1000, ""t"": 0, ""s"": 0}, {")
 			.Replace(@"""pid"": 2}]", @"""pid"": 2}, {""bkk"": ""b3"", ""bid"": 19, ""l"": 1, ""pid"": 3}]")))
 		{
 			PanelManager.OpenJewelry();
 			Assert.True(Opened<BuildingPanel>());
 			Tab(1);
-			// Four simple jewels chosen: ready to combine.
+			// A combining under way, cancelled: its progress goes.
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<JewelryCombinationLayer>() != null));
+			GameRun.Find<JewelryCombinationLayer>().CancelClick();
+			Assert.True(Opened<AlertDialog>());
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.JewelCraftQueue.Count == 0 && GameRun.Find<JewelryCombinationLayer>() == null));
+
+			// Four simple jewels chosen and combined: after its 2 s the usual jewel is added.
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<JewelryElement>() != null));
 			GameRun.Find<JewelryElement>().MaterialClick();
 			var content = GameRun.Find<JewelryCombintionContent>();
 			Assert.Equal(JewelryCombinationInfoBlock.InfoState.ReadyToCombine, content.InfoBlock.CurrentState);
+			content.CombinationBlock.CombineClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Jewels[1].Classes.ContainsKey(MaterialClassType.Usual)));
+			Assert.Equal(1, CoreBase.Game.User.Jewels[1].Classes[MaterialClassType.Usual]);
 		}
 	}
 
