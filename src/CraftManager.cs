@@ -84,7 +84,7 @@ public class CraftManager : BaseManager
 				User.Jewels[jewel.Type] = jewel;
 
 			if (type == UpdateTypes.Add && JewelAdded != null)
-				JewelAdded(User.Jewels[jewel.Type]);
+				JewelAdded(jewel);
 		}
 
 		if (JewelChanged != null)

@@ -192,13 +192,13 @@ public class J10ForgeTests
 			GameRun.Find<AlertContentElements>().YesClick();
 			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.JewelCraftQueue.Count == 0 && GameRun.Find<JewelryCombinationLayer>() == null));
 
-			// Four simple jewels chosen and combined: after its 2 s the usual jewel is added.
+			// Four simple jewels chosen and combined: after its 2 s the usual jewel is shown as the result.
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<JewelryElement>() != null));
 			GameRun.Find<JewelryElement>().MaterialClick();
 			var content = GameRun.Find<JewelryCombintionContent>();
 			Assert.Equal(JewelryCombinationInfoBlock.InfoState.ReadyToCombine, content.InfoBlock.CurrentState);
 			content.CombinationBlock.CombineClick();
-			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Jewels[1].Classes.ContainsKey(MaterialClassType.Usual)));
+			Assert.True(GameRun.RunUntil(() => content.InfoBlock.CurrentState == JewelryCombinationInfoBlock.InfoState.Result));
 			Assert.Equal(1, CoreBase.Game.User.Jewels[1].Classes[MaterialClassType.Usual]);
 		}
 	}
