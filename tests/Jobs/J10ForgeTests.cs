@@ -207,7 +207,7 @@ public class J10ForgeTests
 	public void AJewelInsertedIntoAStoredArmorShowsInItsSlot()
 	{
 		using (var server = GameRun.StartInCity(State(0, @", ""armors"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""jwr"": []}],
-			""jewels"": [{""jid"": 1, ""cls"": [{""cid"": 1, ""c"": 1}]}]")))
+			""jewels"": [{""jid"": 1, ""cls"": [{""cid"": 1, ""c"": 1}]}], ""items"": [{""iid"": 16, ""c"": 1}]")))
 		{
 			PanelManager.OpenCraft();
 			Assert.True(Opened<BuildingPanel>());
@@ -223,6 +223,12 @@ public class J10ForgeTests
 			GameRun.Find<JewleryInsertButtons>().RedBtnClick();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.inj") && CoreBase.Game.User.Armor[7].Jewels.Count == 1));
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ArmorDetailsPanel>() != null && !GameRun.Find<ArmorJewelTile>().IsEmpty));
+
+			// To take it out again, the extraction item is offered.
+			GameRun.Find<ArmorJewelTile>().InfoClick();
+			Assert.True(Opened<Dialogs.JewelryInformationDialog>());
+			GameRun.Find<JewleryExtractButtons>().RedBtnClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<ShopItem>() != null));
 		}
 	}
 }
