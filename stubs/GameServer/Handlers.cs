@@ -137,6 +137,7 @@ namespace ServerStandIn
                     // act.har2 {cid, sid}: the hero's worn armor of the slot is taken apart (her.arm)
                     ["act.har2"] = (s, c) => HeroChange(s, c, "her.arm", h => List(h, "arm").Remove(Find(List(h, "arm"), "sid", Str(c, "sid")))),
                     ["act.inj"] = JewelInsert,
+                    ["act.rmj"] = JewelRemove,
                     ["act.scj"] = JewelCombine,
                     ["act.ccj"] = (s, c) => JewelCraftFinish(s, Find(List(State, "jewelCrafts"), "jkk", Str(c, "jkk")), false),
                     ["act.csj"] = (s, c) => JewelCraftFinish(s, Find(List(State, "jewelCrafts"), "jkk", Str(c, "jkk"))),
@@ -1200,6 +1201,27 @@ namespace ServerStandIn
             if (cls == null || Num(cls, "c") < 1 || armor == null) return ErrorReply(s, 1);
             cls["c"] = Num(cls, "c") - 1;
             List(armor, "jwr").Add(new JsonObject { ["jid"] = Num(c, "jid"), ["qid"] = Num(c, "clid"), ["sid"] = Num(c, "jsid") });
+            Broadcast("jwr.upd", new JsonObject { ["jwr"] = new JsonArray(Clone(jewel)) });
+            Broadcast("arm.upd", new JsonObject { ["arm"] = new JsonArray(Clone(armor)) });
+            return new JsonObject();
+        }
+
+        /// <summary>act.rmj {cid, h, akk, sid, jsid, iid, m}: the jewel of the stored armor's slot "jsid" goes back to the state's
+        /// "jewels" (arm.upd, jwr.upd) for one item "iid" held (itm.*); act.err when there is none.</summary>
+        private JsonObject JewelRemove(Session s, JsonObject c)
+        {
+            var armor = Find(List(State, "armors"), "akk", Str(c, "akk"));
+            var slot = armor == null ? null : Find(List(armor, "jwr"), "sid", Str(c, "jsid"));
+            var item = Find(List(State, "items"), "iid", Str(c, "iid"));
+            if (slot == null || Num(item, "c") < 1) return ErrorReply(s, 1);
+            ItemCount(Num(c, "iid"), -1);
+            List(armor, "jwr").Remove(slot);
+            var jewels = List(State, "jewels");
+            var jewel = Find(jewels, "jid", Str(slot, "jid"));
+            if (jewel == null) jewels.Add(jewel = new JsonObject { ["jid"] = Num(slot, "jid"), ["cls"] = new JsonArray() });
+            var cls = Find(List(jewel, "cls"), "cid", Str(slot, "qid"));
+            if (cls == null) List(jewel, "cls").Add(cls = new JsonObject { ["cid"] = Num(slot, "qid"), ["c"] = 0 });
+            cls["c"] = Num(cls, "c") + 1;
             Broadcast("jwr.upd", new JsonObject { ["jwr"] = new JsonArray(Clone(jewel)) });
             Broadcast("arm.upd", new JsonObject { ["arm"] = new JsonArray(Clone(armor)) });
             return new JsonObject();

@@ -224,11 +224,14 @@ public class J10ForgeTests
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.inj") && CoreBase.Game.User.Armor[7].Jewels.Count == 1));
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ArmorDetailsPanel>() != null && !GameRun.Find<ArmorJewelTile>().IsEmpty));
 
-			// To take it out again, the extraction item is offered.
+			// Taken out again for the extraction item held: the slot is empty, the jewel back in store.
 			GameRun.Find<ArmorJewelTile>().InfoClick();
 			Assert.True(Opened<Dialogs.JewelryInformationDialog>());
 			GameRun.Find<JewleryExtractButtons>().RedBtnClick();
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<ShopItem>() != null));
+			GameRun.Find<ShopItem>().Use();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ArmorDetailsPanel>() != null && GameRun.Find<ArmorJewelTile>().IsEmpty));
+			Assert.Equal(1, CoreBase.Game.User.Jewels[1].Classes[MaterialClassType.Simple]);
 		}
 	}
 }
