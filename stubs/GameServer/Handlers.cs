@@ -11,7 +11,7 @@
 //   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her, def, phn, rnf (its troops standing in others' cities)}]; rsc, rsq (research)
 //   mails [{mkk, gid, tid, u, tm, usr, msgs?: [{s, did, tm}]}] (with msgs: a private dialog); dialogGroup
 //   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
-//   armor [{akk, aid}] (the user's armor storage; a hero's worn ones in its "arm" with "sid");
+//   armor [{akk, aid, qid, jwr: [{jid, qid, sid}]}] (the user's armor storage, the forge's too; a hero's worn ones in its "arm" with "sid");
 //   statistics [{uid, stt...}]; ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
 //   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts}];
@@ -20,7 +20,7 @@
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
 //   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
 //   social {fb, gp} (linked services), socialAccounts {fb|gp: {n, cl, lid...}};
-//   materials [{mid, cls: [{cid, c}]}], jewels [{jid, cls: [{cid, c}]}], armors [{akk, aid, qid, jwr: [{jid, qid, sid}]}],
+//   materials [{mid, cls: [{cid, c}]}], jewels [{jid, cls: [{cid, c}]}],
 //   crafts [{ckk, aid, s, end}] (the forge), jewelCrafts [{jkk, tid, qid, s, end}] (the workshop's combining);
 //   requests [{mkk, tp, tm, usr: {uid, fn, aln}}]; battleMails [{mkk...}]; assaults [{aid, crt, mu, sid..., pas: [{mid, usr, unt, did}]}].
 // Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
@@ -127,7 +127,7 @@ namespace ServerStandIn
                     ["act.asp"] = PurchaseRefused,
                     ["act.asp2"] = PurchaseRefused,
                     ["act.rfp"] = (s, c) => Push(s, "bnk.upd", new JsonObject { ["bnk"] = Clone(List(State, "offers")) }),
-                    // J10 forge: materials [{mid, cls: [{cid, c}]}], armors [{akk, aid, qid}], crafts [{ckk, aid, end, s}]
+                    // J10 forge: materials [{mid, cls: [{cid, c}]}], armor [{akk, aid, qid}], crafts [{ckk, aid, end, s}]
                     ["act.crs"] = CraftArmor,
                     ["act.crm"] = CombineMaterial,
                     ["act.acc"] = CraftCancel,
@@ -347,8 +347,6 @@ namespace ServerStandIn
                 s.Push("vps.add", new JsonObject { ["vps"] = Clone(vip) });
             if (State["social"] is JsonObject social)
                 s.Push("usr.bgu", (JsonObject)Clone(social));
-            if (State["armor"] is JsonArray armor)
-                s.Push("arm.add", new JsonObject { ["arm"] = Clone(armor) });
             if (State["events"] is JsonArray events)
                 foreach (var ev in events.OfType<JsonObject>())
                     s.Push(Str(ev, "e"), (JsonObject)Clone(ev));
@@ -1145,7 +1143,7 @@ namespace ServerStandIn
 
         private static readonly Dictionary<string, string> CraftKeys = new Dictionary<string, string>
         {
-            ["mat"] = "materials", ["arm"] = "armors", ["cft"] = "crafts", ["jwr"] = "jewels", ["jct"] = "jewelCrafts",
+            ["mat"] = "materials", ["arm"] = "armor", ["cft"] = "crafts", ["jwr"] = "jewels", ["jct"] = "jewelCrafts",
         };
 
         /// <summary>act.crs {cid, aid, oid, mtr: [{mid, clid, c}]}: the materials are taken (mat.upd; act.err when
@@ -1197,7 +1195,7 @@ namespace ServerStandIn
         {
             var jewel = Find(List(State, "jewels"), "jid", Str(c, "jid"));
             var cls = jewel == null ? null : Find(List(jewel, "cls"), "cid", Str(c, "clid"));
-            var armor = Find(List(State, "armors"), "akk", Str(c, "akk"));
+            var armor = Find(List(State, "armor"), "akk", Str(c, "akk"));
             if (cls == null || Num(cls, "c") < 1 || armor == null) return ErrorReply(s, 1);
             cls["c"] = Num(cls, "c") - 1;
             List(armor, "jwr").Add(new JsonObject { ["jid"] = Num(c, "jid"), ["qid"] = Num(c, "clid"), ["sid"] = Num(c, "jsid") });
@@ -1210,7 +1208,7 @@ namespace ServerStandIn
         /// "jewels" (arm.upd, jwr.upd) for one item "iid" held (itm.*); act.err when there is none.</summary>
         private JsonObject JewelRemove(Session s, JsonObject c)
         {
-            var armor = Find(List(State, "armors"), "akk", Str(c, "akk"));
+            var armor = Find(List(State, "armor"), "akk", Str(c, "akk"));
             var slot = armor == null ? null : Find(List(armor, "jwr"), "sid", Str(c, "jsid"));
             var item = Find(List(State, "items"), "iid", Str(c, "iid"));
             if (slot == null || Num(item, "c") < 1) return ErrorReply(s, 1);
@@ -1268,9 +1266,9 @@ namespace ServerStandIn
         /// <summary>act.arr {cid, akk}: the armor leaves the storage; the reply carries it ("arm").</summary>
         private JsonObject ArmorDestroy(Session s, JsonObject c)
         {
-            var armor = Find(List(State, "armors"), "akk", Str(c, "akk"));
+            var armor = Find(List(State, "armor"), "akk", Str(c, "akk"));
             if (armor == null) return ErrorReply(s, 1);
-            List(State, "armors").Remove(armor);
+            List(State, "armor").Remove(armor);
             return new JsonObject { ["arm"] = new JsonArray(armor) };
         }
 
@@ -1281,7 +1279,7 @@ namespace ServerStandIn
             List(State, "crafts").Remove(craft);
             craft.Remove("end");
             craft["t"] = 0;
-            var armors = List(State, "armors");
+            var armors = List(State, "armor");
             var armor = new JsonObject { ["akk"] = armors.OfType<JsonObject>().Select(a => Num(a, "akk")).DefaultIfEmpty(0).Max() + 1, ["aid"] = Num(craft, "aid"), ["qid"] = 1, ["jwr"] = new JsonArray() };
             armors.Add(armor);
             Broadcast("cft.del", new JsonObject { ["cft"] = new JsonArray(Clone(craft)) });

@@ -73,6 +73,14 @@ public class J10ForgeTests
 			Assert.True(Opened<BuildingPanel>());
 			StorageArmors();
 
+			// The crafted armor put on the hero from the storage.
+			GameRun.Find<JewelryArmorItem>().Click();
+			Assert.True(Opened<ArmorDetailsPanel>());
+			GameRun.Find<StorehouseArmorButtonsBlock>().EquipClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Hero.Armors.List.Count == 1 && CoreBase.Game.User.Armor.Count == 0));
+			PanelManager.Back();
+			Assert.True(Opened<BuildingPanel>());
+
 			// The Materials tab left for Items after a material is chosen (its block cleared); there the helmet, a
 			// second kind, is crafted for its resources alone.
 			Tab(1);
@@ -148,7 +156,7 @@ public class J10ForgeTests
 	[Fact]
 	public void DisassemblingAnArmorAsksFirstThenSends()
 	{
-		using (var server = GameRun.StartInCity(State(0, @", ""armors"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""jwr"": []}]")
+		using (var server = GameRun.StartInCity(State(0, @", ""armor"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""jwr"": []}]")
 			.Replace(@"""arm"": []", @"""arm"": [{""akk"": 9, ""aid"": 1, ""qid"": 1, ""sid"": 1, ""uid"": ""u9"", ""jwr"": []}]")))
 		{
 			PanelManager.OpenCraft();
@@ -206,7 +214,7 @@ public class J10ForgeTests
 	[Fact]
 	public void AJewelInsertedIntoAStoredArmorShowsInItsSlot()
 	{
-		using (var server = GameRun.StartInCity(State(0, @", ""armors"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""jwr"": []}],
+		using (var server = GameRun.StartInCity(State(0, @", ""armor"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""jwr"": []}],
 			""jewels"": [{""jid"": 1, ""cls"": [{""cid"": 1, ""c"": 1}]}], ""items"": [{""iid"": 16, ""c"": 1}]")))
 		{
 			PanelManager.OpenCraft();
