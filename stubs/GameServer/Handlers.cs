@@ -1190,25 +1190,38 @@ namespace ServerStandIn
         }
 
         /// <summary>act.inj {cid, h, akk, sid, jsid, clid, jid}: one jewel of the class leaves the state's "jewels"
-        /// [{jid, cls: [{cid, c}]}] (jwr.upd) into the stored armor's slot (arm.upd); act.err when there is none.</summary>
+        /// [{jid, cls: [{cid, c}]}] (jwr.upd) into the armor's slot (JewelArmorSend); act.err when there is none.</summary>
         private JsonObject JewelInsert(Session s, JsonObject c)
         {
             var jewel = Find(List(State, "jewels"), "jid", Str(c, "jid"));
             var cls = jewel == null ? null : Find(List(jewel, "cls"), "cid", Str(c, "clid"));
-            var armor = Find(List(State, "armor"), "akk", Str(c, "akk"));
+            var armor = JewelArmor(c);
             if (cls == null || Num(cls, "c") < 1 || armor == null) return ErrorReply(s, 1);
             cls["c"] = Num(cls, "c") - 1;
             List(armor, "jwr").Add(new JsonObject { ["jid"] = Num(c, "jid"), ["qid"] = Num(c, "clid"), ["sid"] = Num(c, "jsid") });
             Broadcast("jwr.upd", new JsonObject { ["jwr"] = new JsonArray(Clone(jewel)) });
-            Broadcast("arm.upd", new JsonObject { ["arm"] = new JsonArray(Clone(armor)) });
+            JewelArmorSend(c, armor);
             return new JsonObject();
         }
 
-        /// <summary>act.rmj {cid, h, akk, sid, jsid, iid, m}: the jewel of the stored armor's slot "jsid" goes back to the state's
-        /// "jewels" (arm.upd, jwr.upd) for one item "iid" held (itm.*); act.err when there is none.</summary>
+        /// <summary>The armor {cid, h, akk} names: the hero's worn one (h) or the stored one.</summary>
+        private JsonObject JewelArmor(JsonObject c)
+        {
+            return Find(Num(c, "h") == 1 ? List(Obj(City(c), "her"), "arm") : List(State, "armor"), "akk", Str(c, "akk"));
+        }
+
+        /// <summary>Sends the armor's new jewels: her.arm for the hero's worn one (h), arm.upd for the stored one.</summary>
+        private void JewelArmorSend(JsonObject c, JsonObject armor)
+        {
+            if (Num(c, "h") == 1) Broadcast("her.arm", new JsonObject { ["cid"] = Num(City(c), "cid"), ["her"] = Clone(City(c)["her"]) });
+            else Broadcast("arm.upd", new JsonObject { ["arm"] = new JsonArray(Clone(armor)) });
+        }
+
+        /// <summary>act.rmj {cid, h, akk, sid, jsid, iid, m}: the jewel of the armor's slot "jsid" goes back to the state's
+        /// "jewels" (JewelArmorSend, jwr.upd) for one item "iid" held (itm.*); act.err when there is none.</summary>
         private JsonObject JewelRemove(Session s, JsonObject c)
         {
-            var armor = Find(List(State, "armor"), "akk", Str(c, "akk"));
+            var armor = JewelArmor(c);
             var slot = armor == null ? null : Find(List(armor, "jwr"), "sid", Str(c, "jsid"));
             var item = Find(List(State, "items"), "iid", Str(c, "iid"));
             if (slot == null || Num(item, "c") < 1) return ErrorReply(s, 1);
@@ -1221,7 +1234,7 @@ namespace ServerStandIn
             if (cls == null) List(jewel, "cls").Add(cls = new JsonObject { ["cid"] = Num(slot, "qid"), ["c"] = 0 });
             cls["c"] = Num(cls, "c") + 1;
             Broadcast("jwr.upd", new JsonObject { ["jwr"] = new JsonArray(Clone(jewel)) });
-            Broadcast("arm.upd", new JsonObject { ["arm"] = new JsonArray(Clone(armor)) });
+            JewelArmorSend(c, armor);
             return new JsonObject();
         }
 

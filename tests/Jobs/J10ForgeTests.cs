@@ -215,12 +215,13 @@ public class J10ForgeTests
 	public void AJewelInsertedIntoAStoredArmorShowsInItsSlot()
 	{
 		using (var server = GameRun.StartInCity(State(0, @", ""armor"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""jwr"": []}],
-			""jewels"": [{""jid"": 1, ""cls"": [{""cid"": 1, ""c"": 1}]}], ""items"": [{""iid"": 16, ""c"": 1}]")))
+			""jewels"": [{""jid"": 1, ""cls"": [{""cid"": 1, ""c"": 1}]}], ""items"": [{""iid"": 16, ""c"": 1}]")
+			.Replace(@"""arm"": []", @"""arm"": [{""akk"": 9, ""aid"": 1, ""qid"": 1, ""sid"": 1, ""uid"": ""u9"", ""jwr"": []}]")))
 		{
 			PanelManager.OpenCraft();
 			Assert.True(Opened<BuildingPanel>());
 			StorageArmors();
-			GameRun.Find<JewelryArmorItem>().Click();
+			GameRun.Panel<BuildingPanel>().GetChilds<JewelryArmorItem>(true).Single(i => !i.IsEquipped).Click();
 			Assert.True(Opened<ArmorDetailsPanel>());
 			GameRun.Find<ArmorJewelTile>().InfoClick();
 			Assert.True(Opened<InsertJewelPanel>());
@@ -240,6 +241,20 @@ public class J10ForgeTests
 			GameRun.Find<ShopItem>().Use();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ArmorDetailsPanel>() != null && GameRun.Find<ArmorJewelTile>().IsEmpty));
 			Assert.Equal(1, CoreBase.Game.User.Jewels[1].Classes[MaterialClassType.Simple]);
+
+			// Then set into the hero's worn armor.
+			PanelManager.Back();
+			Assert.True(Opened<BuildingPanel>());
+			GameRun.Panel<BuildingPanel>().GetChilds<JewelryArmorItem>(true).Single(i => i.IsEquipped).Click();
+			Assert.True(Opened<ArmorDetailsPanel>());
+			GameRun.Find<ArmorJewelTile>().InfoClick();
+			Assert.True(Opened<InsertJewelPanel>());
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<InsertJewerlyContent>() != null));
+			GameRun.Find<InsertJewerlyContent>().Create();
+			GameRun.Find<JewelryElement>().MaterialClick();
+			Assert.True(Opened<Dialogs.JewelryInformationDialog>());
+			GameRun.Find<JewleryInsertButtons>().RedBtnClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Hero.Armors.List[0].Jewels.Count == 1));
 		}
 	}
 }
