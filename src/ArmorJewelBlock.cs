@@ -1,5 +1,5 @@
 /*
- * The four jewel slots of one of the player's own armor items (PanelData.ArmorData).
+ * The four jewel slots of one of the player's own armor items (PanelData.ArmorData), stored or worn by the hero.
  */
 using System.Collections.Generic;
 using Data;
@@ -18,6 +18,7 @@ public class ArmorJewelBlock : DynamicControl
         base.Clean();
         _tiles.Clear();
         CoreBase.Game.CraftManager.ArmorChanged -= ArmorChangedHandler;
+        CoreBase.Game.HeroManager.HeroArmorChanged -= HeroArmorChangedHandler;
     }
 
     protected override void CreateControls()
@@ -30,6 +31,13 @@ public class ArmorJewelBlock : DynamicControl
             AddChild(tile);
         }
         CoreBase.Game.CraftManager.ArmorChanged += ArmorChangedHandler;
+        CoreBase.Game.HeroManager.HeroArmorChanged += HeroArmorChangedHandler;
+    }
+
+    private void HeroArmorChangedHandler(int cityId, List<ArmorData> armors)
+    {
+        foreach (var armor in armors)
+            ArmorChangedHandler(UpdateTypes.Update, armor);
     }
 
     private void ArmorChangedHandler(UpdateTypes type, ArmorData armor)

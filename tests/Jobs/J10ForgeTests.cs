@@ -242,7 +242,7 @@ public class J10ForgeTests
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ArmorDetailsPanel>() != null && GameRun.Find<ArmorJewelTile>().IsEmpty));
 			Assert.Equal(1, CoreBase.Game.User.Jewels[1].Classes[MaterialClassType.Simple]);
 
-			// Then set into the hero's worn armor.
+			// Then set into the hero's worn armor: it shows in that armor's slot.
 			PanelManager.Back();
 			Assert.True(Opened<BuildingPanel>());
 			GameRun.Panel<BuildingPanel>().GetChilds<JewelryArmorItem>(true).Single(i => i.IsEquipped).Click();
@@ -255,6 +255,7 @@ public class J10ForgeTests
 			Assert.True(Opened<Dialogs.JewelryInformationDialog>());
 			GameRun.Find<JewleryInsertButtons>().RedBtnClick();
 			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Hero.Armors.List[0].Jewels.Count == 1));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ArmorDetailsPanel>() != null && !GameRun.Find<ArmorJewelTile>().IsEmpty));
 		}
 	}
 }
