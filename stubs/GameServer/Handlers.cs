@@ -11,7 +11,7 @@
 //   cities [{cid, n, x, y, kid, ppl, rss, bld, blq, drq, unt, utq, her, def, phn, rnf (its troops standing in others' cities)}]; rsc, rsq (research)
 //   mails [{mkk, gid, tid, u, tm, usr, msgs?: [{s, did, tm}]}] (with msgs: a private dialog); dialogGroup
 //   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
-//   armor [{akk, aid, qid, jwr: [{jid, qid, sid}]}] (the user's armor storage, the forge's too; a hero's worn ones in its "arm" with "sid");
+//   armor [{akk, aid, qid, uid, jwr: [{jid, qid, sid}]}] (the user's armor storage, the forge's too; a hero's worn ones in its "arm" with "sid");
 //   statistics [{uid, stt...}]; ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
 //   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts}];
@@ -1285,7 +1285,7 @@ namespace ServerStandIn
             return new JsonObject { ["arm"] = new JsonArray(armor) };
         }
 
-        /// <summary>A craft that is done or sped up: cft.del, and the armor goes into the storage (arm.add).</summary>
+        /// <summary>A craft that is done or sped up: cft.del, and the armor, with its unique id, goes into the storage (arm.add).</summary>
         private JsonObject CraftFinish(Session s, JsonObject craft)
         {
             if (craft == null) return s == null ? null : ErrorReply(s, 1);
@@ -1293,7 +1293,7 @@ namespace ServerStandIn
             craft.Remove("end");
             craft["t"] = 0;
             var armors = List(State, "armor");
-            var armor = new JsonObject { ["akk"] = armors.OfType<JsonObject>().Select(a => Num(a, "akk")).DefaultIfEmpty(0).Max() + 1, ["aid"] = Num(craft, "aid"), ["qid"] = 1, ["jwr"] = new JsonArray() };
+            var armor = new JsonObject { ["akk"] = armors.OfType<JsonObject>().Select(a => Num(a, "akk")).DefaultIfEmpty(0).Max() + 1, ["aid"] = Num(craft, "aid"), ["qid"] = 1, ["uid"] = NewKey("a"), ["jwr"] = new JsonArray() };
             armors.Add(armor);
             Broadcast("cft.del", new JsonObject { ["cft"] = new JsonArray(Clone(craft)) });
             Broadcast("arm.add", new JsonObject { ["arm"] = new JsonArray(Clone(armor)) });

@@ -58,7 +58,7 @@ public class J10ForgeTests
 	[Fact]
 	public void ForgeCraftsAnArmorFromMaterialsIntoTheStorage()
 	{
-		using (var server = GameRun.StartInCity(State(2)))
+		using (var server = GameRun.StartInCity(State(2, @", ""crafts"": [{""ckk"": ""k0"", ""aid"": 1, ""s"": 2, ""end"": 1}]")))
 		{
 			var tile = OpenArmorTile();
 			Assert.True(GameRun.Find<CraftArmorItem>().AllMaterialsEnabled);
@@ -68,18 +68,19 @@ public class J10ForgeTests
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.crs") && GameRun.Find<CraftProgressLayer>() != null));
 			Assert.Equal(0, CoreBase.Game.User.Materials[1].Classes[MaterialClassType.Simple]);
 
-			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CraftQueue.Count == 0 && CoreBase.Game.User.Armor.Count == 1));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CraftQueue.Count == 0 && CoreBase.Game.User.Armor.Count == 2));
 			PanelManager.Back();
 			Assert.True(Opened<BuildingPanel>());
 			StorageArmors();
 
-			// The crafted armor put on the hero from the storage.
+			// A crafted armor put on the hero from the storage; the other one stays stored.
 			GameRun.Find<JewelryArmorItem>().Click();
 			Assert.True(Opened<ArmorDetailsPanel>());
 			GameRun.Find<StorehouseArmorButtonsBlock>().EquipClick();
-			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Hero.Armors.List.Count == 1 && CoreBase.Game.User.Armor.Count == 0));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Hero.Armors.List.Count == 1 && CoreBase.Game.User.Armor.Count == 1));
 			PanelManager.Back();
 			Assert.True(Opened<BuildingPanel>());
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingPanel>().GetChilds<JewelryArmorItem>(true).Count(i => !i.IsEquipped) == 1));
 
 			// The Materials tab left for Items after a material is chosen (its block cleared); there the helmet, a
 			// second kind, is crafted for its resources alone.
