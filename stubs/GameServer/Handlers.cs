@@ -12,7 +12,7 @@
 //          rcv (fallen warriors [{uid, c}]), rcq (their resurrection)}]; rsc, rsq (research)
 //   mails [{mkk, gid, tid, u, tm, usr, msgs?: [{s, did, tm}]}] (with msgs: a private dialog); dialogGroup
 //   contacts, blacklist [{uid, n, d, ph}]; players [{uid, fn...}]; chat [{rid, uid, fn, m, t}]
-//   armor [{akk, aid}] (the user's armor storage; a hero's worn ones in its "arm" with "sid");
+//   armor [{akk, aid, qid, uid, jwr: [{jid, qid, sid}]}] (the user's armor storage, the forge's too; a hero's worn ones in its "arm" with "sid");
 //   statistics [{uid, stt...}]; dignities [{did, st, usr}] (the titles given); ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
 //   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts, req (its requests)}];
@@ -21,8 +21,8 @@
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
 //   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
 //   social {fb, gp} (linked services), socialAccounts {fb|gp: {n, cl, lid...}};
-//   materials [{mid, cls: [{cid, c}]}], jewels [{jid, cls: [{cid, c}]}], armors [{akk, aid, qid, jwr: [{jid, qid, sid}]}],
-//   crafts [{ckk, aid, s, end}] (the forge);
+//   materials [{mid, cls: [{cid, c}]}], jewels [{jid, cls: [{cid, c}]}],
+//   crafts [{ckk, aid, s, end}] (the forge), jewelCrafts [{jkk, tid, qid, s, end}] (the workshop's combining);
 //   requests [{mkk, tp, tm, usr: {uid, fn, aln}}]; battleMails [{mkk...}]; assaults [{aid, crt, mu, sid..., pas: [{mid, usr, unt, did}]}].
 // Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
 using System;
@@ -140,12 +140,21 @@ namespace ServerStandIn
                     ["act.asp"] = PurchaseRefused,
                     ["act.asp2"] = PurchaseRefused,
                     ["act.rfp"] = (s, c) => Push(s, "bnk.upd", new JsonObject { ["bnk"] = Clone(List(State, "offers")) }),
-                    // J10 forge: materials [{mid, cls: [{cid, c}]}], armors [{akk, aid, qid}], crafts [{ckk, aid, end, s}]
+                    // J10 forge: materials [{mid, cls: [{cid, c}]}], armor [{akk, aid, qid}], crafts [{ckk, aid, end, s}]
                     ["act.crs"] = CraftArmor,
+                    ["act.crm"] = CombineMaterial,
+                    ["act.acc"] = CraftCancel,
                     ["act.asd"] = (s, c) => CraftFinish(s, Find(List(State, "crafts"), "ckk", Str(c, "ckk"))),
                     ["act.acm"] = (s, c) => CraftFinish(s, Find(List(State, "crafts"), "ckk", Str(c, "ckk"))),
                     ["act.arr"] = ArmorDestroy,
+                    // act.har2 {cid, sid}: the hero's worn armor of the slot is taken apart (her.arm)
+                    ["act.har2"] = (s, c) => HeroChange(s, c, "her.arm", h => List(h, "arm").Remove(Find(List(h, "arm"), "sid", Str(c, "sid")))),
                     ["act.inj"] = JewelInsert,
+                    ["act.rmj"] = JewelRemove,
+                    ["act.scj"] = JewelCombine,
+                    ["act.ccj"] = (s, c) => JewelCraftFinish(s, Find(List(State, "jewelCrafts"), "jkk", Str(c, "jkk")), false),
+                    ["act.csj"] = (s, c) => JewelCraftFinish(s, Find(List(State, "jewelCrafts"), "jkk", Str(c, "jkk"))),
+                    ["act.cjc"] = (s, c) => JewelCraftFinish(s, Find(List(State, "jewelCrafts"), "jkk", Str(c, "jkk"))),
                     // J17, J18 alliances {aid, n, t, g, d, l, sid, mmb: [{uid, fn, rid}]}; the user's own is user.aln.aid
                     ["act.all"] = (s, c) => AllianceList(s, c, a => true),
                     ["act.als"] = (s, c) => AllianceList(s, c, a => (Str(a, "n") + " " + Str(a, "t")).IndexOf(Str(c, "m") ?? "", StringComparison.OrdinalIgnoreCase) >= 0),
@@ -315,7 +324,7 @@ namespace ServerStandIn
             }
             if (State["items"] is JsonArray items)
                 s.Push("itm.add", new JsonObject { ["itm"] = Clone(items) });
-            foreach (var key in new[] { "mat", "jwr", "arm", "cft" })
+            foreach (var key in new[] { "mat", "jwr", "arm", "cft", "jct" })
                 if (State[CraftKeys[key]] is JsonArray list)
                     s.Push(key + ".add", new JsonObject { [key] = Timed(list) });
             if (State["boosts"] is JsonArray boosts)
@@ -377,8 +386,6 @@ namespace ServerStandIn
                 s.Push("vps.add", new JsonObject { ["vps"] = Clone(vip) });
             if (State["social"] is JsonObject social)
                 s.Push("usr.bgu", (JsonObject)Clone(social));
-            if (State["armor"] is JsonArray armor)
-                s.Push("arm.add", new JsonObject { ["arm"] = Clone(armor) });
             if (State["events"] is JsonArray events)
                 foreach (var ev in events.OfType<JsonObject>())
                     s.Push(Str(ev, "e"), (JsonObject)Clone(ev));
@@ -414,6 +421,8 @@ namespace ServerStandIn
                             Finish(owner, key, entry);
             foreach (var craft in List(State, "crafts").OfType<JsonObject>().Where(q => Num(q, "end") <= now).ToList())
                 CraftFinish(null, craft);
+            foreach (var craft in List(State, "jewelCrafts").OfType<JsonObject>().Where(q => Num(q, "end") <= now).ToList())
+                JewelCraftFinish(null, craft);
             var status = Obj(State, "taskStatus");
             foreach (var task in List(State, "tasks").OfType<JsonObject>()
                          .Where(t => t["end"] != null && Num(t, "end") <= now && Num(t, "sid") != Num(status, "Complete", 2)).ToList())
@@ -1258,7 +1267,7 @@ namespace ServerStandIn
 
         private static readonly Dictionary<string, string> CraftKeys = new Dictionary<string, string>
         {
-            ["mat"] = "materials", ["arm"] = "armors", ["cft"] = "crafts", ["jwr"] = "jewels",
+            ["mat"] = "materials", ["arm"] = "armor", ["cft"] = "crafts", ["jwr"] = "jewels", ["jct"] = "jewelCrafts",
         };
 
         /// <summary>act.crs {cid, aid, oid, mtr: [{mid, clid, c}]}: the materials are taken (mat.upd; act.err when
@@ -1279,39 +1288,136 @@ namespace ServerStandIn
             return new JsonObject { ["cid"] = Num(c, "cid") };
         }
 
+        /// <summary>act.crm {cid, mid, clid, c}: four of the class below for each one of "clid" (mat.upd; act.err when short).</summary>
+        private JsonObject CombineMaterial(Session s, JsonObject c)
+        {
+            var material = Find(List(State, "materials"), "mid", Str(c, "mid"));
+            var from = material == null ? null : Find(List(material, "cls"), "cid", (Num(c, "clid") - 1).ToString());
+            long count = Num(c, "c", 1);
+            if (from == null || Num(from, "c") < 4 * count) return ErrorReply(s, 1);
+            from["c"] = Num(from, "c") - 4 * count;
+            var to = Find(List(material, "cls"), "cid", Str(c, "clid"));
+            if (to == null) List(material, "cls").Add(to = new JsonObject { ["cid"] = Num(c, "clid"), ["c"] = 0 });
+            to["c"] = Num(to, "c") + count;
+            Broadcast("mat.upd", new JsonObject { ["mat"] = new JsonArray(Clone(material)) });
+            return new JsonObject { ["cid"] = Num(c, "cid") };
+        }
+
+        /// <summary>act.acc {cid, ckk}: the craft leaves the queue (cft.del); nothing is handed back.</summary>
+        private JsonObject CraftCancel(Session s, JsonObject c)
+        {
+            var craft = Find(List(State, "crafts"), "ckk", Str(c, "ckk"));
+            if (craft == null) return ErrorReply(s, 1);
+            List(State, "crafts").Remove(craft);
+            Broadcast("cft.del", new JsonObject { ["cft"] = Timed(new JsonNode[] { craft }) });
+            return new JsonObject { ["cid"] = Num(c, "cid") };
+        }
+
         /// <summary>act.inj {cid, h, akk, sid, jsid, clid, jid}: one jewel of the class leaves the state's "jewels"
-        /// [{jid, cls: [{cid, c}]}] (jwr.upd) into the stored armor's slot (arm.upd); act.err when there is none.</summary>
+        /// [{jid, cls: [{cid, c}]}] (jwr.upd) into the armor's slot (JewelArmorSend); act.err when there is none.</summary>
         private JsonObject JewelInsert(Session s, JsonObject c)
         {
             var jewel = Find(List(State, "jewels"), "jid", Str(c, "jid"));
             var cls = jewel == null ? null : Find(List(jewel, "cls"), "cid", Str(c, "clid"));
-            var armor = Find(List(State, "armors"), "akk", Str(c, "akk"));
+            var armor = JewelArmor(c);
             if (cls == null || Num(cls, "c") < 1 || armor == null) return ErrorReply(s, 1);
             cls["c"] = Num(cls, "c") - 1;
             List(armor, "jwr").Add(new JsonObject { ["jid"] = Num(c, "jid"), ["qid"] = Num(c, "clid"), ["sid"] = Num(c, "jsid") });
             Broadcast("jwr.upd", new JsonObject { ["jwr"] = new JsonArray(Clone(jewel)) });
-            Broadcast("arm.upd", new JsonObject { ["arm"] = new JsonArray(Clone(armor)) });
+            JewelArmorSend(c, armor);
+            return new JsonObject();
+        }
+
+        /// <summary>The armor {cid, h, akk} names: the hero's worn one (h) or the stored one.</summary>
+        private JsonObject JewelArmor(JsonObject c)
+        {
+            return Find(Num(c, "h") == 1 ? List(Obj(City(c), "her"), "arm") : List(State, "armor"), "akk", Str(c, "akk"));
+        }
+
+        /// <summary>Sends the armor's new jewels: her.arm for the hero's worn one (h), arm.upd for the stored one.</summary>
+        private void JewelArmorSend(JsonObject c, JsonObject armor)
+        {
+            if (Num(c, "h") == 1) Broadcast("her.arm", new JsonObject { ["cid"] = Num(City(c), "cid"), ["her"] = Clone(City(c)["her"]) });
+            else Broadcast("arm.upd", new JsonObject { ["arm"] = new JsonArray(Clone(armor)) });
+        }
+
+        /// <summary>act.rmj {cid, h, akk, sid, jsid, iid, m}: the jewel of the armor's slot "jsid" goes back to the state's
+        /// "jewels" (JewelArmorSend, jwr.upd) for one item "iid" held (itm.*); act.err when there is none.</summary>
+        private JsonObject JewelRemove(Session s, JsonObject c)
+        {
+            var armor = JewelArmor(c);
+            var slot = armor == null ? null : Find(List(armor, "jwr"), "sid", Str(c, "jsid"));
+            var item = Find(List(State, "items"), "iid", Str(c, "iid"));
+            if (slot == null || Num(item, "c") < 1) return ErrorReply(s, 1);
+            ItemCount(Num(c, "iid"), -1);
+            List(armor, "jwr").Remove(slot);
+            var jewels = List(State, "jewels");
+            var jewel = Find(jewels, "jid", Str(slot, "jid"));
+            if (jewel == null) jewels.Add(jewel = new JsonObject { ["jid"] = Num(slot, "jid"), ["cls"] = new JsonArray() });
+            var cls = Find(List(jewel, "cls"), "cid", Str(slot, "qid"));
+            if (cls == null) List(jewel, "cls").Add(cls = new JsonObject { ["cid"] = Num(slot, "qid"), ["c"] = 0 });
+            cls["c"] = Num(cls, "c") + 1;
+            Broadcast("jwr.upd", new JsonObject { ["jwr"] = new JsonArray(Clone(jewel)) });
+            JewelArmorSend(c, armor);
+            return new JsonObject();
+        }
+
+        /// <summary>act.scj {cid, jid, oid, clid}: four jewels of the class below leave the state's "jewels" (jwr.upd; act.err when
+        /// short); the combining waits the dictionary level's "time" (jct.add), bought (oid 1) it ends at once.</summary>
+        private JsonObject JewelCombine(Session s, JsonObject c)
+        {
+            var jewel = Find(List(State, "jewels"), "jid", Str(c, "jid"));
+            var from = jewel == null ? null : Find(List(jewel, "cls"), "cid", (Num(c, "clid") - 1).ToString());
+            if (from == null || Num(from, "c") < 4) return ErrorReply(s, 1);
+            from["c"] = Num(from, "c") - 4;
+            Broadcast("jwr.upd", new JsonObject { ["jwr"] = new JsonArray(Clone(jewel)) });
+            var levels = (Dictionary["jewelries"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(j => Num(j, "k") == Num(c, "jid"))?["v"]?["levels"] as JsonArray;
+            var level = levels?.OfType<JsonArray>().FirstOrDefault(l => l[0].GetValue<long>() == Num(c, "clid"));
+            long time = Num(c, "oid") == 0 ? Num(level?[1]?["obtains"]?[0]?["v"], "time") : 0;
+            var craft = new JsonObject { ["jkk"] = NewKey("j"), ["tid"] = Num(c, "jid"), ["qid"] = Num(c, "clid"), ["s"] = time, ["end"] = Now() + time };
+            List(State, "jewelCrafts").Add(craft);
+            Broadcast("jct.add", new JsonObject { ["jct"] = Timed(new JsonNode[] { craft }) });
+            return new JsonObject { ["cid"] = Num(c, "cid") };
+        }
+
+        /// <summary>A jewel combining that is done, sped up or cancelled: jct.del; done, the jewel of its class is added (jwr.add
+        /// carries that class alone).</summary>
+        private JsonObject JewelCraftFinish(Session s, JsonObject craft, bool done = true)
+        {
+            if (craft == null) return s == null ? null : ErrorReply(s, 1);
+            List(State, "jewelCrafts").Remove(craft);
+            craft.Remove("end");
+            craft["t"] = 0;
+            Broadcast("jct.del", new JsonObject { ["jct"] = new JsonArray(Clone(craft)) });
+            if (!done) return new JsonObject();
+            var jewels = List(State, "jewels");
+            var jewel = Find(jewels, "jid", Str(craft, "tid"));
+            if (jewel == null) jewels.Add(jewel = new JsonObject { ["jid"] = Num(craft, "tid"), ["cls"] = new JsonArray() });
+            var to = Find(List(jewel, "cls"), "cid", Str(craft, "qid"));
+            if (to == null) List(jewel, "cls").Add(to = new JsonObject { ["cid"] = Num(craft, "qid"), ["c"] = 0 });
+            to["c"] = Num(to, "c") + 1;
+            Broadcast("jwr.add", new JsonObject { ["jwr"] = new JsonArray(new JsonObject { ["jid"] = Num(jewel, "jid"), ["cls"] = new JsonArray(Clone(to)) }) });
             return new JsonObject();
         }
 
         /// <summary>act.arr {cid, akk}: the armor leaves the storage; the reply carries it ("arm").</summary>
         private JsonObject ArmorDestroy(Session s, JsonObject c)
         {
-            var armor = Find(List(State, "armors"), "akk", Str(c, "akk"));
+            var armor = Find(List(State, "armor"), "akk", Str(c, "akk"));
             if (armor == null) return ErrorReply(s, 1);
-            List(State, "armors").Remove(armor);
+            List(State, "armor").Remove(armor);
             return new JsonObject { ["arm"] = new JsonArray(armor) };
         }
 
-        /// <summary>A craft that is done or sped up: cft.del, and the armor goes into the storage (arm.add).</summary>
+        /// <summary>A craft that is done or sped up: cft.del, and the armor, with its unique id, goes into the storage (arm.add).</summary>
         private JsonObject CraftFinish(Session s, JsonObject craft)
         {
             if (craft == null) return s == null ? null : ErrorReply(s, 1);
             List(State, "crafts").Remove(craft);
             craft.Remove("end");
             craft["t"] = 0;
-            var armors = List(State, "armors");
-            var armor = new JsonObject { ["akk"] = armors.OfType<JsonObject>().Select(a => Num(a, "akk")).DefaultIfEmpty(0).Max() + 1, ["aid"] = Num(craft, "aid"), ["qid"] = 1, ["jwr"] = new JsonArray() };
+            var armors = List(State, "armor");
+            var armor = new JsonObject { ["akk"] = armors.OfType<JsonObject>().Select(a => Num(a, "akk")).DefaultIfEmpty(0).Max() + 1, ["aid"] = Num(craft, "aid"), ["qid"] = 1, ["uid"] = NewKey("a"), ["jwr"] = new JsonArray() };
             armors.Add(armor);
             Broadcast("cft.del", new JsonObject { ["cft"] = new JsonArray(Clone(craft)) });
             Broadcast("arm.add", new JsonObject { ["arm"] = new JsonArray(Clone(armor)) });

@@ -58,7 +58,7 @@ public class J10ForgeTests
 	[Fact]
 	public void ForgeCraftsAnArmorFromMaterialsIntoTheStorage()
 	{
-		using (var server = GameRun.StartInCity(State(2)))
+		using (var server = GameRun.StartInCity(State(2, @", ""crafts"": [{""ckk"": ""k0"", ""aid"": 1, ""s"": 2, ""end"": 1}]")))
 		{
 			var tile = OpenArmorTile();
 			Assert.True(GameRun.Find<CraftArmorItem>().AllMaterialsEnabled);
@@ -68,10 +68,19 @@ public class J10ForgeTests
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.crs") && GameRun.Find<CraftProgressLayer>() != null));
 			Assert.Equal(0, CoreBase.Game.User.Materials[1].Classes[MaterialClassType.Simple]);
 
-			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CraftQueue.Count == 0 && CoreBase.Game.User.Armor.Count == 1));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CraftQueue.Count == 0 && CoreBase.Game.User.Armor.Count == 2));
 			PanelManager.Back();
 			Assert.True(Opened<BuildingPanel>());
 			StorageArmors();
+
+			// A crafted armor put on the hero from the storage; the other one stays stored.
+			GameRun.Find<JewelryArmorItem>().Click();
+			Assert.True(Opened<ArmorDetailsPanel>());
+			GameRun.Find<StorehouseArmorButtonsBlock>().EquipClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Hero.Armors.List.Count == 1 && CoreBase.Game.User.Armor.Count == 1));
+			PanelManager.Back();
+			Assert.True(Opened<BuildingPanel>());
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingPanel>().GetChilds<JewelryArmorItem>(true).Count(i => !i.IsEquipped) == 1));
 
 			// The Materials tab left for Items after a material is chosen (its block cleared); there the helmet, a
 			// second kind, is crafted for its resources alone.
@@ -106,6 +115,22 @@ public class J10ForgeTests
 	}
 
 	[Fact]
+	public void FourMaterialsCombineIntoOneOfTheClassAbove()
+	{
+		using (var server = GameRun.StartInCity(State(0).Replace(@"""cid"": 1, ""c"": 0", @"""cid"": 2, ""c"": 4")))
+		{
+			PanelManager.OpenCraft();
+			Assert.True(Opened<BuildingPanel>());
+			Tab(1);
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<MaterialTile>() != null));
+			GameRun.Find<MaterialTile>().MaterialClick();
+			GameRun.Find<CombinationBlock>().CombineClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingPanel>().GetChilds<MaterialTileContent>(true).Any(t => t.ClassType == MaterialClassType.Unusual)));
+			Assert.Equal(0, CoreBase.Game.User.Materials[1].Classes[MaterialClassType.Usual]);
+		}
+	}
+
+	[Fact]
 	public void CreatingWhileTheQueueIsBusyOffersItsSpeedUpInstead()
 	{
 		using (var server = GameRun.StartInCity(State(2, @", ""crafts"": [{""ckk"": ""k1"", ""aid"": 1, ""s"": 3600, ""end"": 4102444800}]")))
@@ -118,18 +143,27 @@ public class J10ForgeTests
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<CraftSpeedupPanel>() != null));
 			GameRun.Wait(0.5);
 			Assert.DoesNotContain("act.crs", server.Received);
+
+			// Back on the armor, its craft cancelled: the queue is empty and the progress gone.
+			PanelManager.Back();
+			Assert.True(Opened<CraftArmorPanel>());
+			GameRun.Find<CraftProgressLayer>().CancelClick();
+			Assert.True(Opened<AlertDialog>());
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CraftQueue.Count == 0 && GameRun.Find<CraftProgressLayer>() == null));
 		}
 	}
 
 	[Fact]
 	public void DisassemblingAnArmorAsksFirstThenSends()
 	{
-		using (var server = GameRun.StartInCity(State(0, @", ""armors"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""jwr"": []}]")))
+		using (var server = GameRun.StartInCity(State(0, @", ""armor"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""jwr"": []}]")
+			.Replace(@"""arm"": []", @"""arm"": [{""akk"": 9, ""aid"": 1, ""qid"": 1, ""sid"": 1, ""uid"": ""u9"", ""jwr"": []}]")))
 		{
 			PanelManager.OpenCraft();
 			Assert.True(Opened<BuildingPanel>());
 			StorageArmors();
-			GameRun.Find<JewelryArmorItem>().Click();
+			GameRun.Panel<BuildingPanel>().GetChilds<JewelryArmorItem>(true).Single(i => !i.IsEquipped).Click();
 			Assert.True(Opened<ArmorDetailsPanel>());
 			GameRun.Find<StorehouseArmorButtonsBlock>().DestroyClick();
 			Assert.True(Opened<DisassembleItemDialog>());
@@ -137,19 +171,58 @@ public class J10ForgeTests
 
 			GameRun.Find<DisassembleitemControl>().YesClick();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.arr") && CoreBase.Game.User.Armor.Count == 0));
+
+			// The hero's worn armor, disassembled from the storage: it leaves the hero and the list.
+			Assert.True(Opened<BuildingPanel>());
+			GameRun.Find<JewelryArmorItem>().Click();
+			Assert.True(Opened<ArmorDetailsPanel>());
+			GameRun.Find<StorehouseArmorButtonsBlock>().DestroyClick();
+			Assert.True(Opened<DisassembleItemDialog>());
+			GameRun.Find<DisassembleitemControl>().YesClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Hero.Armors.List.Count == 0 && GameRun.Find<JewelryArmorItem>() == null));
+		}
+	}
+
+	[Fact]
+	public void FourJewelsCombineIntoOneOfTheClassAbove()
+	{
+		using (var server = GameRun.StartInCity(State(0, @", ""jewels"": [{""jid"": 1, ""cls"": [{""cid"": 1, ""c"": 4}]}],
+			""jewelCrafts"": [{""jkk"": ""j1"", ""tid"": 1, ""qid"": 2, ""s"": 3600, ""end"": 4102444800}]")
+			.Replace(@"""rss"": [{", @"""rss"": [{""rid"": 16, ""v"": 500, ""g"": 0, ""c"": 1000, ""t"": 0, ""s"": 0}, {")
+			.Replace(@"""pid"": 2}]", @"""pid"": 2}, {""bkk"": ""b3"", ""bid"": 19, ""l"": 1, ""pid"": 3}]")))
+		{
+			PanelManager.OpenJewelry();
+			Assert.True(Opened<BuildingPanel>());
+			Tab(1);
+			// A combining under way, cancelled: its progress goes.
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<JewelryCombinationLayer>() != null));
+			GameRun.Find<JewelryCombinationLayer>().CancelClick();
+			Assert.True(Opened<AlertDialog>());
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.JewelCraftQueue.Count == 0 && GameRun.Find<JewelryCombinationLayer>() == null));
+
+			// Four simple jewels chosen and combined: after its 2 s the usual jewel is shown as the result.
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<JewelryElement>() != null));
+			GameRun.Find<JewelryElement>().MaterialClick();
+			var content = GameRun.Find<JewelryCombintionContent>();
+			Assert.Equal(JewelryCombinationInfoBlock.InfoState.ReadyToCombine, content.InfoBlock.CurrentState);
+			content.CombinationBlock.CombineClick();
+			Assert.True(GameRun.RunUntil(() => content.InfoBlock.CurrentState == JewelryCombinationInfoBlock.InfoState.Result));
+			Assert.Equal(1, CoreBase.Game.User.Jewels[1].Classes[MaterialClassType.Usual]);
 		}
 	}
 
 	[Fact]
 	public void AJewelInsertedIntoAStoredArmorShowsInItsSlot()
 	{
-		using (var server = GameRun.StartInCity(State(0, @", ""armors"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""jwr"": []}],
-			""jewels"": [{""jid"": 1, ""cls"": [{""cid"": 1, ""c"": 1}]}]")))
+		using (var server = GameRun.StartInCity(State(0, @", ""armor"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""jwr"": []}],
+			""jewels"": [{""jid"": 1, ""cls"": [{""cid"": 1, ""c"": 1}]}], ""items"": [{""iid"": 47, ""c"": 1}]")
+			.Replace(@"""arm"": []", @"""arm"": [{""akk"": 9, ""aid"": 1, ""qid"": 1, ""sid"": 1, ""uid"": ""u9"", ""jwr"": []}]")))
 		{
 			PanelManager.OpenCraft();
 			Assert.True(Opened<BuildingPanel>());
 			StorageArmors();
-			GameRun.Find<JewelryArmorItem>().Click();
+			GameRun.Panel<BuildingPanel>().GetChilds<JewelryArmorItem>(true).Single(i => !i.IsEquipped).Click();
 			Assert.True(Opened<ArmorDetailsPanel>());
 			GameRun.Find<ArmorJewelTile>().InfoClick();
 			Assert.True(Opened<InsertJewelPanel>());
@@ -159,6 +232,30 @@ public class J10ForgeTests
 			Assert.True(Opened<Dialogs.JewelryInformationDialog>());
 			GameRun.Find<JewleryInsertButtons>().RedBtnClick();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.inj") && CoreBase.Game.User.Armor[7].Jewels.Count == 1));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ArmorDetailsPanel>() != null && !GameRun.Find<ArmorJewelTile>().IsEmpty));
+
+			// Taken out again for the extraction item held: the slot is empty, the jewel back in store.
+			GameRun.Find<ArmorJewelTile>().InfoClick();
+			Assert.True(Opened<Dialogs.JewelryInformationDialog>());
+			GameRun.Find<JewleryExtractButtons>().RedBtnClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<ShopItem>() != null));
+			GameRun.Find<ShopItem>().Use();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ArmorDetailsPanel>() != null && GameRun.Find<ArmorJewelTile>().IsEmpty));
+			Assert.Equal(1, CoreBase.Game.User.Jewels[1].Classes[MaterialClassType.Simple]);
+
+			// Then set into the hero's worn armor: it shows in that armor's slot.
+			PanelManager.Back();
+			Assert.True(Opened<BuildingPanel>());
+			GameRun.Panel<BuildingPanel>().GetChilds<JewelryArmorItem>(true).Single(i => i.IsEquipped).Click();
+			Assert.True(Opened<ArmorDetailsPanel>());
+			GameRun.Find<ArmorJewelTile>().InfoClick();
+			Assert.True(Opened<InsertJewelPanel>());
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<InsertJewerlyContent>() != null));
+			GameRun.Find<InsertJewerlyContent>().Create();
+			GameRun.Find<JewelryElement>().MaterialClick();
+			Assert.True(Opened<Dialogs.JewelryInformationDialog>());
+			GameRun.Find<JewleryInsertButtons>().RedBtnClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Hero.Armors.List[0].Jewels.Count == 1));
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ArmorDetailsPanel>() != null && !GameRun.Find<ArmorJewelTile>().IsEmpty));
 		}
 	}
