@@ -310,6 +310,8 @@ namespace ServerStandIn
                 foreach (var key in new[] { "bld", "blq", "drq", "unt", "utq", "lzr", "lrr", "mrq", "def", "rnf", "rcv" })
                     if (city[key] is JsonArray list)
                         s.Push(key + (key == "unt" ? ".upd" : ".add"), new JsonObject { ["cid"] = cid, [key == "lzr" || key == "rcv" ? "unt" : key] = Timed(list) });
+                if (city["rcq"] is JsonArray resurrections)
+                    s.Push("rcv.add", new JsonObject { ["cid"] = cid, ["lrr"] = Timed(resurrections) });
             }
             foreach (var key in new[] { "rsc", "rsq" })
                 if (State[key] is JsonArray list)
