@@ -84,8 +84,8 @@ namespace ServerStandIn
                     ["act.mrh"] = MonsterAttack,
                     ["act.lzr"] = Heal,
                     ["act.lzd"] = WoundedRemove,
-                    ["act.lzs"] = (s, c) => QueueFinish(s, c, "lrr"),
-                    ["act.lzn"] = (s, c) => QueueCancel(s, c, "lrr"),
+                    ["act.lzs"] = (s, c) => QueueFinish(s, c, HospitalQueue(c)),
+                    ["act.lzn"] = (s, c) => QueueCancel(s, c, HospitalQueue(c)),
                     ["act.rcv"] = Resurrect,
                     // J14 chat
                     ["usr.cht"] = ChatMessage,
@@ -635,16 +635,16 @@ namespace ServerStandIn
             var entry = QueueEntry(c, queue, out owner);
             if (entry == null) return ErrorReply(s, 1);
             List(owner, queue).Remove(entry);
-            Broadcast(queue + ".del", CityId(owner, new JsonObject { [queue] = new JsonArray(Clone(entry)) }));
+            Broadcast(queue == "rcq" ? "rcv.del" : queue + ".del", CityId(owner, new JsonObject { [queue == "rcq" ? "lrr" : queue] = new JsonArray(Clone(entry)) }));
             var unbuilt = queue == "blq" ? Find(List(owner, "bld"), "bkk", Str(entry, "bkk")) : null;
             if (unbuilt != null && Num(unbuilt, "l") == 0)
             {
                 List(owner, "bld").Remove(unbuilt);
                 Broadcast("bld.del", CityId(owner, new JsonObject { ["bld"] = new JsonArray(Clone(unbuilt)) }));
             }
-            if (queue == "lrr" || queue == "mrq")
+            if (queue == "lrr" || queue == "mrq" || queue == "rcq")
                 foreach (var unit in List(entry, "unt").OfType<JsonObject>())
-                    UnitCount(owner, queue == "lrr" ? "lzr" : "unt", Num(unit, "uid"), Num(unit, "c"));
+                    UnitCount(owner, queue == "lrr" ? "lzr" : queue == "rcq" ? "rcv" : "unt", Num(unit, "uid"), Num(unit, "c"));
             return CityId(owner, new JsonObject());
         }
 
@@ -726,6 +726,12 @@ namespace ServerStandIn
             if (city == null || Find(List(city, "lzr"), "uid", Str(c, "uid")) == null) return ErrorReply(s, 1);
             UnitCount(city, "lzr", Num(c, "uid"), -Num(c, "cnt", Num(c, "c")));
             return CityId(city, new JsonObject());
+        }
+
+        /// <summary>The hospital's speed-up and cancel (act.lzs, act.lzn) send a resurrection's key too: its queue is "rcq".</summary>
+        private string HospitalQueue(JsonObject c)
+        {
+            return City(c) != null && Find(List(City(c), "rcq"), "lkk", Str(c, "lkk")) != null ? "rcq" : "lrr";
         }
 
         /// <summary>act.rcv: the chosen fallen warriors leave the city's "rcv" [{uid, c}] (rcv.upd/del) for the resurrection queue

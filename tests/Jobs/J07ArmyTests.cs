@@ -182,12 +182,17 @@ public class J07ArmyTests
 			Assert.True(GameRun.RunUntil(() => City.Units[Warrior].Count == 110 && CoreBase.Game.User.ResurrectionQueue.Count == 0));
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<HospitalContentResurrection>().GetChilds<HospitalMessageBlock>(true).Single().Visible && !resurrect.Visible));
 		}
-		// A resurrection running at the start shows on the tab.
+		// A resurrection running at the start shows on the tab; its cancel, confirmed, returns the 5 to the fallen.
 		using (var server = Start(State().Replace(@"""lrr"": []", @"""lrr"": [], ""rcv"": [{""uid"": 1, ""c"": 10}], ""rcq"": [{""lkk"": ""r1"", ""unt"": [{""uid"": 1, ""c"": 5}], ""s"": 600, ""end"": 9999999999}]")))
 		{
 			PanelManager.OpenBuildingPanel(Building(17), 2);
 			Assert.True(Shown<BuildingPanel>());
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<HospitalContentResurrection>().IsOver));
+			GameRun.Find<HospitalContentResurrection>().GetChilds<ProgressBlock>(true).First(b => b.GetType().Name == "HospitalOverProgressBlock").CancelClick();
+			Assert.True(Shown<AlertDialog>());
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.ResurrectionQueue.Count == 0 && CoreBase.Game.User.ResurrectionUnits[Warrior] == 15));
+			Assert.Contains(@"""e"":""act.lzn"",""cid"":1,""lkk"":""r1""", Sent("act.lzn"));
 		}
 	}
 }
