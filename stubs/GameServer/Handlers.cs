@@ -1224,6 +1224,7 @@ namespace ServerStandIn
         {
             if (!Pay(s, Num(c, "iid"), Num(c, "c", 1))) return ErrorReply(s, 1);
             BoostStart(Num(c, "iid"));
+            VipStart(Num(c, "iid"), Num(c, "c", 1));
             return new JsonObject { ["iid"] = Num(c, "iid") };
         }
 
@@ -1232,8 +1233,22 @@ namespace ServerStandIn
             var item = Find(List(State, "items"), "iid", Str(c, "iid"));
             if (item == null || Num(item, "c") < Math.Max(1, Num(c, "c", 1))) return ErrorReply(s, 1);
             BoostStart(Num(c, "iid"));
+            VipStart(Num(c, "iid"), Num(c, "c", 1));
             SkinStart(City(c), Num(c, "iid"));
             return ItemCount(Num(c, "iid"), -Math.Max(1, Num(c, "c", 1)));
+        }
+
+        /// <summary>A VIP activation item (dictionary itemType 41) makes the state's "vip" active (sid 2) for the
+        /// item's "time" more: vps.upd, or vps.add when there was none.</summary>
+        private void VipStart(long itemId, long count)
+        {
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemId") == itemId);
+            if (Num(item, "itemType") != 41) return;
+            bool added = !(State["vip"] is JsonObject);
+            var vip = added ? (JsonObject)(State["vip"] = new JsonObject { ["id"] = 1, ["p"] = 0 }) : (JsonObject)State["vip"];
+            vip["t"] = (Num(vip, "sid") == 2 ? Num(vip, "t") : 0) + Num(item, "time") * Math.Max(1, count);
+            vip["sid"] = 2;
+            Broadcast(added ? "vps.add" : "vps.upd", new JsonObject { ["vps"] = Clone(vip) });
         }
 
         /// <summary>A city skin item (dictionary itemType 9) puts its skin ("value") on the city for the item's
