@@ -108,7 +108,8 @@ public class J12BankTests
 	[Fact]
 	public void VipPanelShowsTheLevelTimeLeftAndBonuses()
 	{
-		using (var server = GameRun.StartInCity(GameRun.State(@"""vip"": {""id"": 1, ""p"": 150, ""sid"": 2, ""t"": 5400}")))
+		using (var server = GameRun.StartInCity(GameRun.State(@"""vip"": {""id"": 1, ""p"": 150, ""sid"": 2, ""t"": 5400}")
+			.Replace(@"""lrr"": []", @"""lrr"": [], ""her"": {""n"": ""Bjorn"", ""l"": 1, ""tid"": 1, ""arm"": [], ""skl"": []}")))
 		{
 			Ngui.gui.UpPanel.OpenVipStatusPanel();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<VipAccountPanel>() != null));
@@ -121,6 +122,12 @@ public class J12BankTests
 			var levels = GameRun.Find<VipLevelsBlock>();
 			Assert.Equal("1", levels.ThumbText);
 			Assert.Equal("150/300", levels.PointsValueText);
+
+			status.OnActivateClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<VipItem>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Find<VipItem>().BuyAndUse();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.VipStatusData.RemainingTime > 86400 && CoreBase.Game.User.Money == 50));
+			Assert.Contains("act.itbu", server.Received);
 		}
 	}
 }
