@@ -132,6 +132,7 @@ public class J28BonusTests
 			Assert.True(GameRun.RunUntil(() => Ngui.gui.Common.LoginBonusVisible));
 			Ngui.gui.Common.LoginBonusClick();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<DailyLoginBonusPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Contains("1. " + Language.Common.Gold + " 50", GameRun.Panel<DailyLoginBonusPanel>().GetChilds<SimpleTextBlock>(true).Select(b => b.Label.text));
 
 			GameRun.Find<CommonButton>().Click();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<DailyLoginBonusPanel>() == null && !Ngui.gui.Common.LoginBonusVisible));
