@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// J5: buildings in the city: build on a free placement, upgrade, the busy builder, speed-up with an item.
+// J5: buildings in the city: build on a free placement, upgrade, the busy builder, speed-up with an item; the city's rename.
 [Collection("Engine")]
 public class J05BuildingsTests
 {
@@ -94,6 +94,24 @@ public class J05BuildingsTests
 			Find<DeleteBuildingDisassembleBlock>().ApplyClick();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bdd") && city.DestroyQueue.Count == 1));
 			Assert.Equal("farm", city.DestroyQueue.Values.Single().Key);
+		}
+	}
+
+	[Fact]
+	public void RenamingTheCityWithAnItem()
+	{
+		string stt = string.Join(", ", System.Enum.GetValues(typeof(Braredex.Vikings.Server.API.StatisticType)).Cast<int>().Distinct().Select(sid => @"{""sid"": " + sid + @", ""c"": 0}"));
+		using (var server = GameRun.StartInCity(GameRun.State(@"""items"": [{""iid"": 33, ""c"": 1}], ""statistics"": [{""uid"": 1, ""stt"": [" + stt + "]}]")
+			.Replace(@"""lrr"": []", @"""lrr"": [], ""her"": {""n"": ""Hero"", ""l"": 1, ""x"": 0, ""tid"": 1, ""skl"": [], ""arm"": []}")))
+		{
+			PanelManager.OpenPlayerProfile();
+			TownInfoBlock town = Find<TownInfoBlock>();
+			town.ChangeNameClick();
+			ChangeTownNameBlock rename = Find<ChangeTownNameBlock>();
+			Assert.Equal("Home", rename.TownNameInput);
+			rename.TownNameInput = "Uppsala";
+			rename.Use();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.ctr") && PanelManager.Instance.ActivePanel is BuildingPanel));
 		}
 	}
 
