@@ -67,6 +67,7 @@ namespace ServerStandIn
                     ["act.dsc"] = (s, c) => QueueCancel(s, c, "drq"),
                     ["act.dss"] = (s, c) => QueueFinish(s, c, "drq"),
                     ["act.dcp"] = (s, c) => QueueFinish(s, c, "drq"),
+                    ["act.ctr"] = CityRename,
                     // J6 research, J7 training
                     ["act.rsa"] = ResearchLearn,
                     ["act.rsu"] = ResearchLearn,
@@ -836,6 +837,18 @@ namespace ServerStandIn
                 ["dkk"] = NewKey("d"), ["bkk"] = Str(building, "bkk"), ["bid"] = bid, ["l"] = level, ["pid"] = Num(building, "pid"),
                 ["s"] = Num(c, "it") != 0 || Num(c, "m") != 0 ? 0 : ObtainTime("buildings", "id", bid, level),
             });
+        }
+
+        /// <summary>act.ctr {cid, n, m}: the city takes the name (cty.nam), paid by a city rename item (dictionary itemType 12)
+        /// or, with "m": 1, its price; act.err when neither pays.</summary>
+        private JsonObject CityRename(Session s, JsonObject c)
+        {
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemType") == 12);
+            if (item == null || (Num(c, "m") == 1 ? !Pay(s, Num(item, "itemId"), 1) : !TakeItemOfType(12))) return ErrorReply(s, 1);
+            var city = City(c);
+            city["n"] = Str(c, "n");
+            Broadcast("cty.nam", new JsonObject { ["cid"] = Num(city, "cid"), ["n"] = Str(c, "n") });
+            return new JsonObject();
         }
 
         // ---- J6 research (rsc {rid, l}) and J7 training (unt {uid, c}) ----

@@ -98,7 +98,7 @@ public class J05BuildingsTests
 	}
 
 	[Fact]
-	public void RenamingTheCityWithAnItem()
+	public void RenamingTheCityWithAnItemShowsTheNewName()
 	{
 		string stt = string.Join(", ", System.Enum.GetValues(typeof(Braredex.Vikings.Server.API.StatisticType)).Cast<int>().Distinct().Select(sid => @"{""sid"": " + sid + @", ""c"": 0}"));
 		using (var server = GameRun.StartInCity(GameRun.State(@"""items"": [{""iid"": 33, ""c"": 1}], ""statistics"": [{""uid"": 1, ""stt"": [" + stt + "]}]")
@@ -111,7 +111,9 @@ public class J05BuildingsTests
 			Assert.Equal("Home", rename.TownNameInput);
 			rename.TownNameInput = "Uppsala";
 			rename.Use();
-			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.ctr") && PanelManager.Instance.ActivePanel is BuildingPanel));
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.ctr") && town.TownName == "Uppsala" && PanelManager.Instance.ActivePanel is BuildingPanel));
+			Assert.Equal("Uppsala", CoreBase.Game.User.CurrentCity.Name);
+			Assert.False(CoreBase.Game.User.Items.ContainsKey(33));
 		}
 	}
 
