@@ -1237,6 +1237,7 @@ namespace ServerStandIn
         {
             if (!Pay(s, Num(c, "iid"), Num(c, "c", 1))) return ErrorReply(s, 1);
             BoostStart(Num(c, "iid"));
+            SkinStart(City(c), Num(c, "iid"));
             return new JsonObject { ["iid"] = Num(c, "iid") };
         }
 

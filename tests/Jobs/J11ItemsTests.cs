@@ -2,7 +2,7 @@ using System.Linq;
 using Braredex.Vikings.Server.API.Dictionary;
 using Xunit;
 
-// J11: the item shop (buy, use), boosts and the not-enough-money path.
+// J11: the item shop (buy, use), boosts, city skins and the not-enough-money path.
 [Collection("Engine")]
 public class J11ItemsTests
 {
@@ -117,6 +117,21 @@ public class J11ItemsTests
 
 			GameRun.Find<HasAlreadyActivatedCitySkinControl>().YesClick();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.itu") && CoreBase.Game.User.CurrentCity.BoostSkin.Skin.Id == 2));
+		}
+	}
+
+	[Fact]
+	public void BuyingACitySkinInTheSkinShopPutsItOn()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State()))
+		{
+			PanelManager.Instance.OpenPanel(typeof(CityBoostShopPanel), new PanelData(), -1f);
+			BuyableItem skin = null;
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening
+				&& (skin = GameRun.Panel<CityBoostShopPanel>().GetChilds<BuyableItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 14)) != null));
+			skin.BuyAndUse();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.itbu") && CoreBase.Game.User.Money == 50
+				&& CoreBase.Game.User.CurrentCity.BoostSkin != null && CoreBase.Game.User.CurrentCity.BoostSkin.Skin.Id == 2));
 		}
 	}
 }
