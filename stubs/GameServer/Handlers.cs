@@ -16,7 +16,7 @@
 //   statistics [{uid, stt...}]; dignities [{did, st, usr}] (the titles given); ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
 //   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts, req (its requests)}];
-//   leaderRole; helpRequests, ownHelpRequests; loyalty (points); an alliance's store "sit" [{iid, c}] and its history "shi"; world [{lx, ly, kid...}], kingdoms;
+//   leaderRole; an alliance's wall "wll" [{mkk, m, tm, usr}]; helpRequests, ownHelpRequests; loyalty (points); an alliance's store "sit" [{iid, c}] and its history "shi"; world [{lx, ly, kid...}], kingdoms;
 //   bookmarks, bookmarkQuantity (the limit); competitions [{eid..., prs, rp, rtn, mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
 //   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
@@ -177,6 +177,11 @@ namespace ServerStandIn
                     ["act.ard"] = (s, c) => AllianceRequestClose(s, c, false),
                     ["act.arn"] = (s, c) => AllianceRequestClose(s, c, false),
                     ["act.aru"] = AllianceInvite,
+                    // J17, J18 the clan wall: an alliance's "wll" [{mkk, m, tm, usr}]; the own alliance's members get what changes on it
+                    ["act.wll"] = (s, c) => Find(Alliances, "aid", Str(c, "aid")) is JsonObject a
+                        ? Push(s, "wll.add", new JsonObject { ["aid"] = Num(a, "aid"), ["wll"] = Clone(List(a, "wll")) }) : ErrorReply(s, 1),
+                    ["act.wad"] = WallAdd,
+                    ["act.wrm"] = WallRemove,
                     // J17 requests and invitations: the state's "requests" [{mkk, tp: 6 sent | 5 invited, tm, usr: {uid, fn, aln}}]
                     ["act.rta"] = (s, c) => Push(s, "rqu.add", new JsonObject { ["req"] = Clone(List(State, "requests")), ["lst"] = true }),
                     ["act.asr"] = RequestSend,
@@ -1604,6 +1609,27 @@ namespace ServerStandIn
             User["aln"] = AllianceHead(alliance);
             s.Push("aln.add", new JsonObject { ["aln"] = AllianceHead(alliance) });
             s.Push("mmb.add", new JsonObject { ["mmb"] = Clone(alliance["mmb"]) });
+            return new JsonObject();
+        }
+
+        private JsonObject WallAdd(Session s, JsonObject c)
+        {
+            var alliance = Find(Alliances, "aid", Str(c, "aid"));
+            if (alliance == null) return ErrorReply(s, 1);
+            var message = new JsonObject { ["mkk"] = NewKey("w"), ["m"] = Str(c, "m"), ["tm"] = Now(), ["usr"] = Player(Str(User, "uid")) };
+            List(alliance, "wll").Add(message);
+            if (alliance == OwnAlliance) Broadcast("wll.add", new JsonObject { ["aid"] = Num(alliance, "aid"), ["wll"] = new JsonArray(Clone(message)) });
+            return new JsonObject();
+        }
+
+        private JsonObject WallRemove(Session s, JsonObject c)
+        {
+            var alliance = Find(Alliances, "aid", Str(c, "aid"));
+            if (alliance == null) return ErrorReply(s, 1);
+            var keys = Keys(c["mkk"]);
+            foreach (var gone in List(alliance, "wll").OfType<JsonObject>().Where(m => keys.Contains(Str(m, "mkk"))).ToList())
+                List(alliance, "wll").Remove(gone);
+            Broadcast("wll.rmv", new JsonObject { ["aid"] = Num(alliance, "aid"), ["wll"] = Arr(keys.Select(k => (JsonNode)new JsonObject { ["mkk"] = k })) });
             return new JsonObject();
         }
 

@@ -138,6 +138,26 @@ public class J18AllianceMembersTests
 	}
 
 	[Fact]
+	public void TheWallListsWritesAndRemovesMessages()
+	{
+		using (var server = Start(Wolves.Replace(@"""mm"": 50,", @"""mm"": 50, ""ldr"": {""uid"": 1, ""fn"": ""Ragnar"", ""lcn"": {""kid"": 1}}, ""wll"": [{""mkk"": ""w1"", ""m"": ""Hail"", ""tm"": 1, ""usr"": {""uid"": 2, ""fn"": ""Asa""}}],")))
+		{
+			OpenTab(0);
+			Shown<MyAllianceTabControl>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == 0).Clicked();
+			var wall = Shown<AllianceWallPanelContent>();
+			Assert.True(GameRun.RunUntil(() => WallRows(wall).SequenceEqual(new[] { "Hail" })));
+			Shown<AllianceWallInteractiveBlockControl>().WriteMessageButtonClick();
+			var write = Shown<AllianceWallWriteMessageDialogContent>();
+			write.MessageInput = "Skal";
+			write.SendButtonClick();
+			Assert.True(GameRun.RunUntil(() => WallRows(wall).SequenceEqual(new[] { "Skal", "Hail" })));
+			wall.GetChilds<AllianceWallMessageControl>(true).Single(m => m.RemoveButtonEnable).RemoveButtonClick();
+			Shown<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.wrm") && WallRows(wall).SequenceEqual(new[] { "Hail" })));
+		}
+	}
+
+	[Fact]
 	public void LeavingTurnsThePanelBackToJoining()
 	{
 		using (var server = Start())
@@ -199,5 +219,11 @@ public class J18AllianceMembersTests
 	private static AllianceMemberInfoControl Member(string name)
 	{
 		return GameRun.Find<AllianceMembersTabControl>().GetChilds<AllianceMemberInfoControl>(true).First(m => m.Name == name);
+	}
+
+	/// <summary>The wall's messages, newest first.</summary>
+	private static List<string> WallRows(AllianceWallPanelContent wall)
+	{
+		return wall.GetChilds<AllianceWallMessageControl>(true).Select(m => m.Message).ToList();
 	}
 }
