@@ -16,7 +16,7 @@
 //   statistics [{uid, stt...}]; dignities [{did, st, usr}] (the titles given); ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
 //   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts, req (its requests)}];
-//   leaderRole; an alliance's wall "wll" [{mkk, m, tm, usr}]; helpRequests, ownHelpRequests; loyalty (points); an alliance's store "sit" [{iid, c}] and its history "shi"; world [{lx, ly, kid...}], kingdoms;
+//   leaderRole; an alliance's wall "wll" [{mkk, m, tm, usr}]; helpRequests, ownHelpRequests; loyalty (points); an alliance's store "sit" [{iid, c}] and its history "shi"; world [{lx, ly, kid..., a wonder's "def"}], kingdoms;
 //   bookmarks, bookmarkQuantity (the limit); competitions [{eid..., prs, rp, rtn, mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
 //   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
@@ -194,6 +194,11 @@ namespace ServerStandIn
                     // a rectangle's locations [x1, x2) x [y1, y2) (the wonder's, KingdomManager.GetWonderLocationData)
                     ["act.klc"] = (s, c) => Push(s, "knd.upd", new JsonObject { ["kid"] = Num(c, "kid"), ["cs"] = Arr(List(State, "world").OfType<JsonObject>().Where(l => Num(l, "kid", Num(c, "kid")) == Num(c, "kid")
                         && Num(l, "lx") >= Num(c, "x1") && Num(l, "lx") < Num(c, "x2") && Num(l, "ly") >= Num(c, "y1") && Num(l, "ly") < Num(c, "y2"))) }),
+                    // J21, J22 the wonder the own alliance holds (a "world" location of lid 18): its defenders "def" [{rid, usr, unt}] and their sum (dfl)
+                    ["act.wdf"] = (s, c) => OwnWonder is JsonObject w ? Push(s, "wnd.def", new JsonObject { ["def"] = Clone(List(w, "def")),
+                        ["dfl"] = new JsonObject { ["unt"] = Arr(List(w, "def").SelectMany(d => List((JsonObject)d, "unt"))) } }) : ErrorReply(s, 1),
+                    ["act.rnw"] = (s, c) => OwnWonder is JsonObject w && List(w, "def").Remove(Find(List(w, "def"), "rid", Str(c, "rid")))
+                        ? Push(s, "wnd.upd", new JsonObject()) : ErrorReply(s, 1),
                     ["act.knd"] = (s, c) => Push(s, "wld.knd", new JsonObject { ["knd"] = Clone(List(State, "kingdoms")) }),
                     ["act.bka"] = BookmarkAdd,
                     ["act.bku"] = (s, c) => BookmarkChange(s, c, false),
@@ -1664,6 +1669,11 @@ namespace ServerStandIn
         }
 
         // ---- J21, J22 world ----
+
+        private JsonObject OwnWonder
+        {
+            get { return List(State, "world").OfType<JsonObject>().FirstOrDefault(l => Num(l, "lid") == 18 && OwnAlliance != null && Num(l["usr"]?["aln"], "aid") == Num(OwnAlliance, "aid")); }
+        }
 
         private JsonObject WorldSectors(Session s, JsonObject c)
         {

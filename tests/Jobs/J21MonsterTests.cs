@@ -110,4 +110,24 @@ public class J21MonsterTests
 			Assert.Equal("Ivar", city.March.Values.Single().User.Name);
 		}
 	}
+
+	[Fact]
+	public void TheClansWonderListsItsDefendersAndSendsOnesOwnHome()
+	{
+		var wonder = @"{""lx"": 256, ""ly"": 512, ""kid"": 1, ""lid"": " + (int)LocationType.Wonder + @", ""sid"": " + (int)WonderLocationState.Active + @",
+			""usr"": {""uid"": 7, ""fn"": ""Ivar"", ""aln"": {""aid"": 1}}, ""def"": [{""rid"": ""d1"", ""usr"": {""uid"": 7, ""fn"": ""Ivar""}, ""unt"": [{""uid"": 2, ""t"": 40, ""s"": 40}]},
+				{""rid"": ""d2"", ""usr"": {""uid"": 1, ""fn"": ""Ragnar"", ""lcn"": {""lx"": 100, ""ly"": 200, ""kid"": 1}}, ""unt"": [{""uid"": 2, ""t"": 10, ""s"": 10}]}]}";
+		using (var server = GameRun.StartInCity(State(wonder)))
+		{
+			PanelManager.ShowWorldWonderPanel(null, 1);
+			Shown<TabControl>().GetTabButton(1).Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<EmbassyClassListContent>()?.GetChilds<EmbassyClassListItem>(true).Count() == 2));
+			Assert.Equal("50", GameRun.Find<WonderCommonUnitsContent>().BattleUnitsCount);
+			GameRun.Find<EmbassyClassListContent>().GetChilds<EmbassyClassListItem>(true).Single(i => i.NameValue.Contains("Ragnar")).Click();
+			Shown<EmbassySendBackButton>().Click();
+			Shown<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.rnw")
+				&& GameRun.Find<EmbassyClassListContent>()?.GetChilds<EmbassyClassListItem>(true).Count() == 1));
+		}
+	}
 }
