@@ -194,6 +194,8 @@ namespace ServerStandIn
                     // a rectangle's locations [x1, x2) x [y1, y2) (the wonder's, KingdomManager.GetWonderLocationData)
                     ["act.klc"] = (s, c) => Push(s, "knd.upd", new JsonObject { ["kid"] = Num(c, "kid"), ["cs"] = Arr(List(State, "world").OfType<JsonObject>().Where(l => Num(l, "kid", Num(c, "kid")) == Num(c, "kid")
                         && Num(l, "lx") >= Num(c, "x1") && Num(l, "lx") < Num(c, "x2") && Num(l, "ly") >= Num(c, "y1") && Num(l, "ly") < Num(c, "y2"))) }),
+                    // J21, J22 a kingdom's wonder state (wns.upd: its location's "sid", "sts" and its holder's alliance; none there: not constructed)
+                    ["act.wst"] = WonderState,
                     // J21, J22 the wonder the own alliance holds (a "world" location of lid 18): its defenders "def" [{rid, usr, unt}] and their sum (dfl)
                     ["act.wdf"] = (s, c) => OwnWonder is JsonObject w ? Push(s, "wnd.def", new JsonObject { ["def"] = Clone(List(w, "def")),
                         ["dfl"] = new JsonObject { ["unt"] = Arr(List(w, "def").SelectMany(d => List((JsonObject)d, "unt"))) } }) : ErrorReply(s, 1),
@@ -1673,6 +1675,12 @@ namespace ServerStandIn
         private JsonObject OwnWonder
         {
             get { return List(State, "world").OfType<JsonObject>().FirstOrDefault(l => Num(l, "lid") == 18 && OwnAlliance != null && Num(l["usr"]?["aln"], "aid") == Num(OwnAlliance, "aid")); }
+        }
+
+        private JsonObject WonderState(Session s, JsonObject c)
+        {
+            var wonder = List(State, "world").OfType<JsonObject>().FirstOrDefault(l => Num(l, "lid") == 18 && Num(l, "kid") == Num(c, "kid"));
+            return Push(s, "wns.upd", new JsonObject { ["sid"] = Num(wonder, "sid"), ["sts"] = Num(wonder, "sts"), ["aid"] = Num(wonder?["usr"]?["aln"], "aid") });
         }
 
         private JsonObject WorldSectors(Session s, JsonObject c)

@@ -130,4 +130,20 @@ public class J21MonsterTests
 				&& GameRun.Find<EmbassyClassListContent>()?.GetChilds<EmbassyClassListItem>(true).Count() == 1));
 		}
 	}
+
+	[Fact]
+	public void TheLeaderTappingTheWonderHisClansmanHoldsMayGiveItsTitle()
+	{
+		var wonder = @"{""lx"": 256, ""ly"": 512, ""kid"": 1, ""lid"": " + (int)LocationType.Wonder + @", ""sid"": " + (int)WonderLocationState.Capture + @",
+			""usr"": {""uid"": 7, ""fn"": ""Ivar"", ""aln"": {""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF""}}}";
+		using (var server = GameRun.StartInCity(State(wonder).Replace(@"""rid"": 1,", @"""rid"": 5,")
+			.Replace(@"""mm"": 50,", @"""mm"": 50, ""ldr"": {""uid"": 1, ""fn"": ""Ragnar"", ""lcn"": {""kid"": 1}},")))
+		{
+			KingdomView_v2.ShowLocation(new Point(256, 512, 1));
+			Tap(server, 256, 512);
+			Shown<WorldWonderLocationDialog>();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.wst") && GameRun.Find<WorldEnemyUserButtonBlock>().DignityVisible));
+			Assert.True(GameRun.Find<WorldEnemyUserButtonBlock>().DignityButtonEnabled);
+		}
+	}
 }
