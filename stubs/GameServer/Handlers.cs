@@ -16,7 +16,7 @@
 //   statistics [{uid, stt...}]; dignities [{did, st, usr}] (the titles given); ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
 //   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts, req (its requests)}];
-//   leaderRole; an alliance's wall "wll" [{mkk, m, tm, usr}]; helpRequests, ownHelpRequests; loyalty (points); an alliance's store "sit" [{iid, c}] and its history "shi"; world [{lx, ly, kid..., a wonder's "def"}], kingdoms;
+//   leaderRole; an alliance's wall "wll" [{mkk, m, tm, usr}]; helpRequests, ownHelpRequests; loyalty, valour (points); an alliance's store "sit" [{iid, c}] and its history "shi"; world [{lx, ly, kid..., a wonder's "def"}], kingdoms;
 //   bookmarks, bookmarkQuantity (the limit); competitions [{eid..., prs, rp, rtn, mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
 //   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
@@ -221,8 +221,9 @@ namespace ServerStandIn
                     ["act.hrc"] = (s, c) => HelpAsk(s, new JsonObject { ["tp"] = 0, ["pkk"] = Str(c, "ckk") }),
                     ["act.hre"] = (s, c) => HelpAsk(s, new JsonObject { ["tp"] = 1, ["pkk"] = Str(c, "ekk") }),
                     ["act.hrh"] = HelpOthers,
-                    // J19 alliance store: the own alliance's "sit" [{iid, c}] (for sale) and "shi" [{dt, usr, a, iid, c, p}] (history); the user's "loyalty"
+                    // J19 alliance store: the own alliance's "sit" [{iid, c}] (for sale) and "shi" [{dt, usr, a, iid, c, p}] (history); the user's "loyalty" and "valour" (points)
                     ["act.bis"] = StoreBuy,
+                    ["act.bic"] = StoreOrder,
                     ["act.shl"] = (s, c) => OwnAlliance is JsonObject a
                         ? Push(s, "shi.add", new JsonObject { ["shi"] = Arr(List(a, "shi").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }) : ErrorReply(s, 1),
                     // J19 battle mail: the state's "battleMails" [{mkk, ...report}]
@@ -345,6 +346,8 @@ namespace ServerStandIn
                 s.Push("lct.add", new JsonObject { ["lct"] = new JsonArray(Clone(dailyBonus)) });
             if (State["loyalty"] != null)
                 s.Push("usr.lpn", new JsonObject { ["lpn"] = Num(State, "loyalty") });
+            if (State["valour"] != null)
+                s.Push("aln.vpn", new JsonObject { ["vpn"] = Num(State, "valour") });
             if (State["newsStatus"] is JsonObject newsStatus)
                 s.Push("nws.add", (JsonObject)Clone(newsStatus));
             if (OwnAlliance != null)
@@ -1838,6 +1841,21 @@ namespace ServerStandIn
             Broadcast("shc.upd", new JsonObject { ["c"] = List(OwnAlliance, "shi").Count });
             s.Push("usr.lpn", new JsonObject { ["lpn"] = Num(State, "loyalty") });
             return ItemCount(Num(c, "iid"), count);
+        }
+
+        /// <summary>act.bic {iid, c}: the catalogue's item is ordered into the store (sit.upd) for the user's valour points (aln.vpn).</summary>
+        private JsonObject StoreOrder(Session s, JsonObject c)
+        {
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemId") == Num(c, "iid"));
+            long count = Num(c, "c", 1), price = Num(item, "valorPoints") * count;
+            if (OwnAlliance == null || item == null || Num(State, "valour") < price) return ErrorReply(s, 1);
+            var sale = Find(List(OwnAlliance, "sit"), "iid", Str(c, "iid"));
+            if (sale == null) List(OwnAlliance, "sit").Add(sale = new JsonObject { ["iid"] = Num(c, "iid"), ["c"] = 0 });
+            sale["c"] = Num(sale, "c") + count;
+            State["valour"] = Num(State, "valour") - price;
+            Broadcast("sit.upd", new JsonObject { ["itm"] = new JsonArray(Clone(sale)) });
+            s.Push("aln.vpn", new JsonObject { ["vpn"] = Num(State, "valour") });
+            return new JsonObject();
         }
 
         /// <summary>act.lcr: the state's "dailyBonus" {lti, cid, t, prs} is taken (lcp.rew) and the next one

@@ -8,7 +8,7 @@ public class J19AllianceHelpTests
 {
 	private const string InAlliance = @"""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""d"": """", ""l"": ""en"", ""sid"": 0, ""mm"": 50,
 		""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 1, ""aln"": {""aid"": 1}, ""lcn"": {""kid"": 1}}]}],
-		""events"": [{""e"": ""cpn.upd"", ""lp"": 0, ""vp"": 0}, {""e"": ""aln.vpn"", ""vpn"": 100}]";
+		""events"": [{""e"": ""cpn.upd"", ""lp"": 0, ""vp"": 0}], ""valour"": 100";
 
 	private const string Requests = @"""helpRequests"": [{""hid"": ""R1"", ""tp"": 0, ""bid"": 1, ""l"": 5, ""usr"": {""uid"": 2, ""fn"": ""Asa""}},
 		{""hid"": ""R2"", ""tp"": 1, ""rid"": 9, ""l"": 2, ""usr"": {""uid"": 3, ""fn"": ""Bo""}}]";
@@ -35,7 +35,8 @@ public class J19AllianceHelpTests
 			order.Slider.Plus();
 			order.Slider.Plus();
 			order.Order();
-			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.bic"",""iid"":9,""c"":2}")));
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.bic"",""iid"":9,""c"":2}")
+				&& CoreBase.Game.User.ValourPoints == 0 && CoreBase.Game.User.AllianceMarketItems.ContainsKey(9) && CoreBase.Game.User.AllianceMarketItems[9].Count == 2));
 		}
 	}
 
@@ -57,7 +58,7 @@ public class J19AllianceHelpTests
 	[Fact]
 	public void OrderingWithTooFewValourPointsAlertsAndSendsNothing()
 	{
-		using (var server = Start(InAlliance.Replace(@"""vpn"": 100", @"""vpn"": 30")))
+		using (var server = Start(InAlliance.Replace(@"""valour"": 100", @"""valour"": 30")))
 		{
 			OpenOrder().Order();
 			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is AlertDialog));
