@@ -16,7 +16,7 @@
 //   statistics [{uid, stt...}]; dignities [{did, st, usr}] (the titles given); ratings [{rid, pid?, r, usr}]; tasks [{tid, cid, tt, sid, tx, s}];
 //   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts, req (its requests)}];
-//   leaderRole; helpRequests, ownHelpRequests; loyalty (points); an alliance's store "sit" [{iid, c}] and its history "shi"; world [{lx, ly, kid...}], kingdoms;
+//   leaderRole; an alliance's wall "wll" [{mkk, m, tm, usr}]; helpRequests, ownHelpRequests; loyalty, valour (points); an alliance's store "sit" [{iid, c}] and its history "shi"; world [{lx, ly, kid..., a wonder's "def"}], kingdoms;
 //   bookmarks, bookmarkQuantity (the limit); competitions [{eid..., prs, rp, rtn, mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
 //   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
@@ -178,6 +178,11 @@ namespace ServerStandIn
                     ["act.ard"] = (s, c) => AllianceRequestClose(s, c, false),
                     ["act.arn"] = (s, c) => AllianceRequestClose(s, c, false),
                     ["act.aru"] = AllianceInvite,
+                    // J17, J18 the clan wall: an alliance's "wll" [{mkk, m, tm, usr}]; the own alliance's members get what changes on it
+                    ["act.wll"] = (s, c) => Find(Alliances, "aid", Str(c, "aid")) is JsonObject a
+                        ? Push(s, "wll.add", new JsonObject { ["aid"] = Num(a, "aid"), ["wll"] = Clone(List(a, "wll")) }) : ErrorReply(s, 1),
+                    ["act.wad"] = WallAdd,
+                    ["act.wrm"] = WallRemove,
                     // J17 requests and invitations: the state's "requests" [{mkk, tp: 6 sent | 5 invited, tm, usr: {uid, fn, aln}}]
                     ["act.rta"] = (s, c) => Push(s, "rqu.add", new JsonObject { ["req"] = Clone(List(State, "requests")), ["lst"] = true }),
                     ["act.asr"] = RequestSend,
@@ -190,6 +195,13 @@ namespace ServerStandIn
                     // a rectangle's locations [x1, x2) x [y1, y2) (the wonder's, KingdomManager.GetWonderLocationData)
                     ["act.klc"] = (s, c) => Push(s, "knd.upd", new JsonObject { ["kid"] = Num(c, "kid"), ["cs"] = Arr(List(State, "world").OfType<JsonObject>().Where(l => Num(l, "kid", Num(c, "kid")) == Num(c, "kid")
                         && Num(l, "lx") >= Num(c, "x1") && Num(l, "lx") < Num(c, "x2") && Num(l, "ly") >= Num(c, "y1") && Num(l, "ly") < Num(c, "y2"))) }),
+                    // J21, J22 a kingdom's wonder state (wns.upd: its location's "sid", "sts" and its holder's alliance; none there: not constructed)
+                    ["act.wst"] = WonderState,
+                    // J21, J22 the wonder the own alliance holds (a "world" location of lid 18): its defenders "def" [{rid, usr, unt}] and their sum (dfl)
+                    ["act.wdf"] = (s, c) => OwnWonder is JsonObject w ? Push(s, "wnd.def", new JsonObject { ["def"] = Clone(List(w, "def")),
+                        ["dfl"] = new JsonObject { ["unt"] = Arr(List(w, "def").SelectMany(d => List((JsonObject)d, "unt"))) } }) : ErrorReply(s, 1),
+                    ["act.rnw"] = (s, c) => OwnWonder is JsonObject w && List(w, "def").Remove(Find(List(w, "def"), "rid", Str(c, "rid")))
+                        ? Push(s, "wnd.upd", new JsonObject()) : ErrorReply(s, 1),
                     ["act.knd"] = (s, c) => Push(s, "wld.knd", new JsonObject { ["knd"] = Clone(List(State, "kingdoms")) }),
                     ["act.bka"] = BookmarkAdd,
                     ["act.bku"] = (s, c) => BookmarkChange(s, c, false),
@@ -210,8 +222,9 @@ namespace ServerStandIn
                     ["act.hrc"] = (s, c) => HelpAsk(s, new JsonObject { ["tp"] = 0, ["pkk"] = Str(c, "ckk") }),
                     ["act.hre"] = (s, c) => HelpAsk(s, new JsonObject { ["tp"] = 1, ["pkk"] = Str(c, "ekk") }),
                     ["act.hrh"] = HelpOthers,
-                    // J19 alliance store: the own alliance's "sit" [{iid, c}] (for sale) and "shi" [{dt, usr, a, iid, c, p}] (history); the user's "loyalty"
+                    // J19 alliance store: the own alliance's "sit" [{iid, c}] (for sale) and "shi" [{dt, usr, a, iid, c, p}] (history); the user's "loyalty" and "valour" (points)
                     ["act.bis"] = StoreBuy,
+                    ["act.bic"] = StoreOrder,
                     ["act.shl"] = (s, c) => OwnAlliance is JsonObject a
                         ? Push(s, "shi.add", new JsonObject { ["shi"] = Arr(List(a, "shi").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }) : ErrorReply(s, 1),
                     // J19 battle mail: the state's "battleMails" [{mkk, ...report}]
@@ -336,6 +349,8 @@ namespace ServerStandIn
                 s.Push("lct.add", new JsonObject { ["lct"] = new JsonArray(Clone(dailyBonus)) });
             if (State["loyalty"] != null)
                 s.Push("usr.lpn", new JsonObject { ["lpn"] = Num(State, "loyalty") });
+            if (State["valour"] != null)
+                s.Push("aln.vpn", new JsonObject { ["vpn"] = Num(State, "valour") });
             if (State["newsStatus"] is JsonObject newsStatus)
                 s.Push("nws.add", (JsonObject)Clone(newsStatus));
             if (OwnAlliance != null)
@@ -1644,6 +1659,27 @@ namespace ServerStandIn
             return new JsonObject();
         }
 
+        private JsonObject WallAdd(Session s, JsonObject c)
+        {
+            var alliance = Find(Alliances, "aid", Str(c, "aid"));
+            if (alliance == null) return ErrorReply(s, 1);
+            var message = new JsonObject { ["mkk"] = NewKey("w"), ["m"] = Str(c, "m"), ["tm"] = Now(), ["usr"] = Player(Str(User, "uid")) };
+            List(alliance, "wll").Add(message);
+            if (alliance == OwnAlliance) Broadcast("wll.add", new JsonObject { ["aid"] = Num(alliance, "aid"), ["wll"] = new JsonArray(Clone(message)) });
+            return new JsonObject();
+        }
+
+        private JsonObject WallRemove(Session s, JsonObject c)
+        {
+            var alliance = Find(Alliances, "aid", Str(c, "aid"));
+            if (alliance == null) return ErrorReply(s, 1);
+            var keys = Keys(c["mkk"]);
+            foreach (var gone in List(alliance, "wll").OfType<JsonObject>().Where(m => keys.Contains(Str(m, "mkk"))).ToList())
+                List(alliance, "wll").Remove(gone);
+            Broadcast("wll.rmv", new JsonObject { ["aid"] = Num(alliance, "aid"), ["wll"] = Arr(keys.Select(k => (JsonNode)new JsonObject { ["mkk"] = k })) });
+            return new JsonObject();
+        }
+
         /// <summary>The pending requests by type and alliance (ral.add, ral.upd).</summary>
         private JsonObject RequestsShort(Session s, string e)
         {
@@ -1675,6 +1711,17 @@ namespace ServerStandIn
         }
 
         // ---- J21, J22 world ----
+
+        private JsonObject OwnWonder
+        {
+            get { return List(State, "world").OfType<JsonObject>().FirstOrDefault(l => Num(l, "lid") == 18 && OwnAlliance != null && Num(l["usr"]?["aln"], "aid") == Num(OwnAlliance, "aid")); }
+        }
+
+        private JsonObject WonderState(Session s, JsonObject c)
+        {
+            var wonder = List(State, "world").OfType<JsonObject>().FirstOrDefault(l => Num(l, "lid") == 18 && Num(l, "kid") == Num(c, "kid"));
+            return Push(s, "wns.upd", new JsonObject { ["sid"] = Num(wonder, "sid"), ["sts"] = Num(wonder, "sts"), ["aid"] = Num(wonder?["usr"]?["aln"], "aid") });
+        }
 
         private JsonObject WorldSectors(Session s, JsonObject c)
         {
@@ -1831,6 +1878,21 @@ namespace ServerStandIn
             Broadcast("shc.upd", new JsonObject { ["c"] = List(OwnAlliance, "shi").Count });
             s.Push("usr.lpn", new JsonObject { ["lpn"] = Num(State, "loyalty") });
             return ItemCount(Num(c, "iid"), count);
+        }
+
+        /// <summary>act.bic {iid, c}: the catalogue's item is ordered into the store (sit.upd) for the user's valour points (aln.vpn).</summary>
+        private JsonObject StoreOrder(Session s, JsonObject c)
+        {
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemId") == Num(c, "iid"));
+            long count = Num(c, "c", 1), price = Num(item, "valorPoints") * count;
+            if (OwnAlliance == null || item == null || Num(State, "valour") < price) return ErrorReply(s, 1);
+            var sale = Find(List(OwnAlliance, "sit"), "iid", Str(c, "iid"));
+            if (sale == null) List(OwnAlliance, "sit").Add(sale = new JsonObject { ["iid"] = Num(c, "iid"), ["c"] = 0 });
+            sale["c"] = Num(sale, "c") + count;
+            State["valour"] = Num(State, "valour") - price;
+            Broadcast("sit.upd", new JsonObject { ["itm"] = new JsonArray(Clone(sale)) });
+            s.Push("aln.vpn", new JsonObject { ["vpn"] = Num(State, "valour") });
+            return new JsonObject();
         }
 
         /// <summary>act.lcr: the state's "dailyBonus" {lti, cid, t, prs} is taken (lcp.rew) and the next one
