@@ -38,7 +38,7 @@ public class PowerStatisticTab : TownStatisticTab
 
 		horLayout = new HorizontalLayout (HorizontalAnchor.Center, "LayoutControl");
 		horLayout.AddChild (IoCSetup.Resolve<PowerTownStatisticsItem> (0, Language.Stronghold_Statistics_Power_Screen.Quests, FormatValue (CoreBase.Game.User.QuestPower), "icon_78_catalog"));
-		horLayout.AddChild (IoCSetup.Resolve<PowerTownStatisticsItem> (0, Language.Information_AboutOtherPlayers_Dialog.Statistics_List[31], FormatValue (GetStatisticValue (StatisticType.Xp)), "icon_01_xp"));
+		horLayout.AddChild (IoCSetup.Resolve<PowerTownStatisticsItem> (0, (string)Language.Information_AboutOtherPlayers_Dialog.Statistics_List[31], FormatValue (GetStatisticValue (StatisticType.Xp)), "icon_01_xp"));
 		group.AddChild (horLayout);
 
 		return group;

@@ -81,7 +81,7 @@ public class J08StatisticsTests
 	[Fact]
 	public void DetailsShowTheGeneralInfoCaravansAndResources()
 	{
-		using (var server = Start(State(Statistics)))
+		using (var server = Start(State(Statistics).Replace(@"""unt"": []", @"""unt"": [{""uid"": 1, ""c"": 300}, {""uid"": 2, ""c"": 20}]")))
 		{
 			var panel = GameRun.Panel<BuildingPanel>();
 			GameRun.Find<EconomyDetailButtons>().TotalInformationClicked();
@@ -105,6 +105,13 @@ public class J08StatisticsTests
 			Assert.True(GameRun.RunUntil(() => Values().Any(v => v.Caption == Language.NewStrongholdStatistics.TroopsLost)));
 			panel.GetChilds<MilitaryDetailButton>(true).First(b => b.TitleLabel == Language.NewStrongholdStatistics.generalInfo).Click();
 			Assert.NotNull(GameRun.Find<TotalMilitaryDetailStatistics>());
+			Assert.Equal("320", Value(Language.NewStrongholdStatistics.TotalNumberWarriors));
+			Assert.Equal("300", Value(Language.Units.Name[1]));
+			Assert.True(panel.Back());
+			// The troops' screen names the wall and the watchtower (the dictionary's buildings) in its defence rows.
+			panel.GetChilds<MilitaryDetailButton>(true).First(b => b.TitleLabel == Language.NewStrongholdStatistics.Troops).Click();
+			Assert.NotNull(GameRun.Find<UnitsMilitaryDetailStatistics>());
+			Assert.False(ConnectionErrorDialog.IsExist);
 		}
 	}
 
@@ -127,4 +134,29 @@ public class J08StatisticsTests
 			Assert.False(GameRun.Panel<BuildingPanel>().Back());
 		}
 	}
+
+
+	[Fact]
+	public void HeroAndPowerTabsShowTheHerosAndTheCitysFigures()
+	{
+		const string hero = @"""her"": {""n"": ""Bjorn"", ""l"": 3, ""x"": 250, ""p"": 2, ""pm"": 10, ""sp"": 5, ""spm"": 10, ""spt"": 0, ""arm"": [], ""skl"": [], ""tid"": 1}";
+		using (var server = Start(State(Statistics + @", ""events"": [{""e"": ""inv.add"", ""i"": 40}]").Replace(@"""lrr"": []", @"""lrr"": [], " + hero)))
+		{
+			// Hero: the inventory's slots (40 of the server, 30 by default, 10 more), the energy reserve's basis.
+			GameRun.Find<StatisticTabsContainer>().GroupTabs.GetChilds<TabButton>().ElementAt(2).Click();
+			Assert.True(GameRun.RunUntil(() => Values().Any(v => v.Caption == Language.NewStrongholdStatistics.TotalSlotsInInventory)));
+			Assert.Equal("40", Value(Language.NewStrongholdStatistics.TotalSlotsInInventory));
+			Assert.Equal("30", Value(Language.NewStrongholdStatistics.DefaultNumberSlots));
+			Assert.Equal("10", Value(Language.NewStrongholdStatistics.AdditionalSlots));
+			Assert.StartsWith("100", Value(Language.NewStrongholdStatistics.MainEnergyReserve));
+
+			// Power: the castle's level 1 (5), the hero's levels 1-3 (10 + 20 + 30); the experience, absent from the reply, 0.
+			GameRun.Find<StatisticTabsContainer>().GroupTabs.GetChilds<TabButton>().ElementAt(3).Click();
+			Assert.True(GameRun.RunUntil(() => Values().Any(v => v.Caption == Language.Stronghold_Statistics_Power_Screen.Hero)));
+			Assert.Equal("5", Value(Language.Stronghold_Statistics_Power_Screen.Buildings));
+			Assert.Equal("60", Value(Language.Stronghold_Statistics_Power_Screen.Hero));
+			Assert.Equal("0", Value(Language.Information_AboutOtherPlayers_Dialog.Statistics_List[31]));
+		}
+	}
+
 }
