@@ -159,4 +159,18 @@ public class J08StatisticsTests
 		}
 	}
 
+	[Fact]
+	public void TheCastlesProfileTabShowsTheDaysInGameAndTheHeroOfTheSampleState()
+	{
+		if (PanelManager.Instance != null)
+			PanelManager.CloseAll();
+		using (var server = GameRun.StartInCity(System.IO.File.ReadAllText("sample-state.json")))
+		{
+			PanelManager.OpenBuildingPanel(CoreBase.Game.User.CurrentCity.Castle, 1);
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<ProfileHeroBlock>() != null));
+			Assert.StartsWith("3d 0h", GameRun.Find<ProfileInfoBlock>().DaysInGame);
+			Assert.Equal("Bjorn", GameRun.Find<ProfileHeroBlock>().HeroName);
+			Assert.False(ConnectionErrorDialog.IsExist);
+		}
+	}
 }
