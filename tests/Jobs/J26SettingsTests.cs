@@ -49,17 +49,25 @@ public class J26SettingsTests
 				settings.ClickEffects(!effects);
 				Assert.Equal(music ? 0 : 1, PlayerPrefs.GetInt("Vikings.IsMusic"));
 				Assert.Equal(effects ? 0 : 1, PlayerPrefs.GetInt("Vikings.CityEffects"));
+				// The push notifications' first switch (events in town) off.
+				settings.ChangeNotificationsButtonClick();
+				Assert.True(GameRun.RunUntil(() => GameRun.Panel<PushNotificationSettingsPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+				GameRun.Find<PushNotificationSettingsItem>().ClickSwitch(false);
 
 				CoreBase.Instance.BeginGame();
 				Assert.True(GameRun.RunUntil(() => server.Received.Count(e => e == "usr.atn") == 2 && InCity()));
 				settings = OpenSettings();
 				Assert.Equal(!music, settings.IsMusicOn);
 				Assert.Equal(!effects, settings.IsEffectsOn);
+				settings.ChangeNotificationsButtonClick();
+				Assert.True(GameRun.RunUntil(() => GameRun.Panel<PushNotificationSettingsPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+				Assert.Equal(new[] { false, true }, GameRun.Panel<PushNotificationSettingsPanel>().GetChilds<PushNotificationSettingsItem>(true).Select(i => i.Switched));
 			}
 			finally
 			{
 				SoundManager.IsMusicOn = music;
 				CityView_v2.Instance.ShowEffects = effects;
+				PushNotificationManager.IsCityEventsOn = true;
 			}
 		}
 	}
@@ -115,10 +123,12 @@ public class J26SettingsTests
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<PushNotificationSettingsPanel>() != null && !PanelManager.Instance.IsPanelOpening));
 			PanelManager.OpenAboutGame();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<AboutGamePanel>() != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Equal(CoreBase.Params.VersionValue, GameRun.Find<SimpleTextBlock>().Label.text);
 			PanelManager.OpenHowToPlayDialog();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<HowToPlayPanel>() != null && !PanelManager.Instance.IsPanelOpening));
 			PanelManager.OpenHelpDialog();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<HelpPanel>() != null));
 		}
 	}
+
 }
