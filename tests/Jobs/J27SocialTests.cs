@@ -58,6 +58,9 @@ public class J27SocialTests
 			PlayerPrefs.SetString("askToConnectGoogle", string.Empty);
 			server.Push("ach.upd", new JsonObject { ["gid"] = "CgkIgOKf9YIEEAIQAQ", ["ss"] = 100 });
 			Assert.True(GameRun.RunUntil(Opened<AchievementUnlockedButNotSigned>));
+			// Connect: the sign-in fails, which is told.
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(Opened<GoogleSignInProblem>));
 			PanelManager.Back();
 
 			server.Push("ach.upd", new JsonObject { ["gid"] = "CgkIgOKf9YIEEAIQAg", ["ss"] = 100 });
@@ -115,6 +118,7 @@ public class J27SocialTests
 				Assert.True(GameRun.RunUntil(Opened<SocialPanel>));
 				GameRun.Panel<SocialPanel>().GetChilds<ActionItem>(true).Last().Click();
 				Assert.True(GameRun.RunUntil(Opened<RestorePanel>));
+				Assert.All(GameRun.Panel<RestorePanel>().GetChilds<SocialItem>(true), i => Assert.Equal(Language.Common.Restore, i.ButtonText));
 				GameRun.Panel<RestorePanel>().GetChilds<SocialItem>(true).Single(i => i.Social == CoreBase.Game.SocialManager.Facebook).Click();
 				Assert.True(GameRun.RunUntil(Opened<RestoreAccountDialog>));
 				Assert.Contains("abc.rfb", server.Received);
@@ -129,6 +133,60 @@ public class J27SocialTests
 				CoreBase.Params.FacebookToken = token;
 				CoreBase.Params.LoginId = loginId;
 				CoreBase.Game.SaveProfile();
+			}
+		}
+	}
+
+
+	[Fact]
+	public void PlayGamesCardsTellTheSignInFailedAndSendNothing()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(@"""social"": {""fb"": 0, ""gp"": 0}")))
+		{
+			OpenLink(CoreBase.Game.SocialManager.PlayGames).Click();
+			Assert.True(GameRun.RunUntil(Opened<GoogleSignInProblem>));
+			PanelManager.Back();
+			Assert.True(GameRun.RunUntil(Opened<LinkPanel>));
+
+			PanelManager.OpenSocialPanel();
+			Assert.True(GameRun.RunUntil(Opened<SocialPanel>));
+			GameRun.Panel<SocialPanel>().GetChilds<ActionItem>(true).Last().Click();
+			Assert.True(GameRun.RunUntil(Opened<RestorePanel>));
+			GameRun.Panel<RestorePanel>().GetChilds<SocialItem>(true).Single(i => i.Social == CoreBase.Game.SocialManager.PlayGames).Click();
+			Assert.True(GameRun.RunUntil(Opened<GoogleSignInProblem>));
+			Assert.DoesNotContain(server.Received, e => e.StartsWith("abc."));
+		}
+	}
+
+	[Fact]
+	public void CancellingTheOverwriteCancelsTheLinkAndLeavesFacebookUnlinked()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(@"""social"": {""fb"": 0, ""gp"": 0},
+			""socialAccounts"": {""fb"": {""n"": ""Bjorn"", ""cl"": 7, ""p"": 900, ""kid"": 2, ""lid"": ""l2""}}")))
+		{
+			string uid = CoreBase.Params.FacebookUID, token = CoreBase.Params.FacebookToken;
+			CoreBase.Params.FacebookUID = "f1";
+			CoreBase.Params.FacebookToken = "t1";
+			try
+			{
+				OpenLink(CoreBase.Game.SocialManager.Facebook).Click();
+				Assert.True(GameRun.RunUntil(Opened<OverwriteAccountDialog>));
+				// The account found on Facebook, then this one.
+				AccountInfo[] accounts = GameRun.Panel<OverwriteAccountDialog>().GetChilds<AccountInfo>(true).ToArray();
+				Assert.Equal(new[] { "Bjorn", "Ragnar" }, accounts.Select(a => a.Username));
+				Assert.Contains("]900[", accounts[0].PowerValue);
+				Assert.Contains("]7[", accounts[0].CastleValue);
+
+				GameRun.Panel<OverwriteAccountDialog>().GetChilds<CommonButton>(true).Last().Click();
+				Assert.True(GameRun.RunUntil(() => server.Received.Contains("abc.uba") && Opened<LinkPanel>()));
+				Assert.False(CoreBase.Game.SocialManager.IsFacebookLinked);
+				Assert.False(OpenLink(CoreBase.Game.SocialManager.Facebook).Active);
+				Assert.DoesNotContain("abc.rba", server.Received);
+			}
+			finally
+			{
+				CoreBase.Params.FacebookUID = uid;
+				CoreBase.Params.FacebookToken = token;
 			}
 		}
 	}
