@@ -126,8 +126,10 @@ public class J26SettingsTests
 			Assert.Equal(CoreBase.Params.VersionValue, GameRun.Find<SimpleTextBlock>().Label.text);
 			PanelManager.OpenHowToPlayDialog();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<HowToPlayPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Equal(Language.Hints.Hints_MapCity[0].Value, GameRun.Find<SimpleTextBlock>().Label.text);
 			PanelManager.OpenHelpDialog();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<HelpPanel>() != null));
+			Assert.Equal(new[] { Language.Common.Help, Language.Common.AskQuestion }, GameRun.Panel<HelpPanel>().GetChilds<CommonButton>(true).Select(b => b.Text));
 		}
 	}
 
