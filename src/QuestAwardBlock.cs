@@ -1,6 +1,7 @@
 /*
- * The reward of the quest in the quest panel (PanelData QuestKey): what it gives, and, once the
- * quest's task is done, the button that takes the reward (act.qsc) and closes the panel.
+ * The reward of the quest in the quest panel (PanelData QuestKey): what it gives, and its button:
+ * once the quest's task is done it takes the reward (act.qsc) and closes the panel; before, it goes
+ * to the task (the panels close; the tutorial spotlights it to start a quest).
  */
 using System.Linq;
 using DictionaryInfo;
@@ -42,7 +43,6 @@ public class QuestAwardBlock : DynamicControl
         base.CreateControls();
 
         Title = Language.Quests_Dialog.QuestReward;
-        TakeButtonText = Language.Common.Take;
 
         if (!CoreBase.Game.Dictionary.Quests.TryGetValue(Data.QuestKey, out _quest))
             return;
@@ -50,13 +50,20 @@ public class QuestAwardBlock : DynamicControl
         Awards = string.Join("\n", _quest.Awards.Where(a => a != null)
             .Select(a => string.Format("{0} {1}", a.GetLocalizedDescription(), Helper.FormatNumberWithSeparator(a.Value)))
             .ToArray());
-        TakeButtonVisible = CoreBase.Game.User.Quests.GetQuestStatus(_quest.Id) == QuestStatus.Completed;
+        QuestStatus status = CoreBase.Game.User.Quests.GetQuestStatus(_quest.Id);
+        TakeButtonText = status == QuestStatus.Completed ? Language.Common.Take : Language.Common.GoTo;
+        TakeButtonVisible = status != QuestStatus.Closed;
     }
 
     public void TakeClick()
     {
         if (_quest == null || !TakeButtonVisible || Server.BasePlugin.IsWaitCommand)
             return;
+        if (CoreBase.Game.User.Quests.GetQuestStatus(_quest.Id) != QuestStatus.Completed)
+        {
+            PanelManager.CloseAll();
+            return;
+        }
         CoreBase.Server.Quest.Close(_quest.Id);
         PanelManager.Back();
     }

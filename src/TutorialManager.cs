@@ -18,6 +18,8 @@ public class TutorialManager : MonoBehaviour
     };
 
     private TutorialStage _activeStage;
+    // Stages whose last step is over: the reward's tap finishes a stage before the server closes its quest.
+    private readonly HashSet<TutorialStage> _finishedStages = new HashSet<TutorialStage>();
     private IAdvisor _activeAdvisor;
     private bool _isFinished;
     private bool _isSubscribed;
@@ -102,6 +104,7 @@ public class TutorialManager : MonoBehaviour
             return;
         }
         _activeStage = null;
+        _finishedStages.Add(stage);
         StartNextStage();
     }
 
@@ -111,7 +114,7 @@ public class TutorialManager : MonoBehaviour
         foreach (TutorialStage stage in _stages)
         {
             QuestStatus status = quests.GetQuestStatus(stage.QuestId);
-            if (status == QuestStatus.Closed)
+            if (status == QuestStatus.Closed || _finishedStages.Contains(stage))
             {
                 continue;
             }
@@ -153,6 +156,7 @@ public class TutorialManager : MonoBehaviour
     private void GameStoppedHandler()
     {
         _activeStage = null;
+        _finishedStages.Clear();
         _isFinished = false;
         PanelOpened = null;
         PanelClosed = null;

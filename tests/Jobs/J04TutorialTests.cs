@@ -72,6 +72,65 @@ public class J04TutorialTests
 	}
 
 	[Fact]
+	public void BarracksStageStartsTheQuestFromItsPanelAndBuildsTheBarracks()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(@"""questsClosed"": [{""qid"": 1}], " + Resources)))
+		{
+			InputBlockerPanel blocker = Ngui.gui.InputBlockerPanel;
+			GiveBlockerItsParts(blocker);
+			// Quest 1 closed: the barracks stage starts on the left panel's quest button.
+			Assert.True(GameRun.RunUntil(() => blocker.TargetObject != null && blocker.TargetObject == Ngui.gui.LeftPanel.QuestButtonGameObject));
+			Ngui.gui.LeftPanel.OpenQuestList();
+			QuestListItem quest = null;
+			Assert.True(GameRun.RunUntil(() => blocker.TargetObject != null && GameRun.Panel<QuestListPanel>() != null
+				&& (quest = GameRun.Panel<QuestListPanel>().GetChilds<QuestListItem>(true).FirstOrDefault(q => q.UIWidget.gameObject == blocker.TargetObject)) != null));
+			Assert.Equal(5, quest.Quest.Id);
+			TapSpot();
+			quest.Click();
+			QuestAwardBlock start = null;
+			Assert.True(GameRun.RunUntil(() => (start = GameRun.Find<QuestAwardBlock>()) != null && blocker.TargetObject == start.TakeQuestButtonGameObject),
+				"spot on " + blocker.TargetObject + ", panel " + PanelManager.Instance.ActivePanel);
+			// The quest's task is not done: its button goes to the task (the panels close).
+			Assert.True(start.TakeButtonVisible);
+			Assert.Equal(Language.Common.GoTo, start.TakeButtonText);
+			TapSpot();
+			start.TakeClick();
+			ContinueDialog(Language.Tutorial.N7_7BuildBarrack);
+			Assert.Null(PanelManager.Instance.ActivePanel);
+			Assert.DoesNotContain("act.qsc", server.Received);
+
+			CellView cell = null;
+			Assert.True(GameRun.RunUntil(() => blocker.TargetObject != null && (cell = blocker.TargetObject.GetComponent<CellView>()) != null));
+			Assert.Equal(DictionaryInfo.PlacementType.Residential, CoreBase.Game.Dictionary.BuildingsPlacement[cell.PlacementId].PlacementType);
+			TapSpot();
+			BuildingsStoreItem barracks = null;
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingsStorePanel>() != null && blocker.TargetObject != null
+				&& (barracks = GameRun.Panel<BuildingsStorePanel>().GetChilds<BuildingsStoreItem>(true).FirstOrDefault(b => b.UIWidget.gameObject == blocker.TargetObject)) != null));
+			Assert.Equal(DictionaryInfo.BuildingType.Barracks, barracks.Building.Type);
+			barracks.Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<BuildingPanel>() != null && blocker.FakeAction != null));
+			TapSpot();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bda")));
+			BuildingProgressBlock progress = null;
+			Assert.True(GameRun.RunUntil(() => (progress = GameRun.Find<BuildingProgressBlock>()) != null && blocker.TargetObject == progress.FreeBoostButtonGameObject));
+			TapSpot();
+			progress.FreeBoostClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Buildings.Values.Any(b => b.PlacementId == cell.PlacementId && b.Level == 1)));
+			server.Push("qsc.add", new JsonObject { ["qsc"] = new JsonArray(new JsonObject { ["qid"] = 5 }) });
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Quests.GetQuestStatus(5) == QuestStatus.Completed
+				&& blocker.TargetObject != null && blocker.TargetObject == Ngui.gui.LeftPanel.QuestButtonGameObject));
+			Ngui.gui.LeftPanel.OpenQuestList();
+			Assert.True(GameRun.RunUntil(() => blocker.TargetObject != null && GameRun.Panel<QuestListPanel>() != null
+				&& (quest = GameRun.Panel<QuestListPanel>().GetChilds<QuestListItem>(true).FirstOrDefault(q => q.AwardButtonGameObject == blocker.TargetObject)) != null));
+			Assert.Equal(5, quest.Quest.Id);
+			TapSpot();
+			quest.AwardClick();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Quests.GetQuestStatus(5) == QuestStatus.Closed && !TutorialManager.Instance.IsTutorialActive));
+			Assert.True(TutorialManager.Instance.ForceTutorialFinished);
+		}
+	}
+
+	[Fact]
 	public void TwoLetterNameGetsTheAlertAndIsNotSent()
 	{
 		using (var server = GameRun.StartInCity(GameRun.State(Closed)))
