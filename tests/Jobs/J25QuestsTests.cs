@@ -68,6 +68,24 @@ public class J25QuestsTests
 	}
 
 	[Fact]
+	public void ATaskUnderWayIsListedAndCompletesByItsTimer()
+	{
+		long end = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 5;
+		using (InCity(@"""tasks"": [{""tid"": ""T1"", ""cid"": 5, ""tt"": 0, ""sid"": 1, ""tx"": 1, ""s"": 600, ""end"": " + end + @", ""prs"": []},
+			{""tid"": ""T2"", ""cid"": 5, ""tt"": 0, ""sid"": 0, ""tx"": 2, ""s"": 600, ""prs"": []}]"))
+		{
+			Ngui.gui.LeftPanel.OpenTasksPanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<TasksPanel>() != null && Block("T2") != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.NotNull(Block("T1"));
+			Assert.Equal((int)TaskStatus.Processing, Block("T1").TaskStatusView);
+			Assert.False(Block("T2").ActivateBtnIsEnabled);
+			Assert.True(GameRun.RunUntil(() => Block("T1").TaskStatusView == (int)TaskStatus.Complete, 15));
+			Assert.Equal(Language.Common.Take, Block("T1").TakeAwardBtnText);
+			Assert.True(Block("T2").ActivateBtnIsEnabled);
+		}
+	}
+
+	[Fact]
 	public void QuestListShowsRecommendedDoneAndCategoriesAndADoneQuestsRewardIsTaken()
 	{
 		using (var server = InCity(@"""questsCompleted"": [{""qid"": 2}, {""qid"": 986}]"))

@@ -3,8 +3,8 @@ namespace Braredex.Vikings.Server.API.Dictionary
     public enum TaskStatus
     {
         Active = 0,
-        Available = Active,
         Processing = 1,
+        Available = Processing,
         Progress = Processing,
         Complete = 2,
         Completed = Complete
