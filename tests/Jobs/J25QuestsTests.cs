@@ -86,6 +86,33 @@ public class J25QuestsTests
 	}
 
 	[Fact]
+	public void AllianceAndVipTasksAreBegunAndTakenInTheirTabs()
+	{
+		const string state = @"""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 1}]}],
+			""vip"": {""id"": 1, ""p"": 150, ""sid"": 2, ""t"": 5400},
+			""tasks"": [{""tid"": ""A1"", ""cid"": 3, ""tt"": 0, ""sid"": 0, ""tx"": 1, ""s"": 600, ""prs"": []}, {""tid"": ""A2"", ""cid"": 3, ""tt"": 0, ""sid"": 2, ""tx"": 2, ""s"": 600, ""prs"": []},
+				{""tid"": ""V1"", ""cid"": 4, ""tt"": 0, ""sid"": 0, ""tx"": 3, ""s"": 600, ""prs"": []}, {""tid"": ""V2"", ""cid"": 4, ""tt"": 0, ""sid"": 2, ""tx"": 4, ""s"": 600, ""prs"": []}]";
+		using (var server = GameRun.StartInCity(GameRun.State(TutorialDone + ", " + state).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},")))
+		{
+			Ngui.gui.LeftPanel.OpenTasksPanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<TasksPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+			var tabs = GameRun.Find<TabControl>();
+			foreach (var tab in new[] { 1, 2 })
+			{
+				tabs.SetSelectedIndex(tab);
+				string id = tab == 1 ? "A" : "V";
+				Assert.True(GameRun.RunUntil(() => Block(id + "1") != null && Block(id + "2") != null), "tab " + tab);
+				Assert.Empty(tabs.GetTab(tab).GetChilds<TaskMessageBlock>(true));
+				Block(id + "1").ActivateTaskBtnClick();
+				Assert.True(GameRun.RunUntil(() => Block(id + "1").TaskStatusView == (int)TaskStatus.Processing && !Server.BasePlugin.IsWaitCommand));
+				Block(id + "2").TakeAwardBtnClick();
+				Assert.True(GameRun.RunUntil(() => Block(id + "2") == null && !Server.BasePlugin.IsWaitCommand));
+			}
+			Assert.Equal(new[] { "A1", "V1" }, server.State["tasks"].AsArray().Select(t => (string)t["tid"]));
+		}
+	}
+
+	[Fact]
 	public void QuestListShowsRecommendedDoneAndCategoriesAndADoneQuestsRewardIsTaken()
 	{
 		using (var server = InCity(@"""questsCompleted"": [{""qid"": 2}, {""qid"": 986}]"))
