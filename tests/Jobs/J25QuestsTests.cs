@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.Json.Nodes;
 using Braredex.Vikings.Server.API.Dictionary;
 using Xunit;
 
@@ -135,6 +136,28 @@ public class J25QuestsTests
 			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Quests.GetQuestStatus(2) == QuestStatus.Closed));
 			Assert.Contains("act.qsc", server.Received);
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<QuestListPanel>() != null && GameRun.Panel<QuestListPanel>().GetChilds<QuestListItem>(true).Select(i => i.Quest.Id).SequenceEqual(new[] { 3, 4, 6, 7, 8, 9 })));
+		}
+	}
+
+	[Fact]
+	public void TheOpenQuestListFollowsQuestsDoneAndClosedOnTheServer()
+	{
+		using (var server = InCity(@"""items"": []"))
+		{
+			Ngui.gui.LeftPanel.OpenQuestList();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<QuestListPanel>() != null && GameRun.Find<QuestListItem>() != null && !PanelManager.Instance.IsPanelOpening));
+			var panel = GameRun.Panel<QuestListPanel>();
+			System.Func<int[]> ids = () => panel.GetChilds<QuestListItem>(true).Select(i => i.Quest.Id).ToArray();
+			Assert.Equal(new[] { 2, 4, 6, 7, 8, 9, 3 }, ids());
+
+			server.Push("qsc.add", new JsonObject { ["qsc"] = new JsonArray(new JsonObject { ["qid"] = 2 }, new JsonObject { ["qid"] = 4 }) });
+			Assert.True(GameRun.RunUntil(() => ids().SequenceEqual(new[] { 3, 2, 4, 6, 7, 8, 9 })), string.Join(",", ids()));
+			Assert.True(panel.GetChilds<QuestListItem>(true).Where(i => i.IsCompletedGroup).All(i => i.AwardVisible));
+			Assert.Equal(2, Ngui.gui.LeftPanel.CompletedQuestsCount);
+
+			server.Push("qsd.add", new JsonObject { ["qsd"] = new JsonArray(new JsonObject { ["qid"] = 4 }) });
+			Assert.True(GameRun.RunUntil(() => ids().SequenceEqual(new[] { 3, 2, 6, 7, 8, 9, 10 })), string.Join(",", ids()));
+			Assert.Equal(1, Ngui.gui.LeftPanel.CompletedQuestsCount);
 		}
 	}
 
