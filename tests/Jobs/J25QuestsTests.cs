@@ -87,6 +87,23 @@ public class J25QuestsTests
 	}
 
 	[Fact]
+	public void NewTasksComeIntoTheOpenEmptyList()
+	{
+		using (var server = InCity(@"""tasksTime"": 5"))
+		{
+			Ngui.gui.LeftPanel.OpenTasksPanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<TaskMessageBlock>() != null && !PanelManager.Instance.IsPanelOpening));
+			// The time is up: the server takes the old tasks away (tcc.rmv) and gives new ones (tcc.add, tcc.adt).
+			server.Push("tcc.rmv", new JsonObject());
+			server.Push("tcc.add", new JsonObject { ["cid"] = 5, ["tsc"] = new JsonArray(new JsonObject { ["tid"] = "N1", ["cid"] = 5, ["tt"] = 0, ["sid"] = 0, ["tx"] = 2, ["s"] = 600, ["prs"] = new JsonArray() }) });
+			server.Push("tcc.adt", new JsonObject { ["t"] = 3600, ["s"] = 3600 });
+			Assert.True(GameRun.RunUntil(() => Block("N1") != null));
+			Assert.True(Block("N1").ActivateBtnIsEnabled);
+			Assert.Empty(GameRun.Find<TabControl>().GetTab(0).GetChilds<TaskMessageBlock>(true));
+		}
+	}
+
+	[Fact]
 	public void AllianceAndVipTasksAreBegunAndTakenInTheirTabs()
 	{
 		const string state = @"""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 1}]}],
