@@ -1,14 +1,17 @@
 /*
  * The widget listing the current city's running queues: one ProgressItem for each building being
  * built or demolished, each research, each unit training and each march. The list is rebuilt when a
- * queue changes, when the game starts and when an item's timer runs out.
+ * queue changes, when the game starts and when an item's timer runs out. Each item has its view, as the
+ * widget's list makes it from its item template: the view's parts (the free speed-up button...) bound to it.
  */
 using System.Collections.Generic;
 using EZData;
+using UnityEngine;
 
 public class ProgressWidget : WidgetControl
 {
     private readonly Collection<ProgressItem> _privateItems = new Collection<ProgressItem>();
+    private readonly List<GameObject> _views = new List<GameObject>();
 
     public Collection<ProgressItem> Items
     {
@@ -52,6 +55,9 @@ public class ProgressWidget : WidgetControl
             old.Clean();
             Items.Remove(0);
         }
+        foreach (var view in _views)
+            Object.Destroy(view);
+        _views.Clear();
 
         var user = CoreBase.Game.User;
         var city = user != null ? user.CurrentCity : null;
@@ -79,5 +85,8 @@ public class ProgressWidget : WidgetControl
         }
         item.Finished += ItemFinishedHandler;
         Items.Add(item);
+        var itemView = Object.Instantiate(Resources.Load<GameObject>("Widgets/ProgressItem"));
+        itemView.AddComponent<NguiDataContext>().SetContext(item);
+        _views.Add(itemView);
     }
 }

@@ -131,6 +131,28 @@ public class J04TutorialTests
 	}
 
 	[Fact]
+	public void AFarmUnderConstructionAtLoginIsSpedUpFromTheProgressWidget()
+	{
+		long end = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 30;
+		string state = GameRun.State().Replace(@"""blq"": []", @"""blq"": [{""ckk"": ""q1"", ""bkk"": ""b2"", ""bid"": 11, ""l"": 1, ""pid"": 8, ""s"": 30, ""end"": " + end + "}]")
+			.Replace(@"""pid"": 1}]", @"""pid"": 1}, {""bkk"": ""b2"", ""bid"": 11, ""l"": 0, ""pid"": 8}]");
+		using (var server = GameRun.StartInCity(state))
+		{
+			InputBlockerPanel blocker = Ngui.gui.InputBlockerPanel;
+			GiveBlockerItsParts(blocker);
+			BuildingProgressItem item = null;
+			Assert.True(GameRun.RunUntil(() => blocker.TargetObject != null
+				&& (item = Ngui.gui.ProgressWidget.Items.Items.OfType<BuildingProgressItem>().FirstOrDefault(i => i.FreeBoostGameObject == blocker.TargetObject)) != null),
+				"spot on " + blocker.TargetObject);
+			TapSpot();
+			item.FreeAccelerate();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bdc")));
+			ContinueDialog(Language.Tutorial.N2_16TakeYourReward);
+			Assert.True(GameRun.RunUntil(() => blocker.TargetObject != null && blocker.TargetObject == Ngui.gui.LeftPanel.QuestButtonGameObject));
+		}
+	}
+
+	[Fact]
 	public void TwoLetterNameGetsTheAlertAndIsNotSent()
 	{
 		using (var server = GameRun.StartInCity(GameRun.State(Closed)))
