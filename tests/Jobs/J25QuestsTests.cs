@@ -69,6 +69,24 @@ public class J25QuestsTests
 	}
 
 	[Fact]
+	public void ATasksRewardsOpenAndCloseUnderItsRow()
+	{
+		using (InCity(@"""tasks"": [{""tid"": ""T1"", ""cid"": 5, ""tt"": 0, ""sid"": 0, ""tx"": 1, ""s"": 600,
+			""prs"": [{""pid"": 9, ""iid"": 7, ""v"": 2}, {""pid"": 4, ""uid"": 1, ""v"": 5}]}]"))
+		{
+			Ngui.gui.LeftPanel.OpenTasksPanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<TasksPanel>() != null && Block("T1") != null && !PanelManager.Instance.IsPanelOpening));
+			Block("T1").ExpandClick();
+			TaskAwardsBlock awards = null;
+			Assert.True(GameRun.RunUntil(() => (awards = GameRun.Find<TaskAwardsBlock>()) != null));
+			// The base lists units before items.
+			Assert.Equal(new[] { "x5", "x2" }, awards.GetChilds<TaskAwardBonusBlock>(true).Select(b => b.Value));
+			Block("T1").ExpandClick();
+			Assert.False(awards.Visible);
+		}
+	}
+
+	[Fact]
 	public void ATaskUnderWayIsListedAndCompletesByItsTimer()
 	{
 		long end = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 5;
