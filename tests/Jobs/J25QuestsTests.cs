@@ -199,7 +199,8 @@ public class J25QuestsTests
 	[Fact]
 	public void TabsWithoutTasksTellWhenNewOnesComeOrWhatIsNeeded()
 	{
-		using (InCity(@"""tasks"": [{""tid"": ""A1"", ""cid"": 3, ""tt"": 0, ""sid"": 0, ""tx"": 1, ""s"": 600, ""prs"": []}], ""tasksTime"": 3600"))
+		using (InCity(@"""tasks"": [{""tid"": ""A1"", ""cid"": 3, ""tt"": 0, ""sid"": 0, ""tx"": 1, ""s"": 600, ""prs"": []}], ""tasksTime"": 3600,
+			""vip"": {""id"": 1, ""p"": 0, ""sid"": 1, ""t"": 0}"))
 		{
 			Ngui.gui.LeftPanel.OpenTasksPanel();
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<TaskMessageBlock>() != null && !string.IsNullOrEmpty(GameRun.Find<TaskMessageBlock>().TimeLeft)));
@@ -213,6 +214,18 @@ public class J25QuestsTests
 			Assert.Empty(tabs.GetTab(1).GetChilds<TaskBlock>(true));
 			tabs.SetSelectedIndex(2);
 			Assert.Equal(Language.Tasks_Dialog.ToPerformThisTaskYouHaveToBuyVIP, tabs.GetTab(2).GetChilds<TaskMessageBlock>(true).Single().Text);
+			// Their buttons lead to the VIP statuses and the alliances.
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening));
+			tabs.GetTab(2).GetChilds<TaskMessageBlock>(true).Single().ButtonClick();
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is VipAccountPanel && !PanelManager.Instance.IsPanelOpening));
+			PanelManager.Back();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<TasksPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+			tabs = GameRun.Find<TabControl>();
+			tabs.SetSelectedIndex(1);
+			tabs.GetTab(1).GetChilds<TaskMessageBlock>(true).Single().ButtonClick();
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is AlliancePanel && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Wait(0.5);
+			Assert.IsType<AlliancePanel>(PanelManager.Instance.ActivePanel);
 		}
 	}
 }
