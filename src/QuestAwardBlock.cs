@@ -1,14 +1,15 @@
 /*
  * The reward of the quest in the quest panel (PanelData QuestKey): what it gives, and its button:
  * once the quest's task is done it takes the reward (act.qsc) and closes the panel; before, it goes
- * to the task (the panels close; the tutorial spotlights it to start a quest).
+ * to the task (the panels close; the tutorial spotlights it to start a quest). It follows the quest's
+ * status as the server changes it.
  */
 using System.Linq;
 using DictionaryInfo;
 using EZData;
 using UnityEngine;
 
-public class QuestAwardBlock : DynamicControl
+public class QuestAwardBlock : BaseBlock
 {
     private readonly Property<string> _privateTitleProperty = new Property<string>();
     private readonly Property<string> _privateAwardsProperty = new Property<string>();
@@ -50,6 +51,13 @@ public class QuestAwardBlock : DynamicControl
         Awards = string.Join("\n", _quest.Awards.Where(a => a != null)
             .Select(a => string.Format("{0} {1}", a.GetLocalizedDescription(), Helper.FormatNumberWithSeparator(a.Value)))
             .ToArray());
+        QuestUpdated();
+    }
+
+    protected override void QuestUpdated()
+    {
+        if (_quest == null)
+            return;
         QuestStatus status = CoreBase.Game.User.Quests.GetQuestStatus(_quest.Id);
         TakeButtonText = status == QuestStatus.Completed ? Language.Common.Take : Language.Common.GoTo;
         TakeButtonVisible = status != QuestStatus.Closed;

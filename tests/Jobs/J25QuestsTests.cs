@@ -193,6 +193,14 @@ public class J25QuestsTests
 			server.Push("qsd.add", new JsonObject { ["qsd"] = new JsonArray(new JsonObject { ["qid"] = 4 }) });
 			Assert.True(GameRun.RunUntil(() => ids().SequenceEqual(new[] { 3, 2, 6, 7, 8, 9, 10 })), string.Join(",", ids()));
 			Assert.Equal(1, Ngui.gui.LeftPanel.CompletedQuestsCount);
+
+			// The quest's own panel, open over the list, follows it too: its button goes to the task, then takes the reward.
+			panel.GetChilds<QuestListItem>(true).First(i => i.Quest.Id == 3).Click();
+			QuestAwardBlock award = null;
+			Assert.True(GameRun.RunUntil(() => (award = GameRun.Find<QuestAwardBlock>()) != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Equal(Language.Common.GoTo, award.TakeButtonText);
+			server.Push("qsc.add", new JsonObject { ["qsc"] = new JsonArray(new JsonObject { ["qid"] = 3 }) });
+			Assert.True(GameRun.RunUntil(() => award.TakeButtonText == Language.Common.Take));
 		}
 	}
 
