@@ -61,6 +61,9 @@ public class J25QuestsTests
 				&& !Server.BasePlugin.IsWaitCommand));
 
 			Assert.Equal(Language.Common.Take, Block("T1").TakeAwardBtnText);
+			// The left panel's counters: one task to begin, one to take.
+			Assert.Equal(1, Ngui.gui.LeftPanel.AvailableTasksCount);
+			Assert.Equal(1, Ngui.gui.LeftPanel.CompletedTasksCount);
 			Block("T1").TakeAwardBtnClick();
 			Assert.True(GameRun.RunUntil(() => Block("T1") == null));
 			Assert.Contains("act.tsc", server.Received);
