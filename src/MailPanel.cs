@@ -1,5 +1,5 @@
 /*
- * The mail: tabs for private dialogs, reports and system messages, each a MailContent. Back
+ * The mail: tabs for private dialogs, reports and system messages, each a MailContent, and the contacts. Back
  * first closes a mail opened inside the selected tab, then the panel.
  */
 public class MailPanel : CaptionPanel
@@ -21,6 +21,7 @@ public class MailPanel : CaptionPanel
         _tabs.AddTab(new PrivateMailContent(_tabs), TabButtonIcons.Dialog).Text = Language.Mail_Dialog.Tab_Dialogs;
         _tabs.AddTab(new ReportMailContent(_tabs), TabButtonIcons.Report).Text = Language.Mail_Dialog.Tab_Reports;
         _tabs.AddTab(new SystemMailContent(_tabs), TabButtonIcons.System).Text = Language.Mail_Dialog.Tab_System;
+        _tabs.AddTab(new ContactsContent(_tabs), TabButtonIcons.Contact).Text = Language.Mail_Dialog.Tab_Contacts;
     }
 
     public override bool Back()

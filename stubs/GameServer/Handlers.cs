@@ -50,7 +50,8 @@ namespace ServerStandIn
                     // J13 mail
                     ["act.mpi"] = MailList,
                     ["act.mpl"] = (s, c) => DialogMessages(s, FindMail(Str(c, "mkk")), (int)Num(c, "f"), (int)Num(c, "c", 20)),
-                    ["act.mps"] = (s, c) => DialogMessages(s, FindDialog(Str(c, "sid")), -(int)Num(c, "c", 20), (int)Num(c, "c", 20)),
+                    ["act.mps"] = (s, c) => FindDialog(Str(c, "sid")) == null ? Push(s, "prv.msg", new JsonObject { ["mc"] = 0, ["msg"] = new JsonArray() }) // no letters yet
+                        : DialogMessages(s, FindDialog(Str(c, "sid")), -(int)Num(c, "c", 20), (int)Num(c, "c", 20)),
                     ["act.mls"] = MailSend,
                     ["act.obm2"] = MailOpen,
                     ["act.mlr"] = (s, c) => MailChange(s, c, Keys(c["k"]), false),

@@ -70,6 +70,44 @@ public class J15ContactsTests
 		}
 	}
 
+	[Fact]
+	public void ContactsTabShowsAContactEditsItsCommentAndDeletesIt()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(People.Replace(@"""blacklist""", @"""contacts"": [{""uid"": 11, ""n"": ""Bob"", ""d"": ""friend"", ""ph"": """"}], ""blacklist"""))))
+		{
+			PanelManager.OpenMails();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<Tabs>() != null));
+			GameRun.Find<Tabs>().GetChilds<TabButton>()[3].Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<ContactsItem>() != null));
+			Assert.Equal("friend", GameRun.Find<ContactsItem>().Comment);
+
+			GameRun.Find<ContactsItem>().MoreBtnClick();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<UserInfoControl>() != null && GameRun.Find<UserInfoControl>().Alliance == "[WLF]Wolves"));
+			Assert.Contains("act.cnl", server.Received);
+			GameRun.Find<BlacklistUserCommentControl>().CommentText = "ally";
+			GameRun.Find<BlacklistUserCommentControl>().SaveClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.cnu") && GameRun.Find<ContactsItem>() != null && GameRun.Find<ContactsItem>().Comment == "ally"));
+			Assert.Equal("ally", (string)server.State["contacts"][0]["d"]);
+
+			GameRun.Find<ContactsItem>().MoreBtnClick();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<UserInfoControl>() != null));
+			GameRun.Find<UserInfoControl>().UnblockClick(); // a contact's "Message": his card's mail tab
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<EnemyPlayerMailControl>() != null
+				&& server.Received.Contains("act.mps") && !Server.BasePlugin.IsWaitCommand)); // no letters yet: an empty dialog
+			PanelManager.Back();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<UserInfoControl>() != null && !Server.BasePlugin.IsWaitCommand));
+			PanelManager.Back();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<ContactsItem>() != null));
+
+			GameRun.Find<ContactsItem>().CheckClick();
+			GameRun.Find<ContactsBottomControl>().UnblockClick();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<AlertContentElements>() != null));
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.cnd") && GameRun.Panel<MailPanel>() != null && GameRun.Find<ContactsItem>() == null));
+			Assert.Empty(server.State["contacts"].AsArray());
+		}
+	}
+
 	private static BlackListItemControl[] Items()
 	{
 		var panel = PanelManager.Instance.IsPanelOpening ? null : GameRun.Panel<BlackListPanel>();
