@@ -49,6 +49,15 @@ public class J15ContactsTests
 			GameRun.Find<AddContactUserCommentControl>().SaveClick();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.cna") && GameRun.Find<StatsContactBlock>() != null
 				&& GameRun.Find<StatsContactBlock>().IsAddedContact));
+
+			GameRun.Find<StatsContactBlock>().BlockContactClick();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<AddBlacklistUserCommentControl>() != null));
+			GameRun.Find<AddBlacklistUserCommentControl>().CommentText = "rude";
+			GameRun.Find<AddBlacklistUserCommentControl>().SaveClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bla") && GameRun.Find<StatsContactBlock>() != null
+				&& GameRun.Find<StatsContactBlock>().IsBlockedContact));
+			Assert.Equal("Tor", CoreBase.Game.User.BlacklistUsers[20].Name);
+			Assert.Equal("rude", CoreBase.Game.User.BlacklistUsers[20].Description);
 		}
 	}
 
