@@ -44,6 +44,17 @@ public class J16ProfileTests
 			avatar.GetType().GetMethod("Use").Invoke(avatar, null);
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.uph")));
 			Assert.Contains(@"{""e"":""act.uph"",""ph"":""GUI/Avatars/avatar_5"",""m"":0}", sent);
+			Assert.True(GameRun.RunUntil(() => Ready<ProfileInfoBlock>() != null && CoreBase.Game.User.Avatar == "GUI/Avatars/avatar_5"));
+			Assert.Equal("GUI/Avatars/avatar_5", (string)server.State["user"]["ph"]);
+
+			GameRun.Find<ProfileInfoBlock>().ClickDeleteProfile();
+			Assert.True(GameRun.RunUntil(() => Ready<DeleteProfileBlock_1>() != null));
+			GameRun.Find<DeleteProfileBlock_1>().ClickDeleteProfile();
+			Assert.True(GameRun.RunUntil(() => Ready<CommonButton>() != null));
+			GameRun.Find<DeleteProfilePanel>().GetChilds<CommonButton>(true).Single(b => b.Text == Language.Common.Yes).Click();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.urm") && server.Received.Count(e => e == "usr.atn") == 2 && CoreBase.Game.IsStarted
+				&& !Ngui.gui.LoadScreenPanel.Visible)); // the game starts anew
+			Assert.Equal("Olaf", CoreBase.Game.User.Name);
 		}
 	}
 
