@@ -6,13 +6,15 @@ using Xunit;
 [Collection("Engine")]
 public class J24RatingsTests
 {
-	/// <summary>45 players rated for power (the player Ragnar, uid 1, is 5th), and Ragnar's attack rating.</summary>
+	/// <summary>45 players rated for power (the player Ragnar, uid 1, is 5th), Ragnar's attack rating (all periods) and
+	/// Player3's for the month (period 2), and the clan Wolves.</summary>
 	private static string State()
 	{
 		var rows = Enumerable.Range(1, 45).Select(i => "{\"rid\": 2, \"r\": " + (i == 1 ? 945 : 1000 - i * 10)
 			+ ", \"usr\": {\"uid\": " + i + ", \"fn\": \"" + (i == 1 ? "Ragnar" : "Player" + i) + "\", \"lcn\": {\"lx\": 1, \"ly\": 1, \"kid\": 1}}}");
 		return GameRun.State(@"""ratings"": [" + string.Join(", ", rows)
 			+ @", {""rid"": 3, ""r"": 70, ""usr"": {""uid"": 1, ""fn"": ""Ragnar"", ""lcn"": {""lx"": 10, ""ly"": 20, ""kid"": 1}}}"
+			+ @", {""rid"": 3, ""pid"": 2, ""r"": 80, ""usr"": {""uid"": 3, ""fn"": ""Player3"", ""lcn"": {""lx"": 1, ""ly"": 1, ""kid"": 1}}}"
 			+ @", {""rid"": 1, ""r"": 90, ""usr"": {""uid"": 2, ""fn"": ""Player2"", ""lcn"": {""lx"": 1, ""ly"": 1, ""kid"": 1}, ""aln"": {""aid"": 2, ""n"": ""Wolves"", ""t"": ""WLF""}}}]");
 	}
 
@@ -52,11 +54,24 @@ public class J24RatingsTests
 			Assert.True(filter.IsPeriodEnabled);
 			Assert.True(GameRun.RunUntil(() => content.GetChilds<LeaderboardRatingListItem>(true).Select(r => r.Nickname).SequenceEqual(new[] { "Ragnar" })));
 
+			filter.PeriodClick();
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is Gui.Ratings.RatingPeriodDialog));
+			var periods = GameRun.Find<Gui.Ratings.RatingPeriodDialog>().GetChilds<Gui.Ratings.DialogRadioButton>(true).ToList();
+			Assert.Equal(3, periods.Count);
+			periods[1].ClickTile();
+			Assert.True(GameRun.RunUntil(() => log.Any(l => l.Contains("\"rid\":3,\"pid\":2,\"f\":0"))));
+			Assert.True(GameRun.RunUntil(() => content.GetChilds<LeaderboardRatingListItem>(true).Select(r => r.Nickname).SequenceEqual(new[] { "Player3", "Ragnar" })));
+
 			GameRun.Find<TabControl>().SetSelectedIndex(2);
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.rus")));
 			var mine = GameRun.Find<MyRatingContent>().GetChilds<LeaderboardRatingListItem>(true).ToList();
 			Assert.True(GameRun.RunUntil(() => mine[0].PlaceValue == "5" && mine[1].PlaceValue == "1"));
 			Assert.Equal(new[] { "5", "1", "-", "-" }, mine.Select(r => r.PlaceValue));
+
+			GameRun.Find<MyRatingContent>().GetChilds<MyFilterBlock>(true).Single().PeriodClick();
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is Gui.Ratings.RatingPeriodDialog));
+			GameRun.Find<Gui.Ratings.RatingPeriodDialog>().GetChilds<Gui.Ratings.DialogRadioButton>(true).ToList()[1].ClickTile();
+			Assert.True(GameRun.RunUntil(() => log.Any(l => l.Contains("\"act.rus\"") && l.Contains("\"pid\":2")) && mine[1].PlaceValue == "2"));
 		}
 	}
 
