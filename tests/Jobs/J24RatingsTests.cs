@@ -76,6 +76,29 @@ public class J24RatingsTests
 	}
 
 	[Fact]
+	public void ClansTabListsTheClansAndARowOpensTheClan()
+	{
+		using (var server = GameRun.StartInCity(State().TrimEnd('}') + @", ""alliances"": [{""aid"": 2, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""l"": ""en"", ""sid"": 0,
+			""mm"": 50, ""pwr"": 500, ""ldr"": {""uid"": 2, ""fn"": ""Player2"", ""lcn"": {""lx"": 1, ""ly"": 1, ""kid"": 1}}, ""mmb"": [{""uid"": 2, ""fn"": ""Player2"", ""rid"": 5}]}]}"))
+		{
+			var log = Sent(server);
+			PanelManager.ShowRatings();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<RatingsPanel>() != null));
+			GameRun.Find<TabControl>().SetSelectedIndex(1);
+			var content = GameRun.Find<AlliancesRatingContent>();
+			Assert.True(GameRun.RunUntil(() => content.GetChilds<LeaderboardRatingListItem>(true).Any() && !Server.BasePlugin.IsWaitCommand));
+			Assert.Contains(log, l => l.Contains("\"act.rtn\"") && l.Contains("\"rid\":1,\"pid\":1,\"f\":0,\"c\":20"));
+			var row = content.GetChilds<LeaderboardRatingListItem>(true).Single();
+			Assert.Equal("Wolves", row.Nickname);
+			Assert.Equal("1", row.PlaceValue);
+
+			row.ShowInfoClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.ain") && !PanelManager.Instance.IsPanelOpening && GameRun.Panel<EnemyAlliancePanel>() != null));
+			Assert.Equal("Wolves", GameRun.Panel<EnemyAlliancePanel>().Caption);
+		}
+	}
+
+	[Fact]
 	public void ClanSearchWantsThreeSymbolsAndTellsOfNoHits()
 	{
 		using (var server = GameRun.StartInCity(State()))
