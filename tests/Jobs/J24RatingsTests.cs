@@ -7,7 +7,7 @@ using Xunit;
 public class J24RatingsTests
 {
 	/// <summary>45 players rated for power (the player Ragnar, uid 1, is 5th), Ragnar's attack rating (all periods) and
-	/// Player3's for the month (period 2), and the clan Wolves.</summary>
+	/// Player3's for the month (period 2), and the clans Wolves and Bears.</summary>
 	private static string State()
 	{
 		var rows = Enumerable.Range(1, 45).Select(i => "{\"rid\": 2, \"r\": " + (i == 1 ? 945 : 1000 - i * 10)
@@ -15,7 +15,8 @@ public class J24RatingsTests
 		return GameRun.State(@"""ratings"": [" + string.Join(", ", rows)
 			+ @", {""rid"": 3, ""r"": 70, ""usr"": {""uid"": 1, ""fn"": ""Ragnar"", ""lcn"": {""lx"": 10, ""ly"": 20, ""kid"": 1}}}"
 			+ @", {""rid"": 3, ""pid"": 2, ""r"": 80, ""usr"": {""uid"": 3, ""fn"": ""Player3"", ""lcn"": {""lx"": 1, ""ly"": 1, ""kid"": 1}}}"
-			+ @", {""rid"": 1, ""r"": 90, ""usr"": {""uid"": 2, ""fn"": ""Player2"", ""lcn"": {""lx"": 1, ""ly"": 1, ""kid"": 1}, ""aln"": {""aid"": 2, ""n"": ""Wolves"", ""t"": ""WLF""}}}]");
+			+ @", {""rid"": 1, ""r"": 90, ""usr"": {""uid"": 2, ""fn"": ""Player2"", ""lcn"": {""lx"": 1, ""ly"": 1, ""kid"": 1}, ""aln"": {""aid"": 2, ""n"": ""Wolves"", ""t"": ""WLF""}}}"
+			+ @", {""rid"": 1, ""r"": 50, ""usr"": {""uid"": 4, ""fn"": ""Player4"", ""lcn"": {""lx"": 1, ""ly"": 1, ""kid"": 1}, ""aln"": {""aid"": 3, ""n"": ""Bears"", ""t"": ""BRS""}}}]");
 	}
 
 	/// <summary>The commands' texts ("recv {json}") the server gets from now on.</summary>
@@ -88,9 +89,15 @@ public class J24RatingsTests
 			var content = GameRun.Find<AlliancesRatingContent>();
 			Assert.True(GameRun.RunUntil(() => content.GetChilds<LeaderboardRatingListItem>(true).Any() && !Server.BasePlugin.IsWaitCommand));
 			Assert.Contains(log, l => l.Contains("\"act.rtn\"") && l.Contains("\"rid\":1,\"pid\":1,\"f\":0,\"c\":20"));
+			Assert.Equal(new[] { "Wolves", "Bears" }, content.GetChilds<LeaderboardRatingListItem>(true).Select(r => r.Nickname));
+			Assert.Equal(new[] { "1", "2" }, content.GetChilds<LeaderboardRatingListItem>(true).Select(r => r.PlaceValue));
+
+			var filter = content.GetChilds<AlliancesFilterBlock>(true).First();
+			filter.FilterText = "wol";
+			filter.SearchClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.art") && !Server.BasePlugin.IsWaitCommand && content.GetChilds<LeaderboardRatingListItem>(true).Count() == 1));
 			var row = content.GetChilds<LeaderboardRatingListItem>(true).Single();
 			Assert.Equal("Wolves", row.Nickname);
-			Assert.Equal("1", row.PlaceValue);
 
 			row.ShowInfoClick();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.ain") && !PanelManager.Instance.IsPanelOpening && GameRun.Panel<EnemyAlliancePanel>() != null));
