@@ -101,8 +101,8 @@ namespace ServerStandIn
                     ["act.bll"] = (s, c) => PersonInfo(s, c, "blk.nfo"),
                     ["act.blu"] = (s, c) => PersonUpdate(c, "blacklist", "blk"),
                     // J16 profile
-                    ["act.unm"] = (s, c) => ProfileChange("fn", Str(c, "fn"), "fn"),
-                    ["act.uph"] = (s, c) => ProfileChange("ph", Str(c, "ph"), "uph"),
+                    ["act.unm"] = (s, c) => ProfileChange(s, c, 11, "fn", "fn"),
+                    ["act.uph"] = (s, c) => ProfileChange(s, c, 10, "ph", "uph"),
                     ["act.urm"] = ProfileDelete,
                     ["act.stt"] = Statistics,
                     // J16 dignities: the state's "dignities" [{did, st, usr}] are the titles given; the dictionary's others are free
@@ -982,9 +982,13 @@ namespace ServerStandIn
 
         // ---- J16 profile ----
 
-        /// <summary>act.unm / act.uph: the reply carries the new value (under "fn" / "uph").</summary>
-        private JsonObject ProfileChange(string field, string value, string replyField)
+        /// <summary>act.unm / act.uph: bought ("m" 1) at the price of the rename / icon item (dictionary itemType 11 / 10);
+        /// the reply carries the new value (under "fn" / "uph").</summary>
+        private JsonObject ProfileChange(Session s, JsonObject c, long itemType, string field, string replyField)
         {
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemType") == itemType);
+            if (Num(c, "m") == 1 && (item == null || !Pay(s, Num(item, "itemId"), 1))) return ErrorReply(s, 1);
+            string value = Str(c, field);
             User[field] = value ?? "";
             Broadcast("usr.prf", new JsonObject { ["usr"] = Clone(User) });
             return new JsonObject { [replyField] = value ?? "" };

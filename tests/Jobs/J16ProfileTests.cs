@@ -31,10 +31,10 @@ public class J16ProfileTests
 			var sent = Record(server);
 			info.ClickChangeName();
 			Assert.True(GameRun.RunUntil(() => Rename() != null));
-			Rename("  Sven  ");
+			Rename("  Sven  ", "BuyAndUse"); // no rename item held: bought at its price (100)
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.unm") && Ready<ProfileInfoBlock>() != null
-				&& GameRun.Find<ProfileInfoBlock>().UserName == "Sven"));
-			Assert.Contains(@"{""e"":""act.unm"",""fn"":""Sven"",""m"":0}", sent);
+				&& GameRun.Find<ProfileInfoBlock>().UserName == "Sven" && CoreBase.Game.User.Money == 400));
+			Assert.Contains(@"{""e"":""act.unm"",""fn"":""Sven"",""m"":1}", sent);
 			Assert.Equal("Sven", (string)server.State["user"]["fn"]);
 
 			GameRun.Find<ProfileInfoBlock>().ClickChangeAvatar();
@@ -125,14 +125,14 @@ public class J16ProfileTests
 			: PanelManager.Instance.ActivePanel.GetChilds<DynamicControl>(true).FirstOrDefault(c => c.GetType().Name == name);
 	}
 
-	/// <summary>The rename block, given the typed name.</summary>
-	private static DynamicControl Rename(string name = null)
+	/// <summary>The rename block, given the typed name and the button tapped.</summary>
+	private static DynamicControl Rename(string name = null, string button = "Use")
 	{
 		var block = Block("ChangePlayerNameBlock");
 		if (block != null && name != null)
 		{
 			block.GetType().GetProperty("PlayerNameInput").SetValue(block, name);
-			block.GetType().GetMethod("Use").Invoke(block, null);
+			block.GetType().GetMethod(button).Invoke(block, null);
 		}
 		return block;
 	}
