@@ -82,12 +82,14 @@ public class J15ContactsTests
 	[Fact]
 	public void ContactsTabShowsAContactEditsItsCommentAndDeletesIt()
 	{
-		using (var server = GameRun.StartInCity(GameRun.State(People.Replace(@"""blacklist""", @"""contacts"": [{""uid"": 11, ""n"": ""Bob"", ""d"": ""friend"", ""ph"": """"}], ""blacklist"""))))
+		using (var server = GameRun.StartInCity(GameRun.State(People.Replace(@"""blacklist""", @"""contacts"": [{""uid"": 11, ""n"": ""Bob"", ""d"": ""friend"", ""ph"": """"}, {""uid"": 13, ""n"": ""Ann"", ""d"": """", ""ph"": """"}], ""blacklist"""))))
 		{
 			PanelManager.OpenMails();
 			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<Tabs>() != null));
 			GameRun.Find<Tabs>().GetChilds<TabButton>()[3].Click();
-			Assert.True(GameRun.RunUntil(() => GameRun.Find<ContactsItem>() != null));
+			Assert.True(GameRun.RunUntil(() => Contacts().Length == 2));
+			GameRun.Find<SearchContactControl>().SearchText = "bo";
+			Assert.Equal(new[] { "Bob" }, Contacts().Select(c => c.UserName));
 			Assert.Equal("friend", GameRun.Find<ContactsItem>().Comment);
 
 			GameRun.Find<ContactsItem>().MoreBtnClick();
@@ -112,9 +114,15 @@ public class J15ContactsTests
 			GameRun.Find<ContactsBottomControl>().UnblockClick();
 			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<AlertContentElements>() != null));
 			GameRun.Find<AlertContentElements>().YesClick();
-			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.cnd") && GameRun.Panel<MailPanel>() != null && GameRun.Find<ContactsItem>() == null));
-			Assert.Empty(server.State["contacts"].AsArray());
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.cnd") && Contacts().Select(c => c.UserName).SequenceEqual(new[] { "Ann" })));
+			Assert.Single(server.State["contacts"].AsArray());
 		}
+	}
+
+	private static ContactsItem[] Contacts()
+	{
+		var panel = PanelManager.Instance.IsPanelOpening ? null : GameRun.Panel<MailPanel>();
+		return panel == null ? new ContactsItem[0] : panel.GetChilds<ContactsItem>(true).ToArray();
 	}
 
 	private static BlackListItemControl[] Items()
