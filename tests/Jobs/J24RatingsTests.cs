@@ -77,14 +77,23 @@ public class J24RatingsTests
 	}
 
 	[Fact]
-	public void ClansTabListsTheClansAndARowOpensTheClan()
+	public void AJarlsRowOpensHisCardTheClansTabListsTheClansAndARowOpensOne()
 	{
 		using (var server = GameRun.StartInCity(State().TrimEnd('}') + @", ""alliances"": [{""aid"": 2, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""l"": ""en"", ""sid"": 0,
-			""mm"": 50, ""pwr"": 500, ""ldr"": {""uid"": 2, ""fn"": ""Player2"", ""lcn"": {""lx"": 1, ""ly"": 1, ""kid"": 1}}, ""mmb"": [{""uid"": 2, ""fn"": ""Player2"", ""rid"": 5}]}]}"))
+			""mm"": 50, ""pwr"": 500, ""ldr"": {""uid"": 2, ""fn"": ""Player2"", ""lcn"": {""lx"": 1, ""ly"": 1, ""kid"": 1}}, ""mmb"": [{""uid"": 2, ""fn"": ""Player2"", ""rid"": 5}]}],
+			""players"": [{""uid"": 2, ""fn"": ""Player2"", ""lcn"": {""lx"": 1, ""ly"": 1, ""kid"": 1}}], ""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0}],
+			""statistics"": [{""uid"": 2, ""stt"": [" + string.Join(", ", System.Enum.GetValues(typeof(Braredex.Vikings.Server.API.StatisticType)).Cast<int>().Distinct()
+			.Select(sid => @"{""sid"": " + sid + @", ""c"": 0}")) + "]}]}"))
 		{
 			var log = Sent(server);
 			PanelManager.ShowRatings();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<RatingsPanel>() != null));
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<UsersRatingContent>() != null && GameRun.Find<UsersRatingContent>().GetChilds<LeaderboardRatingListItem>(true).Any() && !Server.BasePlugin.IsWaitCommand));
+			GameRun.Find<UsersRatingContent>().GetChilds<LeaderboardRatingListItem>(true).First().ShowInfoClick(); // a jarl's row: his card
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.stt") && !PanelManager.Instance.IsPanelOpening && GameRun.Panel<EnemyPlayerPanel>() != null));
+			Assert.Equal("Player2", GameRun.Panel<EnemyPlayerPanel>().Data.Get<Data.UserStatistic>("user").User.Name);
+			PanelManager.Back();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Panel<RatingsPanel>() != null));
 			GameRun.Find<TabControl>().SetSelectedIndex(1);
 			var content = GameRun.Find<AlliancesRatingContent>();
 			Assert.True(GameRun.RunUntil(() => content.GetChilds<LeaderboardRatingListItem>(true).Any() && !Server.BasePlugin.IsWaitCommand));
