@@ -976,7 +976,9 @@ namespace ServerStandIn
 
         private JsonObject PersonInfo(Session s, JsonObject c, string e)
         {
-            s.Push(e, new JsonObject { ["usr"] = Player(Str(c, "uid")) });
+            var user = Player(Str(c, "uid"));
+            user["aln"] ??= new JsonObject { ["aid"] = 0 }; // no alliance: aid 0, as the info reads it
+            s.Push(e, new JsonObject { ["usr"] = user });
             return new JsonObject();
         }
 

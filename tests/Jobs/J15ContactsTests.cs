@@ -116,6 +116,10 @@ public class J15ContactsTests
 			GameRun.Find<AlertContentElements>().YesClick();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.cnd") && Contacts().Select(c => c.UserName).SequenceEqual(new[] { "Ann" })));
 			Assert.Single(server.State["contacts"].AsArray());
+
+			Contacts()[0].MoreBtnClick(); // Ann, in no alliance
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<UserInfoControl>() != null
+				&& GameRun.Find<UserInfoControl>().Alliance == Language.Bookmarks_Dialog.ThereIsNot));
 		}
 	}
 
