@@ -59,6 +59,19 @@ public class J16ProfileTests
 	}
 
 	[Fact]
+	public void TheSampleStatesPlayerSeesHisProfileAndTheIconChoice()
+	{
+		using (var server = GameRun.StartInCity(System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "sample-state.json")))) // the README's start
+		{
+			PanelManager.OpenPlayerProfile();
+			Assert.True(GameRun.RunUntil(() => Ready<ProfileInfoBlock>() != null));
+			Assert.Equal("Ragnar", GameRun.Find<ProfileInfoBlock>().UserName);
+			GameRun.Find<ProfileInfoBlock>().ClickChangeAvatar();
+			Assert.True(GameRun.RunUntil(() => Block("ChangePlayerAvatarBlock") != null));
+		}
+	}
+
+	[Fact]
 	public void UnchangedOrShortNameAndDeleteCancelledSendNothing()
 	{
 		using (var server = GameRun.StartInCity(Olaf()))
