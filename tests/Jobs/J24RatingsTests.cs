@@ -115,6 +115,21 @@ public class J24RatingsTests
 	}
 
 	[Fact]
+	public void TheSampleStatesRatingsShowOnEachTab()
+	{
+		using (var server = GameRun.StartInCity(System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "sample-state.json")))) // the README's start
+		{
+			PanelManager.ShowRatings();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<UsersRatingContent>() != null && GameRun.Find<UsersRatingContent>().GetChilds<LeaderboardRatingListItem>(true).Count() == 3));
+			Assert.Equal(new[] { "Ragnar", "Lagertha", "Rollo" }, GameRun.Find<UsersRatingContent>().GetChilds<LeaderboardRatingListItem>(true).Select(r => r.Nickname));
+			GameRun.Find<TabControl>().SetSelectedIndex(1);
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AlliancesRatingContent>().GetChilds<LeaderboardRatingListItem>(true).Any(r => r.Nickname == "Sons of Ragnar")));
+			GameRun.Find<TabControl>().SetSelectedIndex(2);
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<MyRatingContent>().GetChilds<LeaderboardRatingListItem>(true).First().PlaceValue == "1"));
+		}
+	}
+
+	[Fact]
 	public void ClanSearchWantsThreeSymbolsAndTellsOfNoHits()
 	{
 		using (var server = GameRun.StartInCity(State()))
