@@ -62,6 +62,23 @@ public class J15ContactsTests
 	}
 
 	[Fact]
+	public void TheSampleStatesContactShowsHisAllianceAndCard()
+	{
+		using (var server = GameRun.StartInCity(System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "sample-state.json")))) // the README's start
+		{
+			PanelManager.OpenMails();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<Tabs>() != null));
+			GameRun.Find<Tabs>().GetChilds<TabButton>()[3].Click();
+			Assert.True(GameRun.RunUntil(() => Contacts().Length == 1));
+			Contacts()[0].MoreBtnClick();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<UserInfoControl>() != null
+				&& GameRun.Find<UserInfoControl>().Alliance == "[SOR]Sons of Ragnar" && !Server.BasePlugin.IsWaitCommand));
+			GameRun.Find<UserInfoControl>().InfoBtnClick();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<StatsMainBlock>() != null));
+		}
+	}
+
+	[Fact]
 	public void UnchangedCommentAndUnblockingNothingSendNothing()
 	{
 		using (var server = GameRun.StartInCity(GameRun.State(People)))
