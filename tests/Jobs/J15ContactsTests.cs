@@ -37,6 +37,14 @@ public class J15ContactsTests
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bld") && Items().Length == 1));
 			Assert.Equal("Bob", Items()[0].UserName);
 
+			Items()[0].MoreBtnClick();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<UserInfoControl>() != null && !Server.BasePlugin.IsWaitCommand));
+			GameRun.Find<UserInfoControl>().UnblockClick(); // his info's Deblock
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<AlertContentElements>() != null));
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Panel<BlackListPanel>() != null && Items().Length == 0));
+			Assert.Empty(server.State["blacklist"].AsArray());
+
 			UserStatistic card = null;
 			CoreBase.Game.EnemyManager.StatisticReceived += v => card = v;
 			CoreBase.Game.EnemyManager.RequestStatistic(20);
