@@ -66,6 +66,12 @@ public class J15ContactsTests
 				&& GameRun.Find<StatsContactBlock>().IsBlockedContact));
 			Assert.Equal("Tor", CoreBase.Game.User.BlacklistUsers[20].Name);
 			Assert.Equal("rude", CoreBase.Game.User.BlacklistUsers[20].Description);
+
+			GameRun.Find<StatsContactBlock>().RemoveContactClick();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<AlertContentElements>() != null));
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.cnd") && GameRun.Find<StatsContactBlock>() != null
+				&& !GameRun.Find<StatsContactBlock>().IsAddedContact));
 		}
 	}
 
