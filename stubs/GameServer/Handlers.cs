@@ -50,7 +50,8 @@ namespace ServerStandIn
                     // J13 mail
                     ["act.mpi"] = MailList,
                     ["act.mpl"] = (s, c) => DialogMessages(s, FindMail(Str(c, "mkk")), (int)Num(c, "f"), (int)Num(c, "c", 20)),
-                    ["act.mps"] = (s, c) => DialogMessages(s, FindDialog(Str(c, "sid")), -(int)Num(c, "c", 20), (int)Num(c, "c", 20)),
+                    ["act.mps"] = (s, c) => FindDialog(Str(c, "sid")) == null ? Push(s, "prv.msg", new JsonObject { ["mc"] = 0, ["msg"] = new JsonArray() }) // no letters yet
+                        : DialogMessages(s, FindDialog(Str(c, "sid")), -(int)Num(c, "c", 20), (int)Num(c, "c", 20)),
                     ["act.mls"] = MailSend,
                     ["act.obm2"] = MailOpen,
                     ["act.mlr"] = (s, c) => MailChange(s, c, Keys(c["k"]), false),
@@ -100,8 +101,8 @@ namespace ServerStandIn
                     ["act.bll"] = (s, c) => PersonInfo(s, c, "blk.nfo"),
                     ["act.blu"] = (s, c) => PersonUpdate(c, "blacklist", "blk"),
                     // J16 profile
-                    ["act.unm"] = (s, c) => ProfileChange("fn", Str(c, "fn"), "fn"),
-                    ["act.uph"] = (s, c) => ProfileChange("ph", Str(c, "ph"), "uph"),
+                    ["act.unm"] = (s, c) => ProfileChange(s, c, 11, "fn", "fn"),
+                    ["act.uph"] = (s, c) => ProfileChange(s, c, 10, "ph", "uph"),
                     ["act.urm"] = ProfileDelete,
                     ["act.stt"] = Statistics,
                     // J16 dignities: the state's "dignities" [{did, st, usr}] are the titles given; the dictionary's others are free
@@ -975,15 +976,21 @@ namespace ServerStandIn
 
         private JsonObject PersonInfo(Session s, JsonObject c, string e)
         {
-            s.Push(e, new JsonObject { ["usr"] = Player(Str(c, "uid")) });
+            var user = Player(Str(c, "uid"));
+            user["aln"] ??= new JsonObject { ["aid"] = 0 }; // no alliance: aid 0, as the info reads it
+            s.Push(e, new JsonObject { ["usr"] = user });
             return new JsonObject();
         }
 
         // ---- J16 profile ----
 
-        /// <summary>act.unm / act.uph: the reply carries the new value (under "fn" / "uph").</summary>
-        private JsonObject ProfileChange(string field, string value, string replyField)
+        /// <summary>act.unm / act.uph: bought ("m" 1) at the price of the rename / icon item (dictionary itemType 11 / 10);
+        /// the reply carries the new value (under "fn" / "uph").</summary>
+        private JsonObject ProfileChange(Session s, JsonObject c, long itemType, string field, string replyField)
         {
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemType") == itemType);
+            if (Num(c, "m") == 1 && (item == null || !Pay(s, Num(item, "itemId"), 1))) return ErrorReply(s, 1);
+            string value = Str(c, field);
             User[field] = value ?? "";
             Broadcast("usr.prf", new JsonObject { ["usr"] = Clone(User) });
             return new JsonObject { [replyField] = value ?? "" };

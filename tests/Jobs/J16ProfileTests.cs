@@ -31,10 +31,10 @@ public class J16ProfileTests
 			var sent = Record(server);
 			info.ClickChangeName();
 			Assert.True(GameRun.RunUntil(() => Rename() != null));
-			Rename("  Sven  ");
+			Rename("  Sven  ", "BuyAndUse"); // no rename item held: bought at its price (100)
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.unm") && Ready<ProfileInfoBlock>() != null
-				&& GameRun.Find<ProfileInfoBlock>().UserName == "Sven"));
-			Assert.Contains(@"{""e"":""act.unm"",""fn"":""Sven"",""m"":0}", sent);
+				&& GameRun.Find<ProfileInfoBlock>().UserName == "Sven" && CoreBase.Game.User.Money == 400));
+			Assert.Contains(@"{""e"":""act.unm"",""fn"":""Sven"",""m"":1}", sent);
 			Assert.Equal("Sven", (string)server.State["user"]["fn"]);
 
 			GameRun.Find<ProfileInfoBlock>().ClickChangeAvatar();
@@ -44,6 +44,30 @@ public class J16ProfileTests
 			avatar.GetType().GetMethod("Use").Invoke(avatar, null);
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.uph")));
 			Assert.Contains(@"{""e"":""act.uph"",""ph"":""GUI/Avatars/avatar_5"",""m"":0}", sent);
+			Assert.True(GameRun.RunUntil(() => Ready<ProfileInfoBlock>() != null && CoreBase.Game.User.Avatar == "GUI/Avatars/avatar_5"));
+			Assert.Equal("GUI/Avatars/avatar_5", (string)server.State["user"]["ph"]);
+
+			GameRun.Find<ProfileInfoBlock>().ClickDeleteProfile();
+			Assert.True(GameRun.RunUntil(() => Ready<DeleteProfileBlock_1>() != null));
+			GameRun.Find<DeleteProfileBlock_1>().ClickDeleteProfile();
+			Assert.True(GameRun.RunUntil(() => Ready<CommonButton>() != null));
+			GameRun.Find<DeleteProfilePanel>().GetChilds<CommonButton>(true).Single(b => b.Text == Language.Common.Yes).Click();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.urm") && server.Received.Count(e => e == "usr.atn") == 2 && CoreBase.Game.IsStarted
+				&& !Ngui.gui.LoadScreenPanel.Visible)); // the game starts anew
+			Assert.Equal("Olaf", CoreBase.Game.User.Name);
+		}
+	}
+
+	[Fact]
+	public void TheSampleStatesPlayerSeesHisProfileAndTheIconChoice()
+	{
+		using (var server = GameRun.StartInCity(System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "sample-state.json")))) // the README's start
+		{
+			PanelManager.OpenPlayerProfile();
+			Assert.True(GameRun.RunUntil(() => Ready<ProfileInfoBlock>() != null));
+			Assert.Equal("Ragnar", GameRun.Find<ProfileInfoBlock>().UserName);
+			GameRun.Find<ProfileInfoBlock>().ClickChangeAvatar();
+			Assert.True(GameRun.RunUntil(() => Block("ChangePlayerAvatarBlock") != null));
 		}
 	}
 
@@ -114,14 +138,14 @@ public class J16ProfileTests
 			: PanelManager.Instance.ActivePanel.GetChilds<DynamicControl>(true).FirstOrDefault(c => c.GetType().Name == name);
 	}
 
-	/// <summary>The rename block, given the typed name.</summary>
-	private static DynamicControl Rename(string name = null)
+	/// <summary>The rename block, given the typed name and the button tapped.</summary>
+	private static DynamicControl Rename(string name = null, string button = "Use")
 	{
 		var block = Block("ChangePlayerNameBlock");
 		if (block != null && name != null)
 		{
 			block.GetType().GetProperty("PlayerNameInput").SetValue(block, name);
-			block.GetType().GetMethod("Use").Invoke(block, null);
+			block.GetType().GetMethod(button).Invoke(block, null);
 		}
 		return block;
 	}
