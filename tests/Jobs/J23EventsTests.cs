@@ -6,7 +6,7 @@ using Xunit;
 public class J23EventsTests
 {
 	/// <summary>Event 7 (a clan event, started: an hour left; a task, a checkpoint's reward of 500 gold, a rating of
-	/// 25 clans), event 8 (upcoming: two hours to its start).</summary>
+	/// 25 clans), event 8 (upcoming: two hours to its start), event 6 (ended at 1500000000).</summary>
 	private static string State()
 	{
 		var members = Enumerable.Range(1, 25).Select(i => "{\"p\": " + (1000 - i) + ", \"pl\": " + i + ", \"aln\": {\"aid\": " + i + ", \"n\": \"Clan" + i + "\", \"t\": \"C" + i + "\"}}");
@@ -14,12 +14,34 @@ public class J23EventsTests
 			{""eid"": 7, ""tid"": 3, ""sid"": 7, ""t"": 3600, ""cap"": [{""l"": ""en"", ""t"": ""Raid""}],
 				""rul"": [{""rid"": 1, ""v"": 50}], ""pnt"": [{""pid"": 1, ""v"": 100, ""prs"": [{""pid"": 1, ""v"": 500}]}],
 				""rtn"": {""eid"": 7, ""lid"": 1, ""tot"": 25, ""mem"": [" + string.Join(", ", members) + @"]}},
-			{""eid"": 8, ""tid"": 3, ""sid"": 6, ""t"": 7200, ""cap"": [{""l"": ""en"", ""t"": ""Feast""}]}]");
+			{""eid"": 8, ""tid"": 3, ""sid"": 6, ""t"": 7200, ""cap"": [{""l"": ""en"", ""t"": ""Feast""}]},
+			{""eid"": 6, ""tid"": 3, ""sid"": 5, ""t"": 0, ""ft"": 1500000000, ""cap"": [{""l"": ""en"", ""t"": ""Hunt""}]}]");
 	}
 
 	private static CompetitionListItem[] Items()
 	{
 		return GameRun.Find<CompetitionsListPanel>().GetChilds<CompetitionListItem>(true).ToArray();
+	}
+
+	/// <summary>The list's rows in order: they are made as the list is scrolled to them; the first's position.</summary>
+	private static System.Collections.Generic.List<CompetitionListItem> Rows(out int firstAt)
+	{
+		var scroll = GameRun.Find<Scroll>();
+		var seen = new System.Collections.Generic.List<CompetitionListItem>();
+		firstAt = -1;
+		for (int y = 0; y <= scroll.MaxScrollAbsolutePosition; y += 50)
+		{
+			scroll.ScrollToPosition(y);
+			GameRun.Wait(0.1);
+			seen.AddRange(Items().Where(i => !seen.Any(s => s.Name == i.Name)));
+			firstAt = firstAt < 0 && seen.Count > 0 ? y : firstAt;
+		}
+		return seen;
+	}
+
+	private static string[] Separators()
+	{
+		return GameRun.Panel<CompetitionsListPanel>().GetChilds<CompetitionListSeparator>(true).Select(s => (string)s.Caption).ToArray();
 	}
 
 	private static int RatingRows()
@@ -45,25 +67,17 @@ public class J23EventsTests
 			PanelManager.OpenEventsListPanel();
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<CompetitionsListPanel>() != null && GameRun.Find<Scroll>() != null));
 			var panel = GameRun.Panel<CompetitionsListPanel>();
-			Assert.Equal(new[] { Language.DailyCompetitions_Dialog.Active, Language.DailyCompetitions_Dialog.Upcoming },
-				panel.GetChilds<CompetitionListSeparator>(true).Select(s => s.Caption));
+			Assert.Equal(new[] { Language.DailyCompetitions_Dialog.Active, Language.DailyCompetitions_Dialog.Upcoming, Language.DailyCompetitions_Dialog.Ended },
+				Separators());
 
-			// The rows are made as the list is scrolled to them.
-			var scroll = GameRun.Find<Scroll>();
-			var seen = new System.Collections.Generic.List<CompetitionListItem>();
-			int raidAt = -1;
-			for (int y = 0; y <= scroll.MaxScrollAbsolutePosition; y += 50)
-			{
-				scroll.ScrollToPosition(y);
-				GameRun.Wait(0.1);
-				seen.AddRange(Items().Where(i => !seen.Any(s => s.Name == i.Name)));
-				raidAt = raidAt < 0 && seen.Count > 0 ? y : raidAt;
-			}
-			Assert.Equal(new[] { "Raid", "Feast" }, seen.Select(i => i.Name));
-			Assert.Equal(new[] { Language.DailyCompetitions_Dialog.UntilEndOfCompetition, Language.DailyCompetitions_Dialog.UntilBeginingOfCompetition },
-				seen.Select(i => i.Description));
+			int raidAt;
+			var seen = Rows(out raidAt);
+			Assert.Equal(new[] { "Raid", "Feast", "Hunt" }, seen.Select(i => i.Name));
+			Assert.Equal(new[] { Language.DailyCompetitions_Dialog.UntilEndOfCompetition, Language.DailyCompetitions_Dialog.UntilBeginingOfCompetition,
+				Language.DailyCompetitions_Dialog.CompetitionCompleted }, seen.Select(i => i.Description));
 			Assert.NotEmpty(seen[0].TimeValue);
-			scroll.ScrollToPosition(raidAt);
+			Assert.Equal(string.Format("{0:HH}:{0:mm} {0:dd}/{0:MM}/{0:yy}", Client.Utils.Helper.UnixTimeToLocal(1500000000)), seen[2].TimeValue);
+			GameRun.Find<Scroll>().ScrollToPosition(raidAt);
 			Assert.True(GameRun.RunUntil(() => Items().Any(i => i.Name == "Raid")));
 			var raid = Items().Single(i => i.Name == "Raid");
 
@@ -102,6 +116,23 @@ public class J23EventsTests
 			server.Push("evn.del", new System.Text.Json.Nodes.JsonObject { ["eid"] = 7 });
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<CompetitionsListPanel>() != null));
 			Assert.DoesNotContain(7, CoreBase.Game.User.Competitions.Keys);
+		}
+	}
+
+	/// <summary>The list open, the upcoming event 8 starts (evn.ups): it moves to the active events, the first to end.</summary>
+	[Fact]
+	public void AnUpcomingEventStartingWhileTheListIsOpenBecomesActive()
+	{
+		using (var server = GameRun.StartInCity(State()))
+		{
+			PanelManager.OpenEventsListPanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<CompetitionsListPanel>() != null && GameRun.Find<Scroll>() != null));
+			server.Push("evn.ups", new System.Text.Json.Nodes.JsonObject { ["eid"] = 8, ["sid"] = 7, ["t"] = 1800 });
+			Assert.True(GameRun.RunUntil(() => Separators().Length == 2));
+			Assert.Equal(new[] { (string)Language.DailyCompetitions_Dialog.Active, Language.DailyCompetitions_Dialog.Ended }, Separators());
+			var rows = Rows(out _);
+			Assert.Equal(new[] { "Feast", "Raid", "Hunt" }, rows.Select(i => i.Name));
+			Assert.Equal((string)Language.DailyCompetitions_Dialog.UntilEndOfCompetition, rows[0].Description);
 		}
 	}
 
