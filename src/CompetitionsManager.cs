@@ -4,7 +4,7 @@ using Braredex.Vikings.Server.API.Dictionary;
 using Data;
 
 /// <summary>
-/// Keeps the events and competitions (evn.*) in User.Competitions, the one opened (evn.opn) and its rating
+/// Keeps the events and competitions (evn.*) in User.Competitions, the one opened (evn.opn, and what evn.upp/ups/upr change in it) and its rating
 /// (evn.trn), and answers for the kingdoms battle: the competition marked "kb".
 /// </summary>
 public class CompetitionsManager : BaseManager
@@ -182,6 +182,8 @@ public class CompetitionsManager : BaseManager
 
 	private CompetitionData UpdateCompetition(CompetitionData data)
 	{
+		if (User.CompetitionOpened != null && User.CompetitionOpened.TimerId == data.TimerId)
+			User.CompetitionOpened.Update(data);
 		CompetitionData exist;
 		if (!User.Competitions.TryGetValue(data.TimerId, out exist))
 			return data;

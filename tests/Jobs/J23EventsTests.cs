@@ -136,6 +136,31 @@ public class J23EventsTests
 		}
 	}
 
+	/// <summary>The player in the clan Wolves, event 7 open (checkpoints at 100, 200 and 300 points, the clan at 50): as the
+	/// points come (evn.upp), the clan's points and the checkpoints reached are shown.</summary>
+	[Fact]
+	public void AnEventsCheckpointsAreReachedAsItsPointsChange()
+	{
+		const string wolves = @"""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""d"": """", ""l"": ""en"", ""sid"": 0, ""mm"": 50,
+			""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 5}]}],
+			""competitions"": [{""eid"": 7, ""tid"": 3, ""sid"": 7, ""t"": 3600, ""p"": 50, ""cap"": [{""l"": ""en"", ""t"": ""Raid""}],
+				""pnt"": [{""pid"": 1, ""v"": 100, ""prs"": [{""pid"": 1, ""v"": 500}]}, {""pid"": 2, ""v"": 200, ""prs"": [{""pid"": 1, ""v"": 900}]},
+					{""pid"": 3, ""v"": 300, ""prs"": [{""pid"": 1, ""v"": 2000}]}]}]";
+		using (var server = GameRun.StartInCity(GameRun.State(wolves).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},")))
+		{
+			PanelManager.OpenEventInfoPanel(7);
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<CompetitionAchievementsBlock>() != null && GameRun.Find<CompetitionAwardsListControl>() != null));
+			var block = GameRun.Find<CompetitionAchievementsBlock>();
+			var checkpoints = GameRun.Panel<CompetitionInfoPanel>().GetChilds<CompetitionAwardsListControl>(true).ToArray();
+			Assert.Equal("50", block.ScoresValue);
+			Assert.Equal(new[] { false, false, false }, checkpoints.Select(c => c.Achieved));
+
+			server.Push("evn.upp", new System.Text.Json.Nodes.JsonObject { ["eid"] = 7, ["p"] = 250, ["v"] = 250 });
+			Assert.True(GameRun.RunUntil(() => block.ScoresValue == "250"));
+			Assert.Equal(new[] { true, true, false }, checkpoints.Select(c => c.Achieved));
+		}
+	}
+
 	/// <summary>The player in the clan Wolves: event 7 has ended; its details list the clansmen's points (act.cmm).</summary>
 	[Fact]
 	public void AnEndedClanEventsDetailsListTheClansmen()
