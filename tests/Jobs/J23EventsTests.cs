@@ -87,7 +87,7 @@ public class J23EventsTests
 			Assert.Equal(new[] { "50" }, info.GetChilds<CompetitionTasksListItemControl>(true).Select(t => t.Points));
 			Assert.Contains("+500", info.GetChilds<CompetitionAwardsListItemControl>(true).Single().Count);
 
-			// The Rating tab: the first ten of 25 clans, then load more asks for the next ten.
+			// The Rating tab: the first ten of 25 clans, then load more asks for the next ten and the last five.
 			var requests = new System.Collections.Generic.List<string>();
 			server.Log += line => { if (line.StartsWith("recv") && line.Contains("act.evr2")) lock (requests) requests.Add(line); };
 			GameRun.Find<TabControl>().GetTabButton(1).Click();
@@ -97,6 +97,10 @@ public class J23EventsTests
 			GameRun.Find<CompetitionLoadMoreControl>().Click();
 			Assert.True(GameRun.RunUntil(() => RatingRows() == 20));
 			Assert.Contains("\"f\":10,\"c\":10", requests.Last());
+			GameRun.Find<CompetitionLoadMoreControl>().Click();
+			Assert.True(GameRun.RunUntil(() => RatingRows() == 25));
+			Assert.Contains("\"f\":20,\"c\":5", requests.Last());
+			Assert.Null(GameRun.Find<CompetitionLoadMoreControl>());
 		}
 	}
 
