@@ -10,7 +10,7 @@ public class J22KingdomsTests
 {
 	private const string Kingdoms = @"""kingdoms"": [{""kid"": 1, ""wid"": 1, ""x"": 0, ""y"": 0, ""n"": ""Name"", ""cts"": 1200, ""r"": 1500000000},
 		{""kid"": 2, ""wid"": 1, ""x"": 1, ""y"": 0, ""n"": ""Name"", ""cts"": 3400, ""r"": 1500000000,
-			""usr"": {""uid"": 7, ""fn"": ""Harald"", ""aln"": {""aid"": 3, ""n"": ""Name"", ""t"": ""TAG""}}},
+			""usr"": {""uid"": 7, ""fn"": ""Harald"", ""aln"": {""aid"": 3, ""n"": ""Name"", ""t"": ""TAG"", ""g"": ""0;1;0;0""}}},
 		{""kid"": 3, ""wid"": 1, ""x"": 2, ""y"": 0, ""n"": ""Name"", ""cts"": 50, ""r"": 1500000000}]";
 
 	/// <summary>Kingdom 1 (the player's) fights kingdom 2 in the kingdoms battle (event 9, "kb", an hour left); 3 and 4 fight
@@ -52,6 +52,11 @@ public class J22KingdomsTests
 			Assert.Equal("3,400", info.Population);
 			Assert.Equal("Harald", info.King);
 			Assert.Equal("[TAG] Name", info.Ally);
+			Assert.True(info.CrestIsEnabled);
+			Assert.NotNull(info.IconTexture);
+			Assert.NotNull(info.FormTexture);
+			Assert.NotNull(info.Icon); // the kingdom's wonder
+			Assert.False(info.MarkerIsEnabled);
 			Assert.Equal(string.Format("{0:dd}/{0:MM}/{0:yy}", Client.Utils.Helper.UnixTimeToLocal(1500000000)), info.CreationDate);
 
 			info.GoClick();
@@ -119,6 +124,7 @@ public class J22KingdomsTests
 			server.Log += line => { if (line.StartsWith("recv") && line.Contains("act.ck")) lock (requests) requests.Add(line); };
 			KingdomsView.Instance.GetComponentsInChildren<KingdomsInfoView>().Single(v => Kingdom(v) == 2).OnClick();
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<KingdomInfoControl>() != null));
+			Assert.True(GameRun.Find<KingdomInfoControl>().MarkerIsEnabled); // the enemy kingdom
 			GameRun.Find<KingdomInfoControl>().GoClick();
 			server.Push("evn.upp", new System.Text.Json.Nodes.JsonObject { ["eid"] = 9, ["t"] = 30 });
 			Move(257, 513, 2);
