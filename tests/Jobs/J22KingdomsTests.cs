@@ -162,16 +162,59 @@ public class J22KingdomsTests
 		}
 	}
 
-	/// <summary>Taps the world map's empty cell (x, y) of kingdom z, once its sector has come, then Use and Yes in the
-	/// location dialog's kingdoms battle block.</summary>
-	private static void Move(int x, int y, int z)
+	/// <summary>The town in the enemy kingdom, no kingdom return held: buying one (50 gold) with 30 is refused before any
+	/// request; with the gold, a refused act.ckr (a warning) leaves the town there and the map uncovered, and a retry brings it home.</summary>
+	[Fact]
+	public void AKingdomReturnThatCannotBePaidOrIsRefusedLeavesTheTownInTheEnemyKingdom()
+	{
+		string state = InAClan("[]").Replace(@"""money"": 100", @"""money"": 30").Replace(@"""lrr"": []}]", @"""lrr"": [], ""phn"": {""x"": 257, ""y"": 513, ""kid"": 2}}]");
+		using (var server = GameRun.StartInCity(state))
+		{
+			var city = CoreBase.Game.User.CurrentCity;
+			Assert.NotNull(city.CityPhantom);
+			KingdomView_v2.ShowLocation(new Point(12, 24, 1));
+			Tap(12, 24, 1).BuyAndUse();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<AlertDialog>() != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Equal((string)Language.Message.ImpossibleToPerformActionNotEnoughGoldGoToBankToBuyGold, GameRun.Panel<AlertDialog>().Data.Get<string>("text"));
+			PanelManager.Back();
+
+			server.Change(st => { st["money"] = 100; st["errors"] = new System.Text.Json.Nodes.JsonObject { ["act.ckr"] = 1001 }; });
+			server.Push("usr.mny", new System.Text.Json.Nodes.JsonObject { ["mny"] = 100 });
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Money == 100));
+			Assert.DoesNotContain("act.ckr", server.Received);
+			Tap(12, 24, 1).BuyAndUse();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AlertContentElements>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.ckr") && Ngui.gui.Common.ChangeScreenState == 0 && !ViewSwitcher.Instance.IsSwitching));
+			Assert.NotNull(city.CityPhantom);
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<AlertDialog>() != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Equal((string)Language.Message.Warnings[1], GameRun.Panel<AlertDialog>().Data.Get<string>("text"));
+
+			server.Change(st => st.Remove("errors"));
+			PanelManager.Back();
+			Tap(12, 24, 1).BuyAndUse();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AlertContentElements>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => city.CityPhantom == null && CoreBase.Game.User.Money == 50));
+		}
+	}
+
+	/// <summary>Taps the world map's empty cell (x, y) of kingdom z, once its sector has come: its kingdoms battle block.</summary>
+	private static WorldKingdomsBattleBlock Tap(int x, int y, int z)
 	{
 		KingdomBlock block = null;
 		Assert.True(GameRun.RunUntil(() => KingdomView_v2.Instance.ActiveBlocks.TryGetValue(new Point(x / 4, y / 8, z), out block)
 			&& !ViewSwitcher.Instance.IsSwitching && !PanelManager.Instance.IsPanelOpening));
 		block.Config.Single(c => c.Location.Point.X == x && c.Location.Point.Y == y).Location.OnClick();
 		Assert.True(GameRun.RunUntil(() => GameRun.Find<WorldKingdomsBattleBlock>() != null && !PanelManager.Instance.IsPanelOpening));
-		GameRun.Find<WorldKingdomsBattleBlock>().Use();
+		return GameRun.Find<WorldKingdomsBattleBlock>();
+	}
+
+	/// <summary>Taps the world map's empty cell (x, y) of kingdom z, once its sector has come, then Use and Yes in the
+	/// location dialog's kingdoms battle block.</summary>
+	private static void Move(int x, int y, int z)
+	{
+		Tap(x, y, z).Use();
 		Assert.True(GameRun.RunUntil(() => GameRun.Find<AlertContentElements>() != null && !PanelManager.Instance.IsPanelOpening));
 		GameRun.Find<AlertContentElements>().YesClick();
 	}
