@@ -17,7 +17,7 @@
 //   taskStatus {Processing, Complete}; tasksTime (seconds until new tasks); questsCompleted, questsClosed [{qid}]; items [{iid, c}];
 //   news [{nid...}], newsStatus; promoCodes {code: [presents]}; alliances [{aid, n, t, ..., mmb, sts, req (its requests)}];
 //   leaderRole; an alliance's wall "wll" [{mkk, m, tm, usr}]; helpRequests, ownHelpRequests; loyalty, valour (points); an alliance's store "sit" [{iid, c}] and its history "shi"; world [{lx, ly, kid..., a wonder's "def"}], kingdoms;
-//   bookmarks, bookmarkQuantity (the limit); competitions [{eid..., prs, rp, rtn, mem}]; buildTime; notFoundError; events [extra login events];
+//   bookmarks, bookmarkQuantity (the limit); competitions [{eid..., prs, rp, rtn (or [rtn] by "lid"), mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
 //   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
 //   social {fb, gp} (linked services), socialAccounts {fb|gp: {n, cl, lid...}};
@@ -1810,10 +1810,12 @@ namespace ServerStandIn
 
         // ---- J23 events ----
 
-        /// <summary>The page of the competition's rating that act.evr2 asks for: "c" members from "f", with the total.</summary>
+        /// <summary>The page of the competition's rating that act.evr2 asks for (of its league "lid", where "rtn" is a list by
+        /// league): "c" members from "f", with the total.</summary>
         private static JsonObject RatingPage(JsonObject competition, JsonObject c)
         {
-            var rating = Clone(competition["rtn"]) as JsonObject ?? new JsonObject { ["eid"] = Num(competition, "eid") };
+            var rtn = competition["rtn"] is JsonArray leagues ? leagues.OfType<JsonObject>().FirstOrDefault(r => Num(r, "lid") == Num(c, "lid")) : competition["rtn"];
+            var rating = Clone(rtn) as JsonObject ?? new JsonObject { ["eid"] = Num(competition, "eid") };
             if (rating["mem"] is JsonArray members)
             {
                 rating["tot"] = Num(rating, "tot", members.Count);

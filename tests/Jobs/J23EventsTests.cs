@@ -6,14 +6,15 @@ using Xunit;
 public class J23EventsTests
 {
 	/// <summary>Event 7 (a clan event, started: an hour left; a task, a checkpoint's reward of 500 gold, a rating of
-	/// 25 clans), event 8 (upcoming: two hours to its start), event 6 (ended at 1500000000).</summary>
+	/// 25 clans in league 1, one in league 2), event 8 (upcoming: two hours to its start), event 6 (ended at 1500000000).</summary>
 	private static string State()
 	{
 		var members = Enumerable.Range(1, 25).Select(i => "{\"p\": " + (1000 - i) + ", \"pl\": " + i + ", \"aln\": {\"aid\": " + i + ", \"n\": \"Clan" + i + "\", \"t\": \"C" + i + "\"}}");
 		return GameRun.State(@"""competitions"": [
 			{""eid"": 7, ""tid"": 3, ""sid"": 7, ""t"": 3600, ""cap"": [{""l"": ""en"", ""t"": ""Raid""}],
 				""rul"": [{""rid"": 1, ""v"": 50}], ""pnt"": [{""pid"": 1, ""v"": 100, ""prs"": [{""pid"": 1, ""v"": 500}]}],
-				""rtn"": {""eid"": 7, ""lid"": 1, ""tot"": 25, ""mem"": [" + string.Join(", ", members) + @"]}},
+				""rtn"": [{""eid"": 7, ""lid"": 1, ""tot"": 25, ""mem"": [" + string.Join(", ", members) + @"]},
+					{""eid"": 7, ""lid"": 2, ""tot"": 1, ""mem"": [{""p"": 5000, ""pl"": 1, ""aln"": {""aid"": 40, ""n"": ""Bears"", ""t"": ""BRS""}}]}]},
 			{""eid"": 8, ""tid"": 3, ""sid"": 6, ""t"": 7200, ""cap"": [{""l"": ""en"", ""t"": ""Feast""}]},
 			{""eid"": 6, ""tid"": 3, ""sid"": 5, ""t"": 0, ""ft"": 1500000000, ""cap"": [{""l"": ""en"", ""t"": ""Hunt""}]}]");
 	}
@@ -105,7 +106,7 @@ public class J23EventsTests
 	}
 
 	[Fact]
-	public void ReTappingTheSelectedLeagueSendsNothingAndTheEventsEndClosesIt()
+	public void ReTappingTheSelectedLeagueSendsNothingAnotherShowsItsRatingAndTheEventsEndClosesIt()
 	{
 		using (var server = GameRun.StartInCity(State()))
 		{
@@ -116,6 +117,12 @@ public class J23EventsTests
 			GameRun.Find<CompetitionLeaguesListControl>().League1Clicked();
 			GameRun.Wait(0.5);
 			Assert.Equal(sent, server.Received.Count(e => e == "act.evr2"));
+
+			// Another league: its own rating.
+			GameRun.Find<CompetitionLeaguesListControl>().League2Clicked();
+			Assert.True(GameRun.RunUntil(() => RatingRows() == 1));
+			Assert.Equal("[BRS] Bears", GameRun.Find<CompetitionRatingItemsList>().Nickname);
+			Assert.Null(GameRun.Find<CompetitionLoadMoreControl>());
 
 			server.Push("evn.del", new System.Text.Json.Nodes.JsonObject { ["eid"] = 7 });
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<CompetitionsListPanel>() != null));
