@@ -130,6 +130,22 @@ public class J23EventsTests
 		}
 	}
 
+	/// <summary>No events: the list says so; one announced (evn.add) while it is open is listed.</summary>
+	[Fact]
+	public void AnEventAnnouncedWhileTheEmptyListIsOpenIsListed()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State()))
+		{
+			PanelManager.OpenEventsListPanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<MessageBlock>() != null));
+			Assert.Equal((string)Language.DailyCompetitions_Dialog.NoDailyQuests, GameRun.Find<MessageBlock>().Text);
+
+			server.Push("evn.add", System.Text.Json.Nodes.JsonNode.Parse(@"{""evn"": [{""eid"": 8, ""tid"": 3, ""sid"": 6, ""t"": 7200, ""cap"": [{""l"": ""en"", ""t"": ""Feast""}]}]}").AsObject());
+			Assert.True(GameRun.RunUntil(() => Separators().Length == 1 && GameRun.Find<MessageBlock>() == null));
+			Assert.Equal(new[] { "Feast" }, Rows(out _).Select(i => i.Name));
+		}
+	}
+
 	/// <summary>The list open, the upcoming event 8 starts (evn.ups): it moves to the active events, the first to end.</summary>
 	[Fact]
 	public void AnUpcomingEventStartingWhileTheListIsOpenBecomesActive()
