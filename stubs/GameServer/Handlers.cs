@@ -1811,16 +1811,17 @@ namespace ServerStandIn
         // ---- J23 events ----
 
         /// <summary>The page of the competition's rating that act.evr2 asks for (of its league "lid", where "rtn" is a list by
-        /// league): "c" members from "f", with the total.</summary>
+        /// league): "c" members (the kingdoms battle's other pairs) from "f", with the total.</summary>
         private static JsonObject RatingPage(JsonObject competition, JsonObject c)
         {
             var rtn = competition["rtn"] is JsonArray leagues ? leagues.OfType<JsonObject>().FirstOrDefault(r => Num(r, "lid") == Num(c, "lid")) : competition["rtn"];
             var rating = Clone(rtn) as JsonObject ?? new JsonObject { ["eid"] = Num(competition, "eid") };
-            if (rating["mem"] is JsonArray members)
-            {
-                rating["tot"] = Num(rating, "tot", members.Count);
-                rating["mem"] = Arr(members.Skip((int)Num(c, "f")).Take((int)Num(c, "c", members.Count)));
-            }
+            foreach (var key in new[] { "mem", "pairs" })
+                if (rating[key] is JsonArray members)
+                {
+                    rating["tot"] = Num(rating, "tot", members.Count);
+                    rating[key] = Arr(members.Skip((int)Num(c, "f")).Take((int)Num(c, "c", members.Count)));
+                }
             return rating;
         }
 

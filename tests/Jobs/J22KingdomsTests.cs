@@ -89,7 +89,11 @@ public class J22KingdomsTests
 	[Fact]
 	public void TheKingdomsBattleOpensFromTheKingdomsMapWithItsRating()
 	{
-		using (var server = GameRun.StartInCity(GameRun.State(Kingdoms.Replace("}]", @"}, {""kid"": 4, ""wid"": 1, ""x"": 3, ""y"": 0, ""n"": ""Name"", ""cts"": 10, ""r"": 1500000000}]") + ", " + Battle)))
+		// Kingdoms 3 to 24 fight in 11 other pairs (3 and 4, 5 and 6...).
+		var more = Enumerable.Range(4, 21).Select(k => @"{""kid"": " + k + @", ""wid"": 1, ""x"": " + k + @", ""y"": 0, ""n"": ""Name"", ""cts"": 10, ""r"": 1500000000}");
+		var pairs = Enumerable.Range(0, 11).Select(i => @"{""kid1"": " + (3 + 2 * i) + @", ""kid2"": " + (4 + 2 * i) + @", ""k1p"": 10, ""k2p"": 20}");
+		string battle = Battle.Replace(@"""tot"": 1,", @"""tot"": 11,").Replace(@"[{""kid1"": 3, ""kid2"": 4, ""k1p"": 10, ""k2p"": 20}]", "[" + string.Join(", ", pairs) + "]");
+		using (var server = GameRun.StartInCity(GameRun.State(Kingdoms.Replace("}]", "}, " + string.Join(", ", more) + "]") + ", " + battle)))
 		{
 			Ngui.gui.MapButton.Click();
 			Assert.True(GameRun.RunUntil(() => KingdomsView.Instance.Active && Ngui.gui.LeftPanel.KingdomsBattleEnable));
@@ -109,6 +113,14 @@ public class J22KingdomsTests
 			Assert.Contains("\"lid\":8,\"f\":0,\"c\":10", requests.Single());
 			var own = GameRun.Find<KingdomsCompetitionRatingInfoBlock>();
 			Assert.Equal(new[] { "Name #1", "Name #2", "1,200", "800" }, new[] { own.KingdomName1, own.KingdomName2, own.KingdomPoints1, own.KingdomPoints2 });
+
+			// The other wars come ten at a time: load more brings the last.
+			Assert.Equal(10, OtherWars().Length);
+			GameRun.Find<CompetitionLoadMoreControl>().Click();
+			Assert.True(GameRun.RunUntil(() => requests.Count == 2 && GameRun.Find<CompetitionLoadMoreControl>() == null));
+			Assert.Contains("\"lid\":8,\"f\":10,\"c\":1", requests[1]);
+			GameRun.Wait(0.5);
+			Assert.Equal(Enumerable.Range(0, 11).Select(i => "Name #" + (3 + 2 * i)), OtherWars().Select(w => (string)w.KingdomName1));
 		}
 	}
 
@@ -240,6 +252,11 @@ public class J22KingdomsTests
 			var rows = GameRun.Panel<CompetitionInfoPanel>().GetChilds<CompetitionAllianceMemberControl>(true);
 			Assert.Equal(new[] { "Asa 50", "Ragnar 20", "Bjorn 0" }, rows.Select(r => r.Nickname + " " + r.Rating));
 		}
+	}
+
+	private static KingdomsCompetitionOtherWarsBlock[] OtherWars()
+	{
+		return GameRun.Panel<CompetitionInfoPanel>().GetChilds<KingdomsCompetitionOtherWarsBlock>(true).ToArray();
 	}
 
 	private static int Kingdom(KingdomsInfoView view)
