@@ -14,10 +14,10 @@ public class J22KingdomsTests
 		{""kid"": 3, ""wid"": 1, ""x"": 2, ""y"": 0, ""n"": ""Name"", ""cts"": 50, ""r"": 1500000000}]";
 
 	/// <summary>Kingdom 1 (the player's) fights kingdom 2 in the kingdoms battle (event 9, "kb", an hour left); 3 and 4 fight
-	/// too. Its presents: a kingdom switcher (item 41) and two kingdom returns (42); Asa has 50 points, Ragnar 20.</summary>
+	/// too. Its statistics: one task, 30 points to 70. Its presents: a kingdom switcher (item 41) and two kingdom returns (42); Asa has 50 points, Ragnar 20.</summary>
 	private const string Battle = @"""competitions"": [{""eid"": 9, ""tid"": 1, ""sid"": 7, ""t"": 3600, ""kb"": true, ""cap"": [{""l"": ""en"", ""t"": ""Battle""}],
 			""own"": [{""kid1"": 1, ""k1p"": 1200}, {""kid2"": 2, ""k2p"": 800}], ""pr"": {""kid1"": 2, ""kid2"": 1, ""k1p"": 800, ""k2p"": 1200},
-			""rtn"": {""eid"": 9, ""tot"": 1, ""own"": [{""kid1"": 1, ""k1p"": 1200}, {""kid2"": 2, ""k2p"": 800}], ""pairs"": [{""kid1"": 3, ""kid2"": 4, ""k1p"": 10, ""k2p"": 20}]},
+			""rtn"": {""eid"": 9, ""tot"": 1, ""own"": [{""kid1"": 1, ""k1p"": 1200, ""sts"": [{""rid"": 1, ""v"": 30}]}, {""kid2"": 2, ""k2p"": 800, ""sts"": [{""rid"": 1, ""v"": 70}]}], ""pairs"": [{""kid1"": 3, ""kid2"": 4, ""k1p"": 10, ""k2p"": 20}]},
 			""prs"": [{""pid"": 1, ""iid"": 41, ""v"": 1}, {""pid"": 1, ""iid"": 42, ""v"": 2}],
 			""mem"": [{""p"": 20, ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}}, {""p"": 50, ""usr"": {""uid"": 2, ""fn"": ""Asa""}}]}]";
 
@@ -113,6 +113,12 @@ public class J22KingdomsTests
 			Assert.Contains("\"lid\":8,\"f\":0,\"c\":10", requests.Single());
 			var own = GameRun.Find<KingdomsCompetitionRatingInfoBlock>();
 			Assert.Equal(new[] { "Name #1", "Name #2", "1,200", "800" }, new[] { own.KingdomName1, own.KingdomName2, own.KingdomPoints1, own.KingdomPoints2 });
+
+			// The statistics, opened: each task's points of the own kingdom and of the enemy.
+			var statistics = GameRun.Find<KingdomCompetitionStatisticsList>();
+			statistics.ShowBtnClick();
+			var task = statistics.GetChilds<KingdomsCompetitionStatisticsItem>(true).Single();
+			Assert.Equal(new[] { (string)Language.DailyCompetitions_Dialog.TasksForCompetition[1], "30", "70" }, new[] { task.Title, task.KingdomPoints1, task.KingdomPoints2 });
 
 			// The other wars come ten at a time: load more brings the last.
 			Assert.Equal(10, OtherWars().Length);
