@@ -188,6 +188,35 @@ public class J23EventsTests
 		}
 	}
 
+	/// <summary>A personal event (the player in league 2, 120 points; checkpoints at 100, 200, 300): its info shows his points,
+	/// league and the checkpoint reached; its rating his league's players, his own row marked, a row tapped its place's rewards.</summary>
+	[Fact]
+	public void APersonalEventShowsThePlayersLeagueAndItsRatingThePlacesRewards()
+	{
+		const string duel = @"""competitions"": [{""eid"": 5, ""tid"": 2, ""sid"": 7, ""t"": 3600, ""p"": 120, ""lid"": 2, ""cap"": [{""l"": ""en"", ""t"": ""Duel""}],
+			""pnt"": [{""pid"": 1, ""v"": 100, ""prs"": [{""pid"": 1, ""v"": 500}]}, {""pid"": 2, ""v"": 200, ""prs"": [{""pid"": 1, ""v"": 900}]},
+				{""pid"": 3, ""v"": 300, ""prs"": [{""pid"": 1, ""v"": 2000}]}],
+			""rtn"": {""eid"": 5, ""lid"": 2, ""win"": [{""min"": 1, ""max"": 1, ""prs"": [{""pid"": 1, ""v"": 1000}]}, {""min"": 2, ""max"": 2, ""prs"": [{""pid"": 1, ""v"": 300}]}],
+				""mem"": [{""p"": 500, ""pl"": 1, ""usr"": {""uid"": 2, ""fn"": ""Asa"", ""lcn"": {""kid"": 1}}}, {""p"": 120, ""pl"": 2, ""usr"": {""uid"": 1, ""fn"": ""Ragnar"", ""lcn"": {""kid"": 1}}}]}}]";
+		using (var server = GameRun.StartInCity(GameRun.State(duel)))
+		{
+			PanelManager.OpenEventInfoPanel(5);
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<CompetitionAchievementsBlock>() != null && GameRun.Find<CompetitionAwardsListControl>() != null));
+			var block = GameRun.Find<CompetitionAchievementsBlock>();
+			Assert.Equal(new[] { (string)Language.DailyCompetitions_Dialog.Achievements, "120", (string)Language.DailyCompetitions_Dialog.LeagueName[2] },
+				new[] { block.Caption, block.ScoresValue, block.LeagueTitle });
+			Assert.Equal(new[] { true, false, false }, GameRun.Panel<CompetitionInfoPanel>().GetChilds<CompetitionAwardsListControl>(true).Select(c => c.Achieved));
+
+			GameRun.Find<TabControl>().GetTabButton(1).Click();
+			Assert.True(GameRun.RunUntil(() => RatingRows() == 2));
+			var rows = GameRun.Panel<CompetitionInfoPanel>().GetChilds<CompetitionRatingItemsList>(true).ToArray();
+			Assert.Equal(new[] { "Asa", "Ragnar" }, rows.Select(r => r.Nickname));
+			Assert.Equal(new[] { false, true }, rows.Select(r => r.Selected));
+			rows[0].Expand();
+			Assert.Equal("+1,000", rows[0].GetChilds<CompetitionRatingItem>(true).Single().Count);
+		}
+	}
+
 	/// <summary>The player in the clan Wolves: event 7 has ended; its details list the clansmen's points (act.cmm).</summary>
 	[Fact]
 	public void AnEndedClanEventsDetailsListTheClansmen()
