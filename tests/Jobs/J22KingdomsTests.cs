@@ -98,6 +98,12 @@ public class J22KingdomsTests
 			Ngui.gui.MapButton.Click();
 			Assert.True(GameRun.RunUntil(() => KingdomsView.Instance.Active && Ngui.gui.LeftPanel.KingdomsBattleEnable));
 			Assert.Equal(2, CoreBase.Game.CompetitionsManager.EnemyKingdomId);
+			// The map's arrow goes from the own kingdom to the enemy's.
+			Assert.True(GameRun.RunUntil(() => KingdomsView.Instance.GetComponentInChildren<KingdomsCompetitionArrowEffect>() != null, 5));
+			var arrow = KingdomsView.Instance.GetComponentInChildren<KingdomsCompetitionArrowEffect>().transform;
+			var markers = KingdomsView.Instance.GetComponentsInChildren<KingdomsInfoView>().ToDictionary(Kingdom, v => v.transform.localPosition);
+			Assert.Equal(markers[1].x, arrow.localPosition.x, 3);
+			Assert.Equal((markers[2] - markers[1]).magnitude, arrow.localScale.x, 3);
 
 			Ngui.gui.LeftPanel.OpenKingdomsBattle();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.evo2") && GameRun.Find<CompetitionMainInfoControl>() != null));
