@@ -110,6 +110,11 @@ public class J22KingdomsTests
 			var points = GameRun.Find<KingdomsCompetitionPointsBlock>();
 			Assert.Equal("Name #1", points.KingdomName1);
 			Assert.Equal("1,200", points.KingdomPoints1);
+			points.KingdomClick2(); // the enemy kingdom's info
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<KingdomInfoControl>() != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Equal("Name #2", GameRun.Find<KingdomInfoControl>().KingdomName);
+			PanelManager.Back();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<CompetitionInfoPanel>() != null && !PanelManager.Instance.IsPanelOpening));
 
 			// The Kingdoms tab: the kingdoms' rating (act.evr2, ordinary league), the own pair and the other wars.
 			var requests = new System.Collections.Generic.List<string>();
