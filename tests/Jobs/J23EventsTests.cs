@@ -130,7 +130,7 @@ public class J23EventsTests
 		}
 	}
 
-	/// <summary>No events: the list says so; one announced (evn.add) while it is open is listed.</summary>
+	/// <summary>No events: the list says so; one announced (evn.add) while it is open is listed, and the left panel counts down to it.</summary>
 	[Fact]
 	public void AnEventAnnouncedWhileTheEmptyListIsOpenIsListed()
 	{
@@ -139,10 +139,13 @@ public class J23EventsTests
 			PanelManager.OpenEventsListPanel();
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<MessageBlock>() != null));
 			Assert.Equal((string)Language.DailyCompetitions_Dialog.NoDailyQuests, GameRun.Find<MessageBlock>().Text);
+			Assert.False(Ngui.gui.LeftPanel.ShowCompetitionTimer);
 
 			server.Push("evn.add", System.Text.Json.Nodes.JsonNode.Parse(@"{""evn"": [{""eid"": 8, ""tid"": 3, ""sid"": 6, ""t"": 7200, ""cap"": [{""l"": ""en"", ""t"": ""Feast""}]}]}").AsObject());
 			Assert.True(GameRun.RunUntil(() => Separators().Length == 1 && GameRun.Find<MessageBlock>() == null));
 			Assert.Equal(new[] { "Feast" }, Rows(out _).Select(i => i.Name));
+			Assert.True(Ngui.gui.LeftPanel.ShowCompetitionTimer); // the left panel's time to its start
+			Assert.NotEmpty(Ngui.gui.LeftPanel.CompetitionTime);
 		}
 	}
 
