@@ -138,6 +138,10 @@ public class J22KingdomsTests
 			Assert.Contains("\"lid\":8,\"f\":10,\"c\":1", requests[1]);
 			GameRun.Wait(0.5);
 			Assert.Equal(Enumerable.Range(0, 11).Select(i => "Name #" + (3 + 2 * i)), OtherWars().Select(w => (string)w.KingdomName1));
+
+			// The battle ends (evn.ups): the left panel's battle button goes.
+			server.Push("evn.ups", new System.Text.Json.Nodes.JsonObject { ["eid"] = 9, ["sid"] = 5, ["t"] = 0 });
+			Assert.True(GameRun.RunUntil(() => !Ngui.gui.LeftPanel.KingdomsBattleEnable));
 		}
 	}
 
