@@ -88,6 +88,14 @@ public class J23EventsTests
 			Assert.Equal(new[] { "50" }, info.GetChilds<CompetitionTasksListItemControl>(true).Select(t => t.Points));
 			Assert.Contains("+500", info.GetChilds<CompetitionAwardsListItemControl>(true).Single().Count);
 
+			// Not in a clan: the event asks to join one, and its button lists the clans.
+			var join = info.GetChilds<CompetitionAllianceDescriptionControl>(true).Single();
+			Assert.Equal((string)Language.DailyCompetitions_Dialog.ToParticipateInThisKindOfCompetitionYouHaveToJoinClan, join.Text);
+			join.AlliancesBtnClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<AlliancePanel>() != null && !PanelManager.Instance.IsPanelOpening && !Server.BasePlugin.IsWaitCommand));
+			PanelManager.Back();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<CompetitionInfoPanel>() == info && !PanelManager.Instance.IsPanelOpening));
+
 			// The Rating tab: the first ten of 25 clans, then load more asks for the next ten and the last five.
 			var requests = new System.Collections.Generic.List<string>();
 			server.Log += line => { if (line.StartsWith("recv") && line.Contains("act.evr2")) lock (requests) requests.Add(line); };
