@@ -104,6 +104,10 @@ public class J22KingdomsTests
 			var markers = KingdomsView.Instance.GetComponentsInChildren<KingdomsInfoView>().ToDictionary(Kingdom, v => v.transform.localPosition);
 			Assert.Equal(markers[1].x, arrow.localPosition.x, 3);
 			Assert.Equal((markers[2] - markers[1]).magnitude, arrow.localScale.x, 3);
+			// The kingdoms' names: the own one green, the enemy red.
+			GameRun.Wait(0.5);
+			var labels = LocationUIController.Panel.GetComponentsInChildren<KingdomUILabel>().ToDictionary(l => l.Data.KingdomId, l => l.Label.text);
+			Assert.Equal(new[] { "[7CD13B]Name #1[-]", "[E0321E]Name #2[-]", "[FCE49D]Name #3[-]" }, new[] { labels[1], labels[2], labels[3] });
 
 			Ngui.gui.LeftPanel.OpenKingdomsBattle();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.evo2") && GameRun.Find<CompetitionMainInfoControl>() != null));
