@@ -14,10 +14,11 @@ public class J22KingdomsTests
 		{""kid"": 3, ""wid"": 1, ""x"": 2, ""y"": 0, ""n"": ""Name"", ""cts"": 50, ""r"": 1500000000}]";
 
 	/// <summary>Kingdom 1 (the player's) fights kingdom 2 in the kingdoms battle (event 9, "kb", an hour left); 3 and 4 fight
-	/// too. Its statistics: one task, 30 points to 70. Its presents: a kingdom switcher (item 41) and two kingdom returns (42); Asa has 50 points, Ragnar 20.</summary>
+	/// too. Its statistics: one task, 30 points to 70; its clans (league 1): Ravens, Wolves. Its presents: a kingdom switcher (item 41) and two kingdom returns (42); Asa has 50 points, Ragnar 20.</summary>
 	private const string Battle = @"""competitions"": [{""eid"": 9, ""tid"": 1, ""sid"": 7, ""t"": 3600, ""kb"": true, ""cap"": [{""l"": ""en"", ""t"": ""Battle""}],
 			""own"": [{""kid1"": 1, ""k1p"": 1200}, {""kid2"": 2, ""k2p"": 800}], ""pr"": {""kid1"": 2, ""kid2"": 1, ""k1p"": 800, ""k2p"": 1200},
-			""rtn"": {""eid"": 9, ""tot"": 1, ""own"": [{""kid1"": 1, ""k1p"": 1200, ""sts"": [{""rid"": 1, ""v"": 30}]}, {""kid2"": 2, ""k2p"": 800, ""sts"": [{""rid"": 1, ""v"": 70}]}], ""pairs"": [{""kid1"": 3, ""kid2"": 4, ""k1p"": 10, ""k2p"": 20}]},
+			""rtn"": [{""eid"": 9, ""lid"": 8, ""tot"": 1, ""own"": [{""kid1"": 1, ""k1p"": 1200, ""sts"": [{""rid"": 1, ""v"": 30}]}, {""kid2"": 2, ""k2p"": 800, ""sts"": [{""rid"": 1, ""v"": 70}]}], ""pairs"": [{""kid1"": 3, ""kid2"": 4, ""k1p"": 10, ""k2p"": 20}]},
+				{""eid"": 9, ""lid"": 1, ""mem"": [{""p"": 900, ""pl"": 1, ""aln"": {""aid"": 5, ""n"": ""Ravens"", ""t"": ""RVN""}}, {""p"": 70, ""pl"": 2, ""aln"": {""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF""}}]}],
 			""prs"": [{""pid"": 1, ""iid"": 41, ""v"": 1}, {""pid"": 1, ""iid"": 42, ""v"": 2}],
 			""mem"": [{""p"": 20, ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}}, {""p"": 50, ""usr"": {""uid"": 2, ""fn"": ""Asa""}}]}]";
 
@@ -256,7 +257,7 @@ public class J22KingdomsTests
 		GameRun.Find<AlertContentElements>().YesClick();
 	}
 
-	/// <summary>In a clan, the battle's Info tab offers the presents: Take sends act.csp and the block goes; the Clansmen tab
+	/// <summary>In a clan, the battle's Info tab offers the presents: Take sends act.csp and the block goes; the Clan tab lists the clans, its own marked; the Clansmen tab
 	/// (act.cmm) lists the clansmen by their points, then under a title those without points.</summary>
 	[Fact]
 	public void InAClanTheBattlePanelGivesThePresentsAndListsTheClansmen()
@@ -271,6 +272,13 @@ public class J22KingdomsTests
 			Assert.True(GameRun.RunUntil(() => !presents.Visible && DataHelper.GetUserItem(42) != null));
 			Assert.Contains("act.csp", server.Received);
 			Assert.Equal(2, DataHelper.GetUserItem(42).Count);
+
+			// The Clan tab: the clans' rating (act.evr2 "ar": 1), the own clan marked.
+			GameRun.Find<TabControl>().GetTabButton(2).Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<CompetitionRatingItemsList>() != null));
+			var clans = GameRun.Panel<CompetitionInfoPanel>().GetChilds<CompetitionRatingItemsList>(true).ToArray();
+			Assert.Equal(new[] { "[RVN] Ravens", "[WLF] Wolves" }, clans.Select(c => c.Nickname));
+			Assert.Equal(new[] { false, true }, clans.Select(c => c.Selected));
 
 			GameRun.Find<TabControl>().GetTabButton(3).Click();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.cmm") && GameRun.Find<KingdomCompetitionMembersListTitle>() != null));
