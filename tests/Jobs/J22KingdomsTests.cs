@@ -163,6 +163,7 @@ public class J22KingdomsTests
 			KingdomsView.Instance.GetComponentsInChildren<KingdomsInfoView>().Single(v => Kingdom(v) == 2).OnClick();
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<KingdomInfoControl>() != null));
 			Assert.True(GameRun.Find<KingdomInfoControl>().MarkerIsEnabled); // the enemy kingdom
+			Assert.Equal((string)Language.KingdomsWar.YourOpponentInCompetition, GameRun.Find<WorldKingdomInfoBlock>().Title);
 			GameRun.Find<KingdomInfoControl>().GoClick();
 			server.Push("evn.upp", new System.Text.Json.Nodes.JsonObject { ["eid"] = 9, ["t"] = 30 });
 			Move(257, 513, 2);
