@@ -175,9 +175,9 @@ public class J23EventsTests
 	}
 
 	/// <summary>The player in the clan Wolves, event 7 open (checkpoints at 100, 200 and 300 points, the clan at 50): as the
-	/// points come (evn.upp), the clan's points and the checkpoints reached are shown.</summary>
+	/// points come (evn.upp), the clan's points and the checkpoints reached are shown; then its end (evn.ups).</summary>
 	[Fact]
-	public void AnEventsCheckpointsAreReachedAsItsPointsChange()
+	public void AnEventsCheckpointsAreReachedAsItsPointsChangeAndItsEndIsShown()
 	{
 		const string wolves = @"""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""d"": """", ""l"": ""en"", ""sid"": 0, ""mm"": 50,
 			""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 5}]}],
@@ -196,6 +196,13 @@ public class J23EventsTests
 			server.Push("evn.upp", new System.Text.Json.Nodes.JsonObject { ["eid"] = 7, ["p"] = 250, ["v"] = 250 });
 			Assert.True(GameRun.RunUntil(() => block.ScoresValue == "250"));
 			Assert.Equal(new[] { true, true, false }, checkpoints.Select(c => c.Achieved));
+
+			// It ends (evn.ups): its time gives way to the end.
+			var time = GameRun.Find<CompetitionTimeEllapsedControl>();
+			Assert.True(time.TimerEnabled);
+			server.Push("evn.ups", new System.Text.Json.Nodes.JsonObject { ["eid"] = 7, ["sid"] = 5, ["t"] = 0 });
+			Assert.True(GameRun.RunUntil(() => !time.TimerEnabled));
+			Assert.Equal((string)Language.DailyCompetitions_Dialog.CompetitionCompleted, time.Caption);
 		}
 	}
 
