@@ -150,6 +150,26 @@ public class J22KingdomsTests
 		}
 	}
 
+	/// <summary>A town of kingdom 3, which does not fight: the battle's panel says so, has no clan tabs, and lists the wars.</summary>
+	[Fact]
+	public void AKingdomOutOfTheBattleSeesItFromOutside()
+	{
+		string state = GameRun.State(Kingdoms.Replace("}]", @"}, {""kid"": 4, ""wid"": 1, ""x"": 3, ""y"": 0, ""n"": ""Name"", ""cts"": 10, ""r"": 1500000000}]") + ", " + Battle)
+			.Replace(@"""kid"": 1, ""rss""", @"""kid"": 3, ""rss""").Replace(@"""lcn"": {""lx"": 10, ""ly"": 20, ""kid"": 1}", @"""lcn"": {""lx"": 10, ""ly"": 20, ""kid"": 3}");
+		using (var server = GameRun.StartInCity(state))
+		{
+			Assert.Equal(0, CoreBase.Game.CompetitionsManager.EnemyKingdomId);
+			PanelManager.OpenEventInfoPanel(9);
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<KingdomsCompetitionIsNotParticipateBlock>() != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Null(GameRun.Find<KingdomsCompetitionPointsBlock>());
+			Assert.Equal(2, GameRun.Find<TabControl>().TabsCount);
+			GameRun.Find<TabControl>().GetTabButton(1).Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<KingdomsCompetitionOtherWarsBlock>() != null));
+			Assert.Null(GameRun.Find<KingdomsCompetitionRatingInfoBlock>());
+			Assert.Equal("Name #3", GameRun.Find<KingdomsCompetitionOtherWarsBlock>().KingdomName1);
+		}
+	}
+
 	/// <summary>The battle's moves on the world map: a cell of the enemy kingdom offers the kingdom switcher (act.ckb, not in
 	/// the battle's last minute), and then a cell of the home kingdom the kingdom return (act.ckr); at home the inventory's
 	/// kingdom return is refused.</summary>
