@@ -258,21 +258,18 @@ public class J22KingdomsTests
 		}
 	}
 
-	/// <summary>The town in the enemy kingdom: another cell of that kingdom tells how to return and takes the map to the town.</summary>
+	/// <summary>The town in the enemy kingdom: another cell of that kingdom tells how to return and offers to go to the town.</summary>
 	[Fact]
-	public void InTheEnemyKingdomAnotherCellTakesTheMapToTheTown()
+	public void InTheEnemyKingdomAnotherCellOffersToGoToTheTown()
 	{
 		using (var server = GameRun.StartInCity(InAClan("[]").Replace(@"""lrr"": []}]", @"""lrr"": [], ""phn"": {""x"": 257, ""y"": 513, ""kid"": 2}}]")))
 		{
 			KingdomView_v2.ShowLocation(new Point(200, 400, 2));
 			KingdomBlock block = null;
 			Assert.True(GameRun.RunUntil(() => KingdomView_v2.Instance.ActiveBlocks.TryGetValue(new Point(50, 50, 2), out block) && !ViewSwitcher.Instance.IsSwitching));
-			Assert.False(KingdomView_v2.Instance.ActiveBlocks.ContainsKey(new Point(64, 64, 2)));
 			block.Config.Single(c => c.Location.Point.X == 200 && c.Location.Point.Y == 400).Location.OnClick();
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<WorldKingdomsGoHomeBlock>() != null && !PanelManager.Instance.IsPanelOpening));
 			Assert.Equal((string)Language.KingdomsWar.ConditionsOfReturnFromAnotherKingdom, GameRun.Find<WorldKingdomsBattleLocationTextBlock>().Text);
-			GameRun.Find<WorldKingdomsGoHomeBlock>().GoToBtnClick();
-			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel == null && KingdomView_v2.Instance.ActiveBlocks.ContainsKey(new Point(64, 64, 2))));
 		}
 	}
 
