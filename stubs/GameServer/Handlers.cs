@@ -253,6 +253,7 @@ namespace ServerStandIn
                     ["act.aao"] = (s, c) => Assault(s, c, a => s.Push("ass.pas", new JsonObject { ["aid"] = Str(a, "aid"), ["pas"] = Clone(a["pas"]) ?? new JsonArray() })),
                     ["act.aas"] = (s, c) => Assault(s, c, a => { a["sid"] = 3; Broadcast("ass.upd", AssaultHead(a)); }),
                     ["act.asc"] = (s, c) => Assault(s, c, a => { List(State, "assaults").Remove(a); Broadcast("ass.del", new JsonObject { ["aid"] = Str(a, "aid") }); }),
+                    ["act.aaj"] = AssaultJoin,
                     // J20 embassy: a city's "def" [{dkk, usr, unt, asid?}] (defenders in it); sentinel: the "world" by lid and level
                     ["act.dfr"] = DefenderReturn,
                     ["act.ksl2"] = (s, c) => Push(s, "wld.lcn2", new JsonObject { ["cs"] = Arr(List(State, "world").OfType<JsonObject>().Where(l =>
@@ -1971,6 +1972,34 @@ namespace ServerStandIn
             var assault = Find(List(State, "assaults"), "aid", Str(c, "aid"));
             if (assault == null) return ErrorReply(s, 1);
             reply(assault);
+            return new JsonObject();
+        }
+
+        /// <summary>act.aaj {aid, cid, h, unt}: the units march to the assault's creator (mrq.add, its "asid" the assault) as a new
+        /// party of the assault, which counts them (ass.upd).</summary>
+        private JsonObject AssaultJoin(Session s, JsonObject c)
+        {
+            var city = City(c);
+            var assault = Find(List(State, "assaults"), "aid", Str(c, "aid"));
+            var units = (c["unt"] as JsonArray)?.OfType<JsonObject>().Where(u => Num(u, "c") > 0).ToList();
+            if (city == null || assault == null || units == null || units.Count == 0) return ErrorReply(s, 1);
+            foreach (var unit in units)
+            {
+                UnitCount(city, "unt", Num(unit, "uid"), -Num(unit, "c"));
+                unit["t"] = Num(unit, "c");
+                unit["s"] = Num(unit, "c");
+            }
+            var march = new JsonObject
+            {
+                ["mkk"] = NewKey("r"), ["mid"] = 4, ["did"] = 18, ["asid"] = Str(assault, "aid"), ["unt"] = Arr(units), ["h"] = Num(c, "h") != 0,
+                ["usr"] = Clone(assault["crt"]), ["s"] = Num(State, "marchTime", 60),
+            };
+            List(assault, "pas").Add(new JsonObject { ["mid"] = Str(march, "mkk"), ["usr"] = new JsonObject { ["uid"] = Num(User, "uid"), ["fn"] = Str(User, "fn") },
+                ["unt"] = Clone(march["unt"]), ["did"] = 18 });
+            assault["cu"] = Num(assault, "cu") + units.Sum(u => Num(u, "c"));
+            assault["cm"] = Num(assault, "cm") + 1;
+            Broadcast("ass.upd", AssaultHead(assault));
+            Enqueue(s, city, "mrq", march);
             return new JsonObject();
         }
 

@@ -66,6 +66,31 @@ public class J20AllianceAssaultTests
 		}
 	}
 
+	/// <summary>Asa's assault on Hakon: her own party in, 700 of 1000 free.</summary>
+	private const string AsasAssault = @"""assaults"": [{""aid"": ""A2"", ""crt"": {""uid"": 2, ""fn"": ""Asa"", ""lcn"": {""lx"": 30, ""ly"": 40, ""kid"": 1}}, ""dst"": {""uid"": 9, ""fn"": ""Hakon"", ""lcn"": {""lx"": 50, ""ly"": 60, ""kid"": 1}},
+		""mu"": 1000, ""cu"": 300, ""mm"": 5, ""cm"": 1, ""sid"": 0, ""pas"": [{""mid"": ""m2"", ""usr"": {""uid"": 2, ""fn"": ""Asa""}, ""unt"": [{""uid"": 1, ""s"": 300}], ""did"": 20}]}]";
+
+	private const string Warriors = @"""unt"": [{""uid"": 2, ""c"": 300}], ""her"": {""n"": ""Bjorn"", ""l"": 1, ""tid"": 1, ""sp"": 100, ""spm"": 100, ""mlt"": {}, ""arm"": [], ""skl"": []}";
+
+	[Fact]
+	public void JoiningAMembersAssaultSendsThePartyAndListsIt()
+	{
+		using (var server = Start(InAlliance + ", " + AsasAssault, Market + @", {""bkk"": ""b18"", ""bid"": 18, ""l"": 1, ""pid"": 18}, {""bkk"": ""b3"", ""bid"": 3, ""l"": 1, ""pid"": 3}", null, Warriors))
+		{
+			PanelManager.OpenAssaultInfo();
+			Shown<AssaultListItem>().DetailsClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AssaultPartyListItem>()?.PlaceFilled == true));
+			Parties().ElementAt(1).ButtonClick();
+			var send = Shown<WorldSendBlock>();
+			send.ChooseAllClick();
+			Assert.True(GameRun.RunUntil(() => send.LastCount == 300));
+			send.SendClick();
+			Assert.True(GameRun.RunUntil(() => Lines.Any(l => l.StartsWith(@"recv {""e"":""act.aaj"",""aid"":""A2"",""cid"":1,""h"":""true"",""unt"":[{""uid"":2,""c"":300}]"))));
+			Assert.True(GameRun.RunUntil(() => Parties().Count(i => i.PlaceFilled) == 2 && CoreBase.Game.User.CurrentCity.March.Values.Single().IsAssault));
+			Assert.Equal("Ragnar", Parties().ElementAt(1).PlayerName);
+		}
+	}
+
 	[Fact]
 	public void SendingFoodToAMember()
 	{
@@ -181,6 +206,12 @@ public class J20AllianceAssaultTests
 		return Shown<SendResourcesPanel>();
 	}
 
+	/// <summary>The party slots of the open assault's details.</summary>
+	private static IEnumerable<AssaultPartyListItem> Parties()
+	{
+		return PanelManager.Instance.ActivePanel?.GetChilds<AssaultPartyListItem>(true) ?? Enumerable.Empty<AssaultPartyListItem>();
+	}
+
 	/// <summary>The control T once its panel is open (a tap while a panel opens goes nowhere).</summary>
 	private static T Shown<T>() where T : DynamicControl
 	{
@@ -194,13 +225,13 @@ public class J20AllianceAssaultTests
 
 	private const string Market = @"{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}, {""bkk"": ""b9"", ""bid"": 9, ""l"": 1, ""pid"": 9}";
 
-	private static ServerStandIn.GameServer Start(string extra, string buildings = Market, string city = null)
+	private static ServerStandIn.GameServer Start(string extra, string buildings = Market, string city = null, string units = null)
 	{
 		if (PanelManager.Instance != null)
 			PanelManager.CloseAll();
 		var state = GameRun.State(extra).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},")
 			.Replace(@"{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}", buildings).Replace(@"""rss"": []", @"""rss"": [{""rid"": 4, ""v"": 6000, ""g"": 0, ""c"": 20000, ""t"": 0, ""s"": 0}]")
-			.Replace(@"""lrr"": []", @"""lrr"": []" + (city == null ? "" : ", " + city));
+			.Replace(@"""lrr"": []", @"""lrr"": []" + (city == null ? "" : ", " + city)).Replace(@"""unt"": []", units ?? @"""unt"": []");
 		var server = GameRun.StartInCity(state);
 		lock (Lines)
 			Lines.Clear();

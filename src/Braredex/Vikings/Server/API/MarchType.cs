@@ -12,6 +12,7 @@ namespace Braredex.Vikings.Server.API
         Reinforce = Reinforcement,
         WarOfVikingsCapture = 3,
         WarOfVikingsJoin = 4,
+        AssaultJoin = WarOfVikingsJoin, // the party slot opens the join as WarOfVikingsJoin; WorldSendAssaultPanel joins on AssaultJoin
         MarchTypeClanShield = 5,
         SaveResources = 6,
         Combat = 7,
@@ -37,7 +38,6 @@ namespace Braredex.Vikings.Server.API
         SendResource = 29,
         strongholdScout = 30,
         WORLD_MONSTER = 31,
-        AssaultJoin = 32,
         Occupation = 33,
         Scout = 34,
         Onslaught = 35,
