@@ -254,6 +254,7 @@ namespace ServerStandIn
                     ["act.aas"] = (s, c) => Assault(s, c, a => { a["sid"] = 3; Broadcast("ass.upd", AssaultHead(a)); }),
                     ["act.asc"] = (s, c) => Assault(s, c, a => { List(State, "assaults").Remove(a); Broadcast("ass.del", new JsonObject { ["aid"] = Str(a, "aid") }); }),
                     ["act.aaj"] = AssaultJoin,
+                    ["act.apc"] = (s, c) => Assault(s, c, a => AssaultLeave(a, Num(c, "uid"))),
                     // J20 embassy: a city's "def" [{dkk, usr, unt, asid?}] (defenders in it); sentinel: the "world" by lid and level
                     ["act.dfr"] = DefenderReturn,
                     ["act.ksl2"] = (s, c) => Push(s, "wld.lcn2", new JsonObject { ["cs"] = Arr(List(State, "world").OfType<JsonObject>().Where(l =>
@@ -2001,6 +2002,17 @@ namespace ServerStandIn
             Broadcast("ass.upd", AssaultHead(assault));
             Enqueue(s, city, "mrq", march);
             return new JsonObject();
+        }
+
+        /// <summary>The user's party leaves the assault, which counts it no more (ass.upd).</summary>
+        private void AssaultLeave(JsonObject assault, long uid)
+        {
+            var party = List(assault, "pas").OfType<JsonObject>().FirstOrDefault(p => Num(p["usr"], "uid") == uid);
+            if (party == null) return;
+            List(assault, "pas").Remove(party);
+            assault["cu"] = Math.Max(0, Num(assault, "cu") - List(party, "unt").Sum(u => Num(u, "s")));
+            assault["cm"] = Math.Max(0, Num(assault, "cm") - 1);
+            Broadcast("ass.upd", AssaultHead(assault));
         }
 
         private JsonObject DefenderReturn(Session s, JsonObject c)

@@ -92,6 +92,22 @@ public class J20AllianceAssaultTests
 	}
 
 	[Fact]
+	public void TheCreatorExpelsAMemberFromTheAssault()
+	{
+		using (var server = Start(InAlliance + ", " + Assault, Market + @", {""bkk"": ""b18"", ""bid"": 18, ""l"": 1, ""pid"": 18}"))
+		{
+			PanelManager.OpenAssaultInfo();
+			Shown<AssaultListItem>().DetailsClick();
+			Assert.True(GameRun.RunUntil(() => Parties().Count(i => i.PlaceFilled) == 2));
+			Parties().Single(i => i.PlayerName == "Asa").Click();
+			Shown<AssaultPartyRemoveMember>().RemoveClick();
+			Shown<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.apc"",""aid"":""A1"",""cid"":1,""uid"":2}")));
+			Assert.True(GameRun.RunUntil(() => Parties().Count(i => i.PlaceFilled) == 1 && Parties().First().PlayerName == "Ragnar"));
+		}
+	}
+
+	[Fact]
 	public void SendingFoodToAMember()
 	{
 		using (var server = Start(InAlliance))
