@@ -663,6 +663,8 @@ namespace ServerStandIn
             if (queue == "lrr" || queue == "mrq" || queue == "rcq")
                 foreach (var unit in List(entry, "unt").OfType<JsonObject>())
                     UnitCount(owner, queue == "lrr" ? "lzr" : queue == "rcq" ? "rcv" : "unt", Num(unit, "uid"), Num(unit, "c"));
+            if (queue == "mrq" && entry["asid"] != null && Find(List(State, "assaults"), "aid", Str(entry, "asid")) is JsonObject assault)
+                AssaultLeave(assault, Num(User, "uid")); // J20: a cancelled assault party leaves its assault
             return CityId(owner, new JsonObject());
         }
 

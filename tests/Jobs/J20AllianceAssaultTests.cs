@@ -73,7 +73,7 @@ public class J20AllianceAssaultTests
 	private const string Warriors = @"""unt"": [{""uid"": 2, ""c"": 300}], ""her"": {""n"": ""Bjorn"", ""l"": 1, ""tid"": 1, ""sp"": 100, ""spm"": 100, ""mlt"": {}, ""arm"": [], ""skl"": []}";
 
 	[Fact]
-	public void JoiningAMembersAssaultSendsThePartyAndListsIt()
+	public void JoiningAMembersAssaultSendsThePartyAndWithdrawingTakesItOut()
 	{
 		using (var server = Start(InAlliance + ", " + AsasAssault, Market + @", {""bkk"": ""b18"", ""bid"": 18, ""l"": 1, ""pid"": 18}, {""bkk"": ""b3"", ""bid"": 3, ""l"": 1, ""pid"": 3}", null, Warriors))
 		{
@@ -88,6 +88,11 @@ public class J20AllianceAssaultTests
 			Assert.True(GameRun.RunUntil(() => Lines.Any(l => l.StartsWith(@"recv {""e"":""act.aaj"",""aid"":""A2"",""cid"":1,""h"":""true"",""unt"":[{""uid"":2,""c"":300}]"))));
 			Assert.True(GameRun.RunUntil(() => Parties().Count(i => i.PlaceFilled) == 2 && CoreBase.Game.User.CurrentCity.March.Values.Single().IsAssault));
 			Assert.Equal("Ragnar", Parties().ElementAt(1).PlayerName);
+			Parties().ElementAt(1).Click();
+			Shown<AssaultPartyInfoButtonsBlock>().CancelClick(); // withdraw
+			Shown<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mrc") && CoreBase.Game.User.CurrentCity.March.Count == 0));
+			Assert.True(GameRun.RunUntil(() => Parties().Count(i => i.PlaceFilled) == 1));
 		}
 	}
 
