@@ -23,7 +23,7 @@
 //   social {fb, gp} (linked services), socialAccounts {fb|gp: {n, cl, lid...}};
 //   materials [{mid, cls: [{cid, c}]}], jewels [{jid, cls: [{cid, c}]}],
 //   crafts [{ckk, aid, s, end}] (the forge), jewelCrafts [{jkk, tid, qid, s, end}] (the workshop's combining);
-//   requests [{mkk, tp, tm, usr: {uid, fn, aln}}]; battleMails [{mkk...}]; assaults [{aid, crt, mu, sid..., pas: [{mid, usr, unt, did}]}].
+//   requests [{mkk, tp, tm, usr: {uid, fn, aln}}]; battleMails [{mkk...}]; assaults [{aid, crt, mu, sid..., pas: [{mid, usr, unt, did}]}] (a new one's limits: assaultUnits, assaultMarches).
 // Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
 using System;
 using System.Collections.Generic;
@@ -253,6 +253,7 @@ namespace ServerStandIn
                     ["act.aao"] = (s, c) => Assault(s, c, a => s.Push("ass.pas", new JsonObject { ["aid"] = Str(a, "aid"), ["pas"] = Clone(a["pas"]) ?? new JsonArray() })),
                     ["act.aas"] = (s, c) => Assault(s, c, a => { a["sid"] = 3; Broadcast("ass.upd", AssaultHead(a)); }),
                     ["act.asc"] = (s, c) => Assault(s, c, a => { List(State, "assaults").Remove(a); Broadcast("ass.del", new JsonObject { ["aid"] = Str(a, "aid") }); }),
+                    ["act.aad"] = AssaultCreate,
                     ["act.aaj"] = AssaultJoin,
                     ["act.apc"] = (s, c) => Assault(s, c, a => AssaultLeave(a, Num(c, "uid"))),
                     // J20 embassy: a city's "def" [{dkk, usr, unt, asid?}] (defenders in it); sentinel: the "world" by lid and level
@@ -1978,14 +1979,42 @@ namespace ServerStandIn
             return new JsonObject();
         }
 
-        /// <summary>act.aaj {aid, cid, h, unt}: the units march to the assault's creator (mrq.add, its "asid" the assault) as a new
-        /// party of the assault, which counts them (ass.upd).</summary>
-        private JsonObject AssaultJoin(Session s, JsonObject c)
+        /// <summary>act.aad {cid, x, y, h, unt, tid}: the assault on the location's user, to start after the dictionary's assault timer tid
+        /// (its limits: the state's "assaultUnits", 10000, and "assaultMarches", 5); the units march to the target as its first party (ass.add).</summary>
+        private JsonObject AssaultCreate(Session s, JsonObject c)
         {
             var city = City(c);
+            var target = List(State, "world").OfType<JsonObject>().FirstOrDefault(l => Num(l, "lx") == Num(c, "x") && Num(l, "ly") == Num(c, "y"));
+            var dst = (JsonObject)Clone(target?["usr"]) ?? new JsonObject();
+            dst["lcn"] = new JsonObject { ["lx"] = Num(c, "x"), ["ly"] = Num(c, "y"), ["kid"] = Num(city, "kid") };
+            long now = Now(), time = (Dictionary["assaultTimer"] as JsonArray)?.OfType<JsonObject>().Where(t => Num(t, "timerId") == Num(c, "tid")).Select(t => Num(t, "seconds")).FirstOrDefault() ?? 0;
+            var assault = new JsonObject
+            {
+                ["aid"] = NewKey("a"), ["crt"] = new JsonObject { ["uid"] = Num(User, "uid"), ["fn"] = Str(User, "fn"), ["lcn"] = Clone(User["lcn"]) }, ["dst"] = dst,
+                ["mu"] = Num(State, "assaultUnits", 10000), ["cu"] = 0, ["mm"] = Num(State, "assaultMarches", 5), ["cm"] = 0, ["sid"] = 1, ["tid"] = Num(c, "tid"),
+                ["cts"] = now, ["cus"] = now, ["fts"] = now + time,
+            };
+            var reply = AssaultParty(s, c, assault, 8, dst, time);
+            if (reply == null) return null;
+            List(State, "assaults").Add(assault);
+            Broadcast("ass.add", new JsonObject { ["ass"] = new JsonArray(AssaultHead(assault)) });
+            return reply;
+        }
+
+        /// <summary>act.aaj {aid, cid, h, unt}: the units march to the assault's creator as a new party of the assault.</summary>
+        private JsonObject AssaultJoin(Session s, JsonObject c)
+        {
             var assault = Find(List(State, "assaults"), "aid", Str(c, "aid"));
+            return assault == null ? ErrorReply(s, 1) : AssaultParty(s, c, assault, 4, (JsonObject)assault["crt"], Num(State, "marchTime", 60));
+        }
+
+        /// <summary>The command's units (and hero) leave the city as a march of the type to the user (mrq.add, its "asid" the assault) and
+        /// join the assault as the player's party, which it counts (ass.upd).</summary>
+        private JsonObject AssaultParty(Session s, JsonObject c, JsonObject assault, long type, JsonObject to, long time)
+        {
+            var city = City(c);
             var units = (c["unt"] as JsonArray)?.OfType<JsonObject>().Where(u => Num(u, "c") > 0).ToList();
-            if (city == null || assault == null || units == null || units.Count == 0) return ErrorReply(s, 1);
+            if (city == null || units == null || units.Count == 0) return ErrorReply(s, 1);
             foreach (var unit in units)
             {
                 UnitCount(city, "unt", Num(unit, "uid"), -Num(unit, "c"));
@@ -1994,8 +2023,8 @@ namespace ServerStandIn
             }
             var march = new JsonObject
             {
-                ["mkk"] = NewKey("r"), ["mid"] = 4, ["did"] = 18, ["asid"] = Str(assault, "aid"), ["unt"] = Arr(units), ["h"] = Num(c, "h") != 0,
-                ["usr"] = Clone(assault["crt"]), ["s"] = Num(State, "marchTime", 60),
+                ["mkk"] = NewKey("r"), ["mid"] = type, ["did"] = 18, ["asid"] = Str(assault, "aid"), ["unt"] = Arr(units), ["h"] = Num(c, "h") != 0,
+                ["usr"] = Clone(to), ["s"] = time,
             };
             List(assault, "pas").Add(new JsonObject { ["mid"] = Str(march, "mkk"), ["usr"] = new JsonObject { ["uid"] = Num(User, "uid"), ["fn"] = Str(User, "fn") },
                 ["unt"] = Clone(march["unt"]), ["did"] = 18 });

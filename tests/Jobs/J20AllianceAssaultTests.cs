@@ -75,7 +75,7 @@ public class J20AllianceAssaultTests
 	[Fact]
 	public void JoiningAMembersAssaultSendsThePartyAndWithdrawingTakesItOut()
 	{
-		using (var server = Start(InAlliance + ", " + AsasAssault, Market + @", {""bkk"": ""b18"", ""bid"": 18, ""l"": 1, ""pid"": 18}, {""bkk"": ""b3"", ""bid"": 3, ""l"": 1, ""pid"": 3}", null, Warriors))
+		using (var server = Start(InAlliance + ", " + AsasAssault, Market + MilitaryBlock + CommandCenter, null, Warriors))
 		{
 			PanelManager.OpenAssaultInfo();
 			Shown<AssaultListItem>().DetailsClick();
@@ -93,6 +93,29 @@ public class J20AllianceAssaultTests
 			Shown<AlertContentElements>().YesClick();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mrc") && CoreBase.Game.User.CurrentCity.March.Count == 0));
 			Assert.True(GameRun.RunUntil(() => Parties().Count(i => i.PlaceFilled) == 1));
+		}
+	}
+
+	[Fact]
+	public void AnOnslaughtOnAPlayersCityFormsTheAssaultAndOpensItsDetails()
+	{
+		var world = @"""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0, ""n"": ""Name"", ""wid"": 1}], ""world"": [{""lx"": 10, ""ly"": 20, ""kid"": 1, ""lid"": 1, ""cid"": 1, ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}},
+			{""lx"": 12, ""ly"": 24, ""kid"": 1, ""lid"": 1, ""usr"": {""uid"": 9, ""fn"": ""Hakon"", ""cl"": 15, ""aln"": {""n"": """"}}}]";
+		using (var server = Start(InAlliance + ", " + world, Market + MilitaryBlock + CommandCenter, null, Warriors))
+		{
+			Ngui.gui.UpPanel.GoToUserCity();
+			Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentViewType == GUILocationType.World));
+			GameRun.Cell(12, 24).OnClick();
+			Shown<WorldEnemyUserButtonBlock>().CenterClick(); // onslaught
+			DynamicControl times = null; // the start time dialog (internal): its first time is chosen
+			Assert.True(GameRun.RunUntil(() => (times = Shown<DynamicControl>().GetChilds<DynamicControl>(true).FirstOrDefault(c => c.GetType().Name == "SelectAssaultStartTimeContent")) != null));
+			times.GetType().GetMethod("AssaultClick").Invoke(times, null);
+			var send = Shown<WorldSendBlock>();
+			send.ChooseAllClick();
+			Assert.True(GameRun.RunUntil(() => send.LastCount == 300));
+			send.SendClick();
+			Assert.True(GameRun.RunUntil(() => Lines.Any(l => l.StartsWith(@"recv {""e"":""act.aad"",""cid"":1,""x"":12,""y"":24,""h"":""true"",""unt"":[{""uid"":2,""c"":300}],""tid"":1"))));
+			Assert.True(GameRun.RunUntil(() => Parties().Count(i => i.PlaceFilled) == 1 && GameRun.Find<AssaultDetailsListTopItem>()?.UserTo == "Hakon"));
 		}
 	}
 
@@ -209,6 +232,10 @@ public class J20AllianceAssaultTests
 			Assert.DoesNotContain("act.ksl2", server.Received);
 		}
 	}
+
+	private const string MilitaryBlock = @", {""bkk"": ""b18"", ""bid"": 18, ""l"": 1, ""pid"": 18}";
+
+	private const string CommandCenter = @", {""bkk"": ""b3"", ""bid"": 3, ""l"": 1, ""pid"": 3}";
 
 	private const string Embassy = @", {""bkk"": ""b4"", ""bid"": 4, ""l"": 1, ""pid"": 4}";
 
