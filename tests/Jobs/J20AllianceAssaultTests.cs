@@ -109,6 +109,7 @@ public class J20AllianceAssaultTests
 			Shown<WorldEnemyUserButtonBlock>().CenterClick(); // onslaught
 			DynamicControl times = null; // the start time dialog (internal): its first time is chosen
 			Assert.True(GameRun.RunUntil(() => (times = Shown<DynamicControl>().GetChilds<DynamicControl>(true).FirstOrDefault(c => c.GetType().Name == "SelectAssaultStartTimeContent")) != null));
+			Assert.Equal(3, times.GetChilds<DynamicControl>(true).Count(c => c.GetType().Name == "AssaultStartTimeItem"));
 			times.GetType().GetMethod("AssaultClick").Invoke(times, null);
 			var send = Shown<WorldSendBlock>();
 			send.ChooseAllClick();
@@ -116,6 +117,7 @@ public class J20AllianceAssaultTests
 			send.SendClick();
 			Assert.True(GameRun.RunUntil(() => Lines.Any(l => l.StartsWith(@"recv {""e"":""act.aad"",""cid"":1,""x"":12,""y"":24,""h"":""true"",""unt"":[{""uid"":2,""c"":300}],""tid"":1"))));
 			Assert.True(GameRun.RunUntil(() => Parties().Count(i => i.PlaceFilled) == 1 && GameRun.Find<AssaultDetailsListTopItem>()?.UserTo == "Hakon"));
+			Assert.InRange(CoreBase.Game.User.CurrentCity.Assault.Values.Single().RemainingTime, 290, 300); // the first time: 5 minutes
 		}
 	}
 
