@@ -96,17 +96,28 @@ public class J20AllianceAssaultTests
 		}
 	}
 
+	/// <summary>The world around the city: Hakon's city at (12, 24), its level given.</summary>
+	private static string HakonsCity(int level)
+	{
+		return @"""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0, ""n"": ""Name"", ""wid"": 1}], ""world"": [{""lx"": 10, ""ly"": 20, ""kid"": 1, ""lid"": 1, ""cid"": 1, ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}},
+			{""lx"": 12, ""ly"": 24, ""kid"": 1, ""lid"": 1, ""usr"": {""uid"": 9, ""fn"": ""Hakon"", ""cl"": " + level + @", ""aln"": {""n"": """"}}}]";
+	}
+
+	/// <summary>Hakon's city tapped on the world map and its onslaught button.</summary>
+	private static void OnslaughtOnHakon()
+	{
+		Ngui.gui.UpPanel.GoToUserCity();
+		Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentViewType == GUILocationType.World));
+		GameRun.Cell(12, 24).OnClick();
+		Shown<WorldEnemyUserButtonBlock>().CenterClick();
+	}
+
 	[Fact]
 	public void AnOnslaughtOnAPlayersCityFormsTheAssaultAndOpensItsDetails()
 	{
-		var world = @"""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0, ""n"": ""Name"", ""wid"": 1}], ""world"": [{""lx"": 10, ""ly"": 20, ""kid"": 1, ""lid"": 1, ""cid"": 1, ""usr"": {""uid"": 1, ""fn"": ""Ragnar""}},
-			{""lx"": 12, ""ly"": 24, ""kid"": 1, ""lid"": 1, ""usr"": {""uid"": 9, ""fn"": ""Hakon"", ""cl"": 15, ""aln"": {""n"": """"}}}]";
-		using (var server = Start(InAlliance + ", " + world, Market + MilitaryBlock + CommandCenter, null, Warriors))
+		using (var server = Start(InAlliance + ", " + HakonsCity(15), Market + MilitaryBlock + CommandCenter, null, Warriors))
 		{
-			Ngui.gui.UpPanel.GoToUserCity();
-			Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentViewType == GUILocationType.World));
-			GameRun.Cell(12, 24).OnClick();
-			Shown<WorldEnemyUserButtonBlock>().CenterClick(); // onslaught
+			OnslaughtOnHakon();
 			DynamicControl times = null; // the start time dialog (internal): its first time is chosen
 			Assert.True(GameRun.RunUntil(() => (times = Shown<DynamicControl>().GetChilds<DynamicControl>(true).FirstOrDefault(c => c.GetType().Name == "SelectAssaultStartTimeContent")) != null));
 			Assert.Equal(3, times.GetChilds<DynamicControl>(true).Count(c => c.GetType().Name == "AssaultStartTimeItem"));
@@ -118,6 +129,20 @@ public class J20AllianceAssaultTests
 			Assert.True(GameRun.RunUntil(() => Lines.Any(l => l.StartsWith(@"recv {""e"":""act.aad"",""cid"":1,""x"":12,""y"":24,""h"":""true"",""unt"":[{""uid"":2,""c"":300}],""tid"":1"))));
 			Assert.True(GameRun.RunUntil(() => Parties().Count(i => i.PlaceFilled) == 1 && GameRun.Find<AssaultDetailsListTopItem>()?.UserTo == "Hakon"));
 			Assert.InRange(CoreBase.Game.User.CurrentCity.Assault.Values.Single().RemainingTime, 290, 300); // the first time: 5 minutes
+		}
+	}
+
+	[Fact]
+	public void AnOnslaughtWithoutAMilitaryBlockOnALowCityShowsTheRequirementsUnmet()
+	{
+		using (var server = Start(InAlliance + ", " + HakonsCity(5), Market + CommandCenter, null, Warriors))
+		{
+			OnslaughtOnHakon();
+			var requirements = Shown<AssaultRequirementsContent>();
+			Assert.Equal(new[] { false, true, false }, new[] { requirements.HasMilitaryBlock, requirements.IsAllianceMember, requirements.IsEnemySuitable });
+			Assert.Equal(Language.Message.InYourCityHaveToBeBuiltWarBlock, requirements.MilitaryBlockText);
+			GameRun.Wait();
+			Assert.DoesNotContain("act.aad", server.Received);
 		}
 	}
 
