@@ -256,6 +256,7 @@ namespace ServerStandIn
                     ["act.aad"] = AssaultCreate,
                     ["act.aaj"] = AssaultJoin,
                     ["act.apc"] = (s, c) => Assault(s, c, a => AssaultLeave(a, Num(c, "uid"))),
+                    ["act.aex"] = AssaultExtend,
                     // J20 embassy: a city's "def" [{dkk, usr, unt, asid?}] (defenders in it); sentinel: the "world" by lid and level
                     ["act.dfr"] = DefenderReturn,
                     ["act.ksl2"] = (s, c) => Push(s, "wld.lcn2", new JsonObject { ["cs"] = Arr(List(State, "world").OfType<JsonObject>().Where(l =>
@@ -2032,6 +2033,18 @@ namespace ServerStandIn
             assault["cm"] = Num(assault, "cm") + 1;
             Broadcast("ass.upd", AssaultHead(assault));
             Enqueue(s, city, "mrq", march);
+            return new JsonObject();
+        }
+
+        /// <summary>act.aex {aid, m}: the assault opens one more slot (mm, ass.upd), paid by a slot item (dictionary itemType 98) or, with
+        /// "m" true, its price; act.err when neither pays.</summary>
+        private JsonObject AssaultExtend(Session s, JsonObject c)
+        {
+            var assault = Find(List(State, "assaults"), "aid", Str(c, "aid"));
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemType") == 98);
+            if (assault == null || item == null || (Num(c, "m") == 1 ? !Pay(s, Num(item, "itemId"), 1) : !TakeItemOfType(98))) return ErrorReply(s, 1);
+            assault["mm"] = Num(assault, "mm") + 1;
+            Broadcast("ass.upd", AssaultHead(assault));
             return new JsonObject();
         }
 

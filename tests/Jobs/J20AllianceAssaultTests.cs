@@ -163,6 +163,25 @@ public class J20AllianceAssaultTests
 	}
 
 	[Fact]
+	public void TheSlotItemUnlocksOneMoreSlotOfTheAssault()
+	{
+		using (var server = Start(InAlliance + ", " + Assault.Replace(@"""mm"": 5", @"""mm"": 3") + @", ""items"": [{""iid"": 61, ""c"": 1}]", Market + MilitaryBlock))
+		{
+			PanelManager.OpenAssaultInfo();
+			Shown<AssaultListItem>().DetailsClick();
+			Assert.True(GameRun.RunUntil(() => Parties().Count(i => i.PlaceFilled) == 2));
+			Parties().Last().ButtonClick(); // the fourth slot, blocked
+			var unlock = Shown<UnlockAssaultSlotContent>();
+			Assert.Equal("1", unlock.Count); // the slot item held
+			Assert.False(unlock.BuyButtonVisible);
+			unlock.Use();
+			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.aex"",""aid"":""A1"",""m"":""false""}")));
+			Assert.True(GameRun.RunUntil(() => Parties().Count(i => i.ItemState != AssaultPartyListItem.PartyItemState.Blocked) == 4 && Parties().Count() == 5));
+			Assert.True(GameRun.RunUntil(() => DataHelper.GetUserItem(61) == null || DataHelper.GetUserItem(61).Count == 0));
+		}
+	}
+
+	[Fact]
 	public void SendingFoodToAMember()
 	{
 		using (var server = Start(InAlliance))
