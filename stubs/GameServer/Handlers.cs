@@ -688,6 +688,8 @@ namespace ServerStandIn
             entry.Remove("end");
             entry["t"] = 0;
             Broadcast(queue == "rcq" ? "rcv.del" : queue + ".del", CityId(owner, new JsonObject { [queue == "rcq" ? "lrr" : queue] = new JsonArray(Clone(entry)) }));
+            if (queue == "mrq" && Num(entry, "mid") == 4 && Find(List(State, "assaults"), "aid", Str(entry, "asid")) is JsonObject assault)
+                return AssaultArrive(owner, assault, entry); // J20: a joined party waits at its assault's creator
             if (queue == "lrr" || queue == "mrq" || queue == "rcq")
             {
                 foreach (var unit in List(entry, "unt").OfType<JsonObject>())
@@ -2048,6 +2050,25 @@ namespace ServerStandIn
             return new JsonObject();
         }
 
+        /// <summary>A party's march has reached the assault's creator: the party waits there (did 20, ass.pup, ass.pre) and its troops stand
+        /// in the creator's city (rnf.add, with the assault's "asid").</summary>
+        private KeyValuePair<string, JsonObject> AssaultArrive(JsonObject city, JsonObject assault, JsonObject march)
+        {
+            var party = Find(List(assault, "pas"), "mid", Str(march, "mkk"));
+            if (party != null)
+            {
+                party["did"] = 20;
+                var update = (JsonObject)Clone(party);
+                update["aid"] = Str(assault, "aid");
+                Broadcast("ass.pup", update);
+                Broadcast("ass.pre", new JsonObject { ["aid"] = Str(assault, "aid"), ["uid"] = Num(User, "uid") });
+            }
+            var reinforce = new JsonObject { ["rkk"] = Str(march, "mkk"), ["asid"] = Str(assault, "aid"), ["usr"] = Clone(march["usr"]), ["unt"] = Clone(march["unt"]), ["h"] = Num(march, "h") != 0 };
+            List(city, "rnf").Add(reinforce);
+            Broadcast("rnf.add", CityId(city, new JsonObject { ["rnf"] = new JsonArray(Clone(reinforce)) }));
+            return new KeyValuePair<string, JsonObject>("rnf", reinforce);
+        }
+
         /// <summary>The user's party leaves the assault, which counts it no more (ass.upd).</summary>
         private void AssaultLeave(JsonObject assault, long uid)
         {
@@ -2077,6 +2098,8 @@ namespace ServerStandIn
             if (reinforce == null) return ErrorReply(s, 1);
             List(city, "rnf").Remove(reinforce);
             Broadcast("rnf.del", CityId(city, new JsonObject { ["rnf"] = new JsonArray(new JsonObject { ["rkk"] = Str(reinforce, "rkk") }) }));
+            if (reinforce["asid"] != null && Find(List(State, "assaults"), "aid", Str(reinforce, "asid")) is JsonObject assault)
+                AssaultLeave(assault, Num(User, "uid")); // J20: a withdrawn assault party leaves its assault
             return Enqueue(s, city, "mrq", new JsonObject
             {
                 ["mkk"] = NewKey("r"), ["mid"] = 2, ["did"] = 13, ["unt"] = Clone(reinforce["unt"]), ["h"] = Num(reinforce, "h") != 0,

@@ -147,6 +147,31 @@ public class J20AllianceAssaultTests
 	}
 
 	[Fact]
+	public void AJoinedPartyReachesTheCreatorWaitsThereAndWithdrawsFromThere()
+	{
+		using (var server = Start(InAlliance + ", " + AsasAssault + @", ""marchTime"": 1", Market + MilitaryBlock + CommandCenter, null, Warriors))
+		{
+			PanelManager.OpenAssaultInfo();
+			Shown<AssaultListItem>().DetailsClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AssaultPartyListItem>()?.PlaceFilled == true));
+			Parties().ElementAt(1).ButtonClick();
+			var send = Shown<WorldSendBlock>();
+			send.ChooseAllClick();
+			Assert.True(GameRun.RunUntil(() => send.LastCount == 300));
+			send.SendClick();
+			var city = CoreBase.Game.User.CurrentCity;
+			Assert.True(GameRun.RunUntil(() => city.March.Count == 1));
+			Assert.True(GameRun.RunUntil(() => city.March.Count == 0 && DataHelper.GetAssaultReinforce("A2") != null, 10)); // arrived
+			Assert.Contains(Lines, l => l.StartsWith(@"send {""e"":""ass.pre"",""aid"":""A2"",""uid"":1"));
+			Assert.Equal(0, city.Units.Values.Sum(u => u.Count)); // the troops stay out
+			Parties().ElementAt(1).Click();
+			Shown<AssaultPartyInfoButtonsBlock>().CancelClick(); // withdraw
+			Shown<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.rnr") && Parties().Count(i => i.PlaceFilled) == 1));
+		}
+	}
+
+	[Fact]
 	public void TheCreatorExpelsAMemberFromTheAssault()
 	{
 		using (var server = Start(InAlliance + ", " + Assault, Market + @", {""bkk"": ""b18"", ""bid"": 18, ""l"": 1, ""pid"": 18}"))
