@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Xunit;
 
 // J20: assaults, sending resources, the embassy (defenders in the city) and the sentinel (locations around).
@@ -253,6 +254,24 @@ public class J20AllianceAssaultTests
 			Shown<AlertContentElements>().YesClick();
 			Assert.True(GameRun.RunUntil(() => Lines.Contains(@"recv {""e"":""act.dfr"",""cid"":1,""dkk"":""d1""}")));
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<EmbassyContent>() != null && !GameRun.Find<EmbassyContent>().GetChilds<EmbassyClassListItem>(true).Any()));
+		}
+	}
+
+	[Fact]
+	public void EmbassyListsAReinforcementArrivingChangingAndLeaving()
+	{
+		using (var server = Start(InAlliance, Market + Embassy, Defenders))
+		{
+			PanelManager.OpenEmbassyPanel();
+			Shown<EmbassyClassListItem>();
+			System.Func<string[]> listed = () => GameRun.Find<EmbassyContent>()?.GetChilds<EmbassyClassListItem>(true).Select(i => i.NameValue + " " + i.UnitsValue).ToArray();
+			server.Push("def.add", JsonNode.Parse(@"{""cid"": 1, ""def"": [{""dkk"": ""d3"", ""usr"": {""uid"": 4, ""fn"": ""Leif"", ""pwr"": 10}, ""unt"": [{""uid"": 1, ""s"": 150}]}]}").AsObject());
+			Assert.True(GameRun.RunUntil(() => listed()?.Length == 2), string.Join(", ", listed() ?? new string[0]));
+			Assert.Contains("Leif 150", listed());
+			server.Push("def.upd", JsonNode.Parse(@"{""cid"": 1, ""def"": [{""dkk"": ""d3"", ""usr"": {""uid"": 4, ""fn"": ""Leif"", ""pwr"": 10}, ""unt"": [{""uid"": 1, ""s"": 120}]}]}").AsObject());
+			Assert.True(GameRun.RunUntil(() => listed()?.Contains("Leif 120") == true), string.Join(", ", listed() ?? new string[0]));
+			server.Push("def.del", JsonNode.Parse(@"{""cid"": 1, ""def"": [{""dkk"": ""d3""}]}").AsObject());
+			Assert.True(GameRun.RunUntil(() => listed()?.SequenceEqual(new[] { "Asa 300" }) == true), string.Join(", ", listed() ?? new string[0]));
 		}
 	}
 
