@@ -208,15 +208,19 @@ public class J20AllianceAssaultTests
 	}
 
 	[Fact]
-	public void SendingFoodToAMember()
+	public void SendingFoodAndStoneToAMember()
 	{
 		using (var server = Start(InAlliance))
 		{
 			var send = OpenSendResources();
-			send.GetChilds<SendResourceItem>(true).First().Slider.SetSelectedCount(1000);
+			var items = send.GetChilds<SendResourceItem>(true).ToList(); // food, wood, metal, stone, silver
+			items[0].Slider.SetSelectedCount(1000);
+			items[3].Slider.SetSelectedCount(500);
 			send.GetChilds<SendResourceBlock>(true).First().OnSendClickHandler();
-			Assert.True(GameRun.RunUntil(() => Lines.Any(l => l.StartsWith(@"recv {""e"":""act.msa"",""cid"":1,""x"":30,""y"":40,""rss"":[{""rid"":4,""v"":1000}]"))));
-			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Resources[Braredex.Vikings.Server.API.Dictionary.ResourceType.Food].Value < 6000));
+			Assert.True(GameRun.RunUntil(() => Lines.Any(l => l.StartsWith(@"recv {""e"":""act.msa"",""cid"":1,""x"":30,""y"":40,""rss"":[{""rid"":4,""v"":1000},{""rid"":2,""v"":500}]"))),
+				string.Join("\n", Lines.Where(l => l.Contains("act.msa"))));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Resources[Braredex.Vikings.Server.API.Dictionary.ResourceType.Food].Value < 6000
+				&& CoreBase.Game.User.CurrentCity.Resources[Braredex.Vikings.Server.API.Dictionary.ResourceType.Stone].Value < 3000));
 		}
 	}
 
@@ -368,7 +372,8 @@ public class J20AllianceAssaultTests
 		if (PanelManager.Instance != null)
 			PanelManager.CloseAll();
 		var state = GameRun.State(extra).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},")
-			.Replace(@"{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}", buildings).Replace(@"""rss"": []", @"""rss"": [{""rid"": 4, ""v"": 6000, ""g"": 0, ""c"": 20000, ""t"": 0, ""s"": 0}]")
+			.Replace(@"{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}", buildings).Replace(@"""rss"": []", @"""rss"": [{""rid"": 4, ""v"": 6000, ""g"": 0, ""c"": 20000, ""t"": 0, ""s"": 0},
+				{""rid"": 2, ""v"": 3000, ""g"": 0, ""c"": 20000, ""t"": 0, ""s"": 0}]")
 			.Replace(@"""lrr"": []", @"""lrr"": []" + (city == null ? "" : ", " + city)).Replace(@"""unt"": []", units ?? @"""unt"": []");
 		var server = GameRun.StartInCity(state);
 		lock (Lines)
