@@ -365,6 +365,7 @@ namespace ServerStandIn
                     s.Push("sit.upd", new JsonObject { ["itm"] = Clone(sale) });
                 if (OwnAlliance["shi"] is JsonArray history)
                     s.Push("shc.upd", new JsonObject { ["c"] = history.Count });
+                s.Push("ass.cnt", AssaultCount()); // J20
             }
             if (State["bookmarks"] is JsonArray bookmarks)
                 s.Push("bkm.add", new JsonObject { ["bkm"] = Clone(bookmarks) });
@@ -2034,6 +2035,7 @@ namespace ServerStandIn
             assault["cu"] = Num(assault, "cu") + units.Sum(u => Num(u, "c"));
             assault["cm"] = Num(assault, "cm") + 1;
             Broadcast("ass.upd", AssaultHead(assault));
+            Broadcast("ass.cnt", AssaultCount());
             Enqueue(s, city, "mrq", march);
             return new JsonObject();
         }
@@ -2069,6 +2071,13 @@ namespace ServerStandIn
             return new KeyValuePair<string, JsonObject>("rnf", reinforce);
         }
 
+        /// <summary>ass.cnt: how many assaults the user may join (not in them, a slot free).</summary>
+        private JsonObject AssaultCount()
+        {
+            return new JsonObject { ["jc"] = List(State, "assaults").OfType<JsonObject>().Count(a => List(a, "pas").Count < Num(a, "mm")
+                && !List(a, "pas").OfType<JsonObject>().Any(p => Num(p["usr"], "uid") == Num(User, "uid"))) };
+        }
+
         /// <summary>The user's party leaves the assault, which counts it no more (ass.upd).</summary>
         private void AssaultLeave(JsonObject assault, long uid)
         {
@@ -2078,6 +2087,7 @@ namespace ServerStandIn
             assault["cu"] = Math.Max(0, Num(assault, "cu") - List(party, "unt").Sum(u => Num(u, "s")));
             assault["cm"] = Math.Max(0, Num(assault, "cm") - 1);
             Broadcast("ass.upd", AssaultHead(assault));
+            Broadcast("ass.cnt", AssaultCount());
         }
 
         private JsonObject DefenderReturn(Session s, JsonObject c)

@@ -78,6 +78,7 @@ public class J20AllianceAssaultTests
 	{
 		using (var server = Start(InAlliance + ", " + AsasAssault, Market + MilitaryBlock + CommandCenter, null, Warriors))
 		{
+			Assert.Equal(1, CoreBase.Game.User.AssaultCount.JoinCount); // the clan menu's onslaught count: one to join
 			PanelManager.OpenAssaultInfo();
 			Shown<AssaultListItem>().DetailsClick();
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<AssaultPartyListItem>()?.PlaceFilled == true));
@@ -86,7 +87,7 @@ public class J20AllianceAssaultTests
 			send.ChooseAllClick();
 			Assert.True(GameRun.RunUntil(() => send.LastCount == 300));
 			send.SendClick();
-			Assert.True(GameRun.RunUntil(() => Lines.Any(l => l.StartsWith(@"recv {""e"":""act.aaj"",""aid"":""A2"",""cid"":1,""h"":""true"",""unt"":[{""uid"":2,""c"":300}]"))));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.AssaultCount.JoinCount == 0 && Lines.Any(l => l.StartsWith(@"recv {""e"":""act.aaj"",""aid"":""A2"",""cid"":1,""h"":""true"",""unt"":[{""uid"":2,""c"":300}]"))));
 			Assert.True(GameRun.RunUntil(() => Parties().Count(i => i.PlaceFilled) == 2 && CoreBase.Game.User.CurrentCity.March.Values.Single().IsAssault));
 			Assert.Equal("Ragnar", Parties().ElementAt(1).PlayerName);
 			Parties().ElementAt(1).Click();
