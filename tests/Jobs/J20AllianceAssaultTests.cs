@@ -53,6 +53,22 @@ public class J20AllianceAssaultTests
 	}
 
 	[Fact]
+	public void TheDetailsInfoButtonShowsTheTargetsCard()
+	{
+		using (var server = Start(InAlliance + ", " + Assault + @", ""players"": [{""uid"": 9, ""fn"": ""Hakon"", ""lcn"": {""lx"": 50, ""ly"": 60, ""kid"": 1}}],
+			""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0}], ""statistics"": [{""uid"": 9, ""stt"": [" + string.Join(", ", System.Enum.GetValues(typeof(Braredex.Vikings.Server.API.StatisticType))
+			.Cast<int>().Distinct().Select(sid => @"{""sid"": " + sid + @", ""c"": 0}")) + "]}]", Market + MilitaryBlock))
+		{
+			PanelManager.OpenAssaultInfo();
+			Shown<AssaultListItem>().DetailsClick();
+			Shown<AssaultDetailsListTopItem>().RightInfoBtnClick();
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is EnemyPlayerPanel && !PanelManager.Instance.IsPanelOpening));
+			Assert.Equal("Hakon", PanelManager.Instance.ActivePanel.Data.Get<Data.UserStatistic>("user").User.Name);
+			Assert.Contains(@"recv {""e"":""act.stt"",""uid"":9}", Lines);
+		}
+	}
+
+	[Fact]
 	public void CancelledAssaultLeavesTheList()
 	{
 		using (var server = Start(InAlliance + ", " + Assault, Market + @", {""bkk"": ""b18"", ""bid"": 18, ""l"": 1, ""pid"": 18}"))
