@@ -2000,6 +2000,7 @@ namespace ServerStandIn
             };
             var reply = AssaultParty(s, c, assault, 8, dst, time);
             if (reply == null) return null;
+            assault["mkk"] = Str((JsonObject)List(assault, "pas")[0], "mid"); // the creator's march: the assault's speed-up
             List(State, "assaults").Add(assault);
             Broadcast("ass.add", new JsonObject { ["ass"] = new JsonArray(AssaultHead(assault)) });
             return reply;

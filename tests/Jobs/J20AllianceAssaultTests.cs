@@ -147,6 +147,10 @@ public class J20AllianceAssaultTests
 			Assert.True(GameRun.RunUntil(() => Lines.Any(l => l.StartsWith(@"recv {""e"":""act.aad"",""cid"":1,""x"":12,""y"":24,""h"":""true"",""unt"":[{""uid"":2,""c"":300}],""tid"":1"))));
 			Assert.True(GameRun.RunUntil(() => Parties().Count(i => i.PlaceFilled) == 1 && GameRun.Find<AssaultDetailsListTopItem>()?.UserTo == "Hakon"));
 			Assert.InRange(CoreBase.Game.User.CurrentCity.Assault.Values.Single().RemainingTime, 290, 300); // the first time: 5 minutes
+			Shown<AssaultDetailsListTopItem>().SpeedClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<MarchSpeedupPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Wait();
+			Assert.NotNull(GameRun.Panel<MarchSpeedupPanel>());
 		}
 	}
 
