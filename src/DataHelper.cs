@@ -1629,10 +1629,10 @@ public static class DataHelper
         }
     }
 
-    /// <summary>A march shown among the city's marches: not an assault's (those are shown with the assault).</summary>
+    /// <summary>A march shown among the city's marches (an assault's too: tapping it opens the assault).</summary>
     public static bool IsCommonMarch(MarchBaseData march)
     {
-        return march != null && !march.IsAssault;
+        return march != null;
     }
 
     /// <summary>The foreign march is sent by a member of the player's alliance.</summary>

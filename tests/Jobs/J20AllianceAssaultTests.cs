@@ -151,6 +151,10 @@ public class J20AllianceAssaultTests
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<MarchSpeedupPanel>() != null && !PanelManager.Instance.IsPanelOpening));
 			GameRun.Wait();
 			Assert.NotNull(GameRun.Panel<MarchSpeedupPanel>());
+			PanelManager.CloseAll();
+			PanelManager.OpenMarchPanel(); // the Command Center lists the assault's march; tapping it opens the assault
+			Shown<CommandCenterMarchItem>().DetailsClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<DynamicPanel>()?.Data.Get<AssaultData>("AssaultData")?.UserDestination.Name == "Hakon"));
 		}
 	}
 
