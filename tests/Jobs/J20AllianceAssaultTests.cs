@@ -250,6 +250,21 @@ public class J20AllianceAssaultTests
 	}
 
 	[Fact]
+	public void HelpOnAMembersCityOpensTheSendResourcesPanelForHer()
+	{
+		using (var server = Start(InAlliance + ", " + HakonsCity(5).Replace(@"""uid"": 9, ""fn"": ""Hakon"", ""cl"": 5, ""aln"": {""n"": """"}", @"""uid"": 2, ""fn"": ""Asa"", ""aln"": {""aid"": 1, ""n"": ""Wolves""}"),
+			Market + CommandCenter))
+		{
+			Ngui.gui.UpPanel.GoToUserCity();
+			Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentViewType == GUILocationType.World));
+			GameRun.Cell(12, 24).OnClick();
+			Shown<WorldEnemyUserButtonBlock>().RightClick(); // help
+			Shown<SendResourcesPanel>();
+			Assert.Equal("Asa", GameRun.Panel<SendResourcesPanel>().Data.Get<Data.AllianceMemberData>("user")?.User.Name);
+		}
+	}
+
+	[Fact]
 	public void NoMilitaryBlockOrNothingSelectedAlertsAndSendsNothing()
 	{
 		using (var server = Start(InAlliance))
