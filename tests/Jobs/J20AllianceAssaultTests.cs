@@ -383,7 +383,7 @@ public class J20AllianceAssaultTests
 	private static SendResourcesPanel OpenSendResources()
 	{
 		PanelManager.CloseAll();
-		Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening));
+		Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && CoreBase.Game.User.AllianceMembers?.List.Any(m => m.User.Name == "Asa") == true));
 		PanelManager.OpenSendResourcePanel(CoreBase.Game.User.AllianceMembers.List.First(m => m.User.Name == "Asa"), CoreBase.Game.User.CurrentCityId);
 		return Shown<SendResourcesPanel>();
 	}
