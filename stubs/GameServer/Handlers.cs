@@ -23,7 +23,7 @@
 //   social {fb, gp} (linked services), socialAccounts {fb|gp: {n, cl, lid...}};
 //   materials [{mid, cls: [{cid, c}]}], jewels [{jid, cls: [{cid, c}]}],
 //   crafts [{ckk, aid, s, end}] (the forge), jewelCrafts [{jkk, tid, qid, s, end}] (the workshop's combining);
-//   requests [{mkk, tp, tm, usr: {uid, fn, aln}}]; battleMails [{mkk...}]; assaults [{aid, crt, mu, sid..., pas: [{mid, usr, unt, did}]}].
+//   requests [{mkk, tp, tm, usr: {uid, fn, aln}}]; battleMails [{mkk...}]; assaults [{aid, crt, mu, sid..., pas: [{mid, usr, unt, did}]}] (a new one's limits: assaultUnits, assaultMarches).
 // Queue entries hold "end" (unix seconds); "t" (seconds left) is worked out when they are sent.
 using System;
 using System.Collections.Generic;
@@ -254,6 +254,10 @@ namespace ServerStandIn
                     ["act.aao"] = (s, c) => Assault(s, c, a => s.Push("ass.pas", new JsonObject { ["aid"] = Str(a, "aid"), ["pas"] = Clone(a["pas"]) ?? new JsonArray() })),
                     ["act.aas"] = (s, c) => Assault(s, c, a => { a["sid"] = 3; Broadcast("ass.upd", AssaultHead(a)); }),
                     ["act.asc"] = (s, c) => Assault(s, c, a => { List(State, "assaults").Remove(a); Broadcast("ass.del", new JsonObject { ["aid"] = Str(a, "aid") }); }),
+                    ["act.aad"] = AssaultCreate,
+                    ["act.aaj"] = AssaultJoin,
+                    ["act.apc"] = (s, c) => Assault(s, c, a => AssaultLeave(a, Num(c, "uid"))),
+                    ["act.aex"] = AssaultExtend,
                     // J20 embassy: a city's "def" [{dkk, usr, unt, asid?}] (defenders in it); sentinel: the "world" by lid and level
                     ["act.dfr"] = DefenderReturn,
                     ["act.ksl2"] = (s, c) => Push(s, "wld.lcn2", new JsonObject { ["cs"] = Arr(List(State, "world").OfType<JsonObject>().Where(l =>
@@ -362,6 +366,7 @@ namespace ServerStandIn
                     s.Push("sit.upd", new JsonObject { ["itm"] = Clone(sale) });
                 if (OwnAlliance["shi"] is JsonArray history)
                     s.Push("shc.upd", new JsonObject { ["c"] = history.Count });
+                s.Push("ass.cnt", AssaultCount()); // J20
             }
             if (State["bookmarks"] is JsonArray bookmarks)
                 s.Push("bkm.add", new JsonObject { ["bkm"] = Clone(bookmarks) });
@@ -662,6 +667,8 @@ namespace ServerStandIn
             if (queue == "lrr" || queue == "mrq" || queue == "rcq")
                 foreach (var unit in List(entry, "unt").OfType<JsonObject>())
                     UnitCount(owner, queue == "lrr" ? "lzr" : queue == "rcq" ? "rcv" : "unt", Num(unit, "uid"), Num(unit, "c"));
+            if (queue == "mrq" && entry["asid"] != null && Find(List(State, "assaults"), "aid", Str(entry, "asid")) is JsonObject assault)
+                AssaultLeave(assault, Num(User, "uid")); // J20: a cancelled assault party leaves its assault
             return CityId(owner, new JsonObject());
         }
 
@@ -683,6 +690,8 @@ namespace ServerStandIn
             entry.Remove("end");
             entry["t"] = 0;
             Broadcast(queue == "rcq" ? "rcv.del" : queue + ".del", CityId(owner, new JsonObject { [queue == "rcq" ? "lrr" : queue] = new JsonArray(Clone(entry)) }));
+            if (queue == "mrq" && Num(entry, "mid") == 4 && Find(List(State, "assaults"), "aid", Str(entry, "asid")) is JsonObject assault)
+                return AssaultArrive(owner, assault, entry); // J20: a joined party waits at its assault's creator
             if (queue == "lrr" || queue == "mrq" || queue == "rcq")
             {
                 foreach (var unit in List(entry, "unt").OfType<JsonObject>())
@@ -1984,6 +1993,114 @@ namespace ServerStandIn
             return new JsonObject();
         }
 
+        /// <summary>act.aad {cid, x, y, h, unt, tid}: the assault on the location's user, to start after the dictionary's assault timer tid
+        /// (its limits: the state's "assaultUnits", 10000, and "assaultMarches", 5); the units march to the target as its first party (ass.add).</summary>
+        private JsonObject AssaultCreate(Session s, JsonObject c)
+        {
+            var city = City(c);
+            var target = List(State, "world").OfType<JsonObject>().FirstOrDefault(l => Num(l, "lx") == Num(c, "x") && Num(l, "ly") == Num(c, "y"));
+            var dst = (JsonObject)Clone(target?["usr"]) ?? new JsonObject();
+            dst["lcn"] = new JsonObject { ["lx"] = Num(c, "x"), ["ly"] = Num(c, "y"), ["kid"] = Num(city, "kid") };
+            long now = Now(), time = (Dictionary["assaultTimer"] as JsonArray)?.OfType<JsonObject>().Where(t => Num(t, "timerId") == Num(c, "tid")).Select(t => Num(t, "seconds")).FirstOrDefault() ?? 0;
+            var assault = new JsonObject
+            {
+                ["aid"] = NewKey("a"), ["crt"] = new JsonObject { ["uid"] = Num(User, "uid"), ["fn"] = Str(User, "fn"), ["lcn"] = Clone(User["lcn"]) }, ["dst"] = dst,
+                ["mu"] = Num(State, "assaultUnits", 10000), ["cu"] = 0, ["mm"] = Num(State, "assaultMarches", 5), ["cm"] = 0, ["sid"] = 1, ["tid"] = Num(c, "tid"),
+                ["cts"] = now, ["cus"] = now, ["fts"] = now + time,
+            };
+            var reply = AssaultParty(s, c, assault, 8, dst, time);
+            if (reply == null) return null;
+            assault["mkk"] = Str((JsonObject)List(assault, "pas")[0], "mid"); // the creator's march: the assault's speed-up
+            List(State, "assaults").Add(assault);
+            Broadcast("ass.add", new JsonObject { ["ass"] = new JsonArray(AssaultHead(assault)) });
+            return reply;
+        }
+
+        /// <summary>act.aaj {aid, cid, h, unt}: the units march to the assault's creator as a new party of the assault.</summary>
+        private JsonObject AssaultJoin(Session s, JsonObject c)
+        {
+            var assault = Find(List(State, "assaults"), "aid", Str(c, "aid"));
+            return assault == null ? ErrorReply(s, 1) : AssaultParty(s, c, assault, 4, (JsonObject)assault["crt"], Num(State, "marchTime", 60));
+        }
+
+        /// <summary>The command's units (and hero) leave the city as a march of the type to the user (mrq.add, its "asid" the assault) and
+        /// join the assault as the player's party, which it counts (ass.upd).</summary>
+        private JsonObject AssaultParty(Session s, JsonObject c, JsonObject assault, long type, JsonObject to, long time)
+        {
+            var city = City(c);
+            var units = (c["unt"] as JsonArray)?.OfType<JsonObject>().Where(u => Num(u, "c") > 0).ToList();
+            if (city == null || units == null || units.Count == 0) return ErrorReply(s, 1);
+            foreach (var unit in units)
+            {
+                UnitCount(city, "unt", Num(unit, "uid"), -Num(unit, "c"));
+                unit["t"] = Num(unit, "c");
+                unit["s"] = Num(unit, "c");
+            }
+            var march = new JsonObject
+            {
+                ["mkk"] = NewKey("r"), ["mid"] = type, ["did"] = 18, ["asid"] = Str(assault, "aid"), ["unt"] = Arr(units), ["h"] = Num(c, "h") != 0,
+                ["usr"] = Clone(to), ["s"] = time,
+            };
+            List(assault, "pas").Add(new JsonObject { ["mid"] = Str(march, "mkk"), ["usr"] = new JsonObject { ["uid"] = Num(User, "uid"), ["fn"] = Str(User, "fn") },
+                ["unt"] = Clone(march["unt"]), ["did"] = 18 });
+            assault["cu"] = Num(assault, "cu") + units.Sum(u => Num(u, "c"));
+            assault["cm"] = Num(assault, "cm") + 1;
+            Broadcast("ass.upd", AssaultHead(assault));
+            Broadcast("ass.cnt", AssaultCount());
+            Enqueue(s, city, "mrq", march);
+            return new JsonObject();
+        }
+
+        /// <summary>act.aex {aid, m}: the assault opens one more slot (mm, ass.upd), paid by a slot item (dictionary itemType 98) or, with
+        /// "m" true, its price; act.err when neither pays.</summary>
+        private JsonObject AssaultExtend(Session s, JsonObject c)
+        {
+            var assault = Find(List(State, "assaults"), "aid", Str(c, "aid"));
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemType") == 98);
+            if (assault == null || item == null || (Num(c, "m") == 1 ? !Pay(s, Num(item, "itemId"), 1) : !TakeItemOfType(98))) return ErrorReply(s, 1);
+            assault["mm"] = Num(assault, "mm") + 1;
+            Broadcast("ass.upd", AssaultHead(assault));
+            return new JsonObject();
+        }
+
+        /// <summary>A party's march has reached the assault's creator: the party waits there (did 20, ass.pup, ass.pre) and its troops stand
+        /// in the creator's city (rnf.add, with the assault's "asid").</summary>
+        private KeyValuePair<string, JsonObject> AssaultArrive(JsonObject city, JsonObject assault, JsonObject march)
+        {
+            var party = Find(List(assault, "pas"), "mid", Str(march, "mkk"));
+            if (party != null)
+            {
+                party["did"] = 20;
+                var update = (JsonObject)Clone(party);
+                update["aid"] = Str(assault, "aid");
+                Broadcast("ass.pup", update);
+                Broadcast("ass.pre", new JsonObject { ["aid"] = Str(assault, "aid"), ["uid"] = Num(User, "uid") });
+            }
+            var reinforce = new JsonObject { ["rkk"] = Str(march, "mkk"), ["asid"] = Str(assault, "aid"), ["usr"] = Clone(march["usr"]), ["unt"] = Clone(march["unt"]), ["h"] = Num(march, "h") != 0 };
+            List(city, "rnf").Add(reinforce);
+            Broadcast("rnf.add", CityId(city, new JsonObject { ["rnf"] = new JsonArray(Clone(reinforce)) }));
+            return new KeyValuePair<string, JsonObject>("rnf", reinforce);
+        }
+
+        /// <summary>ass.cnt: how many assaults the user may join (not in them, a slot free).</summary>
+        private JsonObject AssaultCount()
+        {
+            return new JsonObject { ["jc"] = List(State, "assaults").OfType<JsonObject>().Count(a => List(a, "pas").Count < Num(a, "mm")
+                && !List(a, "pas").OfType<JsonObject>().Any(p => Num(p["usr"], "uid") == Num(User, "uid"))) };
+        }
+
+        /// <summary>The user's party leaves the assault, which counts it no more (ass.upd).</summary>
+        private void AssaultLeave(JsonObject assault, long uid)
+        {
+            var party = List(assault, "pas").OfType<JsonObject>().FirstOrDefault(p => Num(p["usr"], "uid") == uid);
+            if (party == null) return;
+            List(assault, "pas").Remove(party);
+            assault["cu"] = Math.Max(0, Num(assault, "cu") - List(party, "unt").Sum(u => Num(u, "s")));
+            assault["cm"] = Math.Max(0, Num(assault, "cm") - 1);
+            Broadcast("ass.upd", AssaultHead(assault));
+            Broadcast("ass.cnt", AssaultCount());
+        }
+
         private JsonObject DefenderReturn(Session s, JsonObject c)
         {
             var city = City(c);
@@ -2002,6 +2119,8 @@ namespace ServerStandIn
             if (reinforce == null) return ErrorReply(s, 1);
             List(city, "rnf").Remove(reinforce);
             Broadcast("rnf.del", CityId(city, new JsonObject { ["rnf"] = new JsonArray(new JsonObject { ["rkk"] = Str(reinforce, "rkk") }) }));
+            if (reinforce["asid"] != null && Find(List(State, "assaults"), "aid", Str(reinforce, "asid")) is JsonObject assault)
+                AssaultLeave(assault, Num(User, "uid")); // J20: a withdrawn assault party leaves its assault
             return Enqueue(s, city, "mrq", new JsonObject
             {
                 ["mkk"] = NewKey("r"), ["mid"] = 2, ["did"] = 13, ["unt"] = Clone(reinforce["unt"]), ["h"] = Num(reinforce, "h") != 0,
