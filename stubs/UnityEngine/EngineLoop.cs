@@ -182,7 +182,6 @@ namespace UnityEngine
                 go._destroyed = true;
                 go.transform._destroyed = true;
                 go.transform._parent?._children.Remove(go.transform);
-                _objects.Remove(go);
                 return;
             }
             if (obj is Transform) return;
@@ -197,7 +196,6 @@ namespace UnityEngine
                 if (b._awoken) Call(b, "OnDestroy");
                 StopCoroutines(b, co => true);
                 CancelInvokes(b);
-                _behaviours.Remove(b);
             }
             obj._destroyed = true;
             (obj as Component)?._gameObject?._components.Remove((Component)obj);
@@ -528,6 +526,10 @@ namespace UnityEngine
                 _destroys.RemoveAt(0);
                 DestroyNow(d);
             }
+            // The destroyed leave the lists here, all at once: one by one (a scan of the lists each), the world map's
+            // blocks with their hundred thousand parts held the frame up to a minute.
+            _objects.RemoveAll(go => go._destroyed);
+            _behaviours.RemoveAll(b => b._destroyed);
         }
 
         internal static void Broadcast(string message, object[] args)

@@ -258,7 +258,8 @@ public class J22KingdomsTests
 		}
 	}
 
-	/// <summary>The town in the enemy kingdom: another cell of that kingdom tells how to return and offers to go to the town.</summary>
+	/// <summary>The town in the enemy kingdom: another cell of that kingdom tells how to return and offers to go to the town;
+	/// its Go takes the map there, and the city is shown again without a wait.</summary>
 	[Fact]
 	public void InTheEnemyKingdomAnotherCellOffersToGoToTheTown()
 	{
@@ -270,6 +271,12 @@ public class J22KingdomsTests
 			block.Config.Single(c => c.Location.Point.X == 200 && c.Location.Point.Y == 400).Location.OnClick();
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<WorldKingdomsGoHomeBlock>() != null && !PanelManager.Instance.IsPanelOpening));
 			Assert.Equal((string)Language.KingdomsWar.ConditionsOfReturnFromAnotherKingdom, GameRun.Find<WorldKingdomsBattleLocationTextBlock>().Text);
+			GameRun.Find<WorldKingdomsGoHomeBlock>().GoToBtnClick();
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel == null && KingdomView_v2.Instance.ActiveBlocks.ContainsKey(new Point(64, 64, 2))));
+
+			// The map taken away, the city comes at once.
+			CoreBase.GuiManager.ChangeLocation(GUILocationType.City);
+			Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentView == ViewSwitcher.Instance.CityView && !ViewSwitcher.Instance.IsSwitching, 10));
 		}
 	}
 
