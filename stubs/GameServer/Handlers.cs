@@ -62,11 +62,11 @@ namespace ServerStandIn
                     ["act.bda"] = BuildingAdd,
                     ["act.bdu"] = BuildingUpgrade,
                     ["act.bdn"] = (s, c) => QueueCancel(s, c, "blq"),
-                    ["act.bds"] = (s, c) => QueueFinish(s, c, "blq"),
+                    ["act.bds"] = (s, c) => SpeedUpPaid(s, c) ? QueueFinish(s, c, "blq") : ErrorReply(s, 1),
                     ["act.bdc"] = (s, c) => QueueFinish(s, c, "blq"),
                     ["act.bdd"] = BuildingDelete,
                     ["act.dsc"] = (s, c) => QueueCancel(s, c, "drq"),
-                    ["act.dss"] = (s, c) => QueueFinish(s, c, "drq"),
+                    ["act.dss"] = (s, c) => SpeedUpPaid(s, c) ? QueueFinish(s, c, "drq") : ErrorReply(s, 1),
                     ["act.dcp"] = (s, c) => QueueFinish(s, c, "drq"),
                     ["act.ctr"] = CityRename,
                     // J6 research, J7 training
@@ -861,6 +861,16 @@ namespace ServerStandIn
                 ["dkk"] = NewKey("d"), ["bkk"] = Str(building, "bkk"), ["bid"] = bid, ["l"] = level, ["pid"] = Num(building, "pid"),
                 ["s"] = Num(c, "it") != 0 || Num(c, "m") != 0 ? 0 : ObtainTime("buildings", "id", bid, level),
             });
+        }
+
+        /// <summary>A building's speed-up (act.bds, act.dss {iid, m, c}) takes its items (itm.*), or with "m" their price; false when short.</summary>
+        private bool SpeedUpPaid(Session s, JsonObject c)
+        {
+            long count = Math.Max(1, Num(c, "c", 1));
+            if (Num(c, "m") != 0) return Pay(s, Num(c, "iid"), count);
+            if (Num(Find(List(State, "items"), "iid", Str(c, "iid")), "c") < count) return false;
+            ItemCount(Num(c, "iid"), -count);
+            return true;
         }
 
         /// <summary>act.ctr {cid, n, m}: the city takes the name (cty.nam), paid by a city rename item (dictionary itemType 12)

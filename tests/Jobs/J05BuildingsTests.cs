@@ -49,12 +49,53 @@ public class J05BuildingsTests
 			item.Use();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bds") && city.BuildingsQueue.Count == 0
 				&& city.Buildings.Values.Single(b => b.PlacementId == 2).Level == 1));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Items[1].Count == 1));
 
 			CloseAll();
 			Farm().OnClick();
 			Improve();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bdu") && city.BuildingsQueue.Count == 1));
 			Assert.Equal(2, city.BuildingsQueue.Values.Single().Level);
+		}
+	}
+
+	/// <summary>State(5000) with the farm's upgrade to level 2 queued, ten minutes left.</summary>
+	private static string Upgrading()
+	{
+		long end = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 600;
+		return State(5000).Replace(@"""blq"": []", @"""blq"": [{""ckk"": ""q1"", ""bkk"": ""farm"", ""bid"": 11, ""l"": 2, ""pid"": 8, ""s"": 600, ""end"": " + end + "}]");
+	}
+
+	[Fact]
+	public void SpeedUpWithGoldBuysTheItemAndEndsTheUpgrade()
+	{
+		using (var server = GameRun.StartInCity(Upgrading()))
+		{
+			CityData city = Loaded();
+			Assert.True(GameRun.RunUntil(() => city.BuildingsQueue.Count == 1));
+			PanelManager.ShowBuildingSpeedup(1, "q1");
+			ResourceItem hour = null;
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Panel<BuildingSpeedupPanel>() != null
+				&& (hour = GameRun.Panel<BuildingSpeedupPanel>().GetChilds<ResourceItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 2)) != null));
+			hour.BuyAndUse();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bds") && city.BuildingsQueue.Count == 0 && city.Buildings["farm"].Level == 2));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Money == 70));
+		}
+	}
+
+	[Fact]
+	public void CancellingAnUpgradeAsksThenEmptiesTheQueue()
+	{
+		using (var server = GameRun.StartInCity(Upgrading()))
+		{
+			CityData city = Loaded();
+			Assert.True(GameRun.RunUntil(() => city.BuildingsQueue.Count == 1));
+			PanelManager.OpenBuildingPanel(city.Buildings["farm"]);
+			Assert.True(GameRun.RunUntil(() => Find<BuildingProgressBlock>().Visible));
+			Find<BuildingProgressBlock>().CancelClick();
+			Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bdn") && city.BuildingsQueue.Count == 0));
+			Assert.Equal(1, city.Buildings["farm"].Level);
 		}
 	}
 
