@@ -1279,6 +1279,7 @@ namespace ServerStandIn
             BoostStart(Num(c, "iid"));
             VipStart(Num(c, "iid"), Num(c, "c", 1));
             SkinStart(City(c), Num(c, "iid"));
+            ResourceAdd(City(c), Num(c, "iid"), Num(c, "c", 1));
             return new JsonObject { ["iid"] = Num(c, "iid") };
         }
 
@@ -1289,7 +1290,22 @@ namespace ServerStandIn
             BoostStart(Num(c, "iid"));
             VipStart(Num(c, "iid"), Num(c, "c", 1));
             SkinStart(City(c), Num(c, "iid"));
+            ResourceAdd(City(c), Num(c, "iid"), Num(c, "c", 1));
             return ItemCount(Num(c, "iid"), -Math.Max(1, Num(c, "c", 1)));
+        }
+
+        /// <summary>A resource item (dictionary itemType 82-86: iron, food, wood, stone, gold) adds its "value" times the
+        /// count to the city's resource (rss.upd).</summary>
+        private void ResourceAdd(JsonObject city, long itemId, long count)
+        {
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemId") == itemId);
+            long type = Num(item, "itemType");
+            if (city == null || type < 82 || type > 86) return;
+            long rid = new long[] { 7, 4, 1, 2, 6 }[type - 82];
+            var resource = Find(List(city, "rss"), "rid", rid.ToString());
+            if (resource == null) List(city, "rss").Add(resource = new JsonObject { ["rid"] = rid, ["v"] = 0, ["g"] = 0, ["c"] = 0 });
+            resource["v"] = Num(resource, "v") + Num(item, "value") * Math.Max(1, count);
+            Broadcast("rss.upd", CityId(city, new JsonObject { ["rss"] = Clone(city["rss"]) }));
         }
 
         /// <summary>A VIP activation item (dictionary itemType 41) makes the state's "vip" active (sid 2) for the

@@ -109,6 +109,18 @@ public class J05BuildingsTests
 			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is ResourcesShopPanel));
 			GameRun.Wait();
 			Assert.DoesNotContain("act.bdu", server.Received);
+
+			// buys the lack: a thousand wood and a thousand food, bought and used from the panel
+			foreach (int id in new[] { 3, 4 })
+			{
+				ResourceItem item = PanelManager.Instance.ActivePanel.GetChilds<ResourceItem>(true).First(i => i.Item != null && i.Item.Id == id);
+				item.BuyAndUse();
+				Assert.True(GameRun.RunUntil(() => !BuyableItem.WaitingForUse && !Server.BasePlugin.IsWaitCommand));
+			}
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Money == 80 && Loaded().Resources[Braredex.Vikings.Server.API.Dictionary.ResourceType.Food].Value >= 1000));
+			PanelManager.Back();
+			Improve();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bdu") && Loaded().BuildingsQueue.Count == 1));
 		}
 	}
 

@@ -36,6 +36,8 @@ public class J11ItemsTests
 			Tile<InventoryItem>(11).Use();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.itu")));
 			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Items[11].Count == 1 && Tile<InventoryItem>(11).Count == 1 && !Server.BasePlugin.IsWaitCommand));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Resources.ContainsKey(ResourceType.Wood)
+				&& (long)CoreBase.Game.User.CurrentCity.Resources[ResourceType.Wood].Value == 10000));
 
 			Tabs(0, 0);
 			Assert.True(GameRun.RunUntil(() => Tile<ShopItem>(12) != null));
