@@ -19,7 +19,7 @@
 //   leaderRole; an alliance's wall "wll" [{mkk, m, tm, usr}]; helpRequests, ownHelpRequests; loyalty, valour (points); an alliance's store "sit" [{iid, c}] and its history "shi"; world [{lx, ly, kid..., a wonder's "def"}], kingdoms;
 //   bookmarks, bookmarkQuantity (the limit); competitions [{eid..., prs, rp, rtn (or [rtn] by "lid"), mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
-//   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
+//   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}] (bst.del at "end");
 //   social {fb, gp} (linked services), socialAccounts {fb|gp: {n, cl, lid...}};
 //   materials [{mid, cls: [{cid, c}]}], jewels [{jid, cls: [{cid, c}]}],
 //   crafts [{ckk, aid, s, end}] (the forge), jewelCrafts [{jkk, tid, qid, s, end}] (the workshop's combining);
@@ -429,7 +429,7 @@ namespace ServerStandIn
             return result;
         }
 
-        /// <summary>Finishes every queue entry whose time is up (called each second and on each command).</summary>
+        /// <summary>Finishes every queue entry and ends every boost whose time is up (called each second and on each command).</summary>
         private void CompleteTimers()
         {
             long now = Now();
@@ -442,6 +442,11 @@ namespace ServerStandIn
                 CraftFinish(null, craft);
             foreach (var craft in List(State, "jewelCrafts").OfType<JsonObject>().Where(q => Num(q, "end") <= now).ToList())
                 JewelCraftFinish(null, craft);
+            foreach (var boost in List(State, "boosts").OfType<JsonObject>().Where(b => b["end"] != null && Num(b, "end") <= now).ToList())
+            {
+                List(State, "boosts").Remove(boost);
+                Broadcast("bst.del", new JsonObject { ["bst"] = Timed(new JsonNode[] { boost }) });
+            }
             var status = Obj(State, "taskStatus");
             foreach (var task in List(State, "tasks").OfType<JsonObject>()
                          .Where(t => t["end"] != null && Num(t, "end") <= now && Num(t, "sid") != Num(status, "Complete", 2)).ToList())

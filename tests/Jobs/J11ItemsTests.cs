@@ -79,6 +79,18 @@ public class J11ItemsTests
 	}
 
 	[Fact]
+	public void ARunningBoostEndsOnItsTime()
+	{
+		long end = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 4;
+		using (var server = GameRun.StartInCity(GameRun.State(@"""boosts"": [{""bid"": 73, ""iid"": 12, ""v"": 25, ""s"": 86400, ""end"": " + end + "}]")))
+		{
+			PanelManager.OpenBoostPanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<BoostItem>() != null && GameRun.Find<BoostItem>().IsActive));
+			Assert.True(GameRun.RunUntil(() => !CoreBase.Game.User.Boosts.ContainsKey(BoostType.WoodProduction) && !GameRun.Find<BoostItem>().IsActive, 15));
+		}
+	}
+
+	[Fact]
 	public void BuyingWithTooLittleGoldOffersTheBankAndSendsNothing()
 	{
 		using (var server = GameRun.StartInCity(GameRun.State().Replace(@"""money"": 100", @"""money"": 10")))
