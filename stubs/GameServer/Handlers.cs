@@ -1314,15 +1314,24 @@ namespace ServerStandIn
         }
 
         /// <summary>A VIP activation item (dictionary itemType 41) makes the state's "vip" active (sid 2) for the
-        /// item's "time" more: vps.upd, or vps.add when there was none.</summary>
+        /// item's "time" more; a VIP points item (46) adds its "value" to the points, the level ("id") following the
+        /// dictionary's vipStatuses: vps.upd, or vps.add when there was none.</summary>
         private void VipStart(long itemId, long count)
         {
             var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemId") == itemId);
-            if (Num(item, "itemType") != 41) return;
+            if (Num(item, "itemType") != 41 && Num(item, "itemType") != 46) return;
             bool added = !(State["vip"] is JsonObject);
             var vip = added ? (JsonObject)(State["vip"] = new JsonObject { ["id"] = 1, ["p"] = 0 }) : (JsonObject)State["vip"];
-            vip["t"] = (Num(vip, "sid") == 2 ? Num(vip, "t") : 0) + Num(item, "time") * Math.Max(1, count);
-            vip["sid"] = 2;
+            if (Num(item, "itemType") == 46)
+            {
+                vip["p"] = Num(vip, "p") + Num(item, "value") * Math.Max(1, count);
+                vip["id"] = (Dictionary["vipStatuses"] as JsonArray)?.OfType<JsonObject>().Where(l => Num(l, "points") <= Num(vip, "p")).Max(l => Num(l, "id")) ?? 1;
+            }
+            else
+            {
+                vip["t"] = (Num(vip, "sid") == 2 ? Num(vip, "t") : 0) + Num(item, "time") * Math.Max(1, count);
+                vip["sid"] = 2;
+            }
             Broadcast(added ? "vps.add" : "vps.upd", new JsonObject { ["vps"] = Clone(vip) });
         }
 

@@ -130,4 +130,29 @@ public class J12BankTests
 			Assert.Contains("act.itbu", server.Received);
 		}
 	}
+
+	[Fact]
+	public void VipPointsBoughtRaiseTheLevel()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(@"""vip"": {""id"": 1, ""p"": 150, ""sid"": 2, ""t"": 5400}")
+			.Replace(@"""lrr"": []", @"""lrr"": [], ""her"": {""n"": ""Bjorn"", ""l"": 1, ""tid"": 1, ""arm"": [], ""skl"": []}")))
+		{
+			Ngui.gui.UpPanel.OpenVipStatusPanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<VipAccountPanel>() != null && GameRun.Find<VipLevelsBlock>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Find<VipLevelsBlock>().OnPointsClick();
+			VipItem points = null;
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && (points = GameRun.Find<VipItem>()) != null && points.Item != null));
+			Assert.Equal(61, points.Item.Id);
+			points.MassiveBuyAndUse(null);
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<MassiveApplyContent>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Find<MassiveApplyContent>().BuyAndUseButtonClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.itbu") && CoreBase.Game.User.VipPoints == 350 && CoreBase.Game.User.Money == 80));
+			Assert.Equal(2, CoreBase.Game.User.VipStatusData.Id);
+
+			PanelManager.Back();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<VipAccountPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Equal("350/1,200", GameRun.Find<VipLevelsBlock>().PointsValueText);
+			Assert.Equal("2", GameRun.Find<VipLevelsBlock>().ThumbText);
+		}
+	}
 }
