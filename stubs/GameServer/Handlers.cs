@@ -831,13 +831,14 @@ namespace ServerStandIn
             long bid = Num(c, "bid");
             var city = City(c);
             if (city == null) return ErrorReply(s, 1);
+            if (!GoldObtainPaid(s, c, bid, 1)) return ErrorReply(s, 1);
             var building = new JsonObject { ["bkk"] = NewKey("b"), ["bid"] = bid, ["l"] = 0, ["pid"] = Num(c, "pid") };
             List(city, "bld").Add(building);
             s.Push("bld.add", CityId(city, new JsonObject { ["bld"] = new JsonArray(Clone(building)) }));
             return Enqueue(s, city, "blq", new JsonObject
             {
                 ["ckk"] = NewKey("q"), ["bkk"] = Str(building, "bkk"), ["bid"] = bid, ["l"] = 1, ["pid"] = Num(c, "pid"),
-                ["s"] = ObtainTime("buildings", "id", bid, 1),
+                ["s"] = Num(c, "oid") == 1 ? 0 : ObtainTime("buildings", "id", bid, 1),
             });
         }
 
@@ -847,10 +848,11 @@ namespace ServerStandIn
             var building = city == null ? null : Find(List(city, "bld"), "bkk", Str(c, "bkk"));
             if (building == null) return ErrorReply(s, 1);
             long bid = Num(building, "bid"), level = Num(building, "l") + 1;
+            if (!GoldObtainPaid(s, c, bid, level)) return ErrorReply(s, 1);
             return Enqueue(s, city, "blq", new JsonObject
             {
                 ["ckk"] = NewKey("q"), ["bkk"] = Str(building, "bkk"), ["bid"] = bid, ["l"] = level,
-                ["pid"] = Num(building, "pid"), ["s"] = ObtainTime("buildings", "id", bid, level),
+                ["pid"] = Num(building, "pid"), ["s"] = Num(c, "oid") == 1 ? 0 : ObtainTime("buildings", "id", bid, level),
             });
         }
 
@@ -866,6 +868,21 @@ namespace ServerStandIn
                 ["dkk"] = NewKey("d"), ["bkk"] = Str(building, "bkk"), ["bid"] = bid, ["l"] = level, ["pid"] = Num(building, "pid"),
                 ["s"] = Num(c, "it") != 0 || Num(c, "m") != 0 ? 0 : ObtainTime("buildings", "id", bid, level),
             });
+        }
+
+        /// <summary>A construction for gold (act.bda, act.bdu "oid" 1, the improve block's gold button, free builder or not) takes
+        /// the level's gold price (its obtain of obtainType 1, prices of type 2; usr.mny) and is done at once; false when short.</summary>
+        private bool GoldObtainPaid(Session s, JsonObject c, long bid, long level)
+        {
+            if (Num(c, "oid") != 1) return true;
+            var holder = (Dictionary["buildings"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(b => Num(b, "id") == bid);
+            var obtain = ((holder?["levels"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(l => Num(l, "levelId", Num(l, "id")) == level)?["obtainsContainer"]?["obtains"] as JsonArray)
+                ?.OfType<JsonObject>().FirstOrDefault(o => Num(o, "obtainType") == 1);
+            long price = (obtain?["prices"] as JsonArray)?.OfType<JsonObject>().Where(p => Num(p, "type") == 2).Sum(p => Num(p, "value")) ?? 0;
+            if (price > Num(State, "money")) return false;
+            State["money"] = Num(State, "money") - price;
+            Broadcast("usr.mny", new JsonObject { ["mny"] = Num(State, "money") });
+            return true;
         }
 
         /// <summary>A building's speed-up (act.bds, act.dss {iid, m, c}) takes its items (itm.*), or with "m" their price; false when short.</summary>

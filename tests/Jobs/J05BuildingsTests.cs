@@ -84,6 +84,23 @@ public class J05BuildingsTests
 	}
 
 	[Fact]
+	public void WhileTheBuilderWorksAnotherBuildingIsBuiltForGold()
+	{
+		using (var server = GameRun.StartInCity(Upgrading()))
+		{
+			CityData city = Loaded();
+			Assert.True(GameRun.RunUntil(() => city.BuildingsQueue.Count == 1));
+			Cell(2).OnClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<BuildingsStoreItem>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Panel<BuildingsStorePanel>().GetChilds<BuildingsStoreItem>(true).First(i => i.Building.Type == DictionaryInfo.BuildingType.Barracks).Click();
+			Find<BuildingImproveBlock>().DonateImproveClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bda") && city.Buildings.Values.Any(b => b.PlacementId == 2 && b.Level == 1)));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Money == 95));
+			Assert.Equal("q1", city.BuildingsQueue.Values.Single().QueueKey);
+		}
+	}
+
+	[Fact]
 	public void CancellingAnUpgradeAsksThenEmptiesTheQueue()
 	{
 		using (var server = GameRun.StartInCity(Upgrading()))
