@@ -58,12 +58,14 @@ public class BuildingManager : BaseManager
 	}
 
 	/// <summary>
-	/// Whether a builder is free in the city; if not, the "building in process" dialog opens.
+	/// Whether a builder is free in the city (a second one while the second builder's boost runs); if not, the
+	/// "building in process" dialog opens.
 	/// </summary>
 	public bool CheckBuildingTask(int cityId)
 	{
 		CityData city = GetCity(cityId);
-		if (city.BuildingsQueue.Count + city.DestroyQueue.Count < System.Math.Max(1, city.Builders))
+		int builders = User.Boosts.ContainsKey(Braredex.Vikings.Server.API.Dictionary.BoostType.SecondBuilderBoost) ? 2 : 1;
+		if (city.BuildingsQueue.Count + city.DestroyQueue.Count < System.Math.Max(builders, city.Builders))
 			return true;
 
 		PanelManager.OpenBuildingIsInProcessDialog();

@@ -1260,7 +1260,8 @@ public static class DataHelper
         { ItemType.BoostMarch, BoostType.MarchSpeed },
         { ItemType.ResearchSpeedup, BoostType.ResearchSpeed },
         { ItemType.Construction, BoostType.ConstructionSpeed },
-        { ItemType.CityTemplate, BoostType.CityStyle }
+        { ItemType.CityTemplate, BoostType.CityStyle },
+        { ItemType.RepairPoints, BoostType.SecondBuilderBoost }
     };
 
     /// <summary>The boost that an item of the type activates (None for items that activate none).</summary>

@@ -101,6 +101,31 @@ public class J05BuildingsTests
 	}
 
 	[Fact]
+	public void ASecondBuilderHiredFromTheBusyDialogTakesTheNextConstruction()
+	{
+		// Item 62: the second builder for two days (boost 14)
+		using (var server = GameRun.StartInCity(Upgrading().Replace(@"""items"":", @"""boostItems"": {""62"": 14}, ""items"":")))
+		{
+			CityData city = Loaded();
+			Assert.True(GameRun.RunUntil(() => city.BuildingsQueue.Count == 1));
+			Cell(2).OnClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<BuildingsStoreItem>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Panel<BuildingsStorePanel>().GetChilds<BuildingsStoreItem>(true).First(i => i.Building.Type == DictionaryInfo.BuildingType.Barracks).Click();
+			Improve();
+			Find<HireSecondBuilderBlock>().OnHireClick();
+			ResourceItem builder = null;
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && (builder = GameRun.Find<ResourceItem>()) != null && builder.Item != null));
+			builder.BuyAndUse();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Boosts.ContainsKey(Braredex.Vikings.Server.API.Dictionary.BoostType.SecondBuilderBoost) && CoreBase.Game.User.Money == 60));
+
+			PanelManager.Back();
+			PanelManager.Back();
+			Improve();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bda") && city.BuildingsQueue.Count == 2));
+		}
+	}
+
+	[Fact]
 	public void CancellingAnUpgradeAsksThenEmptiesTheQueue()
 	{
 		using (var server = GameRun.StartInCity(Upgrading()))
