@@ -997,6 +997,18 @@ public static class DataHelper
         return (int)GetBuildingBonusSum(type, bonusType, cityId);
     }
 
+    /// <summary>Bonuses read from a level field that several kinds share ("rate", "capacity", "craftTimeBonus"): each is one kind's.</summary>
+    private static readonly Dictionary<DictionaryInfo.BuildingBonusType, DictionaryInfo.BuildingType> BonusBuildingTypes = new Dictionary<DictionaryInfo.BuildingBonusType, DictionaryInfo.BuildingType>
+    {
+        { DictionaryInfo.BuildingBonusType.ResearchSpeed, DictionaryInfo.BuildingType.Academy },
+        { DictionaryInfo.BuildingBonusType.FoodProductionHour, DictionaryInfo.BuildingType.Food }, { DictionaryInfo.BuildingBonusType.FoodCapacity, DictionaryInfo.BuildingType.Food },
+        { DictionaryInfo.BuildingBonusType.WoodProductionHour, DictionaryInfo.BuildingType.Wood }, { DictionaryInfo.BuildingBonusType.WoodCapacity, DictionaryInfo.BuildingType.Wood },
+        { DictionaryInfo.BuildingBonusType.StoneProductionHour, DictionaryInfo.BuildingType.Stone }, { DictionaryInfo.BuildingBonusType.StoneCapacity, DictionaryInfo.BuildingType.Stone },
+        { DictionaryInfo.BuildingBonusType.MetalProductionHour, DictionaryInfo.BuildingType.Metal }, { DictionaryInfo.BuildingBonusType.MetalCapacity, DictionaryInfo.BuildingType.Metal },
+        { DictionaryInfo.BuildingBonusType.SilverProductionHour, DictionaryInfo.BuildingType.Manor }, { DictionaryInfo.BuildingBonusType.SilverCapacity, DictionaryInfo.BuildingType.Manor },
+        { DictionaryInfo.BuildingBonusType.CraftSpeed, DictionaryInfo.BuildingType.Forge }, { DictionaryInfo.BuildingBonusType.JewelryGemFusingSpeed, DictionaryInfo.BuildingType.Jewelry },
+    };
+
     /// <summary>The bonuses that the building type gives at the level and, when asked, at the next one.</summary>
     public static List<DictionaryInfo.BuildingBonusType> GetBuildingBonuses(DictionaryInfo.BuildingType type, int level, bool withNextLevel)
     {
@@ -1012,7 +1024,8 @@ public static class DataHelper
                 continue;
             foreach (var bonusType in info.Bonuses.Keys)
             {
-                if (!result.Contains(bonusType))
+                DictionaryInfo.BuildingType owner;
+                if (!result.Contains(bonusType) && (!BonusBuildingTypes.TryGetValue(bonusType, out owner) || owner == type))
                     result.Add(bonusType);
             }
         }

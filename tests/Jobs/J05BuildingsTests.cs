@@ -193,6 +193,30 @@ public class J05BuildingsTests
 	}
 
 	[Fact]
+	public void TheInfoTabShowsWhatEachKindGives()
+	{
+		string more = @", {""bkk"": ""barracks"", ""bid"": 10, ""l"": 1, ""pid"": 3}, {""bkk"": ""storage"", ""bid"": 5, ""l"": 1, ""pid"": 4}]";
+		using (var server = GameRun.StartInCity(State(5000).Replace(@"""pid"": 8}]", @"""pid"": 8}" + more)))
+		{
+			CityData city = Loaded();
+			Assert.True(GameRun.RunUntil(() => city.Buildings.ContainsKey("storage")));
+			var words = Language.RewardForBuildingsImprovement;
+			Assert.Equal(new[] { words.FoodProductionHour, words.FoodCapacity, words.HeroXp, words.Power }.OrderBy(b => b), Bonuses(city, "farm"));
+			Assert.Equal(new[] { words.ResourceCapacityWood, words.ResourceCapacityStone, words.ResourceCapacityMetall, words.ResourceCapacityFood, words.HeroXp, words.Power }.OrderBy(b => b), Bonuses(city, "storage"));
+			Assert.Equal(new[] { words.NumberOfUnitsInTrain, words.HeroXp, words.Power }.OrderBy(b => b), Bonuses(city, "barracks"));
+		}
+	}
+
+	/// <summary>The bonus rows of the building's Info tab, sorted.</summary>
+	private static string[] Bonuses(CityData city, string key)
+	{
+		CloseAll();
+		PanelManager.OpenBuildingPanel(city.Buildings[key]);
+		Find<BuildingBonusBlock>();
+		return GameRun.Find<BuildingBonusBlock>().GetChilds<BuildingBonusItem>(true).Select(i => i.BonusText).OrderBy(b => b).ToArray();
+	}
+
+	[Fact]
 	public void RenamingTheCityWithAnItemShowsTheNewName()
 	{
 		string stt = string.Join(", ", System.Enum.GetValues(typeof(Braredex.Vikings.Server.API.StatisticType)).Cast<int>().Distinct().Select(sid => @"{""sid"": " + sid + @", ""c"": 0}"));
