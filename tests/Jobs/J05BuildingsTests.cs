@@ -189,6 +189,17 @@ public class J05BuildingsTests
 			Find<DeleteBuildingDisassembleBlock>().ApplyClick();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bdd") && city.DestroyQueue.Count == 1));
 			Assert.Equal("farm", city.DestroyQueue.Values.Single().Key);
+
+			// the demolition sped up with an item: the farm is gone
+			CloseAll();
+			PanelManager.OpenBuildingPanel(city.Buildings["farm"]);
+			Assert.True(GameRun.RunUntil(() => Find<BuildingProgressBlock>().Visible));
+			Find<BuildingProgressBlock>().BoostClick();
+			ResourceItem item = null;
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Panel<BuildingSpeedupPanel>() != null
+				&& (item = GameRun.Panel<BuildingSpeedupPanel>().GetChilds<ResourceItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 1)) != null));
+			item.Use();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.dss") && city.DestroyQueue.Count == 0 && !city.Buildings.ContainsKey("farm")));
 		}
 	}
 
