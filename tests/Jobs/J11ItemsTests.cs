@@ -148,4 +148,26 @@ public class J11ItemsTests
 				&& CoreBase.Game.User.CurrentCity.BoostSkin != null && CoreBase.Game.User.CurrentCity.BoostSkin.Skin.Id == 2));
 		}
 	}
+
+	[Fact]
+	public void AHeldSkinPutOnFromTheProfilesSkinShop()
+	{
+		string stt = string.Join(", ", System.Enum.GetValues(typeof(Braredex.Vikings.Server.API.StatisticType)).Cast<int>().Distinct().Select(sid => @"{""sid"": " + sid + @", ""c"": 0}"));
+		using (var server = GameRun.StartInCity(GameRun.State(@"""items"": [{""iid"": 14, ""c"": 1}], ""statistics"": [{""uid"": 1, ""stt"": [" + stt + "]}]")
+			.Replace(@"""lrr"": []", @"""lrr"": [], ""her"": {""n"": ""Hero"", ""l"": 1, ""x"": 0, ""tid"": 1, ""skl"": [], ""arm"": []}")))
+		{
+			PanelManager.OpenPlayerProfile();
+			TownInfoBlock town = null;
+			Assert.True(GameRun.RunUntil(() => (town = GameRun.Find<TownInfoBlock>()) != null && !PanelManager.Instance.IsPanelOpening));
+			town.ChangeSkinClick();
+			BuyableItem skin = null;
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Panel<CityBoostShopPanel>() != null
+				&& (skin = GameRun.Panel<CityBoostShopPanel>().GetChilds<BuyableItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 14)) != null));
+			Assert.Equal(1, skin.Count);
+			skin.Use();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.itu") && !CoreBase.Game.User.Items.ContainsKey(14)
+				&& CoreBase.Game.User.CurrentCity.BoostSkin != null && CoreBase.Game.User.CurrentCity.BoostSkin.Skin.Id == 2));
+			Assert.Equal(100, CoreBase.Game.User.Money);
+		}
+	}
 }
