@@ -153,6 +153,12 @@ public class J12BankTests
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<VipAccountPanel>() != null && !PanelManager.Instance.IsPanelOpening));
 			Assert.Equal("350/1,200", GameRun.Find<VipLevelsBlock>().PointsValueText);
 			Assert.Equal("2", GameRun.Find<VipLevelsBlock>().ThumbText);
+
+			GameRun.Find<VipLevelsBlock>().OnBonusClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<VipAccountInfoPanel>() != null && !PanelManager.Instance.IsPanelOpening && GameRun.Find<VipMoreInfoTile>() != null));
+			var tiles = GameRun.Panel<VipAccountInfoPanel>().GetChilds<VipMoreInfoTile>(true).ToList();
+			Assert.Equal(15, tiles.Count);
+			Assert.Equal(string.Format(Language.Vip_Bonuses_Screen.NotEnoughVipPoints, "850"), tiles[2].NotEnoughtPointsText);
 		}
 	}
 }
