@@ -79,6 +79,27 @@ public class J11ItemsTests
 	}
 
 	[Fact]
+	public void ABoostBoughtFromTheBoostPanelsShopRuns()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(Items)))
+		{
+			PanelManager.OpenBoostPanel();
+			BoostItem wood = null;
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening
+				&& (wood = GameRun.Panel<BoostPanel>()?.GetChilds<BoostItem>(true).FirstOrDefault(b => b.Name == Language.Boosts.BoostsName[(int)BoostType.WoodProduction].Value)) != null));
+			Assert.False(wood.IsActive);
+			wood.OpenItemShop();
+			BuyableItem item = null;
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Panel<BoostShopPanel>() != null
+				&& (item = GameRun.Panel<BoostShopPanel>().GetChilds<BuyableItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 12)) != null));
+			item.BuyAndUse();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.itbu") && CoreBase.Game.User.Boosts.ContainsKey(BoostType.WoodProduction) && CoreBase.Game.User.Money == 70));
+			PanelManager.Back();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Panel<BoostPanel>()?.GetChilds<BoostItem>(true).Single(b => b.Name == wood.Name).IsActive == true));
+		}
+	}
+
+	[Fact]
 	public void ARunningBoostEndsOnItsTime()
 	{
 		long end = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 4;
