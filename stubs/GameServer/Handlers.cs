@@ -19,7 +19,7 @@
 //   leaderRole; an alliance's wall "wll" [{mkk, m, tm, usr}]; helpRequests, ownHelpRequests; loyalty, valour (points); an alliance's store "sit" [{iid, c}] and its history "shi"; world [{lx, ly, kid..., a wonder's "def"}], kingdoms;
 //   bookmarks, bookmarkQuantity (the limit); competitions [{eid..., prs, rp, rtn (or [rtn] by "lid"), mem}]; buildTime; notFoundError; events [extra login events];
 //   errors {cmd: eid}; replies {cmd: [events]}; products [{pid, pkk, p}], offers [{ppi, pid, tid, m, prs, de}]
-//   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}];
+//   (the bank), vip {id, p, sid, t}; boostItems {iid: bid}, boosts [{bid, iid, v, s, end}] (bst.del at "end");
 //   social {fb, gp} (linked services), socialAccounts {fb|gp: {n, cl, lid...}};
 //   materials [{mid, cls: [{cid, c}]}], jewels [{jid, cls: [{cid, c}]}],
 //   crafts [{ckk, aid, s, end}] (the forge), jewelCrafts [{jkk, tid, qid, s, end}] (the workshop's combining);
@@ -62,11 +62,11 @@ namespace ServerStandIn
                     ["act.bda"] = BuildingAdd,
                     ["act.bdu"] = BuildingUpgrade,
                     ["act.bdn"] = (s, c) => QueueCancel(s, c, "blq"),
-                    ["act.bds"] = (s, c) => QueueFinish(s, c, "blq"),
+                    ["act.bds"] = (s, c) => SpeedUpPaid(s, c) ? QueueFinish(s, c, "blq") : ErrorReply(s, 1),
                     ["act.bdc"] = (s, c) => QueueFinish(s, c, "blq"),
                     ["act.bdd"] = BuildingDelete,
                     ["act.dsc"] = (s, c) => QueueCancel(s, c, "drq"),
-                    ["act.dss"] = (s, c) => QueueFinish(s, c, "drq"),
+                    ["act.dss"] = (s, c) => SpeedUpPaid(s, c) ? QueueFinish(s, c, "drq") : ErrorReply(s, 1),
                     ["act.dcp"] = (s, c) => QueueFinish(s, c, "drq"),
                     ["act.ctr"] = CityRename,
                     // J6 research, J7 training
@@ -434,7 +434,7 @@ namespace ServerStandIn
             return result;
         }
 
-        /// <summary>Finishes every queue entry whose time is up (called each second and on each command).</summary>
+        /// <summary>Finishes every queue entry and ends every boost whose time is up (called each second and on each command).</summary>
         private void CompleteTimers()
         {
             long now = Now();
@@ -447,6 +447,11 @@ namespace ServerStandIn
                 CraftFinish(null, craft);
             foreach (var craft in List(State, "jewelCrafts").OfType<JsonObject>().Where(q => Num(q, "end") <= now).ToList())
                 JewelCraftFinish(null, craft);
+            foreach (var boost in List(State, "boosts").OfType<JsonObject>().Where(b => b["end"] != null && Num(b, "end") <= now).ToList())
+            {
+                List(State, "boosts").Remove(boost);
+                Broadcast("bst.del", new JsonObject { ["bst"] = Timed(new JsonNode[] { boost }) });
+            }
             var status = Obj(State, "taskStatus");
             foreach (var task in List(State, "tasks").OfType<JsonObject>()
                          .Where(t => t["end"] != null && Num(t, "end") <= now && Num(t, "sid") != Num(status, "Complete", 2)).ToList())
@@ -835,13 +840,14 @@ namespace ServerStandIn
             long bid = Num(c, "bid");
             var city = City(c);
             if (city == null) return ErrorReply(s, 1);
+            if (!GoldObtainPaid(s, c, bid, 1)) return ErrorReply(s, 1);
             var building = new JsonObject { ["bkk"] = NewKey("b"), ["bid"] = bid, ["l"] = 0, ["pid"] = Num(c, "pid") };
             List(city, "bld").Add(building);
             s.Push("bld.add", CityId(city, new JsonObject { ["bld"] = new JsonArray(Clone(building)) }));
             return Enqueue(s, city, "blq", new JsonObject
             {
                 ["ckk"] = NewKey("q"), ["bkk"] = Str(building, "bkk"), ["bid"] = bid, ["l"] = 1, ["pid"] = Num(c, "pid"),
-                ["s"] = ObtainTime("buildings", "id", bid, 1),
+                ["s"] = Num(c, "oid") == 1 ? 0 : ObtainTime("buildings", "id", bid, 1),
             });
         }
 
@@ -851,10 +857,11 @@ namespace ServerStandIn
             var building = city == null ? null : Find(List(city, "bld"), "bkk", Str(c, "bkk"));
             if (building == null) return ErrorReply(s, 1);
             long bid = Num(building, "bid"), level = Num(building, "l") + 1;
+            if (!GoldObtainPaid(s, c, bid, level)) return ErrorReply(s, 1);
             return Enqueue(s, city, "blq", new JsonObject
             {
                 ["ckk"] = NewKey("q"), ["bkk"] = Str(building, "bkk"), ["bid"] = bid, ["l"] = level,
-                ["pid"] = Num(building, "pid"), ["s"] = ObtainTime("buildings", "id", bid, level),
+                ["pid"] = Num(building, "pid"), ["s"] = Num(c, "oid") == 1 ? 0 : ObtainTime("buildings", "id", bid, level),
             });
         }
 
@@ -870,6 +877,31 @@ namespace ServerStandIn
                 ["dkk"] = NewKey("d"), ["bkk"] = Str(building, "bkk"), ["bid"] = bid, ["l"] = level, ["pid"] = Num(building, "pid"),
                 ["s"] = Num(c, "it") != 0 || Num(c, "m") != 0 ? 0 : ObtainTime("buildings", "id", bid, level),
             });
+        }
+
+        /// <summary>A construction for gold (act.bda, act.bdu "oid" 1, the improve block's gold button, free builder or not) takes
+        /// the level's gold price (its obtain of obtainType 1, prices of type 2; usr.mny) and is done at once; false when short.</summary>
+        private bool GoldObtainPaid(Session s, JsonObject c, long bid, long level)
+        {
+            if (Num(c, "oid") != 1) return true;
+            var holder = (Dictionary["buildings"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(b => Num(b, "id") == bid);
+            var obtain = ((holder?["levels"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(l => Num(l, "levelId", Num(l, "id")) == level)?["obtainsContainer"]?["obtains"] as JsonArray)
+                ?.OfType<JsonObject>().FirstOrDefault(o => Num(o, "obtainType") == 1);
+            long price = (obtain?["prices"] as JsonArray)?.OfType<JsonObject>().Where(p => Num(p, "type") == 2).Sum(p => Num(p, "value")) ?? 0;
+            if (price > Num(State, "money")) return false;
+            State["money"] = Num(State, "money") - price;
+            Broadcast("usr.mny", new JsonObject { ["mny"] = Num(State, "money") });
+            return true;
+        }
+
+        /// <summary>A building's speed-up (act.bds, act.dss {iid, m, c}) takes its items (itm.*), or with "m" their price; false when short.</summary>
+        private bool SpeedUpPaid(Session s, JsonObject c)
+        {
+            long count = Math.Max(1, Num(c, "c", 1));
+            if (Num(c, "m") != 0) return Pay(s, Num(c, "iid"), count);
+            if (Num(Find(List(State, "items"), "iid", Str(c, "iid")), "c") < count) return false;
+            ItemCount(Num(c, "iid"), -count);
+            return true;
         }
 
         /// <summary>act.ctr {cid, n, m}: the city takes the name (cty.nam), paid by a city rename item (dictionary itemType 12)
@@ -1278,6 +1310,7 @@ namespace ServerStandIn
             BoostStart(Num(c, "iid"));
             VipStart(Num(c, "iid"), Num(c, "c", 1));
             SkinStart(City(c), Num(c, "iid"));
+            ResourceAdd(City(c), Num(c, "iid"), Num(c, "c", 1));
             return new JsonObject { ["iid"] = Num(c, "iid") };
         }
 
@@ -1288,19 +1321,43 @@ namespace ServerStandIn
             BoostStart(Num(c, "iid"));
             VipStart(Num(c, "iid"), Num(c, "c", 1));
             SkinStart(City(c), Num(c, "iid"));
+            ResourceAdd(City(c), Num(c, "iid"), Num(c, "c", 1));
             return ItemCount(Num(c, "iid"), -Math.Max(1, Num(c, "c", 1)));
         }
 
+        /// <summary>A resource item (dictionary itemType 82-86: iron, food, wood, stone, gold) adds its "value" times the
+        /// count to the city's resource (rss.upd).</summary>
+        private void ResourceAdd(JsonObject city, long itemId, long count)
+        {
+            var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemId") == itemId);
+            long type = Num(item, "itemType");
+            if (city == null || type < 82 || type > 86) return;
+            long rid = new long[] { 7, 4, 1, 2, 6 }[type - 82];
+            var resource = Find(List(city, "rss"), "rid", rid.ToString());
+            if (resource == null) List(city, "rss").Add(resource = new JsonObject { ["rid"] = rid, ["v"] = 0, ["g"] = 0, ["c"] = 0 });
+            resource["v"] = Num(resource, "v") + Num(item, "value") * Math.Max(1, count);
+            Broadcast("rss.upd", CityId(city, new JsonObject { ["rss"] = Clone(city["rss"]) }));
+        }
+
         /// <summary>A VIP activation item (dictionary itemType 41) makes the state's "vip" active (sid 2) for the
-        /// item's "time" more: vps.upd, or vps.add when there was none.</summary>
+        /// item's "time" more; a VIP points item (46) adds its "value" to the points, the level ("id") following the
+        /// dictionary's vipStatuses: vps.upd, or vps.add when there was none.</summary>
         private void VipStart(long itemId, long count)
         {
             var item = (Dictionary["items"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(i => Num(i, "itemId") == itemId);
-            if (Num(item, "itemType") != 41) return;
+            if (Num(item, "itemType") != 41 && Num(item, "itemType") != 46) return;
             bool added = !(State["vip"] is JsonObject);
             var vip = added ? (JsonObject)(State["vip"] = new JsonObject { ["id"] = 1, ["p"] = 0 }) : (JsonObject)State["vip"];
-            vip["t"] = (Num(vip, "sid") == 2 ? Num(vip, "t") : 0) + Num(item, "time") * Math.Max(1, count);
-            vip["sid"] = 2;
+            if (Num(item, "itemType") == 46)
+            {
+                vip["p"] = Num(vip, "p") + Num(item, "value") * Math.Max(1, count);
+                vip["id"] = (Dictionary["vipStatuses"] as JsonArray)?.OfType<JsonObject>().Where(l => Num(l, "points") <= Num(vip, "p")).Max(l => Num(l, "id")) ?? 1;
+            }
+            else
+            {
+                vip["t"] = (Num(vip, "sid") == 2 ? Num(vip, "t") : 0) + Num(item, "time") * Math.Max(1, count);
+                vip["sid"] = 2;
+            }
             Broadcast(added ? "vps.add" : "vps.upd", new JsonObject { ["vps"] = Clone(vip) });
         }
 

@@ -49,12 +49,95 @@ public class J05BuildingsTests
 			item.Use();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bds") && city.BuildingsQueue.Count == 0
 				&& city.Buildings.Values.Single(b => b.PlacementId == 2).Level == 1));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Items[1].Count == 1));
 
 			CloseAll();
 			Farm().OnClick();
 			Improve();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bdu") && city.BuildingsQueue.Count == 1));
 			Assert.Equal(2, city.BuildingsQueue.Values.Single().Level);
+		}
+	}
+
+	/// <summary>State(5000) with the farm's upgrade to level 2 queued, ten minutes left.</summary>
+	private static string Upgrading()
+	{
+		long end = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 600;
+		return State(5000).Replace(@"""blq"": []", @"""blq"": [{""ckk"": ""q1"", ""bkk"": ""farm"", ""bid"": 11, ""l"": 2, ""pid"": 8, ""s"": 600, ""end"": " + end + "}]");
+	}
+
+	[Fact]
+	public void SpeedUpWithGoldBuysTheItemAndEndsTheUpgrade()
+	{
+		using (var server = GameRun.StartInCity(Upgrading()))
+		{
+			CityData city = Loaded();
+			Assert.True(GameRun.RunUntil(() => city.BuildingsQueue.Count == 1));
+			PanelManager.ShowBuildingSpeedup(1, "q1");
+			ResourceItem hour = null;
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Panel<BuildingSpeedupPanel>() != null
+				&& (hour = GameRun.Panel<BuildingSpeedupPanel>().GetChilds<ResourceItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 2)) != null));
+			hour.BuyAndUse();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bds") && city.BuildingsQueue.Count == 0 && city.Buildings["farm"].Level == 2));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Money == 70));
+		}
+	}
+
+	[Fact]
+	public void WhileTheBuilderWorksAnotherBuildingIsBuiltForGold()
+	{
+		using (var server = GameRun.StartInCity(Upgrading()))
+		{
+			CityData city = Loaded();
+			Assert.True(GameRun.RunUntil(() => city.BuildingsQueue.Count == 1));
+			Cell(2).OnClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<BuildingsStoreItem>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Panel<BuildingsStorePanel>().GetChilds<BuildingsStoreItem>(true).First(i => i.Building.Type == DictionaryInfo.BuildingType.Barracks).Click();
+			Find<BuildingImproveBlock>().DonateImproveClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bda") && city.Buildings.Values.Any(b => b.PlacementId == 2 && b.Level == 1)));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Money == 95));
+			Assert.Equal("q1", city.BuildingsQueue.Values.Single().QueueKey);
+		}
+	}
+
+	[Fact]
+	public void ASecondBuilderHiredFromTheBusyDialogTakesTheNextConstruction()
+	{
+		// Item 62: the second builder for two days (boost 14)
+		using (var server = GameRun.StartInCity(Upgrading().Replace(@"""items"":", @"""boostItems"": {""62"": 14}, ""items"":")))
+		{
+			CityData city = Loaded();
+			Assert.True(GameRun.RunUntil(() => city.BuildingsQueue.Count == 1));
+			Cell(2).OnClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<BuildingsStoreItem>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Panel<BuildingsStorePanel>().GetChilds<BuildingsStoreItem>(true).First(i => i.Building.Type == DictionaryInfo.BuildingType.Barracks).Click();
+			Improve();
+			Find<HireSecondBuilderBlock>().OnHireClick();
+			ResourceItem builder = null;
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && (builder = GameRun.Find<ResourceItem>()) != null && builder.Item != null));
+			builder.BuyAndUse();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Boosts.ContainsKey(Braredex.Vikings.Server.API.Dictionary.BoostType.SecondBuilderBoost) && CoreBase.Game.User.Money == 60));
+
+			PanelManager.Back();
+			PanelManager.Back();
+			Improve();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bda") && city.BuildingsQueue.Count == 2));
+		}
+	}
+
+	[Fact]
+	public void CancellingAnUpgradeAsksThenEmptiesTheQueue()
+	{
+		using (var server = GameRun.StartInCity(Upgrading()))
+		{
+			CityData city = Loaded();
+			Assert.True(GameRun.RunUntil(() => city.BuildingsQueue.Count == 1));
+			PanelManager.OpenBuildingPanel(city.Buildings["farm"]);
+			Assert.True(GameRun.RunUntil(() => Find<BuildingProgressBlock>().Visible));
+			Find<BuildingProgressBlock>().CancelClick();
+			Find<AlertContentElements>().YesClick();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bdn") && city.BuildingsQueue.Count == 0));
+			Assert.Equal(1, city.Buildings["farm"].Level);
 		}
 	}
 
@@ -68,6 +151,18 @@ public class J05BuildingsTests
 			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel is ResourcesShopPanel));
 			GameRun.Wait();
 			Assert.DoesNotContain("act.bdu", server.Received);
+
+			// buys the lack: a thousand wood and a thousand food, bought and used from the panel
+			foreach (int id in new[] { 3, 4 })
+			{
+				ResourceItem item = PanelManager.Instance.ActivePanel.GetChilds<ResourceItem>(true).First(i => i.Item != null && i.Item.Id == id);
+				item.BuyAndUse();
+				Assert.True(GameRun.RunUntil(() => !BuyableItem.WaitingForUse && !Server.BasePlugin.IsWaitCommand));
+			}
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Money == 80 && Loaded().Resources[Braredex.Vikings.Server.API.Dictionary.ResourceType.Food].Value >= 1000));
+			PanelManager.Back();
+			Improve();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bdu") && Loaded().BuildingsQueue.Count == 1));
 		}
 	}
 
@@ -94,7 +189,42 @@ public class J05BuildingsTests
 			Find<DeleteBuildingDisassembleBlock>().ApplyClick();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.bdd") && city.DestroyQueue.Count == 1));
 			Assert.Equal("farm", city.DestroyQueue.Values.Single().Key);
+
+			// the demolition sped up with an item: the farm is gone
+			CloseAll();
+			PanelManager.OpenBuildingPanel(city.Buildings["farm"]);
+			Assert.True(GameRun.RunUntil(() => Find<BuildingProgressBlock>().Visible));
+			Find<BuildingProgressBlock>().BoostClick();
+			ResourceItem item = null;
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Panel<BuildingSpeedupPanel>() != null
+				&& (item = GameRun.Panel<BuildingSpeedupPanel>().GetChilds<ResourceItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 1)) != null));
+			item.Use();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.dss") && city.DestroyQueue.Count == 0 && !city.Buildings.ContainsKey("farm")));
 		}
+	}
+
+	[Fact]
+	public void TheInfoTabShowsWhatEachKindGives()
+	{
+		string more = @", {""bkk"": ""barracks"", ""bid"": 10, ""l"": 1, ""pid"": 3}, {""bkk"": ""storage"", ""bid"": 5, ""l"": 1, ""pid"": 4}]";
+		using (var server = GameRun.StartInCity(State(5000).Replace(@"""pid"": 8}]", @"""pid"": 8}" + more)))
+		{
+			CityData city = Loaded();
+			Assert.True(GameRun.RunUntil(() => city.Buildings.ContainsKey("storage")));
+			var words = Language.RewardForBuildingsImprovement;
+			Assert.Equal(new[] { words.FoodProductionHour, words.FoodCapacity, words.HeroXp, words.Power }.OrderBy(b => b), Bonuses(city, "farm"));
+			Assert.Equal(new[] { words.ResourceCapacityWood, words.ResourceCapacityStone, words.ResourceCapacityMetall, words.ResourceCapacityFood, words.HeroXp, words.Power }.OrderBy(b => b), Bonuses(city, "storage"));
+			Assert.Equal(new[] { words.NumberOfUnitsInTrain, words.HeroXp, words.Power }.OrderBy(b => b), Bonuses(city, "barracks"));
+		}
+	}
+
+	/// <summary>The bonus rows of the building's Info tab, sorted.</summary>
+	private static string[] Bonuses(CityData city, string key)
+	{
+		CloseAll();
+		PanelManager.OpenBuildingPanel(city.Buildings[key]);
+		Find<BuildingBonusBlock>();
+		return GameRun.Find<BuildingBonusBlock>().GetChilds<BuildingBonusItem>(true).Select(i => i.BonusText).OrderBy(b => b).ToArray();
 	}
 
 	[Fact]

@@ -36,6 +36,8 @@ public class J11ItemsTests
 			Tile<InventoryItem>(11).Use();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.itu")));
 			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Items[11].Count == 1 && Tile<InventoryItem>(11).Count == 1 && !Server.BasePlugin.IsWaitCommand));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CurrentCity.Resources.ContainsKey(ResourceType.Wood)
+				&& (long)CoreBase.Game.User.CurrentCity.Resources[ResourceType.Wood].Value == 10000));
 
 			Tabs(0, 0);
 			Assert.True(GameRun.RunUntil(() => Tile<ShopItem>(12) != null));
@@ -73,6 +75,39 @@ public class J11ItemsTests
 			var yes = PanelManager.Instance.ActivePanel.GetChilds<DynamicControl>(true).First(c => c.GetType().Name == "ActivateBoostContent");
 			yes.GetType().GetMethod("YesClick").Invoke(yes, null);
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.itu") && !CoreBase.Game.User.Items.ContainsKey(12) && !Server.BasePlugin.IsWaitCommand));
+		}
+	}
+
+	[Fact]
+	public void ABoostBoughtFromTheBoostPanelsShopRuns()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(Items)))
+		{
+			PanelManager.OpenBoostPanel();
+			BoostItem wood = null;
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening
+				&& (wood = GameRun.Panel<BoostPanel>()?.GetChilds<BoostItem>(true).FirstOrDefault(b => b.Name == Language.Boosts.BoostsName[(int)BoostType.WoodProduction].Value)) != null));
+			Assert.False(wood.IsActive);
+			wood.OpenItemShop();
+			BuyableItem item = null;
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Panel<BoostShopPanel>() != null
+				&& (item = GameRun.Panel<BoostShopPanel>().GetChilds<BuyableItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 12)) != null));
+			item.BuyAndUse();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.itbu") && CoreBase.Game.User.Boosts.ContainsKey(BoostType.WoodProduction) && CoreBase.Game.User.Money == 70));
+			PanelManager.Back();
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Panel<BoostPanel>()?.GetChilds<BoostItem>(true).Single(b => b.Name == wood.Name).IsActive == true));
+		}
+	}
+
+	[Fact]
+	public void ARunningBoostEndsOnItsTime()
+	{
+		long end = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 4;
+		using (var server = GameRun.StartInCity(GameRun.State(@"""boosts"": [{""bid"": 73, ""iid"": 12, ""v"": 25, ""s"": 86400, ""end"": " + end + "}]")))
+		{
+			PanelManager.OpenBoostPanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<BoostItem>() != null && GameRun.Find<BoostItem>().IsActive));
+			Assert.True(GameRun.RunUntil(() => !CoreBase.Game.User.Boosts.ContainsKey(BoostType.WoodProduction) && !GameRun.Find<BoostItem>().IsActive, 15));
 		}
 	}
 
@@ -132,6 +167,28 @@ public class J11ItemsTests
 			skin.BuyAndUse();
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.itbu") && CoreBase.Game.User.Money == 50
 				&& CoreBase.Game.User.CurrentCity.BoostSkin != null && CoreBase.Game.User.CurrentCity.BoostSkin.Skin.Id == 2));
+		}
+	}
+
+	[Fact]
+	public void AHeldSkinPutOnFromTheProfilesSkinShop()
+	{
+		string stt = string.Join(", ", System.Enum.GetValues(typeof(Braredex.Vikings.Server.API.StatisticType)).Cast<int>().Distinct().Select(sid => @"{""sid"": " + sid + @", ""c"": 0}"));
+		using (var server = GameRun.StartInCity(GameRun.State(@"""items"": [{""iid"": 14, ""c"": 1}], ""statistics"": [{""uid"": 1, ""stt"": [" + stt + "]}]")
+			.Replace(@"""lrr"": []", @"""lrr"": [], ""her"": {""n"": ""Hero"", ""l"": 1, ""x"": 0, ""tid"": 1, ""skl"": [], ""arm"": []}")))
+		{
+			PanelManager.OpenPlayerProfile();
+			TownInfoBlock town = null;
+			Assert.True(GameRun.RunUntil(() => (town = GameRun.Find<TownInfoBlock>()) != null && !PanelManager.Instance.IsPanelOpening));
+			town.ChangeSkinClick();
+			BuyableItem skin = null;
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Panel<CityBoostShopPanel>() != null
+				&& (skin = GameRun.Panel<CityBoostShopPanel>().GetChilds<BuyableItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 14)) != null));
+			Assert.Equal(1, skin.Count);
+			skin.Use();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.itu") && !CoreBase.Game.User.Items.ContainsKey(14)
+				&& CoreBase.Game.User.CurrentCity.BoostSkin != null && CoreBase.Game.User.CurrentCity.BoostSkin.Skin.Id == 2));
+			Assert.Equal(100, CoreBase.Game.User.Money);
 		}
 	}
 }
