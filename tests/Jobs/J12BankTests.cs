@@ -142,7 +142,7 @@ public class J12BankTests
 			GameRun.Find<VipLevelsBlock>().OnPointsClick();
 			VipItem points = null;
 			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && (points = GameRun.Find<VipItem>()) != null && points.Item != null));
-			Assert.Equal(61, points.Item.Id);
+			Assert.Equal(63, points.Item.Id);
 			points.MassiveBuyAndUse(null);
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<MassiveApplyContent>() != null && !PanelManager.Instance.IsPanelOpening));
 			GameRun.Find<MassiveApplyContent>().BuyAndUseButtonClick();
