@@ -107,4 +107,18 @@ public class J02ErrorsTests
 			Assert.True(GameRun.RunUntil(() => server.Received.Count(e => e == "usr.atn") == 3 && InCity()));
 		}
 	}
+
+	[Fact]
+	public void ARequiredUpdateHoldsTheStart()
+	{
+		using (var server = GameRun.Start(GameRun.State(@"""main"": {""update"": {""enabled"": true, ""url"": ""http://127.0.0.1/store"", ""required"": true}}")))
+		{
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<UpdateDialog>() != null));
+			var content = GameRun.Find<UpdateContent>();
+			Assert.True(content.IsRequired);
+			Assert.Contains(LanguageDefaults.Update.AdditionalTextWhenUpdateIsRequired, content.Text);
+			GameRun.Wait();
+			Assert.Empty(server.Received);
+		}
+	}
 }
