@@ -10,7 +10,8 @@ public class CheatsTests
 		var got = new List<object>();
 		new CheatsCommand<bool, int>("gold", (b, n) => { got.Add(b); got.Add(n); }).Exec("gold 1 x");
 		new CheatsCommand<bool, float>("gold", (b, f) => { got.Add(b); got.Add(f); }).Exec("gold 0");
-		Assert.Equal(new object[] { true, 0, false, 0f }, got);
+		new CheatsCommand<int, string>("gold", (n, t) => { got.Add(n); got.Add(t); }).Exec("gold");
+		Assert.Equal(new object[] { true, 0, false, 0f, 0, null }, got);
 	}
 
 	[Fact]
