@@ -359,7 +359,7 @@ public class BundlesPreloader : MonoBehaviour
         
         yield return null;
 
-        using (WWW md5_www = WWW.LoadFromCacheOrDownload(_filesAssetUrl, 1))
+        using (WWW md5_www = WWW.LoadFromCacheOrDownload(Bundles.RootPath + _filesAssetUrl, 1))
         {
             yield return md5_www;
 

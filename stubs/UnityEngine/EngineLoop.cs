@@ -367,6 +367,9 @@ namespace UnityEngine
                 if (c._stack.Count == 0)
                 {
                     Finish(c);
+                    // As the engine does, a coroutine waiting on this one goes on at once, in the same frame.
+                    foreach (Coroutine waiting in _coroutines.ToArray())
+                        if (waiting._wait == (object)c && !waiting._done && !waiting._owner._destroyed) Step(waiting, atEnd);
                     return;
                 }
                 IEnumerator e = c._stack.Peek();

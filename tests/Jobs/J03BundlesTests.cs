@@ -81,4 +81,37 @@ public class J03BundlesTests
 			Assert.True(GameRun.RunUntil(InCity));
 		}
 	}
+
+	[Fact]
+	public void AChangedVersionOfACachedBundleIsDownloadedAgain()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(Files)))
+		{
+			string old = BundleCache.Instance.Get("v/j3/city/map/s.unity3d").FilePath;
+			server.Change(s => s["files"][0]["url"] = "v/j3c/city/map/s.unity3d");
+			CoreBase.Instance.BeginGame();
+			Assert.True(GameRun.RunUntil(() => server.Received.Count(e => e == "usr.atn") == 2 && InCity()));
+			Assert.Single(server.Requested, "/cdn/v/j3c/city/map/s.unity3d");
+			Assert.True(BundleCache.Instance.Get("v/j3c/city/map/s.unity3d").IsFileCached);
+			Assert.False(File.Exists(old));
+		}
+	}
+
+	[Fact]
+	public void TheStartWithoutTheCustomCacheReachesTheCity()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(Files)))
+		{
+			CoreBase.Params.CustomCaching = false; // --no-cache
+			try
+			{
+				CoreBase.Instance.BeginGame();
+				Assert.True(GameRun.RunUntil(() => server.Received.Count(e => e == "usr.atn") == 2 && InCity()));
+			}
+			finally
+			{
+				CoreBase.Params.CustomCaching = true;
+			}
+		}
+	}
 }
