@@ -1737,7 +1737,9 @@ namespace ServerStandIn
             {
                 long x = Num(sector, "x"), y = Num(sector, "y");
                 var cells = List(State, "world").OfType<JsonObject>().Where(l => Num(l, "kid", kid) == kid
-                    && Num(l, "lx") / 4 == x && Num(l, "ly") / 8 == y);
+                    && Num(l, "lx") / 4 == x && Num(l, "ly") / 8 == y).Select(l => (JsonObject)Clone(l)).ToList();
+                foreach (var user in cells.Select(l => l["usr"]).OfType<JsonObject>())
+                    user["aln"] ??= new JsonObject { ["aid"] = 0 }; // a holder in no alliance: aid 0, as the location's card reads it
                 s.Push("wld.upd", new JsonObject { ["sx"] = x, ["sy"] = y, ["kid"] = kid, ["cs"] = Arr(cells) });
             }
             return new JsonObject();

@@ -143,4 +143,31 @@ public class J21WorldTests
 			Assert.DoesNotContain("act.kns", server.Received);
 		}
 	}
+
+	[Fact]
+	public void SpyOnAnotherPlayersCitySendsTheScoutsAsASpyMarch()
+	{
+		string state = State().Replace(@"""unt"": [{""uid"": 2, ""c"": 300}]", @"""unt"": [{""uid"": 2, ""c"": 300}, {""uid"": 4, ""c"": 5}]")
+			.Replace(@"{""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 4, ""l"": 1}",
+				@"{""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 1, ""cid"": 2, ""usr"": {""uid"": 2, ""fn"": ""Ivar""}}");
+		using (var server = GameRun.StartInCity(state))
+		{
+			Ngui.gui.UpPanel.GoToUserCity();
+			Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentViewType == GUILocationType.World && server.Received.Contains("act.kns")));
+			GameRun.Cell(102, 204).OnClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldLocationDialog>() != null && !PanelManager.Instance.IsPanelOpening));
+			var buttons = GameRun.Find<WorldEnemyUserButtonBlock>();
+			Assert.Equal((string)Language.Common.Spy, buttons.RightText);
+			buttons.RightClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldSendUnitsPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+			var send = GameRun.Find<WorldSendBlock>();
+			send.ChooseAllClick();
+			Assert.True(GameRun.RunUntil(() => send.LastCount == 5), "selected: " + send.LastCount);
+			send.SendClick();
+			var city = CoreBase.Game.User.CurrentCity;
+			Assert.True(GameRun.RunUntil(() => city.March.Count == 1));
+			Assert.Equal(MarchType.Spy, city.March.Values.Single().Type);
+			Assert.Equal(300, city.Units[(UnitId)2].Count);
+		}
+	}
 }
