@@ -82,7 +82,7 @@ namespace ServerStandIn
                     ["act.mra"] = MarchSend,
                     ["act.mrc"] = (s, c) => QueueCancel(s, c, "mrq"),
                     ["act.mrr"] = MarchReturn,
-                    ["act.mrs"] = (s, c) => QueueFinish(s, c, "mrq"),
+                    ["act.mrs"] = MarchSpeedUp,
                     ["act.mrh"] = MonsterAttack,
                     ["act.lzr"] = Heal,
                     ["act.lzd"] = WoundedRemove,
@@ -816,6 +816,15 @@ namespace ServerStandIn
             march["end"] = Now() + Num(march, "s");
             Broadcast("mrq.upd", CityId(city, new JsonObject { ["mrq"] = Timed(new[] { march }) }));
             return CityId(city, new JsonObject());
+        }
+
+        /// <summary>act.mrs {mkk, iid, m}: the speed-up item is used, or bought ("m" true) at its price; the march ends now.</summary>
+        private JsonObject MarchSpeedUp(Session s, JsonObject c)
+        {
+            if (Num(c, "m") == 1 ? !Pay(s, Num(c, "iid"), 1) : Num(Find(List(State, "items"), "iid", Str(c, "iid")), "c") == 0)
+                return ErrorReply(s, 1);
+            if (Num(c, "m") != 1) ItemCount(Num(c, "iid"), -1);
+            return QueueFinish(s, c, "mrq");
         }
 
         // ---- J5 buildings ----

@@ -66,7 +66,7 @@ public class J21WorldTests
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<MarchSpeedupPanel>() != null && !PanelManager.Instance.IsPanelOpening
 				&& (speedup = GameRun.Panel<MarchSpeedupPanel>().GetChilds<ResourceItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 15)) != null));
 			speedup.Use();
-			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mrs") && city.March.Count == 0));
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mrs") && city.March.Count == 0 && CoreBase.Game.User.Items[15].Count == 1));
 		}
 	}
 
@@ -168,6 +168,24 @@ public class J21WorldTests
 			Assert.True(GameRun.RunUntil(() => city.March.Count == 1));
 			Assert.Equal(MarchType.Spy, city.March.Values.Single().Type);
 			Assert.Equal(300, city.Units[(UnitId)2].Count);
+		}
+	}
+
+	[Fact]
+	public void AMarchIsSpedUpWithGoldBuyingTheSpeedUp()
+	{
+		string state = State().Replace(@"""items"": [{""iid"": 15, ""c"": 2}]", @"""items"": []").Replace(@"""lrr"": []", @"""lrr"": [], ""mrq"": [" + March("m1", 18) + "]");
+		using (var server = GameRun.StartInCity(state))
+		{
+			var city = CoreBase.Game.User.CurrentCity;
+			PanelManager.OpenMarchPanel();
+			Assert.True(GameRun.RunUntil(() => Item("m1") != null && !PanelManager.Instance.IsPanelOpening));
+			Item("m1").SpeedupClick();
+			ResourceItem speedup = null;
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<MarchSpeedupPanel>() != null && !PanelManager.Instance.IsPanelOpening
+				&& (speedup = GameRun.Panel<MarchSpeedupPanel>().GetChilds<ResourceItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 15)) != null));
+			speedup.BuyAndUse();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mrs") && city.March.Count == 0 && CoreBase.Game.User.Money == 95));
 		}
 	}
 }
