@@ -188,4 +188,25 @@ public class J21WorldTests
 			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mrs") && city.March.Count == 0 && CoreBase.Game.User.Money == 95));
 		}
 	}
+
+	[Fact]
+	public void ASpyReportOpensWithTheSpiedArmy()
+	{
+		const string report = @"{""mkk"": ""r1"", ""gid"": 2, ""tid"": 0, ""u"": true, ""tm"": 1100, ""bid"": 10, ""rid"": 0, ""rnf"": [], ""ats"": [],
+			""lcn"": {""lx"": 102, ""ly"": 204, ""kid"": 1}, ""atc"": {""bns"": [], ""unt"": [{""uid"": 4, ""t"": 5, ""s"": 5}], ""usr"": {""uid"": 1, ""fn"": ""Ragnar"", ""aln"": {""aid"": 0}, ""lcn"": {""lx"": 100, ""ly"": 200, ""kid"": 1}}},
+			""def"": {""bns"": [], ""unt"": [{""uid"": 1, ""t"": 40, ""s"": 40}], ""usr"": {""uid"": 2, ""fn"": ""Ivar"", ""aln"": {""aid"": 0}, ""lcn"": {""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 1}}}}";
+		using (var server = GameRun.StartInCity(GameRun.State(@"""mails"": [" + report + "]")))
+		{
+			PanelManager.OpenMails();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<Tabs>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Find<Tabs>().GetChilds<TabButton>()[1].Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<ReportMailListItem>() != null));
+			Assert.Contains(Language.Mail_Dialog.SuccessfulEspionage, GameRun.Find<ReportMailListItem>().Nickname);
+			GameRun.Find<ReportMailListItem>().Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<ReportMailSpyUnitsInfoBlock>() != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Contains("[ffcf0f]40[-]", GameRun.Find<ReportMailSpyUnitsInfoBlock>().MessageLost);
+			GameRun.Wait();
+			Assert.False(ConnectionErrorDialog.IsExist);
+		}
+	}
 }
