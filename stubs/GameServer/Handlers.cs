@@ -82,7 +82,7 @@ namespace ServerStandIn
                     ["act.mra"] = MarchSend,
                     ["act.mrc"] = (s, c) => QueueCancel(s, c, "mrq"),
                     ["act.mrr"] = MarchReturn,
-                    ["act.mrs"] = (s, c) => QueueFinish(s, c, "mrq"),
+                    ["act.mrs"] = MarchSpeedUp,
                     ["act.mrh"] = MonsterAttack,
                     ["act.lzr"] = Heal,
                     ["act.lzd"] = WoundedRemove,
@@ -830,6 +830,15 @@ namespace ServerStandIn
             march["end"] = Now() + Num(march, "s");
             Broadcast("mrq.upd", CityId(city, new JsonObject { ["mrq"] = Timed(new[] { march }) }));
             return CityId(city, new JsonObject());
+        }
+
+        /// <summary>act.mrs {mkk, iid, m}: the speed-up item is used, or bought ("m" true) at its price; the march ends now.</summary>
+        private JsonObject MarchSpeedUp(Session s, JsonObject c)
+        {
+            if (Num(c, "m") == 1 ? !Pay(s, Num(c, "iid"), 1) : Num(Find(List(State, "items"), "iid", Str(c, "iid")), "c") == 0)
+                return ErrorReply(s, 1);
+            if (Num(c, "m") != 1) ItemCount(Num(c, "iid"), -1);
+            return QueueFinish(s, c, "mrq");
         }
 
         // ---- J5 buildings ----
@@ -1803,7 +1812,9 @@ namespace ServerStandIn
             {
                 long x = Num(sector, "x"), y = Num(sector, "y");
                 var cells = List(State, "world").OfType<JsonObject>().Where(l => Num(l, "kid", kid) == kid
-                    && Num(l, "lx") / 4 == x && Num(l, "ly") / 8 == y);
+                    && Num(l, "lx") / 4 == x && Num(l, "ly") / 8 == y).Select(l => (JsonObject)Clone(l)).ToList();
+                foreach (var user in cells.Select(l => l["usr"]).OfType<JsonObject>())
+                    user["aln"] ??= new JsonObject { ["aid"] = 0 }; // a holder in no alliance: aid 0, as the location's card reads it
                 s.Push("wld.upd", new JsonObject { ["sx"] = x, ["sy"] = y, ["kid"] = kid, ["cs"] = Arr(cells) });
             }
             return new JsonObject();

@@ -66,7 +66,7 @@ public class J21WorldTests
 			Assert.True(GameRun.RunUntil(() => GameRun.Panel<MarchSpeedupPanel>() != null && !PanelManager.Instance.IsPanelOpening
 				&& (speedup = GameRun.Panel<MarchSpeedupPanel>().GetChilds<ResourceItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 15)) != null));
 			speedup.Use();
-			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mrs") && city.March.Count == 0));
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mrs") && city.March.Count == 0 && CoreBase.Game.User.Items[15].Count == 1));
 		}
 	}
 
@@ -141,6 +141,72 @@ public class J21WorldTests
 			GameRun.Wait();
 			Assert.NotNull(GameRun.Panel<GoToPositionDialog>());
 			Assert.DoesNotContain("act.kns", server.Received);
+		}
+	}
+
+	[Fact]
+	public void SpyOnAnotherPlayersCitySendsTheScoutsAsASpyMarch()
+	{
+		string state = State().Replace(@"""unt"": [{""uid"": 2, ""c"": 300}]", @"""unt"": [{""uid"": 2, ""c"": 300}, {""uid"": 4, ""c"": 5}]")
+			.Replace(@"{""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 4, ""l"": 1}",
+				@"{""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 1, ""cid"": 2, ""usr"": {""uid"": 2, ""fn"": ""Ivar""}}");
+		using (var server = GameRun.StartInCity(state))
+		{
+			Ngui.gui.UpPanel.GoToUserCity();
+			Assert.True(GameRun.RunUntil(() => ViewSwitcher.Instance.CurrentViewType == GUILocationType.World && server.Received.Contains("act.kns")));
+			GameRun.Cell(102, 204).OnClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldLocationDialog>() != null && !PanelManager.Instance.IsPanelOpening));
+			var buttons = GameRun.Find<WorldEnemyUserButtonBlock>();
+			Assert.Equal((string)Language.Common.Spy, buttons.RightText);
+			buttons.RightClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<WorldSendUnitsPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+			var send = GameRun.Find<WorldSendBlock>();
+			send.ChooseAllClick();
+			Assert.True(GameRun.RunUntil(() => send.LastCount == 5), "selected: " + send.LastCount);
+			send.SendClick();
+			var city = CoreBase.Game.User.CurrentCity;
+			Assert.True(GameRun.RunUntil(() => city.March.Count == 1));
+			Assert.Equal(MarchType.Spy, city.March.Values.Single().Type);
+			Assert.Equal(300, city.Units[(UnitId)2].Count);
+		}
+	}
+
+	[Fact]
+	public void AMarchIsSpedUpWithGoldBuyingTheSpeedUp()
+	{
+		string state = State().Replace(@"""items"": [{""iid"": 15, ""c"": 2}]", @"""items"": []").Replace(@"""lrr"": []", @"""lrr"": [], ""mrq"": [" + March("m1", 18) + "]");
+		using (var server = GameRun.StartInCity(state))
+		{
+			var city = CoreBase.Game.User.CurrentCity;
+			PanelManager.OpenMarchPanel();
+			Assert.True(GameRun.RunUntil(() => Item("m1") != null && !PanelManager.Instance.IsPanelOpening));
+			Item("m1").SpeedupClick();
+			ResourceItem speedup = null;
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<MarchSpeedupPanel>() != null && !PanelManager.Instance.IsPanelOpening
+				&& (speedup = GameRun.Panel<MarchSpeedupPanel>().GetChilds<ResourceItem>(true).FirstOrDefault(i => i.Item != null && i.Item.Id == 15)) != null));
+			speedup.BuyAndUse();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.mrs") && city.March.Count == 0 && CoreBase.Game.User.Money == 95));
+		}
+	}
+
+	[Fact]
+	public void ASpyReportOpensWithTheSpiedArmy()
+	{
+		const string report = @"{""mkk"": ""r1"", ""gid"": 2, ""tid"": 0, ""u"": true, ""tm"": 1100, ""bid"": 10, ""rid"": 0, ""rnf"": [], ""ats"": [],
+			""lcn"": {""lx"": 102, ""ly"": 204, ""kid"": 1}, ""atc"": {""bns"": [], ""unt"": [{""uid"": 4, ""t"": 5, ""s"": 5}], ""usr"": {""uid"": 1, ""fn"": ""Ragnar"", ""aln"": {""aid"": 0}, ""lcn"": {""lx"": 100, ""ly"": 200, ""kid"": 1}}},
+			""def"": {""bns"": [], ""unt"": [{""uid"": 1, ""t"": 40, ""s"": 40}], ""usr"": {""uid"": 2, ""fn"": ""Ivar"", ""aln"": {""aid"": 0}, ""lcn"": {""lx"": 102, ""ly"": 204, ""kid"": 1, ""lid"": 1}}}}";
+		using (var server = GameRun.StartInCity(GameRun.State(@"""mails"": [" + report + "]")))
+		{
+			PanelManager.OpenMails();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<Tabs>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Find<Tabs>().GetChilds<TabButton>()[1].Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<ReportMailListItem>() != null));
+			Assert.Contains(Language.Mail_Dialog.SuccessfulEspionage, GameRun.Find<ReportMailListItem>().Nickname);
+			GameRun.Find<ReportMailListItem>().Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<ReportMailSpyUnitsInfoBlock>() != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Contains("[ffcf0f]40[-]", GameRun.Find<ReportMailSpyUnitsInfoBlock>().MessageLost);
+			GameRun.Wait();
+			Assert.False(ConnectionErrorDialog.IsExist);
 		}
 	}
 }
