@@ -1,4 +1,5 @@
 using System.Linq;
+using Assets.Scripts.Prefabs.UI.MailSystem.Related.OldReport.MailSystem.ReportMail.ReportDetails;
 using ServerStandIn;
 using Xunit;
 
@@ -93,6 +94,64 @@ public class J13MailTests
 			Assert.True(GameRun.RunUntil(() => Messages().Length == 12));
 			Assert.Equal(Enumerable.Range(1, 12).Select(k => "m" + k), Messages());
 		}
+	}
+
+	private const string Admin = @"{""mkk"": ""s1"", ""gid"": 3, ""tid"": 1, ""sid"": 38, ""u"": true, ""tm"": 1200, ""t"": ""Maintenance tonight"", ""ms"": ""{}""}";
+
+	[Fact]
+	public void SystemTabShowsAnAdminMessageAndContactsTabTheContacts()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(@"""contacts"": [{""uid"": 42, ""n"": ""Bjorn"", ""d"": """", ""ph"": """"}], ""mails"": [" + Admin + "]")))
+		{
+			PanelManager.OpenMails();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<NoBlock>() != null));
+			GameRun.Find<Tabs>().GetChilds<TabButton>()[2].Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<SystemMailListItem>() != null));
+			var item = GameRun.Find<SystemMailListItem>();
+			Assert.Equal("Maintenance tonight", item.LastMessage);
+			item.Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<SystemMailDialog>() != null && server.Received.Contains("act.mlr")));
+			Assert.Equal("false", server.State["mails"][0]["u"].ToJsonString());
+
+			PanelManager.Back();
+			GameRun.Find<Tabs>().GetChilds<TabButton>()[3].Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<ContactsItem>() != null));
+			Assert.False(ConnectionErrorDialog.IsExist);
+		}
+	}
+
+	[Fact]
+	public void SpyReportDetailsShownAndTheGroupMarkedReadAndDeleted()
+	{
+		string spy = Report.Replace(@"""mkk"": ""r1""", @"""mkk"": ""r2""").Replace(@"""bid"": 9", @"""bid"": 10").Replace(@"""tm"": 1100", @"""tm"": 1150");
+		using (var server = GameRun.StartInCity(GameRun.State(@"""mails"": [" + Report + ", " + spy + "]")))
+		{
+			PanelManager.OpenMails();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<NoBlock>() != null));
+			GameRun.Find<Tabs>().GetChilds<TabButton>()[1].Click();
+			Assert.True(GameRun.RunUntil(() => Reports().Length == 2));
+			Assert.Contains(Language.Mail_Dialog.SuccessfulEspionage, Reports()[0].Nickname);
+			Reports()[0].Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<ReportMailDetails>() != null));
+			GameRun.Find<ReportMailDetails>().ToggleDetails();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<ReportMailDetailsInformation>().UIWidget.height > 0));
+			Assert.Equal(Language.ReportsMoreDetailed_Dialogs.HideMoreDetailedInformation, GameRun.Find<ReportMailDetails>().Text);
+
+			PanelManager.Back();
+			var control = GameRun.Find<ReportMailContent>().GetChilds<MailControlBlock>(true).First();
+			Reports()[1].CheckClick();
+			control.CheckAllClick();
+			control.MarkReadClick();
+			Assert.True(GameRun.RunUntil(() => server.State["mails"].AsArray().All(m => !(bool)m["u"])));
+			control.RemoveClick();
+			Assert.True(GameRun.RunUntil(() => server.State["mails"].AsArray().Count == 0 && Reports().Length == 0));
+			Assert.False(ConnectionErrorDialog.IsExist);
+		}
+	}
+
+	private static ReportMailListItem[] Reports()
+	{
+		return GameRun.Find<ReportMailContent>()?.GetChilds<ReportMailListItem>(true).ToArray() ?? new ReportMailListItem[0];
 	}
 
 	private static PrivateMailListItem[] Dialogs()

@@ -38,6 +38,6 @@ namespace Braredex.Vikings.Server.API
         MonsterBattleWithoutResult = 27,
         Recall = 28,
         WarehouseResult = 31,
-        Alert = 33
+        Alert = System
     }
 }
