@@ -89,6 +89,43 @@ public class J14ChatTests
 		}
 	}
 
+	[Fact]
+	public void AllianceRoomSendsAndReceivesAndTheStripShowsEachRoomsLastTwo()
+	{
+		string wolves = @"""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""d"": """", ""l"": ""en"", ""sid"": 0,
+			""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 5, ""aln"": {""aid"": 1}}, {""uid"": 2, ""fn"": ""Asa"", ""rid"": 1, ""aln"": {""aid"": 1}}]}]";
+		string chat = @"""chat"": [{""rid"": 1, ""uid"": 7, ""fn"": ""Ann"", ""m"": ""c1"", ""t"": 1000}, {""rid"": 1, ""uid"": 8, ""fn"": ""Olaf"", ""m"": ""c2"", ""t"": 1001},
+			{""rid"": 1, ""uid"": 9, ""fn"": ""Leif"", ""m"": ""c3"", ""t"": 1002}, {""rid"": 2, ""uid"": 2, ""fn"": ""Asa"", ""m"": ""a1"", ""t"": 1003}]";
+		using (var server = GameRun.StartInCity(GameRun.State(wolves + ", " + chat).Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},")))
+		{
+			var strip = UnityEngine.Object.FindObjectOfType<ChatMiniPanel>();
+			Assert.True(GameRun.RunUntil(() => strip.CommonMessage2Label.text.EndsWith(": c3[-]") && strip.AllianceMessage1Label.text.EndsWith(": a1[-]")));
+			Assert.EndsWith(": c2[-]", strip.CommonMessage1Label.text);
+			Assert.Equal(" ", strip.AllianceMessage2Label.text);
+
+			strip.OpenChatClicked();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ChatPanel>() != null));
+			GameRun.Find<Tabs>().GetChilds<TabButton>()[1].Click();
+			var tab = GameRun.Find<AllianceChatTab>();
+			Assert.True(GameRun.RunUntil(() => Texts(tab).SequenceEqual(new[] { "a1" })));
+			Assert.Contains("act.ain", server.Received);
+			var input = tab.GetChilds<ChatInputFieldControl>(true).First();
+			input.CurrentText = "to the clan";
+			input.SendClicked();
+			Assert.True(GameRun.RunUntil(() => Texts(tab).SequenceEqual(new[] { "a1", "to the clan" })));
+			server.Push("usr.cht", new JsonObject { ["rid"] = 2, ["uid"] = 2, ["fn"] = "Asa", ["m"] = "a2", ["t"] = 1005 });
+			Assert.True(GameRun.RunUntil(() => Texts(tab).SequenceEqual(new[] { "a1", "to the clan", "a2" })));
+			Assert.Equal(new[] { "c1", "c2", "c3" }, Texts());
+			Assert.True(GameRun.RunUntil(() => strip.AllianceMessage1Label.text.Contains("Ragnar") && strip.AllianceMessage2Label.text.EndsWith(": a2[-]")));
+			Assert.EndsWith(": c3[-]", strip.CommonMessage2Label.text);
+		}
+	}
+
+	private static string[] Texts(DynamicControl tab)
+	{
+		return tab.GetChilds<BaseMessage>(true).Select(r => r.Message.Trim()).ToArray();
+	}
+
 	private static string[] Texts()
 	{
 		return Rows().Select(r => r.Message.Trim()).ToArray();
