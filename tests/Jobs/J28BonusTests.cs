@@ -125,6 +125,44 @@ public class J28BonusTests
 	}
 
 	[Fact]
+	public void AWrongPromoCodeGetsTheServersWarningAndTheGameGoesOn()
+	{
+		using (var server = InCity(@"""notFoundError"": 1040, ""promoCodes"": {""ABC-1"": [{""pid"": 24, ""v"": 500}]}"))
+		{
+			GameRun.Wait();
+			PanelManager.CloseAll(); // a reward an earlier run held for its tutorial's end comes now
+			PanelManager.OpenPromocodePanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<EnterPromocodeBlock>() != null));
+			var block = GameRun.Find<EnterPromocodeBlock>();
+			block.PromoInput = "WRONG";
+			block.Activate();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<AlertDialog>() != null));
+			Assert.Contains((string)Language.Message.Warnings[40], GameRun.Find<AlertContentElements>().InformationText);
+			GameRun.Wait();
+			Assert.True(CoreBase.Game.IsStarted);
+			Assert.Single(server.State["promoCodes"].AsObject());
+		}
+	}
+
+	[Fact]
+	public void ABreakingNewsClosedIsReadAndCountedOff()
+	{
+		string news = (@"""news"": [{""nid"": 2, ""d"": 200, ""r"": false, ""cap"": [{""l"": ""en"", ""t"": ""New""}], ""des"": [{""l"": ""en"", ""t"": ""New text""}]}],
+			""events"": [{""e"": ""nws.add"", ""nop"": 2}]").Replace(@"""en""", "\"" + LanguageInitializer.currentLang + "\"");
+		using (var server = InCity(news))
+		{
+			Assert.True(GameRun.RunUntil(() => Ngui.gui.Common.NewsCount == 2));
+			PanelManager.OpenUrgentNews(new NewsData(SimpleJson.JSON.Parse(server.State["news"][0].ToJsonString())));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<UrgentNewsDialog>() != null));
+			Assert.Equal(new[] { "New", "New text" }, GameRun.Panel<UrgentNewsDialog>().GetChilds<SimpleTextBlock>(true).Select(b => b.Label.text));
+			GameRun.Find<DialogCaptionControl>().CloseClick();
+			Assert.True(GameRun.RunUntil(() => Ngui.gui.Common.NewsCount == 1 && GameRun.Panel<UrgentNewsDialog>() == null));
+			Assert.Contains("act.onw", server.Received);
+			Assert.True((bool)server.State["news"][0]["r"]);
+		}
+	}
+
+	[Fact]
 	public void LoginBonusIsOfferedAndTaken()
 	{
 		using (var server = InCity(@"""events"": [{""e"": ""dlo.add"", ""bid"": 1}]"))
