@@ -121,6 +121,29 @@ public class J14ChatTests
 		}
 	}
 
+	[Fact]
+	public void WithAPhantomCityTheEnemyKingdomRoomHasItsOwnRowsAndStrip()
+	{
+		string chat = @"""chat"": [{""rid"": 1, ""uid"": 7, ""fn"": ""Ann"", ""m"": ""c1"", ""t"": 1000}, {""rid"": 4, ""uid"": 8, ""fn"": ""Olaf"", ""m"": ""e1"", ""t"": 1001, ""kid"": 2}]";
+		using (var server = GameRun.StartInCity(GameRun.State(chat).Replace(@"""lrr"": []}]", @"""lrr"": [], ""phn"": {""x"": 257, ""y"": 513, ""kid"": 2}}]")))
+		{
+			var strip = UnityEngine.Object.FindObjectOfType<ChatMiniPanel>();
+			Assert.True(GameRun.RunUntil(() => strip.EnemyKingdomMessage1Label != null && strip.EnemyKingdomMessage1Label.text.EndsWith(": e1[-]")));
+			strip.OpenChatClicked();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ChatPanel>() != null));
+			var buttons = GameRun.Find<Tabs>().GetChilds<TabButton>();
+			Assert.Equal(new[] { Language.Chat_Dialog.Tab_MyKingdom, Language.Chat_Dialog.Tab_EnemyKingdom, Language.Chat_Dialog.Tab_Alliance }, buttons.Select(b => b.Text));
+			buttons[1].Click();
+			var tab = GameRun.Find<EnemyKingdomChatTab>();
+			Assert.True(GameRun.RunUntil(() => tab.Visible && Texts(tab).SequenceEqual(new[] { "e1" })));
+			var input = tab.GetChilds<ChatInputFieldControl>(true).First();
+			input.CurrentText = "hej";
+			input.SendClicked();
+			Assert.True(GameRun.RunUntil(() => Texts(tab).SequenceEqual(new[] { "e1", "hej" }) && strip.EnemyKingdomMessage2Label.text.EndsWith(": hej[-]")));
+			Assert.Equal(new[] { "c1" }, Texts());
+		}
+	}
+
 	private static string[] Texts(DynamicControl tab)
 	{
 		return tab.GetChilds<BaseMessage>(true).Select(r => r.Message.Trim()).ToArray();
