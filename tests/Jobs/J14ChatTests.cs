@@ -144,6 +144,31 @@ public class J14ChatTests
 		}
 	}
 
+	[Fact]
+	public void InAKingdomsBattleTheClanLeaderHasTheChiefsRoom()
+	{
+		string state = GameRun.State(@"""competitions"": [{""eid"": 9, ""tid"": 1, ""sid"": 7, ""t"": 3600, ""kb"": true, ""cap"": [], ""own"": [{""kid1"": 1, ""k1p"": 1200}, {""kid2"": 2, ""k2p"": 800}]}],
+			""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""d"": """", ""l"": ""en"", ""sid"": 0, ""ldr"": {""uid"": 1, ""fn"": ""Ragnar""}, ""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 5}]}],
+			""chat"": [{""rid"": 3, ""uid"": 8, ""fn"": ""Olaf"", ""m"": ""k1"", ""t"": 1001}]").Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},");
+		using (var server = GameRun.StartInCity(state))
+		{
+			var strip = UnityEngine.Object.FindObjectOfType<ChatMiniPanel>();
+			Assert.True(GameRun.RunUntil(() => strip.CompetitionMessage1Label != null && strip.CompetitionMessage1Label.text.EndsWith(": k1[-]")));
+			strip.OpenChatClicked();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ChatPanel>() != null));
+			var chief = GameRun.Find<Tabs>().GetChilds<TabButton>().Last();
+			Assert.Equal(Language.Chat_Dialog.Tab_Chief, chief.Text);
+			chief.Click();
+			var tab = GameRun.Find<CompetitionChatTab>();
+			Assert.True(GameRun.RunUntil(() => tab.Visible && Texts(tab).SequenceEqual(new[] { "k1" })));
+			GameRun.Wait(); // the tab settles first: a text sent at once was not sent (cause not looked into)
+			var input = tab.GetChilds<ChatInputFieldControl>(true).First();
+			input.CurrentText = "hej";
+			input.SendClicked();
+			Assert.True(GameRun.RunUntil(() => Texts(tab).SequenceEqual(new[] { "k1", "hej" }) && strip.CompetitionMessage2Label.text.EndsWith(": hej[-]")));
+		}
+	}
+
 	private static string[] Texts(DynamicControl tab)
 	{
 		return tab.GetChilds<BaseMessage>(true).Select(r => r.Message.Trim()).ToArray();
