@@ -540,7 +540,7 @@ namespace ServerStandIn
             dialog["tm"] = Now();
             if (!string.IsNullOrEmpty(Str(c, "t"))) dialog["n"] = Str(c, "t");
             ((JsonArray)dialog["msgs"]).Add(new JsonObject { ["s"] = Str(c, "m"), ["did"] = 1, ["tm"] = Now() });
-            s.Push(added ? "prv.add" : "prv.upd", new JsonObject { ["prv"] = new JsonArray(DialogHead(dialog)) });
+            s.Push("prv.upd", new JsonObject { ["prv"] = new JsonArray(DialogHead(dialog)) }); // a new dialog too: an open conversation takes its messages from prv.upd only
             s.Push("mlc.upd", new JsonObject { ["mlc"] = MailCounters() });
             return new JsonObject { ["mkk"] = Str(dialog, "mkk") };
         }

@@ -149,6 +149,31 @@ public class J13MailTests
 		}
 	}
 
+	[Fact]
+	public void AFirstLetterToAPlayerFromHisChatCardAppearsInTheConversation()
+	{
+		string state = @"""chat"": [{""rid"": 1, ""uid"": 7, ""fn"": ""Ann"", ""m"": ""hello"", ""t"": 1000, ""kid"": 1}], ""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0}],
+			""statistics"": [{""uid"": 7, ""stt"": [" + string.Join(", ", System.Enum.GetValues(typeof(Braredex.Vikings.Server.API.StatisticType)).Cast<int>().Distinct().Select(sid => @"{""sid"": " + sid + @", ""c"": 0}"))
+			+ @"]}], ""players"": [{""uid"": 7, ""fn"": ""Ann"", ""lcn"": {""lx"": 5, ""ly"": 6, ""kid"": 1}}]";
+		using (var server = GameRun.StartInCity(GameRun.State(state)))
+		{
+			PanelManager.Instance.OpenPanel(typeof(ChatPanel), null);
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<CommonChatTab>()?.GetChilds<BaseMessage>(true).Any() == true && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Wait();
+			GameRun.Find<CommonChatTab>().GetChilds<BaseMessage>(true).First().NameClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<ChatPlayerDialog>() != null && server.Received.Contains("act.stt")));
+			GameRun.Wait();
+			GameRun.Find<ChatPlayerInformationBlock>().SendMessage();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<EnemyPlayerPanel>() != null && server.Received.Contains("act.mps") && GameRun.Find<MailInputFieldControl>() != null));
+			var input = GameRun.Find<MailInputFieldControl>();
+			input.CurrentText = "hi Ann";
+			input.SendClicked();
+			Assert.True(GameRun.RunUntil(() => Messages().SequenceEqual(new[] { "hi Ann" })));
+			Assert.Equal("7", server.State["mails"][0]["usr"]["uid"].ToJsonString());
+			Assert.False(ConnectionErrorDialog.IsExist);
+		}
+	}
+
 	private static ReportMailListItem[] Reports()
 	{
 		return GameRun.Find<ReportMailContent>()?.GetChilds<ReportMailListItem>(true).ToArray() ?? new ReportMailListItem[0];
