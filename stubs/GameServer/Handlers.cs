@@ -235,7 +235,7 @@ namespace ServerStandIn
                     ["act.ast"] = (s, c) => Find(Alliances, "aid", Str(c, "aid")) is JsonObject a
                         ? Push(s, "aln.sts", new JsonObject { ["sts"] = Clone(a["sts"]) ?? new JsonArray() }) : ErrorReply(s, 1),
                     // J28 news and promo codes
-                    ["act.lnw"] = (s, c) => Push(s, "nws.lst", new JsonObject { ["nws"] = Arr(List(State, "news").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }),
+                    ["act.lnw"] = (s, c) => Push(s, "nws.lst", new JsonObject { ["nws"] = Arr(List(State, "news").OfType<JsonObject>().OrderByDescending(n => Num(n, "d")).Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }), // newest first
                     ["act.onw"] = NewsOpen,
                     ["act.anw"] = NewsReadAll,
                     ["act.prm"] = PromoCode,

@@ -163,6 +163,27 @@ public class J28BonusTests
 	}
 
 	[Fact]
+	public void TheNewsListOpensOnTheNewestPageAndShowsTheOlderNext()
+	{
+		string news = @"""news"": [" + string.Join(", ", Enumerable.Range(1, 11).Select(n => @"{""nid"": " + n + @", ""d"": " + (100 * n) + @", ""r"": true, ""cap"": [{""l"": """
+			+ LanguageInitializer.currentLang + @""", ""t"": ""N" + n + @"""}], ""des"": []}")) + "]";
+		using (var server = InCity(news))
+		{
+			PanelManager.Instance.OpenPanel(typeof(NewsPanel));
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<LoadMoreControl>() != null));
+			Assert.Equal(Enumerable.Range(2, 10).Reverse().Select(n => "N" + n), Captions());
+			GameRun.Find<LoadMoreControl>().Click();
+			Assert.True(GameRun.RunUntil(() => Captions().Length == 11));
+			Assert.Equal("N1", Captions()[10]);
+		}
+	}
+
+	private static string[] Captions()
+	{
+		return GameRun.Panel<NewsPanel>().GetChilds<SimpleTextBlock>(true).Where(b => b.Label.text.StartsWith("N")).Select(b => b.Label.text).ToArray();
+	}
+
+	[Fact]
 	public void LoginBonusIsOfferedAndTaken()
 	{
 		using (var server = InCity(@"""events"": [{""e"": ""dlo.add"", ""bid"": 1}]"))
