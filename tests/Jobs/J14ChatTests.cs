@@ -169,6 +169,22 @@ public class J14ChatTests
 		}
 	}
 
+	[Fact]
+	public void TheServersClearEmptiesTheStripAndTheChatOpenedNext()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(Chat)))
+		{
+			var strip = UnityEngine.Object.FindObjectOfType<ChatMiniPanel>();
+			Assert.True(GameRun.RunUntil(() => strip.CommonMessage2Label.text.EndsWith(": mine[-]")));
+			server.Push("usr.chc", new JsonObject());
+			Assert.True(GameRun.RunUntil(() => strip.CommonMessage1Label.text == " " && strip.CommonMessage2Label.text == " "));
+			PanelManager.Instance.OpenPanel(typeof(ChatPanel), null);
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<CommonChatTab>() != null));
+			GameRun.Wait();
+			Assert.Empty(Rows());
+		}
+	}
+
 	private static string[] Texts(DynamicControl tab)
 	{
 		return tab.GetChilds<BaseMessage>(true).Select(r => r.Message.Trim()).ToArray();
