@@ -175,10 +175,10 @@ public class HSConnection: IDisposable {
 			}
             
 			// Если мы получили уведомление, то ждать будем бесконечно
-			//   Порядок важен - не трогать _sendEvent.Reset() до! проверки m == null
+			//   Порядок важен: сброс после ожидания, затем снова проверка очереди (иначе сигнал теряется)
 			if (_sendEvent != null) {
-				_sendEvent.Reset();
 				_sendEvent.WaitOne();
+				_sendEvent.Reset();
 			}
 		}
 	}
@@ -212,10 +212,10 @@ public class HSConnection: IDisposable {
 				break;
 
 			// Если мы получили уведомление, то ждать будем бесконечно				 
-			// Порядок важен - не трогать _msgEvent.Reset() до! проверки m == null
+			// Порядок важен: сброс после ожидания, затем снова проверка очереди (иначе сигнал теряется)
 			if (_msgEvent != null) {
+				_msgEvent.WaitOne();
 				_msgEvent.Reset();
-				_msgEvent.WaitOne(); 
 			}
 		}
 	}
