@@ -403,7 +403,9 @@ public class J20AllianceAssaultTests
 	}
 
 	/// <summary>The server's log lines since the city was shown.</summary>
-	private static readonly List<string> Lines = new List<string>();
+	private static string[] Lines { get { lock (LogLines) return LogLines.ToArray(); } }
+
+	private static readonly List<string> LogLines = new List<string>();
 
 	private const string Market = @"{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}, {""bkk"": ""b9"", ""bid"": 9, ""l"": 1, ""pid"": 9}";
 
@@ -416,9 +418,9 @@ public class J20AllianceAssaultTests
 				{""rid"": 2, ""v"": 3000, ""g"": 0, ""c"": 20000, ""t"": 0, ""s"": 0}]")
 			.Replace(@"""lrr"": []", @"""lrr"": []" + (city == null ? "" : ", " + city)).Replace(@"""unt"": []", units ?? @"""unt"": []");
 		var server = GameRun.StartInCity(state);
-		lock (Lines)
-			Lines.Clear();
-		server.Log += line => { lock (Lines) Lines.Add(line); };
+		lock (LogLines)
+			LogLines.Clear();
+		server.Log += line => { lock (LogLines) LogLines.Add(line); };
 		return server;
 	}
 }
