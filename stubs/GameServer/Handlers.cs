@@ -835,10 +835,7 @@ namespace ServerStandIn
         /// <summary>act.mrs {mkk, iid, m}: the speed-up item is used, or bought ("m" true) at its price; the march ends now.</summary>
         private JsonObject MarchSpeedUp(Session s, JsonObject c)
         {
-            if (Num(c, "m") == 1 ? !Pay(s, Num(c, "iid"), 1) : Num(Find(List(State, "items"), "iid", Str(c, "iid")), "c") == 0)
-                return ErrorReply(s, 1);
-            if (Num(c, "m") != 1) ItemCount(Num(c, "iid"), -1);
-            return QueueFinish(s, c, "mrq");
+            return SpeedUpPaid(s, c) ? QueueFinish(s, c, "mrq") : ErrorReply(s, 1);
         }
 
         // ---- J5 buildings ----
@@ -903,7 +900,7 @@ namespace ServerStandIn
             return true;
         }
 
-        /// <summary>A building's speed-up (act.bds, act.dss {iid, m, c}) takes its items (itm.*), or with "m" their price; false when short.</summary>
+        /// <summary>A speed-up (act.bds, act.dss, act.mrs {iid, m, c}) takes its items (itm.*), or with "m" their price; false when short.</summary>
         private bool SpeedUpPaid(Session s, JsonObject c)
         {
             long count = Math.Max(1, Num(c, "c", 1));

@@ -95,14 +95,7 @@ public class J20AllianceAssaultTests
 		using (var server = Start(InAlliance + ", " + AsasAssault, Market + MilitaryBlock + CommandCenter, null, Warriors))
 		{
 			Assert.Equal(1, CoreBase.Game.User.AssaultCount.JoinCount); // the clan menu's onslaught count: one to join
-			PanelManager.OpenAssaultInfo();
-			Shown<AssaultListItem>().DetailsClick();
-			Assert.True(GameRun.RunUntil(() => GameRun.Find<AssaultPartyListItem>()?.PlaceFilled == true));
-			Parties().ElementAt(1).ButtonClick();
-			var send = Shown<WorldSendBlock>();
-			send.ChooseAllClick();
-			Assert.True(GameRun.RunUntil(() => send.LastCount == 300));
-			send.SendClick();
+			SendAllToAsasAssault();
 			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.AssaultCount.JoinCount == 0 && Lines.Any(l => l.StartsWith(@"recv {""e"":""act.aaj"",""aid"":""A2"",""cid"":1,""h"":""true"",""unt"":[{""uid"":2,""c"":300}]"))));
 			Assert.True(GameRun.RunUntil(() => Parties().Count(i => i.PlaceFilled) == 2 && CoreBase.Game.User.CurrentCity.March.Values.Single().IsAssault));
 			Assert.Equal("Ragnar", Parties().ElementAt(1).PlayerName);
@@ -177,14 +170,7 @@ public class J20AllianceAssaultTests
 	{
 		using (var server = Start(InAlliance + ", " + AsasAssault + @", ""marchTime"": 1", Market + MilitaryBlock + CommandCenter, null, Warriors))
 		{
-			PanelManager.OpenAssaultInfo();
-			Shown<AssaultListItem>().DetailsClick();
-			Assert.True(GameRun.RunUntil(() => GameRun.Find<AssaultPartyListItem>()?.PlaceFilled == true));
-			Parties().ElementAt(1).ButtonClick();
-			var send = Shown<WorldSendBlock>();
-			send.ChooseAllClick();
-			Assert.True(GameRun.RunUntil(() => send.LastCount == 300));
-			send.SendClick();
+			SendAllToAsasAssault();
 			var city = CoreBase.Game.User.CurrentCity;
 			Assert.True(GameRun.RunUntil(() => city.March.Count == 1));
 			Assert.True(GameRun.RunUntil(() => city.March.Count == 0 && DataHelper.GetAssaultReinforce("A2") != null, 10)); // arrived
@@ -400,6 +386,19 @@ public class J20AllianceAssaultTests
 		Assert.True(GameRun.RunUntil(() => GameRun.Find<T>() != null && !PanelManager.Instance.IsPanelOpening && !Server.BasePlugin.IsWaitCommand),
 			typeof(T).Name + " not shown");
 		return GameRun.Find<T>();
+	}
+
+	/// <summary>From the assault list, Asa's assault's free party slot: all the warriors sent to join it.</summary>
+	private static void SendAllToAsasAssault()
+	{
+		PanelManager.OpenAssaultInfo();
+		Shown<AssaultListItem>().DetailsClick();
+		Assert.True(GameRun.RunUntil(() => GameRun.Find<AssaultPartyListItem>()?.PlaceFilled == true));
+		Parties().ElementAt(1).ButtonClick();
+		var send = Shown<WorldSendBlock>();
+		send.ChooseAllClick();
+		Assert.True(GameRun.RunUntil(() => send.LastCount == 300));
+		send.SendClick();
 	}
 
 	/// <summary>The server's log lines since the city was shown.</summary>
