@@ -281,9 +281,10 @@ public class AcceptSystemMailControl : SystemCommonBlock
     {
         base.UpdateControls();
         AcceptedCaptionVisible = (bool)base.Data.Get<bool>("hasNotRequest");
-        // Both buttons are enabled exactly when "AllianceNotExists" is false.
+        // Both buttons are enabled exactly when "AllianceNotExists" is false and the request is
+        // still pending.
         // AllianceInfoSystemMailControl writes that key as false on an info reply and as true on
         // error 1037.
-        AcceptEnabled = (DeclineEnabled = !base.Data.Get<bool>("AllianceNotExists"));
+        AcceptEnabled = (DeclineEnabled = !base.Data.Get<bool>("AllianceNotExists") && !AcceptedCaptionVisible);
     }
 }
