@@ -303,6 +303,17 @@ public class Advisor : IAdvisor
     {
         ClearEvents();
 
+        PanelManager.Instance.PanelOpened -= InternalPanelOpenedHandler;
+        PanelManager.Instance.PanelClosed -= InternalPanelClosedHandler;
+        PanelManager.Instance.BackPressed -= InternalBackPressedHandler;
+        CoreBase.Game.BuildingManager.QueueChanged -= InternalBuildQueueChangedHandler;
+        CoreBase.Game.BuildingManager.Changed -= InternalBuildingManagerChangedHandler;
+        CoreBase.Game.ResearchManager.QueueChanged -= InternalResearchQueueChangedHandler;
+        CoreBase.Game.ResearchManager.Changed -= InternalResearchChangedHandler;
+        CoreBase.Game.UnitsManager.Changed -= InternalUnitsManagerChangedHandler;
+        CoreBase.Game.UnitsManager.QueueChanged -= InternalUnitsQueueChangedHandler;
+        ViewSwitcher.Instance.Changed -= InternalViewChangedHandler;
+
         TutorialManager.Instance.SetActiveAdvisor(null);
         TutorialScreenManager.Show(TutorialScreenManager.EmptyTutorialScreen);
 
@@ -353,5 +364,10 @@ public class Advisor : IAdvisor
         BuildQueueChanged = null;
         BuildingManagerChanged = null;
         ResearchQueueChanged = null;
+        BackPressed = null;
+        ResearchChanged = null;
+        UnitsManagerChanged = null;
+        UnitsQueueChanged = null;
+        ViewChanged = null;
     }
 }
