@@ -405,7 +405,9 @@ public class AllianceChangeNameDialogContent : AllianceChangeInfoControl
         _item = DataHelper.GetUserItem(_dictionaryItem.Id);
         // Refreshes the count and HasItem after any item change, using the same dictionary id as
         // CreateControls.
-        ItemCount = (_item == null || _item.Count == 0) ? "x0" : "x" + _item.Count;
+        ItemCount = (_item == null || _item.Count == 0) ?
+            Language.Items_Store_Dialog.PlayerHas + " x0" :
+            Language.Items_Store_Dialog.PlayerHas + " x" + _item.Count;
         HasItem = _item != null && _item.Count > 0;
         Debug.Log(HasItem);
     }
