@@ -61,7 +61,7 @@ public class AllianceExpelUserDialogContent : DynamicControl
         }
 
         SoundManager.Instance.PlaySoundByName("get_out_the_alliance", string.Empty);
-        CoreBase.Server.Alliance.RemoveUserFromAlliance(string.Format(MessageInput, _allianceMemberData.User.Alliance.Name), _allianceMemberData.User.Id);
+        CoreBase.Server.Alliance.RemoveUserFromAlliance(string.Format(MessageInput.Replace("{", "{{").Replace("}", "}}"), _allianceMemberData.User.Alliance.Name), _allianceMemberData.User.Id);
 
         PanelManager.Back();
     }
