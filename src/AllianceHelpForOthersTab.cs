@@ -21,6 +21,7 @@ public class AllianceHelpForOthersTab : DynamicControl
 	{
 		LockUpdate(true);
 		CleanChilds();
+		_noBlock = null;
 		TopBorder();
 		AddTopSpacing();
 
