@@ -42,6 +42,8 @@ public class AllianceInfoSystemMailControl : SystemCommonBlock
     /// </summary>
     private readonly Property<Vector3> _privateInfoPositionProperty = new Property<Vector3>();
 
+    private bool _infoRequestPending;
+
     public Property<string> AllianceNameProperty
     {
         get
@@ -339,6 +341,7 @@ public class AllianceInfoSystemMailControl : SystemCommonBlock
         // Error 1037 stays in WarningsToIgnore only while this request is outstanding. Both
         // handlers remove it again.
         CoreBase.Game.WarningsToIgnore.Add(1037);
+        _infoRequestPending = true;
         // Both handlers are subscribed before the request so neither answer can be missed.
         CoreBase.Server.Error.Error += ErrorHandler;
         CoreBase.Server.Alliance.AllianceInfo += AllianceDescriptionHandler;
@@ -367,6 +370,7 @@ public class AllianceInfoSystemMailControl : SystemCommonBlock
         // later AllianceInfo raised by InfoBtnClick would run this handler again and append the
         // maximum member count a second time.
         CoreBase.Game.WarningsToIgnore.Remove(1037);
+        _infoRequestPending = false;
         CoreBase.Server.Error.Error -= ErrorHandler;
         CoreBase.Server.Alliance.AllianceInfo -= AllianceDescriptionHandler;
         // Marks the clan as existing, which enables AcceptSystemMailControl's buttons when it
@@ -399,6 +403,7 @@ public class AllianceInfoSystemMailControl : SystemCommonBlock
             CoreBase.Server.Alliance.AllianceInfo -= AllianceDescriptionHandler;
             // Marks the clan as missing. This disables the buttons in AcceptSystemMailControl and
             // blocks InfoBtnClick.
+            _infoRequestPending = false;
             base.Data.Set("AllianceNotExists", true);
             ClanIsEmpty = true;
             InfoPosition = GetErrorInfoPosition();
@@ -417,6 +422,11 @@ public class AllianceInfoSystemMailControl : SystemCommonBlock
         CoreBase.Server.Error.Error -= ErrorHandler;
         CoreBase.Server.Alliance.AllianceInfo -= AllianceInfoHandler;
         CoreBase.Server.Alliance.AllianceInfo -= AllianceDescriptionHandler;
+        if (_infoRequestPending)
+        {
+            CoreBase.Game.WarningsToIgnore.Remove(1037);
+            _infoRequestPending = false;
+        }
     }
 
     public void InfoBtnClick()
