@@ -76,6 +76,13 @@ public class AllianceMarketContent : AllianceCatalogContent
             shopItem.SetItem(item);
             count++;
         }
+        _messageSpacing.Visible = count == 0;
+        _allianceMarketEmptyBlock.Visible = count == 0;
+        _list.AllowScroll = count > 0;
+        if (_allianceMarketEmptyBlock.Visible)
+        {
+            RectChanged();
+        }
     }
 
     private void AllianceItemsChangedHandler(List<int> list)
@@ -86,6 +93,8 @@ public class AllianceMarketContent : AllianceCatalogContent
         {
             _list.SavePosition(string.Empty);
             _list.CleanChilds();
+            _list.AddChild(_messageSpacing);
+            _list.AddChild(_allianceMarketEmptyBlock);
             FillShopItems();
             _list.RestorePosition(string.Empty);
             _list.ErasePosition(string.Empty);
