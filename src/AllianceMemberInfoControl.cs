@@ -10,6 +10,8 @@ public class AllianceMemberInfoControl : ControlWithAvatar
 
     AllianceMemberData _allianceMemberData;
 
+    private static AllianceMemberInfoControl _pendingStatisticControl;
+
     #endregion
 
     #region Private properties
@@ -80,6 +82,9 @@ public class AllianceMemberInfoControl : ControlWithAvatar
     {
         if (_allianceMemberData == null || _allianceMemberData.User == null) return;
 
+        if (_pendingStatisticControl != null)
+            CoreBase.Game.EnemyManager.StatisticReceived -= _pendingStatisticControl.UserStatisticReceivedHandler;
+        _pendingStatisticControl = this;
         CoreBase.Game.EnemyManager.StatisticReceived += UserStatisticReceivedHandler;
         CoreBase.Game.EnemyManager.RequestStatistic(_allianceMemberData.User.Id);
     }
@@ -108,6 +113,7 @@ public class AllianceMemberInfoControl : ControlWithAvatar
     {
         base.Clean();
         CoreBase.Game.EnemyManager.StatisticReceived -= UserStatisticReceivedHandler;
+        if (_pendingStatisticControl == this) _pendingStatisticControl = null;
     }
 
     public void Enable()
@@ -173,7 +179,9 @@ public class AllianceMemberInfoControl : ControlWithAvatar
 
     private void UserStatisticReceivedHandler(UserStatistic user)
     {
+        if (user == null || user.User.Id != _allianceMemberData.User.Id) return;
         CoreBase.Game.EnemyManager.StatisticReceived -= UserStatisticReceivedHandler;
+        if (_pendingStatisticControl == this) _pendingStatisticControl = null;
         PanelData panelData = new PanelData();
         panelData.Set("user", user);
         PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<EnemyPlayerPanel>(), panelData, -1f);
