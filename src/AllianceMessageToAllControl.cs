@@ -344,7 +344,7 @@ public class AllianceMessageToAllControl : DynamicControl
             pos.y = -pos.y;
 
             int currentLineNumber = (int)(pos.y / _input.label.lineHeight);
-            float boxCenterPos = (float)currentLineNumber * 0.5f * _input.label.lineHeight;
+            float boxCenterPos = ((float)currentLineNumber + 0.5f) * _input.label.lineHeight;
             float boxTolerance = _input.label.lineHeight * 0.35f;
 
             bool topVisible = _scroll.IsPointVisible(boxCenterPos + boxTolerance);
