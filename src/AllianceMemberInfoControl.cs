@@ -144,7 +144,7 @@ public class AllianceMemberInfoControl : ControlWithAvatar
             UIWidget nameUIWidget = Instance.transform.Find("Name").GetComponent<UIWidget>();
             UIWidget powerUIWidget = Instance.transform.Find("Power").GetComponent<UIWidget>();
             UIWidget powerValueUIWidget = Instance.transform.Find("PowerValue").GetComponent<UIWidget>();
-            nameUIWidget.alpha = powerUIWidget.alpha = powerValueUIWidget.alpha = (CoreBase.Game.User.CurrentCity.KingdomId != _allianceMemberData.User.Location.Point.Z ? 0.5f : 1f);
+            nameUIWidget.alpha = powerUIWidget.alpha = powerValueUIWidget.alpha = (_allianceMemberData.User.Location == null || CoreBase.Game.User.CurrentCity.KingdomId != _allianceMemberData.User.Location.Point.Z ? 0.5f : 1f);
         }
 
 

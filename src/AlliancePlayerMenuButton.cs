@@ -137,7 +137,7 @@ public class AlliancePlayerMenuButton : DynamicControl
 				_isEnabled = false;
 				break;
 			case ButtonsIds.SendResources:
-				_isEnabled = CoreBase.Game.User.CurrentCity.KingdomId == _allianceMemberData.User.Location.Point.Z;
+				_isEnabled = _allianceMemberData.User.Location != null && CoreBase.Game.User.CurrentCity.KingdomId == _allianceMemberData.User.Location.Point.Z;
 				if (_isEnabled)
 				{
 					BuildingData buildingData = DataHelper.GetBuildingByType(DictionaryInfo.BuildingType.Market);
@@ -156,7 +156,7 @@ public class AlliancePlayerMenuButton : DynamicControl
 				}
 				break;
 			case ButtonsIds.SendReinforcement:
-				_isEnabled = CoreBase.Game.User.CurrentCity.KingdomId == _allianceMemberData.User.Location.Point.Z;
+				_isEnabled = _allianceMemberData.User.Location != null && CoreBase.Game.User.CurrentCity.KingdomId == _allianceMemberData.User.Location.Point.Z;
 				break;
 		}
 		if (!_isEnabled)

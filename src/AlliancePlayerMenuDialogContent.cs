@@ -168,7 +168,7 @@ public class AlliancePlayerMenuDialogContent : ControlWithAvatar
         
         InitAvatar(_allianceMemberData.User.Photo);
 
-        if (CoreBase.Game.User.CurrentCity.KingdomId != _allianceMemberData.User.Location.Point.Z)
+        if (_allianceMemberData.User.Location != null && CoreBase.Game.User.CurrentCity.KingdomId != _allianceMemberData.User.Location.Point.Z)
         {
             AddChild(new AlliancePlayerMenuDialogInfoBlock(string.Format(Language.KingdomsWar.JarlInAnotherKingdomYouCannotSendReinforcements,
                 CoreBase.Game.KingdomManager.KingdomsById[_allianceMemberData.User.Location.Point.Z].Name)));
