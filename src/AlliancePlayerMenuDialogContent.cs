@@ -121,6 +121,7 @@ public class AlliancePlayerMenuDialogContent : ControlWithAvatar
     {
         if (_allianceMemberData == null || _allianceMemberData.User == null) return;
 
+        CoreBase.Game.EnemyManager.StatisticReceived -= UserStatisticReceivedHandler;
         CoreBase.Game.EnemyManager.StatisticReceived += UserStatisticReceivedHandler;
         CoreBase.Game.EnemyManager.RequestStatistic(_allianceMemberData.User.Id);
     }
