@@ -193,6 +193,7 @@ public class AllianceRequestsControl : ControlWithAvatar
     {
         if (_request.User == null) return;
 
+        CoreBase.Game.EnemyManager.StatisticReceived -= UserStatisticReceivedHandler;
         CoreBase.Game.EnemyManager.StatisticReceived += UserStatisticReceivedHandler;
         CoreBase.Game.EnemyManager.RequestStatistic(_request.User.Id);
     }
