@@ -517,6 +517,8 @@ using Braredex.Vikings.Server.API;
 
         private void EnemyAllianceInfoHandler(AllianceData alliance)
         {
+            if (alliance.Id != _allianceData.Id)
+                return;
             CoreBase.Server.Alliance.AllianceInfo -= EnemyAllianceInfoHandler;
             var data = new PanelData();
             data.Set("allianceId", alliance.Id);
