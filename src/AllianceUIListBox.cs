@@ -134,11 +134,11 @@ public class AllianceUIListBox : UIWidget
         }
 
         delta += _scrollFix;
-        float deltaInt = Mathf.Floor(delta);
+        float deltaInt = delta < 0f ? Mathf.Ceil(delta) : Mathf.Floor(delta);
         _scrollFix = delta - deltaInt;
 
         _needRebuild = true;
-        _scrollAbsolutePosition += delta;
+        _scrollAbsolutePosition += deltaInt;
     }
 
     private void DoAutoScroll()
