@@ -8,16 +8,19 @@ public class AllianceWallWriteMessageDialog : DynamicDialog
     {
     }
 
+    private readonly int captionWidth = 570;
+
     public AllianceWallWriteMessageDialog(int width, int height)
         : base("EmptyDialogWithShading", new Point(width, height))
     {
+        captionWidth = width;
     }
 
     protected override void CreateControls()
     {
         base.CreateControls();
 
-        DialogCaptionControl captionControl = new DialogCaptionControl(null,null, 570);
+        DialogCaptionControl captionControl = new DialogCaptionControl(null,null, captionWidth);
         captionControl.Text = Data.Get<string>("caption");
         captionControl.CloseButtonVisible = true;
         AddChild(captionControl);
