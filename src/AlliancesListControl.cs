@@ -214,7 +214,7 @@ public class AlliancesListControl : DynamicControl
 	{
 		_alliancesCount = data.AlliancesCountInGame;
 		if (_currentStartIndex == 0)
-			_currentStartIndex += Mathf.Min(ALLIANCES_PER_PAGE, _alliancesCount - _currentStartIndex);
+			_currentStartIndex += Mathf.Min(Mathf.Max(ALLIANCES_PER_PAGE, data.Alliances.Count), _alliancesCount - _currentStartIndex);
 		LockUpdate(true);
 
 		if (_loadMore != null)
