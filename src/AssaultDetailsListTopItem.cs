@@ -86,6 +86,7 @@ public class AssaultDetailsListTopItem: AssaultListItem {
     }
 
     void RequestStatistic (int userId) {
+        CoreBase.Game.EnemyManager.StatisticReceived -= EnemyManager_StatisticReceived;
         CoreBase.Game.EnemyManager.StatisticReceived += EnemyManager_StatisticReceived;
         CoreBase.Game.EnemyManager.RequestStatistic(userId);
     }
