@@ -81,7 +81,9 @@ class AssaultDetailsPanel : CaptionPanel {
     }
 
     void AssaultUpdateHandler (AssaultData v) {
-        UpdateDetails();
+        if (_partysList != null) {
+            UpdateDetails();
+        }
         CoreBase.Server.Assault.AssaultOpen(_assaultData.Id);
     }
 
