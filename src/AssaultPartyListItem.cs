@@ -419,8 +419,12 @@ public class AssaultPartyListItem : DynamicControl
     public void RemoveUser()
     {
         ItemState = PartyItemState.Free;
+        ArrowDown = false;
+        CleanRemoveMamber(true);
         CleanChilds();
         Instance.GetComponent<UIWidget>().height = 123;
+        CoreBase.Game.AssaultManager.AssaultPartyUpdate -= AssaultPartyUpdateHandler;
+        CoreBase.Game.AssaultManager.AssaultPartyReached -= AssaultPartyReachedHandler;
         CreateControls();
     }
 
