@@ -112,6 +112,10 @@ public class AssaultStartChecker : IDisposable
     {
         foreach (var data in partysList)
         {
+            if (data.AssauiltId != AssaultData.Id)
+            {
+                continue;
+            }
             if (_partiesDic.ContainsKey(data.User.Id))
             {
                 _partiesDic[data.User.Id].PartyData = data;
