@@ -89,6 +89,7 @@ namespace Assets.Scripts.Prefabs.UI.MailSystem.Related.OldReport.MailSystem.Repo
 
             AddSeparatorSpacing();
             AddBlocks();
+            _targetSize = (int)NGUIMath.CalculateRelativeWidgetBounds(ContentTransform).size.y;
 
             Visible = Forward;
         }
