@@ -261,7 +261,7 @@ namespace Assets.Scripts.Prefabs.UI.MailSystem.Related.OldReport.MailSystem.Repo
             // says. A positive value such as 1500 gets a "+" before its absolute value formatted
             // with "," separators.
             var value = bonus.GetValue(side);
-            return value != null ? string.Format("{0}{1}", (float)value.Value > 0f ? "+" : "-", Helper.FormatNumberWithSeparator(Mathf.Abs((float)value.Value), 0, ",", true)) : string.Empty;
+            return value != null ? string.Format("{0}{1}", (float)value.Value > 0f ? "+" : ((float)value.Value < 0f ? "-" : string.Empty), Helper.FormatNumberWithSeparator(Mathf.Abs((float)value.Value), 0, ",", true)) : string.Empty;
         }
     }
 }
