@@ -112,7 +112,7 @@ namespace Assets.Scripts.Prefabs.UI.MailSystem.Related.OldReport.MailSystem.Repo
             // Values come from the item, not the bonus. A missing value shows "?" when
             // showQuestionMark is set, otherwise an empty string.
             var value = item.Value.GetValue(side);
-            return value != null ? string.Format("{0}{1}", (float)value.Value > 0f ? "+" : "-", Helper.FormatNumberWithSeparator(Mathf.Abs((float)value.Value), 0, ",", true)) : (showQuestionMark ? "?" : string.Empty);
+            return value != null ? string.Format("{0}{1}", (float)value.Value > 0f ? "+" : ((float)value.Value < 0f ? "-" : string.Empty), Helper.FormatNumberWithSeparator(Mathf.Abs((float)value.Value), 0, ",", true)) : (showQuestionMark ? "?" : string.Empty);
         }
     }
 }
