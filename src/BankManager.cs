@@ -74,6 +74,7 @@ public class BankManager : BaseManager
 		List<ProposalData> propAlliance = new List<ProposalData>();
 		List<ProposalData> propIncredible = new List<ProposalData>();
 		List<ProposalData> propCommon = new List<ProposalData>();
+		List<ProposalData> propOther = new List<ProposalData>();
 
 		for (int i = 0; i < currentProposals.Count; ++i)
 		{
@@ -101,6 +102,13 @@ public class BankManager : BaseManager
 			{
 				propCommon.Add(currentProposals[i]);
 			}
+
+			if (currentProposals[i].Type != ProposalType.Save && currentProposals[i].Type != ProposalType.Special &&
+				currentProposals[i].Type != ProposalType.Alliance && currentProposals[i].Type != ProposalType.Incredible &&
+				currentProposals[i].Type != ProposalType.Common)
+			{
+				propOther.Add(currentProposals[i]);
+			}
 		}
 
 		ShuffleList(propSave);
@@ -117,16 +125,19 @@ public class BankManager : BaseManager
 		User.Proposals.AddRange(propAlliance);
 		User.Proposals.AddRange(propIncredible);
 		User.Proposals.AddRange(propCommon);
+		User.Proposals.AddRange(propOther);
 	}
+
+	private static readonly System.Random ShuffleRng = new System.Random();
 
 	private void ShuffleList(IList<ProposalData> list)
 	{
-		System.Random rng = new System.Random();
+		System.Random rng = ShuffleRng;
 
-		for (int i = 0; i < list.Count; i++)
+		for (int i = list.Count - 1; i > 0; i--)
 		{
 			ProposalData element = list[i];
-			int randomIndex = rng.Next(0, list.Count);
+			int randomIndex = rng.Next(0, i + 1);
 
 			ProposalData randomElement = list[randomIndex];
 			list[i] = randomElement;
