@@ -907,8 +907,8 @@ public class BankOffer : DynamicControl
                 }
                 break;
             case Dictionary.PresentType.Unit:
-                return Language.Units.Name.ContainsKey(present.MaterialId.ToString())
-                        ? Language.Units.Name[present.MaterialId].ToString()
+                return Language.Units.Name.ContainsKey(((int)present.UnitId).ToString())
+                        ? Language.Units.Name[(int)present.UnitId].ToString()
                         : CoreBase.Game.Dictionary.Units[present.UnitId].Name.ToString();
             case Dictionary.PresentType.Material:
                 switch (present.MaterialClassType)
