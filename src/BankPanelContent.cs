@@ -165,7 +165,6 @@ public class BankPanelContent : DynamicControl
 			return;
 
 		_sortedOffers = new List<ProposalData>();
-		_scroll.AddChild(new BankRefreshOffersControl());
 
 		AddOffers();
 		AddControlsBeforeSimpleOffers();
