@@ -12,7 +12,11 @@ public class BarrackRemoveControl : BaseBlock
     {
         _unit = CoreBase.Game.Dictionary.Units[unitId];
         _count = count;
-        if (_unit == null) Clean();
+        if (_unit == null)
+        {
+            Clean();
+            return;
+        }
         UnitNameText = _unit.Name;
         if (_unit.Tier != UnitTier.None)
         {
