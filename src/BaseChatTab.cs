@@ -47,6 +47,7 @@ public abstract class BaseChatTab : DynamicControl
 	{
 		CoreBase.Game.ChatManager.MessagesAdded -= this.ChatManagerMessagesAddHandler;
 		CoreBase.Game.MailManager.BookmarkSelected -= this.BookmarkSelectedHandler;
+		PanelManager.Instance.PanelClosed -= this.BookmarkCloseHandler;
 
 		this.RemoveMessageContainer();
 		this.RemoveInputControl();
@@ -140,13 +141,17 @@ public abstract class BaseChatTab : DynamicControl
 	{
 		PanelManager.OpenBookmarksPanel(forMail: true);
 		CoreBase.Game.MailManager.BookmarkSelected += this.BookmarkSelectedHandler;
+		PanelManager.Instance.PanelClosed -= this.BookmarkCloseHandler;
 		PanelManager.Instance.PanelClosed += this.BookmarkCloseHandler;
 	}
 
 	void BookmarkCloseHandler(DynamicControl control)
 	{
 		if (control is BookmarksPanel)
+		{
 			CoreBase.Game.MailManager.BookmarkSelected -= this.BookmarkSelectedHandler;
+			PanelManager.Instance.PanelClosed -= this.BookmarkCloseHandler;
+		}
 	}
 
 	void ChatManagerMessagesAddHandler(ChatData message)
