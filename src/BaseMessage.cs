@@ -161,6 +161,7 @@ public class BaseMessage : DynamicControl
 	    else if (CoreBase.Game.User.Alliance.Members == null)
 	    {
             CoreBase.Game.AllianceManager.GetAllianceInfo(CoreBase.Game.User.Alliance.Id);
+            CoreBase.Server.Alliance.AllianceInfo -= AllianceInfoGetted;
             CoreBase.Server.Alliance.AllianceInfo += AllianceInfoGetted;
         }
 	    else
