@@ -217,7 +217,7 @@ public class BoostButton : DynamicControl
 			{
 				continue;
 			}
-			if (CoreBase.Game.Dictionary.BoostTypes.TryGetValue(b.Id, out boostTypeInfo) && boostTypeInfo.Category == BoostCategory.Wonder)
+			if (CoreBase.Game.Dictionary != null && CoreBase.Game.Dictionary.BoostTypes.TryGetValue(b.Id, out boostTypeInfo) && boostTypeInfo.Category == BoostCategory.Wonder)
 			{
 				continue;
 			}
