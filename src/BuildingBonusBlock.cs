@@ -82,7 +82,7 @@ public class BuildingBonusBlock : BonusBlock
 				{
 					lastItem = AddChild(IoCSetup.Resolve<BuildingBonusItem>(bonusType), -1) as BonusBlockItem;
 				}
-				else if ((level+1 <= building.MaxLevel) && (building.Levels[level + 1].Bonuses.ContainsKey(bonusType)))
+				else if ((level+1 <= building.MaxLevel) && building.Levels.ContainsKey(level + 1) && (building.Levels[level + 1].Bonuses.ContainsKey(bonusType)))
 				{
 					lastItem = AddChild(IoCSetup.Resolve<BuildingBonusItem>(bonusType), -1) as BonusBlockItem;				
 				}
