@@ -397,6 +397,7 @@ public class BuildingBonusItem : BonusBlockItem
 			case BuildingBonusType.ResourceCapacityStone:
 			case BuildingBonusType.ResourceCapacityMetal:
 			case BuildingBonusType.ResourceCapacityFood:
+			case BuildingBonusType.ResourceCapacitySilver:
 				return BonusValueType.Number;
 			case BuildingBonusType.DefenceCityBonus:
 				return BonusValueType.Percentage;
