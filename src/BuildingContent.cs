@@ -184,7 +184,7 @@ public class BuildingContent : VerticalDynamicContent
             {
                 if (Data.Contain("unitsTrainingSuccess"))
                 {
-                    _tab.SetSelectedIndex(3, true);
+                    _tab.SetSelectedIndex(2, true);
                 }
                 else
                 {
