@@ -31,6 +31,7 @@ public class BuildingImproveBlock : ImproveBlock
         base.Clean();
 
         CoreBase.Game.CompetitionsManager.Changed -= CompetitionsChangedHandler;
+        CoreBase.Game.ItemManager.ItemsChanged -= ItemsChangedHandler;
 
         _hint.Clean();
         _hint = null;
