@@ -279,19 +279,20 @@ public class BuildingIsInProcessContent : DynamicControl
         TimeSeconds = _buildingData.RemainingTime;      
         TimeScrollValue = (_buildingData.TotalTime - _buildingData.RemainingTime) / _buildingData.TotalTime;
         
+        FreeBoostEnabled = _buildingData.RemainingTime < DataHelper.GetFreeSpeedupSeconds();
+
         HelpEnabled = _currentProcessType != ProcessType.destruction
                       && !FreeBoostEnabled
                       && CoreBase.Game.User.Alliance != null
                       && CoreBase.Game.User.Alliance.Id > 0
                       && IsHelpAvailable;
 
-        FreeBoostEnabled = _buildingData.RemainingTime < DataHelper.GetFreeSpeedupSeconds();
         YesButtonEnabled = !HelpEnabled && !FreeBoostEnabled;
     }
 
     public bool IsHelpAvailable
     {
-        get { return !CoreBase.Game.User.ContainsUserHelpRequest(HelpType.Construct, _buildingData.QueueKey, _buildingData.CityId); }
+        get { return _buildingData != null && !CoreBase.Game.User.ContainsUserHelpRequest(HelpType.Construct, _buildingData.QueueKey, _buildingData.CityId); }
     }
     
     public void HelpClick()
