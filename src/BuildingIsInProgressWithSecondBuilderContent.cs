@@ -203,6 +203,12 @@ public class BuildingIsInProgressWithSecondBuilderContent : DynamicControl
             _hireSecondBuilderBlock = null;
         }
         
+        if (_orBlock != null)
+        {
+            _orBlock.Clean();
+            _orBlock = null;
+        }
+        
         AddChild(_firstBlock, -1);
         
         if (_twoBlocksSpacing == null)
