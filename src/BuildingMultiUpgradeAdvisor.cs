@@ -9,6 +9,8 @@ public class BuildingMultiUpgradeAdvisor : Advisor
 
     private DictionaryInfo.BuildingType _buildingType;
 
+    private TabControl _tabControl;
+
     public override void Start()
     {
         base.Start();
@@ -102,6 +104,7 @@ public class BuildingMultiUpgradeAdvisor : Advisor
             TabControl tabControl = content.FindChild<TabControl>();
 
             tabControl.Changed += BuildingsTabControlChangedHandler;
+            _tabControl = tabControl;
 
             commonContent = tabControl.FindChild<CommonBuildingContent>();
         }
@@ -188,6 +191,7 @@ public class BuildingMultiUpgradeAdvisor : Advisor
 
         if (buildingPanel == null || buildingPanel.GetBuildingType() != _buildingType)
         {
+            _tabControl.Changed -= BuildingsTabControlChangedHandler;
             Stop();
             return;
         }
