@@ -154,6 +154,8 @@ public class BuildingProgressBlock : ProgressBlock
     public override void BoostClick()
     {
         base.BoostClick();
+        if (_queueData == null)
+            return;
         if (_isUpgrade)
             PanelManager.ShowBuildingSpeedup(Data.CityId, _queueData.QueueKey);
         else
@@ -190,6 +192,8 @@ public class BuildingProgressBlock : ProgressBlock
     public override void HelpClick()
     {
         SoundManager.Instance.PlaySoundByName("help_button", string.Empty);
+        if (_queueData == null)
+            return;
         CoreBase.Server.Alliance.RequestConstructHelp(_queueData.CityId, _queueData.QueueKey);
     }
 }
