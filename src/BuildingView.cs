@@ -34,6 +34,8 @@ public class BuildingView : InteractiveMapObject
     private bool _pinnEnabled = true;
     private bool _animationsVisible = true;
     private bool _isDestroyed;
+    private Material _clickMtrl;
+    private IEnumerator _clickRoutine;
 
     private string _skinUrl;
 
@@ -55,6 +57,7 @@ public class BuildingView : InteractiveMapObject
     void OnDestroy()
     {
         _isDestroyed = true;
+        if (_clickMtrl != null) Destroy(_clickMtrl);
     }
 
     public float clickAnimationTime = 0f;
@@ -80,7 +83,15 @@ public class BuildingView : InteractiveMapObject
         if (_buildingObj != null) GameObject.Destroy(_buildingObj);
         _buildingObj = (GameObject)GameObject.Instantiate(go, Vector3.zero, Quaternion.identity);
         if (!_buildingObj.activeSelf) _buildingObj.SetActive(true);
-        if (!PrepareSprite()) return;
+        if (!PrepareSprite())
+        {
+            _buildingObj.transform.parent = transform;
+            if (this.BuildingLoaded != null)
+            {
+                BuildingLoaded(this);
+            }
+            return;
+        }
         _buildingObj.transform.parent = transform;
         _buildingObj.transform.localPosition = new Vector3(0, 0, -LayerOrder);
         PreparePinnEffect();
@@ -518,7 +529,9 @@ public class BuildingView : InteractiveMapObject
     public void StartClickAnimation(float time)
     {
         clickAnimationTime = time;
-        StartCoroutine(ClickAnimationCoroutine());
+        if (_clickRoutine != null) StopCoroutine(_clickRoutine);
+        _clickRoutine = ClickAnimationCoroutine();
+        StartCoroutine(_clickRoutine);
     }
 
     private IEnumerator ClickAnimationCoroutine()
@@ -531,7 +544,9 @@ public class BuildingView : InteractiveMapObject
 
         float shininess = 0f;
 
+        if (_clickMtrl != null) Destroy(_clickMtrl);
         Material tempMtrl = new Material(_buidingMtrl);
+        _clickMtrl = tempMtrl;
         foreach (SpriteRenderer rndr in SpriteRndrs)
         {
             if (rndr.name.IndexOf("_ns") > -1) continue;
@@ -562,7 +577,10 @@ public class BuildingView : InteractiveMapObject
         {
             rndr.sharedMaterial = _buidingMtrl;
         }
-        StopCoroutine(ClickAnimationCoroutine());
+        if (_clickRoutine != null) StopCoroutine(_clickRoutine);
+        _clickRoutine = null;
+        if (_clickMtrl != null) Destroy(_clickMtrl);
+        _clickMtrl = null;
     }
 
     private bool CheckRendererOnOverridedMaterialType(Renderer rndr)
@@ -595,7 +613,8 @@ public class BuildingView : InteractiveMapObject
         {
             return;
         }
-        go.transform.parent = _buildingObj.transform.FindChild("lvl");
+        Transform lvl = _buildingObj.transform.FindChild("lvl");
+        go.transform.parent = lvl == null ? transform : lvl;
         if (!SpriteRndr)
         {
             go.transform.localPosition = new Vector3(0, 0, -100);
