@@ -174,6 +174,7 @@ namespace BundleCaching
 			}
 			else if (State == BundleState.Loading)
 			{
+				_loadCallbacks.Add(new LoadCallback {Callback = callback, IsPreload = preload});
 				return;
 			}
 			else if (State == BundleState.Created || (State == BundleState.Loaded && preload))
@@ -272,6 +273,7 @@ namespace BundleCaching
 				return false;
 			if (IsOnlyPrealod())
 			{
+				State = BundleState.Loaded;
 				FireLoadCallbacks();
 				return true;
 			}
@@ -434,6 +436,7 @@ namespace BundleCaching
 				Asset = AssetBundle.CreateFromMemoryImmediate(asset.bytes);
 				asset = null;
 				State = Asset == null ? BundleState.Error : BundleState.Created;
+				FireLoadCallbacks();
 			}
 			
 			return result;
