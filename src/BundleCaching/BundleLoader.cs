@@ -46,7 +46,12 @@ namespace BundleCaching
 			Done = null;
 			Error = null;
 			if (_updateCoroutine != null)
+			{
 				BundleCache.Instance.StopCoroutine(_updateCoroutine);
+				var disposable = _updateCoroutine as IDisposable;
+				if (disposable != null)
+					disposable.Dispose();
+			}
 			_updateCoroutine = null;
 		}
 
