@@ -436,7 +436,7 @@ public class BundlesPreloader : MonoBehaviour
         {
             var node = _filesJson[i];
             var fileDef = new FileDefinition(node);
-            Bundles.Files.Add(node["file"], fileDef);
+            Bundles.Files[node["file"]] = fileDef;
 
             var uri = new Uri(Bundles.RootPath + fileDef.Url);
             if(!Caching.IsVersionCached(uri.AbsoluteUri, 1))
@@ -461,7 +461,7 @@ public class BundlesPreloader : MonoBehaviour
         if(_totalMemory > 0 && 2 * _totalMemory > freeSpace)
         {
             CoreBase.LogWarning("Not enough disk space for loading all content. You have : {0}. You need : 2x{1}.", BytesToMBString(freeSpace), BytesToMBString(_totalMemory));
-            CoreBase.Game.FreeSpaceError(2 * _totalMemory);
+            CoreBase.Game.FreeSpaceError((ulong)BytesToMB(2 * _totalMemory));
 
             yield break;
         }
@@ -528,6 +528,8 @@ public class BundlesPreloader : MonoBehaviour
             else
             {
                 Debug.LogError("Error loading" + www_f.error + " : " + (www_f.assetBundle == null));
+                CoreBase.Game.ConnectionError("Failed to load resources", string.Format("file: '{0}'", bundleUrl));
+                yield break;
             }
 
         }
@@ -1058,6 +1060,7 @@ public class BundlesPreloader : MonoBehaviour
 
         if (bundle.IsError)
         {
+            _errorFlag = true;
             CoreBase.LogWarning("Failed download:'{0}'.\nUrl: '{1}'", bundle.Error, bundle.Url);
             CoreBase.Game.ConnectionError("Failed to load resources", string.Format("'{0}'.\nUrl: '{1}'", bundle.Error, bundle.Url));
             
@@ -1065,6 +1068,7 @@ public class BundlesPreloader : MonoBehaviour
         }
         else if(bundle.Asset == null)
         {
+            _errorFlag = true;
             CoreBase.LogWarning("Empty asset:'{0}'.\nUrl: '{1}'", bundle.Error, bundle.Url);
             CoreBase.Game.ConnectionError("Failed to load resources", string.Format("Empty asset:'{0}'.\nUrl: '{1}'", bundle.Error, bundle.Url));
             
