@@ -98,6 +98,7 @@ public abstract class CastleStatisticsContent : BuildingContentControl
 	{
 		if (DetailStatistics != null)
 		{
+			Content.RemoveChild(DetailStatistics);
 			DetailStatistics.Clean();
 			DetailStatistics = null;
 		}
