@@ -405,7 +405,7 @@ internal class ChangePlayerNameBlock : DynamicControl
             this._normalFBName = CoreBase.Game.FacebookManager.FullUserName;
             if (this._normalFBName.Length > 20)
             {
-                this._normalFBName = CoreBase.Game.FacebookManager.UserName.Substring(0, 20);
+                this._normalFBName = this._normalFBName.Substring(0, 20);
                 this.PlayerFBName = this._normalFBName;
             }
             else
