@@ -373,8 +373,8 @@ public class ChangeTownNameBlock : DynamicControl
 
     /// <summary>
     /// Checks run in order: unchanged name, empty name, then a length outside 3 to 20 characters,
-    /// so "Ab" and a 21-character name both fail with the same alert. Each failure opens an alert
-    /// whose close button goes back and returns false.
+    /// with a separate alert for a name that is too short and one that is too long. Each failure
+    /// opens an alert whose close button goes back and returns false.
     /// </summary>
     private bool CorrectName(string input)
     {
@@ -390,6 +390,12 @@ public class ChangeTownNameBlock : DynamicControl
         if (String.IsNullOrEmpty(name))
         {
             PanelManager.OpenAlertDialog(Language.Message.Attention, Language.Message.EnterNewNameOfCity, PanelManager.Back, Language.Common.Close);
+            return false;
+        }
+
+        if (name.Length > 20)
+        {
+            PanelManager.OpenAlertDialog(Language.Message.Attention, Language.Stronghold_Dialog.EnterNewNameOfCityUpTo20Symbols, PanelManager.Back, Language.Common.Close);
             return false;
         }
 
