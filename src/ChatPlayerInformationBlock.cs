@@ -480,6 +480,7 @@ public class ChatPlayerInformationBlock : DynamicControl
             {
                 // A crest string with fewer than four parts returns here, before the crest images
                 // are set.
+                CoreBase.Server.Alliance.AllianceInfo -= AllianceGetted;
                 return;
             }
             var itemNumber = parts[1];
