@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public abstract class CheatsCommandBase
 {
@@ -66,7 +67,7 @@ public abstract class CheatsCommandBase
 		if (type.Equals(typeof(float)))
 		{
 			float r = 0;
-			return (T)Convert.ChangeType(Single.TryParse(param, out r) ? r : 0, typeof(T));
+			return (T)Convert.ChangeType(Single.TryParse(param, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out r) ? r : 0, typeof(T));
 		}
 
 		return default(T);
