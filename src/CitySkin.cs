@@ -85,6 +85,11 @@ public class CitySkin
                     foreach (SimpleJson.JSONNode point in grid)
                     {
                         Grid[point["id"].AsInt] = new Point(point["x"].AsInt, point["y"].AsInt, point["z"].AsInt);
+
+                        if (point.ContainsKey("layer"))
+                        {
+                            Layers[point["id"].AsInt] = point["layer"].AsInt;
+                        }
                     }
                 }
 
