@@ -35,6 +35,8 @@ public abstract class CityView_v2 : MapView
 
 	private GameObject cityEffects;
 	private Transform cityWater;
+	private readonly List<GameObject> _cityEffectsList = new List<GameObject>();
+	private readonly List<Transform> _cityWaterList = new List<Transform>();
 
 	private float LeftMargine;
 	private float TopMargine;
@@ -104,12 +106,13 @@ public abstract class CityView_v2 : MapView
 				_showEffects = value;
 				PlayerPrefs.SetInt(IS_EFFECTS_KEY, _showEffects ? 1 : 0);
 
-				if (cityEffects != null)
+				foreach (GameObject effects in _cityEffectsList)
 				{
-					for (int i = 0; i < cityEffects.transform.childCount; i++)
+					if (effects == null) continue;
+					for (int i = 0; i < effects.transform.childCount; i++)
 					{
-						Transform child = cityEffects.transform.GetChild(i);
-						if (child != cityWater)
+						Transform child = effects.transform.GetChild(i);
+						if (!_cityWaterList.Contains(child))
 							child.gameObject.SetActive(_showEffects);
 					}
 				}
@@ -131,8 +134,11 @@ public abstract class CityView_v2 : MapView
 			{
 				_showWater = value;
 				PlayerPrefs.SetInt(IS_WATER_KEY, _showWater ? 1 : 0);
-				if (cityWater != null)
-					cityWater.gameObject.SetActive(_showWater);
+				foreach (Transform water in _cityWaterList)
+				{
+					if (water != null)
+						water.gameObject.SetActive(_showWater);
+				}
 			}
 		}
 	}
@@ -180,6 +186,8 @@ public abstract class CityView_v2 : MapView
 		CurrentCityId = 0;
 		_requiredBuildings = -1;
 		_buildingViews.Clear();
+		_cityEffectsList.Clear();
+		_cityWaterList.Clear();
 		for (int i = 0; i < transform.childCount; i++)
 			Destroy(transform.GetChild(i).gameObject);
 			
@@ -654,10 +662,12 @@ public abstract class CityView_v2 : MapView
 		if (cityEffects != null)
 		{
 			cityEffects.transform.parent = _citySkinMaterial.transform;
+			_cityEffectsList.Add(cityEffects);
 
 			cityWater = cityEffects.transform.FindChild("Water");
 			if (cityWater != null)
 			{
+				_cityWaterList.Add(cityWater);
 				cityWater.gameObject.SetActive(_showWater);
 				cityWater.GetComponent<Renderer>().sharedMaterial.renderQueue = 2001;
 			}
