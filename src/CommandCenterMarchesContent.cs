@@ -130,7 +130,12 @@ public abstract class CommandCenterMarchesContent : MarchControl, ITabProgressCo
 
         if (type == UpdateTypes.Add)
         {
-            AddMarch(Data.City.ForeignMarch[key]);
+            var foreignMarch = Data.City.ForeignMarch[key];
+            if (!(foreignMarch.Type == MarchType.Attack && DataHelper.IsUserAllianceMarch(foreignMarch))
+                && DataHelper.IsForeignMarchComeToMe(foreignMarch))
+            {
+                AddMarch(foreignMarch);
+            }
         }
 
         UpdateContent();
