@@ -116,6 +116,7 @@ public abstract class CommandCenterUnitsContent : DynamicControl
         if (Data == null)
             return 0;
         var city = DataHelper.GetCity(Data.CityId);
+        var total = 0;
         foreach (var marchpair in city.March)
         {
             if (marchpair.Value.Type != MarchType.Assault)
@@ -127,9 +128,9 @@ public abstract class CommandCenterUnitsContent : DynamicControl
             foreach (var units in marchpair.Value.UnitList)
             {
                 if (units.Id == unitId)
-                    return units.Total;
+                    total += units.Total;
             }
         }
-        return 0;
+        return total;
     }
 }
