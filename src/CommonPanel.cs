@@ -183,7 +183,7 @@ public class CommonPanel : Control
     public GameObject ChangeScreenContainerGameObject
     {
         get { return this.ChangeScreenContainerGameObjectProperty.GetValue(); }
-        set { this.ChangeScreenVisibleProperty.SetValue((bool)value); }
+        set { this.ChangeScreenContainerGameObjectProperty.SetValue(value); }
     }
 
     public Property<bool> IntroTextVisibleProperty
@@ -423,6 +423,8 @@ public class CommonPanel : Control
     {
 
         SoundManager.Instance.PlaySoundByName("chest_open", false, string.Empty);
+        if (this._dailyBonusData == null)
+            return;
         if (this._dailyBonusData.RemainingTime > 0.2f
             && this._chestOpened == false)
         {
