@@ -114,6 +114,7 @@ public class CompetitionAllianceMemberControl : DynamicControl
 
         SoundManager.Instance.PlaySoundByName("kb_player_info", false, "click_base");
 
+        CoreBase.Game.EnemyManager.StatisticReceived -= UserStatisticReceivedHandler;
         CoreBase.Game.EnemyManager.StatisticReceived += UserStatisticReceivedHandler;
         CoreBase.Game.EnemyManager.RequestStatistic(_member != null ? _member.User.Id : _allianceMember.User.Id);
     }
