@@ -94,7 +94,20 @@ public class CompetitionChatTab : BaseChatTab
 		{
 			if (competitionData.CompetitionStatus != CompetitionStatus.Completed)
 			{
-				this._chatHeader.UpdateCompetitionData(competitionData);
+				if (this._chatHeader == null)
+				{
+					this.RemoveChatControls();
+
+					this._chatHeader = new CompetitionChatHeader(competitionData);
+					this.AddChild(this._chatHeader);
+					this.AddChatControls();
+
+					this.ParentPanel.Update();
+				}
+				else
+				{
+					this._chatHeader.UpdateCompetitionData(competitionData);
+				}
 			}
 			else
 			{
