@@ -249,7 +249,7 @@ public class CompetitionData : TimerData
         }
 
         CompetitionData competition = CoreBase.Game.User.Competitions.ContainsKey(TimerId) ? CoreBase.Game.User.Competitions[TimerId] : null;
-        CompetitionsType type = competition != null ? competition.CompetitionsType : CompetitionsType.PersonalBossFight;
+        CompetitionsType type = competition != null ? competition.CompetitionsType : CompetitionsType != CompetitionsType.UNDEFINED ? CompetitionsType : CompetitionsType.PersonalBossFight;
 
         switch (type)
         {
