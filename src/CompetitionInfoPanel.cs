@@ -100,7 +100,7 @@ public class CompetitionInfoPanel : CaptionPanel
       return;
 
     if (type == UpdateTypes.Remove && CoreBase.Game.User.Alliance == null && _tabs.TabsCount == 4)
-      _tabs.RemoveTab(2);
+      _tabs.RemoveTab(3);
     else if (type == UpdateTypes.Add || type == UpdateTypes.Update)
     {
       if (CoreBase.Game.User.Alliance != null && _tabs.TabsCount == 3)
