@@ -25,6 +25,8 @@ public class CompetitionLeagueInfoContent : DynamicControl
     /// each path that drops it also unhooks its Clicked handler first.
     /// </summary>
     private CompetitionLoadMoreControl _loadMore;
+    private bool _awaitingReply;
+    private int _staleReplies;
     
     public CompetitionLeagueInfoContent(Braredex.Vikings.Server.API.Dictionary.CompetitionLeagueType leagueType) : base(null)
     {
@@ -88,6 +90,7 @@ public class CompetitionLeagueInfoContent : DynamicControl
         // Subscribing before the request means the reply cannot be missed. The handler
         // unsubscribes itself, so each request is answered exactly once.
         CoreBase.Server.Competitions.EventRating += EventRatingHandler;
+        _awaitingReply = true;
         CoreBase.Server.Competitions.GetRatingInfo(_competitionData.TimerId, _leagueType, _from, _membersPerPage, true, _competitionData.TimerId == CoreBase.Game.CompetitionsManager.KingdomBattleCompetitionId);
     }
 
@@ -139,7 +142,13 @@ public class CompetitionLeagueInfoContent : DynamicControl
     private void EventRatingHandler(CompetitionData competitionData)
     {
         // One-shot handler: it must be hooked again before each new request.
+        if (_staleReplies > 0)
+        {
+            _staleReplies--;
+            return;
+        }
         CoreBase.Server.Competitions.EventRating -= EventRatingHandler;
+        _awaitingReply = false;
         _competitionData = competitionData;
         // The footer is removed before rows are appended, so the new rows follow the rows already
         // shown.
@@ -176,6 +185,7 @@ public class CompetitionLeagueInfoContent : DynamicControl
             _loadMore.IsWaiting = true;
         }
         CoreBase.Server.Competitions.EventRating += EventRatingHandler;
+        _awaitingReply = true;
         // The count is capped at the rows remaining. For example, with _from 20, page size 10 and
         // Total 25, it requests 5.
         CoreBase.Server.Competitions.GetRatingInfo(_competitionData.TimerId, _leagueType, _from, _from + _membersPerPage <= _competitionData.Total ? _membersPerPage : _competitionData.Total - _from, true, _competitionData.TimerId == CoreBase.Game.CompetitionsManager.KingdomBattleCompetitionId);
@@ -200,7 +210,13 @@ public class CompetitionLeagueInfoContent : DynamicControl
         _loadMore.LoadingText = Language.Mail_Dialog.LoadingMessages;
         _loadMore.IsWaiting = true;
         Helper.Wait1Frame(Update);
+        if (_awaitingReply)
+        {
+            _staleReplies++;
+        }
+        CoreBase.Server.Competitions.EventRating -= EventRatingHandler;
         CoreBase.Server.Competitions.EventRating += EventRatingHandler;
+        _awaitingReply = true;
         CoreBase.Server.Competitions.GetRatingInfo(_competitionData.TimerId, _leagueType, _from, _membersPerPage, true, _competitionData.TimerId == CoreBase.Game.CompetitionsManager.KingdomBattleCompetitionId);
     }
     
