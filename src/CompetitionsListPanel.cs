@@ -133,7 +133,7 @@ public class CompetitionsListPanel : CaptionPanel
 
             if (_messageBlock != null)
             {
-                return;
+                _messageBlock = null;
             }
 
             if (_background != null)
@@ -221,7 +221,7 @@ public class CompetitionsListPanel : CaptionPanel
             (x, y) => x.RemainingTime.CompareTo(y.RemainingTime)
         );
         endedEvents.Sort(
-            (x, y) => x.RemainingTime.CompareTo(y.FinishTime.Ticks)
+            (x, y) => x.FinishTime.CompareTo(y.FinishTime)
         );
         specialDungeonEvents.Sort(
             (x, y) => x.RemainingTime.CompareTo(y.RemainingTime)
