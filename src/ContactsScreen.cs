@@ -76,6 +76,7 @@ public class ContactsContent : DynamicControl {
 
 	public override void Clean()
 	{
+	    CoreBase.Game.ContactsManager.ContactsChanged -= ContactsChangedHandler;
 	    RemoveControls();
 		base.Clean();
 	}
