@@ -134,6 +134,8 @@ public class CraftArmorImproveBlock : DynamicControl
 	public override void Clean()
 	{
 		base.Clean();
+		CoreBase.Game.CraftManager.CraftChanged -= CraftManagerOnCraftChanged;
+		CoreBase.Server.Error.Error -= ErrorHandler;
 		_hint.Clean();
 		_hint = null;
 	}
@@ -189,8 +191,8 @@ public class CraftArmorImproveBlock : DynamicControl
     private void OnClickTarget()
     {
 		var value = new PanelData();
-		value.Set("epicPercent", _percentageBlock.LegendaryPercent);
-		value.Set("legendaryPercent", _percentageBlock.EpicPercent);
+		value.Set("epicPercent", _percentageBlock.EpicPercent);
+		value.Set("legendaryPercent", _percentageBlock.LegendaryPercent);
 		value.Set("magicPercent", _percentageBlock.Magic);
         value.Set("unusualPercent", _percentageBlock.UnusualPercent);
         value.Set("usualPercent", _percentageBlock.UsualPercen);
