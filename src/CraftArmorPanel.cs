@@ -211,7 +211,7 @@ public class CraftArmorPanel : CaptionPanel
         }
         if (_selectedMaterials.Count < 4)
         {
-            for (int i = 0; i <  5 - _selectedMaterials.Count; i++)
+            for (int i = _selectedMaterials.Count; i < 4; i++)
                 AddSelectedMaterial(0, MaterialClassType.Undefined, 0, false, true);
         }
     }
