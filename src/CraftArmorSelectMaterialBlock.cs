@@ -543,9 +543,9 @@ public class CraftArmorSelectMaterialBlock : DynamicControl
         // Each class count is weighted by 32, 16, 8, 4, 2 or 1, from Simple down to Legendary.
         // Each share is that class's weighted count over the weighted total, times 100. Example: 2
         // Simple, 1 Usual and 1 Magic give 64 + 16 + 4 = 84, so Simple is 100*64/84, about 76.19;
-        // Usual is 100*16/84, about 19.05; Magic is 100*4/84, about 4.76. With no classed slot
-        // every division is 0/0, which yields NaN in double arithmetic.
-        if (available)
+        // Usual is 100*16/84, about 19.05; Magic is 100*4/84, about 4.76. With
+        // no classed slot there is nothing to weight, so the chances are zeroed as below.
+        if (available && simplePercentTemp + usualPercentTemp + unusualPercentTemp + magicPercentTemp + epicPercentTemp + legendaryPercentTemp > 0)
         {
             _simplePecent = 100*(simplePercentTemp*32/(simplePercentTemp*32 + usualPercentTemp*16 + unusualPercentTemp*8 + magicPercentTemp*4 + epicPercentTemp*2 + legendaryPercentTemp*1));
             _usualPecent = 100*(usualPercentTemp*16/(simplePercentTemp*32 + usualPercentTemp*16 + unusualPercentTemp*8 + magicPercentTemp*4 + epicPercentTemp*2 + legendaryPercentTemp*1));
@@ -557,7 +557,7 @@ public class CraftArmorSelectMaterialBlock : DynamicControl
         }
         else
         {
-            // When a material is lacking, all chances become 0 and ShowPercentegeValue(0) leaves
+            // When a material is lacking or no slot is classed, all chances become 0 and ShowPercentegeValue(0) leaves
             // every bar empty.
             _simplePecent = 0;
             _usualPecent = 0;
