@@ -262,6 +262,7 @@ public class CraftContent : BuildingContentControl, ITabProgressContent
     void CategorySelectedEventHandler(Braredex.Vikings.Server.API.Dictionary.ProtectionType protectionType, Braredex.Vikings.Server.API.Dictionary.ArmorCategory armorCategory)
     {
         RemoveCategories();
+        RemoveCategory();
         AddCategoryItems(protectionType, armorCategory);
     }
 
@@ -300,7 +301,10 @@ public class CraftContent : BuildingContentControl, ITabProgressContent
 
                 _scroll.UpdatePosition();
                 _scroll.Update();
-                CategoryOnChangeCategoryEvent(tmpCategory);
+                if (_activeCategory != tmpCategory)
+                {
+                    CategoryOnChangeCategoryEvent(tmpCategory);
+                }
                 break;
             case UpdateTypes.Remove:
                 StopProgress();
