@@ -153,6 +153,7 @@ public class CraftItemsBlock : BaseBlock
                 {
                     _scroll.RemoveChild(_armorProgress);
                     _armorProgress.Clean();
+                    _armorProgress = null;
                     _scroll.Update();
                     _scroll.UpdatePosition();
                 }
