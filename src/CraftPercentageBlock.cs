@@ -137,6 +137,7 @@ public class CraftPercentageBlock : DynamicControl
             _magicPecent = 0;
             _legendaryPecent = 0;
             _epicPecent = 0;
+            ShowPercentegeValue(100);
             return;
         }
 
