@@ -15,10 +15,13 @@ namespace Data
             : base(data)
         {
             var reinforces = data["rnf"].AsArray;
-            foreach (JSONNode r in reinforces)
+            if (reinforces != null)
             {
-                var battlePartyData = new BattlePartyData(r["prt"]);
-                Reinforces.Add(battlePartyData);
+                foreach (JSONNode r in reinforces)
+                {
+                    var battlePartyData = new BattlePartyData(r["prt"]);
+                    Reinforces.Add(battlePartyData);
+                }
             }
             var attackers = data["ats"].AsArray;
             if (attackers != null)
