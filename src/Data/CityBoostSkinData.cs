@@ -1,5 +1,5 @@
 /*
- * A timed city skin record whose Skin is resolved once, from the dictionary, using the "sid"
+ * A timed city skin record whose Skin is resolved from the dictionary, using the "sid"
  * field.
  */
 using SimpleJson;
@@ -26,6 +26,11 @@ namespace Data
         public void UpdateCurrentSkin(JSONNode data, DateTime recieveTime)
         {
             Update((BaseData)new TimerData(data, recieveTime));
+            DictionaryInfo.CityBoostSkin skin;
+            if (CoreBase.Game.Dictionary.CitySkins.TryGetValue(data["sid"].AsInt, out skin))
+            {
+                Skin = skin;
+            }
         }
     }
 }
