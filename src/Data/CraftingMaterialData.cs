@@ -42,6 +42,7 @@ namespace Data
             if (array == null)
                 return;
 
+            Classes.Clear();
             foreach (JSONNode node in array)
             {
                 Classes[(MaterialClassType)node["cid"].AsInt] = node["c"].AsInt;
