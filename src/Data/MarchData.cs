@@ -164,7 +164,7 @@ namespace Data
 
         public override int FantomId
         {
-            get { return Hero.FantomId; }
+            get { return Hero != null ? Hero.FantomId : 0; }
         }
 
         public override List<UnitData> UnitList
