@@ -165,10 +165,12 @@ public class DeleteBuildingDestroyBlock : DynamicControl
 
     private void WaitBuyCommandHandler(string message, CommandWaitingType command, int error)
     {
+        if (command == CommandWaitingType.Start)
+            return;
+        _waitingForUse = false;
         Server.BasePlugin.Waiting -= WaitBuyCommandHandler;
         if (command != CommandWaitingType.End)
             return;
-        _waitingForUse = false;
         ApplyClick();
     }
 
