@@ -460,6 +460,7 @@ public class DignityListItem : DynamicControl
 
     public void InfoBtnClick()
     {
+        CoreBase.Game.EnemyManager.StatisticReceived -= StatisticReceived;
         CoreBase.Game.EnemyManager.StatisticReceived += StatisticReceived;
         CoreBase.Game.EnemyManager.RequestStatistic( _dignityData.User.Id );
     }
