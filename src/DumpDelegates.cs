@@ -112,6 +112,14 @@ public class DumpDelegates : MonoBehaviour
 						result +="\t+" + (del.Target == null ? del.Method.DeclaringType.FullName : del.Target.GetType().FullName) + "::" + (del.Method == null ? "null" : del.Method.Name) + Environment.NewLine;
 				}
 			}
+			else if (value is Array)
+			{
+				foreach (object item in (Array)value)
+				{
+					if (item != null && !processed.Contains(item))
+						additionalData += DumpInternal(item);
+				}
+			}
 			else if (value != null)
 			{
 				additionalData += DumpInternal(value);
