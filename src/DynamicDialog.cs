@@ -58,7 +58,7 @@ public class DynamicDialog : DynamicPanel
 
         UIPanel.clipping = UIDrawCall.Clipping.ConstrainButDontClip;
 
-        Point size = PreferableSize;
+        Point size = new Point { X = PreferableSize.X, Y = PreferableSize.Y };
 
         if (size.X == 0)
             size.X = (int) rect.width;
@@ -69,7 +69,7 @@ public class DynamicDialog : DynamicPanel
         if (_keyboardChangeCoroutine != null)
             y1 = UIPanel.baseClipRegion.y;
         else if (keyboardVisible)
-            y1 = -(rect.height - KeyboardWrapper.Instance.KeyboardHeight) / 2;
+            y1 = -(rect.height - KeyboardWrapper.Instance.KeyboardHeight / PanelManager.Instance.Scale) / 2;
         else
             y1 = -rect.height / 2 + rect.yMin;
 
@@ -244,7 +244,7 @@ public class DynamicDialog : DynamicPanel
             if (keyboardVisible)
                 targetY += keyboardHeight / PanelManager.Instance.Scale;
             else
-                targetY += rect.yMin;
+                targetY += rect.yMin * 2;
             targetY /= 2;
 
             Vector4 clipRegion = UIPanel.baseClipRegion;
