@@ -374,7 +374,7 @@ public class ReportMailResourceGain : ReportMailBattleBlock {
         {
             int messageSize = 0;
             if (Mail.Type == MailType.LOOT && DataHelper.IsGoldLocation(Mail.User.Location.Type)
-                && Mail.Loot.Gold == 0)
+                && Mail.Loot.Gold == 0 && Mail.Loot.MarchCompleted)
             {
                 Transform goldMessage = Instance.transform.Find("Message");
                 var label = goldMessage.GetComponent<UILabel>();
