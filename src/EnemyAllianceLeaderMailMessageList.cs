@@ -118,6 +118,10 @@ public class EnemyAllianceLeaderMailMessageList : DynamicControl
 		foreach (DialogMailData dialogMail in data.List)
 		{
 			CoreBase.LogVerbose2("Key: " + dialogMail.Key);
+			if (string.IsNullOrEmpty(_dialogKey) ? dialogMail.User.Id != GetData<UserStatistic>("user").User.Id : dialogMail.Key != _dialogKey)
+			{
+				continue;
+			}
 			MailMessageBlock mailMessageBlock = new MailMessageBlock(dialogMail.Message, GetData<UserStatistic>("user").User);
 			mailMessageBlock.Type = MailMessageBlock.MessageType.IsNotEnemyDialog;
 			_listBox.AddChild(mailMessageBlock);
