@@ -55,7 +55,7 @@ public class EnemyAllianceMembersTabControl : DynamicControl
 		}
 		_scroll.CleanChilds();
 		_scroll.ResetPosition(new Vector2(0f, 0f));
-		_members.Sort((AllianceMemberData x, AllianceMemberData y) => x.Role.CompareTo(y.Role));
+		_members.Sort((AllianceMemberData x, AllianceMemberData y) => (x.Role != y.Role) ? x.Role.CompareTo(y.Role) : string.Compare(x.User.Name, y.User.Name));
 		AllianceRoleListControl allianceRoleListControl = null;
 		AllianceRoleListControl allianceRoleListControl2 = null;
 		AllianceRoleListControl allianceRoleListControl3 = null;
