@@ -62,6 +62,10 @@ public class EnemyAlliancePanel : CaptionPanel
 
 	private void EnemyAllianceInfoHandler(AllianceData allianceData)
 	{
+		if (allianceData.Id != this._allianceId)
+		{
+			return;
+		}
 		CoreBase.Server.Alliance.AllianceInfo -= new ParameterHandler<AllianceData>(this.EnemyAllianceInfoHandler);
 		this._tabs = new TabControl("TabButton", "TabControl", null);
 		base.AddChild(this._tabs, -1);
