@@ -29,7 +29,7 @@ public class EnemyPlayerPanel : CaptionPanel
 		_tabs = AddTabControl(  );
 		_tabs.AddTab(IoCSetup.Resolve<EnemyPlayerStatsControl>(  ), TabButtonIcons.Player, null).Text = Language.Information_AboutOtherPlayers_Dialog.Tab_Player;
 
-        if (userData.Id != CoreBase.Game.User.Id)
+        if (userData == null || userData.Id != CoreBase.Game.User.Id)
         {
             _tabs.AddTab(IoCSetup.Resolve<EnemyHeroTabControl>(userStatistic), TabButtonIcons.Hero, null).Text = Language.Information_AboutOtherPlayers_Dialog.Tab_Hero;
             _tabs.AddTab(IoCSetup.Resolve<EnemyPlayerMailControl>(userStatistic), TabButtonIcons.Mail, null).Text = Language.Information_AboutOtherPlayers_Dialog.Tab_Mail;
@@ -47,7 +47,7 @@ public class EnemyPlayerPanel : CaptionPanel
                 SetTab(1);
                 break;
             case EnemyPlayerPanelTab.Mail:
-                if (userData.Id != CoreBase.Game.User.Id)
+                if (userData == null || userData.Id != CoreBase.Game.User.Id)
                     SetTab(2);
                 else
                     SetTab(0);
