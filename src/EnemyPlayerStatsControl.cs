@@ -143,6 +143,8 @@ public class EnemyPlayerStatsControl : DynamicControl
     }
     private void RequestsInfoHandler(AllianceRequestEventData allianceRequestData)
     {
+        if (allianceRequestData.IsList)
+            sendedRequests.Clear();
         for (int i = 0; i < allianceRequestData.List.Count; i++)
         {
             AllianceRequestData allianceMemberData = allianceRequestData.List[i];
