@@ -121,7 +121,7 @@ public class EnterCityButtonBlock : OneButtonBlock
         if (Data == null)
             return;
 
-        if (v.User != null && Data.WorldLocation.Data.User.Id != v.User.Id)
+        if (v.User == null || Data.WorldLocation.Data.User.Id != v.User.Id)
             return;
 
         _dignityId = v.DignityId;
