@@ -258,6 +258,7 @@ public class Game : MonoBehaviour
 			yield break;
 		}
 		CoreBase.GoogleAnalytics.LogEvent("connect", "064_dict_success" , string.Empty , 0);
+		CoreBase.Game.HeroManager.HeroLevelChanged -= HeroLevelChangedHandler;
 		CoreBase.Game.HeroManager.HeroLevelChanged += HeroLevelChangedHandler;
 
 		if (InAppBilling.instance != null) {
