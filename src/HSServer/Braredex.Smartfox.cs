@@ -85,6 +85,13 @@ public class HSConnection: IDisposable {
 		if (IsDisposed)
 			throw new System.ObjectDisposedException("HSConnection");
 
+		lock (_sendQueue) {
+			_sendQueue.Clear();
+		}
+		lock (_msgQueue) {
+			_msgQueue.Clear();
+		}
+
 		try {
 			Disconnect(true);
 			_diconnectEvent.Reset();
@@ -95,9 +102,6 @@ public class HSConnection: IDisposable {
 			Debug.LogError("HSConnection.Connect: Failed to create TcpClient:\n" + e);
 			return false;
 		}
-
-		_sendQueue.Clear();
-		_msgQueue.Clear();
 
 		Host = host;
 		Port = port;
@@ -201,8 +205,8 @@ public class HSConnection: IDisposable {
 			if (m != null) {
 				try {
 					Callback(m);
-				} catch {
-					// do nothing
+				} catch (System.Exception e) {
+					Debug.LogError("HSConnection.ProcessThread: callback error:\n" + e);
 				}
 				continue;
 			}
@@ -230,6 +234,7 @@ public class HSConnection: IDisposable {
 				Thread.Sleep(50);
 				if (IsDisposed) break;
 			}
+			if (IsDisposed) break;
 			_connect = false;
 
 			// Соединяемся:
@@ -241,6 +246,8 @@ public class HSConnection: IDisposable {
 				DispatchEvent(new HSEvent(HSEventType.Connected));
 			} catch (SocketException e) {
 				Error(e);
+				CleanConnection();
+				continue;
 			} catch (System.Exception e) {
 				Error(e.Message);
 				CleanConnection();
@@ -426,6 +433,7 @@ public class HSConnection: IDisposable {
 			var buffer = ms.ToArray();
 			if (_stream == null) return;
 			_stream.Write(buffer, 0, buffer.Length);
+			++MessagesSent;
 			writer.Close();
 			ms.Close();
 		} catch {
