@@ -136,6 +136,10 @@ public class HeroSetsAddPointsPanel : CaptionPanel
         {
             PanelManager.Back();
         }
+        else
+        {
+            FillList();
+        }
     }
 
     private void ItemOnUseClick(BaseItem.UseItemData data)
