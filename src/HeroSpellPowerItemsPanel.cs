@@ -143,5 +143,7 @@ public class HeroSpellPowerItemsPanel : CaptionPanel
         .Value;
     if (data.SpellPower >= maxEnergyForPanel)
       PanelManager.Back();
+    else
+      FillList();
   }
 }
