@@ -81,10 +81,10 @@ public class HospitalCapacityBlock : DynamicControl
     {
         SelectedUnits = selectedUnits;
 
-        TotalScrollValue = totalUnits <= capacity ?
-                    (float) totalUnits / capacity : 1;
-        SelectedScrollValue = selectedUnits <= capacity ?
-                    (float) selectedUnits / capacity : 1;
+        TotalScrollValue = totalUnits < capacity ?
+                    (float) totalUnits / capacity : totalUnits > 0 ? 1 : 0;
+        SelectedScrollValue = selectedUnits < capacity ?
+                    (float) selectedUnits / capacity : selectedUnits > 0 ? 1 : 0;
 
         // The label switches to "remove selected" only when every wounded unit is selected and
         // there is at least one. With 0 selected of 0 wounded it stays "add all".
