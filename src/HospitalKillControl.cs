@@ -232,6 +232,8 @@ internal class HospitalKillControl : BaseBlock
         if (cityId != Data.CityId)
             return;
 
+        if (CoreBase.Game.User.RecoveryUnits.ContainsKey(_unit.Id))
+            _count = CoreBase.Game.User.RecoveryUnits[_unit.Id];
         UpdateSlider();
     }
 
