@@ -213,7 +213,7 @@ public class HospitalUnitItem : BaseBlock
 	public override void Clean()
 	{
 		base.Clean();
-		Slider.Dispose();
+		if (Slider != null) Slider.Dispose();
 		UnitsValueChanged = null;
 
 		KeyboardWrapper.Instance.VisibleChanged -= KeyboardVisibleChangedHandler;
