@@ -222,9 +222,12 @@ public class HospitalUnitResurrectionItem : BaseBlock
 	{
 		base.Clean();
         CoreBase.Game.CompetitionsManager.Changed -= CompetitionChangedHandler;
-        _hint.UnregisterTarget((int)_unit.Id);
-        _hint.UnregisterTarget(10000 + (int)_unit.Id);
-        Slider.Dispose();
+        if (_hint != null && _unit != null)
+        {
+            _hint.UnregisterTarget((int)_unit.Id);
+            _hint.UnregisterTarget(10000 + (int)_unit.Id);
+        }
+        if (Slider != null) Slider.Dispose();
 		UnitsValueChanged = null;
 
 		KeyboardWrapper.Instance.VisibleChanged -= KeyboardVisibleChangedHandler;
