@@ -185,8 +185,8 @@ public class InformationBlock : DynamicControl
 	private void OnClickTarget()
 	{
 		var data = new PanelData();
-		data.Set("epicPercent", _percentageBlock.LegendaryPercent);
-		data.Set("legendaryPercent", _percentageBlock.EpicPercent);
+		data.Set("epicPercent", _percentageBlock.EpicPercent);
+		data.Set("legendaryPercent", _percentageBlock.LegendaryPercent);
 		data.Set("magicPercent", _percentageBlock.Magic);
 		data.Set("unusualPercent", _percentageBlock.UnusualPercent);
 		data.Set("usualPercent", _percentageBlock.UsualPercen);
