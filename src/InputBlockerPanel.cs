@@ -60,7 +60,7 @@ public class InputBlockerPanel : PanelControl
             TutorialDialogVisibleProperty.SetValue(IsActive && value);
             Ngui.gui.BottomPanel.Visible = !(IsActive && value);
 
-            if (old != value && TutorialDialogVisibleChanged != null)
+            if (old != TutorialDialogVisible && TutorialDialogVisibleChanged != null)
                 TutorialDialogVisibleChanged();
         }
     }
@@ -423,7 +423,7 @@ public class InputBlockerPanel : PanelControl
             RaycastHit[] raycastHits = Physics.RaycastAll(ray, float.PositiveInfinity); //collider based
             if (raycastHits != null && raycastHits.Length > 0)
             {
-                int maxDepth = 0;
+                int maxDepth = int.MinValue;
                 UIWidget maxWidget = null;
 
                 foreach (RaycastHit raycastHit in raycastHits)
@@ -569,6 +569,7 @@ public class InputBlockerPanel : PanelControl
                 _dynamicSpotMaterial.SetFloat("_U2", X);
                 _dynamicSpotMaterial.SetFloat("_V2", Y);
                 _dynamicSpotMaterial.SetFloat("_D", 0);
+                _spotTex.material = _dynamicSpotMaterial;
                 return;
             }
 
