@@ -34,6 +34,8 @@ public class ItemShopContent : VerticalDynamicContent
 
 	private IItemActionValidator _actionValidator;
 
+	private int _inventoryIncrease;
+
 	public ItemShopContent()
 		: base("EmptyControlWithBackground", 768)
 	{
@@ -213,6 +215,7 @@ public class ItemShopContent : VerticalDynamicContent
 			}
 			num++;
 		}
+		_shopItems = _list.GetChilds<ShopItem>();
 		if (_fillShopCoroutine == null)
 		{
 			_fillShopCoroutine = FillShopCoroutine();
@@ -462,13 +465,17 @@ public class ItemShopContent : VerticalDynamicContent
 
 	private void UseItemCityInventoryIncrease(BaseItem.UseItemData data)
 	{
-		int num = CoreBase.Game.Dictionary.Items[data.Item.Id].Value * data.Count;
+		_inventoryIncrease = CoreBase.Game.Dictionary.Items[data.Item.Id].Value * data.Count;
 		CoreBase.Server.Item.UseItem(1, data.Item.Id, data.Count);
-		CoreBase.Server.User.MaxArmorsUpdate += delegate(int inventorySize)
-		{
-			PanelManager.OpenAlertDialog(Language.Message.Attention, string.Format(Language.Message.NumberOfAvailableSlotsInInventorySuccessfullyExtendedForAnotherNowYouCanUseSlots, num, ((double)inventorySize).FormatNumberWithSeparator()), PanelManager.Back, Language.Common.Close);
-		};
+		CoreBase.Server.User.MaxArmorsUpdate -= MaxArmorsUpdateHandler;
+		CoreBase.Server.User.MaxArmorsUpdate += MaxArmorsUpdateHandler;
 		data.Result = true;
+	}
+
+	private void MaxArmorsUpdateHandler(int inventorySize)
+	{
+		CoreBase.Server.User.MaxArmorsUpdate -= MaxArmorsUpdateHandler;
+		PanelManager.OpenAlertDialog(Language.Message.Attention, string.Format(Language.Message.NumberOfAvailableSlotsInInventorySuccessfullyExtendedForAnotherNowYouCanUseSlots, _inventoryIncrease, ((double)inventorySize).FormatNumberWithSeparator()), PanelManager.Back, Language.Common.Close);
 	}
 
 	private void UseItemAllianceRename()
@@ -533,7 +540,7 @@ public class ItemShopContent : VerticalDynamicContent
 			{
 				PanelManager.Back();
 			}
-			if (!CoreBase.Game.CityManager.CheckCityMove(CoreBase.Game.User.CurrentCityId))
+			if (!CoreBase.Game.CityManager.CheckCityMove(cityId))
 			{
 				PanelManager.OpenCityRelocationConditionsDialog(new Point(), delegate
 				{
