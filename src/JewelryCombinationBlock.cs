@@ -196,6 +196,7 @@ public class JewelryCombinationBlock : DynamicControl
             return;
         }
 
+        Game.CraftManager.JewelAdded -= OnJewelAdded;
         Game.CraftManager.JewelAdded += OnJewelAdded;
         Game.CraftManager.CombineJewel (_currentType, ObtainType.Resource, _currentClassType + 1);
     }
@@ -249,6 +250,7 @@ public class JewelryCombinationBlock : DynamicControl
             return;
         }
 
+        Game.CraftManager.JewelAdded -= OnJewelAdded;
         Game.CraftManager.JewelAdded += OnJewelAdded;
         Game.CraftManager.CombineJewel (_currentType, ObtainType.Gems, _currentClassType + 1);
 
