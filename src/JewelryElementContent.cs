@@ -12,6 +12,7 @@ public class JewelryElementContent : DynamicControl
     private readonly int _count;
 
     private JewelryElement _item;
+    private bool _highlighted;
 
 	public OnClick OnClickEvent;
 	
@@ -37,12 +38,14 @@ public class JewelryElementContent : DynamicControl
 		}
 
         _item = new JewelryElement(ClassType, Type, _name, _count);
+        _item.Selected = _highlighted;
 		_item.OnClickEvent += OnClickHandler;
 		AddChild(_item);
 	}
 
 	public void Highlight(bool highlight)
 	{
+	    _highlighted = highlight;
 	    if (_item != null)
 	    {
             _item.Selected = highlight;
