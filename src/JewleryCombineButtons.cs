@@ -96,7 +96,7 @@ public class JewleryCombineButtons : DynamicControl
         Jewel jewel = GetData<Jewel>("jewel");
 
         //Если ювелирного материала нет достаточно
-        if (CoreBase.Game.User.Jewels.ContainsKey(jewel.Id) && CoreBase.Game.User.Jewels[jewel.Id].Classes.ContainsKey(infoClass) && CoreBase.Game.User.Jewels[jewel.Id].Classes[infoClass] < 4)
+        if (!CoreBase.Game.User.Jewels.ContainsKey(jewel.Id) || !CoreBase.Game.User.Jewels[jewel.Id].Classes.ContainsKey(infoClass) || CoreBase.Game.User.Jewels[jewel.Id].Classes[infoClass] < 4)
             isBtnEnabled = false;
 
         //Если больше качество нельзя регать
