@@ -223,7 +223,7 @@ public class KingdomInfoControl : DialogControl
                 Ally = Language.Bookmarks_Dialog.ThereIsNot;
             else
                 Ally = "[" + allianceData.Tag + "] " + allianceData.Name;
-            if (allianceData != null)
+            if (allianceData != null && allianceData.Id >= 1)
             {
                 CrestIsEnabled = true;
                 InitCrest(allianceData.Gerb);
