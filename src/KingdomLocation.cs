@@ -313,6 +313,7 @@ public class KingdomLocation : MonoBehaviour
         _point = new Point(x, y, kingdomId);
         if (_clickAnimationCoroutine != null && oldPoint != _point)
         {
+            StopCoroutine(_clickAnimationCoroutine);
             StopPlaying();
         }
 
