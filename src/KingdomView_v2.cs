@@ -1372,6 +1372,7 @@ public class KingdomView_v2 : MapView
 		waiter.Callback = delegate(GameObject go)
 							{
 								Ngui.gui.KingdomMapLoadingBar.Dec();
+								loadingSkins.Remove(path);
 								if (this == null)
 									return;
 								if (!gameObject.activeSelf)
@@ -1509,6 +1510,7 @@ public class KingdomView_v2 : MapView
 		if (_coroutine != null)
 			StopCoroutine(_coroutine);
 		_coroutine = null;
+		_delayedDecorUpdate = null;
 		Ngui.gui.KingdomMapLoadingBar.Reset();
 		if (_inputController != null)
 		{
