@@ -85,7 +85,7 @@ public class KingdomsCompetitionBonusItemsBlock : DynamicControl
 
 		_competition = CoreBase.Game.CompetitionsManager.KingdomBattleCompetition;
 
-		if (_competition != null && _competition.ReceivedPresents == false && _competition.Presents != null && _competition.Presents.Count > 0)
+		if (_competition != null && _competition.ReceivedPresents == false && _competition.Presents != null && _competition.Presents.Count > 1)
 		{
 			var item = _competition.Presents[0];
 			SetImage(ItemIcon1Property, CoreBase.Game.Dictionary.Items[item.ItemId].IconURL);
