@@ -156,7 +156,7 @@ public class KingdomsCompetitionPointsBlock : DynamicControl
 
     public void KingdomClick2()
     {
-		if (_competitionData == null)
+		if (_competitionData == null || !CoreBase.Game.KingdomManager.KingdomsById.ContainsKey(_enemyKingdom.Id))
 		{
 			return;
 		}
