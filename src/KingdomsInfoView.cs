@@ -48,6 +48,8 @@ public class KingdomsInfoView : InteractiveMapObject
     private static float maxVOffset;
     private static float minVOffset;
     private Material mDynamicMat;
+    private Material _crestFormMat;
+    private Material _crestIconMat;
     private Coroutine _clickAnimationCoroutine;
     /// <summary>
     /// These flags make only the first instance build the pool and compute the bounds; Clear sets
@@ -120,6 +122,8 @@ public class KingdomsInfoView : InteractiveMapObject
         }
 
         _data = data;
+        if (_label != null)
+            _label.Init(_data);
         // Runs before the material is built, so the label appears at once when the marker is on
         // screen; it relies on _cachedTransform having been set in Awake.
         this.CheckVisibility();
@@ -250,6 +254,11 @@ public class KingdomsInfoView : InteractiveMapObject
             mat.mainTexture = tx;
             mat.color = new Color(1, 1, 1, 1);
             mat.renderQueue = CrestIconMatRenderQueue;
+            if (_crestIconMat != null)
+            {
+                Destroy(_crestIconMat);
+            }
+            _crestIconMat = mat;
             if (mesh != null)
             {
                 mesh.sharedMaterial = mat;
@@ -281,6 +290,11 @@ public class KingdomsInfoView : InteractiveMapObject
             mat.mainTexture = tx;
             mat.color = new Color(1, 1, 1, 1);
             mat.renderQueue = CrestFormMatRenderQueue;
+            if (_crestFormMat != null)
+            {
+                Destroy(_crestFormMat);
+            }
+            _crestFormMat = mat;
             if (mesh != null)
             {
                 mesh.sharedMaterial = mat;
@@ -317,19 +331,28 @@ public class KingdomsInfoView : InteractiveMapObject
             Bundles.Textures.UnloadAsset(_lastCrestIconPath, UnloadType.NormalSkipUnload);
         }
         _lastCrestIconPath = null;
-        if (this.CrestForm != null && this.CrestForm.material != null)
+        if (this._crestFormMat != null)
         {
-            Destroy(this.CrestForm.material);
+            Destroy(this._crestFormMat);
         }
-        if (this.CrestIcon != null && this.CrestIcon.material != null)
+        if (this._crestIconMat != null)
         {
-            Destroy(this.CrestIcon.material);
+            Destroy(this._crestIconMat);
         }
     }
 
     private void Update()
     {
         this.CheckVisibility();
+    }
+
+    private void OnDisable()
+    {
+        if (this._clickAnimationCoroutine != null)
+        {
+            this._clickAnimationCoroutine = null;
+            PanelManager.Instance.IsPanelOpening = false;
+        }
     }
 
     /// <summary>
@@ -426,7 +449,8 @@ public class KingdomsInfoView : InteractiveMapObject
         yield return null; // Wait a frame to make sure that the click animation is already smoothed.
         // We change the shininess of the object.
         var shininessIndex = Shader.PropertyToID("_Shininess");
-        var newValue = this.Texture.material.GetFloat(shininessIndex);
+        var material = this.mDynamicMat != null ? this.mDynamicMat : this.Texture.material;
+        var newValue = material.GetFloat(shininessIndex);
         while (newValue < 1)
         {
             newValue += 0.1f;
@@ -434,7 +458,7 @@ public class KingdomsInfoView : InteractiveMapObject
             {
                 newValue = 1;
             }
-            this.Texture.material.SetFloat(shininessIndex, newValue);
+            material.SetFloat(shininessIndex, newValue);
             yield return new WaitForSeconds(0.015f);
         }
         while (newValue > 0)
@@ -444,7 +468,7 @@ public class KingdomsInfoView : InteractiveMapObject
             {
                 newValue = 0;
             }
-            this.Texture.material.SetFloat(shininessIndex, newValue);
+            material.SetFloat(shininessIndex, newValue);
             yield return new WaitForSeconds(0.015f);
         }
         this._clickAnimationCoroutine = null;
