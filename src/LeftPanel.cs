@@ -289,6 +289,8 @@ public class LeftPanel : Context
 		if (quests.Recommended == null)
 		{
 			this.IconImage = null;
+			Bundles.Textures.UnloadAsset(this._iconPath, UnloadType.NormalSkipUnload);
+			this._iconPath = string.Empty;
 			return;
 		}
         this.CurrentQuestName = Helper.LocalizedToNGUIString((string)Quests.Screen_QuestsName[quests.Recommended.Id]);
@@ -377,7 +379,7 @@ public class LeftPanel : Context
 	private void UpdateKingdomsBattleButton()
 	{
 		this.KingdomsBattleEnable = CoreBase.Game.CompetitionsManager.KingdomCompetitionIsActive && (ViewSwitcher.Instance.CurrentViewType == GUILocationType.World || ViewSwitcher.Instance.CurrentViewType == GUILocationType.Kingdoms);
-		if (ViewSwitcher.Instance.CurrentViewType != GUILocationType.World && ViewSwitcher.Instance.CurrentViewType != GUILocationType.Kingdoms)
+		if (!this.KingdomsBattleEnable)
 			return;
 		this.InvokeKingdomsBattlePopup();
 	}
