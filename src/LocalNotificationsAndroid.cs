@@ -15,13 +15,16 @@ public static class LocalNotificationsAndroid
 
 	public static void CancelNotification(int id)
 	{
-		AndroidJavaClass javaClass = new AndroidJavaClass("crimea.arrjj.localnotificationsplugin.LocalNotificationManager");
-		javaClass.CallStatic("CancelNotification", id);
+		using (AndroidJavaClass javaClass = new AndroidJavaClass("crimea.arrjj.localnotificationsplugin.LocalNotificationManager"))
+		{
+			javaClass.CallStatic("CancelNotification", id);
+		}
 	}
 
 	public static int SheduleNotification(DateTime dateTime, int bagesNum, string title = null, string content = null, string sound = null, string icon = null)
 	{
-		AndroidJavaClass javaClass = new AndroidJavaClass("crimea.arrjj.localnotificationsplugin.LocalNotificationManager");
+		using (AndroidJavaClass javaClass = new AndroidJavaClass("crimea.arrjj.localnotificationsplugin.LocalNotificationManager"))
+		{
 
         // The delay is passed as whole seconds from now, truncated, so a time 90.7 seconds ahead
         // sends 90. A time in the past gives a negative count.
@@ -29,5 +32,6 @@ public static class LocalNotificationsAndroid
 		    javaClass.CallStatic<int>("SheduleNotification", title, content, (int)(dateTime - System.DateTime.Now).TotalSeconds, sound, icon, bagesNum);
 
         return res;
+		}
 	}
 }
