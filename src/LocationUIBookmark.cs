@@ -297,7 +297,7 @@ public class LocationUIName : MonoBehaviour
         }
 
         var bottomIndex = int.Parse(bottomColor) + 1;
-        if (CoreBase.Game.Dictionary.AllianceCrestsIcons.ContainsKey(bottomIndex))
+        if (CoreBase.Game.Dictionary.AllianceCrestsColors.ContainsKey(bottomIndex))
         {
             var cc = (CrestColor)CoreBase.Game.Dictionary.AllianceCrestsColors[bottomIndex];
             var positionIndex = int.Parse(backColor) + 1;
@@ -496,6 +496,8 @@ public class LocationUITimer : LocationUINameBase
 
     private void Update()
     {
+        if (_data == null)
+            return;
         Label.text = "[FCE49D]" + Helper.SecondsToString(_data.GoldMineKbLeftTime, " ") + "[-]";
         var width = Label.width + 60;
         if (Background.width != width)
