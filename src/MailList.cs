@@ -88,6 +88,7 @@ public class MailList : DynamicControl {
             if (item.Mail.Key != key) continue;
             list.Add(item.Mail.Key);
             item.Clean();
+            --_itemsCount;
             break;
         }
         CoreBase.Server.Mail.RemoveKeys(MailGroup, list);
@@ -206,6 +207,7 @@ public class MailList : DynamicControl {
             newItem.MailSelected += MailSelectedHandler;
             newItem.MailChecked += MailCheckedHandler;
             _scroll.AddChild(newItem, 0);
+            ++_itemsCount;
         }
         UpdateLoadMore();
         Update();
