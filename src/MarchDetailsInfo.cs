@@ -331,7 +331,7 @@ public abstract class MarchDetailsInfo : MarchInfoBase
                 }
 
                 return string.Format(GetDescriptionText(Language.CommandCenter_MarchMoreDetailed_Screen.YouSentEspionageIntoCityJarlN),
-                                                        GetOtherLocationName());
+                                                        GetOtherUserName());
 
             case MarchDirection.InwardReturn:
                 if (MarchBase.Location.Type == LocationType.StoneCircle || MarchBase.Location.IsMonsterLair || DataHelper.IsResourceLocation(MarchBase.Location.Type))
@@ -340,7 +340,7 @@ public abstract class MarchDetailsInfo : MarchInfoBase
                 }
 
                 return string.Format(GetDescriptionText(Language.CommandCenter_MarchMoreDetailed_Screen.TroopReturnsFromCityJarlN),
-                                                        GetOtherLocationName());
+                                                        GetOtherUserName());
             default:
                 return "TODO";
         }
