@@ -593,7 +593,7 @@ public class MassiveApplyContent : DynamicControl
     private long CalcExpPointsToMax(HeroData hero)
     {
         long result = 0;
-        for (int i = CoreBase.Game.Dictionary.HeroLevels.Count; i >= 2; i--)
+        for (int i = CoreBase.Game.Dictionary.HeroLevels.Count; i >= 2 && i > hero.Level; i--)
         {
             if (i > hero.Level + 1)
             {
