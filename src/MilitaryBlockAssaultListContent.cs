@@ -128,6 +128,14 @@ public class MilitaryBlockAssaultListContent : DynamicControl, ITabProgressConte
 		else
 		{
 			CoreBase.Game.AllianceManager.AllianceChanged -= AllianceChangedHandler;
+			if (_assaultList == null)
+			{
+				CoreBase.Game.AssaultManager.AssaultAdd -= AssaultAddHandler;
+				CoreBase.Game.AssaultManager.AssaultDelete -= AssaultDeleteHandler;
+				CoreBase.Game.AssaultManager.AssaultAdd += AssaultAddHandler;
+				CoreBase.Game.AssaultManager.AssaultDelete += AssaultDeleteHandler;
+				CoreBase.Game.AssaultManager.RequestAssaultList();
+			}
 			CleanChilds();
 			Initialize();
 			Update();
@@ -212,6 +220,7 @@ public class MilitaryBlockAssaultListContent : DynamicControl, ITabProgressConte
 		UpdateEmptyMessage();
 		if (Data != null && Data.Contain("showAssault"))
 		{
+			PanelManager.Instance.PanelOpened -= PanelOpenedHandler;
 			PanelManager.Instance.PanelOpened += PanelOpenedHandler;
 		}
 	}
