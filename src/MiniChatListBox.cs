@@ -283,6 +283,7 @@ public class MiniChatListBox : UIWidget
             var maxIndex = this._scrollItemIndex - 1;
             var itemsCount = this._childs.Count - 1;           
 
+            this._scrollAbsolutePosition = 0;
             var i = 0;
 
             for (; i < maxIndex; i++)
@@ -322,7 +323,7 @@ public class MiniChatListBox : UIWidget
 
             if (spaceUsed)
             {
-                position.x -= this.ItemSpacing;
+                position.x += this.ItemSpacing;
             }
 
             child.transform.localPosition = position;
