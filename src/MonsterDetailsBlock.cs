@@ -190,8 +190,8 @@ internal class MonsterDetailsBlock : DialogControl
             case PresentType.Item:
                 return (string)Language.Items.Name[present.ItemId];
             case PresentType.Unit:
-                var str = Language.Units.Name.ContainsKey(present.MaterialId.ToString())// get local translate for unit by id 
-                    ? Language.Units.Name[present.MaterialId].ToString()
+                var str = Language.Units.Name.ContainsKey(present.UnitId.ToString())// get local translate for unit by id 
+                    ? Language.Units.Name[(int)present.UnitId].ToString()
                     : CoreBase.Game.Dictionary.Units[present.UnitId].Name.ToString();
                 return str;
             case PresentType.Material:
