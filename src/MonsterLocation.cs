@@ -188,6 +188,11 @@ public class MonsterLocation : SentinelLocation
 
     private void SetMonsterTime()
     {
+        if (_monsterCompetitionData == null)
+        {
+            return;
+        }
+
         if (_monsterCompetitionData.RemainingTime > 0)
         {
             Helper.Wait(0.2f, SetMonsterTime, GetHashCode().ToString(CultureInfo.InvariantCulture));
