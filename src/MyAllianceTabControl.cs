@@ -96,6 +96,8 @@ public class MyAllianceTabControl : DynamicControl
 		if (data.List[0].User.Id == CoreBase.Game.User.Id)
 		{
 			CreateScroll();
+			HelpRequestsChangedHandler();
+			AssaultCountUpdateHandler();
 		}
 	}
 
