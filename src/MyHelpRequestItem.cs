@@ -86,6 +86,11 @@ internal class MyHelpRequestItem : DynamicControl
             TimeText = helpRequest.HelpersCount + "/" + maxRequests;
             ScrollValue = (float)helpRequest.HelpersCount / maxRequests;
         }
+        else
+        {
+            TimeText = Language.Alliance_PlayerIn_HelpClan_Screen.YouHaventRequestedHelp;
+            ScrollValue = 0f;
+        }
     }
 
     private Data.AllianceHelpRequestData GetHelpRequest(HelpType type)
