@@ -34,7 +34,11 @@ public class NotEnoughMoneyDialog : DynamicDialog
         AddBottomSpacing();
 
 	    var parent = Data.Get<DynamicControl>("parentControl");
-	    if (parent != null) parent.Cleaned += ParentControlCleanedHandler;
+	    if (parent != null)
+	    {
+		    parent.Cleaned += ParentControlCleanedHandler;
+		    Cleaned += () => { parent.Cleaned -= ParentControlCleanedHandler; };
+	    }
     }
 
     #endregion
