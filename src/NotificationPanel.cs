@@ -240,7 +240,7 @@ public class NotificationPanel : MonoBehaviour {
         PresentsDotsLabel.text = string.Empty;
         PresentsTrimPanel.clipping = UIDrawCall.Clipping.None;
 
-        while(clipPresents) {
+        while(clipPresents && PresentsTable.columns > 1) {
             PresentsTable.columns--;
             PresentsTable.repositionNow = true;
             PresentsTable.Reposition();
@@ -336,10 +336,12 @@ public class NotificationPanel : MonoBehaviour {
                 case PresentType.Influence:
                     PresentsList[7].gameObject.SetActive(true);
                     PresentsList[7].SetValue(Helper.FormatAwardValueWithSeparator(present.Value));
+                    isResources = true;
                     break;
                 case PresentType.Energy:
                     PresentsList[8].gameObject.SetActive(true);
                     PresentsList[8].SetValue(Helper.FormatAwardValueWithSeparator(present.Value));
+                    isResources = true;
                     break;
                 case PresentType.WarGold:
                     PresentsList[9].gameObject.SetActive(true);
