@@ -114,7 +114,7 @@ public class PanelManager : MonoBehaviour
             }
 
             DynamicPanel[] arr = _panels.ToArray();
-            return arr[1].Data;
+            return arr[arr.Length - 2].Data;
         }
     }
 
