@@ -148,6 +148,14 @@ public class PreferableSizeController : MonoBehaviour
 			{
 				result = Mathf.RoundToInt((float)obj);
 			}
+			else if (obj is double)
+			{
+				result = Mathf.RoundToInt((float)(double)obj);
+			}
+			else if (obj is decimal)
+			{
+				result = Mathf.RoundToInt((float)(decimal)obj);
+			}
 			return result;
 		}
 		default:
