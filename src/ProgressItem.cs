@@ -220,7 +220,7 @@ public class ProgressItem : EZData.Context {
     /// Обновление игры
     /// </summary>
     protected virtual void FrameUpdateHandler() {
-        if(TimerData == null || !CoreBase.Game.IsStarted) {
+        if(TimerData == null || CoreBase.Game == null || !CoreBase.Game.IsStarted) {
             return;
         }
 
