@@ -97,8 +97,6 @@ public class PromocodeRewardContent : DynamicControl
 				_hint.RegisterTarget(bonusItem.Instance, bonusItem.Instance, Parent, ItemClickHandler, null, 5f, -1, 720);
 				_items.Add(_hint.Targets[_hint.Targets.Count - 1].Id, bonusItem);
 
-				horizontalLayout.AddChild(bonusItem);
-
 				++count;
 
 				if (count % 6 == 0)
