@@ -71,15 +71,15 @@ public class QuestListPanel : CaptionPanel
 #region NewActions
 	void UpdateQuests()
 	{
+	    if (CoreBase.Game == null || CoreBase.Game.User == null)
+			return;
+
         if (CoreBase.Game.User.Quests.IsAllQuestsFinished)
 	    {
 	        _scroll.Visible = false;
 	        _message.Visible = true;
 	        return;
 	    }
-
-	    if (CoreBase.Game == null || CoreBase.Game.User == null)
-			return;
 
 		CleanCompletedList();
 
@@ -126,7 +126,7 @@ public class QuestListPanel : CaptionPanel
 
 				++count;
 
-				bool isLast = count == 5;
+				bool isLast = count == 5 || count == compl.Count;
 
 				QuestListItem questListItem = new QuestListItem(quest, true, true, _helper.completedIconName);
 				AddcompletedQuestToList(questListItem);
@@ -143,11 +143,14 @@ public class QuestListPanel : CaptionPanel
 			ICollection<DictionaryInfo.QuestBase> collection = quests[category];
 
 			int count = 0;
+			int shown = 0;
 			foreach (DictionaryInfo.QuestBase quest in collection)
 			{
 				if (CoreBase.Game.User.Quests.GetQuestStatus(quest.Id) != QuestStatus.Completed)
 				{
 					++count;
+					if (quest.Id != 986)
+						++shown;
 				}
 			}
 			if (count == 0)
@@ -165,7 +168,7 @@ public class QuestListPanel : CaptionPanel
 
 				++count;
 
-				bool isLast = count == collection.Count;
+				bool isLast = count == shown;
 
 				_scroll.AddChild(new QuestListItem(quest, true, false, categoryIconName));
 
