@@ -72,7 +72,7 @@ internal class HospitalOverProgressBlock : ProgressBlock
     }
 
     void RecoveryQueueChangedHandler (UpdateTypes type, int cityId, System.Collections.Generic.List<string> list) {
-        if (type != UpdateTypes.Remove)
+        if (type != UpdateTypes.Remove || cityId != Data.CityId)
             return;
 
         var dialog = PanelManager.Instance.GetPanel<AlertDialog> ();
