@@ -694,6 +694,7 @@ public class ReportMailBattlePartyBlock : ReportMailBattleBlock
 			return;
 		}
 
+		CoreBase.Game.EnemyManager.StatisticReceived -= UserStatisticReceivedHandler;
 		CoreBase.Game.EnemyManager.StatisticReceived += UserStatisticReceivedHandler;
 		CoreBase.Game.EnemyManager.RequestStatistic(_user.Id);
 	}
@@ -964,8 +965,8 @@ public class ReportMailGainItem : ReportMailBattleBlock
 			break;
 		case PresentType.Unit:
 			preffix = "x";
-			if(Language.Units.Name.ContainsKey(_present.MaterialId.ToString())) {
-				Name = GetMainColor() + Language.Units.Name[_present.MaterialId];
+			if(Language.Units.Name.ContainsKey(_present.UnitId.ToString())) {
+				Name = GetMainColor() + Language.Units.Name[(int)_present.UnitId];
 			} else {
 				Name = GetMainColor() + CoreBase.Game.Dictionary.Units[_present.UnitId].Name;
 			}
