@@ -15,6 +15,8 @@ public class ReportMailDialog : MailDialog
 
 	private bool _nexIsEnabled;
 
+	private bool _isWaitingNext;
+
 	private Data.ReportMailData Mail
 	{
 		get
@@ -71,6 +73,7 @@ public class ReportMailDialog : MailDialog
 		}
 		base.Clean();
 		CoreBase.Server.Mail.MailAdd -= MailAddHandler;
+		_isWaitingNext = false;
 		CoreBase.Server.Mail.MailOpen -= MailOpenHandler;
 	}
 
@@ -210,6 +213,11 @@ public class ReportMailDialog : MailDialog
 	{
 		if (!_nexIsEnabled)
 		{
+			if (_isWaitingNext)
+			{
+				return;
+			}
+			_isWaitingNext = true;
 			CoreBase.Server.Mail.MailAdd += MailAddHandler;
 			CoreBase.Server.Mail.RequestDialogs(Braredex.Vikings.Server.API.MailGroup.Battle, MailCount - _currentStartIndex - 1, 1);
 			_currentStartIndex++;
@@ -243,6 +251,7 @@ public class ReportMailDialog : MailDialog
 	private void MailAddHandler(MailReportEventData data)
 	{
 		CoreBase.Server.Mail.MailAdd -= MailAddHandler;
+		_isWaitingNext = false;
 		FireNextClicked();
 	}
 }
