@@ -65,7 +65,7 @@ public class ReportMailShortInfo : ReportMailBattleBlock
 			y = loc.Point.Y;
 			kingdomId = loc.KingdomId;
 		}
-		else if (this.Mail.Type == MailType.Reinforce)
+		else if (this.Mail.Type == MailType.Reinforce && this.Mail.Reinforce != null)
         {
 			x = this.Mail.Reinforce.Receiver.User.Location.Point.X;
 			y = this.Mail.Reinforce.Receiver.User.Location.Point.Y;
