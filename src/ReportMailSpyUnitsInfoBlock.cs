@@ -115,21 +115,10 @@ public class ReportMailSpyUnitsInfoBlock : ReportMailBattlePartyBlock
         var layout = CreateLine();
 
         var unitsAdded = 0;
+        var tilesPlaced = 0;
 
         foreach (var unit in _units)
         {
-            // Units with nothing left get no tile. Each one also takes one off unitsAdded while it
-            // is above zero, which lowers the padding count and the returned value.
-            if (unit.Total == unit.Lost)
-            {
-                if (unitsAdded > 0)
-                {
-                    unitsAdded--;
-                }
-
-                continue;
-            }
-
             int total = 0,
                 lost = 0;
 
@@ -173,6 +162,21 @@ public class ReportMailSpyUnitsInfoBlock : ReportMailBattlePartyBlock
                 }
             }
 
+            // Units with nothing left, reinforcements included, get no tile. Each one also takes one
+            // off unitsAdded while it is above zero, which lowers the returned value.
+            if (total == lost)
+            {
+                _total -= total;
+                _lost -= lost;
+
+                if (unitsAdded > 0)
+                {
+                    unitsAdded--;
+                }
+
+                continue;
+            }
+
             // Starts a new line once the current one holds lineCount tiles.
             if (added >= _lineCount)
             {
@@ -197,10 +201,11 @@ public class ReportMailSpyUnitsInfoBlock : ReportMailBattlePartyBlock
 
             added++;
             unitsAdded++;
+            tilesPlaced++;
         }
 
         // added and layout carry over, so the padding continues the last partial line.
-        AddEmptyUnits(unitsAdded, added, layout);
+        AddEmptyUnits(tilesPlaced, added, layout);
 
         return unitsAdded;
     }
