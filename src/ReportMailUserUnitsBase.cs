@@ -88,6 +88,7 @@ public class ReportMailUserUnitsBase : ReportMailBattlePartyBlock
         _units = new List<UnitData>();
         foreach (var unitData in list)
         {
+            if (unitData.Total == 0) continue;
             _units.Add(unitData);
         }
         // Maps each unit id appended from a party to that party's index. The merge loop below uses
@@ -114,12 +115,9 @@ public class ReportMailUserUnitsBase : ReportMailBattlePartyBlock
         foreach (var unitData in _units)
         {
             // Types with no units, or fully lost ones when died units are not counted, get no
-            // card. pos steps back by one when above zero, which lowers the count passed on to
-            // UpdateTexts and AddEmptyUnits.
+            // card and are not counted in pos.
             if (unitData.Total == 0 || (!_countDiedUnits && unitData.Total == unitData.Lost))
             {
-                if (pos > 0)
-                    pos--;
                 continue;
             }
 
@@ -234,7 +232,7 @@ public class ReportMailUserUnitsBase : ReportMailBattlePartyBlock
         // addedIndex is the fill of the last row; it is passed on so padding continues that row.
         AddEmptyUnits(pos, addedIndex, layout);
 
-        // Returns the number of cards placed, less any steps back from skipped types.
+        // Returns the number of cards placed.
         return pos;
     }
 
