@@ -255,7 +255,7 @@ public class ReportMailUserUnitsItem : ReportMailBattleBlock
             // This falls back to _unit.Lost when either _unit.Total or _unitLost is -1; the test
             // is on the unit's Total, not on _unitTotal.
             var unitLostTemp = (_unit.Total != -1 && _unitLost != -1 ? _unitLost : _unit.Lost);
-            Value = Helper.FormatNumberWithSeparator(_unitTotal - unitLostTemp);
+            Value = Helper.FormatNumberWithSeparator((_unitTotal != -1 ? _unitTotal : _unit.Total) - unitLostTemp);
         }
         else
         {
@@ -320,7 +320,7 @@ public class ReportMailUserUnitsItem : ReportMailBattleBlock
             ExtendedView = true;
 
             unitLostPercent = _unit.Total != -1 && _unitLost != -1 ? _unitLost : _unit.Lost;
-            Value = Helper.FormatNumberWithSeparator(_unitTotal - unitLostPercent);
+            Value = Helper.FormatNumberWithSeparator((_unitTotal != -1 ? _unitTotal : _unit.Total) - unitLostPercent);
         }
         else
         {
