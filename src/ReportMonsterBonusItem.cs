@@ -24,9 +24,9 @@ public class ReportMonsterBonusItem : DynamicControl
         // A bonus with no Self value shows as 0.
         var value = bonus.GetValue(ReportBonus.Side.Self)?.Value ?? 0f;
         var measure = "%";
-        // Any value that is not positive, 0 included, gets a "-" sign; the magnitude is formatted
+        // Positive values get a "+" sign, negative values a "-" sign and 0 no sign; the magnitude is formatted
         // from Mathf.Abs.
-        var prefix = value > 0 ? "+" : "-";
+        var prefix = value > 0 ? "+" : value < 0 ? "-" : string.Empty;
 
         // These types are counts rather than percentages, so they get no "%" measure.
         if (bonus.Type == ReportBonusType.HeroMaximumSpellPower ||
