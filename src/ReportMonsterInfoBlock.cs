@@ -283,11 +283,14 @@ public class ReportMonsterInfoBlock : ReportMailBattlePartyBlock
     }
 
     /// <summary>
-    /// Handles any kingdom locations update while subscribed. It releases the waiting overlay, then
-    /// looks for a Monster location at the mail user's X and Y.
+    /// Handles a kingdom locations update only while an info request is pending. It releases the
+    /// waiting overlay, then looks for a Monster location at the mail user's X and Y.
     /// </summary>
     void MonsterLocationDataRecieved(KingdomsLocationData data)
     {
+        if (!_isInfoClicked)
+            return;
+
         Ngui.gui.Waiting.IsVisibleLocked = false;
         Ngui.gui.Waiting.Visible = false;
 
