@@ -212,6 +212,7 @@ public class RequirementBlockItem : BaseBlock
 		if (ViewSwitcher.Instance.CurrentViewType != GUILocationType.City)
 		{
 			CoreBase.GuiManager.ChangeLocation(GUILocationType.City);
+			ViewSwitcher.Instance.Changed -= ViewChangedHandler;
 			ViewSwitcher.Instance.Changed += ViewChangedHandler;
 		}
 		else
