@@ -19,6 +19,7 @@ public class RequirementItemContent : VerticalDynamicContent
     {
         LockUpdate(true);
         HideAll();
+        List.CleanChilds();
         FillItems();
         LockUpdate(false);
         List.ScrollToPosition(0);
