@@ -23,6 +23,7 @@ public class ResearchAdvisor : Advisor
     /// unsubscribe from it again.
     /// </summary>
     private DynamicControl _cleanableItem;
+    private TabControl _tabControl;
 
     public override void Start()
     {
@@ -81,11 +82,13 @@ public class ResearchAdvisor : Advisor
         // Hooked before the tab at index 1 is targeted, so the player's click on that tab runs the
         // class list step.
         tabControl.Changed += ResearchClassesTabOpenedHanlder;
+        _tabControl = tabControl;
         TabButton tabButton = tabControl.GetTabButton(1);
         TargetWidget = tabButton.UIWidget;
 
         if (TargetWidget == null)
         {
+            UnhookTabControl();
             Stop();
             return;
         }
@@ -117,16 +120,19 @@ public class ResearchAdvisor : Advisor
 
     private void BuildQueueChangedHandler(UpdateTypes type, int cityId, List<string> list)
     {
+        UnhookTabControl();
         Stop();
     }
 
     private void BuildingManagerChangedHandler(UpdateTypes type, int cityId, List<string> list)
     {
+        UnhookTabControl();
         Stop();
     }
 
     private void AnotherPanelOpenedHandler(DynamicControl panel)
     {
+        UnhookTabControl();
         Stop();
     }
 
@@ -137,6 +143,7 @@ public class ResearchAdvisor : Advisor
         if (panel is BuildingPanel)
         {
             PanelClosed -= OraculClosedHandler;
+            UnhookTabControl();
             Stop();
         }
     }
@@ -149,6 +156,7 @@ public class ResearchAdvisor : Advisor
         if (buildingPanel == null ||
             buildingPanel.GetBuildingType() != DictionaryInfo.BuildingType.Academy)
         {
+            UnhookTabControl();
             Stop();
             return;
         }
@@ -162,6 +170,7 @@ public class ResearchAdvisor : Advisor
         List<ResearchClassListItem> items = scroll.GetChilds<ResearchClassListItem>();
 
         // The first list item whose Class equals the research's class becomes the target.
+        TargetWidget = null;
         foreach (ResearchClassListItem item in items)
         {
             if (item.Class == Research.Class)
@@ -284,11 +293,21 @@ public class ResearchAdvisor : Advisor
 
     private void ViewSwitchedHandler()
     {
+        UnhookTabControl();
         Stop();
+    }
+
+    private void UnhookTabControl()
+    {
+        if (_tabControl != null)
+        {
+            _tabControl.Changed -= ResearchClassesTabOpenedHanlder;
+        }
     }
 
     private void BackPressedhandler()
     {
+        UnhookTabControl();
         Stop();
     }
 }
