@@ -204,6 +204,7 @@ public class ResearchClassListItem : DynamicControl
     private void UpdateViewType()
     {
         for (int i = 0; i < _queuesList.Count; i++) _queuesList[i].Clean();
+        _queuesList.Clear();
         _queuesCount = 0;
 
         var researchTypes = DataHelper.GetResearchByClass(Class);
