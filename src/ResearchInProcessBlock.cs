@@ -81,6 +81,10 @@ public class ResearchInProcessBlock : DynamicControl
         {
             CompleteVisible = true;
         }
+        else
+        {
+            CompleteVisible = false;
+        }
     }
 
     public void UpdateData(ResearchData data)
@@ -91,6 +95,8 @@ public class ResearchInProcessBlock : DynamicControl
         }
 
         _researchData = data;
+        Title = string.Format(Language.SpeedUpProcess_Dialog.ResearchIsImprovedUpToLevel,
+                              Language.Researches.Name[(int)data.Research.Type], data.Level);
     }
 
     public void OnFreeBoostClick()
