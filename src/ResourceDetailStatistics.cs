@@ -147,7 +147,7 @@ public class ResourceDetailStatistics : StatisticDetails
 		value = DignityValue(BoostType.MilitarySupplyConsumptionBoard, group, info, value, false);
 		if (ResourceType == ResourceType.Food)
 			value = DignityValue(BoostType.OffenceConsumptionBoard, group, info, value, false);
-		if (ResourceType == ResourceType.Silver)
+		if (ResourceType == ResourceType.Metal)
 		{
 			value = DignityValue(BoostType.HospitalMetalConsumptionBoard, group, info, value);
 			value = DignityValue(BoostType.ReducedDistrictMetalConsumptionBoard, group, info, value, false);
