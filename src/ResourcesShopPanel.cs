@@ -237,7 +237,7 @@ public abstract class ResourcesShopPanel : CaptionPanel
                         continue;
                     }
                     var resourceItems = GetResourceItems(itemType);
-                    var newItem = DataHelper.FindSuitableItem(resourceItems, resource.Value - DataHelper.GetResourceCount(resource.Key, Data.CityId));
+                    var newItem = DataHelper.FindSuitableItem(resourceItems, totalResources[resource.Key] - DataHelper.GetResourceCount(resource.Key, Data.CityId));
                     resourceItems.Remove(newItem);
 
                     newItemList.Add(newItem);
@@ -257,6 +257,10 @@ public abstract class ResourcesShopPanel : CaptionPanel
         int count = Data.Get<int>("count");
         float costBonus = Data.Contain("costBonus") ? Data.Get<float>("costBonus") : 1f;
         var condition = DataHelper.GetUpgradeProblems(Data.CityId, obtains, count, costBonus);
+        if (condition == null)
+        {
+            return null;
+        }
 
         foreach (var price in condition.Prices)
         {
@@ -400,6 +404,10 @@ public abstract class ResourcesShopPanel : CaptionPanel
         int count = Data.Get<int>("count");
         float costBonus = Data.Contain("costBonus") ? Data.Get<float>("costBonus") : 1f;
         var condition = DataHelper.GetUpgradeProblems(Data.CityId, obtains, count, costBonus);
+        if (condition == null)
+        {
+            return new List<DictionaryInfo.Item>();
+        }
 
         var newItemList = new List<DictionaryInfo.Item>();
         var oldItemList = new List<DictionaryInfo.Item>();
