@@ -17,7 +17,7 @@ public class RotatorScalerAnimation : MonoBehaviour
 
     void OnEnable()
     {
-        _scaleDelta = MaxScale - MinScale;
+        _scaleDelta = (MaxScale - MinScale) * 0.5f;
         _defscale = MinScale + _scaleDelta;
         _scaleTime = 0f;
         _currentRotation = Vector3.zero;
