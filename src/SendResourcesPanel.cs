@@ -135,6 +135,7 @@ public abstract class SendResourcesPanel : CaptionPanel
         if (value > _maximum)
         {
             value = _maximum;
+            _selectedResources[type] = value;
             keyList = new List<ResourceType>(_selectedResources.Keys);
             for (int i = 0, count = keyList.Count; i < count; ++i)
             {
