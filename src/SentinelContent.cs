@@ -94,7 +94,7 @@ public abstract class SentinelContent : DynamicControl
 		locations.Sort(
 			delegate(LocationData it1, LocationData it2)
 			{
-				return it1.Point.SqrDistanceTo(cityPoint) - it2.Point.SqrDistanceTo(cityPoint) < 0 ? -1 : 1;
+				return it1.Point.SqrDistanceTo(cityPoint).CompareTo(it2.Point.SqrDistanceTo(cityPoint));
 			}
 			);
 		for (int i = 0; i < locations.Count; i++)
@@ -160,7 +160,7 @@ public abstract class SentinelContent : DynamicControl
 		locations.Sort(
 			delegate(LocationData it1, LocationData it2)
 			{
-				return it1.Point.SqrDistanceTo(cityPoint) - it2.Point.SqrDistanceTo(cityPoint) < 0 ? -1 : 1;
+				return it1.Point.SqrDistanceTo(cityPoint).CompareTo(it2.Point.SqrDistanceTo(cityPoint));
 			}
 			);
 		for (int i = 0; i < _scroll.ChildCount; i++)
