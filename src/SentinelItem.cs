@@ -66,7 +66,10 @@ public class SentinelItem : DynamicControl
 
         UpdateIcon();
 
-        LocationOwnerState = (int)_locationContent.State;
+        if (_locationContent != null)
+        {
+            LocationOwnerState = (int)_locationContent.State;
+        }
 
     }
 
