@@ -92,8 +92,8 @@ public class SentinelLocation: DynamicControl {
 		base.CreateControls();
 
 		CityId = Data.CityId;
-		CoreBase.Server.Alliance.AllianceInfo += AllianceInfoHandler;
-		CoreBase.Server.Enemy.UserStatisticReceivedEvent += OnStatisticReceived;
+		CoreBase.Server.Alliance.AllianceInfo -= AllianceInfoHandler;
+		CoreBase.Server.Enemy.UserStatisticReceivedEvent -= OnStatisticReceived;
 		Buttons = IoCSetup.Resolve<SentinelButtons>();
 		AddChild(Buttons);
 	}
