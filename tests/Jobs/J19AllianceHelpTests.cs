@@ -86,6 +86,19 @@ public class J19AllianceHelpTests
 	}
 
 	[Fact]
+	public void BuyingTheLastItemShowsTheEmptyStoreMessage()
+	{
+		using (var server = Start(InAlliance.Replace(@"""mm"": 50,", @"""mm"": 50, ""sit"": [{""iid"": 9, ""c"": 1}],") + @", ""loyalty"": 100"))
+		{
+			OpenOrder(17).Buy();
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.AllianceMarketItems[9].Count == 0 && GameRun.Find<AllianceMarketContent>() != null));
+			var store = GameRun.Find<AllianceMarketContent>();
+			Assert.True(GameRun.RunUntil(() => !store.GetChilds<AllianceMarketItem>(true).Any()));
+			Assert.True(store.GetChilds<AllianceMarketEmptyBlock>(true).Single().Visible);
+		}
+	}
+
+	[Fact]
 	public void StatisticsGiveTheWinRateAsPlunderPerWonFight()
 	{
 		using (var server = Start(InAlliance.Replace(@"""mm"": 50,", @"""mm"": 50, ""sts"": [{""sid"": 0, ""c"": 0}, {""sid"": 1, ""c"": 500}, {""sid"": 2, ""c"": 4}],")))
