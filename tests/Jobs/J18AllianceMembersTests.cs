@@ -48,6 +48,19 @@ public class J18AllianceMembersTests
 	}
 
 	[Fact]
+	public void AMemberWithoutALocationGetsHisMenu()
+	{
+		using (var server = Start(Wolves.Replace(@"""fn"": ""Asa"", ""rid"": 1, ""aln"": {""aid"": 1}, ""lcn"": {""kid"": 1}}", @"""fn"": ""Asa"", ""rid"": 1, ""aln"": {""aid"": 1}}")))
+		{
+			OpenTab(1);
+			Assert.True(GameRun.RunUntil(() => Rows().Count == 5));
+			Member("Asa").ControlClick();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<AlliancePlayerMenuButton>() != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Null(PanelManager.Instance.ActivePanel as ConnectionErrorDialog);
+		}
+	}
+
+	[Fact]
 	public void SameRoleSendsNothingAndLongDescriptionAlerts()
 	{
 		using (var server = Start())
