@@ -85,6 +85,16 @@ public class J12BankTests
 	}
 
 	[Fact]
+	public void APackageOfferIsListedWithTheOthers()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State().Replace(@"""money"": 100", Bank.Replace(@"""tid"": 2", @"""tid"": 3"))))
+		{
+			var offers = OpenBank(server, new List<string>());
+			Assert.Equal(new[] { 11, 12 }, offers.Select(o => o.ProposalId));
+		}
+	}
+
+	[Fact]
 	public void SecondBuyTapWhileProcessingIsIgnoredAndRefreshWaitsItsTime()
 	{
 		using (var server = GameRun.StartInCity(GameRun.State().Replace(@"""money"": 100", Bank)))
