@@ -15,6 +15,23 @@ public class CheatsTests
 	}
 
 	[Fact]
+	public void AFloatTypedWithADotIsReadTheSameInACommaCulture()
+	{
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			float got = 0;
+			new CheatsCommand<float>("speed", f => got = f).Exec("speed 1.5");
+			Assert.Equal(1.5f, got);
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
 	public void IsMatchLooksForTheFirstTypedWordInTheCommand()
 	{
 		var command = new CheatsCommand("addgold", () => { });
