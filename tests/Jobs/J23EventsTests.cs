@@ -138,6 +138,25 @@ public class J23EventsTests
 		}
 	}
 
+	[Fact]
+	public void ALeagueChosenBeforeTheLastOneAnsweredShowsItsOwnRatingOnce()
+	{
+		using (var server = GameRun.StartInCity(State()))
+		{
+			PanelManager.OpenEventsListPanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<CompetitionsListPanel>() != null && !PanelManager.Instance.IsPanelOpening));
+			OnRatingTab(server);
+
+			// League 2 tapped, and league 1 again before league 2's rating came: league 1's first page alone.
+			GameRun.Find<CompetitionLeaguesListControl>().League2Clicked();
+			GameRun.Find<CompetitionLeaguesListControl>().League1Clicked();
+			Assert.True(GameRun.RunUntil(() => server.Received.Count(e => e == "act.evr2") == 3 && !Server.BasePlugin.IsWaitCommand));
+			GameRun.Wait();
+			Assert.Equal(10, RatingRows());
+			Assert.Equal("[C1] Clan1", GameRun.Find<CompetitionRatingItemsList>().Nickname);
+		}
+	}
+
 	/// <summary>No events: the list says so; one announced (evn.add) while it is open is listed, and the left panel counts down to it.</summary>
 	[Fact]
 	public void AnEventAnnouncedWhileTheEmptyListIsOpenIsListed()
