@@ -98,6 +98,19 @@ public class J28BonusTests
 	}
 
 	[Fact]
+	public void ChestTappedBeforeAnyBonusCameDoesNothing()
+	{
+		using (var server = InCity(@"""promoCodes"": {}"))
+		{
+			Assert.Null(CoreBase.Game.DailyBonusManager.DailyBonus);
+			Ngui.gui.Common.ChestClick();
+			GameRun.Wait();
+			Assert.DoesNotContain("act.lcr", server.Received);
+			Assert.False(ConnectionErrorDialog.IsExist);
+		}
+	}
+
+	[Fact]
 	public void UnreadNewsAreCountedOnTheButtonAndTileAndListed()
 	{
 		string news = (@"""news"": [{""nid"": 1, ""d"": 100, ""r"": false, ""cap"": [{""l"": ""en"", ""t"": ""Old""}], ""des"": [{""l"": ""en"", ""t"": ""Old text""}]},
