@@ -194,6 +194,26 @@ public class J09HeroTests
 	}
 
 	[Fact]
+	public void ALevelUpAfterARestartOpensTheHeroOnce()
+	{
+		// The level-up to the last level closes all and opens the hero's palace, once however often the game started.
+		using (Start(State()))
+		{
+		}
+		using (var server = Start(State().Replace(@"""l"": 5,", @"""l"": 9,")))
+		{
+			int opened = 0;
+			ParameterHandler<DynamicControl> count = panel => { if (panel is BuildingPanel) opened++; };
+			PanelManager.Instance.PanelOpened += count;
+			server.Push("her.lvl", System.Text.Json.Nodes.JsonNode.Parse(@"{""cid"": 1, ""her"": {""n"": ""Ragnar"", ""l"": 10, ""x"": 1500, ""p"": 3, ""pm"": 0, ""sp"": 5, ""spm"": 10, ""spt"": 0, ""arm"": [], ""skl"": [], ""tid"": 1}}").AsObject());
+			Assert.True(GameRun.RunUntil(() => Hero.Level == 10 && Ngui.gui.NewHeroLevel.Visible && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Wait(0.5);
+			PanelManager.Instance.PanelOpened -= count;
+			Assert.Equal(1, opened);
+		}
+	}
+
+	[Fact]
 	public void ANameUnchangedEmptyOrOfWrongLengthIsRefused()
 	{
 		using (var server = Start(State()))
