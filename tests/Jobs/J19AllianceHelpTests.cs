@@ -41,6 +41,29 @@ public class J19AllianceHelpTests
 	}
 
 	[Fact]
+	public void MyClanKeepsTheHelpCountWhenTheOwnRoleChanges()
+	{
+		using (var server = Start(InAlliance + ", " + Requests))
+		{
+			PanelManager.Instance.OpenPanel(typeof(AlliancePanel));
+			Assert.True(GameRun.RunUntil(() => HelpBlock().Count == 2));
+
+			// Ragnar made a Veteran: My clan's blocks are laid anew, the help block still counts the 2 requests.
+			server.Push("mmb.upd", (System.Text.Json.Nodes.JsonObject)System.Text.Json.Nodes.JsonNode.Parse(
+				@"{""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 2, ""aln"": {""aid"": 1}, ""lcn"": {""kid"": 1}}]}"));
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.AllianceRole == Braredex.Vikings.Server.API.AllianceMemberRoleType.Veteran));
+			GameRun.Wait(0.5);
+			Assert.Equal(2, HelpBlock().Count);
+		}
+	}
+
+	/// <summary>My clan's block of the alliance help requests.</summary>
+	private static AllianceMenuBlockControl HelpBlock()
+	{
+		return Shown<MyAllianceTabControl>().GetChilds<AllianceMenuBlockControl>(true).First(b => b.Type == 4);
+	}
+
+	[Fact]
 	public void AskingHelpWithAnUpgradeDisablesItsHelpButton()
 	{
 		using (var server = Start(InAlliance + @", ""questsClosed"": [{""qid"": 1}, {""qid"": 5}]",
