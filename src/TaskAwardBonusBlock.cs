@@ -245,8 +245,8 @@ public class TaskAwardBonusBlock : DynamicControl
 				break;
 			case Braredex.Vikings.Server.API.Dictionary.PresentType.Unit:
 				valueSeparator = "x";
-				Title = Language.Units.Name.ContainsKey(_present.MaterialId.ToString())
-					? (titlePrefix + Language.Units.Name[_present.MaterialId].ToString())
+				Title = Language.Units.Name.ContainsKey(_present.UnitId.ToString())
+					? (titlePrefix + Language.Units.Name[(int)_present.UnitId].ToString())
 					: (titlePrefix + CoreBase.Game.Dictionary.Units[_present.UnitId].Name);
 				NotURLImage = false;
 				SetImage(ImageProperty, DataHelper.GetUnitIcon(CoreBase.Game.Dictionary.Units[_present.UnitId]));
