@@ -1,7 +1,7 @@
 /*
  * Builds a vertical panel that lists usable VIP items of one type under a header. The type comes
  * from the panel's Data under "itemType": it picks the header and filters the dictionary items
- * shown in the scroll list. RebuildItems hides the old tiles and fills new ones. Using an item
+ * shown in the scroll list. RebuildItems removes the old tiles and fills new ones. Using an item
  * that costs no money sends the use request to the server.
  */
 using System;
@@ -26,10 +26,11 @@ public class VipItemsContent : VerticalDynamicContent
 
 	public void RebuildItems(ItemGroup group)
 	{
-		// Updates are locked while tiles are hidden and refilled, then unlocked and the list is
+		// Updates are locked while tiles are removed and refilled, then unlocked and the list is
 		// scrolled back to the top.
 		LockUpdate();
 		HideAll();
+		_list.CleanChilds();
 		FillItems();
 		LockUpdate(false);
 		_list.ScrollToPosition(0);
