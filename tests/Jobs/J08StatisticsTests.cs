@@ -116,6 +116,26 @@ public class J08StatisticsTests
 	}
 
 	[Fact]
+	public void TheMetalScreenCountsTheTitlesMetalConsumptionBoost()
+	{
+		// The title's boost of the hospital's metal consumption (68): a row of the metal screen, not of the silver one.
+		using (var server = Start(State(Statistics + @", ""boosts"": [{""bid"": 68, ""v"": 10, ""s"": 86400, ""end"": 4102444800}]")))
+		{
+			var panel = GameRun.Panel<BuildingPanel>();
+			string caption = Language.Boosts.BoostsName[68];
+			Assert.False(string.IsNullOrEmpty(caption));
+			panel.GetChilds<ResourceStatisticsTileBlock>(true).First(t => t.TitleLabel == ResourcesHalper.GetTitleText(ResourceType.Metal)).Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<ResourceDetailStatistics>() != null && Values().Any(v => v.Caption == Language.Stronghold_Statistics_AnyResourse_Screen.InStock)));
+			Assert.Contains(Values(), v => v.Caption == caption);
+			Assert.True(panel.Back());
+
+			panel.GetChilds<ResourceStatisticsTileBlock>(true).First(t => t.TitleLabel == ResourcesHalper.GetTitleText(ResourceType.Silver)).Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<ResourceDetailStatistics>()?.ResourceType == ResourceType.Silver && Values().Any(v => v.Caption == Language.Stronghold_Statistics_AnyResourse_Screen.InStock)));
+			Assert.DoesNotContain(Values(), v => v.Caption == caption);
+		}
+	}
+
+	[Fact]
 	public void BackFromADetailReturnsToTheTabs()
 	{
 		using (var server = Start(State(Statistics)))
