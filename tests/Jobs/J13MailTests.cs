@@ -174,6 +174,25 @@ public class J13MailTests
 		}
 	}
 
+	[Fact]
+	public void ABattleReportCountsTheLossesBesideAKindWithNoWarriors()
+	{
+		// Ragnar's attack: 5 of 10 warriors of the first kind lost; the second kind listed with none.
+		string report = Report.Replace(@"""atc"": {""bns"": [], ""unt"": []", @"""atc"": {""bns"": [], ""unt"": [{""uid"": 1, ""t"": 10, ""d"": 5}, {""uid"": 2, ""t"": 0, ""d"": 0}]");
+		using (var server = GameRun.StartInCity(GameRun.State(@"""mails"": [" + report + "]")))
+		{
+			PanelManager.OpenMails();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<NoBlock>() != null));
+			GameRun.Find<Tabs>().GetChilds<TabButton>()[1].Click();
+			Assert.True(GameRun.RunUntil(() => Reports().Length == 1));
+			Reports()[0].Click();
+			ReportMailUserUnitsBattle units = null;
+			Assert.True(GameRun.RunUntil(() => (units = GameRun.Find<ReportMailUserUnitsBattle>()) != null && units.LostText != null));
+			Assert.NotEqual(Language.ReportsMoreDetailed_Dialogs.NoLosses, units.LostText);
+			Assert.Contains("10", units.LostText);
+		}
+	}
+
 	private static ReportMailListItem[] Reports()
 	{
 		return GameRun.Find<ReportMailContent>()?.GetChilds<ReportMailListItem>(true).ToArray() ?? new ReportMailListItem[0];
