@@ -153,7 +153,7 @@ public class HeroSetsAddPointsPanel : CaptionPanel
 
         _item = data.Item;
 
-        CoreBase.Server.Item.UseItem(1, _item.Id, data.Count);
+        CoreBase.Server.Item.UseItem(CoreBase.Game.User.CurrentCity.Id, _item.Id, data.Count);
 
         BasePlugin.Waiting += WaitUseCommandHandler;
 
