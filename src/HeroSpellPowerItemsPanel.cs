@@ -117,7 +117,7 @@ public class HeroSpellPowerItemsPanel : CaptionPanel
 
     _item = data.Item;
     SoundManager.Instance.PlaySoundByName("apply_subject", String.Empty);
-    CoreBase.Server.Item.UseItem(1, _item.Id, data.Count);
+    CoreBase.Server.Item.UseItem(CoreBase.Game.User.CurrentCity.Id, _item.Id, data.Count);
     Server.BasePlugin.Waiting += WaitUseCommandHandler;
     data.Result = true;
   }
