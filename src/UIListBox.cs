@@ -446,6 +446,7 @@ public class UIListBox : UIWidget
 			bool flag = _scrollItemIndex >= 0;
 			if (flag)
 			{
+				ScrollAbsolutePosition = 0;
 				int num = _scrollItemIndex - 1;
 				int num2 = _childs.Count - 1;
 				int num3 = 0;
