@@ -325,6 +325,7 @@ public class TabsUIListBox : UIWidget
             _needScrollRelative = false;
             _needScrollToItem = false;
 
+            _scrollAbsolutePosition = 0;
             var num = _scrollItemIndex - 1;
             var last = _childs.Count - 1;
             var n = 0;
