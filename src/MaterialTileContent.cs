@@ -7,6 +7,7 @@ public class MaterialTileContent : DynamicControl
 	private readonly string _name;
 	private readonly int _count;
 	private MaterialTile _item;
+	private bool _highlighted;
 
 
 	public MaterialTileContent(MaterialClassType classType, int materialId, string name, int count)
@@ -35,12 +36,14 @@ public class MaterialTileContent : DynamicControl
 			return;
 		}
 		_item = IoCSetup.Resolve<MaterialTile>(ClassType, MaterialId, _name, _count);
+		_item.Highlight = _highlighted;
 		_item.OnClickEvent += OnClickHandler;
 		AddChild(_item);
 	}
 
 	public void Highlight(bool highlight)
 	{
+		_highlighted = highlight;
 		if (_item != null)
 		{
 			_item.Highlight = highlight;
