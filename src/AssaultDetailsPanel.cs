@@ -88,6 +88,7 @@ class AssaultDetailsPanel : CaptionPanel {
     }
 
     void AssaultPartyAddHandler (List<AssaultPartyData> v) {
+        if (v.Count > 0 && v[0].AssauiltId != _assaultData.Id) return;
         _partysList = v;
         UpdateDetails();
     }
