@@ -194,7 +194,7 @@ namespace Server
 				case Vikings.Server.API.PopupMessageType.Icon_Upgrade:
 					break;
 				case Vikings.Server.API.PopupMessageType.City_Catastrophe:
-					NotificationText = string.Format(NotificationText, data.Data["usr"]["fn"].ToString());
+					DumbReplacer(data.Data["usr"]["fn"].Value, GetItemColor());
 					break;
 				case Vikings.Server.API.PopupMessageType.ALLIANCE_ENTER_KD:
 					break;
