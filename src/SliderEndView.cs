@@ -29,6 +29,7 @@ public class SliderEndView : MonoBehaviour
         else
             widget.drawRegion = new Vector4(0f, 0f, 1f, 1f);
 
+        _lastValue = float.NaN;
         Update();
     }
 
@@ -59,6 +60,8 @@ public class SliderEndView : MonoBehaviour
             {
                 widget.drawRegion = new Vector4(1f - ((ProgressBarFiller.width - x) / widget.width), 0f, 1f, 1f);
             }
+            else
+                widget.drawRegion = new Vector4(0f, 0f, 1f, 1f);
 
             base.transform.localPosition = new Vector3((int)(ProgressBarFiller.transform.localPosition.x + x + _xoffset * k),
                                                        ProgressBarFiller.transform.localPosition.y,
@@ -71,6 +74,8 @@ public class SliderEndView : MonoBehaviour
             {
                 widget.drawRegion = new Vector4(1f-(x/ widget.width), 0f, 1f, 1f);
             }
+            else
+                widget.drawRegion = new Vector4(0f, 0f, 1f, 1f);
 
             base.transform.localPosition = new Vector3((int)(ProgressBarFiller.transform.localPosition.x + x + _xoffset * k),
                                                        ProgressBarFiller.transform.localPosition.y,
