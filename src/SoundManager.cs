@@ -392,6 +392,7 @@ public class SoundManager
         }
 
         _lastMusic = name;
+        _isMusicFadeIn = false;
 
         if (_music.Volume > _minMusicVolume)
         {
@@ -435,7 +436,7 @@ public class SoundManager
 
                 if (_music.Clip.loadState == UnityEngine.AudioDataLoadState.Loaded)
                 {
-                    _music.Time = UnityEngine.Mathf.Max(
+                    _music.Time = UnityEngine.Mathf.Max(0.0f,
                         UnityEngine.Random.Range(0.0f, _music.Clip.length-5.0f));
                 }
 
@@ -474,6 +475,11 @@ public class SoundManager
         {
             CoreBase.LogWarning("asset was not created from internal preloader theme bundle at path: resources/" + PATH_MUSIC + "preloader_theme");
 
+            if (bundle != null)
+            {
+                bundle.Unload(false);
+            }
+
             return;
         }
 
@@ -482,6 +488,8 @@ public class SoundManager
         if (music == null)
         {
             CoreBase.LogWarning("preloader clip is empty");
+
+            bundle.Unload(false);
 
             return;
         }
@@ -812,12 +820,12 @@ public class SoundManager
 
     private void CounterChangedHandler(Data.MailCounterData data)
     {
-        CoreBase.Game.MailManager.CounterChanged -= CounterChangedHandler;
-
         if (data.Group != MailGroup.Battle)
         {
             return;
         }
+
+        CoreBase.Game.MailManager.CounterChanged -= CounterChangedHandler;
 
         CoreBase.Server.Mail.MailAdd += MailAddHandler;
         CoreBase.Server.Mail.RequestDialogs(MailGroup.Battle, CoreBase.Game.User.BattleCount - 1, 1);
