@@ -289,6 +289,7 @@ public class SystemMailDialog : MailDialog
                 }
                 _scroll.AddChild(IoCSetup.Resolve<InfoSystemMailControl>(null));
 
+                if (Mail.System.CompetitionMessage.Presents == null) break;
                 DynamicControl layout = _scroll.AddChild(
                     new BonusListCaptionSystemMailControl {Caption = Language.MailMoreDetailed_Dialogs.Reward},
                     -1
