@@ -123,7 +123,7 @@ public class SystemMailListItem : MailListItem
 		case SystemMailType.AllianceMemberIsAdd:
 			{
 				AllianceData allianceData = (system.Alliance != null && system.Alliance.Id > 0) ? system.Alliance : ((system.User != null) ? system.User.Alliance : null);
-				message = string.Format((string)message, DataHelper.GetUserName(system.User), string.Concat(new string[]
+				message = string.Format((string)message, DataHelper.GetUserName(system.User), (allianceData == null) ? string.Empty : string.Concat(new string[]
 				{
 					"[",
 					allianceData.Tag,
@@ -142,13 +142,13 @@ public class SystemMailListItem : MailListItem
 		case SystemMailType.AllianceLeave:
 			{
 				AllianceData allianceData = (system.Alliance != null && system.Alliance.Id > 0) ? system.Alliance : ((system.User != null) ? system.User.Alliance : null);
-				message = string.Format((string)message, "[" + allianceData.Tag + "] " + allianceData.Name);
+				message = string.Format((string)message, (allianceData == null) ? string.Empty : ("[" + allianceData.Tag + "] " + allianceData.Name));
 				break;
 			}
 		case SystemMailType.AllianceApplicationFail:
 			{
 				AllianceData alliance = system.User.Alliance;
-				string allianceName = "[" + alliance.Tag + "] " + alliance.Name;
+				string allianceName = (alliance == null) ? string.Empty : ("[" + alliance.Tag + "] " + alliance.Name);
 				message = string.Format(Language.MailMoreDetailed_Dialogs.YourRequestForJoiningClanBeenRejected, allianceName);
 				break;
 			}
@@ -164,7 +164,7 @@ public class SystemMailListItem : MailListItem
 		case SystemMailType.AllianceAdminApplyRequest:
 			{
 				AllianceData allianceData = (system.Alliance != null && system.Alliance.Id > 0) ? system.Alliance : ((system.User != null) ? system.User.Alliance : null);
-				message = string.Format((string)message, "[" + allianceData.Tag + "] " + allianceData.Name);
+				message = string.Format((string)message, (allianceData == null) ? string.Empty : ("[" + allianceData.Tag + "] " + allianceData.Name));
 				break;
 			}
 		case SystemMailType.AllianceAdminRejectRequest:
