@@ -197,6 +197,12 @@ public class TabButton : DynamicControl
             IsOnlyAdditional = false;
             IsBothCounters = true;
         }
+        if (Counter == 0 && AdditionalCounter == 0)
+        {
+            IsOnlyCounter = false;
+            IsOnlyAdditional = false;
+            IsBothCounters = false;
+        }
     }
 
     #endregion Методы
