@@ -122,18 +122,7 @@ public class TabsUIListBox : UIWidget
             _childs.Insert(beforePosition, item);
         }
 
-        if (beforePosition == -1)
-        {
-            if (_scrollAbsolutePosition > 0)
-            {
-                _scrollAbsolutePosition += item.width;
-                if (_childs.Count > 1)
-                {
-                    _scrollAbsolutePosition += ItemSpacing;
-                }
-            }
-        }
-        else
+        if (beforePosition != -1)
         {
             var pos = 0;
             var check = true;
