@@ -19,6 +19,8 @@ public class TrainAdvisor : Advisor
     /// </summary>
     public UnitId Unit;
 
+    private TabControl _unitsTabControl;
+
     public override void Start()
     {
         base.Start();
@@ -81,6 +83,7 @@ public class TrainAdvisor : Advisor
 
         // Hooked before the tab at index 1 is targeted, so clicking it runs the unit list step.
         tabControl.Changed += UnitsTabOpenedHanlder;
+        _unitsTabControl = tabControl;
         TabButton tabButton = tabControl.GetTabButton(1);
         TargetWidget = tabButton.UIWidget;
 
@@ -268,5 +271,15 @@ public class TrainAdvisor : Advisor
     private void ViewSwitchedHandler()
     {
         Stop();
+    }
+
+    public override void Stop()
+    {
+        if (_unitsTabControl != null)
+        {
+            _unitsTabControl.Changed -= UnitsTabOpenedHanlder;
+            _unitsTabControl = null;
+        }
+        base.Stop();
     }
 }
