@@ -216,6 +216,7 @@ public static class TutorialHelper
 		TutorialScreenManager.Show(TutorialScreenManager.ShadedTutorialScreen);
 
 		_questId = questId;
+		attemptsToFocusOnQuestListItem = 0;
 
 
 		if (questListPanel.IsUpdateLocked) // if not update locked then panel maybe already creared and event handler will be never called
@@ -493,6 +494,7 @@ public static class TutorialHelper
 				return;
 			}
 		}
+		attemptsFocusOnEmptyBuilding = 0;
 		TutorialScreenManager.Show(TutorialScreenManager.ShadedTutorialScreen);
 
 		// GetRandomCellViewOfType is called again here, so the focused cell may differ from the
@@ -769,6 +771,7 @@ public static class TutorialHelper
 				return;
 			}
 		}
+		ErrorHandler(string.Format("building store item of type <{0}> not found", type));
 	}
 
 	/// <summary>
