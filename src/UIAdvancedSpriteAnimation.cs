@@ -166,6 +166,7 @@ public class UIAdvancedSpriteAnimation : MonoBehaviour
 
         if (!sprite.enabled)
         {
+            sprite.spriteName = String.Format(frameNameFormat, defaultFrame);
             currentFrame = defaultFrame;
             return;
         }
