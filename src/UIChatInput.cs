@@ -24,7 +24,7 @@ public class UIChatInput : UIInput
 	{
 		if (isSelected && _current != this)
 		{
-			_current = this;
+			Current = this;
 			OnSelectEvent();
 		}
 	}
