@@ -133,6 +133,16 @@ public class UIInputBase : MonoBehaviour
         this.label.carnageColor = this.caretColor;
     }
 
+    private void OnDestroy()
+    {
+        if (UIInputBase.selection == this)
+        {
+            HideKeyboard();
+            UIInputBase.selection = null;
+            this.isSelected = false;
+        }
+    }
+
     protected virtual void OnSelect(bool select)
     {
         if (this.label == null)
