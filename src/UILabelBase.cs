@@ -543,9 +543,13 @@ public abstract class UILabelBase : UIWidget
                     {
                         if (i == length - 1)
                             break;
+                        if (!char.IsLowSurrogate(str[i + 1]))
+                            continue;
                         i += 1;
                         ch = Char.ConvertToUtf32((char)ch, str[i]);
                     }
+                else if (ch >= 0xDC00 && ch <= 0xDFFF)
+                    continue;
                 
                 sb.Append(char.ConvertFromUtf32(ch));
             }
@@ -1742,7 +1746,7 @@ public abstract class UILabelBase : UIWidget
 	{
 		get
 		{
-			return (trueTypeFont != null && keepCrispWhenShrunk != Crispness.Never) && (keepCrispWhenShrunk == Crispness.Always);
+			return (trueTypeFont != null && keepCrispWhenShrunk != Crispness.Never) && (keepCrispWhenShrunk == Crispness.Always || !Application.isMobilePlatform);
 		}
 	}
 
