@@ -48,7 +48,7 @@ public class UnlockAssaultSlotDialog : DynamicDialog
 
     private void AssaultUpdateHandler(AssaultData v)
     {
-        if (v.Status == AssaultStatus.Closed)
+        if (_assaultData.Id == v.Id && v.Status == AssaultStatus.Closed)
         {
             PanelManager.Close(this);
         }
