@@ -64,8 +64,8 @@ public abstract class UpPanel : OutdoorMapControl
     private readonly Property<float> _privateEnergySliderValueProperty = new Property<float>();
 
     /// <summary>
-    /// The actual fullscreen state; FullscreenIsOn is copied from it only in TurnFullscreenOnOff,
-    /// while ViewChangedHandler and UpdateState clear this field directly.
+    /// The actual fullscreen state; FullscreenIsOn is copied from it in TurnFullscreenOnOff and
+    /// ViewChangedHandler, while UpdateState clears this field directly.
     /// </summary>
     private bool _isFullScreen;
     /// <summary>
@@ -492,8 +492,8 @@ public abstract class UpPanel : OutdoorMapControl
 
 
     /// <summary>
-    /// Every kingdom change sets this to true; while it is false, position changes hide the
-    /// distance instead of updating it.
+    /// Every kingdom change sets this to whether the kingdom holds the player's current city; while
+    /// it is false, position changes hide the distance instead of updating it.
     /// </summary>
     public bool KingdomViewHomeKingdom
     {
@@ -878,6 +878,8 @@ public abstract class UpPanel : OutdoorMapControl
         }
         else
         {
+            KingdomView_v2.Instance.KingdomChanged -= Instance_KingdomChanged;
+            KingdomView_v2.Instance.PositionChanged -= Instance_PositionChanged;
             KingdomView_v2.Instance.KingdomChanged += Instance_KingdomChanged;
             KingdomView_v2.Instance.PositionChanged += Instance_PositionChanged;
             int kingdomId = KingdomView_v2.Instance.CurrentKingdomId;
@@ -889,12 +891,13 @@ public abstract class UpPanel : OutdoorMapControl
     }
 
     /// <summary>
-    /// Every kingdom change marks the view as the home kingdom; an id missing from KingdomsById
-    /// shows "Undefined".
+    /// Every kingdom change marks whether the view shows the kingdom of the player's current city;
+    /// an id missing from KingdomsById shows "Undefined".
     /// </summary>
     private void Instance_KingdomChanged(int kingdomId)
     {
-        KingdomViewHomeKingdom = true;
+        Point home = GetCityPoint();
+        KingdomViewHomeKingdom = home != null && home.Z == kingdomId;
 
         CurrentKingdomName = CoreBase.Game.KingdomManager.KingdomsById.ContainsKey(kingdomId)
             ? CoreBase.Game.KingdomManager.KingdomsById[kingdomId].Name
@@ -1221,7 +1224,7 @@ public abstract class UpPanel : OutdoorMapControl
     /// the button flag and forces the panel manager out of fullscreen. Order matters:
     /// UpdateState(true) runs first and already clears fullscreen on the maps, so the control
     /// panels are placed at y -54. Distance fades are cleared before the position events are
-    /// rewired. FullscreenIsOn is not updated here.
+    /// rewired. FullscreenIsOn is updated here as well.
     /// </summary>
     private void ViewChangedHandler()
     {
@@ -1246,6 +1249,7 @@ public abstract class UpPanel : OutdoorMapControl
         OutdoorSmallPanelVisible = true;
         _isFullScreen = false;
         _fullscreenBtnClicked = false;
+        FullscreenIsOn = _isFullScreen;
         PanelManager.Instance.OutdoorFullscreen(_isFullScreen, true);
         UpdateOutdoorPosition();
     }
