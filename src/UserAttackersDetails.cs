@@ -398,7 +398,7 @@ public class UserAttackersDetails : ReportMailBattlePartyBlock
 			int num = ((!heroLevels.ContainsKey(_hero.Level + 1)) ? heroLevels[heroLevels.Count].Xp : heroLevels[_hero.Level + 1].Xp);
 			ScrollValueFirst = (float)_hero.Xp / (float)num;
 			ScrollValueSecond = 0f;
-			if (_hero.Level + 1 < heroLevels.Count)
+			if (heroLevels.ContainsKey(_hero.Level + 1))
 			{
 				LevelFirst = Language.ReportsMoreDetailed_Dialogs.Level + _hero.Level;
 				LevelSecond = Language.ReportsMoreDetailed_Dialogs.Level + (_hero.Level + 1);
@@ -538,12 +538,23 @@ public class UserAttackersDetails : ReportMailBattlePartyBlock
 					{
 						continue;
 					}
+					if (item != null && item.Total == 0 && item.Lost == 0)
+					{
+						continue;
+					}
 					num++;
 				}
 			}
 			else
 			{
-				num = list.Count;
+				foreach (UnitData item in list)
+				{
+					if (item != null && item.Total == 0 && item.Lost == 0)
+					{
+						continue;
+					}
+					num++;
+				}
 			}
 			int num2 = num / 3;
 			if (num % 3 != 0)
