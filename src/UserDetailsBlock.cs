@@ -134,7 +134,7 @@ public class ReportMailUserHero : ReportMailBattlePartyBlock
 				SetHeroXpStringFormat();
 				LevelFirst = Language.ReportsMoreDetailed_Dialogs.Level + _hero.Level;
 				LevelSecond = Language.ReportsMoreDetailed_Dialogs.Level + (_hero.Level + 1);
-				ScrollValueFirst = (_hero.Xp + _hero.ReceiveXp) / (float)nxtLvl;
+				ScrollValueFirst = _hero.Xp / (float)nxtLvl;
 				ScrollValueSecond = (_hero.Xp - _hero.ReceiveXp) / (float)nxtLvl;
 			}
 		}
@@ -211,7 +211,7 @@ public class ReportMailUserUnitsBlock : ReportMailUserBonusesBlock
 
 	private void AddUnits()
 	{
-		var units = Mail.Battle.Attacker.Units.List;
+		var units = _attacker ? Mail.Battle.Attacker.Units.List : Mail.Battle.Defender.Units.List;
 		units.Sort((it1, it2) => it2.Lost - it1.Lost);
 
 		var added = 0;
@@ -434,10 +434,19 @@ public class ReportMailUserUnitsDetails : ReportMailBattlePartyBlock
 	protected virtual int GetUnitsCount()
 	{
 		var count = 0;
-		for (var i = 0; i < Party.Units.List.Count; i++)
+		var unitsDict = new Dictionary<Braredex.Vikings.Server.API.Dictionary.UnitId, UnitCounter>();
+		AddUnits(Party.Units.List, unitsDict);
+		if (Battle != null && !_attacker)
 		{
-			var unit = Party.Units.List[i];
-			var dictUnit = CoreBase.Game.Dictionary.Units[unit.Id];
+			for (var i = 0; i < Battle.Reinforces.Count; i++)
+			{
+				if (Battle.Reinforces[i].User.Id != Party.User.Id) continue;
+				AddUnits(Battle.Reinforces[i].Units.List, unitsDict);
+			}
+		}
+		foreach (var kvp in unitsDict)
+		{
+			var dictUnit = CoreBase.Game.Dictionary.Units[kvp.Key];
 			if (Battle != null)
 			{
                 if ((Battle.Type == Braredex.Vikings.Server.API.BattleMailType.AttackRelic ||
