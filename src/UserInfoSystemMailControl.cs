@@ -181,6 +181,7 @@ public class UserInfoSystemMailControl : SystemCommonBlock
 	#region Call Backs
 	public void InfoBtnClick()
 	{
+		Game.EnemyManager.StatisticReceived -= EnemyManager_StatisticReceived;
 		Game.EnemyManager.StatisticReceived += EnemyManager_StatisticReceived;
 		Game.EnemyManager.RequestStatistic(System.User.Id);
 	}
