@@ -579,12 +579,22 @@ public class UserReinforceDetails : ReportMailBattlePartyBlock
 					{
 						continue;
 					}
+					if (item != null && item.Lost == 0 && item.Total == 0)
+					{
+						continue;
+					}
 					num2++;
 				}
 			}
 			else
 			{
-				num2 = list.Count;
+				foreach (UnitData item in list)
+				{
+					if (item == null || item.Lost != 0 || item.Total != 0)
+					{
+						num2++;
+					}
+				}
 			}
 			int num3 = num2 / 3;
 			if (num2 % 3 != 0)
