@@ -60,7 +60,7 @@ namespace Veltelix
 
         private static string StringFormat(string str, string value)
         {
-            if (string.IsNullOrEmpty(str) && string.IsNullOrEmpty(value))
+            if (str == null || (string.IsNullOrEmpty(str) && string.IsNullOrEmpty(value)))
             {
                 return "строка = " + str + " значение = " + value;
             }
