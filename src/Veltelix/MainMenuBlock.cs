@@ -10,7 +10,7 @@ namespace Veltelix
 
         protected override void AddHorizontalSpacing(DynamicControl control)
         {
-            AddChild(new SpacingControl(40, 10));
+            control.AddChild(new SpacingControl(40, 10));
         }
 
         protected override void AddItemSpacing(DynamicControl control)
