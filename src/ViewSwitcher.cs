@@ -71,6 +71,10 @@ public class ViewSwitcher : MonoBehaviour
         }
         else
         {
+            CoreBase.Game.MarchManager.QueueChanged -= MarchChanged;
+            CoreBase.Game.MarchManager.ReinforceChanged -= MarchChanged;
+            CoreBase.Game.MarchManager.DefenceChanged -= MarchChanged;
+            CoreBase.Game.MarchManager.ForeignMarchChanged -= MarchChanged;
             CoreBase.Game.MarchManager.QueueChanged += MarchChanged;
             CoreBase.Game.MarchManager.ReinforceChanged += MarchChanged;
             CoreBase.Game.MarchManager.DefenceChanged += MarchChanged;
