@@ -42,7 +42,7 @@ public class WidgetFitter : UIWidget
         float yScale = (float)this.height / OriginalSize.y;
         float xScale = (float)this.width / OriginalSize.x;
 
-        if (yScale < xScale)
+        if (yScale > xScale)
             FitWidth();
         else
             FitHeight();
@@ -53,7 +53,7 @@ public class WidgetFitter : UIWidget
         float yScale = (float)this.height / OriginalSize.y;
         float xScale = (float)this.width / OriginalSize.x;
 
-        if (yScale < xScale)
+        if (yScale > xScale)
             FitHeight();
         else
             FitWidth();
