@@ -37,14 +37,15 @@ public class WidgetHorizontalLayout : MonoBehaviour
         if (List == null || List.Length == 0)
             return;
 
-        if (force || _widths.Count != List.Length)
+        bool countChanged = _widths.Count != List.Length;
+        if (force || countChanged)
         {
             _widths.Clear();
             for (int i = 0; i < List.Length; i++)
                 _widths.Add(List[i].width);
         }
 
-        bool hasChanges = false;
+        bool hasChanges = countChanged;
 
         for (int i = 0; i < List.Length; i++)
         {
