@@ -225,6 +225,7 @@ public class WonderInfoPanelControl : DynamicControl
     /// </summary>
     public void InfoBtnClick()
     {
+        CoreBase.Game.EnemyManager.StatisticReceived -= StatisticReceived;
         CoreBase.Game.EnemyManager.StatisticReceived += StatisticReceived;
         CoreBase.Game.EnemyManager.RequestStatistic(UserInLocation.Id);
     }
@@ -362,6 +363,7 @@ public class WonderInfoPanelControl : DynamicControl
     {
         base.Clean();
         CoreBase.Game.EnemyManager.StatisticReceived -= StatisticReceived;
+        CoreBase.Server.Alliance.AllianceInfo -= EnemyAllianceInfoHandler;
     }
 
     /// <summary>
