@@ -38,6 +38,7 @@ public class WorldDefenceInfoBlock : DialogControl
     #region Event handlers
     public void DetailBtnClick()
     {
+        CoreBase.Game.EnemyManager.StatisticReceived -= EnemyManager_StatisticReceived;
         CoreBase.Game.EnemyManager.StatisticReceived += EnemyManager_StatisticReceived;
         CoreBase.Game.EnemyManager.RequestStatistic(Data.WorldLocation.Data.User.Id);
     }
