@@ -116,10 +116,12 @@ public class WorldKingdomsBattleCompetitionTimeEllapsedControl : DynamicControl
         else if (_competitionData.CompetitionStatus == CompetitionStatus.InProgress)
         {
             Text = Language.KingdomsWar.KingdomsCompetitionEndsIn;
+            Visible = true;
         }
         else if (_competitionData.CompetitionStatus == CompetitionStatus.ToCompletion)
         {
             Text = Language.DailyCompetitions_Dialog.CompetitionWillStartIn;
+            Visible = true;
         }
 
         // Fills the time straight away so the first frame does not show an empty value before
