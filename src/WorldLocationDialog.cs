@@ -656,6 +656,10 @@ public class WorldLocationDialog : CompactDialog {
 		}
         LockUpdate(true);
         CleanChilds();
+        if(_hint != null){
+            _hint.Clean();
+            _hint = null;
+        }
         CoreBase.Game.MarchManager.QueueChanged -= MarchChangedHandler;
         if(Data != null){
             Data.WorldLocationChanged -= WorldLocationChangedHandler;
@@ -691,6 +695,10 @@ public class WorldLocationDialog : CompactDialog {
         }
         
         CleanChilds();
+        if(_hint != null){
+            _hint.Clean();
+            _hint = null;
+        }
         CoreBase.Game.MarchManager.QueueChanged -= MarchChangedHandler;
         if(Data != null){
             Data.WorldLocationChanged -= WorldLocationChangedHandler;
