@@ -49,6 +49,8 @@ public class WorldMonsterLocationDescriptionBlock : WorldLocationDescriptionBloc
 
 	public void DetailBtnClick()
 	{
+		if (_competitionMonsterData == null)
+			return;
 		var data = new PanelData();
 
 		data.Set("names", _competitionMonsterData.Names);
