@@ -63,8 +63,8 @@ public class WorldResourceLocationDescriptionBlock : WorldLocationDescriptionBlo
 		if(DataHelper.IsMonsterResourceLocation(wl))
 		{
 			string description;
-			wl.Data.MonsterLocationDescription.TryGetValue(LanguageInitializer.currentLang, out description);
-			Description = description;
+			if(wl.Data.MonsterLocationDescription.TryGetValue(LanguageInitializer.currentLang, out description))
+				Description = description;
 		}
 		Level = string.Format(Language.Locations_Dialog.Level, wl.Data.Level);
 		InfoBtnVisible = DataHelper.IsGoldLocation(wl.Data.Type);
