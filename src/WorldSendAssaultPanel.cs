@@ -174,12 +174,12 @@ internal class WorldSendAssaultPanel : WorldSendUnitsPanel
     }
 
     /// <summary>
-    /// Starts from the current city's assault party limit and, only for a join, clamps it to the
+    /// Starts from the given city's assault party limit and, only for a join, clamps it to the
     /// free capacity: a limit of 5000 with MaxUnits 20000 and CurrentUnits 18000 gives 2000.
     /// </summary>
     public static int GetMaxMarchUnit(int cityId, AssaultData assaultData, MarchType marchType)
     {
-        int count = DataHelper.GetMaxAssaultParty(CoreBase.Game.User.CurrentCity.Id);
+        int count = DataHelper.GetMaxAssaultParty(cityId);
         switch (marchType)
         {
             case MarchType.AssaultJoin:
