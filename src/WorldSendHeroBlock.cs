@@ -112,7 +112,7 @@ public abstract class WorldSendHeroBlock : DynamicControl
 
         Name = _city.Hero.Name;
         UpdateHeroFantom();
-        SetImage(HeroImageProperty, DataHelper.GetHeroSkinIcon(CoreBase.Game.User.CurrentCity.Hero));
+        SetImage(HeroImageProperty, DataHelper.GetHeroSkinIcon(_city.Hero));
 
         // Re-announces SendHero after UpdateHeroFantom has settled it, so a listener sees the
         // state as it stands at the end of setup.
