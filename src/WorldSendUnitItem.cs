@@ -38,6 +38,7 @@ public class WorldSendUnitItem : DynamicControl
     private bool _isUpdateByButtons;
     private bool _isUpdateBySlider;
     private bool _isUpdateByInput;
+    private int _previousSelectedCount;
     /// <summary>
     /// Kept so a running keyboard coroutine can be stopped when visibility changes again or in
     /// Clean.
@@ -120,7 +121,8 @@ public class WorldSendUnitItem : DynamicControl
     {
         base.Clean();
         Changed = null;
-        Slider.Dispose();
+        if (Slider != null)
+            Slider.Dispose();
         // Stopping the coroutine here keeps it from running after the item is cleaned.
         if (_keyboardVisibleCoroutine != null)
             PanelManager.Instance.StopCoroutine(_keyboardVisibleCoroutine);
@@ -164,7 +166,8 @@ public class WorldSendUnitItem : DynamicControl
 
     public virtual void UpdateCount()
     {
-        var selected = Slider.SelectedCount - SelectedCount;
+        var selected = Slider.SelectedCount - _previousSelectedCount;
+        _previousSelectedCount = Slider.SelectedCount;
 
         // A percentage bonus; passing true or false as the second argument yields the two capacity
         // figures below.
