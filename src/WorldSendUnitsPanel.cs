@@ -236,7 +236,8 @@ public class WorldSendUnitsPanel : CaptionPanel
         CityData city = CoreBase.Game.User.GetCity(Data.CityId);
         foreach (var pair in city.Units)
         {
-            if (_marchType == MarchType.Attack && pair.Value.Unit.Class != UnitClass.Warrior)
+            if ((_marchType == MarchType.Attack || _marchType == MarchType.Onslaught || _marchType == MarchType.OnslaughtTower ||
+                _marchType == MarchType.ArtifactMine || _marchType == MarchType.Hunting) && pair.Value.Unit.Class != UnitClass.Warrior)
             {
                 continue;    
             }
@@ -338,7 +339,8 @@ public class WorldSendUnitsPanel : CaptionPanel
         foreach (var pair in city.Units)
         {
             if ((_marchType == MarchType.Attack || _marchType == MarchType.Onslaught || 
-                _marchType == MarchType.ArtifactMine) && pair.Value.Unit.Class != UnitClass.Warrior)
+                _marchType == MarchType.ArtifactMine || _marchType == MarchType.OnslaughtTower ||
+                _marchType == MarchType.Hunting) && pair.Value.Unit.Class != UnitClass.Warrior)
             {
                 continue;
             }
