@@ -85,6 +85,7 @@ public class WorldUserInfoBlock : DialogControl
     {
         // Subscribes before requesting so the reply cannot arrive unheard; the handler
         // unsubscribes itself when it fires.
+        CoreBase.Game.EnemyManager.StatisticReceived -= EnemyManager_StatisticReceived;
         CoreBase.Game.EnemyManager.StatisticReceived += EnemyManager_StatisticReceived;
         
         CoreBase.Game.EnemyManager.RequestStatistic(Data.WorldLocation.Data.User.Id);
@@ -129,6 +130,8 @@ public class WorldUserInfoBlock : DialogControl
             return;
 
         var user = wlData.Data.User;
+        MarkerIsEnabled = false;
+        IsEnemy = false;
 
         // The marker is considered only for another player's location whose owner has a phantom
         // city.
