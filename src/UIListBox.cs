@@ -79,7 +79,7 @@ public class UIListBox : UIWidget
 	{
 		get
 		{
-			return (float)Mathf.Clamp(ScrollAbsolutePosition, 0, MaxScrollPosition) / (float)MaxScrollPosition;
+			return (MaxScrollPosition == 0) ? 0f : ((float)Mathf.Clamp(ScrollAbsolutePosition, 0, MaxScrollPosition) / (float)MaxScrollPosition);
 		}
 	}
 
@@ -394,6 +394,7 @@ public class UIListBox : UIWidget
 		}
 		_needRebuild = false;
 		TotalHeight = 0;
+		int num = 0;
 		for (int i = 0; i < _childs.Count; i++)
 		{
 			DynamicControl dynamicControl = _childs[i];
@@ -405,11 +406,12 @@ public class UIListBox : UIWidget
 			else if (dynamicControl.Visible)
 			{
 				TotalHeight += dynamicControl.UIWidget.height;
+				num++;
 			}
 		}
-		if (_childs.Count > 0)
+		if (num > 0)
 		{
-			TotalHeight += (_childs.Count - 1) * ItemSpacing;
+			TotalHeight += (num - 1) * ItemSpacing;
 		}
 		if (TotalHeight < height)
 		{
@@ -522,11 +524,11 @@ public class UIListBox : UIWidget
 				for (int j = 0; j < _childs.Count; j++)
 				{
 					DynamicControl dynamicControl3 = _childs[j];
-					Vector3 localPosition = dynamicControl3.Instance.transform.localPosition;
 					if (!dynamicControl3.Instance)
 					{
 						continue;
 					}
+					Vector3 localPosition = dynamicControl3.Instance.transform.localPosition;
 					if (!dynamicControl3.Visible)
 					{
 						Vector3 lhs = new Vector3(5000f, 0f, 0f);
@@ -563,6 +565,10 @@ public class UIListBox : UIWidget
 				for (int num9 = _childs.Count - 1; num9 >= 0; num9--)
 				{
 					DynamicControl dynamicControl4 = _childs[num9];
+					if (!dynamicControl4.Instance)
+					{
+						continue;
+					}
 					Vector3 localPosition3 = dynamicControl4.Instance.transform.localPosition;
 					if (!dynamicControl4.Visible)
 					{
