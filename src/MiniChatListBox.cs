@@ -97,19 +97,7 @@ public class MiniChatListBox : UIWidget
             this._childs.Insert(beforePosition, item);
         }
 
-        if (beforePosition == -1)
-        {       
-            if (_scrollAbsolutePosition>0)
-            {            
-               _scrollAbsolutePosition += item.width;
-
-                if (this._childs.Count > 1)
-                {
-                    this._scrollAbsolutePosition += this.ItemSpacing;
-                }
-            }
-        }
-        else
+        if (beforePosition != -1)
         {
             var position = 0;
             var reposition = true;
