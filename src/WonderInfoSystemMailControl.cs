@@ -180,6 +180,7 @@ public class WonderInfoSystemMailControl : InfoSystemMailControl
 
 	public void AvatarClick()
 	{
+		Game.EnemyManager.StatisticReceived -= StatisticReceived;
 		Game.EnemyManager.StatisticReceived += StatisticReceived;
 		Game.EnemyManager.RequestStatistic(Mail.System.DignityApplyLeader.Id);
 	}
