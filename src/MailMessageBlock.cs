@@ -182,6 +182,7 @@ public class MailMessageBlock : ControlWithAvatar
 
     private void OpenEnemyPlayerPanel(int userId)
     {
+        CoreBase.Game.EnemyManager.StatisticReceived -= EnemyManager_StatisticReceived;
         CoreBase.Game.EnemyManager.StatisticReceived += EnemyManager_StatisticReceived;
         CoreBase.Game.EnemyManager.RequestStatistic(userId);
     }
