@@ -311,6 +311,7 @@ public class RatingListItem : ControlWithAvatar
 
     protected void ShowUserStatistics(int userId)
     {
+        CoreBase.Game.EnemyManager.StatisticReceived -= new ParameterHandler<Data.UserStatistic>(this.UserStatisticReceivedHandler);
         CoreBase.Game.EnemyManager.StatisticReceived += new ParameterHandler<Data.UserStatistic>(this.UserStatisticReceivedHandler);
         CoreBase.Game.EnemyManager.RequestStatistic(userId);
     }
