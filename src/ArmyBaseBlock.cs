@@ -472,6 +472,7 @@ public abstract class ArmyBaseBlock : DynamicControl
 
 	private void ShowUserHero(int userId)
 	{
+		CoreBase.Game.EnemyManager.StatisticReceived -= EnemyManager_StatisticReceived;
 		CoreBase.Game.EnemyManager.StatisticReceived += EnemyManager_StatisticReceived;
 		CoreBase.Game.EnemyManager.RequestStatistic(userId);
 	}
