@@ -182,6 +182,7 @@ public abstract class MarchDetailsInfo : MarchInfoBase
             return;
         }
 
+        CoreBase.Game.EnemyManager.StatisticReceived -= EnemyManager_StatisticReceived;
         CoreBase.Game.EnemyManager.StatisticReceived += EnemyManager_StatisticReceived;
         CoreBase.Game.EnemyManager.RequestStatistic(_march.User.Id);
     }
