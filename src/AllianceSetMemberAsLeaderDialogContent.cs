@@ -132,6 +132,7 @@ public class AllianceSetMemberAsLeaderDialogContent : ControlWithAvatar
 			return;
 		}
 
+		CoreBase.Game.EnemyManager.StatisticReceived -= UserStatisticReceivedHandler;
 		CoreBase.Game.EnemyManager.StatisticReceived += UserStatisticReceivedHandler;
 		CoreBase.Game.EnemyManager.RequestStatistic(member.User.Id);
 	}
