@@ -121,6 +121,23 @@ public class J13MailTests
 	}
 
 	[Fact]
+	public void AnAllianceMailWithNoAllianceIsListedAndARewardMailWithNoPresentsOpens()
+	{
+		string joined = Admin.Replace(@"""sid"": 38", @"""sid"": 46").Replace(@"""ms"": ""{}""", @"""ms"": ""{\""usr\"": {\""uid\"": 9, \""fn\"": \""Leif\""}}""");
+		string reward = Admin.Replace(@"""mkk"": ""s1""", @"""mkk"": ""s2""").Replace(@"""sid"": 38", @"""sid"": 89").Replace(@"""tm"": 1200", @"""tm"": 1100");
+		using (var server = GameRun.StartInCity(GameRun.State(@"""mails"": [" + joined + ", " + reward + "]")))
+		{
+			PanelManager.OpenMails();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<NoBlock>() != null));
+			GameRun.Find<Tabs>().GetChilds<TabButton>()[2].Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<SystemMailContent>()?.GetChilds<SystemMailListItem>(true).Count() == 2));
+			GameRun.Find<SystemMailContent>().GetChilds<SystemMailListItem>(true).Last().Click();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<SystemMailDialog>()?.GetChilds<InfoSystemMailControl>(true).Any() == true));
+			Assert.False(ConnectionErrorDialog.IsExist);
+		}
+	}
+
+	[Fact]
 	public void SpyReportDetailsShownAndTheGroupMarkedReadAndDeleted()
 	{
 		string spy = Report.Replace(@"""mkk"": ""r1""", @"""mkk"": ""r2""").Replace(@"""bid"": 9", @"""bid"": 10").Replace(@"""tm"": 1100", @"""tm"": 1150");
