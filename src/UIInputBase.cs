@@ -391,6 +391,7 @@ public class UIInputBase : MonoBehaviour
             }
             else if (0xD800 <= charCode && charCode <= 0xDBFF)
             {
+                if (i + 1 == chars.Length || !char.IsLowSurrogate(chars[i + 1])) continue;
                 //two char emoji
                 i++;
                 if (cfg == null ) continue;
