@@ -52,9 +52,9 @@ internal class WorldSendAssaultBlock : WorldSendBlock {
         LastCapacity  = deltaCapacity;
         LastCapacityWithoutBonuse = lastCapacityWithoutBonuse;
         // The maxCount argument is replaced by the limit from
-        // WorldSendAssaultPanel.GetMaxMarchUnit. That call takes the current city and the assault
+        // WorldSendAssaultPanel.GetMaxMarchUnit. That call takes the city, the assault
         // and march type stored in Data.
-        maxCount = WorldSendAssaultPanel.GetMaxMarchUnit(CoreBase.Game.User.CurrentCity.Id, Data.Get<AssaultData>("assaultData"), Data.Get<global::Braredex.Vikings.Server.API.MarchType>("marchType"));
+        maxCount = WorldSendAssaultPanel.GetMaxMarchUnit(Data.CityId, Data.Get<AssaultData>("assaultData"), Data.Get<global::Braredex.Vikings.Server.API.MarchType>("marchType"));
 
         // With no assault yet the button reads Form, otherwise Send.
         SendButtonText       = _assaultData == null ? Language.Common.Form : Language.Common.Send;
