@@ -341,16 +341,7 @@ public class ReportMailUserUnitsDetails : ReportMailBattlePartyBlock
 		base.CreateControls();
 		Victory = _victory;
 		ActionText = Language.ReportsMoreDetailed_Dialogs.Losses;
-		var unitsDict = new Dictionary<Braredex.Vikings.Server.API.Dictionary.UnitId, UnitCounter>();
-		AddUnits(Party.Units.List, unitsDict);
-		if (Battle != null && !_attacker)
-		{
-			for (var i = 0; i < Battle.Reinforces.Count; i++)
-			{
-				if (Battle.Reinforces[i].User.Id != Party.User.Id) continue;
-				AddUnits(Battle.Reinforces[i].Units.List, unitsDict);
-			}
-		}
+		var unitsDict = GetUnits();
 
 		var count = unitsDict.Count;
 		if (count > 0)
@@ -431,9 +422,9 @@ public class ReportMailUserUnitsDetails : ReportMailBattlePartyBlock
 		}
 	}
 
-	protected virtual int GetUnitsCount()
+	// The party's units with its own reinforcements merged in, one counter a unit type.
+	private Dictionary<Braredex.Vikings.Server.API.Dictionary.UnitId, UnitCounter> GetUnits()
 	{
-		var count = 0;
 		var unitsDict = new Dictionary<Braredex.Vikings.Server.API.Dictionary.UnitId, UnitCounter>();
 		AddUnits(Party.Units.List, unitsDict);
 		if (Battle != null && !_attacker)
@@ -444,6 +435,13 @@ public class ReportMailUserUnitsDetails : ReportMailBattlePartyBlock
 				AddUnits(Battle.Reinforces[i].Units.List, unitsDict);
 			}
 		}
+		return unitsDict;
+	}
+
+	protected virtual int GetUnitsCount()
+	{
+		var count = 0;
+		var unitsDict = GetUnits();
 		foreach (var kvp in unitsDict)
 		{
 			var dictUnit = CoreBase.Game.Dictionary.Units[kvp.Key];
