@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 
-// J29: the cheats console's commands parse what is typed after their name.
+// The cheats console's commands parse what is typed after their name.
 public class CheatsTests
 {
 	[Fact]
@@ -40,7 +40,7 @@ public class CheatsTests
 	}
 }
 
-// J29: the console's command field, built inside the framework, lists the registered commands that
+// The console's command field, built inside the framework, lists the registered commands that
 // contain the typed word.
 public class CommandFieldTests
 {

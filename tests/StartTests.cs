@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J1: the start against the server stand-in.
+// The start against the server stand-in.
 [Collection("Engine")]
 public class StartTests
 {

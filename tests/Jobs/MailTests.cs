@@ -3,9 +3,9 @@ using Assets.Scripts.Prefabs.UI.MailSystem.Related.OldReport.MailSystem.ReportMa
 using ServerStandIn;
 using Xunit;
 
-// J13: the mail (private dialogs, reports) against the server stand-in.
+// The mail (private dialogs, reports) against the server stand-in.
 [Collection("Engine")]
-public class J13MailTests
+public class MailTests
 {
 	private const string Dialog = @"{""mkk"": ""d1"", ""gid"": 1, ""tid"": 0, ""u"": true, ""tm"": 1000, ""usr"": {""uid"": 42, ""fn"": ""Bjorn""},
 		""msgs"": [{""s"": ""hello"", ""did"": 2, ""tm"": 900}, {""s"": ""how are you"", ""did"": 2, ""tm"": 1000}]}";

@@ -7,9 +7,9 @@ using ServerStandIn;
 using SimpleJson;
 using Xunit;
 
-// J12: the bank (offers, the purchase through the billing stand-in) and VIP.
+// The bank (offers, the purchase through the billing stand-in) and VIP.
 [Collection("Engine")]
-public class J12BankTests
+public class BankTests
 {
 	private const string Bank = @"""money"": 50,
 		""products"": [{""pid"": ""p1"", ""pkk"": ""gold_1"", ""p"": ""4.99""}, {""pid"": ""p2"", ""pkk"": ""gold_2"", ""p"": ""0.99""}],

@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// J18: the alliance's members and its management, from AlliancePanel with an alliance led by the player.
+// The alliance's members and its management, from AlliancePanel with an alliance led by the player.
 [Collection("Engine")]
-public class J18AllianceMembersTests
+public class AllianceMembersTests
 {
 	private const string Wolves = @"""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""d"": """", ""l"": ""en"", ""sid"": 0, ""mm"": 50,
 		""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 5, ""aln"": {""aid"": 1}, ""lcn"": {""kid"": 1}},

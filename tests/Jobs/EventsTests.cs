@@ -1,9 +1,9 @@
 using System.Linq;
 using Xunit;
 
-// J23: the events list, an event's info and rating, against the server stand-in's "competitions".
+// The events list, an event's info and rating, against the server stand-in's "competitions".
 [Collection("Engine")]
-public class J23EventsTests
+public class EventsTests
 {
 	/// <summary>Event 7 (a clan event, started: an hour left; a task, a checkpoint's reward of 500 gold, a rating of
 	/// 25 clans in league 1, one in league 2), event 8 (upcoming: two hours to its start), event 6 (ended at 1500000000).</summary>

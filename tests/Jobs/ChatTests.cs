@@ -3,9 +3,9 @@ using System.Text.Json.Nodes;
 using ServerStandIn;
 using Xunit;
 
-// J14: the chat against the server stand-in.
+// The chat against the server stand-in.
 [Collection("Engine")]
-public class J14ChatTests
+public class ChatTests
 {
 	private const string Chat = @"""chat"": [{""rid"": 1, ""uid"": 7, ""fn"": ""Ann"", ""m"": ""hello"", ""t"": 1000, ""kid"": 1},
 		{""rid"": 1, ""uid"": 1, ""fn"": ""Ragnar"", ""m"": ""mine"", ""t"": 1001}], ""kingdoms"": [{""kid"": 1, ""x"": 0, ""y"": 0}], ""statistics"": [{""uid"": 7, ""usr"": {""uid"": 7, ""fn"": ""Ann""}}]";

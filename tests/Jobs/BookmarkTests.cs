@@ -4,9 +4,9 @@ using System.Text.Json.Nodes;
 using Braredex.Vikings.Server.API.Dictionary;
 using Xunit;
 
-// J21: bookmarks (act.bka, act.bku, act.bkd; bkm.*, the limit bkq.upd), from a location's dialog and the bookmarks panel.
+// Bookmarks (act.bka, act.bku, act.bkd; bkm.*, the limit bkq.upd), from a location's dialog and the bookmarks panel.
 [Collection("Engine")]
-public class J21BookmarkTests
+public class BookmarkTests
 {
 	/// <summary>The player's city at (100,200,1), a free food location at (102,204,1), the bookmarks given and a limit of 10.</summary>
 	private static string State(string bookmarks)

@@ -4,9 +4,9 @@ using Data;
 using ServerStandIn;
 using Xunit;
 
-// J7: the army, barracks and hospital.
+// The army, barracks and hospital.
 [Collection("Engine")]
-public class J07ArmyTests
+public class ArmyTests
 {
 	/// <summary>Ragnar's city with a castle, a barracks, a hospital, 100 warriors, the training queue given and 20 wounded warriors.</summary>
 	private static string State(string queue = "")

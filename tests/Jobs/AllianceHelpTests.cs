@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// J19: alliance help, market, battle mail and statistics, for a player in an alliance.
+// Alliance help, market, battle mail and statistics, for a player in an alliance.
 [Collection("Engine")]
-public class J19AllianceHelpTests
+public class AllianceHelpTests
 {
 	private const string InAlliance = @"""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""d"": """", ""l"": ""en"", ""sid"": 0, ""mm"": 50,
 		""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 1, ""aln"": {""aid"": 1}, ""lcn"": {""kid"": 1}}]}],

@@ -3,9 +3,9 @@ using System.Text.Json.Nodes;
 using Braredex.Vikings.Server.API.Dictionary;
 using Xunit;
 
-// J6: research in the academy: the class tiles open their trees; learn, the running research's timer, cancel, completion; what may not be studied.
+// Research in the academy: the class tiles open their trees; learn, the running research's timer, cancel, completion; what may not be studied.
 [Collection("Engine")]
-public class J06ResearchTests
+public class ResearchTests
 {
 	/// <summary>City 1 with a castle and a level-1 academy on placement 2, resources enough; Agriculture at level 1
 	/// (its level 2 needs a level-2 academy); the tutorial's quests closed; the extra keys given.</summary>

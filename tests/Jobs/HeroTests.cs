@@ -3,9 +3,9 @@ using Braredex.Vikings.Server.API.Dictionary;
 using ServerStandIn;
 using Xunit;
 
-// J9: the hero.
+// The hero.
 [Collection("Engine")]
-public class J09HeroTests
+public class HeroTests
 {
 	/// <summary>Ragnar's city with a castle and the hero's palace; the level-5 hero with 3 free skill points; a helmet
 	/// (armor 1, key 7) in storage and a rename item.</summary>

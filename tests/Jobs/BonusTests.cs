@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// J28: news, daily bonus chest, login bonus, promo codes.
+// News, daily bonus chest, login bonus, promo codes.
 [Collection("Engine")]
-public class J28BonusTests
+public class BonusTests
 {
 	/// <summary>The city once loaded, by default with the tutorial over (quests 1 and 5 closed).</summary>
 	private static ServerStandIn.GameServer InCity(string extra, bool tutorialDone = true)

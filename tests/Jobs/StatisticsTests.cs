@@ -3,9 +3,9 @@ using Braredex.Vikings.Server.API.Dictionary;
 using ServerStandIn;
 using Xunit;
 
-// J8: the castle's statistics.
+// The castle's statistics.
 [Collection("Engine")]
-public class J08StatisticsTests
+public class StatisticsTests
 {
 	// Produced in the city 1000, in camps 500, looted 300; 7 attacks won, 2 lost; 40 warriors lost, 5 died in the hospital;
 	// 3 infantrymen and 4 marksmen resurrected.

@@ -2,9 +2,9 @@ using System.Linq;
 using ServerStandIn;
 using Xunit;
 
-// J16: the player's profile against the server stand-in.
+// The player's profile against the server stand-in.
 [Collection("Engine")]
-public class J16ProfileTests
+public class ProfileTests
 {
 	private static readonly string Stt = string.Join(", ", System.Enum.GetValues(typeof(Braredex.Vikings.Server.API.StatisticType)).Cast<int>().Distinct()
 		.Select(sid => @"{""sid"": " + sid + @", ""c"": 0}"));

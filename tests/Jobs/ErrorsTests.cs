@@ -3,9 +3,9 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// J2: errors, maintenance and forced update.
+// Errors, maintenance and forced update.
 [Collection("Engine")]
-public class J02ErrorsTests
+public class ErrorsTests
 {
 	private static bool InCity()
 	{

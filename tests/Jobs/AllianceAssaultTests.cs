@@ -3,9 +3,9 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
-// J20: assaults, sending resources, the embassy (defenders in the city) and the sentinel (locations around).
+// Assaults, sending resources, the embassy (defenders in the city) and the sentinel (locations around).
 [Collection("Engine")]
-public class J20AllianceAssaultTests
+public class AllianceAssaultTests
 {
 	private const string InAlliance = @"""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""d"": """", ""l"": ""en"", ""sid"": 0, ""mm"": 50,
 		""mmb"": [{""uid"": 1, ""fn"": ""Ragnar"", ""rid"": 1, ""aln"": {""aid"": 1}, ""lcn"": {""lx"": 10, ""ly"": 20, ""kid"": 1}},

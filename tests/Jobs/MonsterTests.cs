@@ -4,9 +4,9 @@ using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using Xunit;
 
-// J21: a monster on the world map (its dialog, the hero's attack act.mrh) and the kingdom's wonder (its dialog, an attack on it).
+// A monster on the world map (its dialog, the hero's attack act.mrh) and the kingdom's wonder (its dialog, an attack on it).
 [Collection("Engine")]
-public class J21MonsterTests
+public class MonsterTests
 {
 	/// <summary>The player Ragnar of clan 1, his city at (100,200,1) with 300 warriors, a Command Center and a free hero (100 of 100 spell power),
 	/// research of level 1 monsters; event 5 (running) with its monster 1 (a hit costs "ap" power); the world's "extra" locations.</summary>

@@ -3,9 +3,9 @@ using System.Text.Json.Nodes;
 using Braredex.Vikings.Server.API.Dictionary;
 using Xunit;
 
-// J25: quests and tasks.
+// Quests and tasks.
 [Collection("Engine")]
-public class J25QuestsTests
+public class QuestsTests
 {
 	// Quests 1 and 5 closed: the tutorial is over.
 	private const string TutorialDone = @"""questsClosed"": [{""qid"": 1}, {""qid"": 5}]";

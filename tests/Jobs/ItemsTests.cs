@@ -2,9 +2,9 @@ using System.Linq;
 using Braredex.Vikings.Server.API.Dictionary;
 using Xunit;
 
-// J11: the item shop (buy, use), boosts, city skins and the not-enough-money path.
+// The item shop (buy, use), boosts, city skins and the not-enough-money path.
 [Collection("Engine")]
-public class J11ItemsTests
+public class ItemsTests
 {
 	// Item 11: 10000 wood (Useful, 20 gold); item 12: wood production boost (Premium, 30 gold, 1 day).
 	private const string Items = @"""items"": [{""iid"": 11, ""c"": 2}], ""boostItems"": {""12"": 73}";

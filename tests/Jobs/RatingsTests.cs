@@ -2,9 +2,9 @@ using System.Linq;
 using Gui.Rating;
 using Xunit;
 
-// J24: the ratings panel (Jarls, Clans, Mine) against the server stand-in's "ratings".
+// The ratings panel (Jarls, Clans, Mine) against the server stand-in's "ratings".
 [Collection("Engine")]
-public class J24RatingsTests
+public class RatingsTests
 {
 	/// <summary>45 players rated for power (the player Ragnar, uid 1, is 5th), Ragnar's attack rating (all periods) and
 	/// Player3's for the month (period 2), and the clans Wolves and Bears.</summary>

@@ -1,9 +1,9 @@
 using System.Linq;
 using Xunit;
 
-// J5: buildings in the city: build on a free placement, upgrade, the busy builder, speed-up with an item; the city's rename.
+// Buildings in the city: build on a free placement, upgrade, the busy builder, speed-up with an item; the city's rename.
 [Collection("Engine")]
-public class J05BuildingsTests
+public class BuildingsTests
 {
 	private const string Castle = @"""bld"": [{""bkk"": ""b1"", ""bid"": 1, ""l"": 1, ""pid"": 1}]";
 

@@ -5,9 +5,9 @@ using Social;
 using UnityEngine;
 using Xunit;
 
-// J27: linked accounts and sign-in services.
+// Linked accounts and sign-in services.
 [Collection("Engine")]
-public class J27SocialTests
+public class SocialTests
 {
 	private static bool Opened<T>() where T : DynamicPanel
 	{

@@ -3,9 +3,9 @@ using Data;
 using ServerStandIn;
 using Xunit;
 
-// J15: the blacklist and the contacts against the server stand-in.
+// The blacklist and the contacts against the server stand-in.
 [Collection("Engine")]
-public class J15ContactsTests
+public class ContactsTests
 {
 	private static readonly string People = @"""statistics"": [{""uid"": 20, ""stt"": [" + string.Join(", ", System.Enum.GetValues(typeof(Braredex.Vikings.Server.API.StatisticType))
 		.Cast<int>().Distinct().Select(sid => @"{""sid"": " + sid + @", ""c"": 0}")) + "]}], " + @"""blacklist"": [{""uid"": 11, ""n"": ""Bob"", ""d"": ""spam"", ""ph"": """"}, {""uid"": 12, ""n"": ""Eve"", ""d"": """", ""ph"": """"}],

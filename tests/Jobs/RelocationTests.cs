@@ -6,9 +6,9 @@ using Data;
 using ServerStandIn;
 using Xunit;
 
-// J21: relocating the player's city from the world map's empty cell (act.ctp / act.ctk → cty.cod).
+// Relocating the player's city from the world map's empty cell (act.ctp / act.ctk → cty.cod).
 [Collection("Engine")]
-public class J21RelocationTests
+public class RelocationTests
 {
 	/// <summary>The player's city at (100,200,1) of kingdom 1, and the given items (43: the relocation item).</summary>
 	private static string State(string items)

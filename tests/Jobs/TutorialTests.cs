@@ -4,10 +4,10 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// J4: the tutorial for a new player (quest 1 open: build a farm). A state with "questsClosed" holding
+// The tutorial for a new player (quest 1 open: build a farm). A state with "questsClosed" holding
 // quests 1 and 5 (the farm and barracks stages) runs no tutorial.
 [Collection("Engine")]
-public class J04TutorialTests
+public class TutorialTests
 {
 	private const string Closed = @"""questsClosed"": [{""qid"": 1}, {""qid"": 5}]";
 

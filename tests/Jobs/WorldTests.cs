@@ -4,9 +4,9 @@ using Braredex.Vikings.Server.API;
 using Braredex.Vikings.Server.API.Dictionary;
 using Xunit;
 
-// J21: the world map (sectors, cell taps), marches in the Command Center (speed-up, cancel, return), go to position.
+// The world map (sectors, cell taps), marches in the Command Center (speed-up, cancel, return), go to position.
 [Collection("Engine")]
-public class J21WorldTests
+public class WorldTests
 {
 	/// <summary>The player's city at (100,200,1) with 300 warriors and a Command Center (1000 units a march), a free food
 	/// location (level 1) at (102,204,1), and two 5-minute speed-up items.</summary>

@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// J17: joining or creating an alliance, from AlliancePanel without an alliance.
+// Joining or creating an alliance, from AlliancePanel without an alliance.
 [Collection("Engine")]
-public class J17AllianceJoinTests
+public class AllianceJoinTests
 {
 	private const string Alliances = @"""alliances"": [
 		{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""l"": ""en"", ""sid"": 0, ""mm"": 50, ""pwr"": 500, ""ldr"": {""uid"": 7, ""fn"": ""Ulf"", ""lcn"": {""lx"": 1, ""ly"": 1, ""kid"": 1}},

@@ -6,9 +6,9 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// J26: settings, language and help.
+// Settings, language and help.
 [Collection("Engine")]
-public class J26SettingsTests
+public class SettingsTests
 {
 	private static bool InCity()
 	{

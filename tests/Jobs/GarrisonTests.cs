@@ -4,9 +4,9 @@ using Braredex.Vikings.Server.API;
 using System.Text.Json.Nodes;
 using Xunit;
 
-// J21: a march's details from the Command Center's list, and the garrisons (the city's troops standing elsewhere).
+// A march's details from the Command Center's list, and the garrisons (the city's troops standing elsewhere).
 [Collection("Engine")]
-public class J21GarrisonTests
+public class GarrisonTests
 {
 	/// <summary>The player's city at (100,200,1) with a Command Center, a hero Bjorn and the given extra state.</summary>
 	private static string State(string extra)

@@ -4,9 +4,9 @@ using System.Text.Json.Nodes;
 using BundleCaching;
 using Xunit;
 
-// J3: asset bundles and their cache.
+// Asset bundles and their cache.
 [Collection("Engine")]
-public class J03BundlesTests
+public class BundlesTests
 {
 	// The city's three bundles and shared data, preloaded; the music, loaded when the city plays it; the dictionary.
 	private const string Files = @"""files"": [

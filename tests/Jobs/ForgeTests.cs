@@ -2,9 +2,9 @@ using System.Linq;
 using Braredex.Vikings.Server.API.Dictionary;
 using Xunit;
 
-// J10: the forge (craft an armor from materials, the queue, the storage).
+// The forge (craft an armor from materials, the queue, the storage).
 [Collection("Engine")]
-public class J10ForgeTests
+public class ForgeTests
 {
 	// The dictionary's armor 1 (a body armor) takes two of material 1 (iron) and 100 of resource 8.
 	private static string State(int iron, string extra = "")

@@ -3,10 +3,10 @@ using Assets.Scripts.NGUIScripts.Helpers;
 using Dialogs;
 using Xunit;
 
-// J22: the kingdoms map, the kingdom info dialog, find kingdom and the kingdoms battle (its panel, presents, clansmen and moves),
+// The kingdoms map, the kingdom info dialog, find kingdom and the kingdoms battle (its panel, presents, clansmen and moves),
 // against the server stand-in's "kingdoms" and "competitions".
 [Collection("Engine")]
-public class J22KingdomsTests
+public class KingdomsTests
 {
 	private const string Kingdoms = @"""kingdoms"": [{""kid"": 1, ""wid"": 1, ""x"": 0, ""y"": 0, ""n"": ""Name"", ""cts"": 1200, ""r"": 1500000000},
 		{""kid"": 2, ""wid"": 1, ""x"": 1, ""y"": 0, ""n"": ""Name"", ""cts"": 3400, ""r"": 1500000000,
