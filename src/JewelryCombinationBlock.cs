@@ -559,7 +559,7 @@ public class JewelryCombinationBlock : DynamicControl
         if (type == UpdateTypes.Remove)
             return;
 
-        if (_currentClassType == MaterialClassType.Legendary || (int)_currentClassType == 0)
+        if (_currentClassType == MaterialClassType.Legendary || _currentClassType == MaterialClassType.Undefined)
             return;
 
         for (int i = 0; i < keys.Count; i++) {
