@@ -43,11 +43,11 @@ namespace ServerStandIn
             {
                 return _handlers ?? (_handlers = new Dictionary<string, Func<Session, JsonObject, JsonObject>>
                 {
-                    // J1 start
+                    // start
                     ["scl.atn"] = BalancerLogin,
                     ["usr.atn"] = GameLogin,
                     ["usr.png"] = (s, c) => null,
-                    // J13 mail
+                    // mail
                     ["act.mpi"] = MailList,
                     ["act.mpl"] = (s, c) => DialogMessages(s, FindMail(Str(c, "mkk")), (int)Num(c, "f"), (int)Num(c, "c", 20)),
                     ["act.mps"] = (s, c) => FindDialog(Str(c, "sid")) == null ? Push(s, "prv.msg", new JsonObject { ["mc"] = 0, ["msg"] = new JsonArray() }) // no letters yet
@@ -58,7 +58,7 @@ namespace ServerStandIn
                     ["act.mgr"] = (s, c) => MailChange(s, c, Mails(Str(c, "gid")), false),
                     ["act.mld"] = (s, c) => MailChange(s, c, Keys(c["mkk"]), true),
                     ["act.mgd"] = (s, c) => MailChange(s, c, Mails(Str(c, "gid")), true),
-                    // J5 buildings
+                    // buildings
                     ["act.bda"] = BuildingAdd,
                     ["act.bdu"] = BuildingUpgrade,
                     ["act.bdn"] = (s, c) => QueueCancel(s, c, "blq"),
@@ -69,7 +69,7 @@ namespace ServerStandIn
                     ["act.dss"] = (s, c) => SpeedUpPaid(s, c) ? QueueFinish(s, c, "drq") : ErrorReply(s, 1),
                     ["act.dcp"] = (s, c) => QueueFinish(s, c, "drq"),
                     ["act.ctr"] = CityRename,
-                    // J6 research, J7 training
+                    // research, training
                     ["act.rsa"] = ResearchLearn,
                     ["act.rsu"] = ResearchLearn,
                     ["act.rss"] = (s, c) => QueueFinish(s, c, "rsq"),
@@ -89,9 +89,9 @@ namespace ServerStandIn
                     ["act.lzs"] = (s, c) => QueueFinish(s, c, HospitalQueue(c)),
                     ["act.lzn"] = (s, c) => QueueCancel(s, c, HospitalQueue(c)),
                     ["act.rcv"] = Resurrect,
-                    // J14 chat
+                    // chat
                     ["usr.cht"] = ChatMessage,
-                    // J15 contacts and blacklist
+                    // contacts and blacklist
                     ["act.cna"] = (s, c) => PersonAdd(c, "contacts", "cnt"),
                     ["act.cnd"] = (s, c) => PersonDelete(c, "contacts", "cnt"),
                     ["act.cnl"] = (s, c) => PersonInfo(s, c, "cnt.nfo"),
@@ -100,34 +100,34 @@ namespace ServerStandIn
                     ["act.bld"] = (s, c) => PersonDelete(c, "blacklist", "blk"),
                     ["act.bll"] = (s, c) => PersonInfo(s, c, "blk.nfo"),
                     ["act.blu"] = (s, c) => PersonUpdate(c, "blacklist", "blk"),
-                    // J16 profile
+                    // profile
                     ["act.unm"] = (s, c) => ProfileChange(s, c, 11, "fn", "fn"),
                     ["act.uph"] = (s, c) => ProfileChange(s, c, 10, "ph", "uph"),
                     ["act.urm"] = ProfileDelete,
                     ["act.stt"] = Statistics,
-                    // J16 dignities: the state's "dignities" [{did, st, usr}] are the titles given; the dictionary's others are free
+                    // dignities: the state's "dignities" [{did, st, usr}] are the titles given; the dictionary's others are free
                     ["act.dga"] = (s, c) => Push(s, "dga.add", new JsonObject { ["dgn"] = Arr(DignityIds().Select(id => Clone(Find(Dignities, "did", id.ToString())) ?? new JsonObject { ["did"] = id })) }),
                     ["act.dgu"] = (s, c) => Push(s, "dgu.add", new JsonObject { ["dgn"] = Arr(DignityIds().Where(id => Find(Dignities, "did", id.ToString()) == null).Select(id => (JsonNode)new JsonObject { ["did"] = id })) }),
                     ["act.sdg"] = DignitySet,
-                    // J24 ratings
+                    // ratings
                     ["act.rtn"] = (s, c) => Ratings(s, c, x => Num(x, "rid") == Num(c, "rid")),
                     ["act.art"] = (s, c) => Ratings(s, new JsonObject { ["rid"] = 1, ["pid"] = 1, ["f"] = Num(c, "f"), ["c"] = Num(c, "c", 20) },
                         x => Num(x, "rid") == 1 && Name(x["usr"]?["aln"]).IndexOf(Str(c, "n") ?? "", StringComparison.OrdinalIgnoreCase) >= 0),
                     ["act.rus"] = UserRatings,
-                    // J25 tasks and quests
+                    // tasks and quests
                     ["act.tsa"] = TaskActivate,
                     ["act.tsc"] = TaskTake,
                     ["act.tss"] = TaskSpeedUp,
                     ["act.qsc"] = QuestClose,
                     ["act.cqs"] = QuestClose,
-                    // J9 hero (a city's "her"), J11 items ({iid, c}), J12 bank (purchases are never confirmed)
+                    // hero (a city's "her"), items ({iid, c}), bank (purchases are never confirmed)
                     ["act.hrn"] = (s, c) => HeroChange(s, c, "her.prf", h => h["n"] = Str(c, "n") ?? ""),
                     ["act.hrs"] = (s, c) => HeroChange(s, c, "her.prf", h => { h["sid"] = Num(c, "sid"); h["hid"] = Num(c, "hid"); }),
                     ["act.hru"] = (s, c) => HeroChange(s, c, "her.stt", h => HeroSkillUp(h, Num(c, "sid"))),
                     ["act.hrr"] = HeroSkillsReset,
                     ["act.gaa2"] = (s, c) => HeroArmor(s, c, true),
                     ["act.gar2"] = (s, c) => HeroArmor(s, c, false),
-                    // J9 hero sets: a city's "sets" {p, cs, set: [{sid, n, skl, arm}]} (a deleted set is left unnamed)
+                    // hero sets: a city's "sets" {p, cs, set: [{sid, n, skl, arm}]} (a deleted set is left unnamed)
                     ["act.sec"] = (s, c) => HeroSet(s, c, (h, x) => { x["n"] = Str(c, "n"); x["skl"] = Clone(h["skl"]); x["arm"] = Clone(h["arm"]); }),
                     ["act.seu"] = (s, c) => HeroSet(s, c, (h, x) => { x["skl"] = Clone(h["skl"]); x["arm"] = Clone(h["arm"]); }),
                     ["act.sen"] = (s, c) => HeroSet(s, c, (h, x) => x["n"] = Str(c, "n")),
@@ -142,7 +142,7 @@ namespace ServerStandIn
                     ["act.asp"] = PurchaseRefused,
                     ["act.asp2"] = PurchaseRefused,
                     ["act.rfp"] = (s, c) => Push(s, "bnk.upd", new JsonObject { ["bnk"] = Clone(List(State, "offers")) }),
-                    // J10 forge: materials [{mid, cls: [{cid, c}]}], armor [{akk, aid, qid}], crafts [{ckk, aid, end, s}]
+                    // forge: materials [{mid, cls: [{cid, c}]}], armor [{akk, aid, qid}], crafts [{ckk, aid, end, s}]
                     ["act.crs"] = CraftArmor,
                     ["act.crm"] = CombineMaterial,
                     ["act.acc"] = CraftCancel,
@@ -157,7 +157,7 @@ namespace ServerStandIn
                     ["act.ccj"] = (s, c) => JewelCraftFinish(s, Find(List(State, "jewelCrafts"), "jkk", Str(c, "jkk")), false),
                     ["act.csj"] = (s, c) => JewelCraftFinish(s, Find(List(State, "jewelCrafts"), "jkk", Str(c, "jkk"))),
                     ["act.cjc"] = (s, c) => JewelCraftFinish(s, Find(List(State, "jewelCrafts"), "jkk", Str(c, "jkk"))),
-                    // J17, J18 alliances {aid, n, t, g, d, l, sid, mmb: [{uid, fn, rid}]}; the user's own is user.aln.aid
+                    // alliances {aid, n, t, g, d, l, sid, mmb: [{uid, fn, rid}]}; the user's own is user.aln.aid
                     ["act.all"] = (s, c) => AllianceList(s, c, a => true),
                     ["act.als"] = (s, c) => AllianceList(s, c, a => (Str(a, "n") + " " + Str(a, "t")).IndexOf(Str(c, "m") ?? "", StringComparison.OrdinalIgnoreCase) >= 0),
                     ["act.ain"] = AllianceInfo,
@@ -173,32 +173,32 @@ namespace ServerStandIn
                     ["act.ars"] = (s, c) => MemberChange(s, c, m => m["rid"] = Num(c, "rid")),
                     ["act.ald"] = AllianceLeader,
                     ["act.afa"] = MemberExpel,
-                    // J18 the alliance's own requests: its "req" [{mkk, tp: 5 a player asks to join | 6 its invitation, tm, usr}]
+                    // the alliance's own requests: its "req" [{mkk, tp: 5 a player asks to join | 6 its invitation, tm, usr}]
                     ["act.rba"] = (s, c) => Push(s, "rqa.add", new JsonObject { ["req"] = Clone(OwnAlliance?["req"]) ?? new JsonArray(), ["lst"] = true }),
                     ["act.arc"] = (s, c) => AllianceRequestClose(s, c, true),
                     ["act.ard"] = (s, c) => AllianceRequestClose(s, c, false),
                     ["act.arn"] = (s, c) => AllianceRequestClose(s, c, false),
                     ["act.aru"] = AllianceInvite,
-                    // J17, J18 the clan wall: an alliance's "wll" [{mkk, m, tm, usr}]; the own alliance's members get what changes on it
+                    // the clan wall: an alliance's "wll" [{mkk, m, tm, usr}]; the own alliance's members get what changes on it
                     ["act.wll"] = (s, c) => Find(Alliances, "aid", Str(c, "aid")) is JsonObject a
                         ? Push(s, "wll.add", new JsonObject { ["aid"] = Num(a, "aid"), ["wll"] = Clone(List(a, "wll")) }) : ErrorReply(s, 1),
                     ["act.wad"] = WallAdd,
                     ["act.wrm"] = WallRemove,
-                    // J17 requests and invitations: the state's "requests" [{mkk, tp: 6 sent | 5 invited, tm, usr: {uid, fn, aln}}]
+                    // requests and invitations: the state's "requests" [{mkk, tp: 6 sent | 5 invited, tm, usr: {uid, fn, aln}}]
                     ["act.rta"] = (s, c) => Push(s, "rqu.add", new JsonObject { ["req"] = Clone(List(State, "requests")), ["lst"] = true }),
                     ["act.asr"] = RequestSend,
                     ["act.ran"] = (s, c) => RequestAnswer(s, c, false),
                     ["act.rbc"] = (s, c) => RequestAnswer(s, c, false),
                     ["act.rac"] = (s, c) => RequestAnswer(s, c, true),
-                    // J21, J22 world: the state's "world" locations {lx, ly, kid, ...} by sector (4 x 8 cells),
+                    // world: the state's "world" locations {lx, ly, kid, ...} by sector (4 x 8 cells),
                     // "kingdoms", bookmarks {bkk, bt, n, m, kid, usr.lcn}
                     ["act.kns"] = WorldSectors,
                     // a rectangle's locations [x1, x2) x [y1, y2) (the wonder's, KingdomManager.GetWonderLocationData)
                     ["act.klc"] = (s, c) => Push(s, "knd.upd", new JsonObject { ["kid"] = Num(c, "kid"), ["cs"] = Arr(List(State, "world").OfType<JsonObject>().Where(l => Num(l, "kid", Num(c, "kid")) == Num(c, "kid")
                         && Num(l, "lx") >= Num(c, "x1") && Num(l, "lx") < Num(c, "x2") && Num(l, "ly") >= Num(c, "y1") && Num(l, "ly") < Num(c, "y2"))) }),
-                    // J21, J22 a kingdom's wonder state (wns.upd: its location's "sid", "sts" and its holder's alliance; none there: not constructed)
+                    // a kingdom's wonder state (wns.upd: its location's "sid", "sts" and its holder's alliance; none there: not constructed)
                     ["act.wst"] = WonderState,
-                    // J21, J22 the wonder the own alliance holds (a "world" location of lid 18): its defenders "def" [{rid, usr, unt}] and their sum (dfl)
+                    // the wonder the own alliance holds (a "world" location of lid 18): its defenders "def" [{rid, usr, unt}] and their sum (dfl)
                     ["act.wdf"] = (s, c) => OwnWonder is JsonObject w ? Push(s, "wnd.def", new JsonObject { ["def"] = Clone(List(w, "def")),
                         ["dfl"] = new JsonObject { ["unt"] = Arr(List(w, "def").SelectMany(d => List((JsonObject)d, "unt"))) } }) : ErrorReply(s, 1),
                     ["act.rnw"] = (s, c) => OwnWonder is JsonObject w && List(w, "def").Remove(Find(List(w, "def"), "rid", Str(c, "rid")))
@@ -207,49 +207,49 @@ namespace ServerStandIn
                     ["act.bka"] = BookmarkAdd,
                     ["act.bku"] = (s, c) => BookmarkChange(s, c, false),
                     ["act.bkd"] = (s, c) => BookmarkChange(s, c, true),
-                    // J21 relocation {cid, lx, ly, m | kid}: a held item of these types is used (NewPositionFar, MoveCity; the newcomer's
+                    // relocation {cid, lx, ly, m | kid}: a held item of these types is used (NewPositionFar, MoveCity; the newcomer's
                     // NewPositionFarNoAlliance), or with "m" the first one's price paid
                     ["act.ctp"] = (s, c) => CityMove(s, c, 110, 118),
                     ["act.ctk"] = (s, c) => CityMove(s, c, 111),
-                    // J22 kingdoms battle: a city's move into the enemy kingdom (its "phn" {x, y, kid}) and back home
+                    // kingdoms battle: a city's move into the enemy kingdom (its "phn" {x, y, kid}) and back home
                     ["act.ckb"] = (s, c) => KingdomsBattleMove(s, c, 115),
                     ["act.ckr"] = (s, c) => KingdomsBattleMove(s, c, 116),
-                    // J23 events: the state's "competitions" {eid, ..., "rtn": rating, "mem": clansmen}
+                    // events: the state's "competitions" {eid, ..., "rtn": rating, "mem": clansmen}
                     ["act.evo2"] = (s, c) => Competition(s, c, x => Push(s, "evn.opn", new JsonObject { ["evn"] = x })),
                     ["act.evr2"] = (s, c) => Competition(s, c, x => Push(s, "evn.trn", new JsonObject { ["rtn"] = RatingPage(x, c) })),
                     ["act.cmm"] = (s, c) => Competition(s, c, x => Push(s, "cmp.mem", new JsonObject { ["mem"] = Clone(x["mem"]) ?? new JsonArray() })),
                     ["act.csp"] = KingdomsBattlePresents,
-                    // J19 alliance help: the state's "helpRequests" (others', key "hid") and "ownHelpRequests"
+                    // alliance help: the state's "helpRequests" (others', key "hid") and "ownHelpRequests"
                     ["act.hrc"] = (s, c) => HelpAsk(s, new JsonObject { ["tp"] = 0, ["pkk"] = Str(c, "ckk") }),
                     ["act.hre"] = (s, c) => HelpAsk(s, new JsonObject { ["tp"] = 1, ["pkk"] = Str(c, "ekk") }),
                     ["act.hrh"] = HelpOthers,
-                    // J19 alliance store: the own alliance's "sit" [{iid, c}] (for sale) and "shi" [{dt, usr, a, iid, c, p}] (history); the user's "loyalty" and "valour" (points)
+                    // alliance store: the own alliance's "sit" [{iid, c}] (for sale) and "shi" [{dt, usr, a, iid, c, p}] (history); the user's "loyalty" and "valour" (points)
                     ["act.bis"] = StoreBuy,
                     ["act.bic"] = StoreOrder,
                     ["act.shl"] = (s, c) => OwnAlliance is JsonObject a
                         ? Push(s, "shi.add", new JsonObject { ["shi"] = Arr(List(a, "shi").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }) : ErrorReply(s, 1),
-                    // J19 battle mail: the state's "battleMails" [{mkk, ...report}]
+                    // battle mail: the state's "battleMails" [{mkk, ...report}]
                     ["act.abc"] = (s, c) => Push(s, "bat.cnt", new JsonObject { ["cnt"] = List(State, "battleMails").Count }),
                     ["act.aba"] = (s, c) => Push(s, "bat.add", new JsonObject { ["mal"] = Arr(List(State, "battleMails").Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }),
-                    // J19 statistics: an alliance's "sts" [{sid, c}]
+                    // statistics: an alliance's "sts" [{sid, c}]
                     ["act.ast"] = (s, c) => Find(Alliances, "aid", Str(c, "aid")) is JsonObject a
                         ? Push(s, "aln.sts", new JsonObject { ["sts"] = Clone(a["sts"]) ?? new JsonArray() }) : ErrorReply(s, 1),
-                    // J28 news and promo codes
+                    // news and promo codes
                     ["act.lnw"] = (s, c) => Push(s, "nws.lst", new JsonObject { ["nws"] = Arr(List(State, "news").OfType<JsonObject>().OrderByDescending(n => Num(n, "d")).Skip((int)Num(c, "f")).Take((int)Num(c, "c", 20))) }), // newest first
                     ["act.onw"] = NewsOpen,
                     ["act.anw"] = NewsReadAll,
                     ["act.prm"] = PromoCode,
                     ["act.lcr"] = DailyBonus,
-                    // J20 sending resources {cid, x, y, rss: [{rid, v}]}
+                    // sending resources {cid, x, y, rss: [{rid, v}]}
                     ["act.msa"] = ResourcesSend,
-                    // J27 linked accounts: link by Facebook / Play Games, confirm overwriting, unlink {bs}, restore
+                    // linked accounts: link by Facebook / Play Games, confirm overwriting, unlink {bs}, restore
                     ["abc.bfb"] = (s, c) => SocialLink(s, "fb"),
                     ["abc.bpgdc"] = (s, c) => SocialLink(s, "gp"),
                     ["abc.rba"] = (s, c) => SocialSet(s, Num(c, "bs") == 2 ? "gp" : "fb", true),
                     ["abc.uba"] = (s, c) => SocialSet(s, Num(c, "bs") == 2 ? "gp" : "fb", false),
                     ["abc.rfb"] = (s, c) => SocialRestore(s, "fb"),
                     ["abc.rpgdc"] = (s, c) => SocialRestore(s, "gp"),
-                    // J20 assaults: the state's "assaults" [{aid, crt, dst, mu, sid..., pas: [{mid, usr, unt, did}]}]
+                    // assaults: the state's "assaults" [{aid, crt, dst, mu, sid..., pas: [{mid, usr, unt, did}]}]
                     ["act.aal"] = (s, c) => Push(s, "ass.add", new JsonObject { ["ass"] = Arr(List(State, "assaults").OfType<JsonObject>().Select(AssaultHead)) }),
                     ["act.aao"] = (s, c) => Assault(s, c, a => s.Push("ass.pas", new JsonObject { ["aid"] = Str(a, "aid"), ["pas"] = Clone(a["pas"]) ?? new JsonArray() })),
                     ["act.aas"] = (s, c) => Assault(s, c, a => { a["sid"] = 3; Broadcast("ass.upd", AssaultHead(a)); }),
@@ -258,11 +258,11 @@ namespace ServerStandIn
                     ["act.aaj"] = AssaultJoin,
                     ["act.apc"] = (s, c) => Assault(s, c, a => AssaultLeave(a, Num(c, "uid"))),
                     ["act.aex"] = AssaultExtend,
-                    // J20 embassy: a city's "def" [{dkk, usr, unt, asid?}] (defenders in it); sentinel: the "world" by lid and level
+                    // embassy: a city's "def" [{dkk, usr, unt, asid?}] (defenders in it); sentinel: the "world" by lid and level
                     ["act.dfr"] = DefenderReturn,
                     ["act.ksl2"] = (s, c) => Push(s, "wld.lcn2", new JsonObject { ["cs"] = Arr(List(State, "world").OfType<JsonObject>().Where(l =>
                         (c["lid"] as JsonArray ?? new JsonArray()).Any(t => (long)t == Num(l, "lid")) && Num(l, "lv") >= Num(c, "i") && Num(l, "lv") <= Num(c, "a"))) }),
-                    // J21 garrisons: a city's "rnf" [{rkk, usr: {uid, fn, pwr, lcn}, unt: [{uid, c, t, s}], h}] (its troops standing in others' cities)
+                    // garrisons: a city's "rnf" [{rkk, usr: {uid, fn, pwr, lcn}, unt: [{uid, c, t, s}], h}] (its troops standing in others' cities)
                     ["act.rnr"] = ReinforceReturn,
                 });
             }
@@ -272,7 +272,7 @@ namespace ServerStandIn
 
         private JsonArray Cities { get { return List(State, "cities"); } }
 
-        // ---- J1: balancer and game login ----
+        // ---- balancer and game login ----
 
         private JsonObject BalancerLogin(Session s, JsonObject c)
         {
@@ -366,7 +366,7 @@ namespace ServerStandIn
                     s.Push("sit.upd", new JsonObject { ["itm"] = Clone(sale) });
                 if (OwnAlliance["shi"] is JsonArray history)
                     s.Push("shc.upd", new JsonObject { ["c"] = history.Count });
-                s.Push("ass.cnt", AssaultCount()); // J20
+                s.Push("ass.cnt", AssaultCount());
             }
             if (State["bookmarks"] is JsonArray bookmarks)
                 s.Push("bkm.add", new JsonObject { ["bkm"] = Clone(bookmarks) });
@@ -461,7 +461,7 @@ namespace ServerStandIn
             }
         }
 
-        // ---- J13 mail: a mail with "msgs" is a private dialog, any other a report ----
+        // ---- mail: a mail with "msgs" is a private dialog, any other a report ----
 
         private JsonArray MailsList { get { return List(State, "mails"); } }
 
@@ -673,7 +673,7 @@ namespace ServerStandIn
                 foreach (var unit in List(entry, "unt").OfType<JsonObject>())
                     UnitCount(owner, queue == "lrr" ? "lzr" : queue == "rcq" ? "rcv" : "unt", Num(unit, "uid"), Num(unit, "c"));
             if (queue == "mrq" && entry["asid"] != null && Find(List(State, "assaults"), "aid", Str(entry, "asid")) is JsonObject assault)
-                AssaultLeave(assault, Num(User, "uid")); // J20: a cancelled assault party leaves its assault
+                AssaultLeave(assault, Num(User, "uid")); // a cancelled assault party leaves its assault
             return CityId(owner, new JsonObject());
         }
 
@@ -696,7 +696,7 @@ namespace ServerStandIn
             entry["t"] = 0;
             Broadcast(queue == "rcq" ? "rcv.del" : queue + ".del", CityId(owner, new JsonObject { [queue == "rcq" ? "lrr" : queue] = new JsonArray(Clone(entry)) }));
             if (queue == "mrq" && Num(entry, "mid") == 4 && Find(List(State, "assaults"), "aid", Str(entry, "asid")) is JsonObject assault)
-                return AssaultArrive(owner, assault, entry); // J20: a joined party waits at its assault's creator
+                return AssaultArrive(owner, assault, entry); // a joined party waits at its assault's creator
             if (queue == "lrr" || queue == "mrq" || queue == "rcq")
             {
                 foreach (var unit in List(entry, "unt").OfType<JsonObject>())
@@ -738,7 +738,7 @@ namespace ServerStandIn
             Broadcast(list + (gone ? ".del" : ".upd"), CityId(city, new JsonObject { ["unt"] = new JsonArray(Clone(unit)) }));
         }
 
-        // ---- J7 hospital: a city's wounded "lzr" [{uid, c}], healing queue "lrr" [{lkk, unt}] ----
+        // ---- hospital: a city's wounded "lzr" [{uid, c}], healing queue "lrr" [{lkk, unt}] ----
 
         private JsonObject Heal(Session s, JsonObject c)
         {
@@ -780,7 +780,7 @@ namespace ServerStandIn
             return CityId(city, new JsonObject());
         }
 
-        // ---- J21 marches: a city's "mrq" [{mkk, mid, did, unt: [{uid, c, t, s}], h, usr: {the target's user, lcn: its location}}],
+        // ---- marches: a city's "mrq" [{mkk, mid, did, unt: [{uid, c, t, s}], h, usr: {the target's user, lcn: its location}}],
         //      did 18 (on its way out), 13 (home), "marchTime" (60) seconds ----
 
         private JsonObject MarchSend(Session s, JsonObject c)
@@ -838,7 +838,7 @@ namespace ServerStandIn
             return SpeedUpPaid(s, c) ? QueueFinish(s, c, "mrq") : ErrorReply(s, 1);
         }
 
-        // ---- J5 buildings ----
+        // ---- buildings ----
 
         /// <summary>act.bda: the new building stands at level 0 (bld.add) while its construction is queued.</summary>
         private JsonObject BuildingAdd(Session s, JsonObject c)
@@ -922,7 +922,7 @@ namespace ServerStandIn
             return new JsonObject();
         }
 
-        // ---- J6 research (rsc {rid, l}) and J7 training (unt {uid, c}) ----
+        // ---- research (rsc {rid, l}) and training (unt {uid, c}) ----
 
         private JsonObject ResearchLearn(Session s, JsonObject c)
         {
@@ -954,7 +954,7 @@ namespace ServerStandIn
             return CityId(city, new JsonObject());
         }
 
-        // ---- J14 chat: usr.cht is a plain Send; the echo to every session is the row ----
+        // ---- chat: usr.cht is a plain Send; the echo to every session is the row ----
 
         private JsonObject ChatMessage(Session s, JsonObject c)
         {
@@ -974,7 +974,7 @@ namespace ServerStandIn
             return null;
         }
 
-        // ---- J15 contacts (cnt) and blacklist (blk): entries {uid, n, d, ph} ----
+        // ---- contacts (cnt) and blacklist (blk): entries {uid, n, d, ph} ----
 
         private JsonObject Player(string uid)
         {
@@ -1029,7 +1029,7 @@ namespace ServerStandIn
             return new JsonObject();
         }
 
-        // ---- J16 profile ----
+        // ---- profile ----
 
         /// <summary>act.unm / act.uph: bought ("m" 1) at the price of the rename / icon item (dictionary itemType 11 / 10);
         /// the reply carries the new value (under "fn" / "uph").</summary>
@@ -1078,7 +1078,7 @@ namespace ServerStandIn
             return new JsonObject();
         }
 
-        // ---- J24 ratings: entries {rid, pid?, r, usr} ranked by "r" ----
+        // ---- ratings: entries {rid, pid?, r, usr} ranked by "r" ----
 
         private IEnumerable<JsonObject> Ranked(Func<JsonObject, bool> filter, long period)
         {
@@ -1120,7 +1120,7 @@ namespace ServerStandIn
             return new JsonObject();
         }
 
-        // ---- J25 tasks {tid, cid (class), tt, sid (status), tx, s (seconds)} and quests ----
+        // ---- tasks {tid, cid (class), tt, sid (status), tx, s (seconds)} and quests ----
 
         private JsonObject Task(JsonObject c)
         {
@@ -1174,7 +1174,7 @@ namespace ServerStandIn
             return new JsonObject();
         }
 
-        // ---- J9 hero, J11 items, J12 bank, J28 news and promo codes ----
+        // ---- hero, items, bank, news and promo codes ----
 
         private JsonObject Push(Session s, string e, JsonObject body)
         {
@@ -1394,7 +1394,7 @@ namespace ServerStandIn
             Broadcast(added ? "bst.add" : "bst.upd", new JsonObject { ["bst"] = Timed(new JsonNode[] { boost }) });
         }
 
-        // ---- J10 forge ----
+        // ---- forge ----
 
         private static readonly Dictionary<string, string> CraftKeys = new Dictionary<string, string>
         {
@@ -1586,7 +1586,7 @@ namespace ServerStandIn
             return Push(s, "prm.suc", new JsonObject { ["prs"] = presents });
         }
 
-        // ---- J17, J18 alliances ----
+        // ---- alliances ----
 
         private JsonArray Alliances { get { return List(State, "alliances"); } }
 
@@ -1789,7 +1789,7 @@ namespace ServerStandIn
             return RequestsShort(s, "ral.upd");
         }
 
-        // ---- J21, J22 world ----
+        // ---- world ----
 
         private JsonObject OwnWonder
         {
@@ -1889,7 +1889,7 @@ namespace ServerStandIn
             return Push(s, "cty.phn", (JsonObject)Clone(city["phn"]));
         }
 
-        // ---- J23 events ----
+        // ---- events ----
 
         /// <summary>The page of the competition's rating that act.evr2 asks for (of its league "lid", where "rtn" is a list by
         /// league): "c" members (the kingdoms battle's other pairs) from "f", with the total.</summary>
@@ -1927,7 +1927,7 @@ namespace ServerStandIn
             return Push(s, "evn.upr", head);
         }
 
-        // ---- J19 alliance help ----
+        // ---- alliance help ----
 
         private JsonObject HelpAsk(Session s, JsonObject request)
         {
@@ -2009,7 +2009,7 @@ namespace ServerStandIn
             return CityId(city, new JsonObject());
         }
 
-        // ---- J27: linked accounts ----
+        // ---- linked accounts ----
 
         /// <summary>A link request: another game account on the service ("socialAccounts" {fb|gp: {n, cl, p, kid, lid}})
         /// is shown to the player (usr.bui) for a confirmation; else the service is linked.</summary>
@@ -2040,7 +2040,7 @@ namespace ServerStandIn
             return new JsonObject();
         }
 
-        // ---- J20 assaults ----
+        // ---- assaults ----
 
         /// <summary>An assault as lists show it: without its parties.</summary>
         private static JsonObject AssaultHead(JsonObject assault)
@@ -2185,7 +2185,7 @@ namespace ServerStandIn
             List(city, "rnf").Remove(reinforce);
             Broadcast("rnf.del", CityId(city, new JsonObject { ["rnf"] = new JsonArray(new JsonObject { ["rkk"] = Str(reinforce, "rkk") }) }));
             if (reinforce["asid"] != null && Find(List(State, "assaults"), "aid", Str(reinforce, "asid")) is JsonObject assault)
-                AssaultLeave(assault, Num(User, "uid")); // J20: a withdrawn assault party leaves its assault
+                AssaultLeave(assault, Num(User, "uid")); // a withdrawn assault party leaves its assault
             return Enqueue(s, city, "mrq", new JsonObject
             {
                 ["mkk"] = NewKey("r"), ["mid"] = 2, ["did"] = 13, ["unt"] = Clone(reinforce["unt"]), ["h"] = Num(reinforce, "h") != 0,
