@@ -196,14 +196,14 @@ public class BarrackTrainBlock : ImproveBlock
 		// none match, the purchase continues.
 		if (city.UnitsQueue.Count >= 1)
 		{
-			foreach (System.Collections.Generic.KeyValuePair<string, Data.UnitData> keyValuePair in this.Data.City.UnitsQueue)
+			foreach (System.Collections.Generic.KeyValuePair<string, Data.UnitData> queueEntry in this.Data.City.UnitsQueue)
 			{
-				Data.UnitData value = keyValuePair.Value;
+				Data.UnitData value = queueEntry.Value;
 				if (value.CityId != this.Data.CityId)
 				{
 					continue;
 				}
-				PanelManager.OpenBarrackIsTrainingDialog(this.Data.CityId, keyValuePair.Key, value.Id, value.Count, false);
+				PanelManager.OpenBarrackIsTrainingDialog(this.Data.CityId, queueEntry.Key, value.Id, value.Count, false);
 				return;
 			}
 		}
@@ -316,8 +316,8 @@ public class BarrackTrainBlock : ImproveBlock
 		// discount percent and rounded up. For example, 25 gold × 3 units = 75, and with a 10%
 		// discount 75 × 0.9 = 67.5, charged as 68. The DonatePrice label in UpdatePrices uses the
 		// same rounding.
-		double value = System.Math.Ceiling((double)(upgradeMoney * this.Slider.SelectedCount) * (1.0 - (double)CoreBase.Game.CompetitionsManager.GetCurrentAndEqualBonusesValue(Braredex.Vikings.Server.API.BonusType.TrainingUnitsGoldPriceDiscont) * 0.01));
-		if (CoreBase.Game.User.Money < value)
+		double discountedPrice = System.Math.Ceiling((double)(upgradeMoney * this.Slider.SelectedCount) * (1.0 - (double)CoreBase.Game.CompetitionsManager.GetCurrentAndEqualBonusesValue(Braredex.Vikings.Server.API.BonusType.TrainingUnitsGoldPriceDiscont) * 0.01));
+		if (CoreBase.Game.User.Money < discountedPrice)
 		{
 			// Records the unit id as the deposit trigger before the not-enough-money dialog opens.
 			BillingStatistics.SetTriggerType(DepositTriggerType.BuyUnits, new string[]
@@ -475,41 +475,41 @@ public class BarrackTrainBlock : ImproveBlock
 		this.Slider = ((this.Slider != null) ? this.Slider : new SliderContext());
 		float userResearchValue = DataHelper.GetUserResearchValue(Braredex.Vikings.Server.API.Dictionary.ResearchType.UnitTrainingCapacity);
 		float heroBonusValue = DataHelper.GetHeroBonusValue(Braredex.Vikings.Server.API.Dictionary.HeroSkillsType.Commander, null);
-		int num = UnityEngine.Mathf.CeilToInt((float)BarrackTrainBlock.CalculateMaxTrainingUnitsNumber() * (1f + (userResearchValue + heroBonusValue) / 100f));
-		this.Slider.Init(selectedUnits, num, 1, this, new System.Action(this.UpdatePrices), "{0}");
+		int maxUnits = UnityEngine.Mathf.CeilToInt(BarrackTrainBlock.CalculateMaxTrainingUnitsNumber() * (1f + (userResearchValue + heroBonusValue) / 100f));
+		this.Slider.Init(selectedUnits, maxUnits, 1, this, new System.Action(this.UpdatePrices), "{0}");
 	}
 
 	/// <summary>
 	/// Every subscribed block receives the keyboard event, so this one acts only while it is active
 	/// and its own input field holds the NGUI selection.
 	/// </summary>
-	private void KeyboardVisibleChangedHandler(bool v)
+	private void KeyboardVisibleChangedHandler(bool visible)
 	{
 		if (!Instance || !Instance.activeInHierarchy)
 		{
 			return;
 		}
-		UIInputEx componentInChildren = Instance.GetComponentInChildren<UIInputEx>();
-		if (!componentInChildren)
+		UIInputEx input = Instance.GetComponentInChildren<UIInputEx>();
+		if (!input)
 		{
 			CoreBase.LogWarning("Failed to fint UIInputEx");
 			return;
 		}
-		if (UIInputBase.selection != componentInChildren)
+		if (UIInputBase.selection != input)
 		{
 			return;
 		}
 		// If the input has a keyboardOffset child, that child is the coroutine target; otherwise
 		// the input's own transform is.
-		this.keyboardOffset = (this.keyboardOffset ?? componentInChildren.transform.FindChild("keyboardOffset"));
-		UnityEngine.Transform transform = this.keyboardOffset ?? componentInChildren.transform;
+		this.keyboardOffset = (this.keyboardOffset ?? input.transform.FindChild("keyboardOffset"));
+		UnityEngine.Transform keyboardTarget = this.keyboardOffset ?? input.transform;
 		ListBox listBox = this.FindParent<ListBox>();
 		if (listBox == null)
 		{
 			CoreBase.LogWarning("Failed to find parent ListBox");
 			return;
 		}
-		listBox.AllowAnyScrollPosition = v;
+		listBox.AllowAnyScrollPosition = visible;
 		// Only one coroutine runs at a time. The previous one is stopped on every change, and a
 		// new one starts only when the keyboard is shown.
 		if (this._keyboardVisibleCoroutine != null)
@@ -517,11 +517,11 @@ public class BarrackTrainBlock : ImproveBlock
 			PanelManager.Instance.StopCoroutine(this._keyboardVisibleCoroutine);
 		}
 		this._keyboardVisibleCoroutine = null;
-		if (!v)
+		if (!visible)
 		{
 			return;
 		}
-		PanelManager.Instance.StartCoroutine(this._keyboardVisibleCoroutine = Helper.KeyboardShowCoroutine(listBox, transform.transform, this.GetKeyboardOffset()));
+		PanelManager.Instance.StartCoroutine(this._keyboardVisibleCoroutine = Helper.KeyboardShowCoroutine(listBox, keyboardTarget.transform, this.GetKeyboardOffset()));
 	}
 
 	/// <summary>
@@ -554,19 +554,19 @@ public class BarrackTrainBlock : ImproveBlock
 	/// </summary>
 	private void UpdateCompetitionBonus()
 	{
-		int currentAndEqualBonusesValue = CoreBase.Game.CompetitionsManager.GetCurrentAndEqualBonusesValue(Braredex.Vikings.Server.API.BonusType.TrainingUnitsTimeDiscount);
-		this.CompetitionTrain = (TutorialManager.Instance.ForceTutorialFinished && currentAndEqualBonusesValue > 0);
-		this.CompetitionTrainValue = string.Format("-{0}", Helper.FormatPercent(currentAndEqualBonusesValue.ToString()));
-		int currentAndEqualBonusesValue2 = CoreBase.Game.CompetitionsManager.GetCurrentAndEqualBonusesValue(Braredex.Vikings.Server.API.BonusType.TrainingUnitsGoldPriceDiscont);
-		this.CompetitionTrainGoldPrice = (TutorialManager.Instance.ForceTutorialFinished && currentAndEqualBonusesValue2 > 0);
-		this.CompetitionTrainGoldPriceValue = string.Format("-{0}", Helper.FormatPercent(currentAndEqualBonusesValue2.ToString()));
-		UnityEngine.GameObject gameObject = Instance.transform.Find("Buttons/BuildRegular/Time").gameObject;
-		UnityEngine.GameObject gameObject2 = Instance.transform.Find("Buttons/BuildRegular/Time/CompetitionTrain").gameObject;
-		UnityEngine.GameObject gameObject3 = Instance.transform.Find("Buttons/BuildDonatorStyle/Gold").gameObject;
-		UnityEngine.GameObject gameObject4 = Instance.transform.Find("Buttons/BuildDonatorStyle/Gold/CompetitionTrainGoldPrice").gameObject;
+		int timeDiscount = CoreBase.Game.CompetitionsManager.GetCurrentAndEqualBonusesValue(Braredex.Vikings.Server.API.BonusType.TrainingUnitsTimeDiscount);
+		this.CompetitionTrain = (TutorialManager.Instance.ForceTutorialFinished && timeDiscount > 0);
+		this.CompetitionTrainValue = string.Format("-{0}", Helper.FormatPercent(timeDiscount.ToString()));
+		int goldDiscount = CoreBase.Game.CompetitionsManager.GetCurrentAndEqualBonusesValue(Braredex.Vikings.Server.API.BonusType.TrainingUnitsGoldPriceDiscont);
+		this.CompetitionTrainGoldPrice = (TutorialManager.Instance.ForceTutorialFinished && goldDiscount > 0);
+		this.CompetitionTrainGoldPriceValue = string.Format("-{0}", Helper.FormatPercent(goldDiscount.ToString()));
+		UnityEngine.GameObject timeArea = Instance.transform.Find("Buttons/BuildRegular/Time").gameObject;
+		UnityEngine.GameObject timeBadge = Instance.transform.Find("Buttons/BuildRegular/Time/CompetitionTrain").gameObject;
+		UnityEngine.GameObject goldArea = Instance.transform.Find("Buttons/BuildDonatorStyle/Gold").gameObject;
+		UnityEngine.GameObject goldBadge = Instance.transform.Find("Buttons/BuildDonatorStyle/Gold/CompetitionTrainGoldPrice").gameObject;
 		if (this.CompetitionTrain)
 		{
-			this._hint.RegisterTarget(gameObject2, gameObject, this, new System.Action(this.TimeClickHandler), null, 5f, 86, -1);
+			this._hint.RegisterTarget(timeBadge, timeArea, this, new System.Action(this.TimeClickHandler), null, 5f, 86, -1);
 		}
 		else
 		{
@@ -574,7 +574,7 @@ public class BarrackTrainBlock : ImproveBlock
 		}
 		if (this.CompetitionTrainGoldPrice)
 		{
-			this._hint.RegisterTarget(gameObject4, gameObject3, this, new System.Action(this.GoldClickHandler), null, 5f, 87, -1);
+			this._hint.RegisterTarget(goldBadge, goldArea, this, new System.Action(this.GoldClickHandler), null, 5f, 87, -1);
 			return;
 		}
 		this._hint.UnregisterTarget(87);
@@ -653,33 +653,33 @@ public class BarrackTrainBlock : ImproveBlock
 		{
 			return;
 		}
-		double upgradePrice = DataHelper.GetUpgradePrice(unit, Braredex.Vikings.Server.API.Dictionary.ResourceType.Gold);
-		double upgradePrice2 = DataHelper.GetUpgradePrice(unit, Braredex.Vikings.Server.API.Dictionary.ResourceType.Wood);
-		double upgradePrice3 = DataHelper.GetUpgradePrice(unit, Braredex.Vikings.Server.API.Dictionary.ResourceType.Stone);
-		double upgradePrice4 = DataHelper.GetUpgradePrice(unit, Braredex.Vikings.Server.API.Dictionary.ResourceType.Food);
-		double upgradePrice5 = DataHelper.GetUpgradePrice(unit, Braredex.Vikings.Server.API.Dictionary.ResourceType.Iron);
+		double goldPrice = DataHelper.GetUpgradePrice(unit, Braredex.Vikings.Server.API.Dictionary.ResourceType.Gold);
+		double woodPrice = DataHelper.GetUpgradePrice(unit, Braredex.Vikings.Server.API.Dictionary.ResourceType.Wood);
+		double stonePrice = DataHelper.GetUpgradePrice(unit, Braredex.Vikings.Server.API.Dictionary.ResourceType.Stone);
+		double foodPrice = DataHelper.GetUpgradePrice(unit, Braredex.Vikings.Server.API.Dictionary.ResourceType.Food);
+		double ironPrice = DataHelper.GetUpgradePrice(unit, Braredex.Vikings.Server.API.Dictionary.ResourceType.Iron);
 		// Row visibility comes from the per-unit prices before scaling, so a resource the unit
 		// costs stays listed even when the selection is zero.
-		this._priceHolder.SetPriceItems(upgradePrice > 0.0, upgradePrice2 > 0.0, upgradePrice3 > 0.0, upgradePrice4 > 0.0, upgradePrice5 > 0.0);
+		this._priceHolder.SetPriceItems(goldPrice > 0.0, woodPrice > 0.0, stonePrice > 0.0, foodPrice > 0.0, ironPrice > 0.0);
 		// Each price is scaled by count times the cost bonus and truncated to int. For example, 33
 		// wood × 3 units × 0.95 = 94.05 is shown as 94.
-		float num = (float)this.Slider.SelectedCount * DataHelper.GetTrainCostBonus(unit);
-		upgradePrice *= (double)num;
-		upgradePrice2 *= (double)num;
-		upgradePrice3 *= (double)num;
-		upgradePrice4 *= (double)num;
-		upgradePrice5 *= (double)num;
-		this._priceHolder.SetPrices((int)upgradePrice, (int)upgradePrice2, (int)upgradePrice3, (int)upgradePrice4, (int)upgradePrice5, null);
-		// num2 sums percentage speed-ups from Manor buildings, three researches, the GoldMine hero
+		float countFactor = (float)this.Slider.SelectedCount * DataHelper.GetTrainCostBonus(unit);
+		goldPrice *= (double)countFactor;
+		woodPrice *= (double)countFactor;
+		stonePrice *= (double)countFactor;
+		foodPrice *= (double)countFactor;
+		ironPrice *= (double)countFactor;
+		this._priceHolder.SetPrices((int)goldPrice, (int)woodPrice, (int)stonePrice, (int)foodPrice, (int)ironPrice, null);
+		// speedUpPercent sums percentage speed-ups from Manor buildings, three researches, the GoldMine hero
 		// skill and armor. It divides the time rather than subtracting from it.
-		float num2 = DataHelper.GetBuildingBonusSum(DictionaryInfo.BuildingType.Manor, DictionaryInfo.BuildingBonusType.UnitsTrainingSpeedUp, this.Data.CityId) + DataHelper.GetUserResearchValue(Braredex.Vikings.Server.API.Dictionary.ResearchType.BuildingTimeReduce) + DataHelper.GetUserResearchValue(Braredex.Vikings.Server.API.Dictionary.ResearchType.UnitTrainingTimeReduce) + DataHelper.GetUserResearchValue(Braredex.Vikings.Server.API.Dictionary.ResearchType.JarlHallTimeReduce) + DataHelper.GetHeroBonusValue(Braredex.Vikings.Server.API.Dictionary.HeroSkillsType.GoldMine, null) + DataHelper.GetArmorBonus(Braredex.Vikings.Server.API.Dictionary.CharacterType.TrainTime);
-		int num3 = DataHelper.GetTrainTime(unit) * this.Slider.SelectedCount;
-		// Training seconds start as per-unit time × count and are divided by 1 + num2/100. They
+		float speedUpPercent = DataHelper.GetBuildingBonusSum(DictionaryInfo.BuildingType.Manor, DictionaryInfo.BuildingBonusType.UnitsTrainingSpeedUp, this.Data.CityId) + DataHelper.GetUserResearchValue(Braredex.Vikings.Server.API.Dictionary.ResearchType.BuildingTimeReduce) + DataHelper.GetUserResearchValue(Braredex.Vikings.Server.API.Dictionary.ResearchType.UnitTrainingTimeReduce) + DataHelper.GetUserResearchValue(Braredex.Vikings.Server.API.Dictionary.ResearchType.JarlHallTimeReduce) + DataHelper.GetHeroBonusValue(Braredex.Vikings.Server.API.Dictionary.HeroSkillsType.GoldMine, null) + DataHelper.GetArmorBonus(Braredex.Vikings.Server.API.Dictionary.CharacterType.TrainTime);
+		int trainSeconds = DataHelper.GetTrainTime(unit) * this.Slider.SelectedCount;
+		// Training seconds start as per-unit time × count and are divided by 1 + speedUpPercent/100. They
 		// are then cut by the training boost plus city skin boost, and by the negated
 		// ReducedSpentTime boost. Each cut is capped at 100%, so no factor drops below zero. For
-		// example, 60 s × 10 = 600; a num2 of 20 gives 500; a 10% boost gives 450; a
+		// example, 60 s × 10 = 600; a speedUpPercent of 20 gives 500; a 10% boost gives 450; a
 		// ReducedSpentTime of -20 gives 360 s.
-		this._upgradeTime = ((float)num3 / (1f + num2 * 0.01f) * (1f - System.Math.Min(100f, DataHelper.GetBoostBonus(Braredex.Vikings.Server.API.Dictionary.BoostType.TrainingSpeedUp) + DataHelper.GetCitySkinBoost(Braredex.Vikings.Server.API.Dictionary.BoostType.LocationSkinTrainingBonus)) * 0.01f) * (1f - System.Math.Min(100f, -1f * DataHelper.GetBoostBonus(Braredex.Vikings.Server.API.Dictionary.BoostType.ReducedSpentTime)) * 0.01f));
+		this._upgradeTime = ((float)trainSeconds / (1f + speedUpPercent * 0.01f) * (1f - System.Math.Min(100f, DataHelper.GetBoostBonus(Braredex.Vikings.Server.API.Dictionary.BoostType.TrainingSpeedUp) + DataHelper.GetCitySkinBoost(Braredex.Vikings.Server.API.Dictionary.BoostType.LocationSkinTrainingBonus)) * 0.01f) * (1f - System.Math.Min(100f, -1f * DataHelper.GetBoostBonus(Braredex.Vikings.Server.API.Dictionary.BoostType.ReducedSpentTime)) * 0.01f));
 		// The competition discount stacks multiplicatively: 360 s with a 25% time discount gives
 		// 270 s.
 		this._competitionUpgradeTime = this._upgradeTime * (1f - System.Math.Min(100f, (float)CoreBase.Game.CompetitionsManager.GetCurrentAndEqualBonusesValue(Braredex.Vikings.Server.API.BonusType.TrainingUnitsTimeDiscount)) * 0.01f);
@@ -687,8 +687,8 @@ public class BarrackTrainBlock : ImproveBlock
 		this.ImproveTime = Helper.SecondsToString(this._competitionUpgradeTime, " ");
 		// Gold discount with the same rounding as DonateImproveClick. For example, 150 gold with a
 		// 20% discount shows 120.
-		double num4 = System.Math.Ceiling((double)this._donatePrice * (1.0 - (double)CoreBase.Game.CompetitionsManager.GetCurrentAndEqualBonusesValue(Braredex.Vikings.Server.API.BonusType.TrainingUnitsGoldPriceDiscont) * 0.01));
-		this.DonatePrice = Helper.FormatNumberWithSeparator(System.Math.Ceiling(num4), 0, ",", false);
+		double discountedGold = System.Math.Ceiling((double)this._donatePrice * (1.0 - (double)CoreBase.Game.CompetitionsManager.GetCurrentAndEqualBonusesValue(Braredex.Vikings.Server.API.BonusType.TrainingUnitsGoldPriceDiscont) * 0.01));
+		this.DonatePrice = Helper.FormatNumberWithSeparator(System.Math.Ceiling(discountedGold), 0, ",", false);
 	}
 
 	/// <summary>
@@ -698,7 +698,7 @@ public class BarrackTrainBlock : ImproveBlock
 	/// </summary>
 	private static float CalculateMaxTrainingUnitsNumber()
 	{
-		float num = 0f;
+		float capacity = 0f;
 		System.Collections.Generic.List<Data.BuildingData> buildingsByType = DataHelper.GetBuildingsByType(DictionaryInfo.BuildingType.Barracks, 0);
 		int i = 0;
 		while (i < buildingsByType.Count)
@@ -709,12 +709,12 @@ public class BarrackTrainBlock : ImproveBlock
 				Data.BuildingData destroyBuilding = DataHelper.GetDestroyBuilding(buildingData.Key, -1);
 				if (destroyBuilding == null)
 				{
-					num += DataHelper.GetBuildingBonus(buildingData, DictionaryInfo.BuildingBonusType.NumberOfUnitsInTraining);
+					capacity += DataHelper.GetBuildingBonus(buildingData, DictionaryInfo.BuildingBonusType.NumberOfUnitsInTraining);
 				}
 			}
 			i++;
 		}
-		return num;
+		return capacity;
 	}
 
 	/// <summary>
@@ -734,27 +734,25 @@ public class BarrackTrainBlock : ImproveBlock
 		{
 			return 0;
 		}
-		int num = (int)DataHelper.GetBuildingBonusSum(DictionaryInfo.BuildingType.Barracks, DictionaryInfo.BuildingBonusType.NumberOfUnitsInTraining, this.Data.CityId);
-		int num2 = 0;
-		int num3 = 0;
-		int num4 = num;
-		int i = num3;
-		while (i <= num4)
+		int high = (int)DataHelper.GetBuildingBonusSum(DictionaryInfo.BuildingType.Barracks, DictionaryInfo.BuildingBonusType.NumberOfUnitsInTraining, this.Data.CityId);
+		int mid = 0;
+		int low = 0;
+		while (low <= high)
 		{
-			// Computing the midpoint as i + (num4 - i) / 2 keeps it between the bounds without
+			// Computing the midpoint as low + (high - low) / 2 keeps it between the bounds without
 			// adding them together.
-			num2 = i + (num4 - i) / 2;
-			DictionaryInfo.Condition upgradeProblems = DataHelper.GetUpgradeProblems(CoreBase.Game.User.CurrentCityId, unit, num2, 1f);
+			mid = low + (high - low) / 2;
+			DictionaryInfo.Condition upgradeProblems = DataHelper.GetUpgradeProblems(CoreBase.Game.User.CurrentCityId, unit, mid, 1f);
 			if (upgradeProblems.Requirements.Count > 0 || upgradeProblems.Prices.Count > 0)
 			{
-				num4 = num2 - 1;
+				high = mid - 1;
 			}
 			else
 			{
-				i = num2 + 1;
+				low = mid + 1;
 			}
 		}
-		return num2;
+		return mid;
 	}
 
 	/// <summary>

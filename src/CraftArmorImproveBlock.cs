@@ -163,11 +163,11 @@ public class CraftArmorImproveBlock : DynamicControl
 
 				if (pair.Value.Enabled)
 				{
-					JSONClass obj = new JSONClass();
-					obj["mid"] = pair.Value.MaterialId;
-					obj["clid"] = (int)pair.Value.ClassType;
-					obj["c"] = pair.Value.Count;
-					gs.Add(obj);
+					JSONClass material = new JSONClass();
+					material["mid"] = pair.Value.MaterialId;
+					material["clid"] = (int)pair.Value.ClassType;
+					material["c"] = pair.Value.Count;
+					gs.Add(material);
 				}
 			}
 
@@ -225,11 +225,11 @@ public class CraftArmorImproveBlock : DynamicControl
 
 				if (pair.Value.Enabled)
 				{
-					JSONClass obj = new JSONClass();
-					obj["mid"] = pair.Value.MaterialId;
-					obj["clid"] = (int)pair.Value.ClassType;
-					obj["c"] = pair.Value.Count;
-					gs.Add(obj);
+					JSONClass material = new JSONClass();
+					material["mid"] = pair.Value.MaterialId;
+					material["clid"] = (int)pair.Value.ClassType;
+					material["c"] = pair.Value.Count;
+					gs.Add(material);
 				}
 			}
 
@@ -251,14 +251,14 @@ public class CraftArmorImproveBlock : DynamicControl
 		_materialsCount = _armor.MaterialBoosts.Count;
 
 		int heroSkillsBonus = 0;
-		foreach (var keyValuePair in CoreBase.Game.Dictionary.HeroSkills)
+		foreach (var heroSkill in CoreBase.Game.Dictionary.HeroSkills)
 		{
-			if (keyValuePair.Value.Type != HeroSkillsType.CraftSpeed)
+			if (heroSkill.Value.Type != HeroSkillsType.CraftSpeed)
 				continue;
 
-			if (CoreBase.Game.User.CurrentCity.Hero.Skills.ContainsKey(keyValuePair.Value.Id))
+			if (CoreBase.Game.User.CurrentCity.Hero.Skills.ContainsKey(heroSkill.Value.Id))
 			{
-				heroSkillsBonus += CoreBase.Game.User.CurrentCity.Hero.Skills[keyValuePair.Value.Id];
+				heroSkillsBonus += CoreBase.Game.User.CurrentCity.Hero.Skills[heroSkill.Value.Id];
 			}
 		}
         
