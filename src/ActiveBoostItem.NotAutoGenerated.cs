@@ -191,19 +191,19 @@ public class ActiveBoostItem : DynamicControl
 		{
 			return;
 		}
-		if (!CoreBase.Game.User.Boosts.TryGetValue(_type, out BoostData value))
+		if (!CoreBase.Game.User.Boosts.TryGetValue(_type, out BoostData boost))
 		{
 			_isActive = false;
 			Clean();
 			return;
 		}
 		_isActive = true;
-		Description = GetLocalizedActiveBoostDescription(value);
-		TimeSeconds = value.RemainingTime;
-		Progress = ((value.TotalTime != 0f) ? (1f - value.RemainingTime / value.TotalTime) : 0f);
-		if (CoreBase.Game.Dictionary.Items.TryGetValue(value.BoostItemId, out var value2))
+		Description = GetLocalizedActiveBoostDescription(boost);
+		TimeSeconds = boost.RemainingTime;
+		Progress = ((boost.TotalTime != 0f) ? (1f - boost.RemainingTime / boost.TotalTime) : 0f);
+		if (CoreBase.Game.Dictionary.Items.TryGetValue(boost.BoostItemId, out var boostItem))
 		{
-			SetImage(IconTextureProperty, value2.IconURL);
+			SetImage(IconTextureProperty, boostItem.IconURL);
 			return;
 		}
 		string iconPath = CoreBase.Game.Dictionary.BoostTypes[_type].IconPath;
@@ -212,14 +212,14 @@ public class ActiveBoostItem : DynamicControl
 
 	protected static string GetLocalizedActiveBoostDescription(BoostData boostData)
 	{
-		int num = (int)boostData.Id;
+		int boostIndex = (int)boostData.Id;
 		if (boostData.Id == BoostType.BuildingSkin)
 		{
-			return (string)Language.Boosts.ActiveBoostsDescription[num];
+			return (string)Language.Boosts.ActiveBoostsDescription[boostIndex];
 		}
-		if (num < Language.Boosts.ActiveBoostsDescription.Count)
+		if (boostIndex < Language.Boosts.ActiveBoostsDescription.Count)
 		{
-			return string.IsNullOrEmpty((string)Language.Boosts.ActiveBoostsDescription[num]) ? string.Empty : string.Format((string)Language.Boosts.ActiveBoostsDescription[num], boostData.Value);
+			return string.IsNullOrEmpty((string)Language.Boosts.ActiveBoostsDescription[boostIndex]) ? string.Empty : string.Format((string)Language.Boosts.ActiveBoostsDescription[boostIndex], boostData.Value);
 		}
 		return string.Empty;
 	}

@@ -457,24 +457,24 @@ public class AllianceInfoSystemMailControl : SystemCommonBlock
         // the colour. Part 3 must be non-empty but is otherwise unused here. Each index is
         // increased by one before lookup. For "3;1;2;0" the code reads AllianceCrestsIcons[4],
         // AllianceCrestsColors[3] and that colour's Forms[2].
-        string[] array = base.Alliance.Gerb.Split(';');
+        string[] parts = base.Alliance.Gerb.Split(';');
         // Any other part count leaves both crest textures unset.
-        if (array.Length != 4)
+        if (parts.Length != 4)
         {
             return;
         }
-        string text = array[0];
-        string text2 = array[1];
-        string text3 = array[2];
-        string text4 = array[3];
-        if (text.Length > 0 && text2.Length > 0 && text3.Length > 0 && text4.Length > 0)
+        string iconPart = parts[0];
+        string formPart = parts[1];
+        string colorPart = parts[2];
+        string lastPart = parts[3];
+        if (iconPart.Length > 0 && formPart.Length > 0 && colorPart.Length > 0 && lastPart.Length > 0)
         {
-            string assetId = CoreBase.Game.Dictionary.AllianceCrestsIcons[global::System.Convert.ToInt32(text) + 1].AssetId;
-            SetImage(IconTextureProperty, assetId);
+            string iconAssetId = CoreBase.Game.Dictionary.AllianceCrestsIcons[global::System.Convert.ToInt32(iconPart) + 1].AssetId;
+            SetImage(IconTextureProperty, iconAssetId);
             // Forms belong to a colour entry, so the colour is resolved before the form texture.
-            CrestColor crestColor = (CrestColor)CoreBase.Game.Dictionary.AllianceCrestsColors[global::System.Convert.ToInt32(text3) + 1];
-            string assetId2 = crestColor.Forms[global::System.Convert.ToInt32(text2) + 1].AssetId;
-            SetImage(FormTextureProperty, assetId2);
+            CrestColor crestColor = (CrestColor)CoreBase.Game.Dictionary.AllianceCrestsColors[global::System.Convert.ToInt32(colorPart) + 1];
+            string formAssetId = crestColor.Forms[global::System.Convert.ToInt32(formPart) + 1].AssetId;
+            SetImage(FormTextureProperty, formAssetId);
         }
     }
 

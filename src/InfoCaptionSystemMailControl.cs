@@ -45,17 +45,17 @@ public class InfoCaptionSystemMailControl : InfoSystemMailControl
             case SystemMailType.DIGNITY_GAINED_WITHOUT_BOOSTS:
                 Caption = Language.MailMoreDetailed_Dialogs.ReputeProperties;
                 {
-                    int num = 0;
+                    int linesWritten = 0;
                     // Boosts are read from the dictionary entry for the mail's DignityId. The
-                    // counter num puts a newline only between entries, never before the first one.
+                    // counter linesWritten puts a newline only between entries, never before the first one.
                     foreach (KeyValuePair<BoostType, VipLevelBoostData> boost in CoreBase.Game.Dictionary.Dignities[base.Mail.System.DignityId].Boosts)
                     {
-                        if (num != 0)
+                        if (linesWritten != 0)
                         {
                             Info += "\n";
                         }
                         Info += FormatBoostValue(boost.Value);
-                        num++;
+                        linesWritten++;
                     }
                     break;
                 }
@@ -76,7 +76,7 @@ public class InfoCaptionSystemMailControl : InfoSystemMailControl
     {
         // Boost types in this list get a red minus sign, and every other type gets a green plus.
         // The value is formatted as a percent either way.
-        List<BoostType> list = new List<BoostType>
+        List<BoostType> negativeTypes = new List<BoostType>
         {
             BoostType.DECREASE_RESOURCE_CONSUMPTION,
             BoostType.DECREASE_FOOD_CONSUMPTION,
@@ -87,10 +87,10 @@ public class InfoCaptionSystemMailControl : InfoSystemMailControl
             BoostType.BLOOD_LOSS_ON_SIEGE,
             BoostType.RESOURCE_CONSUMPTION
         };
-        string text = (list.Contains(boost.BoostType) ? "[8D0802]-" : "[4d730f]+");
+        string sign = (negativeTypes.Contains(boost.BoostType) ? "[8D0802]-" : "[4d730f]+");
         // Example: a boost type outside the list with a value of 10 gives "[4d730f]+", then the
         // FormatPercent result, then "[-]". That string fills {0} of the localized description,
         // which is wrapped in [dca563]...[-].
-        return string.Format("[dca563]" + (string)Language.Boosts.BoostsDescription[(int)boost.BoostType] + "[-]", string.Format("{0}{1}[-]", text, Helper.FormatPercent(boost.BoostValue.ToString())));
+        return string.Format("[dca563]" + (string)Language.Boosts.BoostsDescription[(int)boost.BoostType] + "[-]", string.Format("{0}{1}[-]", sign, Helper.FormatPercent(boost.BoostValue.ToString())));
     }
 }

@@ -122,17 +122,17 @@ namespace Data
         {
             CityId = data.GetInt("cid");
 
-            JSONArray array = data.GetArray("rss");
+            JSONArray resourceNodes = data.GetArray("rss");
             // A single resource may arrive as the event body itself instead of inside an "rss"
             // array.
-            if (array == null)
+            if (resourceNodes == null)
             {
                 CityResourceData item = new CityResourceData(data.Data, data.ReceiveTime);
                 Resources[item.Id] = item;
             }
             else
             {
-                foreach (JSONNode jsonNode in array)
+                foreach (JSONNode jsonNode in resourceNodes)
                 {
                     CityResourceData item = new CityResourceData(jsonNode, data.ReceiveTime);
                     Resources[item.Id] = item;
