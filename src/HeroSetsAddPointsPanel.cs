@@ -113,12 +113,12 @@ public class HeroSetsAddPointsPanel : CaptionPanel
     {
         var itemList = new List<DictionaryInfo.Item>();
 
-        foreach (KeyValuePair<int, DictionaryInfo.Item> keyValuePair in CoreBase.Game.Dictionary.Items)
+        foreach (KeyValuePair<int, DictionaryInfo.Item> entry in CoreBase.Game.Dictionary.Items)
         {
             // Points for sets
-            if (keyValuePair.Value.Type == Braredex.Vikings.Server.API.Dictionary.ItemType.ItHeroSetPoints)
+            if (entry.Value.Type == Braredex.Vikings.Server.API.Dictionary.ItemType.ItHeroSetPoints)
             {
-                itemList.Add(keyValuePair.Value);
+                itemList.Add(entry.Value);
             }
         }
 

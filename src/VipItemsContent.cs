@@ -92,19 +92,19 @@ public class VipItemsContent : VerticalDynamicContent
 	{
 		_list.AllowScroll = true;
 		ItemType itemType = Data.Get<ItemType>("itemType");
-		List<Item> list = new List<Item>();
-		foreach (KeyValuePair<int, Item> item2 in CoreBase.Game.Dictionary.Items)
+		List<Item> items = new List<Item>();
+		foreach (KeyValuePair<int, Item> entry in CoreBase.Game.Dictionary.Items)
 		{
-			if (item2.Value.Type == itemType)
+			if (entry.Value.Type == itemType)
 			{
-				list.Add(item2.Value);
+				items.Add(entry.Value);
 			}
 		}
 		// Ascending by SortId, so lower SortId values come first.
-		list.Sort((Item def1, Item def2) => def1.SortId - def2.SortId);
-		for (int i = 0; i < list.Count; i++)
+		items.Sort((Item def1, Item def2) => def1.SortId - def2.SortId);
+		for (int i = 0; i < items.Count; i++)
 		{
-			Item info = list[i];
+			Item info = items[i];
 			// An item is listed if the user holds one or if it is not hidden; hidden items the
 			// user lacks are skipped.
 			if (DataHelper.GetUserItem(info.Id) != null || info.AccessType != ItemAccessTypes.Hidden)

@@ -29,12 +29,12 @@ namespace Data
 
         public ContactEventData(SocketEventData data)
         {
-            JSONArray array = data.GetArray("cnt");
+            JSONArray contactNodes = data.GetArray("cnt");
             // If there is no "cnt" array, the list is left empty.
-            if (array == null)
+            if (contactNodes == null)
                 return;
 
-            foreach (JSONNode node in array)
+            foreach (JSONNode node in contactNodes)
             {
                 List.Add(new ContactData(node));
             }

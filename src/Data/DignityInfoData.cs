@@ -50,11 +50,11 @@ namespace Data
 
         public DignityInfoEventData(JSONNode data, DateTime recieveTime) : base(data)
         {
-            var array = data.AsArray;
-            if (array == null)
+            var dignityNodes = data.AsArray;
+            if (dignityNodes == null)
                 return;
 
-            foreach (JSONNode node in array)
+            foreach (JSONNode node in dignityNodes)
             {
                 List.Add(new DignityInfoData(node, recieveTime));
             }
