@@ -270,12 +270,12 @@ public class AllianceCrestEditDialogContent : AllianceChangeInfoControl
         // Convert.ToInt32 throws on a part that is not a number.
         if (gerb.Length > 0)
         {
-            var arr = gerb.Split(';');
-            if (arr.Length == 4)
+            var parts = gerb.Split(';');
+            if (parts.Length == 4)
             {
-                string iconId = arr[0];
-                string formId = arr[1];
-                string colorId = arr[2];
+                string iconId = parts[0];
+                string formId = parts[1];
+                string colorId = parts[2];
 
                 _icons.SelectItem(Convert.ToInt32(iconId));
                 // The colour is selected before the form list is refreshed for it, because the

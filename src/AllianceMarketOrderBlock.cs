@@ -195,17 +195,17 @@ public class AllianceMarketOrderBlock : DynamicControl {
         Slider.Init(selectedUnits, max, 1, this, UpdatePrice);
     }
 
-    void AllianceChangedHandler(UpdateTypes v) {
-        if (v == UpdateTypes.Update) {
+    void AllianceChangedHandler(UpdateTypes updateType) {
+        if (updateType == UpdateTypes.Update) {
             UpdateSlider();
             UpdatePrice();
         }
     }
     void UpdatePrice() {
-        var val1 = (CatalogSubstate() ? _item.ValourPoints : _item.LoyaltyPoints) * Slider.SelectedCount;
-        var val2 = CatalogSubstate() ? CoreBase.Game.User.ValourPoints : CoreBase.Game.User.LoyaltyPoints;
+        var cost = (CatalogSubstate() ? _item.ValourPoints : _item.LoyaltyPoints) * Slider.SelectedCount;
+        var ownedPoints = CatalogSubstate() ? CoreBase.Game.User.ValourPoints : CoreBase.Game.User.LoyaltyPoints;
 
-        SetPrice(val1, val2);
+        SetPrice(cost, ownedPoints);
     }
 
     bool CatalogSubstate() {

@@ -136,11 +136,11 @@ public class PoolManager : MonoBehaviour
 
     public T GetResource<T>(string path) where T : UnityEngine.Object
     {
-        UnityEngine.Object obj;
+        UnityEngine.Object resource;
 
-        _controlResourcePool.TryGetValue(path, out obj);
+        _controlResourcePool.TryGetValue(path, out resource);
 
-        return obj as T;
+        return resource as T;
     }
 
     private void Awake()

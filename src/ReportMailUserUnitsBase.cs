@@ -84,9 +84,9 @@ public class ReportMailUserUnitsBase : ReportMailBattlePartyBlock
     {
         // A new list is filled so that the appends below go to it and not to the list returned by
         // GetUnits.
-        var list = GetUnits();
+        var sourceUnits = GetUnits();
         _units = new List<UnitData>();
-        foreach (var unitData in list)
+        foreach (var unitData in sourceUnits)
         {
             if (unitData.Total == 0) continue;
             _units.Add(unitData);
@@ -110,12 +110,12 @@ public class ReportMailUserUnitsBase : ReportMailBattlePartyBlock
         var addedIndex = 0;
 
         var layout = CreateLine();
-        var pos = 0;
+        var cardCount = 0;
 
         foreach (var unitData in _units)
         {
             // Types with no units, or fully lost ones when died units are not counted, get no
-            // card and are not counted in pos.
+            // card and are not counted in cardCount.
             if (unitData.Total == 0 || (!_countDiedUnits && unitData.Total == unitData.Lost))
             {
                 continue;
@@ -226,14 +226,14 @@ public class ReportMailUserUnitsBase : ReportMailBattlePartyBlock
             var unitItem = CreateUnitItem(unitData, unitTotal, unitLost, isMyUnit);
             layout.AddChild(unitItem);
             addedIndex++;
-            pos++;
+            cardCount++;
         }
 
         // addedIndex is the fill of the last row; it is passed on so padding continues that row.
-        AddEmptyUnits(pos, addedIndex, layout);
+        AddEmptyUnits(cardCount, addedIndex, layout);
 
         // Returns the number of cards placed.
-        return pos;
+        return cardCount;
     }
 
     protected virtual DynamicControl CreateUnitItem(UnitData unit, int unitTotal, int unitLost, bool isMyUnit)
@@ -250,40 +250,40 @@ public class ReportMailUserUnitsBase : ReportMailBattlePartyBlock
         _layoutType = LayoutType.Vertical;
         _total = 0;
         _lost = 0;
-        var pos = AddUnits();
-        UpdateTexts(pos, _lost, _total);
+        var cardCount = AddUnits();
+        UpdateTexts(cardCount, _lost, _total);
 
         Update();
     }
 
     protected virtual List<UnitData> GetUnits()
     {
-        List<UnitData> list = null;
+        List<UnitData> units = null;
         // Alliance mails always use the party's list. Otherwise the mail type picks the source,
         // and an unknown type logs a warning and returns null.
         if (Mail.IsAlliance)
         {
-            list = Party.Units.List;
+            units = Party.Units.List;
         }
         else
         {
             switch (Mail.Type)
             {
                 case MailType.Battle:
-                    list = Party.Units.List;
+                    units = Party.Units.List;
                     break;
                 case MailType.Reinforce:
-                    list = Mail.Reinforce.Sender.Units.List;
+                    units = Mail.Reinforce.Sender.Units.List;
                     break;
                 case MailType.Loot:
-                    list = Mail.Loot.Attacker.Units.List;
+                    units = Mail.Loot.Attacker.Units.List;
                     break;
                 default:
                     CoreBase.LogWarning("Unknown mail type " + Mail.Type);
                     break;
             }
         }
-        return list;
+        return units;
     }
 
     protected Dictionary<UnitId, int> AddReinforceUnits(List<UnitData> units)
