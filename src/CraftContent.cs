@@ -219,9 +219,9 @@ public class CraftContent : BuildingContentControl, ITabProgressContent
 
     void CheckCraft()
     {
-        foreach (KeyValuePair<string, Data.CraftData> keyValuePair in CoreBase.Game.User.CraftQueue)
+        foreach (KeyValuePair<string, Data.CraftData> queueEntry in CoreBase.Game.User.CraftQueue)
         {
-            CraftManagerOnCraftChanged(UpdateTypes.Add, keyValuePair.Key);
+            CraftManagerOnCraftChanged(UpdateTypes.Add, queueEntry.Key);
         }
     }
 
@@ -278,7 +278,7 @@ public class CraftContent : BuildingContentControl, ITabProgressContent
                     return;
                 }
 
-                CraftItemsCategory tmpCategory = null;
+                CraftItemsCategory matchingCategory = null;
                 Data.CraftData craftData = CoreBase.Game.User.CraftQueue[key];
                 DictionaryInfo.Armor armor = CoreBase.Game.Dictionary.Armors[craftData.Id];
 
@@ -289,21 +289,21 @@ public class CraftContent : BuildingContentControl, ITabProgressContent
                         continue;
                     }
 
-                    tmpCategory = _categories[i];
+                    matchingCategory = _categories[i];
                 }
 
-                if (tmpCategory == null)
+                if (matchingCategory == null)
                 {
                     return;
                 }
 
-                tmpCategory.AddProgress(craftData);
+                matchingCategory.AddProgress(craftData);
 
                 _scroll.UpdatePosition();
                 _scroll.Update();
-                if (_activeCategory != tmpCategory)
+                if (_activeCategory != matchingCategory)
                 {
-                    CategoryOnChangeCategoryEvent(tmpCategory);
+                    CategoryOnChangeCategoryEvent(matchingCategory);
                 }
                 break;
             case UpdateTypes.Remove:

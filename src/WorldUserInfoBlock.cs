@@ -94,18 +94,18 @@ public class WorldUserInfoBlock : DialogControl
     
     public void DignityClick()
     {
-        int plarePosition;
+        int kingdomId;
 
         // Uses the Z of the owner's phantom city when there is one, otherwise the Z of the
         // location itself.
         if (Data.WorldLocation.Data != null &&
             Data.WorldLocation.Data.User != null &&
             Data.WorldLocation.Data.User.CityPhantom != null)
-            plarePosition = Data.WorldLocation.Data.User.CityPhantom.Point.Z;
+            kingdomId = Data.WorldLocation.Data.User.CityPhantom.Point.Z;
         else
-            plarePosition = Data.WorldLocation.Point.Z;
+            kingdomId = Data.WorldLocation.Point.Z;
 
-        PanelManager.ShowWorldWonderPanel(null, plarePosition, true);
+        PanelManager.ShowWorldWonderPanel(null, kingdomId, true);
     }
 
     public override void Clean()
@@ -236,11 +236,11 @@ public class WorldUserInfoBlock : DialogControl
 
     private Data.UserStatistic _userStatistic;
 
-    private void EnemyManager_StatisticReceived(Data.UserStatistic v)
+    private void EnemyManager_StatisticReceived(Data.UserStatistic statistic)
     {
         // Unsubscribed first, so each request opens the panel at most once.
         CoreBase.Game.EnemyManager.StatisticReceived -= EnemyManager_StatisticReceived;
-        _userStatistic = v;
+        _userStatistic = statistic;
         var data = new PanelData();
         // The panel receives the statistics under the key user.
         data.Set("user", _userStatistic);

@@ -124,7 +124,7 @@ namespace BundleCaching
 					if (BundleCache.GetDiskFreeSpace() <= (ulong)www.bytes.Length)
 					{
 						if (Error != null)
-							Error("diskSpace");
+							Error(DISK_SPACE);
 						break;
 					}
 					try

@@ -25,7 +25,7 @@ namespace Data
         /// </summary>
         public void UpdateCurrentSkin(JSONNode data, DateTime recieveTime)
         {
-            Update((BaseData)new TimerData(data, recieveTime));
+            Update(new TimerData(data, recieveTime));
             DictionaryInfo.CityBoostSkin skin;
             if (CoreBase.Game.Dictionary.CitySkins.TryGetValue(data["sid"].AsInt, out skin))
             {
