@@ -190,15 +190,15 @@ public class CraftArmorImproveBlock : DynamicControl
 
     private void OnClickTarget()
     {
-		var value = new PanelData();
-		value.Set("epicPercent", _percentageBlock.EpicPercent);
-		value.Set("legendaryPercent", _percentageBlock.LegendaryPercent);
-		value.Set("magicPercent", _percentageBlock.Magic);
-        value.Set("unusualPercent", _percentageBlock.UnusualPercent);
-        value.Set("usualPercent", _percentageBlock.UsualPercen);
-        value.Set("simplePercent", _percentageBlock.SimplePercent);
+		var hintData = new PanelData();
+		hintData.Set("epicPercent", _percentageBlock.EpicPercent);
+		hintData.Set("legendaryPercent", _percentageBlock.LegendaryPercent);
+		hintData.Set("magicPercent", _percentageBlock.Magic);
+        hintData.Set("unusualPercent", _percentageBlock.UnusualPercent);
+        hintData.Set("usualPercent", _percentageBlock.UsualPercen);
+        hintData.Set("simplePercent", _percentageBlock.SimplePercent);
 
-        _hint.SetData(value);
+        _hint.SetData(hintData);
     }
 
     public void DonateImproveClick()
