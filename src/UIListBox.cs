@@ -192,22 +192,22 @@ public class UIListBox : UIWidget
 			}
 			else
 			{
-				int num = 0;
-				bool flag = true;
-				for (int num2 = _childs.Count - 1; num2 > beforePosition && num2 >= 0; num2--)
+				int heightAfter = 0;
+				bool allAfterWithinScroll = true;
+				for (int index = _childs.Count - 1; index > beforePosition && index >= 0; index--)
 				{
-					num += _childs[num2].UIWidget.height;
-					if (num2 > 0)
+					heightAfter += _childs[index].UIWidget.height;
+					if (index > 0)
 					{
-						num += ItemSpacing;
+						heightAfter += ItemSpacing;
 					}
-					if (num > ScrollAbsolutePosition)
+					if (heightAfter > ScrollAbsolutePosition)
 					{
-						flag = false;
+						allAfterWithinScroll = false;
 						break;
 					}
 				}
-				if (flag)
+				if (allAfterWithinScroll)
 				{
 					ScrollAbsolutePosition += item.UIWidget.height;
 				}
@@ -229,15 +229,15 @@ public class UIListBox : UIWidget
 			return;
 		}
 		_scrollFrame = Time.frameCount;
-		UIRoot uIRoot = root;
-		if ((bool)uIRoot)
+		UIRoot uiRoot = root;
+		if ((bool)uiRoot)
 		{
 			_scrollByUser = true;
 			if (Direction == ListDirection.BottomToTop)
 			{
-				delta = 0f - delta;
+				delta = -delta;
 			}
-			ScrollInternall((0f - delta) * (float)uIRoot.activeHeight * ScrollFactor);
+			ScrollInternall(-delta * (float)uiRoot.activeHeight * ScrollFactor);
 		}
 	}
 
@@ -252,12 +252,12 @@ public class UIListBox : UIWidget
 		if (DragEnabled)
 		{
 			_scrollByUser = true;
-			float num = delta.y / PanelManager.Instance.Scale;
+			float scrollDelta = delta.y / PanelManager.Instance.Scale;
 			if (Direction == ListDirection.BottomToTop)
 			{
-				num = 0f - num;
+				scrollDelta = -scrollDelta;
 			}
-			ScrollInternall(num);
+			ScrollInternall(scrollDelta);
 		}
 	}
 
@@ -273,10 +273,10 @@ public class UIListBox : UIWidget
 	protected override void OnAnchor()
 	{
 		Vector3 localPosition = cachedTransform.localPosition;
-		int num = width;
-		int num2 = height;
+		int oldWidth = width;
+		int oldHeight = height;
 		base.OnAnchor();
-		if (localPosition != cachedTransform.localPosition || num != width || num2 != height)
+		if (localPosition != cachedTransform.localPosition || oldWidth != width || oldHeight != height)
 		{
 			_needRebuild = true;
 		}
@@ -294,22 +294,22 @@ public class UIListBox : UIWidget
 			_scrollFix = 0f;
 		}
 		delta += _scrollFix;
-		float num = Mathf.Floor(delta);
-		_scrollFix = delta - num;
+		float wholeDelta = Mathf.Floor(delta);
+		_scrollFix = delta - wholeDelta;
 		_needScroll = true;
-		if (ScrollAbsolutePosition < 0 && num < 0f)
+		if (ScrollAbsolutePosition < 0 && wholeDelta < 0f)
 		{
 			_lastDelta = 0f;
-			ScrollAbsolutePosition += (int)((100f + Mathf.Max(ScrollAbsolutePosition, -100)) / 100f * num);
+			ScrollAbsolutePosition += (int)((100f + Mathf.Max(ScrollAbsolutePosition, -100)) / 100f * wholeDelta);
 		}
-		else if (ScrollAbsolutePosition > MaxScrollPosition && num > 0f)
+		else if (ScrollAbsolutePosition > MaxScrollPosition && wholeDelta > 0f)
 		{
 			_lastDelta = 0f;
-			ScrollAbsolutePosition += (int)((100f - Mathf.Min(ScrollAbsolutePosition - MaxScrollPosition, 100)) / 100f * num);
+			ScrollAbsolutePosition += (int)((100f - Mathf.Min(ScrollAbsolutePosition - MaxScrollPosition, 100)) / 100f * wholeDelta);
 		}
 		else
 		{
-			ScrollAbsolutePosition += (int)num;
+			ScrollAbsolutePosition += (int)wholeDelta;
 		}
 	}
 
@@ -394,7 +394,7 @@ public class UIListBox : UIWidget
 		}
 		_needRebuild = false;
 		TotalHeight = 0;
-		int num = 0;
+		int visibleCount = 0;
 		for (int i = 0; i < _childs.Count; i++)
 		{
 			DynamicControl dynamicControl = _childs[i];
@@ -406,12 +406,12 @@ public class UIListBox : UIWidget
 			else if (dynamicControl.Visible)
 			{
 				TotalHeight += dynamicControl.UIWidget.height;
-				num++;
+				visibleCount++;
 			}
 		}
-		if (num > 0)
+		if (visibleCount > 0)
 		{
-			TotalHeight += (num - 1) * ItemSpacing;
+			TotalHeight += (visibleCount - 1) * ItemSpacing;
 		}
 		if (TotalHeight < height)
 		{
@@ -445,59 +445,58 @@ public class UIListBox : UIWidget
 			_needScrollToPageIndex = false;
 			_needScrollRelative = false;
 			_needScrollToItem = false;
-			bool flag = _scrollItemIndex >= 0;
-			if (flag)
+			if (_scrollItemIndex >= 0)
 			{
 				ScrollAbsolutePosition = 0;
-				int num = _scrollItemIndex - 1;
-				int num2 = _childs.Count - 1;
-				int num3 = 0;
+				int stopIndex = _scrollItemIndex - 1;
+				int lastIndex = _childs.Count - 1;
+				int index = 0;
 				DynamicControl dynamicControl = null;
-				while (num3 < num && num3 < num2)
+				while (index < stopIndex && index < lastIndex)
 				{
-					dynamicControl = ((Direction != ListDirection.TopToBottom) ? _childs[num2 - num3] : _childs[num3]);
+					dynamicControl = ((Direction != ListDirection.TopToBottom) ? _childs[lastIndex - index] : _childs[index]);
 					if (dynamicControl.Visible)
 					{
 						ScrollAbsolutePosition += dynamicControl.UIWidget.height;
 						ScrollAbsolutePosition += ItemSpacing;
 					}
-					num3++;
+					index++;
 				}
-				if (num3 < _scrollItemIndex && num3 < _childs.Count && dynamicControl != null && dynamicControl.Visible)
+				if (index < _scrollItemIndex && index < _childs.Count && dynamicControl != null && dynamicControl.Visible)
 				{
 					ScrollAbsolutePosition += dynamicControl.UIWidget.height;
 				}
 			}
 			else
 			{
-				int num4 = -_scrollItemIndex;
-				int num5 = _childs.Count - 1;
-				if (num4 == num5)
+				int targetIndex = -_scrollItemIndex;
+				int lastIndex = _childs.Count - 1;
+				if (targetIndex == lastIndex)
 				{
 					ScrollAbsolutePosition = MaxScrollPosition;
 				}
 				else
 				{
-					int num6 = 0;
-					for (int i = 0; i < num5; i++)
+					int itemTop = 0;
+					for (int i = 0; i < lastIndex; i++)
 					{
-						DynamicControl dynamicControl2 = ((Direction != ListDirection.TopToBottom) ? _childs[num5 - i] : _childs[i]);
-						if (dynamicControl2.Visible)
+						DynamicControl child = ((Direction != ListDirection.TopToBottom) ? _childs[lastIndex - i] : _childs[i]);
+						if (child.Visible)
 						{
-							if (i == num4)
+							if (i == targetIndex)
 							{
-								if (num6 < ScrollAbsolutePosition)
+								if (itemTop < ScrollAbsolutePosition)
 								{
-									ScrollAbsolutePosition = num6;
+									ScrollAbsolutePosition = itemTop;
 								}
-								else if (num6 + dynamicControl2.UIWidget.height > ScrollAbsolutePosition + height)
+								else if (itemTop + child.UIWidget.height > ScrollAbsolutePosition + height)
 								{
-									ScrollAbsolutePosition += num6 + dynamicControl2.UIWidget.height - (ScrollAbsolutePosition + height);
+									ScrollAbsolutePosition += itemTop + child.UIWidget.height - (ScrollAbsolutePosition + height);
 								}
 								break;
 							}
-							num6 += dynamicControl2.UIWidget.height;
-							num6 += ItemSpacing;
+							itemTop += child.UIWidget.height;
+							itemTop += ItemSpacing;
 						}
 					}
 				}
@@ -519,80 +518,80 @@ public class UIListBox : UIWidget
 			_updateChilds = false;
 			if (Direction == ListDirection.TopToBottom)
 			{
-				int num7 = 0;
-				bool flag2 = false;
+				int itemY = 0;
+				bool hasPrevious = false;
 				for (int j = 0; j < _childs.Count; j++)
 				{
-					DynamicControl dynamicControl3 = _childs[j];
-					if (!dynamicControl3.Instance)
+					DynamicControl child = _childs[j];
+					if (!child.Instance)
 					{
 						continue;
 					}
-					Vector3 localPosition = dynamicControl3.Instance.transform.localPosition;
-					if (!dynamicControl3.Visible)
+					Vector3 localPosition = child.Instance.transform.localPosition;
+					if (!child.Visible)
 					{
-						Vector3 lhs = new Vector3(5000f, 0f, 0f);
-						if (!NGUIMath.IsEqual(localPosition, lhs) && !dynamicControl3.Visible)
+						Vector3 hiddenPosition = new Vector3(5000f, 0f, 0f);
+						if (!NGUIMath.IsEqual(localPosition, hiddenPosition) && !child.Visible)
 						{
-							dynamicControl3.Instance.transform.localPosition = lhs;
+							child.Instance.transform.localPosition = hiddenPosition;
 						}
 						continue;
 					}
-					Vector3 localPosition2 = dynamicControl3.Instance.transform.localPosition;
-					localPosition2.x = LeftMargin;
-					localPosition2.y = num7;
-					UpdateWidgetPosition(dynamicControl3, ref localPosition2);
-					if (flag2)
+					Vector3 newPosition = child.Instance.transform.localPosition;
+					newPosition.x = LeftMargin;
+					newPosition.y = itemY;
+					UpdateWidgetPosition(child, ref newPosition);
+					if (hasPrevious)
 					{
-						localPosition2.y -= ItemSpacing;
+						newPosition.y -= ItemSpacing;
 					}
-					if (!NGUIMath.IsEqual(localPosition, localPosition2))
+					if (!NGUIMath.IsEqual(localPosition, newPosition))
 					{
-						dynamicControl3.Instance.transform.localPosition = localPosition2;
+						child.Instance.transform.localPosition = newPosition;
 					}
-					num7 -= dynamicControl3.UIWidget.height;
-					if (flag2)
+					itemY -= child.UIWidget.height;
+					if (hasPrevious)
 					{
-						num7 -= ItemSpacing;
+						itemY -= ItemSpacing;
 					}
-					flag2 = true;
+					hasPrevious = true;
 				}
 			}
 			else
 			{
-				int num8 = height;
-				bool flag3 = false;
-				for (int num9 = _childs.Count - 1; num9 >= 0; num9--)
+				int itemY = height;
+				bool hasPrevious = false;
+				for (int index = _childs.Count - 1; index >= 0; index--)
 				{
-					DynamicControl dynamicControl4 = _childs[num9];
-					if (!dynamicControl4.Instance)
+					DynamicControl child = _childs[index];
+					if (!child.Instance)
 					{
 						continue;
 					}
-					Vector3 localPosition3 = dynamicControl4.Instance.transform.localPosition;
-					if (!dynamicControl4.Visible)
+					Vector3 localPosition = child.Instance.transform.localPosition;
+					if (!child.Visible)
 					{
 						continue;
 					}
-					Vector3 localPosition4 = dynamicControl4.Instance.transform.localPosition;
-					localPosition4.x = LeftMargin;
-					localPosition4.y = -num8;
-					UpdateWidgetPosition(dynamicControl4, ref localPosition4);
-					if (flag3)
+					Vector3 newPosition = child.Instance.transform.localPosition;
+					newPosition.x = LeftMargin;
+					newPosition.y = -itemY;
+					UpdateWidgetPosition(child, ref newPosition);
+					if (hasPrevious)
 					{
-						localPosition4.y += ItemSpacing;
+						newPosition.y += ItemSpacing;
 					}
-					localPosition4.y += dynamicControl4.UIWidget.height;
-					if (!NGUIMath.IsEqual(localPosition3, localPosition4))
+					newPosition.y += child.UIWidget.height;
+					if (!NGUIMath.IsEqual(localPosition, newPosition))
 					{
-						dynamicControl4.Instance.transform.localPosition = localPosition4;
+						child.Instance.transform.localPosition = newPosition;
 					}
-					num8 -= dynamicControl4.UIWidget.height;
-					if (flag3)
+					itemY -= child.UIWidget.height;
+					if (hasPrevious)
 					{
-						num8 -= ItemSpacing;
+						itemY -= ItemSpacing;
 					}
-					flag3 = true;
+					hasPrevious = true;
 				}
 			}
 		}
