@@ -165,20 +165,20 @@ public class BarrackRemoveUnitBlock : ImproveBlock
 			return;
 		}
 		DictionaryInfo.Unit unit = CoreBase.Game.Dictionary.Units[unitId];
-		int num;
+		int ownedCount;
 		Data.UnitData data;
 		if (CoreBase.Game.User.CurrentCity.Units.TryGetValue(unit.Id, out data))
 		{
-			num = data.Count;
+			ownedCount = data.Count;
 		}
 		else
 		{
-			num = 0;
+			ownedCount = 0;
 		}
-		this.Slider.Init(selectedUnits, num, 1, this, new System.Action(this.UnitsUpdated), "{0}");
+		this.Slider.Init(selectedUnits, ownedCount, 1, this, new System.Action(this.UnitsUpdated), "{0}");
 	}
 
-	private void KeyboardVisibleChangedHandler(bool v)
+	private void KeyboardVisibleChangedHandler(bool visible)
 	{
 		// Every subscribed block receives the keyboard event, so this one acts only while it is
 		// active and its own input field holds the NGUI selection.
@@ -186,13 +186,13 @@ public class BarrackRemoveUnitBlock : ImproveBlock
 		{
 			return;
 		}
-		UIInputEx componentInChildren = Instance.GetComponentInChildren<UIInputEx>();
-		if (!componentInChildren)
+		UIInputEx input = Instance.GetComponentInChildren<UIInputEx>();
+		if (!input)
 		{
 			CoreBase.LogWarning("Failed to fint UIInputEx");
 			return;
 		}
-		if (UIInputBase.selection != componentInChildren)
+		if (UIInputBase.selection != input)
 		{
 			return;
 		}
@@ -202,17 +202,17 @@ public class BarrackRemoveUnitBlock : ImproveBlock
 			CoreBase.LogWarning("Failed to find parent ListBox");
 			return;
 		}
-		listBox.AllowAnyScrollPosition = v;
+		listBox.AllowAnyScrollPosition = visible;
 		if (this._keyboardVisibleCoroutine != null)
 		{
 			PanelManager.Instance.StopCoroutine(this._keyboardVisibleCoroutine);
 		}
 		this._keyboardVisibleCoroutine = null;
-		if (!v)
+		if (!visible)
 		{
 			return;
 		}
-		PanelManager.Instance.StartCoroutine(this._keyboardVisibleCoroutine = Helper.KeyboardShowCoroutine(listBox, componentInChildren.transform, 0));
+		PanelManager.Instance.StartCoroutine(this._keyboardVisibleCoroutine = Helper.KeyboardShowCoroutine(listBox, input.transform, 0));
 	}
 
 	protected override void UpdateControls()

@@ -34,8 +34,8 @@ public class CurrentQuests
         {
             foreach (QuestCategory category in Enum.GetValues(typeof (QuestCategory)))
             {
-                ICollection<DictionaryInfo.QuestBase> q;
-                if (_categoryQuests.TryGetValue(category, out q) && q.Count != 0)
+                ICollection<DictionaryInfo.QuestBase> categoryQuests;
+                if (_categoryQuests.TryGetValue(category, out categoryQuests) && categoryQuests.Count != 0)
                     return false;
             }
 
@@ -151,10 +151,10 @@ public class CurrentQuests
             var isEnabled = quest.Enabled;
             var isQuestActive = GetQuestStatus(quest.Id) == QuestStatus.Active ||
                                 GetQuestStatus(quest.Id) == QuestStatus.Completed;
-            var isRecommended = quest != Recommended;
+            var isNotRecommended = quest != Recommended;
             var isAchievement = quest.Id == 986;
 
-            if (!isEnabled || !isQuestActive || !isRecommended || isAchievement) continue;
+            if (!isEnabled || !isQuestActive || !isNotRecommended || isAchievement) continue;
 
             ICollection<DictionaryInfo.QuestBase> categoryQuests = _categoryQuests[quest.Category];
             if (categoryQuests.Count == MAX_COMPLETE_QUESTS_COUNT)

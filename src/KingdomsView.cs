@@ -142,14 +142,14 @@ public partial class KingdomsView : MapView {
             StopCoroutine(zoomCoroutine);
         }
         // There are no semi trasparent objects, so detect only solid.
-        InteractiveMapObject obj = null;
+        InteractiveMapObject mapObject = null;
         var worldPosition = Camera.main.ScreenToWorldPoint(position);
         // A circle with a radius of float.Epsilon works as a point test.
         var collider = Physics2D.OverlapCircle(worldPosition, float.Epsilon);
         if (collider != null) {
-            obj = collider.GetComponentInParent<InteractiveMapObject>();
-            if (obj != null) {
-                obj.OnClick(); // If we clicked on the city, we call it and are done here.
+            mapObject = collider.GetComponentInParent<InteractiveMapObject>();
+            if (mapObject != null) {
+                mapObject.OnClick(); // If we clicked on the city, we call it and are done here.
                 return;
             }
         }
@@ -351,14 +351,14 @@ public partial class KingdomsView : MapView {
     /// panel on UpPanel; the close handler always turns it off. Both handlers ignore events while
     /// another view is current.
     /// </summary>
-    private void PanelManager_PanelOpened(DynamicControl v) {
+    private void PanelManager_PanelOpened(DynamicControl panel) {
         if (ViewSwitcher.Instance.CurrentView != this)
             return;
         if (PanelManager.Instance.GetPanel<CompetitionInfoPanel>() != null && Ngui.gui.UpPanel.IsFullscreen)
             Ngui.gui.UpPanel.KingdomsViewResPanelEnable = true;
     }
 
-    private void PanelManager_PanelClosed(DynamicControl v) {
+    private void PanelManager_PanelClosed(DynamicControl panel) {
         if (ViewSwitcher.Instance.CurrentView != this)
             return;
         Ngui.gui.UpPanel.KingdomsViewResPanelEnable = false;

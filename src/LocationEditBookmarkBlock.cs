@@ -450,19 +450,19 @@ public class LocationEditBookmarkBlock : DialogControl
 	{
 		DictionaryInfo.Item item = null;
 
-		foreach (KeyValuePair<int, DictionaryInfo.Item> data in CoreBase.Game.Dictionary.Items)
+		foreach (KeyValuePair<int, DictionaryInfo.Item> entry in CoreBase.Game.Dictionary.Items)
 		{
-			if (data.Value.ItemGroup != Braredex.Vikings.Server.API.Dictionary.ItemGroup.Special)
+			if (entry.Value.ItemGroup != Braredex.Vikings.Server.API.Dictionary.ItemGroup.Special)
 			{
 				continue;
 			}
 
-			if (data.Value.Type != Braredex.Vikings.Server.API.Dictionary.ItemType.BookmarkLimitDialogCommand)
+			if (entry.Value.Type != Braredex.Vikings.Server.API.Dictionary.ItemType.BookmarkLimitDialogCommand)
 			{
 				continue;
 			}
 
-			item = data.Value;
+			item = entry.Value;
 		}
 
 		var bookmarkItem = DataHelper.GetUserItem(item.Id);
