@@ -21,11 +21,11 @@ public class EnvelopContent : MonoBehaviour
 	public void Execute()
 	{
 		Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(base.transform.parent, base.transform, false);
-		float num = bounds.min.x + (float)padLeft;
-		float num2 = bounds.min.y + (float)padBottom;
-		float num3 = bounds.max.x + (float)padRight;
-		float num4 = bounds.max.y + (float)padTop;
-		UIWidget uIWidget = GetComponent<UIWidget>();
-		uIWidget.SetRect(num, num2, num3 - num, num4 - num2);
+		float left = bounds.min.x + (float)padLeft;
+		float bottom = bounds.min.y + (float)padBottom;
+		float right = bounds.max.x + (float)padRight;
+		float top = bounds.max.y + (float)padTop;
+		UIWidget widget = GetComponent<UIWidget>();
+		widget.SetRect(left, bottom, right - left, top - bottom);
 	}
 }

@@ -87,17 +87,17 @@ public class KingdomsCompetitionBonusItemsBlock : DynamicControl
 
 		if (_competition != null && _competition.ReceivedPresents == false && _competition.Presents != null && _competition.Presents.Count > 1)
 		{
-			var item = _competition.Presents[0];
-			SetImage(ItemIcon1Property, CoreBase.Game.Dictionary.Items[item.ItemId].IconURL);
+			var firstPresent = _competition.Presents[0];
+			SetImage(ItemIcon1Property, CoreBase.Game.Dictionary.Items[firstPresent.ItemId].IconURL);
 
-			var item2 = _competition.Presents[1];
-			SetImage(ItemIcon2Property, CoreBase.Game.Dictionary.Items[item2.ItemId].IconURL);
+			var secondPresent = _competition.Presents[1];
+			SetImage(ItemIcon2Property, CoreBase.Game.Dictionary.Items[secondPresent.ItemId].IconURL);
 
 			Text = string.Format("[dca563]" + Language.KingdomsWar.YouGetItemsForTakingPartInTheCompetition + "[-]",
-				ItemColor + Language.Items.Name[item.ItemId] + "[-]",
-				CountColor + item.Value + "[-]",
-				ItemColor + Language.Items.Name[item2.ItemId] + "[-]",
-				CountColor + item2.Value + "[-]");
+				ItemColor + Language.Items.Name[firstPresent.ItemId] + "[-]",
+				CountColor + firstPresent.Value + "[-]",
+				ItemColor + Language.Items.Name[secondPresent.ItemId] + "[-]",
+				CountColor + secondPresent.Value + "[-]");
 
 			TakeBtnClickText = Language.Common.Take;
 

@@ -110,14 +110,14 @@ internal class SelectAssaultStartTimeContent : global::DynamicControl {
 		// for a tile to be highlighted and for the send block's lookup.
 		this._currentTimeIndex = (!this.Data.Contain("tabIndex")) ? 1 : this.Data.Get<int>("tabIndex");
 		this._tiles = new List<AssaultStartTimeItem>();
-		foreach (KeyValuePair<int, int> current in global::CoreBase.Game.Dictionary.AssaultTimers)
+		foreach (KeyValuePair<int, int> timer in global::CoreBase.Game.Dictionary.AssaultTimers)
 		{
 			// Constructor arguments are the timer key and whether it is the selected one, matching
 			// AssaultStartTimeItem(int, bool).
 			AssaultStartTimeItem assaultStartTimeItem = global::IoCSetup.Resolve<AssaultStartTimeItem>(new object[]
 			{
-				current.Key,
-				current.Key == this._currentTimeIndex
+				timer.Key,
+				timer.Key == this._currentTimeIndex
 			});
 			assaultStartTimeItem.OnClickEvent += this.OnItemClickHandler;
 			this.AddChild(assaultStartTimeItem, -1);

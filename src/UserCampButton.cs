@@ -29,15 +29,15 @@ public class UserCampButton : UserMarchButton
 		{
 			CityData currentCity = CoreBase.Game.User.CurrentCity;
 
-			int num = 0;
+			int marchCount = 0;
 			foreach (System.Collections.Generic.KeyValuePair<string, Data.MarchData> entry in currentCity.March)
 			{
-				num += this.CanAddMarch(entry.Value) ? 1 : 0;
+				marchCount += this.CanAddMarch(entry.Value) ? 1 : 0;
 			}
-			num += currentCity.ReinforceMarch.Count;
+			marchCount += currentCity.ReinforceMarch.Count;
 
-			this.Count = num;
-			this.Visible = (num > 0);
+			this.Count = marchCount;
+			this.Visible = (marchCount > 0);
 			Ngui.gui.Common.UpdateRightBottomButtons();
 		}
 	}

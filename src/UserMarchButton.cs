@@ -61,12 +61,12 @@ public class UserMarchButton : OutdoorMapControl
 		}
 		else
 		{
-			int num = 0;
+			int marchCount = 0;
 			CityData currentCity = CoreBase.Game.User.CurrentCity;
 			foreach (KeyValuePair<string, MarchData> entry in currentCity.March)
-				num += this.CanAddMarch(entry.Value) ? 1 : 0;
-			this.Count = num;
-			this.Visible = (num > 0);
+				marchCount += this.CanAddMarch(entry.Value) ? 1 : 0;
+			this.Count = marchCount;
+			this.Visible = (marchCount > 0);
 			Ngui.gui.Common.UpdateRightBottomButtons();
 		}
 	}
