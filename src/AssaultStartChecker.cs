@@ -89,20 +89,20 @@ public class AssaultStartChecker : IDisposable
         CoreBase.Server.Assault.StartAssault(AssaultData.Id, CoreBase.Game.User.CurrentCityId);
     }
 
-    private void AssaultUpdateHandler(AssaultData asssultData)
+    private void AssaultUpdateHandler(AssaultData assaultData)
     {
-        if (asssultData.Id != AssaultData.Id)
+        if (assaultData.Id != AssaultData.Id)
         {
             return;
         }
         // The held AssaultData is updated in place. Parties of users listed in RemoveUsersId are
         // dropped by user id, so their units leave the total.
-        AssaultData.Update(asssultData);
-        if (_partiesDic != null && asssultData.RemoveUsersId != null)
+        AssaultData.Update(assaultData);
+        if (_partiesDic != null && assaultData.RemoveUsersId != null)
         {
-            for (int i = 0; i < asssultData.RemoveUsersId.Count; i++)
+            for (int i = 0; i < assaultData.RemoveUsersId.Count; i++)
             {
-                _partiesDic.Remove(asssultData.RemoveUsersId[i]);        
+                _partiesDic.Remove(assaultData.RemoveUsersId[i]);        
             }
         }
         Update();

@@ -30,11 +30,11 @@ public class GUIObjectRenderer : MonoBehaviour
         var isEnabled = false;
         for (var i = 0; i < _instance._objects.Length; ++i)
         {
-            var obj = _instance._objects[i];
-            if (!obj.Object) continue;
+            var entry = _instance._objects[i];
+            if (!entry.Object) continue;
 
-            isEnabled |= obj.Type == _activeType;
-            obj.Object.SetActive(obj.Type == _activeType);
+            isEnabled |= entry.Type == _activeType;
+            entry.Object.SetActive(entry.Type == _activeType);
         }
 
         if (!_camera) return;

@@ -74,10 +74,10 @@ public class MarchView : MonoBehaviour
         }
         else
         {
-            Vector2 val = normDir.normalized;
+            Vector2 direction = normDir.normalized;
 
-            startPositionPadding = startPosition - val * Padding;
-            endPositionPadding = endPosition + val * Padding;
+            startPositionPadding = startPosition - direction * Padding;
+            endPositionPadding = endPosition + direction * Padding;
         }
         UpdateArrow();
         UpdateWalkers();
@@ -185,7 +185,7 @@ public class MarchView : MonoBehaviour
 
             if (currentPrefab != null)
             {
-                instantiatedUnits = (GameObject)Instantiate(currentPrefab);
+                instantiatedUnits = Instantiate(currentPrefab);
                 instantiatedUnits.name = currentPrefab.name;
                 if (instantiatedUnits != null)
                 {

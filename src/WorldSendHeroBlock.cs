@@ -160,12 +160,12 @@ public abstract class WorldSendHeroBlock : DynamicControl
         var shaderBw = UnityEngine.Shader.Find("Unlit/BW");
         for (var index = 0; index < sprites.Length; index++)
         {
-            var s = sprites[index];
+            var sprite = sprites[index];
             if (make)
             {
                 // The loop stops at the first sprite that already uses the BW shader, leaving the
                 // sprites after it unchanged.
-                if (s.shader && s.shader.name == shaderBw.name) 
+                if (sprite.shader && sprite.shader.name == shaderBw.name) 
                     break;
                 sprites[index].shader = shaderBw;
             }
