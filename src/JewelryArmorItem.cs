@@ -193,11 +193,11 @@ public class JewelryArmorItem : DynamicControl
         {
             ArmorJewelData jewelData = null;
 
-            foreach (ArmorJewelData ar in _data.Jewels)
+            foreach (ArmorJewelData jewel in _data.Jewels)
             {
-                if (ar.SlotId == i)
+                if (jewel.SlotId == i)
                 {
-                    jewelData = ar;
+                    jewelData = jewel;
                 }
             }
 

@@ -31,8 +31,8 @@ public class NewsData : BaseData, System.IComparable
         {
             foreach (SimpleJson.JSONNode node in _data["cap"].AsArray)
             {
-                var l = node["l"].Value;
-                if (!l.Equals(LanguageInitializer.currentLang))
+                var language = node["l"].Value;
+                if (!language.Equals(LanguageInitializer.currentLang))
                     continue;
                 return node["t"].Value;
             }
@@ -46,8 +46,8 @@ public class NewsData : BaseData, System.IComparable
         {
             foreach (SimpleJson.JSONNode node in _data["sds"].AsArray)
             {
-                var l = node["l"].Value;
-                if (!l.Equals(LanguageInitializer.currentLang))
+                var language = node["l"].Value;
+                if (!language.Equals(LanguageInitializer.currentLang))
                     continue;
                 return node["t"].Value;
             }
@@ -61,8 +61,8 @@ public class NewsData : BaseData, System.IComparable
         {
             foreach (SimpleJson.JSONNode node in _data["des"].AsArray)
             {
-                var l = node["l"].Value;
-                if (l.Equals(LanguageInitializer.currentLang))
+                var language = node["l"].Value;
+                if (language.Equals(LanguageInitializer.currentLang))
                     return node["t"].Value;
             }
             return string.Empty;

@@ -254,8 +254,8 @@ public class ReportMailUserUnitsItem : ReportMailBattleBlock
 
             // This falls back to _unit.Lost when either _unit.Total or _unitLost is -1; the test
             // is on the unit's Total, not on _unitTotal.
-            var unitLostTemp = (_unit.Total != -1 && _unitLost != -1 ? _unitLost : _unit.Lost);
-            Value = Helper.FormatNumberWithSeparator((_unitTotal != -1 ? _unitTotal : _unit.Total) - unitLostTemp);
+            var lostCount = (_unit.Total != -1 && _unitLost != -1 ? _unitLost : _unit.Lost);
+            Value = Helper.FormatNumberWithSeparator((_unitTotal != -1 ? _unitTotal : _unit.Total) - lostCount);
         }
         else
         {
@@ -264,10 +264,10 @@ public class ReportMailUserUnitsItem : ReportMailBattleBlock
             Value = GetFirstColor() + FormatLost(unitLost) + "[-]" +
                     GetSecondColor() + "/" + Helper.ConvertIntNumberToString(_unitTotal != -1 ? _unitTotal : _unit.Total) + "[-]";
 
-            var unitLostPercentTemp = _unit.Total != -1 && _unitLost != -1 ? _unitLost : _unit.Lost;
+            var lostCount = _unit.Total != -1 && _unitLost != -1 ? _unitLost : _unit.Lost;
             // Example: 50 of 200 gives 0.25; a Total of 0 or less gives 0 and so avoids a division
             // by zero.
-            ScrollValue = (_unit.Total > 0 ? (float) unitLostPercentTemp/_unit.Total : 0);
+            ScrollValue = (_unit.Total > 0 ? (float) lostCount/_unit.Total : 0);
         }
     }
     
@@ -314,13 +314,13 @@ public class ReportMailUserUnitsItem : ReportMailBattleBlock
             }
         }
 
-        var unitLostPercent = 0;
+        var lostCount = 0;
         if (!_unitViewIsSimple)
         {
             ExtendedView = true;
 
-            unitLostPercent = _unit.Total != -1 && _unitLost != -1 ? _unitLost : _unit.Lost;
-            Value = Helper.FormatNumberWithSeparator((_unitTotal != -1 ? _unitTotal : _unit.Total) - unitLostPercent);
+            lostCount = _unit.Total != -1 && _unitLost != -1 ? _unitLost : _unit.Lost;
+            Value = Helper.FormatNumberWithSeparator((_unitTotal != -1 ? _unitTotal : _unit.Total) - lostCount);
         }
         else
         {
@@ -335,8 +335,8 @@ public class ReportMailUserUnitsItem : ReportMailBattleBlock
                 Value = GetFirstColor() + FormatLost(unitLost) + "[-]" +
                         GetSecondColor() + "/" + Helper.ConvertIntNumberToString(_unitTotal != -1 ? _unitTotal : _unit.Total) + "[-]";
 
-                unitLostPercent = _unit.Total != -1 && _unitLost != -1 ? _unitLost : _unit.Lost;
-                ScrollValue = (_unit.Total > 0 ? (float) unitLostPercent/_unit.Total : 0);
+                lostCount = _unit.Total != -1 && _unitLost != -1 ? _unitLost : _unit.Lost;
+                ScrollValue = (_unit.Total > 0 ? (float) lostCount/_unit.Total : 0);
             }
         }
     }

@@ -61,11 +61,11 @@ public class TabsUIListBox : UIWidget
     protected override void OnAnchor()
     {
         var localPosition = cachedTransform.localPosition;
-        var p = width;
-        var l = height;
+        var oldWidth = width;
+        var oldHeight = height;
         base.OnAnchor();
 
-        if (localPosition != cachedTransform.localPosition || p != width || l != height)
+        if (localPosition != cachedTransform.localPosition || oldWidth != width || oldHeight != height)
         {
             _needRebuild = true;
         }
@@ -125,7 +125,7 @@ public class TabsUIListBox : UIWidget
         if (beforePosition != -1)
         {
             var pos = 0;
-            var check = true;
+            var allBeforeWithinScroll = true;
             for (var i = 0; i < beforePosition && i < _childs.Count; i++)
             {
                 pos += _childs[i].width;
@@ -136,12 +136,12 @@ public class TabsUIListBox : UIWidget
 
                 if (pos > _scrollAbsolutePosition)
                 {
-                    check = false;
+                    allBeforeWithinScroll = false;
                     break;
                 }
             }
 
-            if (check)
+            if (allBeforeWithinScroll)
             {
                 _scrollAbsolutePosition += item.width;
             }
@@ -244,30 +244,30 @@ public class TabsUIListBox : UIWidget
         {
             return;
         }
-        var s = Math.Round(_scrollAbsolutePosition);
+        var roundedPosition = Math.Round(_scrollAbsolutePosition);
         float newPos = 0;
         var step = 0f;
 
         if (_lastDelta.x > 5f)
         {
-            newPos = (int)(Math.Floor(s / _itemSize)) * _itemSize;
+            newPos = (int)(Math.Floor(roundedPosition / _itemSize)) * _itemSize;
         }
         else if (_lastDelta.x < -5f)
         {
-            newPos = (int)(Math.Ceiling(s / _itemSize)) * _itemSize;
+            newPos = (int)(Math.Ceiling(roundedPosition / _itemSize)) * _itemSize;
         }
         else
         {
-            newPos = (int)(Math.Round(s / _itemSize)) * _itemSize;
+            newPos = (int)(Math.Round(roundedPosition / _itemSize)) * _itemSize;
         }
 
-        if ((int)newPos == (int)s)
+        if ((int)newPos == (int)roundedPosition)
         {
-            SelectItem((int)(Math.Round(s / _itemSize)));
+            SelectItem((int)(Math.Round(roundedPosition / _itemSize)));
             return;
         }
 
-        step = ((int)(newPos - s)) / _scrollAutoSpeed;
+        step = ((int)(newPos - roundedPosition)) / _scrollAutoSpeed;
 
         if (_scrollAbsolutePosition + step > _maxScrollPosition || _scrollAbsolutePosition + step < 0)
         {
@@ -315,10 +315,10 @@ public class TabsUIListBox : UIWidget
             _needScrollToItem = false;
 
             _scrollAbsolutePosition = 0;
-            var num = _scrollItemIndex - 1;
+            var stopIndex = _scrollItemIndex - 1;
             var last = _childs.Count - 1;
             var n = 0;
-            for (n = 0; n < num && n < last; n++)
+            for (n = 0; n < stopIndex && n < last; n++)
             {
                 _scrollAbsolutePosition += (Direction == ListDirection.LeftToRight ? _childs[n].width : _childs[last - n].width);
                 _scrollAbsolutePosition += ItemSpacing;
