@@ -463,9 +463,9 @@ public class ChatPlayerInformationBlock : DynamicControl
         _allianceId = data.Id;
         // Scans the members for the sender; the crest is read and set inside the loop once the
         // sender is found.
-        foreach (var item in data.Members.List)
+        foreach (var member in data.Members.List)
         {
-            if (item.User.Id != _chatData.UserId)
+            if (member.User.Id != _chatData.UserId)
             {
                 continue;
             }

@@ -124,7 +124,7 @@ public class HeroStatisticExpBarControl : HeroSpellPowerBarControl
         UpdateData();
     }
 
-    private void HeroLevelChangedHandler(int obj)
+    private void HeroLevelChangedHandler(int level)
     {
         UpdateData();
     }

@@ -7,14 +7,14 @@ using UnityEngine;
 public class NGUIHeightBinding : TwoWayCustomBindingTemplate<int> {
     public override int GetValue()
     {
-        UIWidget w = transform.GetComponent<UIWidget>();
+        UIWidget widget = transform.GetComponent<UIWidget>();
 
-        return w.height;
+        return widget.height;
     }
 
     protected override void ApplyNewValue(int newValue)
     {
-        UIWidget w = transform.GetComponent<UIWidget>();
-        w.height = newValue;
+        UIWidget widget = transform.GetComponent<UIWidget>();
+        widget.height = newValue;
     }
 }

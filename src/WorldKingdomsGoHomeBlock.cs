@@ -54,11 +54,11 @@ public class WorldKingdomsGoHomeBlock : DynamicControl
     {
         get
         {
-            Transform t = Instance.transform.Find("Text");
-            Bounds b = NGUIMath.CalculateRelativeWidgetBounds(t);
-            int h = (int)b.size.y;
+            Transform textTransform = Instance.transform.Find("Text");
+            Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(textTransform);
+            int textHeight = (int)bounds.size.y;
 
-            _preferableSizeController.SetParameter("messageHeight", h);
+            _preferableSizeController.SetParameter("messageHeight", textHeight);
 
             return base.PreferableSize;
         }
