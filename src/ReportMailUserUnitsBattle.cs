@@ -287,7 +287,7 @@ public class ReportMailUserUnitsBattle : ReportMailUserUnitsBase
 
     protected virtual int GetItemHeight()
     {
-        return 166;
+        return ReportMailUserUnitsItem.HEIGHT;
     }
 
     protected virtual int GetAdditionalHeight()
