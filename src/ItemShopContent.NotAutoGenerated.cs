@@ -144,17 +144,17 @@ public class ItemShopContent : VerticalDynamicContent
 		{
 			return;
 		}
-		int num = 0;
-		foreach (KeyValuePair<int, ItemData> item3 in CoreBase.Game.User.Items)
+		int groupItemCount = 0;
+		foreach (KeyValuePair<int, ItemData> userItem in CoreBase.Game.User.Items)
 		{
-			DictionaryInfo.Item item = CoreBase.Game.Dictionary.Items[item3.Key];
+			DictionaryInfo.Item item = CoreBase.Game.Dictionary.Items[userItem.Key];
 			if (item.ItemGroup == _group)
 			{
-				num++;
+				groupItemCount++;
 			}
 		}
-		_messageSpacing.Visible = num == 0;
-		_message.Visible = num == 0;
+		_messageSpacing.Visible = groupItemCount == 0;
+		_message.Visible = groupItemCount == 0;
 		if (_message.Visible)
 		{
 			RectChanged();
@@ -173,20 +173,20 @@ public class ItemShopContent : VerticalDynamicContent
 		int i = 0;
 		_shopItems = _list.GetChilds<ShopItem>();
 		ItemType itemType = Data.Get<ItemType>("itemType");
-		int num = 0;
-		List<DictionaryInfo.Item> list = new List<DictionaryInfo.Item>();
-		foreach (KeyValuePair<int, DictionaryInfo.Item> item3 in CoreBase.Game.Dictionary.Items)
+		int shownCount = 0;
+		List<DictionaryInfo.Item> groupItems = new List<DictionaryInfo.Item>();
+		foreach (KeyValuePair<int, DictionaryInfo.Item> entry in CoreBase.Game.Dictionary.Items)
 		{
-			DictionaryInfo.Item item = item3.Value;
+			DictionaryInfo.Item item = entry.Value;
 			if (item.ItemGroup == group && (itemType == ItemType.None || item.Type == itemType) && item.AccessType != ItemAccessTypes.DenyUse)
 			{
-				list.Add(item);
+				groupItems.Add(item);
 			}
 		}
-		list.Sort((DictionaryInfo.Item def1, DictionaryInfo.Item def2) => def1.SortId - def2.SortId);
-		for (int j = 0; j < list.Count; j++)
+		groupItems.Sort((DictionaryInfo.Item def1, DictionaryInfo.Item def2) => def1.SortId - def2.SortId);
+		for (int j = 0; j < groupItems.Count; j++)
 		{
-			DictionaryInfo.Item item2 = list[j];
+			DictionaryInfo.Item groupItem = groupItems[j];
 			ShopItem shopItem;
 			if (i < _shopItems.Count)
 			{
@@ -206,14 +206,14 @@ public class ItemShopContent : VerticalDynamicContent
 				_list.AddChild(shopItem);
 			}
 			shopItem.InnerContent.gameObject.SetActive(value: true);
-			shopItem.SetItem(item2);
+			shopItem.SetItem(groupItem);
 			if (shopItem.CompetitionBonus)
 			{
-				GameObject gameObject = shopItem.Instance.transform.Find("Background/Image").gameObject;
+				GameObject imageObject = shopItem.Instance.transform.Find("Background/Image").gameObject;
 				GameObject arrowObject = shopItem.Instance.transform.Find("Background/Image/IconContainer/CompetitionBonus").gameObject;
-				_hint.RegisterTarget(arrowObject, gameObject, _list, ShopHintClick, null, 5f, j, 720);
+				_hint.RegisterTarget(arrowObject, imageObject, _list, ShopHintClick, null, 5f, j, 720);
 			}
-			num++;
+			shownCount++;
 		}
 		_shopItems = _list.GetChilds<ShopItem>();
 		if (_fillShopCoroutine == null)
@@ -277,7 +277,7 @@ public class ItemShopContent : VerticalDynamicContent
 			return;
 		}
 		int i = 0;
-		int num = 0;
+		int matchCount = 0;
 		if (_inventoryItems != null)
 		{
 			for (int j = 0; j < _inventoryItems.Count; j++)
@@ -291,25 +291,25 @@ public class ItemShopContent : VerticalDynamicContent
 			_inventoryItems = _list.GetChilds<InventoryItem>();
 		}
 		ItemType itemType = Data.Get<ItemType>("itemType");
-		List<DictionaryInfo.Item> list = new List<DictionaryInfo.Item>();
-		foreach (KeyValuePair<int, ItemData> item5 in CoreBase.Game.User.Items)
+		List<DictionaryInfo.Item> groupItems = new List<DictionaryInfo.Item>();
+		foreach (KeyValuePair<int, ItemData> userItem in CoreBase.Game.User.Items)
 		{
-			DictionaryInfo.Item item4 = CoreBase.Game.Dictionary.Items[item5.Key];
-			if (item4.ItemGroup == group && (item4.Type == itemType || itemType == ItemType.None))
+			DictionaryInfo.Item item = CoreBase.Game.Dictionary.Items[userItem.Key];
+			if (item.ItemGroup == group && (item.Type == itemType || itemType == ItemType.None))
 			{
-				list.Add(item4);
-				num++;
+				groupItems.Add(item);
+				matchCount++;
 			}
 		}
-		_messageSpacing.Visible = num == 0;
-		_message.Visible = num == 0;
-		_list.AllowScroll = num != 0;
-		if (num != 0)
+		_messageSpacing.Visible = matchCount == 0;
+		_message.Visible = matchCount == 0;
+		_list.AllowScroll = matchCount != 0;
+		if (matchCount != 0)
 		{
-			list.Sort((DictionaryInfo.Item def1, DictionaryInfo.Item def2) => def1.SortId - def2.SortId);
-			for (int k = 0; k < list.Count; k++)
+			groupItems.Sort((DictionaryInfo.Item def1, DictionaryInfo.Item def2) => def1.SortId - def2.SortId);
+			for (int k = 0; k < groupItems.Count; k++)
 			{
-				DictionaryInfo.Item item3 = list[k];
+				DictionaryInfo.Item groupItem = groupItems[k];
 				InventoryItem inventoryItem;
 				if (i < _inventoryItems.Count)
 				{
@@ -328,12 +328,12 @@ public class ItemShopContent : VerticalDynamicContent
 					_list.AddChild(inventoryItem);
 				}
 				inventoryItem.InnerContent.gameObject.SetActive(value: true);
-				inventoryItem.SetItem(item3);
+				inventoryItem.SetItem(groupItem);
 				if (inventoryItem.CompetitionBonus)
 				{
-					GameObject gameObject = inventoryItem.Instance.transform.Find("Background/Image").gameObject;
+					GameObject imageObject = inventoryItem.Instance.transform.Find("Background/Image").gameObject;
 					GameObject arrowObject = inventoryItem.Instance.transform.Find("Background/Image/IconContainer/CompetitionBonus").gameObject;
-					_hint.RegisterTarget(arrowObject, gameObject, _list, InventoryHintClick, null, 5f, k, 720);
+					_hint.RegisterTarget(arrowObject, imageObject, _list, InventoryHintClick, null, 5f, k, 720);
 				}
 			}
 			_inventoryItems = _list.GetChilds<InventoryItem>();
@@ -457,8 +457,8 @@ public class ItemShopContent : VerticalDynamicContent
 
 	private void UseItemBookmarkIncreaseQuatity(BaseItem.UseItemData data)
 	{
-		int num = CoreBase.Game.Dictionary.Items[data.Item.Id].Value * data.Count;
-		PanelManager.OpenAlertDialog(Language.Message.Attention, string.Format(Language.Message.NumberOfAvailableBookmarksIncreasedBy10NowYouCanSaveUpToNBookmarks, num, ((double)(CoreBase.Game.User.BookmarkQuantity + num)).FormatNumberWithSeparator()), PanelManager.Back, Language.Common.Close);
+		int addedBookmarks = CoreBase.Game.Dictionary.Items[data.Item.Id].Value * data.Count;
+		PanelManager.OpenAlertDialog(Language.Message.Attention, string.Format(Language.Message.NumberOfAvailableBookmarksIncreasedBy10NowYouCanSaveUpToNBookmarks, addedBookmarks, ((double)(CoreBase.Game.User.BookmarkQuantity + addedBookmarks)).FormatNumberWithSeparator()), PanelManager.Back, Language.Common.Close);
 		CoreBase.Server.Item.UseItem(1, data.Item.Id, data.Count);
 		data.Result = true;
 	}

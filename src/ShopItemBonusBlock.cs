@@ -21,8 +21,8 @@ public class ShopItemBonusBlock : DynamicControl
 	
 	public void FillItems(Dictionary<int, int> bonusItems, bool autoLoadImage)
 	{
-		int num = bonusItems.Count;
-		int num2 = 0;
+		int itemCount = bonusItems.Count;
+		int index = 0;
 		foreach (KeyValuePair<int, int> current in bonusItems)
 		{
 			ShopItemBonusItem child = new ShopItemBonusItem("GameItemBonusItem")
@@ -31,11 +31,11 @@ public class ShopItemBonusBlock : DynamicControl
 			};
 			child.SetItem(current.Key, current.Value);
 			AddChild(child);
-			if (num2 < num - 1)
+			if (index < itemCount - 1)
 			{
 				AddSeparator();
 			}
-			num2++;
+			index++;
 		}
 	}
 

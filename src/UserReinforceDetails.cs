@@ -418,7 +418,7 @@ public class UserReinforceDetails : ReportMailBattlePartyBlock
 			LevelSecond = string.Empty;
 			LevelCenter = string.Empty;
 			Dictionary<int, DictionaryInfo.HeroLevel> heroLevels = CoreBase.Game.Dictionary.HeroLevels;
-			int num = ((!heroLevels.ContainsKey(_hero.Level + 1)) ? heroLevels[heroLevels.Count].Xp : heroLevels[_hero.Level + 1].Xp);
+			int nextLevelXp = ((!heroLevels.ContainsKey(_hero.Level + 1)) ? heroLevels[heroLevels.Count].Xp : heroLevels[_hero.Level + 1].Xp);
 			if (_hero.Level + 1 > heroLevels.Count)
 			{
 				Xp = GetFirstColor() + Language.Common.Maximum + "[-]";
@@ -429,7 +429,7 @@ public class UserReinforceDetails : ReportMailBattlePartyBlock
 			else
 			{
 				Xp = ((!(_hero.ReceiveXp > 0f)) ? string.Format(GetFirstColor() + "{0}[-]", Helper.FormatNumberWithSeparator(_hero.Xp)) : string.Format(GetFirstColor() + "{0}[-]" + GetSecondColor() + " (+{1})[-]", Helper.FormatNumberWithSeparator(_hero.Xp), Helper.FormatNumberWithSeparator(_hero.ReceiveXp)));
-				ScrollValueFirst = (float)_hero.Xp / (float)num;
+				ScrollValueFirst = _hero.Xp / (float)nextLevelXp;
 				ScrollValueSecond = 0f;
 				LevelFirst = Language.ReportsMoreDetailed_Dialogs.Level + _hero.Level;
 				LevelSecond = Language.ReportsMoreDetailed_Dialogs.Level + (_hero.Level + 1);
@@ -459,12 +459,12 @@ public class UserReinforceDetails : ReportMailBattlePartyBlock
 
 	private void AddUnits()
 	{
-		List<UnitData> list = _data.Units.List;
-		list.Sort((UnitData it1, UnitData it2) => it2.Lost - it1.Lost);
-		int num = 0;
+		List<UnitData> units = _data.Units.List;
+		units.Sort((UnitData it1, UnitData it2) => it2.Lost - it1.Lost);
+		int unitsInLine = 0;
 		HorizontalLayout horizontalLayout = CreateLine();
-		int num2 = 0;
-		foreach (UnitData item in list)
+		int shownCount = 0;
+		foreach (UnitData item in units)
 		{
 			if (Battle != null)
 			{
@@ -485,31 +485,31 @@ public class UserReinforceDetails : ReportMailBattlePartyBlock
 					continue;
 				}
 			}
-			if (num >= 3)
+			if (unitsInLine >= 3)
 			{
 				horizontalLayout = CreateLine();
-				num = 0;
+				unitsInLine = 0;
 			}
 			if (item != null && item.Lost == 0 && item.Total == 0)
 			{
 				continue;
 			}
 			horizontalLayout.AddChild(IoCSetup.Resolve<ReportMailUserUnitsItem>(item, _attacker, true, -1, -1, true));
-			num++;
-			num2++;
+			unitsInLine++;
+			shownCount++;
 		}
-		NoLosses = num2 == 0;
+		NoLosses = shownCount == 0;
 		LostText = Language.ReportsMoreDetailed_Dialogs.NoLosses;
-		AddEmptyUnits(num2, num, horizontalLayout);
+		AddEmptyUnits(shownCount, unitsInLine, horizontalLayout);
 	}
 
 	protected virtual void AddEmptyUnits(int unitsCount, int added, HorizontalLayout layout)
 	{
-		int num;
-		for (num = unitsCount; num % 3 != 0; num++)
+		int roundedCount;
+		for (roundedCount = unitsCount; roundedCount % 3 != 0; roundedCount++)
 		{
 		}
-		for (int i = 0; i < num - unitsCount; i++)
+		for (int i = 0; i < roundedCount - unitsCount; i++)
 		{
 			if (added >= 3)
 			{
@@ -548,20 +548,20 @@ public class UserReinforceDetails : ReportMailBattlePartyBlock
 			{
 				return base.PreferableSize;
 			}
-			List<UnitData> list = _data.Units.List;
-			int num = 0;
+			List<UnitData> units = _data.Units.List;
+			int xpHeight = 0;
 			if (_data.Hero != null)
 			{
-				num = ((!(_data.Hero.ReceiveXp > 0f)) ? 0 : 20);
+				xpHeight = ((!(_data.Hero.ReceiveXp > 0f)) ? 0 : 20);
 			}
-			if (list == null)
+			if (units == null)
 			{
-				return new Point(368, 492 + num, 0);
+				return new Point(368, 492 + xpHeight, 0);
 			}
-			int num2 = 0;
+			int shownCount = 0;
 			if (Battle != null)
 			{
-				foreach (UnitData item in list)
+				foreach (UnitData item in units)
 				{
 					if ((Battle.Type == BattleMailType.BattleFoundation || Battle.Type == BattleMailType.BattleStronghold) && item.Unit.Type != UnitType.Citizen)
 					{
@@ -583,29 +583,29 @@ public class UserReinforceDetails : ReportMailBattlePartyBlock
 					{
 						continue;
 					}
-					num2++;
+					shownCount++;
 				}
 			}
 			else
 			{
-				foreach (UnitData item in list)
+				foreach (UnitData item in units)
 				{
 					if (item == null || item.Lost != 0 || item.Total != 0)
 					{
-						num2++;
+						shownCount++;
 					}
 				}
 			}
-			int num3 = num2 / 3;
-			if (num2 % 3 != 0)
+			int lineCount = shownCount / 3;
+			if (shownCount % 3 != 0)
 			{
-				num3++;
+				lineCount++;
 			}
-			if (num2 == 0)
+			if (shownCount == 0)
 			{
-				return new Point(368, num3 * 166 + 492 + num, 0);
+				return new Point(368, lineCount * 166 + 492 + xpHeight, 0);
 			}
-			return new Point(368, num3 * 166 + 462 + num, 0);
+			return new Point(368, lineCount * 166 + 462 + xpHeight, 0);
 		}
 	}
 }
