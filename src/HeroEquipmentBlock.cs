@@ -292,8 +292,8 @@ public class HeroEquipmentBlock : DynamicControl
     {
         ButtonClickSound();
         var city = Game.User.CurrentCity;
-        DictionaryInfo.HeroLevel v;
-        if (!Game.Dictionary.HeroLevels.TryGetValue(city.Hero.Level + 1, out v))
+        DictionaryInfo.HeroLevel nextLevel;
+        if (!Game.Dictionary.HeroLevels.TryGetValue(city.Hero.Level + 1, out nextLevel))
         {
             PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<HeroAddExpAlertDialog>());
         }
@@ -401,17 +401,17 @@ public class HeroEquipmentBlock : DynamicControl
         UpdateControls();
     }
 
-    private void HeroManagerOnHeroChanged(int data)
+    private void HeroManagerOnHeroChanged(int cityId)
     {
         UpdateControls();
     }
 
-    private void HeroManagerOnHeroLevelChanged(int v)
+    private void HeroManagerOnHeroLevelChanged(int previousLevel)
     {
         UpdateControls();
     }
 
-    private void HeroManagerOnHeroArmorChanged(int v1, List<ArmorData> v2)
+    private void HeroManagerOnHeroArmorChanged(int cityId, List<ArmorData> armors)
     {
         UpdateControls();
     }
@@ -571,17 +571,17 @@ public class HeroEquipmentBlock : DynamicControl
             WearedAccessoriesRightBackVisible = true;
         }
 
-        DictionaryInfo.Item v;
+        DictionaryInfo.Item ticket;
         // Ticket icons are set only when the item exists in the dictionary. Otherwise the icon
         // property keeps its previous value. The same out variable is reused for both lookups.
-        if (Game.Dictionary.Items.TryGetValue((int) ItemType.HeroChangeNameTicket, out v))
+        if (Game.Dictionary.Items.TryGetValue((int) ItemType.HeroChangeNameTicket, out ticket))
         {
-            SetImage(ChangeNameIconProperty, v.IconURL);
+            SetImage(ChangeNameIconProperty, ticket.IconURL);
         }
 
-        if (Game.Dictionary.Items.TryGetValue((int)ItemType.HeroChangeSkinTicket, out v))
+        if (Game.Dictionary.Items.TryGetValue((int)ItemType.HeroChangeSkinTicket, out ticket))
         {
-            SetImage(ChangeSkinIconProperty, v.IconURL);
+            SetImage(ChangeSkinIconProperty, ticket.IconURL);
         }
         
         // FantomId above zero turns on the boost block whose timer FrameUpdate maintains.
@@ -593,13 +593,13 @@ public class HeroEquipmentBlock : DynamicControl
     /// SlotId, or null when the slot is empty. It reads Game.User.CurrentCity on every call, so it
     /// always reflects the city that is current at that moment.
     /// </summary>
-    private ArmorData GetWearedArmor(int SlotId)
+    private ArmorData GetWearedArmor(int slotId)
     {
-        var arr = Game.User.CurrentCity.Hero.Armors.List;
-        for (int i = 0; i < arr.Count; i++)
+        var wornArmors = Game.User.CurrentCity.Hero.Armors.List;
+        for (int i = 0; i < wornArmors.Count; i++)
         {
-            var armor = arr[i];
-            if (armor.SlotId == SlotId)
+            var armor = wornArmors[i];
+            if (armor.SlotId == slotId)
             {
                 return armor;
             }

@@ -119,12 +119,12 @@ public partial class HeroSetCharacteristicsContent : VerticalDynamicContent
       IEnumerable<KeyValuePair<CharacterType, float>> armorBonuses = DataHelper.GetArmorBonuses(armor);
       foreach (KeyValuePair<CharacterType, float> armorBonus in armorBonuses)
       {
-        HeroSkillsType skillData = DataHelper.ConvertCharacterTypeToHeroSkillsType(armorBonus.Key);
-        if (_skills.ContainsKey(skillData))
+        HeroSkillsType skillType = DataHelper.ConvertCharacterTypeToHeroSkillsType(armorBonus.Key);
+        if (_skills.ContainsKey(skillType))
         {
-          BonusesData value = _skills[skillData];
+          BonusesData value = _skills[skillType];
           value.ValueFromSave += Math.Round(armorBonus.Value, 1);
-          _skills[skillData] = value;
+          _skills[skillType] = value;
         }
         else if (_skills.ContainsKey(armorBonus.Key))
         {
@@ -154,12 +154,12 @@ public partial class HeroSetCharacteristicsContent : VerticalDynamicContent
       IEnumerable<KeyValuePair<CharacterType, float>> armorBonuses = DataHelper.GetArmorBonuses(armor);
       foreach (KeyValuePair<CharacterType, float> armorBonus in armorBonuses)
       {
-        HeroSkillsType skillData = DataHelper.ConvertCharacterTypeToHeroSkillsType(armorBonus.Key);
-        if (_skills.ContainsKey(skillData))
+        HeroSkillsType skillType = DataHelper.ConvertCharacterTypeToHeroSkillsType(armorBonus.Key);
+        if (_skills.ContainsKey(skillType))
         {
-          BonusesData value = _skills[skillData];
+          BonusesData value = _skills[skillType];
           value.CurrentValue += Math.Round(armorBonus.Value, 1);
-          _skills[skillData] = value;
+          _skills[skillType] = value;
         }
         else if (_skills.ContainsKey(armorBonus.Key))
         {
@@ -220,14 +220,14 @@ public partial class HeroSetCharacteristicsContent : VerticalDynamicContent
       {
         category = DataHelper.GetHeroSkillCategoryByCharacterType((CharacterType)item.Key);
       }
-      List<HeroSetCharacteristicsItem> list;
-      if (!dictionaryControlls.TryGetValue(category, out list))
+      List<HeroSetCharacteristicsItem> categoryItems;
+      if (!dictionaryControlls.TryGetValue(category, out categoryItems))
       {
-        list = new List<HeroSetCharacteristicsItem>();
-        dictionaryControlls.Add(category, list);
+        categoryItems = new List<HeroSetCharacteristicsItem>();
+        dictionaryControlls.Add(category, categoryItems);
       }
 
-      list.Add(item.Value);
+      categoryItems.Add(item.Value);
     }
     List<KeyValuePair<int, List<HeroSetCharacteristicsItem>>> sortedDictionaryControlls = new List<KeyValuePair<int, List<HeroSetCharacteristicsItem>>>(dictionaryControlls);
     sortedDictionaryControlls.Sort((item1, item2) => item1.Key.CompareTo(item2.Key));

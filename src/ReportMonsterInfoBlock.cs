@@ -220,10 +220,10 @@ public class ReportMonsterInfoBlock : ReportMailBattlePartyBlock
         
         _isInfoClicked = false;
 
-        // Health left after the fight, floored at 0. maxHealth holds the health before the fight,
+        // Health left after the fight, floored at 0. healthBefore holds the health before the fight,
         // so the second bar shows the pre-fight level.
         double health = Monster.MonsterHealth - Monster.Damage;
-        double maxHealth = Monster.MonsterHealth;
+        double healthBefore = Monster.MonsterHealth;
 
         if (health < 0) health = 0;
 
@@ -259,7 +259,7 @@ public class ReportMonsterInfoBlock : ReportMailBattlePartyBlock
         // With the same example, the first bar is 0.5 (health left) and the second is 0.8 (health
         // before the fight).
         ScrollValueFirst = (float)(health / Monster.DictionaryInfo.MaxHealth);
-        ScrollValueSecond = (float) (maxHealth / Monster.DictionaryInfo.MaxHealth);
+        ScrollValueSecond = (float) (healthBefore / Monster.DictionaryInfo.MaxHealth);
         
         InfoBtnText = Language.Common.Info;
         
@@ -360,8 +360,8 @@ public class ReportMonsterInfoBlock : ReportMailBattlePartyBlock
             // "messageHeight" to the size controller before taking the base size.
             if (procent == 0)
             {
-                Transform item = Instance.transform.Find("Message");
-                Bounds bound = NGUIMath.CalculateRelativeWidgetBounds(item);
+                Transform messageTransform = Instance.transform.Find("Message");
+                Bounds bound = NGUIMath.CalculateRelativeWidgetBounds(messageTransform);
                 _messageHeight = (int)bound.size.y;
                 
                 _preferableSizeController.SetParameter("messageHeight", _messageHeight + 120);
