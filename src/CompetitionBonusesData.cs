@@ -13,15 +13,15 @@ public class CompetitionBonusesData : Data.BaseData
 
     public CompetitionBonusesData(JSONNode data) : base(data)
     {
-        JSONArray arr = data.AsArray;
+        JSONArray bonusNodes = data.AsArray;
         // A node that is not an array gives an empty list.
-        if (arr == null) return;
+        if (bonusNodes == null) return;
 
-        for (int i = 0; i < arr.Count; i++)
+        for (int i = 0; i < bonusNodes.Count; i++)
         {
-            JSONNode item = arr[i];
-            var obj = new CompetitionBonusData(item);
-            List.Add(obj);
+            JSONNode item = bonusNodes[i];
+            var bonus = new CompetitionBonusData(item);
+            List.Add(bonus);
         }
     }
 }

@@ -44,10 +44,10 @@ namespace Data
         {
             CityId = data.GetInt("cid");
 
-            JSONArray array = data.GetArray("rss");
+            JSONArray entries = data.GetArray("rss");
             // Without an "rss" array, the event's top-level JSON itself is read as a single
             // resource entry.
-            if (array == null)
+            if (entries == null)
             {
                 CityResourceAnimatedData item = new CityResourceAnimatedData(data.Data);
                 // Keying by resource type means a later entry with the same type replaces an
@@ -56,7 +56,7 @@ namespace Data
             }
             else
             {
-                foreach (JSONNode jsonNode in array)
+                foreach (JSONNode jsonNode in entries)
                 {
                     CityResourceAnimatedData item = new CityResourceAnimatedData(jsonNode);
                     Resources[item.Id] = item;

@@ -32,11 +32,11 @@ namespace Data
 
         public CraftEventData(SocketEventData data)
         {
-            JSONArray array = data.GetArray("cft");
-            if (array == null)
+            JSONArray crafts = data.GetArray("cft");
+            if (crafts == null)
                 return;
 
-            foreach (JSONNode node in array)
+            foreach (JSONNode node in crafts)
             {
                 List.Add(new CraftData(node, data.ReceiveTime));
             }

@@ -104,10 +104,10 @@ namespace Server
 
             // With SimpleJSON, a missing or non-array "prs" gives a null array, so the list is
             // left empty.
-            SimpleJson.JSONArray array = data.Data["prs"].AsArray;
-            if (array != null)
+            SimpleJson.JSONArray presents = data.Data["prs"].AsArray;
+            if (presents != null)
             {
-                foreach (SimpleJson.JSONNode pr in array)
+                foreach (SimpleJson.JSONNode pr in presents)
                     CoreBase.Game.User.PromoAwardPresents.Add(new Data.PresentData(pr));
             }
 
@@ -122,10 +122,10 @@ namespace Server
             // The current server time is the value under "t" plus the whole seconds since the
             // notice arrived. For example, t = 1000 received 2.7 s ago gives 1000 + 2 = 1002,
             // because the cast truncates.
-            int serverDelay = data.Data["t"].AsInt;
+            int serverTime = data.Data["t"].AsInt;
             System.TimeSpan span = System.DateTime.Now - data.ReceiveTime;
             if (ServerTimeRecieved != null)
-                ServerTimeRecieved(serverDelay + (int)span.TotalSeconds);
+                ServerTimeRecieved(serverTime + (int)span.TotalSeconds);
         }
 
         void DailyLoginBonusAddHandler(SocketEventData data)
