@@ -247,40 +247,40 @@ public class KingdomInfoControl : DialogControl
     {
         if (string.IsNullOrEmpty(crest))
             return;
-        var strArray = crest.Split(';');
-        if (strArray.Length != 4)
+        var parts = crest.Split(';');
+        if (parts.Length != 4)
             return;
-        var str1 = strArray[0];
-        var str2 = strArray[1];
-        var str3 = strArray[2];
-        var str4 = strArray[3];
-        if (str1.Length <= 0 || str2.Length <= 0 || (str3.Length <= 0 || str4.Length <= 0))
+        var iconPart = parts[0];
+        var formPart = parts[1];
+        var colorPart = parts[2];
+        var fourthPart = parts[3];
+        if (iconPart.Length <= 0 || formPart.Length <= 0 || (colorPart.Length <= 0 || fourthPart.Length <= 0))
             return;
-        var key1 = Convert.ToInt32(str1) + 1;
-        if (!CoreBase.Game.Dictionary.AllianceCrestsIcons.ContainsKey(key1))
+        var iconKey = Convert.ToInt32(iconPart) + 1;
+        if (!CoreBase.Game.Dictionary.AllianceCrestsIcons.ContainsKey(iconKey))
         {
-            CoreBase.LogWarning("Error - can't find icon key " + key1 + " in crests collections!");
+            CoreBase.LogWarning("Error - can't find icon key " + iconKey + " in crests collections!");
         }
         else
         {
-            var assetId = CoreBase.Game.Dictionary.AllianceCrestsIcons[key1].AssetId;
+            var assetId = CoreBase.Game.Dictionary.AllianceCrestsIcons[iconKey].AssetId;
             SetImage(IconTextureProperty, assetId);
-            var key2 = Convert.ToInt32(str3) + 1;
-            if (!CoreBase.Game.Dictionary.AllianceCrestsColors.ContainsKey(key2))
+            var colorKey = Convert.ToInt32(colorPart) + 1;
+            if (!CoreBase.Game.Dictionary.AllianceCrestsColors.ContainsKey(colorKey))
             {
-                CoreBase.LogWarning("Error - can't find color key " + key2 + " in crests collections!");
+                CoreBase.LogWarning("Error - can't find color key " + colorKey + " in crests collections!");
             }
             else
             {
-                var allianceCrestsColor = (CrestColor)CoreBase.Game.Dictionary.AllianceCrestsColors[key2];
-                var key3 = Convert.ToInt32(str2) + 1;
-                if (!allianceCrestsColor.Forms.ContainsKey(key3))
+                var allianceCrestsColor = (CrestColor)CoreBase.Game.Dictionary.AllianceCrestsColors[colorKey];
+                var formKey = Convert.ToInt32(formPart) + 1;
+                if (!allianceCrestsColor.Forms.ContainsKey(formKey))
                 {
-                    CoreBase.LogWarning("Error - can't find form key " + key3 + " in crests collections!");
+                    CoreBase.LogWarning("Error - can't find form key " + formKey + " in crests collections!");
                 }
                 else
                 {
-                    var url = allianceCrestsColor.Forms[key3].AssetId;
+                    var url = allianceCrestsColor.Forms[formKey].AssetId;
                     SetImage(FormTextureProperty, url);
                 }
             }

@@ -146,18 +146,18 @@ public class UserAllianceInfoBlock : ReportMailBattlePartyBlock
             return;
         }
 
-        var formKeyB = gerbData[0];
-        var formKeyF = gerbData[1];
+        var iconKey = gerbData[0];
+        var formKey = gerbData[1];
         var colorKey = gerbData[2];
-        var iconKey = gerbData[3];
+        var fourthKey = gerbData[3];
 
-        if (formKeyB.Length <= 0 || formKeyF.Length <= 0 ||
-            colorKey.Length <= 0 || iconKey.Length <= 0)
+        if (iconKey.Length <= 0 || formKey.Length <= 0 ||
+            colorKey.Length <= 0 || fourthKey.Length <= 0)
         {
             return;
         }
 
-        var iconIndex = Convert.ToInt32(formKeyB) + 1;
+        var iconIndex = Convert.ToInt32(iconKey) + 1;
 
 
         if (!CoreBase.Game.Dictionary.AllianceCrestsIcons.ContainsKey(iconIndex))
@@ -182,7 +182,7 @@ public class UserAllianceInfoBlock : ReportMailBattlePartyBlock
         // color is found.
         var colorObj = (CrestColor) CoreBase.Game.Dictionary.AllianceCrestsColors[colorIndex];
 
-        var formIndex = Convert.ToInt32(formKeyF) + 1;
+        var formIndex = Convert.ToInt32(formKey) + 1;
 
         if (!colorObj.Forms.ContainsKey(formIndex))
         {

@@ -377,14 +377,14 @@ public class WonderInfoPanelControl : DynamicControl
         
         SetStatusText();
 
-        var serverTime = Data.WorldLocation.Data.StateTimeSeconds;
-        var tVisible = HasProgress && serverTime > 0;
+        var secondsLeft = Data.WorldLocation.Data.StateTimeSeconds;
+        var tVisible = HasProgress && secondsLeft > 0;
         SetTimerPosition(tVisible);
 
         TimerVisible = tVisible;
 
         if (TimerVisible)
-            TimeText = Helper.SecondsToString(serverTime);
+            TimeText = Helper.SecondsToString(secondsLeft);
     }
 
     private void LoadAvatar()
@@ -401,26 +401,26 @@ public class WonderInfoPanelControl : DynamicControl
         if (UserInLocation == null)
             return;
 
-        string[] split = UserInLocation.Alliance.Gerb.Split(';');
-        if (split.Length != 4)
+        string[] parts = UserInLocation.Alliance.Gerb.Split(';');
+        if (parts.Length != 4)
             return;
 
-        string IconType = split[0];
-        string Form = split[1];
-        string crestColor = split[2];
-        string FormColor = split[3];
+        string iconType = parts[0];
+        string form = parts[1];
+        string crestColor = parts[2];
+        string formColor = parts[3];
 
         // Each part is parsed with Convert.ToInt32 and shifted by one to make the dictionary key.
         // For example, "2;0;5;1" gives icon key 3, crest color key 6 and, among that color's
         // forms, form key 1. The form color is only checked for being non-empty.
-        if (IconType.Length > 0 && Form.Length > 0 && crestColor.Length > 0 && FormColor.Length > 0)
+        if (iconType.Length > 0 && form.Length > 0 && crestColor.Length > 0 && formColor.Length > 0)
         {
-            string value1 = CoreBase.Game.Dictionary.AllianceCrestsIcons[Convert.ToInt32(IconType) + 1].AssetId;
-            SetImage(IconTextureProperty, value1);
+            string iconAssetId = CoreBase.Game.Dictionary.AllianceCrestsIcons[Convert.ToInt32(iconType) + 1].AssetId;
+            SetImage(IconTextureProperty, iconAssetId);
 
             var color = (CrestColor)CoreBase.Game.Dictionary.AllianceCrestsColors[Convert.ToInt32(crestColor) + 1];
-            var value2 = color.Forms[Convert.ToInt32(Form) + 1].AssetId;
-            SetImage(FormTextureProperty, value2);
+            var formAssetId = color.Forms[Convert.ToInt32(form) + 1].AssetId;
+            SetImage(FormTextureProperty, formAssetId);
         }
     }
 
@@ -428,12 +428,12 @@ public class WonderInfoPanelControl : DynamicControl
     /// Unsubscribes first so only the first reply opens a panel, then passes the statistic to
     /// EnemyPlayerPanel under "user".
     /// </summary>
-    private void StatisticReceived(UserStatistic v)
+    private void StatisticReceived(UserStatistic statistic)
     {
         CoreBase.Game.EnemyManager.StatisticReceived -= StatisticReceived;
 
         var panelData = new PanelData();
-        panelData.Set("user", v);
+        panelData.Set("user", statistic);
         PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<EnemyPlayerPanel>(), panelData, openDelay: -1);
     }
 
