@@ -280,7 +280,7 @@ public class AcceptSystemMailControl : SystemCommonBlock
     protected override void UpdateControls()
     {
         base.UpdateControls();
-        AcceptedCaptionVisible = (bool)base.Data.Get<bool>("hasNotRequest");
+        AcceptedCaptionVisible = base.Data.Get<bool>("hasNotRequest");
         // Both buttons are enabled exactly when "AllianceNotExists" is false and the request is
         // still pending.
         // AllianceInfoSystemMailControl writes that key as false on an info reply and as true on

@@ -144,8 +144,7 @@ public class ShopItem : BuyableItem
 		UseButtonText = Language.Common.Apply;
 		if (Instance)
 		{
-			bool flag = Item != null && (Item.ChestItems.Count > 0 || Item.Type == ItemType.CityTemplate);
-			if (flag)
+			if (Item != null && (Item.ChestItems.Count > 0 || Item.Type == ItemType.CityTemplate))
             {
                 SetTopSize();
                 if (_bonusBlock == null)
@@ -180,8 +179,7 @@ public class ShopItem : BuyableItem
     {
         base.UpdateUserData();
         UseButtonVisible = (Item != null && Item.IsUseShop && Count > 0);
-        bool flag = Item != null && (Item.ChestItems.Count > 0 || Item.Type == ItemType.CityTemplate);
-        if (flag)
+        if (Item != null && (Item.ChestItems.Count > 0 || Item.Type == ItemType.CityTemplate))
         {
             SetTopSize();
         }
