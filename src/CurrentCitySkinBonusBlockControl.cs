@@ -24,10 +24,10 @@ public class CurrentCitySkinBonusBlockControl : DynamicControl
       // leaves the list empty.
       if (CoreBase.Game.Dictionary.Items.TryGetValue(presentData.ItemId, out item))
       {
-        DictionaryInfo.CityBoostSkin bonusBlock;
-        if (CoreBase.Game.Dictionary.CitySkins.TryGetValue(item.Value, out bonusBlock))
+        DictionaryInfo.CityBoostSkin skin;
+        if (CoreBase.Game.Dictionary.CitySkins.TryGetValue(item.Value, out skin))
         {
-          foreach (var pair in bonusBlock.Boosts)
+          foreach (var pair in skin.Boosts)
           {
             AddChild(new CityBoostSkinBonusItem(pair.Key, pair.Value));
           }

@@ -299,7 +299,7 @@ public class NotificationPanel : MonoBehaviour {
         if(!item.IsPresent) {return;}
 
         bool isResources = false;
-        var itemsList = new Dictionary<int, int>();
+        var itemCounts = new Dictionary<int, int>();
 
         foreach(var present in item.PresentsList) {
             switch(present.Type) {
@@ -314,10 +314,10 @@ public class NotificationPanel : MonoBehaviour {
                     isResources = true;
                     break;
                 case PresentType.Item:
-                    if(!itemsList.ContainsKey(present.ItemId)) {
-                        itemsList[present.ItemId] = 0;
+                    if(!itemCounts.ContainsKey(present.ItemId)) {
+                        itemCounts[present.ItemId] = 0;
                     }
-                    itemsList[present.ItemId] += present.Value;
+                    itemCounts[present.ItemId] += present.Value;
                     break;
                 case PresentType.Resource:
                     PresentsList[1 + (int)present.Resource].SetValue(Helper.FormatAwardValueWithSeparator(present.Value));
@@ -353,8 +353,8 @@ public class NotificationPanel : MonoBehaviour {
             }
         }
 
-        foreach(var key in itemsList.Keys) {
-            var itemText = "[dca563]" + Language.Items.Name[key].Value + "[-] [ffe49c]" + Helper.FormatAwardCountWithSeparator(itemsList[key]) + "[-]  ";
+        foreach(var key in itemCounts.Keys) {
+            var itemText = "[dca563]" + Language.Items.Name[key].Value + "[-] [ffe49c]" + Helper.FormatAwardCountWithSeparator(itemCounts[key]) + "[-]  ";
             UnitsLabel.text += itemText;
         }
 

@@ -57,8 +57,8 @@ public abstract class UserInfoDialog : CompactDialog
 		}
 	}
 
-	private void UserInfoRecieved(Data.UserData obj)
+	private void UserInfoRecieved(Data.UserData user)
 	{
-		_infoControl.UpdateData(obj);
+		_infoControl.UpdateData(user);
 	}
 }
