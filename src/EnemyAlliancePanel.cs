@@ -22,8 +22,8 @@ public class EnemyAlliancePanel : CaptionPanel
 	{
 		base.CreateControls();
 		this.DontCleanPanel = true;
-		AllianceData allianceDatum = this.Data.Get<AllianceData>("alliance");
-		if (allianceDatum == null)
+		AllianceData allianceData = this.Data.Get<AllianceData>("alliance");
+		if (allianceData == null)
 		{
 			CoreBase.Server.Alliance.AllianceInfo += new ParameterHandler<AllianceData>(this.EnemyAllianceInfoHandler);
 			this._allianceId = this.Data.Get<int>("allianceId");
@@ -31,8 +31,8 @@ public class EnemyAlliancePanel : CaptionPanel
 		}
 		else
 		{
-			this._allianceId = allianceDatum.Id;
-			this.EnemyAllianceInfoHandler(allianceDatum);
+			this._allianceId = allianceData.Id;
+			this.EnemyAllianceInfoHandler(allianceData);
 		}
 	}
 
@@ -75,8 +75,8 @@ public class EnemyAlliancePanel : CaptionPanel
 		this.AddStatisticsTab(allianceData);
 		this.AddMembersTab(allianceData);
 		this.AddWallTab(allianceData);
-		int num = this.Data.Get<int>("tabIndex");
-		this._tabs.SetSelectedIndex(num, true);
+		int tabIndex = this.Data.Get<int>("tabIndex");
+		this._tabs.SetSelectedIndex(tabIndex, true);
 	}
 
 	private void TabChangedHandler()

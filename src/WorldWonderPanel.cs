@@ -18,9 +18,9 @@ public class WorldWonderPanel : CaptionPanel
 		}
 	}
 
-	private void ApplyLocationData(LocationData obj)
+	private void ApplyLocationData(LocationData locationData)
 	{
-		Data.WorldLocation = new WorldLocationData(obj.Point, obj, 0f);
+		Data.WorldLocation = new WorldLocationData(locationData.Point, locationData, 0f);
 		PrepareTabs();
 	}
 

@@ -38,12 +38,12 @@ namespace Data
         /// </summary>
         private void UpdateData()
         {
-            JSONArray array = GetJsonNode("cls").AsArray;
-            if (array == null)
+            JSONArray classNodes = GetJsonNode("cls").AsArray;
+            if (classNodes == null)
                 return;
 
             Classes.Clear();
-            foreach (JSONNode node in array)
+            foreach (JSONNode node in classNodes)
             {
                 Classes[(MaterialClassType)node["cid"].AsInt] = node["c"].AsInt;
             }
@@ -56,11 +56,11 @@ namespace Data
 
         public MaterialEventData(SocketEventData data)
         {
-            JSONArray array = data.GetArray("mat");
-            if (array == null)
+            JSONArray materialNodes = data.GetArray("mat");
+            if (materialNodes == null)
                 return;
 
-            foreach (JSONNode node in array)
+            foreach (JSONNode node in materialNodes)
             {
                 List.Add(new MaterialData(node));
             }

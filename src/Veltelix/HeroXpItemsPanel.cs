@@ -16,9 +16,9 @@ namespace Veltelix
                 _itemList = GetXpItems();        
             Data.HeroData hero = CoreBase.Game.User.CurrentCity.Hero;
             Dictionary<int, HeroLevel> heroLevels = CoreBase.Game.Dictionary.HeroLevels;
-            int maxModeEnergy = heroLevels.ContainsKey(hero.Level + 1) ? heroLevels[hero.Level + 1].Xp : heroLevels[heroLevels.Count].Xp;
-            maxModeEnergy -= (int)Math.Ceiling(hero.Xp);
-            Item xpItem = DataHelper.FindSuitableItem(_itemList, maxModeEnergy);
+            int xp = heroLevels.ContainsKey(hero.Level + 1) ? heroLevels[hero.Level + 1].Xp : heroLevels[heroLevels.Count].Xp;
+            xp -= (int)Math.Ceiling(hero.Xp);
+            Item xpItem = DataHelper.FindSuitableItem(_itemList, xp);
 
             if (_suitableItem == xpItem)
                 return;
@@ -30,12 +30,12 @@ namespace Veltelix
             sortedList.Sort((item0, item1) => item1.Value.CompareTo(item0.Value));
             foreach (Item item in sortedList)
             {
-                ResourceItem xpItem2 = new ResourceItem("GameItem");                
-                xpItem2.SetItem(item);
-                xpItem2.UseClick += ItemOnUseClick;
+                ResourceItem resItem = new ResourceItem("GameItem");                
+                resItem.SetItem(item);
+                resItem.UseClick += ItemOnUseClick;
                 _scroll.AddChild(new SpacingControl(0, 3));
-                _scroll.AddChild(xpItem2);
-                xpItem2.LoadImage();
+                _scroll.AddChild(resItem);
+                resItem.LoadImage();
             }
 
             _scroll.Update();
