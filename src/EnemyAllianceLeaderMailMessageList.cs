@@ -48,13 +48,13 @@ public class EnemyAllianceLeaderMailMessageList : DynamicControl
 		}
 		else
 		{
-			int num = Mathf.Min(10, _currentStartIndex);
-			if (num <= 0)
+			int pageSize = Mathf.Min(10, _currentStartIndex);
+			if (pageSize <= 0)
 			{
 				return;
 			}
-			CoreBase.Server.Mail.LoadDialog(MailGroup.Private, _dialogKey, _currentStartIndex - num + 1, num);
-			_currentStartIndex -= num;
+			CoreBase.Server.Mail.LoadDialog(MailGroup.Private, _dialogKey, _currentStartIndex - pageSize + 1, pageSize);
+			_currentStartIndex -= pageSize;
 		}
 		UpdateLoadMore(true);
 		_loadMore.IsWaiting = true;

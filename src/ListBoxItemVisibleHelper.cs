@@ -26,12 +26,12 @@ public class ListBoxItemVisibleHelper : MonoBehaviour
 
 	private void Start()
 	{
-		NguiDataContext componentInParent = GetComponentInParent<NguiDataContext>();
-		if (!componentInParent)
+		NguiDataContext dataContext = GetComponentInParent<NguiDataContext>();
+		if (!dataContext)
 		{
 			return;
 		}
-		_child = componentInParent.Context as DynamicControl;
+		_child = dataContext.Context as DynamicControl;
 		if (_child == null)
 		{
 			return;
@@ -79,8 +79,7 @@ public class ListBoxItemVisibleHelper : MonoBehaviour
 		{
 			return true;
 		}
-		bool result = listBox.UIListBox.TotalHeight >= listBox.UIWidget.height;
-		return result;
+		return listBox.UIListBox.TotalHeight >= listBox.UIWidget.height;
 	}
 
 	private void ProcessFirst()
@@ -104,9 +103,9 @@ public class ListBoxItemVisibleHelper : MonoBehaviour
 	private void ProcessLast()
 	{
 		DynamicControl parent = _child.Parent;
-		for (int num = parent.ChildCount - 1; num >= 0; num--)
+		for (int i = parent.ChildCount - 1; i >= 0; i--)
 		{
-			DynamicControl child = parent.GetChild(num);
+			DynamicControl child = parent.GetChild(i);
 			if (child.Visible && child.WeakVisible)
 			{
 				if (SkipSpacing && child is SpacingControl)
@@ -121,12 +120,12 @@ public class ListBoxItemVisibleHelper : MonoBehaviour
 
 	private void ToggleControl(DynamicControl control)
 	{
-		bool flag = control == _child;
-		bool flag2 = Action == VisibleAction.Show;
-		if (!flag)
+		bool isOwnChild = control == _child;
+		bool visible = Action == VisibleAction.Show;
+		if (!isOwnChild)
 		{
-			flag2 = !flag2;
+			visible = !visible;
 		}
-		NguiUtils.SetVisible(base.gameObject, flag2);
+		NguiUtils.SetVisible(base.gameObject, visible);
 	}
 }

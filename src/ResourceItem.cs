@@ -98,7 +98,7 @@ public class ResourceItem : BuyableItem
 	protected override void UpdateData()
 	{
 		base.UpdateData();
-		State = 3;
+		State = RESOURCE_STATE;
 		BuyAndUseButtonText = Language.Common.BuyAndApply;
 		UseButtonText = Language.Common.Apply;
 		UpdateCompetitionBonus();
@@ -121,9 +121,9 @@ public class ResourceItem : BuyableItem
 		else
 		{
 			UseButtonVisible = false;
-			bool flag = Item.AccessType == ItemAccessTypes.Invisible;
-			BuyAndUseButtonVisible = !flag;
-			PriceVisible = !flag;
+			bool isInvisible = Item.AccessType == ItemAccessTypes.Invisible;
+			BuyAndUseButtonVisible = !isInvisible;
+			PriceVisible = !isInvisible;
 		}
         MassiveActionAvailable = Item.MultyApply && (UseButtonVisible || BuyAndUseButtonVisible) &&
             !TutorialManager.Instance.IsTutorialActive;

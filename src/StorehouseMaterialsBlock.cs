@@ -82,18 +82,18 @@ public class StorehouseMaterialsBlock : VerticalDynamicContent
         AddChild(new VBorderSpacingControl(7));
 
         AddChild(_scroll);
-        foreach (var stuff in CoreBase.Game.User.Materials)
+        foreach (var userMaterial in CoreBase.Game.User.Materials)
         {
             DictionaryInfo.Material material;
 
             // Materials missing from the dictionary are skipped and get no row.
-            if (!CoreBase.Game.Dictionary.Materials.TryGetValue(stuff.Value.MaterialId, out material))
+            if (!CoreBase.Game.Dictionary.Materials.TryGetValue(userMaterial.Value.MaterialId, out material))
                 continue;
 
             // Each class entry maps a class to its count, giving one row per class held.
-            foreach (var cStuff in stuff.Value.Classes)
+            foreach (var classCount in userMaterial.Value.Classes)
             {
-                _scroll.AddChild(IoCSetup.Resolve<StorehouseMaterialItem>(material, stuff.Value, cStuff.Value, cStuff.Key));
+                _scroll.AddChild(IoCSetup.Resolve<StorehouseMaterialItem>(material, userMaterial.Value, classCount.Value, classCount.Key));
                 AddBetweenItemsSpacing();
             }
         }
