@@ -189,9 +189,9 @@ public class BuildingImproveBlockPriceItemsHolder : DynamicControl
     {
         CleanChilds();
 
-        foreach (KeyValuePair<int, long> keyValuePair in _items)
+        foreach (KeyValuePair<int, long> itemPrice in _items)
         {
-            AddPriceWidget(keyValuePair.Key, keyValuePair.Value);
+            AddPriceWidget(itemPrice.Key, itemPrice.Value);
         }
         Update();
     }

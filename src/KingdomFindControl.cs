@@ -129,9 +129,9 @@ public class KingdomFindControl : DialogControl
         base.Clean();
     }
 
-    private void InstanceOnVisibleChanged(bool b)
+    private void InstanceOnVisibleChanged(bool visible)
     {
-        SelectionFrameVisible = b;
+        SelectionFrameVisible = visible;
     }
 
     private void TextChange()
@@ -139,10 +139,10 @@ public class KingdomFindControl : DialogControl
         string text = InputText;
         if (string.IsNullOrEmpty(text))
             return;
-        int num;
-        int.TryParse(text, out num);
-        num = Helper.Clamp(num, 0, _maxKingdoms);
-        InputText = num.ToString();
+        int kingdomNumber;
+        int.TryParse(text, out kingdomNumber);
+        kingdomNumber = Helper.Clamp(kingdomNumber, 0, _maxKingdoms);
+        InputText = kingdomNumber.ToString();
     }
 
     public void GoClick()
@@ -152,13 +152,13 @@ public class KingdomFindControl : DialogControl
             ShowWarning(string.Format(Language.Kingdom_Dialog.EnterNumberOfKingdomFrom1UpTo175, _maxKingdoms));
             return;
         }
-        int n;
-        if (!int.TryParse(InputText, out n) || !CoreBase.Game.KingdomManager.KingdomsById.ContainsKey(n))
+        int kingdomNumber;
+        if (!int.TryParse(InputText, out kingdomNumber) || !CoreBase.Game.KingdomManager.KingdomsById.ContainsKey(kingdomNumber))
         {
-            ShowWarning((string)Language.Kingdom_Dialog.YouEnteredWrongKingdomNumber);
+            ShowWarning(Language.Kingdom_Dialog.YouEnteredWrongKingdomNumber);
             return;
         }
-        KingdomsView.Instance.LookAtKingdom(n);
+        KingdomsView.Instance.LookAtKingdom(kingdomNumber);
         PanelManager.CloseAll();
     }
 

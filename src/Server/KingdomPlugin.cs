@@ -95,16 +95,16 @@ namespace Server
             foreach (var kingdom in kingdoms)
             {
                 var request = RequestBuilder.Build(RQ_KINGDOM_SECTORS);
-                var array = new JSONArray();
+                var sectorNodes = new JSONArray();
                 for (int i = 0; i < kingdom.Value.Count; i++)
                 {
                     var point = kingdom.Value[i];
-                    var k = new JSONClass();
-                    k["x"] = UnityEngine.Mathf.RoundToInt(point.X);
-                    k["y"] = UnityEngine.Mathf.RoundToInt(point.Y);
-                    array.Add(k);
+                    var sectorNode = new JSONClass();
+                    sectorNode["x"] = UnityEngine.Mathf.RoundToInt(point.X);
+                    sectorNode["y"] = UnityEngine.Mathf.RoundToInt(point.Y);
+                    sectorNodes.Add(sectorNode);
                 }
-                SendAndWait(request.AddParam("sec", array).AddParam("kid", kingdom.Key));
+                SendAndWait(request.AddParam("sec", sectorNodes).AddParam("kid", kingdom.Key));
             }
         }
 
@@ -142,32 +142,32 @@ namespace Server
         public void RequestWorldLocationsByTypes(int cityId, int minLevel, int maxLevel,
             List<LocationType> types)
         {
-            JSONArray array = new JSONArray();
+            JSONArray typeIds = new JSONArray();
             for (int i = 0; i < types.Count; i++)
-                array.Add((int)types[i]);
+                typeIds.Add((int)types[i]);
 
             Send(RequestBuilder.Build(RQ_GET_WORLD_LOCATIONS_BY_TYPES, 
                 RS_WORLD_LOCATIONS_BY_TYPES).
                 AddParam("cid", cityId).
                 AddParam("i", minLevel).
                 AddParam("a", maxLevel).
-                AddParam("lid", array));
+                AddParam("lid", typeIds));
         }
 
         public void AddWatch(List<Point> sectors)
         {
             var request = RequestBuilder.Build(RQ_SECTORS_ADD_WATCH);
-            var array = new JSONArray();
+            var sectorNodes = new JSONArray();
             for (int i = 0; i < sectors.Count; i++)
             {
                 var point = sectors[i];
-                var k = new JSONClass();
-                k["x"] = point.X;
-                k["y"] = point.Y;
-                k["kid"] = point.Z;
-                array.Add(k);
+                var sectorNode = new JSONClass();
+                sectorNode["x"] = point.X;
+                sectorNode["y"] = point.Y;
+                sectorNode["kid"] = point.Z;
+                sectorNodes.Add(sectorNode);
             }
-            SendAndWait(request.AddParam("sec", array));
+            SendAndWait(request.AddParam("sec", sectorNodes));
         }
 
         public void RequestKingdoms()
