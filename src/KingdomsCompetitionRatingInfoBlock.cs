@@ -232,8 +232,8 @@ public class KingdomsCompetitionRatingInfoBlock : DynamicControl
 		{
 			return;
 		}
-		KingdomData ownKingdome = CoreBase.Game.KingdomManager.KingdomsById[_competitionData.OwnKingdomsPair[1 - _myId].KingdomId2];
-		PanelManager.ShowKingdomLocationDialog(ownKingdome);
+		KingdomData opponentKingdom = CoreBase.Game.KingdomManager.KingdomsById[_competitionData.OwnKingdomsPair[1 - _myId].KingdomId2];
+		PanelManager.ShowKingdomLocationDialog(opponentKingdom);
 	}
 
 	public void OnPressStart2()
@@ -268,8 +268,7 @@ public class KingdomsCompetitionRatingInfoBlock : DynamicControl
 		ScrollValueSecond = 1f;
 		if (sum > 0.0)
 		{
-			double val = Math.Round(ownPoint.KingdomPoints1 / sum, 2);
-			ScrollValueFirst = (float)val;
+			ScrollValueFirst = (float)Math.Round(ownPoint.KingdomPoints1 / sum, 2);
 		}
 		else
 		{

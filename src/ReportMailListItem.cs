@@ -121,25 +121,25 @@ public class ReportMailListItem : MailListItem
 			break;
 		case Braredex.Vikings.Server.API.MailType.MonsterBattle:
 		{
-			double num = System.Math.Ceiling(ReportMail.Monster.Damage / (double)ReportMail.Monster.DictionaryInfo.MaxHealth * 100.0);
-			if (num > 100.0)
+			double damagePercent = System.Math.Ceiling(ReportMail.Monster.Damage / ReportMail.Monster.DictionaryInfo.MaxHealth * 100.0);
+			if (damagePercent > 100.0)
 			{
-				num = 100.0;
+				damagePercent = 100.0;
 			}
-			string text;
-			if (num == 0.0)
+			string resultText;
+			if (damagePercent == 0.0)
 			{
-				text = Language.Mail_Dialog.UnsuccessfulAttack;
+				resultText = Language.Mail_Dialog.UnsuccessfulAttack;
 				Victory = false;
-				Nickname = "[ff1c04]" + text + "[-]";
+				Nickname = "[ff1c04]" + resultText + "[-]";
 				ReportIcon = 1;
 			}
 			else
 			{
 				Victory = true;
 				ReportIcon = 0;
-				text = ((!(ReportMail.Monster.MonsterHealth - ReportMail.Monster.Damage <= 0.0)) ? Language.Mail_Dialog.SuccessfulAttack : Language.InvadersReport_Dialog.InvadersDestroyed);
-				Nickname = "[81c422]" + text + "[-]";
+				resultText = ((!(ReportMail.Monster.MonsterHealth - ReportMail.Monster.Damage <= 0.0)) ? Language.Mail_Dialog.SuccessfulAttack : Language.InvadersReport_Dialog.InvadersDestroyed);
+				Nickname = "[81c422]" + resultText + "[-]";
 			}
 			break;
 		}
@@ -217,8 +217,8 @@ public class ReportMailListItem : MailListItem
 			break;
 		case Braredex.Vikings.Server.API.MailType.MonsterBattle:
 		{
-			string arg = (!ReportMail.Monster.DictionaryInfo.Names.ContainsKey(LanguageInitializer.currentLang)) ? string.Empty : ReportMail.Monster.DictionaryInfo.Names[LanguageInitializer.currentLang];
-			LastMessage = string.Format("[dca563]" + Language.ReportsMoreDetailed_Dialogs.TargetInvaders + " {0}", "[fff5bb]" + arg);
+			string monsterName = (!ReportMail.Monster.DictionaryInfo.Names.ContainsKey(LanguageInitializer.currentLang)) ? string.Empty : ReportMail.Monster.DictionaryInfo.Names[LanguageInitializer.currentLang];
+			LastMessage = string.Format("[dca563]" + Language.ReportsMoreDetailed_Dialogs.TargetInvaders + " {0}", "[fff5bb]" + monsterName);
 			break;
 		}
 		case Braredex.Vikings.Server.API.MailType.BorderBreachedSpy:
