@@ -233,18 +233,18 @@ public abstract class CityView_v2 : MapView
 
 	public float GetLeftPosition()
 	{
-		Vector2 z = Vector2.zero;
-		z.y = CameraHelper.Instance.OrthographicSize;
-		z.x = z.y * Screen.width / Screen.height;
-		return -ViewportToPixel(LeftMargine) + MapViewRect.x + z.x;
+		Vector2 halfViewSize = Vector2.zero;
+		halfViewSize.y = CameraHelper.Instance.OrthographicSize;
+		halfViewSize.x = halfViewSize.y * Screen.width / Screen.height;
+		return -ViewportToPixel(LeftMargine) + MapViewRect.x + halfViewSize.x;
 	}
 
 	public float GetTopPosition()
 	{
-		Vector2 z = Vector2.zero;
-		z.y = CameraHelper.Instance.OrthographicSize;
-		z.x = z.y * Screen.width / Screen.height;
-		return ViewportToPixel(TopMargine) - MapViewRect.y - z.y;
+		Vector2 halfViewSize = Vector2.zero;
+		halfViewSize.y = CameraHelper.Instance.OrthographicSize;
+		halfViewSize.x = halfViewSize.y * Screen.width / Screen.height;
+		return ViewportToPixel(TopMargine) - MapViewRect.y - halfViewSize.y;
 	}
 
 	public BuildingView GetBuildingViewByKey(string key)
@@ -384,10 +384,10 @@ public abstract class CityView_v2 : MapView
 		Collider2D col = Physics2D.OverlapCircle(wPosition, ClickDelta);
 		if (col != null)
 		{
-			InteractiveMapObject imo = col.GetComponentInParent<InteractiveMapObject>();
-			if (imo != null)
+			InteractiveMapObject mapObject = col.GetComponentInParent<InteractiveMapObject>();
+			if (mapObject != null)
 			{
-				imo.OnClick();
+				mapObject.OnClick();
 				return;
 			}
 		}
@@ -569,13 +569,13 @@ public abstract class CityView_v2 : MapView
 		}
 	}
 
-	private void InitCity(int CityId)
+	private void InitCity(int cityId)
 	{
 		CoreBase.GoogleAnalytics.LogEvent("connect", "090_init_start", string.Empty, 0);
-		if (CurrentCityId == CityId) return;
+		if (CurrentCityId == cityId) return;
 		CleanUp();
 
-		CurrentCityId = CityId;
+		CurrentCityId = cityId;
 
 		CityData city = CoreBase.Game.User.GetCity(CurrentCityId);
 		city.GetSkinAndLevel(() =>
@@ -753,8 +753,8 @@ public abstract class CityView_v2 : MapView
 				continue;
 
 			Condition cond = DataHelper.GetUpgradeProblems(data);
-			bool ok = cond != null && cond.Requirements.Count == 0;
-			_buildingViews[building.Key].SetCanUpgrade(ok);
+			bool canUpgrade = cond != null && cond.Requirements.Count == 0;
+			_buildingViews[building.Key].SetCanUpgrade(canUpgrade);
 		}
 	}
 
@@ -783,19 +783,19 @@ public abstract class CityView_v2 : MapView
 		RightMargine = 0;
 		BottomMargine = PanelManager.Instance.BottomPanelHeight*PanelManager.Instance.Scale;
 
-		float VPH = Screen.height -
+		float viewportHeight = Screen.height -
 					(PanelManager.Instance.LargeUpPanelHeight+PanelManager.Instance.BottomPanelHeight)*PanelManager.Instance.Scale;
-		float viewportFactor = (float)Screen.height/VPH;
-		float HfactoryZoom = Mathf.Min((viewportFactor*MapViewRect.height)/2, (((float)Screen.height)/(float)Screen.width*MapViewRect.width)/2);
+		float viewportFactor = (float)Screen.height/viewportHeight;
+		float fitZoom = Mathf.Min((viewportFactor*MapViewRect.height)/2, (((float)Screen.height)/(float)Screen.width*MapViewRect.width)/2);
 
 
-		_maximumZoom = MaximumZoom*HfactoryZoom;
-		_fakeMaxZoom = HfactoryZoom;
-		_minimumZoom = MinimumZoom*HfactoryZoom;
-		_fakeMinZoom = 0.1f*HfactoryZoom;
+		_maximumZoom = MaximumZoom*fitZoom;
+		_fakeMaxZoom = fitZoom;
+		_minimumZoom = MinimumZoom*fitZoom;
+		_fakeMinZoom = 0.1f*fitZoom;
 
 		float callDistLimit = MapViewRect.width/2.0f;
-		float callFactLimit = HfactoryZoom;
+		float callFactLimit = fitZoom;
 		_maximumZoom = Mathf.Max(Mathf.Min(_maximumZoom, callDistLimit, callFactLimit), 1);
 		_minimumZoom = Mathf.Max(Mathf.Min(_minimumZoom, _maximumZoom), 1);
 		
@@ -910,26 +910,25 @@ public abstract class CityView_v2 : MapView
 		CameraHelper.Instance.SetPosition(_currentCameraPosition);
 	}
 
-	private Vector2 CalcCameraPosition(Vector2 vector2)
+	private Vector2 CalcCameraPosition(Vector2 position)
 	{
-		Vector2 z = Vector2.zero;
-		z.y = CameraHelper.Instance.OrthographicSize;
-		z.x = z.y*Screen.width/Screen.height;
+		Vector2 halfViewSize = Vector2.zero;
+		halfViewSize.y = CameraHelper.Instance.OrthographicSize;
+		halfViewSize.x = halfViewSize.y*Screen.width/Screen.height;
 
-		Vector3 result = vector2;
-		result.x = Mathf.Clamp(result.x, -ViewportToPixel(LeftMargine) + MapViewRect.x + z.x,
-			ViewportToPixel(RightMargine) + MapViewRect.x + MapViewRect.width - z.x);
+		Vector3 result = position;
+		result.x = Mathf.Clamp(result.x, -ViewportToPixel(LeftMargine) + MapViewRect.x + halfViewSize.x,
+			ViewportToPixel(RightMargine) + MapViewRect.x + MapViewRect.width - halfViewSize.x);
 
-		result.y = Mathf.Clamp(result.y, -ViewportToPixel(BottomMargine) - MapViewRect.y - MapViewRect.height + z.y,
-			ViewportToPixel(TopMargine) - MapViewRect.y - z.y);
+		result.y = Mathf.Clamp(result.y, -ViewportToPixel(BottomMargine) - MapViewRect.y - MapViewRect.height + halfViewSize.y,
+			ViewportToPixel(TopMargine) - MapViewRect.y - halfViewSize.y);
 
 		return result;
 	}
 
-	private float ViewportToPixel(float f)
+	private float ViewportToPixel(float margin)
 	{
-		float result = f*2*Camera.main.orthographicSize/Screen.height;
-		return result;
+		return margin*2*Camera.main.orthographicSize/Screen.height;
 	}
 
 	protected abstract IEnumerator LoadMapSprites();
@@ -946,11 +945,11 @@ public abstract class CityView_v2 : MapView
 
 		for (int p = 0; p < _mapSpriteRenderers.Count; p++)
 		{
-			SpriteRenderer _spriteRenderer = _mapSpriteRenderers[p];
-			if (!_spriteRenderer)
+			SpriteRenderer spriteRenderer = _mapSpriteRenderers[p];
+			if (!spriteRenderer)
 				continue;
 
-			_spriteRenderer.sprite = null;
+			spriteRenderer.sprite = null;
 		}
 	}
 	
