@@ -336,9 +336,9 @@ public class BaseMessage : DynamicControl
 			return;
 		}
 
-	    foreach (var t in children)
+	    foreach (var child in children)
 	    {
-	        t.target = uiRoot;
+	        child.target = uiRoot;
 	    }
 	}
 

@@ -439,10 +439,10 @@ public abstract class HospitalContent : DynamicControl, ITabProgressContent
     private void ChangeVisibilityHandler()
     {
         var hasActiveQueue = (DataHelper.GetRecoveryQueueData(Data.CityId) != null);
-        var hasOpenedSpeedupOrErrorPanel = (PanelManager.Instance.GetPanel<HospitalSpeedupPanel>() == null && PanelManager.Instance.GetPanel<AlertDialog>() == null);
+        var noSpeedupOrErrorPanelOpen = (PanelManager.Instance.GetPanel<HospitalSpeedupPanel>() == null && PanelManager.Instance.GetPanel<AlertDialog>() == null);
 
         IsHealing = hasActiveQueue;
-        IsOver = hasOpenedSpeedupOrErrorPanel && hasActiveQueue;
+        IsOver = noSpeedupOrErrorPanelOpen && hasActiveQueue;
         _hospitalProgressContent.SetVisibility(IsOver);
     }
 
