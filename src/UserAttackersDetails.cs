@@ -395,8 +395,8 @@ public class UserAttackersDetails : ReportMailBattlePartyBlock
 			XpLabel = Language.Common.Experience;
 			Xp = _hero.Xp + "(" + _hero.ReceiveXp + ")";
 			Dictionary<int, DictionaryInfo.HeroLevel> heroLevels = CoreBase.Game.Dictionary.HeroLevels;
-			int num = ((!heroLevels.ContainsKey(_hero.Level + 1)) ? heroLevels[heroLevels.Count].Xp : heroLevels[_hero.Level + 1].Xp);
-			ScrollValueFirst = (float)_hero.Xp / (float)num;
+			int nextLevelXp = ((!heroLevels.ContainsKey(_hero.Level + 1)) ? heroLevels[heroLevels.Count].Xp : heroLevels[_hero.Level + 1].Xp);
+			ScrollValueFirst = _hero.Xp / (float)nextLevelXp;
 			ScrollValueSecond = 0f;
 			if (heroLevels.ContainsKey(_hero.Level + 1))
 			{
@@ -423,12 +423,12 @@ public class UserAttackersDetails : ReportMailBattlePartyBlock
 
 	private void AddUnits()
 	{
-		List<UnitData> list = _data.Units.List;
-		list.Sort((UnitData it1, UnitData it2) => it2.Lost - it1.Lost);
-		int num = 0;
+		List<UnitData> units = _data.Units.List;
+		units.Sort((UnitData it1, UnitData it2) => it2.Lost - it1.Lost);
+		int inLineCount = 0;
 		HorizontalLayout horizontalLayout = CreateLine();
-		int num2 = 0;
-		foreach (UnitData item in list)
+		int shownCount = 0;
+		foreach (UnitData item in units)
 		{
 			if (Battle != null)
 			{
@@ -449,31 +449,31 @@ public class UserAttackersDetails : ReportMailBattlePartyBlock
 					continue;
 				}
 			}
-			if (num >= 3)
+			if (inLineCount >= 3)
 			{
 				horizontalLayout = CreateLine();
-				num = 0;
+				inLineCount = 0;
 			}
 			if (item != null && item.Total == 0 && item.Lost == 0)
 			{
 				continue;
 			}
 			horizontalLayout.AddChild(IoCSetup.Resolve<ReportMailUserUnitsItem>(item, _attacker, true, -1, -1, false));
-			num++;
-			num2++;
+			inLineCount++;
+			shownCount++;
 		}
-		NoLosses = num2 == 0;
+		NoLosses = shownCount == 0;
 		LostText = Language.ReportsMoreDetailed_Dialogs.NoLosses;
-		AddEmptyUnits(num2, num, horizontalLayout);
+		AddEmptyUnits(shownCount, inLineCount, horizontalLayout);
 	}
 
 	private void AddEmptyUnits(int unitsCount, int added, HorizontalLayout layout)
 	{
-		int num;
-		for (num = unitsCount; num % 3 != 0; num++)
+		int slotCount;
+		for (slotCount = unitsCount; slotCount % 3 != 0; slotCount++)
 		{
 		}
-		for (int i = 0; i < num - unitsCount; i++)
+		for (int i = 0; i < slotCount - unitsCount; i++)
 		{
 			if (added >= 3)
 			{
@@ -512,15 +512,15 @@ public class UserAttackersDetails : ReportMailBattlePartyBlock
 			{
 				return base.PreferableSize;
 			}
-			List<UnitData> list = _data.Units.List;
-			if (list == null)
+			List<UnitData> units = _data.Units.List;
+			if (units == null)
 			{
 				return new Point(368, 0, 0);
 			}
-			int num = 0;
+			int shownCount = 0;
 			if (Battle != null)
 			{
-				foreach (UnitData item in list)
+				foreach (UnitData item in units)
 				{
 					if ((Battle.Type == BattleMailType.BattleFoundation || Battle.Type == BattleMailType.BattleStronghold) && item.Unit.Type != UnitType.Citizen)
 					{
@@ -542,30 +542,30 @@ public class UserAttackersDetails : ReportMailBattlePartyBlock
 					{
 						continue;
 					}
-					num++;
+					shownCount++;
 				}
 			}
 			else
 			{
-				foreach (UnitData item in list)
+				foreach (UnitData item in units)
 				{
 					if (item != null && item.Total == 0 && item.Lost == 0)
 					{
 						continue;
 					}
-					num++;
+					shownCount++;
 				}
 			}
-			int num2 = num / 3;
-			if (num % 3 != 0)
+			int lineCount = shownCount / 3;
+			if (shownCount % 3 != 0)
 			{
-				num2++;
+				lineCount++;
 			}
-			if (num == 0)
+			if (shownCount == 0)
 			{
-				return new Point(368, num2 * 166 + 492, 0);
+				return new Point(368, lineCount * 166 + 492, 0);
 			}
-			return new Point(368, num2 * 166 + 462, 0);
+			return new Point(368, lineCount * 166 + 462, 0);
 		}
 	}
 }
