@@ -49,7 +49,7 @@ public abstract class MarchInfoBase : MarchControl
         RightUnknownVisible = !DataHelper.CanShowMarchValue(march, MarchValueType.User);
         // Only the MarchData subclass carries a Monster, so monster lair previews are set only
         // when this cast succeeds.
-        var msh = march as Data.MarchData;
+        var marchData = march as Data.MarchData;
         if (RightUnknownVisible) return;
         
         // Picks the right image by target type. Castles load the owner's avatar, wonders use their
@@ -64,7 +64,7 @@ public abstract class MarchInfoBase : MarchControl
                 SetImage(ImageRightProperty, DataHelper.GetWonderByKingdom(march.Location.KingdomId).EmailIconSmall);
                 break;
             case LocationType.MonsterLair:
-                if (msh != null) SetImage(ImageRightProperty, msh.Monster.PreviewUrl);
+                if (marchData != null) SetImage(ImageRightProperty, marchData.Monster.PreviewUrl);
                 break;
             case LocationType.LairWood:
             case LocationType.LairStone:
@@ -520,8 +520,8 @@ public abstract class MarchInfoBase : MarchControl
 
             // The current x is handed to the helper so that it can derive the new x from the
             // existing position. The y and z values are copied through unchanged.
-            var temp = ProgressSliderPosition;
-            ProgressSliderPosition = new Vector3(_helper.GetProgressSliderPosition(_progressLeftToRight, temp.x), temp.y, temp.z);
+            var currentPosition = ProgressSliderPosition;
+            ProgressSliderPosition = new Vector3(_helper.GetProgressSliderPosition(_progressLeftToRight, currentPosition.x), currentPosition.y, currentPosition.z);
         }
     }
 
@@ -874,11 +874,11 @@ public abstract class MarchInfoBase : MarchControl
     {
         // Marches that do not carry monster data produce an empty description instead of failing
         // on the Monster access.
-        var monster = MarchBase as Data.MarchData;
-        if (monster == null) return string.Empty;
+        var marchData = MarchBase as Data.MarchData;
+        if (marchData == null) return string.Empty;
         // Uses the monster name in the current language, or an empty name when no translation
         // exists, so the description text still formats.
-        var monsterName = monster.Monster.Names.ContainsKey(LanguageInitializer.currentLang) ? monster.Monster.Names[LanguageInitializer.currentLang] : string.Empty;
+        var monsterName = marchData.Monster.Names.ContainsKey(LanguageInitializer.currentLang) ? marchData.Monster.Names[LanguageInitializer.currentLang] : string.Empty;
         switch (MarchBase.Direction)
         {
             case MarchDirection.Outgoing:

@@ -866,41 +866,41 @@ public class VipLevelsBlock : DynamicControl
 	{
 		int id = CoreBase.Game.User.VipStatusData.Id;
 		// The next level is id + 1, capped at 15: level 7 gives 8, and level 15 gives 15.
-		int num = ((CoreBase.Game.User.VipStatusData.Id < 15) ? (id + 1) : 15);
+		int nextLevel = ((CoreBase.Game.User.VipStatusData.Id < MAX_LEVEL) ? (id + 1) : MAX_LEVEL);
 		InitCurrentLevelCaptionText(id);
-		if (id < 15)
+		if (id < MAX_LEVEL)
 		{
 			// Below the cap the text reads owned over needed for the next level, e.g. 750/1000
 			// with separators.
-			PointsValueText = string.Concat(Helper.FormatNumberWithSeparator(CoreBase.Game.User.VipPoints), "/", Helper.FormatNumberWithSeparator(CoreBase.Game.Dictionary.VipLevels[num].Points));
-			InitNextLevelDescriptionText(num, false);
+			PointsValueText = string.Concat(Helper.FormatNumberWithSeparator(CoreBase.Game.User.VipPoints), "/", Helper.FormatNumberWithSeparator(CoreBase.Game.Dictionary.VipLevels[nextLevel].Points));
+			InitNextLevelDescriptionText(nextLevel, false);
 		}
 		else
 		{
 			// At the cap only level 15's requirement is shown, and the description switches to the
 			// max-level message.
-			PointsValueText = Helper.FormatNumberWithSeparator(CoreBase.Game.Dictionary.VipLevels[15].Points);
-			InitNextLevelDescriptionText(num, true);
+			PointsValueText = Helper.FormatNumberWithSeparator(CoreBase.Game.Dictionary.VipLevels[MAX_LEVEL].Points);
+			InitNextLevelDescriptionText(nextLevel, true);
 		}
-		IsMaxLevel = id == 15;
+		IsMaxLevel = id == MAX_LEVEL;
 		// Fraction toward the next level, worked out by DataHelper from the next level number.
-		PointsValue = DataHelper.GetPositionOnCurrentVipSlider(num);
+		PointsValue = DataHelper.GetPositionOnCurrentVipSlider(nextLevel);
 		// Track fill is the completed gaps plus the partial gap. At level 5 with PointsValue 0.5
 		// this gives 4/14 + 0.5/14 = 4.5/14, about 0.32. At level 15 the first term alone is
 		// already 1.
-		ForegroundValue = 1f / 14f * (float)(id - 1) + 1f / 14f * PointsValue;
+		ForegroundValue = SLIDER_STEP * (float)(id - 1) + SLIDER_STEP * PointsValue;
 		// The thumb sits on the current tick: level 1 at 0, level 5 at 4/14, level 15 at 1.
-		ThumbValue = 1f / 14f * (float)(id - 1);
+		ThumbValue = SLIDER_STEP * (float)(id - 1);
 		// This is the level shown left of the next level: the user's level below the cap and 14 at
 		// the cap. So the pair reads 14 and 15 at the cap, while ThumbText still reads 15.
-		int num2 = ((CoreBase.Game.User.VipStatusData.Id < 15) ? CoreBase.Game.User.VipStatusData.Id : 14);
-		CurrentLevelText = num2.ToString();
+		int previousLevel = ((CoreBase.Game.User.VipStatusData.Id < MAX_LEVEL) ? CoreBase.Game.User.VipStatusData.Id : 14);
+		CurrentLevelText = previousLevel.ToString();
 		ThumbText = id.ToString();
-		NextLevelText = num.ToString();
+		NextLevelText = nextLevel.ToString();
 		// At the cap the left label is 14 while the user is at 15, so only the next marker can
 		// light.
-		InitCurrentIsActive(num2);
-		InitNextIsActive(num);
+		InitCurrentIsActive(previousLevel);
+		InitNextIsActive(nextLevel);
 	}
 
 	/// <summary>
