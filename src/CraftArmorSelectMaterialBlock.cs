@@ -451,18 +451,18 @@ public class CraftArmorSelectMaterialBlock : DynamicControl
         SetSlot4AvailableStatus(true);
         // First pass, the slot visuals: a slot with a non-zero class gets its background and icon
         // through SelectMaterial. A class-0 slot is handled by the switch below.
-        foreach (var keyValuePair in EnabledMaterials)
+        foreach (var slot in EnabledMaterials)
         {
-            if (keyValuePair.Value.ClassType != 0)
-                SelectMaterial(keyValuePair.Key, keyValuePair.Value.MaterialId);
-            switch (keyValuePair.Value.ClassType)
+            if (slot.Value.ClassType != MaterialClassType.Undefined)
+                SelectMaterial(slot.Key, slot.Value.MaterialId);
+            switch (slot.Value.ClassType)
             {
-                case 0:
+                case MaterialClassType.Undefined:
                     // For a class-0 slot that is not enabled, the slot's Enabled property is set
                     // to true and nothing else is drawn.
-                    if (!keyValuePair.Value.Enabled)
+                    if (!slot.Value.Enabled)
                     {
-                        switch (keyValuePair.Key)
+                        switch (slot.Key)
                         {
                             case MaterialSlot.One:
                                 FirstMaterialEnabled = true;
@@ -482,28 +482,28 @@ public class CraftArmorSelectMaterialBlock : DynamicControl
                     // An enabled class-0 slot without its material still shows that material's
                     // icon, tinted red with half alpha. It also sets the slot's Present property
                     // and blocks the percentage calculation for the whole block.
-                    if (!keyValuePair.Value.Present)
+                    if (!slot.Value.Present)
                     {
                         available = false;
-                        switch (keyValuePair.Key)
+                        switch (slot.Key)
                         {
                             case MaterialSlot.One:
-                                SetImage(FirstMaterialImageProperty, CoreBase.Game.Dictionary.Materials[keyValuePair.Value.MaterialId].Icon);
+                                SetImage(FirstMaterialImageProperty, CoreBase.Game.Dictionary.Materials[slot.Value.MaterialId].Icon);
                                 SetSlot1AvailableStatus(false);
                                 FirstMaterialPresent = true;
                                 break;
                             case MaterialSlot.Two:
-                                SetImage(SecondMaterialImageProperty, CoreBase.Game.Dictionary.Materials[keyValuePair.Value.MaterialId].Icon);
+                                SetImage(SecondMaterialImageProperty, CoreBase.Game.Dictionary.Materials[slot.Value.MaterialId].Icon);
                                 SetSlot2AvailableStatus(false);
                                 SecondMaterialPresent = true;
                                 break;
                             case MaterialSlot.There:
-                                SetImage(ThirdMaterialImageProperty, CoreBase.Game.Dictionary.Materials[keyValuePair.Value.MaterialId].Icon);
+                                SetImage(ThirdMaterialImageProperty, CoreBase.Game.Dictionary.Materials[slot.Value.MaterialId].Icon);
                                 SetSlot3AvailableStatus(false);
                                 ThirdMaterialPresent = true;
                                 break;
                             case MaterialSlot.Four:
-                                SetImage(FourthMaterialImageProperty, CoreBase.Game.Dictionary.Materials[keyValuePair.Value.MaterialId].Icon);
+                                SetImage(FourthMaterialImageProperty, CoreBase.Game.Dictionary.Materials[slot.Value.MaterialId].Icon);
                                 SetSlot4AvailableStatus(false);
                                 FourthMaterialPresent = true;
                                 break;
@@ -516,9 +516,9 @@ public class CraftArmorSelectMaterialBlock : DynamicControl
 
         // Second pass: counts how many slots hold each class. Class-0 slots match no case and add
         // nothing.
-        foreach (var keyValuePair in enabledMaterials)
+        foreach (var slot in enabledMaterials)
         {
-            switch (keyValuePair.Value.ClassType)
+            switch (slot.Value.ClassType)
             {
                 case MaterialClassType.Simple:
                     simplePercentTemp++;
