@@ -451,8 +451,8 @@ internal class MeetPlayerFBLoggedInBlock : DynamicControl
 
 	public void SaveBtnClick()
 	{
-		string text = Helper.stripMultipleSpaces(this.PlayerNameInput.Trim());
-		if (string.IsNullOrEmpty(text))
+		string playerName = Helper.stripMultipleSpaces(this.PlayerNameInput.Trim());
+		if (string.IsNullOrEmpty(playerName))
 		{
 			PanelManager.OpenAlertDialog(Language.Message.Attention, Language.Message.YouHaveToEnterNewNameOfPlayer, new global::System.Action(global::PanelManager.Back), Language.Common.Close, null, null, false);
 		}
@@ -466,9 +466,9 @@ internal class MeetPlayerFBLoggedInBlock : DynamicControl
 		}
 		else if (!Server.BasePlugin.IsWaitCommand)
 		{
-			if (!CoreBase.Game.User.Name.Trim().Equals(text))
+			if (!CoreBase.Game.User.Name.Trim().Equals(playerName))
 			{
-				CoreBase.Server.User.ChangeName(text, false);
+				CoreBase.Server.User.ChangeName(playerName, false);
 			}
 			if (!this._newAvatarUrl.Equals(this._oldAvatarUrl))
 			{
@@ -508,10 +508,10 @@ internal class MeetPlayerFBLoggedInBlock : DynamicControl
 	protected override void CreateControls()
 	{
 		base.CreateControls();
-		ItemData userItem = DataHelper.GetUserItem(ItemType.EnterNameCertificate);
-		this._itemNameCount = ((userItem != null) ? userItem.Count : 0);
-		ItemData userItem2 = DataHelper.GetUserItem(ItemType.EnterAvatarCertificate);
-		this._itemAvatarCount = ((userItem2 != null) ? userItem2.Count : 0);
+		ItemData nameCertificate = DataHelper.GetUserItem(ItemType.EnterNameCertificate);
+		this._itemNameCount = ((nameCertificate != null) ? nameCertificate.Count : 0);
+		ItemData avatarCertificate = DataHelper.GetUserItem(ItemType.EnterAvatarCertificate);
+		this._itemAvatarCount = ((avatarCertificate != null) ? avatarCertificate.Count : 0);
 		this.PlayerNameLabel = Language.AcquaintanceWithPlayer_Dialog.Name;
 		this.SelectAvatarLabel = Language.AcquaintanceWithPlayer_Dialog.Icon;
 		this.FacebookInfoLabel = Language.AcquaintanceWithPlayer_Dialog.YouSuccessfullyLoggedInFacebookAndActivatedFacebookConnectOpportunities;

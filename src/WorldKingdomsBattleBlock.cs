@@ -204,9 +204,9 @@ public class WorldKingdomsBattleBlock : WorldLocationDescriptionBlock
 
         SoundManager.Instance.PlaySoundByName("click_base", false, string.Empty);
 
-        var p = new PanelData();
-        p.Set("itemType", _itemType);
-        PanelManager.Instance.OpenPanel(typeof (WorldItemInfoDialog), p, -1);
+        var panelData = new PanelData();
+        panelData.Set("itemType", _itemType);
+        PanelManager.Instance.OpenPanel(typeof (WorldItemInfoDialog), panelData, -1);
     }
 
     /// <summary>
