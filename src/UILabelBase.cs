@@ -578,27 +578,27 @@ public abstract class UILabelBase : UIWidget
 		// Process the new input. This will clean up the input and filter out invalid characters.
 		int selectionStart = Mathf.Max(0, Mathf.Min(mSelectionStart, mSelectionEnd));
 		int selectionEnd = Mathf.Min(mWrappedText.size - 1, Mathf.Max(mSelectionStart, mSelectionEnd));
-		UISymbolInfo pokemon = mWrappedText[selectionStart];
-		while (selectionStart > 0 && (pokemon.AutoWrap || !pokemon.CanSelect))
+		UISymbolInfo symbol = mWrappedText[selectionStart];
+		while (selectionStart > 0 && (symbol.AutoWrap || !symbol.CanSelect))
 		{
-			pokemon = mWrappedText[--selectionStart];
+			symbol = mWrappedText[--selectionStart];
 		}
 		if (selectionStart > 0)
 		{
-			pokemon = mWrappedText[--selectionStart];
-			if (spaceAtBegin && (!pokemon.IsSpace && (pokemon.Character != ' ')))
+			symbol = mWrappedText[--selectionStart];
+			if (spaceAtBegin && (!symbol.IsSpace && (symbol.Character != ' ')))
 			{
 				str = " " + str;
 			}
 		}
-		pokemon = mWrappedText[selectionEnd];
-		while (selectionEnd < mWrappedText.size - 1 && (pokemon.AutoWrap || !pokemon.CanSelect))
+		symbol = mWrappedText[selectionEnd];
+		while (selectionEnd < mWrappedText.size - 1 && (symbol.AutoWrap || !symbol.CanSelect))
 		{
-			pokemon = mWrappedText[++selectionEnd];
+			symbol = mWrappedText[++selectionEnd];
 		}
 		if (selectionEnd < mWrappedText.size - 1)
 		{
-			if (spaceAtEnd && (!pokemon.IsSpace && (pokemon.Character != ' ')))
+			if (spaceAtEnd && (!symbol.IsSpace && (symbol.Character != ' ')))
 				str = str + " ";
 		}
 		else if (spaceAtEnd)
@@ -616,19 +616,19 @@ public abstract class UILabelBase : UIWidget
 
 		int selectionStart = Mathf.Max(0, Mathf.Min(mSelectionStart, mSelectionEnd));
 		int selectionEnd = Mathf.Min(mWrappedText.size - 1, Mathf.Max(mSelectionStart, mSelectionEnd));
-		UISymbolInfo pokemon = mWrappedText[selectionStart];
-		while (selectionStart > 0 && (pokemon.AutoWrap || !pokemon.CanSelect))
+		UISymbolInfo symbol = mWrappedText[selectionStart];
+		while (selectionStart > 0 && (symbol.AutoWrap || !symbol.CanSelect))
 		{
-			pokemon = mWrappedText[--selectionStart];
+			symbol = mWrappedText[--selectionStart];
 		}
-		selectionStart = pokemon.OriginTextPosition;
+		selectionStart = symbol.OriginTextPosition;
 
-		pokemon = mWrappedText[selectionEnd];
-		while (selectionEnd < mWrappedText.size - 1 && (pokemon.AutoWrap || !pokemon.CanSelect))
+		symbol = mWrappedText[selectionEnd];
+		while (selectionEnd < mWrappedText.size - 1 && (symbol.AutoWrap || !symbol.CanSelect))
 		{
-			pokemon = mWrappedText[++selectionEnd];
+			symbol = mWrappedText[++selectionEnd];
 		}
-		selectionEnd = pokemon.OriginTextPosition;
+		selectionEnd = symbol.OriginTextPosition;
 		
 		int leftCharacters = mText.Length - selectionEnd;
 
@@ -650,46 +650,46 @@ public abstract class UILabelBase : UIWidget
 			return;
 		}
 
-		int m = mWrappedText.size;
+		int caretIndex = mWrappedText.size;
 		int minimalDistance = int.MaxValue;
 		leftCharacters = mText.Length - leftCharacters;
 
 		for (int i = mWrappedText.size; i > 0; )
 		{
-			pokemon = mWrappedText[--i];
+			symbol = mWrappedText[--i];
 
-			if (pokemon.AutoWrap || !pokemon.CanSelect)
+			if (symbol.AutoWrap || !symbol.CanSelect)
 				continue;
 
-			int symbolLeft = Mathf.Abs(pokemon.OriginTextPosition - leftCharacters);
+			int symbolLeft = Mathf.Abs(symbol.OriginTextPosition - leftCharacters);
 			if (symbolLeft >= minimalDistance)
 				break;
 
 			minimalDistance = symbolLeft;
-			m = i;
+			caretIndex = i;
 		}
 
-		mSelectionStart = mSelectionEnd = m;
+		mSelectionStart = mSelectionEnd = caretIndex;
 
 		if (select)
 		{
 			minimalDistance = int.MaxValue;
 			for (int i = 0; i < mWrappedText.size - 1; i++)
 			{
-				pokemon = mWrappedText[i];
+				symbol = mWrappedText[i];
 
-				if (pokemon.AutoWrap || !pokemon.CanSelect)
+				if (symbol.AutoWrap || !symbol.CanSelect)
 					continue;
 
-				int symbolLeft = Mathf.Abs(pokemon.OriginTextPosition - selectionStart);
+				int symbolLeft = Mathf.Abs(symbol.OriginTextPosition - selectionStart);
 				if (symbolLeft < minimalDistance)
 				{
 					minimalDistance = symbolLeft;
-					m = i;
+					caretIndex = i;
 				}
 			}
 
-			mSelectionEnd = m;
+			mSelectionEnd = caretIndex;
 		}
 		ProcessText();
 		MakeCaretVisible();
@@ -708,8 +708,8 @@ public abstract class UILabelBase : UIWidget
 
 	private void ClampOffset()
 	{
-		float b = mHeight > mCalculatedSize.y ? 0f : mHeight - mCalculatedSize.y;
-		mEditingOffset.y = Mathf.Clamp(mEditingOffset.y, (float)b, 0);
+		float minOffset = mHeight > mCalculatedSize.y ? 0f : mHeight - mCalculatedSize.y;
+		mEditingOffset.y = Mathf.Clamp(mEditingOffset.y, minOffset, 0);
 	}
 
 	public Vector2 GetCurrentCaretPosition()
@@ -1051,7 +1051,7 @@ public abstract class UILabelBase : UIWidget
 
 		ProcessText();
 
-		int backgroundCountChecker = 0;
+		int count = 0;
 		if (mCharacterLimit > 0 && mWrappedText.size > mCharacterLimit)
 		{
 			for (int i = 0; i < mWrappedText.size; )
@@ -1061,20 +1061,20 @@ public abstract class UILabelBase : UIWidget
 				if (symbol.AutoWrap || symbol.Character == 0)
 					continue;
 
-				if (backgroundCountChecker++ >= mCharacterLimit)
+				if (count++ >= mCharacterLimit)
 					return false;
 			}
 		}
 
 		if (mMaxLineCount > 0)
 		{
-			backgroundCountChecker = 1;
+			count = 1;
 			for (int i = 0; i < mWrappedText.size - 1; )
 			{
 				if (mWrappedText[i++].Character != '\n')
 					continue;
 
-				if (backgroundCountChecker++ >= mMaxLineCount)
+				if (count++ >= mMaxLineCount)
 					return false;
 			}
 		}
@@ -2232,9 +2232,9 @@ public abstract class UILabelBase : UIWidget
                 lineHeight = NGUITextProcessor.finalLineHeight;
 
                 NGUITextProcessor.Prepare(mFinalString);
-				bool localized = NGUITextProcessor.WrapText(mParsedText.Symbols, mWrappedText);
+				bool fits = NGUITextProcessor.WrapText(mParsedText.Symbols, mWrappedText);
 
-				if (mOverflow == Overflow.ShrinkContent && !localized)
+				if (mOverflow == Overflow.ShrinkContent && !fits)
 				{
 					if (printSize > 1)
 					{
@@ -2276,7 +2276,7 @@ public abstract class UILabelBase : UIWidget
 				}
                 else
 				{   
-					bool segmentedOverflowReplacement = !mSelected && !localized && !string.IsNullOrEmpty(mOverflowReplacement) && mWrappedText.size > 1;
+					bool segmentedOverflowReplacement = !mSelected && !fits && !string.IsNullOrEmpty(mOverflowReplacement) && mWrappedText.size > 1;
 					if (segmentedOverflowReplacement)
 					{
 						UIString newOverflowString = new UIString(mOverflowReplacement, mEncoding, mEncodingVikings);
@@ -2304,11 +2304,11 @@ public abstract class UILabelBase : UIWidget
 								extendedSymbols.size = startChar + 1;
 								extendedSymbols.AddRange(newOverflowString.Symbols);
 
-								localized = NGUITextProcessor.WrapText(extendedSymbols, mWrappedText);
+								fits = NGUITextProcessor.WrapText(extendedSymbols, mWrappedText);
 
 								fixStart = startChar + 1;
 
-								if (!localized)
+								if (!fits)
 								{
 									while (!extendedSymbols[startChar].CanWrap)
                                     {
@@ -2319,9 +2319,9 @@ public abstract class UILabelBase : UIWidget
                                     }
 								}
 
-							} while (!localized && startChar > 1);
+							} while (!fits && startChar > 1);
 
-							if (!localized && startChar < 2)
+							if (!fits && startChar < 2)
 							{
 								extendedSymbols.size = 0;
 								extendedSymbols.AddRange(mWrappedText);
@@ -2331,9 +2331,9 @@ public abstract class UILabelBase : UIWidget
 									extendedSymbols.size = startChar;
 									extendedSymbols.AddRange(newOverflowString.Symbols);
 
-									localized = NGUITextProcessor.WrapText(extendedSymbols, mWrappedText);
+									fits = NGUITextProcessor.WrapText(extendedSymbols, mWrappedText);
 
-									if (localized)
+									if (fits)
 										break;
 								} while (startChar-- > 1);
 							}
@@ -2351,9 +2351,9 @@ public abstract class UILabelBase : UIWidget
 								extendedSymbols.size = startChar;
 								extendedSymbols.AddRange(newOverflowString.Symbols);
 
-								localized = NGUITextProcessor.WrapText(extendedSymbols, mWrappedText);
+								fits = NGUITextProcessor.WrapText(extendedSymbols, mWrappedText);
 
-								if (localized)
+								if (fits)
 									break;
 							} while (startChar-- > 1);
 						}
