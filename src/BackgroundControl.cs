@@ -28,7 +28,7 @@ public class BackgroundControl : DynamicControl
 	protected override void RectChanged()
 	{
 		base.RectChanged();
-		UIWidget component = ContentTransform.GetComponent<UIWidget>();
-		component.width = (int)UIWidget.width - 2 * _paddings;
+		UIWidget contentWidget = ContentTransform.GetComponent<UIWidget>();
+		contentWidget.width = UIWidget.width - 2 * _paddings;
 	}
 }

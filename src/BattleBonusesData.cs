@@ -17,9 +17,9 @@ public class BattleBonusesData : Data.BaseData
         for (int i = 0; i < array.Count; i++)
         {
             JSONNode node = array[i];
-            Data.BonusData instance = new Data.BonusData(node);
+            Data.BonusData bonus = new Data.BonusData(node);
             
-            List.Add(instance);
+            List.Add(bonus);
         }
     }
 }

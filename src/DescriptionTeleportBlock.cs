@@ -48,12 +48,12 @@ public class DescriptionTeleportBlock : BaseBlock
         CoreBase.Game.BuildingManager.Changed += BuildingChanged;
     }
 
-    private void BuildingChanged(UpdateTypes v1, int v2, System.Collections.Generic.List<string> v3)
+    private void BuildingChanged(UpdateTypes type, int cityId, System.Collections.Generic.List<string> keys)
     {
         var buildingData = Data.Get<Data.BuildingData>("buildingData");
         // Hides only on an update event when the bound building data has id 1 and a level above 5.
         // Other event types and missing data leave the block visible and subscribed.
-        if (v1 == UpdateTypes.Update && buildingData != null && buildingData.Level > 5 && buildingData.Id == 1)
+        if (type == UpdateTypes.Update && buildingData != null && buildingData.Level > 5 && buildingData.Id == 1)
         {
             Visible = false;
             CoreBase.Game.BuildingManager.Changed -= BuildingChanged;

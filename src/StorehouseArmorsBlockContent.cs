@@ -24,14 +24,14 @@ public class StorehouseArmorsBlockContent : VerticalDynamicContent
         CoreBase.Game.HeroManager.HeroArmorChanged += HeroManagerOnHeroArmorChanged;
     }
 
-    private void HeroManagerOnHeroArmorChanged(int i, List<Data.ArmorData> armors)
+    private void HeroManagerOnHeroArmorChanged(int cityId, List<Data.ArmorData> armors)
     {
         // The rebuild is deferred through Helper.Wait1Frame with this control's UniqueName instead
         // of running inside the event.
         Helper.Wait1Frame(UpdateItems,UniqueName);
     }
 
-    private void CraftManagerOnArmorChanged(UpdateTypes v1, Data.ArmorData v2)
+    private void CraftManagerOnArmorChanged(UpdateTypes type, Data.ArmorData armor)
     {
         Helper.Wait1Frame(UpdateItems,UniqueName);
     }
