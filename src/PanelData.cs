@@ -19,9 +19,9 @@ public class PanelData
     public T Get<T>(string key)
     {
         if (!Contain(key)) { return default(T); }
-        object val = _dynamics[key];
+        object value = _dynamics[key];
 
-        if (val is T) { return (T)val; }
+        if (value is T) { return (T)value; }
         return default(T);
     }
 
@@ -145,9 +145,9 @@ public class PanelData
         CoreBase.Game.KingdomManager.SectorReceived -= SectorReceivedHandler;
     }
 
-    private void LocationReceivedHandler(Data.LocationData v)
+    private void LocationReceivedHandler(Data.LocationData location)
     {
-        if (v.Point != WorldLocationPoint) { return; }
+        if (location.Point != WorldLocationPoint) { return; }
 
         UpdateWorldLocation();
     }

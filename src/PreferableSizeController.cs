@@ -48,20 +48,20 @@ public class PreferableSizeController : MonoBehaviour
 			return _cachedSize;
 		}
 		_isFirstRequest = false;
-		bool flag = IsBoundsRequired(Width) || IsBoundsRequired(Height);
-		bool flag2 = IsContentBoundsRequired(Width) || IsContentBoundsRequired(Height);
-		Bounds bounds = default(Bounds);
-		Bounds bounds2 = default(Bounds);
-		if (flag && control != null)
+		bool boundsRequired = IsBoundsRequired(Width) || IsBoundsRequired(Height);
+		bool contentBoundsRequired = IsContentBoundsRequired(Width) || IsContentBoundsRequired(Height);
+		Bounds controlBounds = default(Bounds);
+		Bounds contentBounds = default(Bounds);
+		if (boundsRequired && control != null)
 		{
-			bounds = NGUIMath.CalculateRelativeWidgetBounds(control.Instance.transform);
+			controlBounds = NGUIMath.CalculateRelativeWidgetBounds(control.Instance.transform);
 		}
-		if (flag2 && control != null)
+		if (contentBoundsRequired && control != null)
 		{
-			bounds2 = NGUIMath.CalculateRelativeWidgetBounds(control.ContentTransform);
+			contentBounds = NGUIMath.CalculateRelativeWidgetBounds(control.ContentTransform);
 		}
-		int width = CalculateSize(control, Width, bounds.size.x, bounds2.size.x);
-		int height = CalculateSize(control, Height, bounds.size.y, bounds2.size.y);
+		int width = CalculateSize(control, Width, controlBounds.size.x, contentBounds.size.x);
+		int height = CalculateSize(control, Height, controlBounds.size.y, contentBounds.size.y);
 		_cachedSize = new Point(width, height, 0);
 		return _cachedSize;
 	}
@@ -138,23 +138,23 @@ public class PreferableSizeController : MonoBehaviour
 					size.FunctionExpression.Parameters[parameter.Key] = parameter.Value;
 				}
 			}
-			object obj = size.FunctionExpression.Evaluate();
+			object evaluated = size.FunctionExpression.Evaluate();
 			int result = 0;
-			if (obj is int)
+			if (evaluated is int)
 			{
-				result = (int)obj;
+				result = (int)evaluated;
 			}
-			else if (obj is float)
+			else if (evaluated is float)
 			{
-				result = Mathf.RoundToInt((float)obj);
+				result = Mathf.RoundToInt((float)evaluated);
 			}
-			else if (obj is double)
+			else if (evaluated is double)
 			{
-				result = Mathf.RoundToInt((float)(double)obj);
+				result = Mathf.RoundToInt((float)(double)evaluated);
 			}
-			else if (obj is decimal)
+			else if (evaluated is decimal)
 			{
-				result = Mathf.RoundToInt((float)(decimal)obj);
+				result = Mathf.RoundToInt((float)(decimal)evaluated);
 			}
 			return result;
 		}

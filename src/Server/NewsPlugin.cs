@@ -103,7 +103,7 @@ namespace Server
         {
             if (NewsOpen == null) return;
 
-            NewsOpen((int)data.Data["nid"].AsInt);
+            NewsOpen(data.Data["nid"].AsInt);
         }
 
         /// <summary>
