@@ -119,7 +119,7 @@ public abstract class BaseBlock : DynamicControl
         BuildingsUpdated();
     }
 
-    private void BuildingDestroyChanged(UpdateTypes v1, int v2, List<string> v3)
+    private void BuildingDestroyChanged(UpdateTypes type, int cityId, List<string> list)
     {
         BuildingsUpdated();
     }
@@ -184,7 +184,7 @@ public abstract class BaseBlock : DynamicControl
     {
     }
 
-    private void CraftChangedHandler(UpdateTypes type, string v)
+    private void CraftChangedHandler(UpdateTypes type, string key)
     {
         CraftUpdated();
     }
@@ -192,7 +192,7 @@ public abstract class BaseBlock : DynamicControl
     /// <summary>
     /// Regular crafting and jewel crafting both feed CraftUpdated.
     /// </summary>
-    private void JewelCraftChangedHandler(UpdateTypes type, string v)
+    private void JewelCraftChangedHandler(UpdateTypes type, string key)
     {
         CraftUpdated();
     }

@@ -39,16 +39,16 @@ public abstract class ResearchBonusItem : BonusBlockItem
 
 		string plus = needPlus ? GetPlusSign() : string.Empty;
 		string space = nextValue > value ? " + " : " ";
-		string xxx = needX ? "x" : string.Empty;
+		string timesSign = needX ? "x" : string.Empty;
 		float diff = nextValue - value;
 
 
 		StringBuilder sb = new StringBuilder();
 		sb.AppendFormat("[{0}]", needPlus ? GetPlusColor() : _helper.DefaultColor);
 
-		float val = valueType == BonusValueType.General ? nextValue : value;
+		float shownValue = valueType == BonusValueType.General ? nextValue : value;
 
-		sb.AppendFormat("{0}{1}{2}", xxx, plus, Helper.FormatNumberWithSeparator(val, 0, ",", valueType == BonusValueType.Percentage));
+		sb.AppendFormat("{0}{1}{2}", timesSign, plus, Helper.FormatNumberWithSeparator(shownValue, 0, ",", valueType == BonusValueType.Percentage));
 		if (valueType == BonusValueType.Km)
 			sb.Append("KM");
 		sb.Append("[-]");

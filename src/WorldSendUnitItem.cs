@@ -192,7 +192,7 @@ public class WorldSendUnitItem : DynamicControl
         _isUpdateByButtons = _isUpdateByInput = _isUpdateBySlider = false;
     }
 
-    private void KeyboardVisibleChangedHandler(bool v)
+    private void KeyboardVisibleChangedHandler(bool visible)
     {
         // Keyboard events are ignored while this item is not shown.
         if (!Instance || !Instance.activeInHierarchy)
@@ -214,11 +214,11 @@ public class WorldSendUnitItem : DynamicControl
             return;
         }
         // Free scrolling is on only while the keyboard is visible.
-        listBox.AllowAnyScrollPosition = v;
+        listBox.AllowAnyScrollPosition = visible;
         if (_keyboardVisibleCoroutine != null)
             PanelManager.Instance.StopCoroutine(_keyboardVisibleCoroutine);
         _keyboardVisibleCoroutine = null;
-        if (!v)
+        if (!visible)
             return;
         // The coroutine is stored as it starts, so the next visibility change or Clean can stop
         // it.
