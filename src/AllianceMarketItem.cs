@@ -130,8 +130,8 @@ public class AllianceMarketItem : BuyableItem
 	{
 		get
 		{
-			int y = _bonusBlock != null && _bonusBlock.Visible ? _bonusBlock.PreferableSize.Y - 6 : 0;
-			return new Point(768, 222 + y);
+			int bonusBlockHeight = _bonusBlock != null && _bonusBlock.Visible ? _bonusBlock.PreferableSize.Y - 6 : 0;
+			return new Point(768, 222 + bonusBlockHeight);
 		}
 	}
 
@@ -179,8 +179,7 @@ public class AllianceMarketItem : BuyableItem
 		ItemCountTitile = Language.ClanStore_Dialog.InTheStore;
 		if (Instance)
 		{
-			bool flag = Item != null && Item.ChestItems.Count > 0;
-			if (flag)
+			if (Item != null && Item.ChestItems.Count > 0)
 			{
 				LockUpdate(true);
 				if (_bonusBlock == null)
@@ -230,9 +229,9 @@ public class AllianceMarketItem : BuyableItem
 		CoreBase.Game.AllianceManager.AllianceItemsChanged += AllianceItemsChangedHandler;
 	}
 
-	private void AllianceItemsChangedHandler(List<int> v)
+	private void AllianceItemsChangedHandler(List<int> ids)
 	{
-		ItemsChangedHandler(UpdateTypes.Update, v);
+		ItemsChangedHandler(UpdateTypes.Update, ids);
 	}
 
 	protected override void UpdateUserData()

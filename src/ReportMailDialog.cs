@@ -123,27 +123,27 @@ public class ReportMailDialog : MailDialog
 		{
 		case Braredex.Vikings.Server.API.MailType.Battle:
 		{
-			bool num = Mail.Battle.ResultType == Braredex.Vikings.Server.API.BattleResultType.Victory;
+			bool isVictory = Mail.Battle.ResultType == Braredex.Vikings.Server.API.BattleResultType.Victory;
 			switch (Mail.Battle.Type)
 			{
 			case Braredex.Vikings.Server.API.BattleMailType.Attack:
-				PanelCaption = (num ? Language.Mail_Dialog.SuccessfulAttack : Language.Mail_Dialog.UnsuccessfulAttack);
+				PanelCaption = (isVictory ? Language.Mail_Dialog.SuccessfulAttack : Language.Mail_Dialog.UnsuccessfulAttack);
 				break;
 			case Braredex.Vikings.Server.API.BattleMailType.Defence:
 			case Braredex.Vikings.Server.API.BattleMailType.DefenceWithoutResult:
-				PanelCaption = (num ? Language.Mail_Dialog.SuccessfulDefense : Language.Mail_Dialog.UnsuccessfulDefense);
+				PanelCaption = (isVictory ? Language.Mail_Dialog.SuccessfulDefense : Language.Mail_Dialog.UnsuccessfulDefense);
 				break;
 			case Braredex.Vikings.Server.API.BattleMailType.Spy:
-				PanelCaption = (num ? Language.Mail_Dialog.SuccessfulEspionage : Language.Mail_Dialog.UnsuccessfulEspionage);
+				PanelCaption = (isVictory ? Language.Mail_Dialog.SuccessfulEspionage : Language.Mail_Dialog.UnsuccessfulEspionage);
 				break;
 			case Braredex.Vikings.Server.API.BattleMailType.SpyOnMe:
-				PanelCaption = (num ? Language.Mail_Dialog.YouExposedEspionage : Language.Mail_Dialog.EnemySuccessfullyConductedEspionage);
+				PanelCaption = (isVictory ? Language.Mail_Dialog.YouExposedEspionage : Language.Mail_Dialog.EnemySuccessfullyConductedEspionage);
 				break;
 			case Braredex.Vikings.Server.API.BattleMailType.Collect:
 				PanelCaption = Language.Mail_Dialog.SuccessfulCollectionOfResources;
 				break;
 			case Braredex.Vikings.Server.API.BattleMailType.Adjutant:
-				PanelCaption = (num ? Language.Mail_Dialog.SuccessfulOnslaught : Language.Mail_Dialog.UnsuccessfulOnslaught);
+				PanelCaption = (isVictory ? Language.Mail_Dialog.SuccessfulOnslaught : Language.Mail_Dialog.UnsuccessfulOnslaught);
 				break;
 			}
 			break;
@@ -159,12 +159,12 @@ public class ReportMailDialog : MailDialog
 			break;
 		case Braredex.Vikings.Server.API.MailType.MonsterBattle:
 		{
-			double num2 = System.Math.Ceiling(Mail.Monster.Damage / (double)Mail.Monster.DictionaryInfo.MaxHealth * 100.0);
-			if (num2 > 100.0)
+			double damagePercent = System.Math.Ceiling(Mail.Monster.Damage / Mail.Monster.DictionaryInfo.MaxHealth * 100.0);
+			if (damagePercent > 100.0)
 			{
-				num2 = 100.0;
+				damagePercent = 100.0;
 			}
-			if (num2 == 0.0)
+			if (damagePercent == 0.0)
 			{
 				PanelCaption = Language.ReportsMoreDetailed_Dialogs.Fail;
 				break;

@@ -220,19 +220,19 @@ public abstract class UserInfoControl : DialogControl
             CoreBase.Game.EnemyManager.RequestStatistic(_userId);
         }
 
-        private void EnemyManager_StatisticReceived(UserStatistic v)
+        private void EnemyManager_StatisticReceived(UserStatistic statistic)
         {
             // StatisticReceived is shared, so replies for other users are skipped and the wait
             // continues.
-            if (v == null || v.User.Id != _userId)
+            if (statistic == null || statistic.User.Id != _userId)
             {
                 return;
             }
 
-            var p = new PanelData();
-            p.Set("user", v);
-            p.Set("activeTab", _tab);
-            PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<EnemyPlayerPanel>(), p, -1f);
+            var panelData = new PanelData();
+            panelData.Set("user", statistic);
+            panelData.Set("activeTab", _tab);
+            PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<EnemyPlayerPanel>(), panelData, -1f);
 
             Dispose();
         }
