@@ -50,7 +50,7 @@ public class AllianceManagementTabControl : DynamicControl
 		{
 			this._scroll.CleanChilds();
 		}
-		List<int> nums = new List<int>()
+		List<int> menuTypes = new List<int>()
 		{
 			9,
 			10,
@@ -61,14 +61,14 @@ public class AllianceManagementTabControl : DynamicControl
 		};
 		if (CoreBase.Game.User.AllianceRole == AllianceMemberRoleType.Leader)
 		{
-			nums.Add(15);
-			nums.Add(16);
+			menuTypes.Add(15);
+			menuTypes.Add(16);
 		}
 		this._blocks = new Dictionary<int, AllianceMenuBlockControl>();
-		foreach (int num in nums)
+		foreach (int menuType in menuTypes)
 		{
-			AllianceMenuBlockControl allianceMenuBlockControl = (AllianceMenuBlockControl)this._scroll.AddChild(new AllianceMenuBlockControl(num, 0, "AlliancePanel/AllianceMenuBlockControl"), -1);
-			this._blocks.Add(num, allianceMenuBlockControl);
+			AllianceMenuBlockControl allianceMenuBlockControl = (AllianceMenuBlockControl)this._scroll.AddChild(new AllianceMenuBlockControl(menuType, 0, "AlliancePanel/AllianceMenuBlockControl"), -1);
+			this._blocks.Add(menuType, allianceMenuBlockControl);
 			allianceMenuBlockControl.Selected += new ParameterHandler<int>(this.BlockSelectedHandler);
 		}
 		this.Update();
@@ -113,9 +113,9 @@ public class AllianceManagementTabControl : DynamicControl
 		{
 			case 9:
 			{
-				PanelData panelDatum = new PanelData();
-				panelDatum.Set("caption", Language.Alliance_PlayerIn_Dialog.EnlistmentToClan);
-				PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<AllianceStatusChangeDialog>(), panelDatum, -1f);
+				PanelData panelData = new PanelData();
+				panelData.Set("caption", Language.Alliance_PlayerIn_Dialog.EnlistmentToClan);
+				PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<AllianceStatusChangeDialog>(), panelData, -1f);
 				break;
 			}
 			case 10:
@@ -128,35 +128,35 @@ public class AllianceManagementTabControl : DynamicControl
 			case 11:
 			{
 				PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<AllianceOutcomingRequestsPanel>(), null, -1f);
-				AllianceOutcomingRequestsPanel panelManager = PanelManager.Instance.GetPanel<AllianceOutcomingRequestsPanel>();
-				if (panelManager != null)
+				AllianceOutcomingRequestsPanel outgoingRequestsPanel = PanelManager.Instance.GetPanel<AllianceOutcomingRequestsPanel>();
+				if (outgoingRequestsPanel != null)
 				{
-					panelManager.UpdateCounters += new ParameterHandler<int>(this.UpdateOutcomingCountersHandler);
+					outgoingRequestsPanel.UpdateCounters += new ParameterHandler<int>(this.UpdateOutcomingCountersHandler);
 				}
 				break;
 			}
 			case 12:
 			{
-				PanelData panelDatum1 = new PanelData();
-				panelDatum1.Set("caption", Language.Alliance_PlayerIn_ChangeName_Screen.Win_Name);
-				PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<AllianceChangeNameDialog>(), panelDatum1, -1f);
+				PanelData panelData = new PanelData();
+				panelData.Set("caption", Language.Alliance_PlayerIn_ChangeName_Screen.Win_Name);
+				PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<AllianceChangeNameDialog>(), panelData, -1f);
 				break;
 			}
 			case 13:
 			{
-				PanelData panelDatum2 = new PanelData();
-				panelDatum2.Set("caption", Language.Alliance_PlayerIn_Dialog.EditClanEmblem);
-				panelDatum2.Set("saveGerb", true);
-				panelDatum2.Set("gerb", CoreBase.Game.User.Alliance.Gerb);
-				panelDatum2.Set("wasClanMember", true);
-				PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<AllianceCrestEditDialog>(), panelDatum2, -1f);
+				PanelData panelData = new PanelData();
+				panelData.Set("caption", Language.Alliance_PlayerIn_Dialog.EditClanEmblem);
+				panelData.Set("saveGerb", true);
+				panelData.Set("gerb", CoreBase.Game.User.Alliance.Gerb);
+				panelData.Set("wasClanMember", true);
+				PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<AllianceCrestEditDialog>(), panelData, -1f);
 				break;
 			}
 			case 14:
 			{
-				PanelData panelDatum3 = new PanelData();
-				panelDatum3.Set("caption", Language.Alliance_PlayerIn_Dialog.ChangeDescription);
-				PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<AllianceChangeDescriptionDialog>(), panelDatum3, -1f);
+				PanelData panelData = new PanelData();
+				panelData.Set("caption", Language.Alliance_PlayerIn_Dialog.ChangeDescription);
+				PanelManager.Instance.OpenPanel(IoCSetup.ResolveType<AllianceChangeDescriptionDialog>(), panelData, -1f);
 				break;
 			}
 			case 15:
@@ -249,7 +249,7 @@ public class AllianceManagementTabControl : DynamicControl
 		}
 	}
 
-	private void RequestsRemoveHandler(AllianceRequestEventData v)
+	private void RequestsRemoveHandler(AllianceRequestEventData data)
 	{
 		AllianceMenuBlockControl item = this._blocks[10];
 		if (item.Count > 0)
