@@ -155,8 +155,8 @@ public class MailList : DynamicControl {
             return;
         LockUpdate(true);
 
-        foreach (var item1 in list) {
-            var mail = item1 as Data.MailData;
+        foreach (var entry in list) {
+            var mail = entry as Data.MailData;
             if (mail == null) continue;
             if (mail.Group != MailGroup)
                 continue;
@@ -181,8 +181,8 @@ public class MailList : DynamicControl {
         _noMail = null;
 
         var updatePosition = false;
-        foreach (var item1 in list) {
-            var mail = item1 as Data.MailData;
+        foreach (var entry in list) {
+            var mail = entry as Data.MailData;
             if (mail == null) continue;
             if (mail.Group != MailGroup)
                 continue;
@@ -459,10 +459,10 @@ public class MailList : DynamicControl {
     }
 
     private void ItemVisibleChangedHandler(DynamicControl control, bool visible) {
-        var mail = control as MailListItem;
-        if (mail == null)
+        var mailItem = control as MailListItem;
+        if (mailItem == null)
             return;
-        mail.SetContentVisible(visible);
+        mailItem.SetContentVisible(visible);
     }
 
     private void HandleMailControlVisiblityChange() {

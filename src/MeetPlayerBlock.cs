@@ -390,8 +390,8 @@ internal class MeetPlayerBlock : DynamicControl
 
 	public void SaveBtnClick()
 	{
-		string text = Helper.stripMultipleSpaces(this.PlayerNameInput.Trim());
-		if (string.IsNullOrEmpty(text))
+		string newName = Helper.stripMultipleSpaces(this.PlayerNameInput.Trim());
+		if (string.IsNullOrEmpty(newName))
 		{
 			PanelManager.OpenAlertDialog(Language.Message.Attention, Language.Message.YouHaveToEnterNewNameOfPlayer, new global::System.Action(global::PanelManager.Back), Language.Common.Close, null, null, false);
 		}
@@ -405,9 +405,9 @@ internal class MeetPlayerBlock : DynamicControl
 		}
 		else if (!Server.BasePlugin.IsWaitCommand)
 		{
-			if (!CoreBase.Game.User.Name.Trim().Equals(text))
+			if (!CoreBase.Game.User.Name.Trim().Equals(newName))
 			{
-				CoreBase.Server.User.ChangeName(text, false);
+				CoreBase.Server.User.ChangeName(newName, false);
 			}
 			if (!this._newAvatarUrl.Equals(this._oldAvatarUrl))
 			{
@@ -474,10 +474,10 @@ internal class MeetPlayerBlock : DynamicControl
 	protected override void CreateControls()
 	{
 		base.CreateControls();
-		ItemData userItem = DataHelper.GetUserItem(ItemType.EnterNameCertificate);
-		this._itemNameCount = ((userItem != null) ? userItem.Count : 0);
-		ItemData userItem2 = DataHelper.GetUserItem(ItemType.EnterAvatarCertificate);
-		this._itemAvatarCount = ((userItem2 != null) ? userItem2.Count : 0);
+		ItemData nameCertificate = DataHelper.GetUserItem(ItemType.EnterNameCertificate);
+		this._itemNameCount = ((nameCertificate != null) ? nameCertificate.Count : 0);
+		ItemData avatarCertificate = DataHelper.GetUserItem(ItemType.EnterAvatarCertificate);
+		this._itemAvatarCount = ((avatarCertificate != null) ? avatarCertificate.Count : 0);
 		this.PlayerNameLabel = Language.AcquaintanceWithPlayer_Dialog.Name;
 		this.SelectAvatarLabel = Language.AcquaintanceWithPlayer_Dialog.Icon;
 		this.FacebookInfoLabel = Language.AcquaintanceWithPlayer_Dialog.GetValuablePrizeAndOpportunityToUseYourPhotoInGameWithFacebookConnect;
