@@ -452,7 +452,7 @@ public class BaseItem : DynamicControl
         if (CoreBase.Game.CityManager.CheckCityMove(CoreBase.Game.User.CurrentCityId))
         {
             // Label of the confirm button.
-            String str = Language.Common.Yes;
+            String confirmLabel = Language.Common.Yes;
             PanelManager.OpenAlertDialog(
                 Language.Message.Attention,
                 Language.KingdomsWar.AreYouSureWantReturnYourTownBackYourHomeKingdom,
@@ -462,7 +462,7 @@ public class BaseItem : DynamicControl
                     PanelManager.CloseAll();
                     CoreBase.Server.City.ReturnKingdomCityBattle(CoreBase.Game.User.CurrentCityId, CoreBase.Game.CompetitionsManager.KingdomBattleCompetitionId, false);
                 },
-                str, () => { PanelManager.Back(); }, Language.Common.Noo);
+                confirmLabel, () => { PanelManager.Back(); }, Language.Common.Noo);
         }
         else
         {
@@ -991,11 +991,11 @@ public class BaseItem : DynamicControl
 
         if (ActionValidator != null)
         {
-            ActionValidator.ValidateUse(Item, b =>
+            ActionValidator.ValidateUse(Item, allowed =>
                 {
                     // Each check that returns false has already shown its own dialog; when
                     // CheckBoostReactivate opens one, its confirm opens the panel directly.
-                    if (b && CheckBoostReactivate(Item, showMassivePanelAction) && CheckPointsForSet())
+                    if (allowed && CheckBoostReactivate(Item, showMassivePanelAction) && CheckPointsForSet())
                     {
                         showMassivePanelAction();
                     }
@@ -1072,13 +1072,13 @@ public class BaseItem : DynamicControl
         }
         
         // The dialog reads the mode, item id and callback under these keys.
-        var pd = new PanelData();
+        var panelData = new PanelData();
 
-        pd.Set("mode", mode);
-        pd.Set("itemId", itemId);
-        pd.Set("massive_apply_action", massiveAction);
+        panelData.Set("mode", mode);
+        panelData.Set("itemId", itemId);
+        panelData.Set("massive_apply_action", massiveAction);
 
-        PanelManager.Instance.OpenPanel(typeof(MassiveApplyDialog), pd, -1);
+        PanelManager.Instance.OpenPanel(typeof(MassiveApplyDialog), panelData, -1);
     }
 
     protected bool CheckUserMoney()

@@ -343,9 +343,9 @@ public class KingdomLocation : MonoBehaviour
         CoreBase.Game.KingdomManager.MonsterAttacked -= this.MonsterAttackedHandler;
     }
 
-    private void MonsterAttackedHandler(Point p, float angle, int id)
+    private void MonsterAttackedHandler(Point point, float angle, int id)
     {
-        if(_monsterTransform == null || p != _point)
+        if(_monsterTransform == null || point != _point)
         {
             return;
         }
@@ -418,7 +418,7 @@ public class KingdomLocation : MonoBehaviour
                 skin = DataHelper.GetWonderByKingdom(_locationData.Point.Z).Model;
                 break;
             case LocationType.Monster:
-                CompetitionMonsterData monstr = CoreBase.Game.CompetitionsManager.GetMonsterInformation((int)_locationData.MonsterId, (int)_locationData.MonsterTimeId);
+                CompetitionMonsterData monstr = CoreBase.Game.CompetitionsManager.GetMonsterInformation(_locationData.MonsterId, _locationData.MonsterTimeId);
                 if (monstr == null)
                     return;
                 skin = monstr.ModelUrl;
@@ -1146,8 +1146,8 @@ public class KingdomLocation : MonoBehaviour
                 _shield.transform.localPosition = shieldPos;
                 for (int i = 0; i < _shield.childCount; i++)
                 {
-                    Transform r = _shield.GetChild(i);
-                    Renderer[] renderers = r.GetComponents<Renderer>();
+                    Transform child = _shield.GetChild(i);
+                    Renderer[] renderers = child.GetComponents<Renderer>();
 
                     foreach (Renderer renderer in renderers)
                     {
