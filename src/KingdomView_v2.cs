@@ -244,7 +244,7 @@ public class KingdomView_v2 : MapView
 		CurrentZoom = (this.MaximumZoom - this.MinimumZoom) / 2 + this.MinimumZoom;
 	}
 
-	private void PanelManager_PanelOpened(DynamicControl v)
+	private void PanelManager_PanelOpened(DynamicControl panel)
 	{
 		if (ViewSwitcher.Instance.CurrentView != this)
 		{
@@ -255,7 +255,7 @@ public class KingdomView_v2 : MapView
 	}
 
 
-	private void PanelManager_PanelClosed(DynamicControl v)
+	private void PanelManager_PanelClosed(DynamicControl panel)
 	{
 		if (ViewSwitcher.Instance.CurrentView != this)
 		{
@@ -303,7 +303,7 @@ public class KingdomView_v2 : MapView
 		}
 	}
 
-	void MarchManager_QueueChanged(UpdateTypes v1, int v2, List<string> v3)
+	void MarchManager_QueueChanged(UpdateTypes type, int cityId, List<string> keys)
 	{
 		RebuildUserMarches(false);
 	}
@@ -1028,9 +1028,9 @@ public class KingdomView_v2 : MapView
 		ResetFullscreen();
 		currentCameraLookAtSpeed = Vector3.zero;
 
-		Ray r =  Camera.main.ScreenPointToRay(position);
+		Ray ray =  Camera.main.ScreenPointToRay(position);
 		RaycastHit hit;
-		if (Physics.Raycast(r, out hit))
+		if (Physics.Raycast(ray, out hit))
 		{
 			if (hit.rigidbody != null)
 			{
@@ -1052,9 +1052,9 @@ public class KingdomView_v2 : MapView
 		}
 
 		float dist = 0;
-		if (!plane.Raycast(r, out dist))
+		if (!plane.Raycast(ray, out dist))
 			return;
-		Vector3 pointToCheck = r.GetPoint(dist);
+		Vector3 pointToCheck = ray.GetPoint(dist);
 		pointToCheck.y = -pointToCheck.y;
 		Vector3 floorPoint = pointToCheck;
 		float offsetX = floorPoint.x - Mathf.Floor(floorPoint.x);
@@ -1322,11 +1322,11 @@ public class KingdomView_v2 : MapView
 		}
 	}
 
-	private void City_CityPositionChanged(int v1, Point v2)
+	private void City_CityPositionChanged(int cityId, Point point)
 	{
 		if(this == null || !gameObject.activeSelf)
 			return;
-		ShowLocationInternal(v2);
+		ShowLocationInternal(point);
 	}
 	
 	#region SkinBundleLoader
@@ -1391,7 +1391,7 @@ public class KingdomView_v2 : MapView
 
 
 	#endregion
-	private void ClientMessageWaitingHandler(string cmd, CommandWaitingType type, int v3)
+	private void ClientMessageWaitingHandler(string cmd, CommandWaitingType type, int errorCode)
 	{
 		if(cmd != "act.kns")
 			return;

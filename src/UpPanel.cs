@@ -1006,9 +1006,9 @@ public abstract class UpPanel : OutdoorMapControl
     /// PanelManager.Instance, because a coroutine must be stopped on the same behaviour that
     /// started it.
     /// </summary>
-    private void UpdateVisible(bool b)
+    private void UpdateVisible(bool visible)
     {
-        if (b)
+        if (visible)
         {
             if (_quickhideDistanceCoroutine != null)
             {
@@ -1269,13 +1269,13 @@ public abstract class UpPanel : OutdoorMapControl
         InitHeroBlock();
     }
 
-    private void HeroLevelChangedHandler(int v)
+    private void HeroLevelChangedHandler(int level)
     {
         UpdateLevelValue();
         InitHeroBlock();
     }
 
-    private void HeroChangedHandler(int v)
+    private void HeroChangedHandler(int cityId)
     {
         InitHeroBlock();
     }
@@ -1295,7 +1295,7 @@ public abstract class UpPanel : OutdoorMapControl
     /// or GoToPositionDialog. Example: fullscreen with no panels, or with only GoToPositionDialog,
     /// hides it; with two panels it shows.
     /// </summary>
-    private void PanelOpenedHandler(DynamicControl v)
+    private void PanelOpenedHandler(DynamicControl panel)
     {
         OutdoorSmallPanelVisible = (PanelManager.Instance.PanelCount > 0 &&
                                     (PanelManager.Instance.PanelCount != 1 ||
@@ -1309,7 +1309,7 @@ public abstract class UpPanel : OutdoorMapControl
     /// Same visibility rule as on opening; afterwards, if the player's fullscreen request is still
     /// set and no panels remain, fullscreen is forced back on.
     /// </summary>
-    private void PanelClosedHandler(DynamicControl v)
+    private void PanelClosedHandler(DynamicControl panel)
     {
         OutdoorSmallPanelVisible = (PanelManager.Instance.PanelCount > 0 &&
                                     (PanelManager.Instance.PanelCount != 1 ||
