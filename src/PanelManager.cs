@@ -92,7 +92,7 @@ public class PanelManager : MonoBehaviour
         {
             var extraHeight = Screen.height - (UpPanelHeight * Scale);
             extraHeight /= Scale;
-            return new Rect(0, -UpPanelHeight + UpPanelOffset, 768, extraHeight);
+            return new Rect(0, -UpPanelHeight + UpPanelOffset, BaseWidth, extraHeight);
         }
     }
 
@@ -100,7 +100,7 @@ public class PanelManager : MonoBehaviour
     {
         get
         {
-            return new Rect(0, 0, 768, (int)(Screen.height / Scale));
+            return new Rect(0, 0, BaseWidth, (int)(Screen.height / Scale));
         }
     }
 
@@ -113,8 +113,8 @@ public class PanelManager : MonoBehaviour
                 return null;
             }
 
-            DynamicPanel[] arr = _panels.ToArray();
-            return arr[arr.Length - 2].Data;
+            DynamicPanel[] panels = _panels.ToArray();
+            return panels[panels.Length - 2].Data;
         }
     }
 
@@ -311,10 +311,10 @@ public class PanelManager : MonoBehaviour
 
     private void Awake()
     {
-        var obj = GameObject.FindGameObjectWithTag("PanelsRoot");
-        if(obj)
+        var panelsRootObject = GameObject.FindGameObjectWithTag("PanelsRoot");
+        if(panelsRootObject)
         {
-            PanelsRoot = obj.transform;
+            PanelsRoot = panelsRootObject.transform;
         }
         
         if (RebuildFonts != null)
@@ -916,9 +916,9 @@ public class PanelManager : MonoBehaviour
 
     public static void OpenUrgentNews(NewsData data)
     {
-        var d = new PanelData();
-        d.Set("NewsData", data);
-        Instance.OpenPanel(typeof(UrgentNewsDialog), d);
+        var panelData = new PanelData();
+        panelData.Set("NewsData", data);
+        Instance.OpenPanel(typeof(UrgentNewsDialog), panelData);
     }
 
     public static void ShowSettings()
