@@ -620,16 +620,16 @@ public abstract class UpPanel : OutdoorMapControl
     {
         PlayerClickSound();
 
-        List<BuildingData> buildings2 = DataHelper.GetBuildingsByType(DictionaryInfo.BuildingType.Castle,
+        List<BuildingData> castles = DataHelper.GetBuildingsByType(DictionaryInfo.BuildingType.Castle,
             CoreBase.Game.User.CurrentCityId);
-        if (buildings2.Count == 0)
+        if (castles.Count == 0)
         {
             PanelManager.OpenAlertDialog(Language.Message.Attention, "Здание Дворец не построено.Х",
                 PanelManager.Back, Language.Common.Back);
             return;
         }
 
-        BuildingData buildingData = buildings2[0];
+        BuildingData buildingData = castles[0];
         var panelData = new PanelData();
         panelData.CityId = buildingData.CityId;
         panelData.PlacementId = buildingData.PlacementId;
