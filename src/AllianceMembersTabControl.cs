@@ -121,32 +121,32 @@ public class AllianceMembersTabControl : DynamicControl
 		this._scroll.CleanChilds();
 		this._scroll.ResetPosition(new Vector2());
 		this._members.Sort((AllianceMemberData x, AllianceMemberData y) => x.Role.CompareTo(y.Role));
-		AllianceRoleListControl instance = null;
-		AllianceRoleListControl allianceRoleListControl = null;
-		AllianceRoleListControl instance1 = null;
-		AllianceRoleListControl allianceRoleListControl1 = null;
-		AllianceRoleListControl allianceRoleListControl2 = null;
+		AllianceRoleListControl leaderHeader = null;
+		AllianceRoleListControl deputyHeader = null;
+		AllianceRoleListControl officerHeader = null;
+		AllianceRoleListControl veteranHeader = null;
+		AllianceRoleListControl memberHeader = null;
 		for (int i = 0; i < this._members.Count; i++)
 		{
-			if (this._members[i].Role == AllianceMemberRoleType.Leader && instance == null)
+			if (this._members[i].Role == AllianceMemberRoleType.Leader && leaderHeader == null)
 			{
-				instance = (AllianceRoleListControl)this._scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Leader), -1);
+				leaderHeader = (AllianceRoleListControl)this._scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Leader), -1);
 			}
-			else if (this._members[i].Role == AllianceMemberRoleType.Deputy && allianceRoleListControl == null)
+			else if (this._members[i].Role == AllianceMemberRoleType.Deputy && deputyHeader == null)
 			{
-				allianceRoleListControl = (AllianceRoleListControl)this._scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Deputy), -1);
+				deputyHeader = (AllianceRoleListControl)this._scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Deputy), -1);
 			}
-			else if (this._members[i].Role == AllianceMemberRoleType.Officer && instance1 == null)
+			else if (this._members[i].Role == AllianceMemberRoleType.Officer && officerHeader == null)
 			{
-				instance1 = (AllianceRoleListControl)this._scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Officer), -1);
+				officerHeader = (AllianceRoleListControl)this._scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Officer), -1);
 			}
-			else if (this._members[i].Role == AllianceMemberRoleType.Veteran && allianceRoleListControl1 == null)
+			else if (this._members[i].Role == AllianceMemberRoleType.Veteran && veteranHeader == null)
 			{
-				allianceRoleListControl1 = (AllianceRoleListControl)this._scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Veteran), -1);
+				veteranHeader = (AllianceRoleListControl)this._scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Veteran), -1);
 			}
-			else if (this._members[i].Role == AllianceMemberRoleType.Member && allianceRoleListControl2 == null)
+			else if (this._members[i].Role == AllianceMemberRoleType.Member && memberHeader == null)
 			{
-				allianceRoleListControl2 = (AllianceRoleListControl)this._scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Member), -1);
+				memberHeader = (AllianceRoleListControl)this._scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Member), -1);
 			}
 			this._scroll.AddChild(new AllianceMemberInfoControl(this._members[i], false, true), -1);
 		}

@@ -116,8 +116,8 @@ public class ArmyUnit : DynamicControl
 		_isDismissal = isDismissal;
 		CounterVisible = counterType != UnitCounterType.Invisible;
 		Count = CountToString(counterType, unit.Count);
-		DictionaryInfo.Unit unit2 = CoreBase.Game.Dictionary.Units[_unit.Id];
-		SetUnitImage(unit2);
+		DictionaryInfo.Unit unitInfo = CoreBase.Game.Dictionary.Units[_unit.Id];
+		SetUnitImage(unitInfo);
 	}
 
 	public void PressStart()

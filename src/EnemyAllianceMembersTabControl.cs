@@ -56,32 +56,32 @@ public class EnemyAllianceMembersTabControl : DynamicControl
 		_scroll.CleanChilds();
 		_scroll.ResetPosition(new Vector2(0f, 0f));
 		_members.Sort((AllianceMemberData x, AllianceMemberData y) => (x.Role != y.Role) ? x.Role.CompareTo(y.Role) : string.Compare(x.User.Name, y.User.Name));
-		AllianceRoleListControl allianceRoleListControl = null;
-		AllianceRoleListControl allianceRoleListControl2 = null;
-		AllianceRoleListControl allianceRoleListControl3 = null;
-		AllianceRoleListControl allianceRoleListControl4 = null;
-		AllianceRoleListControl allianceRoleListControl5 = null;
+		AllianceRoleListControl leaderHeader = null;
+		AllianceRoleListControl deputyHeader = null;
+		AllianceRoleListControl officerHeader = null;
+		AllianceRoleListControl memberHeader = null;
+		AllianceRoleListControl recruitHeader = null;
 		for (int i = 0; i < _members.Count; i++)
 		{
-			if (_members[i].Role == AllianceMemberRoleType.Leader && allianceRoleListControl == null)
+			if (_members[i].Role == AllianceMemberRoleType.Leader && leaderHeader == null)
 			{
-				allianceRoleListControl = (AllianceRoleListControl)_scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Leader));
+				leaderHeader = (AllianceRoleListControl)_scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Leader));
 			}
-			else if (_members[i].Role == AllianceMemberRoleType.Deputy && allianceRoleListControl2 == null)
+			else if (_members[i].Role == AllianceMemberRoleType.Deputy && deputyHeader == null)
 			{
-				allianceRoleListControl2 = (AllianceRoleListControl)_scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Deputy));
+				deputyHeader = (AllianceRoleListControl)_scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Deputy));
 			}
-			else if (_members[i].Role == AllianceMemberRoleType.Officer && allianceRoleListControl3 == null)
+			else if (_members[i].Role == AllianceMemberRoleType.Officer && officerHeader == null)
 			{
-				allianceRoleListControl3 = (AllianceRoleListControl)_scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Officer));
+				officerHeader = (AllianceRoleListControl)_scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Officer));
 			}
-			else if (_members[i].Role == AllianceMemberRoleType.Member && allianceRoleListControl4 == null)
+			else if (_members[i].Role == AllianceMemberRoleType.Member && memberHeader == null)
 			{
-				allianceRoleListControl4 = (AllianceRoleListControl)_scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Member));
+				memberHeader = (AllianceRoleListControl)_scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Member));
 			}
-			else if (_members[i].Role == AllianceMemberRoleType.Recruit && allianceRoleListControl5 == null)
+			else if (_members[i].Role == AllianceMemberRoleType.Recruit && recruitHeader == null)
 			{
-				allianceRoleListControl5 = (AllianceRoleListControl)_scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Recruit));
+				recruitHeader = (AllianceRoleListControl)_scroll.AddChild(new AllianceRoleListControl(AllianceMemberRoleType.Recruit));
 			}
 			_scroll.AddChild(new AllianceMemberInfoControl(_members[i], true, true));
 		}
