@@ -466,8 +466,8 @@ public class AllianceInfoSystemMailControl : SystemCommonBlock
         string iconPart = parts[0];
         string formPart = parts[1];
         string colorPart = parts[2];
-        string lastPart = parts[3];
-        if (iconPart.Length > 0 && formPart.Length > 0 && colorPart.Length > 0 && lastPart.Length > 0)
+        string fourthPart = parts[3];
+        if (iconPart.Length > 0 && formPart.Length > 0 && colorPart.Length > 0 && fourthPart.Length > 0)
         {
             string iconAssetId = CoreBase.Game.Dictionary.AllianceCrestsIcons[global::System.Convert.ToInt32(iconPart) + 1].AssetId;
             SetImage(IconTextureProperty, iconAssetId);
