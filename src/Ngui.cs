@@ -16,7 +16,7 @@ public class Ngui : MonoBehaviour
 		CreateUi();
 		View.SetContext(gui);
 		GameObject gameObject = GameObject.FindGameObjectWithTag("NGUICamera");
-		if ((bool)gameObject)
+		if (gameObject)
 		{
 			Camera = gameObject.GetComponent<Camera>();
 		}

@@ -230,7 +230,7 @@ public class UIListBox : UIWidget
 		}
 		_scrollFrame = Time.frameCount;
 		UIRoot uiRoot = root;
-		if ((bool)uiRoot)
+		if (uiRoot)
 		{
 			_scrollByUser = true;
 			if (Direction == ListDirection.BottomToTop)
