@@ -71,6 +71,11 @@ public class BonusTests
 			GameRun.Wait();
 			Assert.Null(GameRun.Panel<PromocodeRewardPanel>());
 		}
+		// The reward is shown once the tutorial is over: here at the next start, its quests closed.
+		using (InCity(@"""promoCodes"": {}"))
+		{
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<PromocodeRewardPanel>() != null));
+		}
 	}
 
 	[Fact]
@@ -102,7 +107,9 @@ public class BonusTests
 	{
 		using (var server = InCity(@"""promoCodes"": {}"))
 		{
-			Assert.Null(CoreBase.Game.DailyBonusManager.DailyBonus);
+			// The game and its chest keep the bonus that an earlier test's server sent; this server sends none.
+			typeof(DailyBonusManager).GetProperty("DailyBonus").SetValue(CoreBase.Game.DailyBonusManager, null);
+			typeof(CommonPanel).GetField("_dailyBonusData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(Ngui.gui.Common, null);
 			Ngui.gui.Common.ChestClick();
 			GameRun.Wait();
 			Assert.DoesNotContain("act.lcr", server.Received);
@@ -160,7 +167,8 @@ public class BonusTests
 	[Fact]
 	public void ABreakingNewsClosedIsReadAndCountedOff()
 	{
-		string news = (@"""news"": [{""nid"": 2, ""d"": 200, ""r"": false, ""cap"": [{""l"": ""en"", ""t"": ""New""}], ""des"": [{""l"": ""en"", ""t"": ""New text""}]}],
+		// A news id that no other test lists: the game keeps the news it was sent, read or not.
+		string news = (@"""news"": [{""nid"": 20, ""d"": 200, ""r"": false, ""cap"": [{""l"": ""en"", ""t"": ""New""}], ""des"": [{""l"": ""en"", ""t"": ""New text""}]}],
 			""events"": [{""e"": ""nws.add"", ""nop"": 2}]").Replace(@"""en""", "\"" + LanguageInitializer.currentLang + "\"");
 		using (var server = InCity(news))
 		{

@@ -10,12 +10,12 @@ public class BundlesTests
 {
 	// The city's three bundles and shared data, preloaded; the music, loaded when the city plays it; the dictionary.
 	private const string Files = @"""files"": [
-		{""file"": ""city/map/s.unity3d"", ""url"": ""v/j3/city/map/s.unity3d"", ""size"": 100, ""required"": true},
-		{""file"": ""city/map/s_01.unity3d"", ""url"": ""v/j3/city/map/s_01.unity3d"", ""size"": 100, ""required"": true},
-		{""file"": ""resources/buildings/castle_1_dc.unity3d"", ""url"": ""v/j3/resources/buildings/castle_1_dc.unity3d"", ""size"": 100, ""required"": true},
-		{""file"": ""resources/buildings/shared_data.unity3d"", ""url"": ""v/j3/resources/buildings/shared_data.unity3d"", ""size"": 100, ""required"": true},
-		{""file"": ""sounds/musics/city_map.unity3d"", ""url"": ""v/j3/sounds/musics/city_map.unity3d"", ""size"": 100, ""required"": false},
-		{""file"": ""configs/game.dictionary.export.unity3d"", ""url"": ""v/j3/configs/game.dictionary.export.unity3d"", ""size"": 100, ""required"": true}]";
+		{""file"": ""city/map/s.unity3d"", ""url"": ""v/1/city/map/s.unity3d"", ""size"": 100, ""required"": true},
+		{""file"": ""city/map/s_01.unity3d"", ""url"": ""v/1/city/map/s_01.unity3d"", ""size"": 100, ""required"": true},
+		{""file"": ""resources/buildings/castle_1_dc.unity3d"", ""url"": ""v/1/resources/buildings/castle_1_dc.unity3d"", ""size"": 100, ""required"": true},
+		{""file"": ""resources/buildings/shared_data.unity3d"", ""url"": ""v/1/resources/buildings/shared_data.unity3d"", ""size"": 100, ""required"": true},
+		{""file"": ""sounds/musics/city_map.unity3d"", ""url"": ""v/1/sounds/musics/city_map.unity3d"", ""size"": 100, ""required"": false},
+		{""file"": ""configs/game.dictionary.export.unity3d"", ""url"": ""v/1/configs/game.dictionary.export.unity3d"", ""size"": 100, ""required"": true}]";
 
 	private static bool InCity()
 	{
@@ -26,7 +26,8 @@ public class BundlesTests
 	[Fact]
 	public void BundlesAreFetchedOnceAndKeptInTheCacheWhileListed()
 	{
-		using (var server = GameRun.Start(GameRun.State(Files)))
+		// Its own version: the bundles that another test cached are not fetched again.
+		using (var server = GameRun.Start(GameRun.State(Files.Replace("v/1/", "v/4/"))))
 		{
 			bool updating = false;
 			Assert.True(GameRun.RunUntil(() =>
@@ -35,7 +36,7 @@ public class BundlesTests
 				return InCity();
 			}));
 			Assert.True(updating);
-			foreach (var url in new[] { "v/j3/city/map/s.unity3d", "v/j3/city/map/s_01.unity3d", "v/j3/resources/buildings/castle_1_dc.unity3d" })
+			foreach (var url in new[] { "v/4/city/map/s.unity3d", "v/4/city/map/s_01.unity3d", "v/4/resources/buildings/castle_1_dc.unity3d" })
 			{
 				Assert.Single(server.Requested, "/cdn/" + url);
 				Assert.True(BundleCache.Instance.Get(url).IsFileCached);
@@ -47,12 +48,12 @@ public class BundlesTests
 			Assert.True(GameRun.RunUntil(() => server.Received.Count(e => e == "usr.atn") == 2 && InCity()));
 			Assert.Single(server.Requested.Skip(before));
 
-			string dropped = BundleCache.Instance.Get("v/j3/city/map/s_01.unity3d").FilePath;
+			string dropped = BundleCache.Instance.Get("v/4/city/map/s_01.unity3d").FilePath;
 			server.Change(s => ((JsonArray)s["files"]).RemoveAt(1));
 			CoreBase.Instance.BeginGame();
 			Assert.True(GameRun.RunUntil(() => server.Received.Count(e => e == "usr.atn") == 3 && InCity()));
 			Assert.False(File.Exists(dropped));
-			Assert.False(BundleCache.Instance.IsCached("v/j3/city/map/s_01.unity3d"));
+			Assert.False(BundleCache.Instance.IsCached("v/4/city/map/s_01.unity3d"));
 		}
 	}
 
@@ -60,7 +61,7 @@ public class BundlesTests
 	public void AListWithoutSharedDataOrWithABundleNotServedFailsToLoadResources()
 	{
 		// A new user's list of the dictionary alone, at a url not cached: nothing to download, so the start stops while it loads.
-		string files = @"""files"": [{""file"": ""configs/game.dictionary.export.unity3d"", ""url"": ""v/j3n/configs/game.dictionary.export.unity3d"", ""size"": 100, ""required"": true}]";
+		string files = @"""files"": [{""file"": ""configs/game.dictionary.export.unity3d"", ""url"": ""v/2/configs/game.dictionary.export.unity3d"", ""size"": 100, ""required"": true}]";
 		using (var server = GameRun.Start(GameRun.State(files)))
 		{
 			Assert.True(GameRun.RunUntil(() => ConnectionErrorDialog.IsExist));
@@ -68,11 +69,11 @@ public class BundlesTests
 			Assert.False(CoreBase.Game.IsStarted);
 
 			server.Change(s => s["files"] = JsonNode.Parse("[" + Files.Substring(Files.IndexOf('[') + 1).Replace("]", ",")
-				+ @"{""file"": ""gone.unity3d"", ""url"": ""v/j3/gone.bin"", ""size"": 100, ""required"": true}]"));
+				+ @"{""file"": ""gone.unity3d"", ""url"": ""v/1/gone.bin"", ""size"": 100, ""required"": true}]"));
 			GameRun.Find<ConnectionErrorContent>().RestartClick();
 			Assert.True(GameRun.RunUntil(() => ConnectionErrorDialog.IsExist));
 			Assert.Equal("Failed to load resources", PanelManager.Instance.ActivePanel.Data.Get<string>("errorCode"));
-			Assert.Equal(3, server.Requested.Count(p => p == "/cdn/v/j3/gone.bin"));
+			Assert.Equal(3, server.Requested.Count(p => p == "/cdn/v/1/gone.bin"));
 			Assert.DoesNotContain("scl.atn", server.Received);
 
 			// Made whole, the list starts the game on Restart: the dictionary's load, dropped when the first start stopped, is asked for anew.
@@ -87,12 +88,12 @@ public class BundlesTests
 	{
 		using (var server = GameRun.StartInCity(GameRun.State(Files)))
 		{
-			string old = BundleCache.Instance.Get("v/j3/city/map/s.unity3d").FilePath;
-			server.Change(s => s["files"][0]["url"] = "v/j3c/city/map/s.unity3d");
+			string old = BundleCache.Instance.Get("v/1/city/map/s.unity3d").FilePath;
+			server.Change(s => s["files"][0]["url"] = "v/3/city/map/s.unity3d");
 			CoreBase.Instance.BeginGame();
 			Assert.True(GameRun.RunUntil(() => server.Received.Count(e => e == "usr.atn") == 2 && InCity()));
-			Assert.Single(server.Requested, "/cdn/v/j3c/city/map/s.unity3d");
-			Assert.True(BundleCache.Instance.Get("v/j3c/city/map/s.unity3d").IsFileCached);
+			Assert.Single(server.Requested, "/cdn/v/3/city/map/s.unity3d");
+			Assert.True(BundleCache.Instance.Get("v/3/city/map/s.unity3d").IsFileCached);
 			Assert.False(File.Exists(old));
 		}
 	}

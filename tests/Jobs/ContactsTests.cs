@@ -100,7 +100,7 @@ public class ContactsTests
 			PanelManager.OpenBlackList();
 			Assert.True(GameRun.RunUntil(() => Items().Length == 2));
 			GameRun.Find<BlackListBottomControl>().UnblockClick();
-			Items().First(i => i.UserName == "Bob").MoreBtnClick();
+			Items().First(i => i.UserName == "Eve").MoreBtnClick(); // not Bob, whose info the game keeps once loaded
 			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && GameRun.Find<BlacklistUserCommentControl>() != null));
 			GameRun.Find<BlacklistUserCommentControl>().SaveClick();
 			GameRun.Wait();
