@@ -65,7 +65,7 @@ namespace Server
 
 		public void Build( int cityId, int id, int placementId, int rotation, Braredex.Vikings.Server.API.Dictionary.ObtainType obtains )
 		{
-			SendAndWait( RequestBuilder.Build( BUILDING_SUCCESS_ADD ).AddParam( "cid", cityId ).AddParam( "bid", id ).AddParam( "pid", placementId ).AddParam("oid", (int)obtains));
+			SendAndWait( RequestBuilder.Build( BUILDING_SUCCESS_ADD ).AddParam( "cid", cityId ).AddParam( "bid", id ).AddParam( "pid", placementId ).AddParam("oid", (int)obtains).AddParam("r", rotation));
 		}
 
         public void Upgrade(int cityId, string key, Braredex.Vikings.Server.API.Dictionary.ObtainType obtains)

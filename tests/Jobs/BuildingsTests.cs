@@ -22,6 +22,8 @@ public class BuildingsTests
 	{
 		using (var server = GameRun.StartInCity(State(5000)))
 		{
+			var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
+			server.Log += log.Enqueue;
 			CityData city = Loaded();
 			Cell(2).OnClick();
 			Assert.True(GameRun.RunUntil(() => GameRun.Find<BuildingsStoreItem>() != null && !PanelManager.Instance.IsPanelOpening));
@@ -36,6 +38,8 @@ public class BuildingsTests
 			Assert.Equal(10, queued.Id);
 			Assert.Equal(2, queued.PlacementId);
 			Assert.True(queued.RemainingTime > 0);
+			// The rotation the improve block builds with (1) goes with the request, as the bld events' "r".
+			Assert.Contains(log, l => l.StartsWith("recv") && l.Contains("\"e\":\"act.bda\"") && l.Contains("\"r\":1"));
 
 			Farm().OnClick();
 			Improve();
