@@ -21,10 +21,11 @@ public class BlacklistManager : BaseManager
 	{
 		_cachedUsers.Add(data.Id, data);
 
-		if (_callBackAction != null)
-			_callBackAction(data);
-
+		Action<UserData> callBackAction = _callBackAction;
 		_callBackAction = null;
+
+		if (callBackAction != null)
+			callBackAction(data);
 	}
 
 	private void UpdateHandler(UpdateTypes type, BlacklistUserEventData userData)

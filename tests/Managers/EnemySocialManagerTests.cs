@@ -19,6 +19,21 @@ public class EnemyManagerTests
 	}
 }
 
+public class BlacklistManagerTests
+{
+	private readonly BlacklistManager _manager = ManagerHub.Get<BlacklistManager>();
+
+	[Fact]
+	public void AUsersInfoCallbackMayAskForAnotherUsersInfo()
+	{
+		Data.UserData second = null;
+		_manager.GetUserInfo(31, first => _manager.GetUserInfo(32, user => second = user));
+		ManagerHub.Deliver("{'e':'blk.nfo','usr':{'uid':31,'fn':'Ulf'}}");
+		ManagerHub.Deliver("{'e':'blk.nfo','usr':{'uid':32,'fn':'Sven'}}");
+		Assert.Equal("Sven", second.Name);
+	}
+}
+
 public class SocialManagerTests
 {
 	[Fact]
