@@ -164,8 +164,9 @@ namespace DictionaryInfo
         public RecoveryUnitObtainsData(Unit recoverUnit, int count)
         {
             Count = count;
+            Resources = new Dictionary<ResourceType, long>();
 
-            if (recoverUnit.LazaretCosts.Virtual.Prices.Count == 0) return;
+            if (recoverUnit.LazaretCosts == null || recoverUnit.LazaretCosts.Virtual == null || recoverUnit.LazaretCosts.Virtual.Prices.Count == 0) return;
             Resources = GetResources(recoverUnit.LazaretCosts.Virtual.Prices, count);
         }
 

@@ -137,6 +137,15 @@ public class ArmyTests
 	}
 
 	[Fact]
+	public void AUnitWithNoResourcePriceToHealNeedsNoResources()
+	{
+		// No lazaret costs, a lazaret cost in gold only, a lazaret cost of nothing: the heal's shortfall scan finds no resources.
+		foreach (var unit in new[] { @"{""unitId"": 1}", @"{""unitId"": 1, ""lazaretCosts"": {""obtains"": [{""obtainType"": 1, ""prices"": [{""type"": 2, ""value"": 1}]}]}}",
+			@"{""unitId"": 1, ""lazaretCosts"": {""obtains"": [{""obtainType"": 0, ""prices"": []}]}}" })
+			Assert.Empty(new DictionaryInfo.RecoveryUnitObtainsData(new DictionaryInfo.Unit(SimpleJson.JSON.Parse(unit)), 5).Resources);
+	}
+
+	[Fact]
 	public void HealingNoneIsRefusedAndTheHealingSpedUpEnds()
 	{
 		using (var server = Start(State()))
