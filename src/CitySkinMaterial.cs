@@ -20,6 +20,6 @@ public class CitySkinMaterial
 
     public void RequestSprite(LoadWaiter<Sprite> waiter)
     {
-        Bundles.Sprites.Load(waiter, "city/map/model_1.unity3d");
+        Bundles.Sprites.Load(waiter, Path.Replace(".png", ".unity3d"));
     }
 }

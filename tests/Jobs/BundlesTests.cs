@@ -84,6 +84,21 @@ public class BundlesTests
 	}
 
 	[Fact]
+	public void EachCityMapMaterialAsksForTheBundleOfItsPath()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(Files)))
+		{
+			var skin = new CitySkin(1, @"{""material"": [{""x"": 0, ""y"": 0, ""path"": ""city/map/ground_a""}, {""x"": 1024, ""y"": 0, ""path"": ""city/map/ground_b""}]}");
+			int loaded = 0;
+			foreach (CitySkinMaterial material in skin.Materials)
+				material.RequestSprite(new LoadWaiter<UnityEngine.Sprite> { Callback = sprite => loaded++ });
+			Assert.True(GameRun.RunUntil(() => loaded == 2));
+			Assert.Contains("/cdn/city/map/ground_a.unity3d", server.Requested);
+			Assert.Contains("/cdn/city/map/ground_b.unity3d", server.Requested);
+		}
+	}
+
+	[Fact]
 	public void AChangedVersionOfACachedBundleIsDownloadedAgain()
 	{
 		using (var server = GameRun.StartInCity(GameRun.State(Files)))
