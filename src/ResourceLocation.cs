@@ -62,8 +62,8 @@ public abstract class ResourceLocation : SentinelLocation
 
 			if (isFriend)
 			{
-				Buttons.AddButton(Language.Common.Attack, new Action(Reinforce), false);
-			    Buttons.AddButton(Language.Common.Spy, Help, false);
+				Buttons.AddButton(Language.Common.Reinforcement, new Action(Reinforce), false);
+			    Buttons.AddButton(Language.Common.Help, Help, false);
 				State = LocationState.FriendFriendState;
 			}
 			else

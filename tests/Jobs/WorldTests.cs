@@ -172,6 +172,21 @@ public class WorldTests
 	}
 
 	[Fact]
+	public void TheSentinelShowsAnAllysResourceLocationWithReinforcementAndHelp()
+	{
+		string state = GameRun.State(@"""world"": [{""lx"": 15, ""ly"": 25, ""kid"": 1, ""lid"": 7, ""lv"": 2, ""usr"": {""uid"": 2, ""fn"": ""Asa"", ""aln"": {""aid"": 1}}}],
+			""alliances"": [{""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""d"": """", ""l"": ""en"", ""sid"": 0, ""mm"": 50, ""mmb"": []}]")
+			.Replace(@"""ph"": """",", @"""ph"": """", ""aln"": {""aid"": 1},").Replace(@"""pid"": 1}]", @"""pid"": 1}, {""bkk"": ""b6"", ""bid"": 6, ""l"": 1, ""pid"": 6}]");
+		using (var server = GameRun.StartInCity(state))
+		{
+			PanelManager.OpenSentinelPanel((LocationType)7, 1);
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<ResourceLocation>() != null && !PanelManager.Instance.IsPanelOpening));
+			Assert.Equal(new[] { (string)Language.Common.Reinforcement, (string)Language.Common.Help },
+				GameRun.Find<ResourceLocation>().GetChilds<SentinelButton>(true).Select(b => b.ButtonText));
+		}
+	}
+
+	[Fact]
 	public void AMarchIsSpedUpWithGoldBuyingTheSpeedUp()
 	{
 		string state = State().Replace(@"""items"": [{""iid"": 15, ""c"": 2}]", @"""items"": []").Replace(@"""lrr"": []", @"""lrr"": [], ""mrq"": [" + March("m1", 18) + "]");
