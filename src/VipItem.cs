@@ -283,9 +283,9 @@ public class VipItem : BaseItem
         if (command == CommandWaitingType.None)
             return;
         Server.BasePlugin.Waiting -= WaitBuyAndUseCommandHandler;
+        _isBuyAndUse = false;
         if (command != CommandWaitingType.End)
             return;
-        _isBuyAndUse = false;
         UpdateUserData();
     }
     protected override void ItemsChangedHandler(UpdateTypes type, List<int> list)
