@@ -46,6 +46,12 @@ public class VipAccoutContent : VerticalDynamicContent
         CoreBase.Game.VipStatusManager.Changed += VipStatusChangedHandler;
     }
 
+    public override void Clean()
+    {
+        CoreBase.Game.VipStatusManager.Changed -= VipStatusChangedHandler;
+        base.Clean();
+    }
+
     protected virtual void AddAfterDescriptionBlockSpacing()
     {
         _scroll.AddChild(new SpacingControl(0, 6));

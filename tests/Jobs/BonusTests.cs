@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// News, daily bonus chest, login bonus, promo codes.
+// News, daily bonus chest, login bonus, promo codes, the VIP panel and its items.
 [Collection("Engine")]
 public class BonusTests
 {
@@ -114,6 +114,58 @@ public class BonusTests
 			GameRun.Wait();
 			Assert.DoesNotContain("act.lcr", server.Received);
 			Assert.False(ConnectionErrorDialog.IsExist);
+		}
+	}
+
+	/// <summary>An inactive VIP at level 1, with a hero (the VIP items' panel shows his spell power).</summary>
+	private static string InactiveVip(string extra = "")
+	{
+		return GameRun.State(@"""vip"": {""id"": 1, ""p"": 150, ""sid"": 1, ""t"": 0}" + extra)
+			.Replace(@"""lrr"": []", @"""lrr"": [], ""her"": {""n"": ""Bjorn"", ""l"": 1, ""tid"": 1, ""arm"": [], ""skl"": []}");
+	}
+
+	[Fact]
+	public void AVipDayWhoseBuyAndUseFailedShowsItsUseOnceHeld()
+	{
+		using (var server = GameRun.StartInCity(InactiveVip(@", ""errors"": {""act.itbu"": 1001}")))
+		{
+			Ngui.gui.UpPanel.OpenVipStatusPanel();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<VipStatusBlock>() != null && !PanelManager.Instance.IsPanelOpening));
+			GameRun.Find<VipStatusBlock>().OnActivateClick();
+			VipItem day = null;
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && (day = GameRun.Find<VipItem>()) != null && day.Item != null));
+			Assert.True(day.PriceVisible);
+			day.BuyAndUse();
+			Assert.True(GameRun.RunUntil(() => server.Received.Contains("act.itbu") && !Server.BasePlugin.IsWaitCommand));
+
+			CoreBase.Server.Item.BuyItem(day.Item.Id); // bought without use: the item is held
+			Assert.True(GameRun.RunUntil(() => DataHelper.GetUserItem(day.Item.Id) != null));
+			GameRun.Wait(0.2);
+			Assert.False(day.PriceVisible);
+			Assert.True(day.UseButtonVisible);
+		}
+	}
+
+	[Fact]
+	public void AClosedVipPanelLeavesTheStatusAndAReopenedOneFollowsIt()
+	{
+		using (var server = GameRun.StartInCity(InactiveVip()))
+		{
+			Ngui.gui.UpPanel.OpenVipStatusPanel();
+			VipStatusBlock closed = null;
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && (closed = GameRun.Find<VipStatusBlock>()) != null));
+			Assert.False(closed.IsActive);
+			PanelManager.CloseAll();
+			CoreBase.Server.Item.BuyAndUseItem(60, CoreBase.Game.User.CurrentCityId); // a VIP day
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.VipStatus == VipStatusType.Active));
+			GameRun.Wait(0.2);
+			Assert.False(closed.IsActive); // the closed panel's block is not updated
+
+			Ngui.gui.UpPanel.OpenVipStatusPanel();
+			VipStatusBlock status = null;
+			Assert.True(GameRun.RunUntil(() => !PanelManager.Instance.IsPanelOpening && (status = GameRun.Find<VipStatusBlock>()) != null && status != closed));
+			CoreBase.Server.Item.BuyAndUseItem(63, CoreBase.Game.User.CurrentCityId); // VIP points 200: level 2
+			Assert.True(GameRun.RunUntil(() => status.BonusCaptionText == string.Format(Language.Vip_Dialog.BonusesOfNLevel, 2)));
 		}
 	}
 
