@@ -226,7 +226,14 @@ public class AllianceMarketItem : BuyableItem
 	public override void SetItem(Item item)
 	{
 		base.SetItem(item);
+		CoreBase.Game.AllianceManager.AllianceItemsChanged -= AllianceItemsChangedHandler;
 		CoreBase.Game.AllianceManager.AllianceItemsChanged += AllianceItemsChangedHandler;
+	}
+
+	public override void Clean()
+	{
+		CoreBase.Game.AllianceManager.AllianceItemsChanged -= AllianceItemsChangedHandler;
+		base.Clean();
 	}
 
 	private void AllianceItemsChangedHandler(List<int> ids)

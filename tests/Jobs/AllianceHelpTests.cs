@@ -122,6 +122,22 @@ public class AllianceHelpTests
 	}
 
 	[Fact]
+	public void AStoreItemTakenOffWhenTheStoreIsLaidAnewNoLongerFollowsIt()
+	{
+		using (var server = Start(InAlliance.Replace(@"""mm"": 50,", @"""mm"": 50, ""sit"": [{""iid"": 9, ""c"": 1}, {""iid"": 1, ""c"": 3}],")))
+		{
+			OpenStorePage(17);
+			var store = Shown<AllianceMarketContent>();
+			var old = store.GetChilds<AllianceMarketItem>(true).Single(i => i.Item.Id == 1);
+			server.Push("sit.upd", (System.Text.Json.Nodes.JsonObject)System.Text.Json.Nodes.JsonNode.Parse(@"{""itm"": [{""iid"": 9, ""c"": 0}]}")); // the last of 9 gone
+			Assert.True(GameRun.RunUntil(() => store.GetChilds<AllianceMarketItem>(true).Count() == 1 && !store.GetChilds<AllianceMarketItem>(true).Contains(old)));
+			server.Push("sit.upd", (System.Text.Json.Nodes.JsonObject)System.Text.Json.Nodes.JsonNode.Parse(@"{""itm"": [{""iid"": 1, ""c"": 2}]}"));
+			Assert.True(GameRun.RunUntil(() => store.GetChilds<AllianceMarketItem>(true).Single().Count == 2));
+			Assert.Equal(3, old.Count);
+		}
+	}
+
+	[Fact]
 	public void StatisticsGiveTheWinRateAsPlunderPerWonFight()
 	{
 		using (var server = Start(InAlliance.Replace(@"""mm"": 50,", @"""mm"": 50, ""sts"": [{""sid"": 0, ""c"": 0}, {""sid"": 1, ""c"": 500}, {""sid"": 2, ""c"": 4}],")))
