@@ -512,6 +512,7 @@ public class LetGetAcquaintedContent : DynamicControl
     {
         CoreBase.Game.FacebookManager.FbConnected -= SuccessLoginHandler;
         CoreBase.Game.FacebookManager.FbNotLoggedIn -= UnsuccessLoginHandler;
+        CoreBase.Server.User.NameUpdate -= ClosePanel;
 
         base.Clean();
     }
@@ -677,10 +678,9 @@ public class LetGetAcquaintedContent : DynamicControl
 
         if (Server.BasePlugin.IsWaitCommand) return;
 
+        CoreBase.Server.User.NameUpdate += ClosePanel;
         if (!CoreBase.Game.User.Name.Equals(newName)) CoreBase.Server.User.ChangeName(newName);
         else ClosePanel(CoreBase.Game.User.Name);
-
-        CoreBase.Server.User.NameUpdate += ClosePanel;
     }
 
     private void ClosePanel(string name)

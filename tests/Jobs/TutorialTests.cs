@@ -170,6 +170,27 @@ public class TutorialTests
 		}
 	}
 
+	[Fact]
+	public void TheNameKeptClosesTheDialogAndALaterRenameLeavesTheOpenPanel()
+	{
+		using (var server = GameRun.StartInCity(GameRun.State(Closed + @", ""statistics"": [{""uid"": 1, ""stt"": [{""sid"": 142, ""c"": 0}]}]") // the profile's active time
+			.Replace(@"""lrr"": []", @"""lrr"": [], ""her"": {""n"": ""Hero"", ""l"": 1, ""x"": 0, ""tid"": 1, ""skl"": [], ""arm"": []}")))
+		{
+			PanelManager.LetGetAcquainted();
+			LetGetAcquaintedContent content = null;
+			Assert.True(GameRun.RunUntil(() => (content = GameRun.Find<LetGetAcquaintedContent>()) != null && !PanelManager.Instance.IsPanelOpening));
+			content.SaveClick(); // the name as it is
+			Assert.True(GameRun.RunUntil(() => PanelManager.Instance.ActivePanel == null));
+
+			PanelManager.OpenPlayerProfile();
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<ProfileInfoBlock>() != null && !PanelManager.Instance.IsPanelOpening && !Server.BasePlugin.IsWaitCommand));
+			CoreBase.Server.User.ChangeName("Sven"); // as the profile's rename sends it
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.Name == "Sven"));
+			GameRun.Wait();
+			Assert.NotNull(GameRun.Find<ProfileInfoBlock>());
+		}
+	}
+
 	/// <summary>Waits for the advisor's dialog with the text.</summary>
 	private static void WaitDialog(string text)
 	{
