@@ -28,9 +28,9 @@ using Data;
 
         public void BlockSendRequest(bool block)
         {           
+            _alreadySendRequest = block;
             if (_allianceSearchItem == null)
                 return;
-            _alreadySendRequest = block;
             _allianceSearchItem.BlockSendRequest(block);
         }
 

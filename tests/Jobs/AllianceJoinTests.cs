@@ -51,6 +51,26 @@ public class AllianceJoinTests
 		}
 	}
 
+	[Fact]
+	public void ARequestSentWhileItsItemIsOutOfSightBlocksItWhenShownAgain()
+	{
+		using (var server = Start(GameRun.State(Alliances)))
+		{
+			PanelManager.Instance.OpenPanel(typeof(AlliancePanel));
+			Assert.True(GameRun.RunUntil(() => GameRun.Panel<AlliancePanel>() != null));
+			Tap(1);
+			Assert.True(GameRun.RunUntil(() => Items<AllianceSearchItemControl>().Count == 2 && Idle()));
+			// the Bears' item scrolled out of sight; the request sent from its alliance's info
+			var bears = Items<AllianceSearchItemControlContainer>().Single(c => c.GetChilds<AllianceSearchItemControl>()[0].Name == "[BRS] Bears");
+			bears.Disable();
+			CoreBase.Server.Alliance.SendRequestToAlliance(2, Language.Types_Of_System_Messages.Message[13]);
+			Assert.True(GameRun.RunUntil(() => server.State["requests"].AsArray().Count == 1 && Idle()));
+			GameRun.Wait(0.3);
+			bears.Enable();
+			Assert.True(bears.GetChilds<AllianceSearchItemControl>().Single().SendRequestIsBlocked);
+		}
+	}
+
 	private const string Invitation = @", ""requests"": [{""mkk"": ""i1"", ""tp"": 5, ""tm"": 1, ""usr"": {""uid"": 7, ""fn"": ""Ulf"", ""lcn"": {""kid"": 1},
 			""aln"": {""aid"": 1, ""n"": ""Wolves"", ""t"": ""WLF"", ""g"": ""0;0;0;0"", ""l"": ""en""}}}]";
 
