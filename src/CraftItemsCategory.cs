@@ -132,10 +132,10 @@ public class CraftItemsCategory : DynamicControl
 
     public void RemoveProgress()
     {
+        _craftData = null;
         if (_subCategoies == null)
             return;
         _subCategoies.RemoveProgress();
-        _craftData = null;
 
         SetRect(768, 150);
         Update();

@@ -155,6 +155,28 @@ public class ForgeTests
 	}
 
 	[Fact]
+	public void ACraftCancelledWhileItsKindIsClosedShowsNoProgressWhenItOpens()
+	{
+		using (var server = GameRun.StartInCity(State(2, @", ""crafts"": [{""ckk"": ""k2"", ""aid"": 1, ""s"": 3600, ""end"": 4102444800}]")))
+		{
+			PanelManager.OpenCraft();
+			Assert.True(Opened<BuildingPanel>());
+			Tab(2);
+			Assert.True(GameRun.RunUntil(() => GameRun.Find<CraftContent>() != null));
+			GameRun.Find<CraftContent>().Back(); // to the kinds, from those of a visit before
+			// the craft's kind, body armors, opens with its progress; closed, the craft is cancelled
+			var armors = GameRun.Panel<BuildingPanel>().GetChilds<CraftItemsCategory>(true).Single(c => c.CategoryType == ProtectionType.Armor);
+			Assert.True(GameRun.RunUntil(() => armors.ProgressEnabled));
+			armors.Click();
+			Assert.False(armors.ProgressEnabled);
+			CoreBase.Server.Craft.CancelCraft(CoreBase.Game.User.CurrentCityId, "k2");
+			Assert.True(GameRun.RunUntil(() => CoreBase.Game.User.CraftQueue.Count == 0));
+			armors.Click();
+			Assert.False(armors.ProgressEnabled);
+		}
+	}
+
+	[Fact]
 	public void DisassemblingAnArmorAsksFirstThenSends()
 	{
 		using (var server = GameRun.StartInCity(State(0, @", ""armor"": [{""akk"": 7, ""aid"": 1, ""qid"": 1, ""jwr"": []}]")
