@@ -224,7 +224,7 @@ public class HospitalHealBlock : ImproveBlock
         {
             // The price flags are set before the zero-count skip, so a unit with a count of 0 can
             // still switch on a price slot while adding nothing to the totals.
-            var prices = RecoveryUnitObtainsData.GetResources(CoreBase.Game.Dictionary.Units[unit.Key].LazaretCosts.Virtual.Prices, unit.Value);
+            var prices = new RecoveryUnitObtainsData(CoreBase.Game.Dictionary.Units[unit.Key], unit.Value).Resources;
             
             if(!hasFoodPrice && prices.ContainsKey(ResourceType.Food))
                 hasFoodPrice = true;
